@@ -1,0 +1,3 @@
+namespace QUAVANIA.Views.Gantt.Data
+{
+}

@@ -1,0 +1,14 @@
+using System.Windows.Forms;
+
+namespace QUAVANIA.Views.Gantt.Windows.Forms
+{
+    /// <summary>
+    /// How overlapping activity bars in a row are arranged.
+    /// </summary>
+    public enum ActivityLayoutStyle
+    {
+        Simple,
+        Cascade,
+        Pretty,
+    }
+}

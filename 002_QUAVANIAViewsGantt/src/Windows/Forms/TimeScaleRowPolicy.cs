@@ -1,0 +1,16 @@
+using System;
+
+namespace QUAVANIA.Views.Gantt.Windows.Forms
+{
+    /// <summary>
+    /// Manual leaves the scale rows as set; the others fix how many rows are shown.
+    /// </summary>
+    [Serializable]
+    public enum TimeScaleRowPolicy
+    {
+        Manual,
+        OneRow,
+        TwoRows,
+        ThreeRows,
+    }
+}

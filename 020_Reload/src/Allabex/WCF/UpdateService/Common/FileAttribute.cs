@@ -1,0 +1,16 @@
+namespace Allabex.WCF.UpdateService.Common
+{
+    /// <summary>
+    /// Свойства файла
+    /// </summary>
+    public enum FileAttribute
+    {
+        /// <summary>
+        /// Separate copy of the attribute set used by the update service; it keeps the same member
+        /// order as Enumer.FileAttribute.
+        /// </summary>
+        Directory,
+        File,
+        HiddenDirectory
+    }
+}

@@ -1,0 +1,277 @@
+using System;
+using System.Data;
+using System.Web;
+using System.Web.UI;
+using System.Web.UI.HtmlControls;
+using System.Web.UI.WebControls;
+using System.Web.UI.WebControls.WebParts;
+
+using Infragistics.WebUI.UltraWebGrid;
+using Infragistics.WebUI.WebSchedule;
+using Infragistics.WebUI.WebDataInput;
+using Infragistics.WebUI;
+using AjaxPro;
+
+using Allabex.Core.WebViews;
+using Allabex.Core.WebViews.Utils;
+using Allabex.Core.Logging;
+
+using Allabex.Revizor.Web.UI.Scipts;
+using Allabex.Revizor.Misc;
+using Allabex.Revizor.DomainControllers;
+using Allabex.Revizor.Web.UI;
+using Allabex.Revizor.Web.UI.Cache;
+
+using Allabex.Core.WebResources;
+using Allabex.Revizor.Web.UI.Utils;
+using Allabex.Revizor.DomainObjects;
+
+
+
+/// <summary>
+/// Форма Акты ревизии/Нарушения СУБФ/Протоколы осмотра объектов
+/// </summary>
+public partial class FormUpdTestedDocuments : IBasePageRevizEdit
+{
+    protected Allabex.Revizor.Web.UI.Controls.DictionaryControl dictRDoc;
+    protected WebTextEdit ebNumber;
+    protected Infragistics.WebUI.Misc.WebAsyncRefreshPanel WebAsyncRefreshPanel3;
+    protected Allabex.Core.WebControls.KSWebDateChooser dbDT;
+    protected Infragistics.WebUI.Misc.WebAsyncRefreshPanel WebAsyncRefreshPanel4;
+    protected Allabex.Revizor.Web.UI.Controls.FilesDropDownButtonControl BtnFiles;
+    protected System.Web.UI.WebControls.Button BtnSave;
+    protected System.Web.UI.WebControls.Button BtnCancel;
+    protected System.Web.UI.WebControls.Button BtnApply;
+    protected HtmlTable Table1;
+    protected HtmlForm FormUpdTestedDoc;
+
+    /// <summary>
+    /// Профайл текущего пользователя
+    /// </summary>
+    protected new System.Web.Profile.DefaultProfile Profile
+    {
+        get { return (System.Web.Profile.DefaultProfile)Context.Profile; }
+    }
+
+    /// <summary>
+    /// Приложение
+    /// </summary>
+    protected new ASP.global_asax ApplicationInstance
+    {
+        get { return (ASP.global_asax)Context.ApplicationInstance; }
+    }
+
+    /// <summary>
+    /// Переменная для определения возможности добавления записи
+    /// </summary>
+    public string Same
+    {
+        // A non-empty value means the form was opened to copy an existing document.
+        get { return Page.Session["same"] as string; }
+        set { Page.Session["same"] = value; }
+    }
+
+    /// <summary>
+    /// Линк документа
+    /// </summary>
+    public string DocLink
+    {
+        get { return Page.Session["DocLink"] as string; }
+        set { Page.Session["DocLink"] = value; }
+    }
+
+    /// <summary>
+    /// Строка данных
+    /// </summary>
+    public DataRow Row
+    {
+        // The edited row is kept in the session between requests and is reused while it is not
+        // null, so edits survive postbacks until OnUnload or OnApply clears it.
+        get { return Page.Session["Row"] as DataRow; }
+        set { Page.Session["Row"] = value; }
+    }
+
+
+    /// <summary>
+    /// обработка страницы
+    /// </summary>
+    [JavaScriptLoad(ScriptsAllKey.CommonClass, ScriptsAllKey.Dialog, ScriptsAllKey.EventClass)]
+    protected void Page_Load(object sender, EventArgs e)
+    {
+        AjaxPro.Utility.RegisterTypeForAjax(typeof(FormUpdTestedDocuments));
+        // PadString is applied to Title before any suffix is appended below.
+        Title = Misc.PadString(Title);
+        Scripts.RegisterAllScripts(Page);
+
+        DocLink = Request.QueryString["doclink"];
+        if (string.IsNullOrEmpty(DocLink))
+        {
+            // doclink is required; its value chooses between editing an existing document,
+            // positive, and adding one, zero.
+            throw new ArgumentException("Не присвоен идентификатор связи");
+        }
+
+        PageId = Request.QueryString["PageID"];
+        if (string.IsNullOrEmpty(PageId))
+        {
+            throw new ArgumentException("Не присвоен идентификатор страницы");
+        }
+
+        Same = Request.QueryString["Samelink"];
+
+        GetData();
+        //загрузка данных
+        if (Row == null)
+        {
+            // A positive DocLink with no Samelink edits the existing row; Find returns null if it
+            // is absent, and the use of Row further down then throws.
+            if (string.IsNullOrEmpty(Same) && int.Parse(DocLink) > 0)
+            {
+                Row = UpdController.Data.DataSet.Tables["REVIZDOC"].Rows.Find(int.Parse(DocLink));
+            }
+            else if (!string.IsNullOrEmpty(Same) && int.Parse(Same) != 0)
+            {
+                Page.Title += "- добавление";
+                // A non-zero Samelink copies the selected document into a new row through
+                // AddSameRow.
+                DataRow selRow = UpdController.Data.DataSet.Tables["REVIZDOC"].Rows.Find(int.Parse(Same));
+                Row = DataUtils.AddSameRow(UpdController.Data.DataSet.Tables["REVIZDOC"], selRow);
+            }
+                //новая запись
+            else
+            {
+                Page.Title += "- добавление";
+                // A new row is created but not yet added to the table; it is added only when saved
+                // or applied with DocLink 0.
+                Row = UpdController.Data.DataSet.Tables["REVIZDOC"].NewRow();
+                // The new document is tied to the current revision through its LINK.
+                Row["REVIZ"] = UpdController.Row["LINK"];
+            }
+        }
+
+        //документы
+        dictRDoc.Code = "DICTIONARY_SRDOC";
+        dictRDoc.DataSource = Row;
+        dictRDoc.DataSourceFieldLinks = "S_RDOC";
+        dictRDoc.ValueChanged += dictRDoc_ValueChanged;
+        dictRDoc.DataBind();
+
+        if (!Row.IsNull("Number"))
+            ebNumber.Value = Row["Number"];
+
+        ebNumber.ValueChange += ebNumber_ValueChange;
+
+        if (!Row.IsNull("DT"))
+            dbDT.Value = Row["DT"];
+
+        dbDT.ValueChanged += new WebDateChooser.ValueChangedEventHandler(dbDT_ValueChanged);
+    }
+
+    private void dbDT_ValueChanged(object sender, WebDateChooser.WebDateChooserEventArgs e)
+    {
+        Row["DT"] = e.Value;
+    }
+
+    private void ebNumber_ValueChange(object sender, ValueChangeEventArgs e)
+    {
+        Row["Number"] = e.Value;
+    }
+
+    private void dictRDoc_ValueChanged(string[] value)
+    {
+        // Only the first selected value is stored; an empty selection throws.
+        Row["S_RDOC"] = Convert.ToInt32(value[0]);
+    }
+
+
+    /// <summary>
+    /// Закрытие формы с сохранением или отменой изменений
+    /// </summary>
+    [AjaxMethod(HttpSessionStateRequirement.ReadWrite)]
+    public void OnUnload(bool oEvent)
+    {
+        try
+        {
+            
+            if (string.IsNullOrEmpty(DocLink))
+            {
+                throw new ArgumentException("Не присвоен идентификатор связи");
+            }
+
+            if (string.IsNullOrEmpty(PageId))
+            {
+                throw new ArgumentException("Не присвоен идентификатор страницы");
+            }
+
+            // The list controller is read and written back to the cache around the change, so it
+            // stays stored under the same PageId.
+            RevizListController RLC = SafeCache<RevizListController>.GetObject(PageId);
+
+            if (oEvent)
+            {
+                // Only new rows, DocLink 0, are added; edited rows are already in the table.
+                if (int.Parse(DocLink) == 0)
+                {
+                   UpdController.Data.DataSet.Tables["REVIZDOC"].Rows.Add(Row);
+                }
+
+                //применяем изменения
+                UpdController.Data.DataSet.Tables["REVIZDOC"].AcceptChanges();
+            }
+            else
+            {
+                // Cancel discards edits begun on the row with BeginEdit; field assignments made
+                // outside such an edit are not reverted by it.
+                Row.CancelEdit();
+            }
+            SafeCache<RevizListController>.SaveObject(PageId, RLC);    
+            // Clearing the session row makes the next opening of the form load fresh data.
+            Row = null;
+        }
+        catch (Exception ex)
+        {
+            //ошибка добавления строки
+            Loggers.Main.Error("Ошибка при обработке транзакции ", ex);
+        }
+    }
+
+    /// <summary>
+    /// Применение изменений
+    /// </summary>
+    [AjaxMethod(HttpSessionStateRequirement.ReadWrite)]
+    public void OnApply()
+    {
+        try
+        {
+            
+            if (string.IsNullOrEmpty(DocLink))
+            {
+                throw new ArgumentException("Не присвоен идентификатор связи");
+            }
+
+            if (string.IsNullOrEmpty(PageId))
+            {
+                throw new ArgumentException("Не присвоен идентификатор страницы");
+            }
+
+            RevizListController RLC = SafeCache<RevizListController>.GetObject(PageId);
+
+                // Apply adds a new row but does not call AcceptChanges, so the change stays
+                // pending.
+                if (int.Parse(DocLink) == 0)
+                {
+                    UpdController.Data.DataSet.Tables["REVIZDOC"].Rows.Add(Row);
+                }
+
+            SafeCache<RevizListController>.SaveObject(PageId, RLC);
+            // The row is cleared even after applying; a second apply on the same form has no row
+            // to add.
+            Row = null;
+        }
+        catch (Exception ex)
+        {
+            //ошибка добавления строки
+            Loggers.Main.Error("Ошибка при обработке транзакции ", ex);
+        }
+    }
+}
