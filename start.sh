@@ -1,0 +1,13 @@
+#!/usr/bin/env bash
+# Starts one of the programs: ./start.sh reload ARGS | servicemanager
+set -euo pipefail
+cd "$(dirname "$0")"
+export MONO_IOMAP=all
+what=${1:-}; shift || true
+./build.sh >/dev/null
+x=""; [ -n "${DISPLAY:-}" ] || x="xvfb-run -a -s '-screen 0 1280x1024x24'"
+case "$what" in
+  reload)         eval exec $x mono 020_Reload/bin/Debug/net48/Reload.exe '"$@"' ;;
+  servicemanager) eval exec $x mono 037_AllabexWCFServiceManager/bin/Debug/net48/Allabex.WCF.ServiceManager.exe '"$@"' ;;
+  *) echo "usage: $0 reload ARGS | servicemanager" >&2; exit 2 ;;
+esac
