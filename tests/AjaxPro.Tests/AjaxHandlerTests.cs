@@ -1,0 +1,91 @@
+using System;
+using System.IO;
+using System.Text.RegularExpressions;
+using Xunit;
+
+namespace AjaxPro.Tests
+{
+    public class WebHostFixture : IDisposable
+    {
+        public readonly string Dir = Path.Combine(Path.GetTempPath(), "ajaxpro-tests-" + Guid.NewGuid().ToString("N"));
+        public readonly WebHost Host;
+
+        public WebHostFixture()
+        {
+            Host = WebHost.Create(Dir);
+        }
+
+        public void Dispose()
+        {
+            try { Directory.Delete(Dir, true); } catch (IOException) { }
+        }
+    }
+
+    public class AjaxHandlerTests : IClassFixture<WebHostFixture>
+    {
+        const string Url = "/app/ajaxpro/AjaxPro.Tests.TestLoginPage,AjaxPro.Tests.ashx";
+        readonly WebHost host;
+
+        public AjaxHandlerTests(WebHostFixture fixture)
+        {
+            host = fixture.Host;
+        }
+
+        string[] Call(string method, string json, string cookie = null)
+        {
+            return host.Process("POST", Url, new[] { "Content-Type", "application/json; charset=utf-8", "X-AjaxPro-Method", method, "Cookie", cookie }, json);
+        }
+
+        [Fact]
+        public void CallWithArgumentsReturnsItsResult()
+        {
+            var answer = Call("GetUserName", "{\"useNtlm\":true,\"login\":\"ivanov\"}");
+
+            Assert.Equal("200", answer[0]);
+            Assert.Equal("{\"value\":\"DOMAIN\\\\ivanov\"}", answer[2]);
+        }
+
+        [Fact]
+        public void MethodThatThrowsAnswersTheError()
+        {
+            var answer = Call("CheckPsw", "{}");
+
+            Assert.Equal("{\"error\":{\"Message\":\"Срок действия пароля истёк\",\"Type\":\"System.InvalidOperationException\"}}", answer[2]);
+        }
+
+        [Fact]
+        public void ReadWriteMethodSeesAndChangesSession_NoneMethodGetsNoSession()
+        {
+            var first = Call("AddVisit", "{\"step\":2}");
+            var cookie = first[1].Split(';')[0];
+            var second = Call("AddVisit", "{\"step\":3}", cookie);
+
+            Assert.Equal("{\"value\":2}", first[2]);
+            Assert.Equal("{\"value\":5}", second[2]);
+            Assert.Equal("{\"value\":false}", Call("HasSession", "{}", cookie)[2]);
+        }
+
+        [Fact]
+        public void JavaScriptObjectArgumentDeserializesToDate()
+        {
+            var answer = Call("UpdateDate", "{\"link\":7,\"column\":\"DTBEG\",\"value\":\"2026-12-14T10:00:00.000Z\"}");
+
+            Assert.Equal("{\"value\":\"7.DTBEG=2026-12-14\"}", answer[2]);
+        }
+
+        [Fact]
+        public void PageGetsProxyScriptThatNamesTypeUnderItsAjaxNamespace()
+        {
+            var page = host.Process("GET", "/app/Login.aspx", new string[0], null);
+            Assert.Contains("src=\"/app/ajaxpro/core.ashx\"", page[2]);
+            var src = Regex.Match(page[2], "src=\"(/app/ajaxpro/AjaxPro[^\"]*)\"").Groups[1].Value;
+            Assert.Equal(Url, src);
+
+            var proxy = host.Process("GET", src, new string[0], null)[2];
+
+            Assert.Contains("AjaxPro.ns(\"TestLogin\")", proxy);
+            Assert.Contains("ns[\"GetUserName\"] = function () { return AjaxPro.invoke(url, \"GetUserName\", [\"useNtlm\",\"login\"], arguments); };", proxy);
+            Assert.Contains("AjaxPro.invoke = function", host.Process("GET", "/app/ajaxpro/core.ashx", new string[0], null)[2]);
+        }
+    }
+}
