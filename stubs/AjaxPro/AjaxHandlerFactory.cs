@@ -35,16 +35,13 @@ namespace AjaxPro
             var method = FindMethod(type, context.Request.Headers[MethodHeader]);
             if (method == null)
                 throw new HttpException(404, "Ajax method not found: " + context.Request.Headers[MethodHeader]);
+            // ReadWrite takes the session's exclusive lock; Read and None read it without the lock.
+            // None still gets the session: the callers' None methods use it (ToolbarSettings.
+            // ChangeItemVisibility, EditSPerson.GetHistInfo).
             var attribute = (AjaxMethodAttribute)method.GetCustomAttributes(typeof(AjaxMethodAttribute), true)[0];
-            switch (attribute.RequireSessionState)
-            {
-                case HttpSessionStateRequirement.ReadWrite:
-                    return new SessionMethodHandler(type, method);
-                case HttpSessionStateRequirement.Read:
-                    return new ReadOnlySessionMethodHandler(type, method);
-                default:
-                    return new MethodHandler(type, method);
-            }
+            if (attribute.RequireSessionState == HttpSessionStateRequirement.ReadWrite)
+                return new SessionMethodHandler(type, method);
+            return new ReadOnlySessionMethodHandler(type, method);
         }
 
         public void ReleaseHandler(IHttpHandler handler)
@@ -152,7 +149,7 @@ namespace AjaxPro
         }
 
         /// <summary>
-        /// Calls an [AjaxMethod] with the JSON arguments of the request; no session state.
+        /// Calls an [AjaxMethod] with the JSON arguments of the request.
         /// </summary>
         class MethodHandler : IHttpHandler
         {

@@ -54,7 +54,7 @@ namespace AjaxPro.Tests
         }
 
         [Fact]
-        public void ReadWriteMethodSeesAndChangesSession_NoneMethodGetsNoSession()
+        public void ReadWriteMethodSeesAndChangesSession()
         {
             var first = Call("AddVisit", "{\"step\":2}");
             var cookie = first[1].Split(';')[0];
@@ -62,7 +62,16 @@ namespace AjaxPro.Tests
 
             Assert.Equal("{\"value\":2}", first[2]);
             Assert.Equal("{\"value\":5}", second[2]);
-            Assert.Equal("{\"value\":false}", Call("HasSession", "{}", cookie)[2]);
+        }
+
+        [Fact]
+        public void ReadAndNoneMethodsShareTheSession_AsLoginKeepsUserSession()
+        {
+            var cookie = Call("AddVisit", "{\"step\":1}")[1].Split(';')[0];
+
+            Call("SetUser", "{\"login\":\"ivanov\"}", cookie);
+
+            Assert.Equal("{\"value\":\"ivanov\"}", Call("GetUser", "{}", cookie)[2]);
         }
 
         [Fact]

@@ -36,10 +36,16 @@ namespace AjaxPro.Tests
             return visits + step;
         }
 
-        [AjaxMethod(HttpSessionStateRequirement.None)]
-        public bool HasSession()
+        [AjaxMethod(HttpSessionStateRequirement.Read)]
+        public void SetUser(string login)
         {
-            return HttpContext.Current.Session != null;
+            HttpContext.Current.Session["UserSession"] = login;
+        }
+
+        [AjaxMethod(HttpSessionStateRequirement.None)]
+        public string GetUser()
+        {
+            return HttpContext.Current.Session["UserSession"] as string;
         }
 
         [AjaxMethod(HttpSessionStateRequirement.ReadWrite)]
