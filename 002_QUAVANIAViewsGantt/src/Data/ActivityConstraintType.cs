@@ -1,7 +1,4 @@
 using System.Windows.Forms;
-using QUAVANIA.Collections;
-using QUAVANIA.Views.Internal.Windows.Forms;
-using QUAVANIA.Views.Windows.Forms;
 
 namespace QUAVANIA.Views.Gantt.Data
 {

@@ -4,7 +4,6 @@ namespace QUAVANIA.Views.Gantt.Data {
     using System.ComponentModel;
     using System.Drawing.Design;
     using QUAVANIA.Views.Internal.Collections;
-    using QUAVANIA.Views.Utilities;
 
     /// <summary>
     /// The raw data model for a Gantt chart.

@@ -640,6 +640,7 @@ namespace QUAVANIA.Views.Gantt.Data
 			return new PropertyDescriptorComparer(pds, ascending, customComparers);
 		}
 
+#if QUAVANIA_WINFORMS // needs the Windows.Forms GanttTable, built from issue 4 on
 		public static bool Search(Gantt.Windows.Forms.GanttTable gTable, bool forward, bool caseSense, bool full, string text)
 		{
 			bool found = false;
@@ -699,6 +700,7 @@ namespace QUAVANIA.Views.Gantt.Data
 			}
 			return found;
 		}
+#endif
 
 		#endregion
 
@@ -1087,6 +1089,7 @@ namespace QUAVANIA.Views.Gantt.Data
 
 		#endregion
 
+#if QUAVANIA_WINFORMS // needs the Windows.Forms InfoColumn, built from issue 4 on
 		#region InfoColumnValueComparer
 
 		public class InfoColumnValueComparer : IComparer
@@ -1122,6 +1125,7 @@ namespace QUAVANIA.Views.Gantt.Data
 		}
 
 		#endregion
+#endif
 	}
 
 	#endregion

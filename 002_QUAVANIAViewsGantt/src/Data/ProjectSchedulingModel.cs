@@ -480,9 +480,6 @@ namespace QUAVANIA.Views.Gantt.Data
                 case ConstraintsAction.Change:
                     // Endpoints that have already left the model do not trigger a reschedule.
                     if (e.Constraints.Length > 0 && e.Constraints[0].FromActivity.IsInModel && e.Constraints[0].ToActivity.IsInModel)
-                        InvalidateSchedule();
-                    break;
-                case ConstraintsAction.ChangeProperty:
                     if (e.Property == "Type" || e.Property == "Lag" || e.Property == "LagFormat")
                         InvalidateSchedule();
                     break;
@@ -537,9 +534,6 @@ namespace QUAVANIA.Views.Gantt.Data
                     break;
                 case ReservationsAction.Change:
                     if (e.Reservations.Length > 0 && e.Reservations[0].Resource.IsInModel && e.Reservations[0].Activity.IsInModel)
-                        InvalidateSchedule();
-                    break;
-                case ReservationsAction.ChangeProperty:
                     if (e.Property == "Units" || e.Property == "Resource")
                         InvalidateSchedule();
                     break;

@@ -93,7 +93,7 @@ namespace QUAVANIA.Views.Gantt.Data
             foreach (IReservation reservation in Reservations)
             {
                 SchedulingResource res = (SchedulingResource) reservation.Resource;
-                if (res.Type == SchedulingResourceType.Labor)
+                if (res.Type == ResourceType.Work)
                 {
                     WorkCalendar cal = res.Calendar;
                     // A resource calendar counts as personal when it is based on a calendar other
@@ -277,7 +277,7 @@ namespace QUAVANIA.Views.Gantt.Data
             foreach (IReservation reservation in Reservations)
             {
                 SchedulingResource res = (SchedulingResource) reservation.Resource;
-                if (res.Type == SchedulingResourceType.Labor)
+                if (res.Type == ResourceType.Work)
                 {
                     WorkCalendar cal = res.Calendar;
                     if (cal != null && (!ReferenceEquals(cal.BaseCalendar,GanttModel.Calendar) ||
@@ -321,7 +321,7 @@ namespace QUAVANIA.Views.Gantt.Data
             foreach (IReservation reservation in Reservations)
             {
                 SchedulingResource res = (SchedulingResource) reservation.Resource;
-                if (res.Type == SchedulingResourceType.Labor)
+                if (res.Type == ResourceType.Work)
                 {
                     WorkCalendar cal = res.Calendar;
                     if (cal != null &&
@@ -378,7 +378,7 @@ namespace QUAVANIA.Views.Gantt.Data
             foreach (IReservation reservation in Reservations)
             {
                 SchedulingResource res = (SchedulingResource) reservation.Resource;
-                if (res.Type == SchedulingResourceType.Labor)
+                if (res.Type == ResourceType.Work)
                 {
                     WorkCalendar cal = res.Calendar;
                     if (cal != null && 

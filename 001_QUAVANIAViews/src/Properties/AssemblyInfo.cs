@@ -1,0 +1,4 @@
+using System.Runtime.CompilerServices;
+
+// The tests reach the internal expression and scheduling classes.
+[assembly: InternalsVisibleTo("QUAVANIA.Views.Tests")]

@@ -1,0 +1,8 @@
+namespace QUAVANIA.Views.Internal.Expressions
+{
+    using System;
+
+    internal class Expression
+    {
+    }
+}
