@@ -262,7 +262,7 @@ namespace QUAVANIA.Views.Gantt.Data
                     {
                         switch (type)
                         {
-                            case ConstraintType.FinishToStart:
+                            case ConstraintType.StartToStart:
                                 newStart = constraint.AddLag(pred.LateStart);
                                 newStart = isMilestone ? newStart : a.NextWorkingTime(newStart);
                                 if (newStart > start)
@@ -275,7 +275,7 @@ namespace QUAVANIA.Views.Gantt.Data
                                     finish = newFinish;
                                 }
                                 break;
-                            case ConstraintType.StartToStart:
+                            case ConstraintType.StartToEnd:
                                 newStart = constraint.AddLag(pred.LateStart);
                                 finish = TimeUtil.Max(finish, newStart);
                                 // For start-to-start and start-to-finish the linked date bounds
@@ -283,7 +283,7 @@ namespace QUAVANIA.Views.Gantt.Data
                                 // it.
                                 start = TimeUtil.Max(start, a.RemoveWorkDuration(newStart, a.Duration));
                                 break;
-                            case ConstraintType.FinishToFinish:
+                            case ConstraintType.EndToStart:
                                 // The lag is added only when it is non-zero.
                                 newFinish = (constraint.Lag != 0) ? constraint.AddLag(pred.LateFinish) : pred.LateFinish;
                                 newFinish = isMilestone ? newFinish : a.NextWorkingTime(newFinish);
@@ -297,7 +297,7 @@ namespace QUAVANIA.Views.Gantt.Data
                                     finish = newFinish;
                                 }
                                 break;
-                            case ConstraintType.StartToFinish:
+                            case ConstraintType.EndToEnd:
                                 newFinish = constraint.AddLag(pred.LateFinish);
                                 finish = TimeUtil.Max(finish, newFinish);
                                 start = TimeUtil.Max(start, a.RemoveWorkDuration(newFinish, a.Duration));
@@ -308,18 +308,18 @@ namespace QUAVANIA.Views.Gantt.Data
                     {
                         switch (type)
                         {
-                            case ConstraintType.FinishToStart:
+                            case ConstraintType.StartToStart:
                                 newStart = constraint.AddLag(pred.LeveledEarlyStart);
                                 newStart = isMilestone ? newStart : a.NextWorkingTime(newStart);
                                 start = TimeUtil.Max(start, newStart);
                                 finish = TimeUtil.Max(finish, a.AddWorkDuration(newStart, a.Duration) );
                                 break;
-                            case ConstraintType.StartToStart:
+                            case ConstraintType.StartToEnd:
                                 newStart = constraint.AddLag(pred.LeveledEarlyStart);
                                 finish = TimeUtil.Max(finish, newStart);
                                 start = TimeUtil.Max(start, a.RemoveWorkDuration(newStart, a.Duration));
                                 break;
-                            case ConstraintType.FinishToFinish:
+                            case ConstraintType.EndToStart:
                                 newStart = (constraint.Lag != 0) ? constraint.AddLag(pred.EarlyFinish) : pred.EarlyFinish;
                                 newStart = isMilestone ? newStart : a.NextWorkingTime(newStart);
                                 if (newStart > start)
@@ -332,7 +332,7 @@ namespace QUAVANIA.Views.Gantt.Data
                                     finish = newStart;
                                 }
                                 break;
-                            case ConstraintType.StartToFinish:
+                            case ConstraintType.EndToEnd:
                                 newStart = constraint.AddLag(pred.EarlyFinish);
                                 finish = TimeUtil.Max(finish, newStart);
                                 start = TimeUtil.Max(start, a.RemoveWorkDuration(newStart, a.Duration));
@@ -463,7 +463,7 @@ namespace QUAVANIA.Views.Gantt.Data
                         ComputeLateFinish(succ);
                         switch(type)
                         {
-                            case ConstraintType.FinishToStart:
+                            case ConstraintType.StartToStart:
                                 // Successor dates are the pre-leveling late dates, so leveling
                                 // delays do not shrink this activity's late window.
                                 end = constraint.RemoveLag(succ.PreLevelLateStart);
@@ -471,19 +471,19 @@ namespace QUAVANIA.Views.Gantt.Data
                                 newStart = TimeUtil.Min(newStart, end);
                                 newFinish = TimeUtil.Min(newFinish, a.AddWorkDuration(end, a.Duration));
                                 break;
-                            case ConstraintType.StartToStart:
+                            case ConstraintType.StartToEnd:
                                 end = constraint.RemoveLag(succ.PreLevelLateFinish);
                                 end = noDuration ? end : a.PreviousWorkingTime(end);
                                 newStart = TimeUtil.Min(newStart, end);
                                 newFinish = TimeUtil.Min(newFinish, a.AddWorkDuration(end, a.Duration));
                                 break;
-                            case ConstraintType.FinishToFinish:
+                            case ConstraintType.EndToStart:
                                 end = constraint.RemoveLag(succ.PreLevelLateStart);
                                 end = noDuration ? end : a.PreviousWorkingTime(end);
                                 newFinish = TimeUtil.Min(newFinish, end);
                                 newStart = TimeUtil.Min(newStart, a.RemoveWorkDuration(end, a.Duration));
                                 break;
-                            case ConstraintType.StartToFinish:
+                            case ConstraintType.EndToEnd:
                                 end = constraint.RemoveLag(succ.PreLevelLateFinish);
                                 newStart = TimeUtil.Min(newStart, end);
                                 newFinish = TimeUtil.Min(newFinish, a.RemoveWorkDuration(end, a.Duration));
@@ -625,16 +625,16 @@ namespace QUAVANIA.Views.Gantt.Data
                 SchedulingActivity succ = (SchedulingActivity)constraint.ToActivity;
                 switch(constraint.Type)
                 {
-                    case ConstraintType.FinishToStart:
+                    case ConstraintType.StartToStart:
                         freeSlack = TimeUtil.Min(freeSlack, Calendar.WorkBetween(constraint.AddLag(a.EarlyStart), succ.LeveledEarlyStart));
                         break;
-                    case ConstraintType.StartToStart:
+                    case ConstraintType.StartToEnd:
                         freeSlack = TimeUtil.Min(freeSlack, Calendar.WorkBetween(constraint.AddLag(a.LeveledEarlyStart), succ.EarlyFinish));
                         break;
-                    case ConstraintType.FinishToFinish:
+                    case ConstraintType.EndToStart:
                         freeSlack = TimeUtil.Min(freeSlack, Calendar.WorkBetween(constraint.AddLag(a.EarlyFinish), succ.LeveledEarlyStart));
                         break;
-                    case ConstraintType.StartToFinish:
+                    case ConstraintType.EndToEnd:
                         freeSlack = TimeUtil.Min(freeSlack, Calendar.WorkBetween(constraint.AddLag(a.EarlyFinish), succ.EarlyFinish));
                         break;
                 }
