@@ -108,5 +108,37 @@ namespace QUAVANIA.Views.Tests
             Assert.NotEqual(TimeSpan.Zero, later.LevelingDelay);
             Assert.Equal(1.0f, progress[progress.Count - 1]);
         }
+
+        [Fact]
+        public void ChangesToLinksAndDurationsReschedule()
+        {
+            ProjectSchedulingModel model = NewModel();
+            model.BeginScheduleSession();
+            SchedulingActivity a = Task(model, "A", 8);
+            SchedulingActivity b = Task(model, "B", 8);
+            SchedulingConstraint link = (SchedulingConstraint)model.NewConstraint(a, b, ConstraintType.EndToStart);
+            model.Constraints.Add(link);
+            model.EndScheduleSession();
+            Assert.Equal(Monday.AddDays(1).AddHours(8), b.StartTime);
+
+            // A lag of one working day (stored in tenths of a minute) skips the weekend too.
+            a.Duration = TimeSpan.FromHours(32);
+            link.Lag = 4800;
+            Assert.Equal(Monday.AddDays(7).AddHours(8), b.StartTime);
+
+            link.Type = ConstraintType.StartToStart;
+            Assert.Equal(Monday.AddDays(1).AddHours(8), b.StartTime);
+
+            // Half of A's 32 hours, on the calendar.
+            link.LagFormat = LagFormat.Percentage;
+            link.Lag = 50;
+            Assert.Equal(Monday.AddDays(2).AddHours(8), b.StartTime);
+
+            // A note on a link does not schedule again.
+            int runs = 0;
+            model.BeginSchedule += (s, e) => runs++;
+            link.Info = "note";
+            Assert.Equal(0, runs);
+        }
     }
 }
