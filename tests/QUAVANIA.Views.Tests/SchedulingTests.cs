@@ -140,5 +140,20 @@ namespace QUAVANIA.Views.Tests
             link.Info = "note";
             Assert.Equal(0, runs);
         }
+
+        [Fact]
+        public void ActivityCalendarRulesItsDatesAcrossMidnight()
+        {
+            ProjectSchedulingModel model = NewModel();
+            WorkCalendar nights = model.BaseCalendars[1];
+            Assert.Equal("Night Shift", nights.CalendarName);
+            SchedulingActivity a = Task(model, "A", 8);
+            a.Calendar = nights;
+            model.Schedule();
+            // Monday 23:00-24:00, then Tuesday 0:00-3:00 and 4:00-8:00.
+            Assert.Equal(Monday.AddHours(23), a.StartTime);
+            Assert.Equal(Monday.AddDays(1).AddHours(8), a.EndTime);
+            Assert.Equal(TimeSpan.FromHours(8), nights.WorkBetween(Monday, Monday.AddDays(1).AddHours(9)));
+        }
     }
 }
