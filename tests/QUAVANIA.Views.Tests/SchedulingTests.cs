@@ -155,5 +155,28 @@ namespace QUAVANIA.Views.Tests
             Assert.Equal(Monday.AddDays(1).AddHours(8), a.EndTime);
             Assert.Equal(TimeSpan.FromHours(8), nights.WorkBetween(Monday, Monday.AddDays(1).AddHours(9)));
         }
+
+        [Theory]
+        [InlineData(ActivityConstraintType.AsSoonAsPossible, 0, 0)]
+        [InlineData(ActivityConstraintType.AsLateAsPossible, 0, 4)]
+        [InlineData(ActivityConstraintType.StartNoEarlierThan, 8, 2)]
+        [InlineData(ActivityConstraintType.StartNoLaterThan, 8, 0)]
+        [InlineData(ActivityConstraintType.StartOn, 8, 2)]
+        [InlineData(ActivityConstraintType.FinishNoEarlierThan, 17, 2)]
+        [InlineData(ActivityConstraintType.FinishNoLaterThan, 17, 0)]
+        [InlineData(ActivityConstraintType.FinishOn, 17, 2)]
+        public void EachActivityConstraintTypePlacesTheActivity(ActivityConstraintType type, int constraintHour, int startDay)
+        {
+            ProjectSchedulingModel model = NewModel();
+            model.BeginScheduleSession();
+            Task(model, "Whole week", 40);
+            SchedulingActivity a = Task(model, "A", 8);
+            // Wednesday, at the hour given.
+            a.ConstraintDate = Monday.AddDays(2).AddHours(constraintHour);
+            a.Constraint = type;
+            model.EndScheduleSession();
+            Assert.Equal(Monday.AddDays(startDay).AddHours(8), a.StartTime);
+            Assert.Equal(Monday.AddDays(startDay).AddHours(17), a.EndTime);
+        }
     }
 }
