@@ -119,6 +119,13 @@ namespace QUAVANIA.Views.Tests
             Assert.Equal(1f, ds.Activities[0].WorkComplete);
             Assert.Equal("Иван", ds.Resources[0].Name);
             Assert.Equal(1, ds.Reservations.Rows.Count);
+
+            // A deleted row removes its item from the model on the next Update.
+            ds.AcceptChanges();
+            ds.Reservations[0].Delete();
+            adapter.Update(ds);
+            Assert.Null(model.FindReservation("A1", "R1"));
+            Assert.Equal(0, model.FindActivity("A1").Reservations.Count);
         }
     }
 }
