@@ -1,0 +1,132 @@
+-- Allabex: schema and seed data of the application's PostgreSQL database.
+-- Loaded into an empty database (UTF8) by start.sh and by the tests.
+-- The seed holds NO licence: the licence table stays empty, so RegController.Connect
+-- with DatabaseController.CheckLicenseDate refuses every connection until a licence
+-- date is written into it.
+
+-- Complexes (modules) of the application; bit = bit number in users.complex_mask.
+CREATE TABLE complexes (
+    bit integer PRIMARY KEY CHECK (bit BETWEEN 0 AND 30),
+    name text NOT NULL UNIQUE,
+    client text NOT NULL DEFAULT 'web'          -- client kind: 'web' or 'win'
+);
+
+-- Users; passwords are kept as the hex SHA-256 of their UTF-8 text.
+CREATE TABLE users (
+    login text PRIMARY KEY,
+    password_hash text NOT NULL,
+    user_type integer NOT NULL DEFAULT 0,        -- UserTypes: 0 user, 1 administrator
+    complex_mask integer NOT NULL DEFAULT 0,     -- complexes the user may choose
+    psw_can_change boolean NOT NULL DEFAULT true,
+    psw_need_change boolean NOT NULL DEFAULT false,
+    psw_expires date,                            -- NULL: the password does not expire
+    org integer,                                 -- the user's organisation (Revizor)
+    region integer,                              -- the user's region (Revizor)
+    is_financ boolean NOT NULL DEFAULT false     -- the user works with financing (Revizor)
+);
+
+-- Registered sessions: a row per user and work place after SetComplex,
+-- marked connected by Connect, removed by Disconnect.
+CREATE TABLE reg (
+    user_name text NOT NULL REFERENCES users(login) ON DELETE CASCADE,
+    client_id text NOT NULL DEFAULT '',
+    app_name text NOT NULL DEFAULT '',
+    complex_mask integer NOT NULL,
+    complex_name text NOT NULL,
+    client text NOT NULL,
+    registered timestamp NOT NULL DEFAULT now(),
+    connected timestamp,
+    PRIMARY KEY (user_name, client_id, app_name)
+);
+
+-- Settings of the database: PSW_MIN_LENGTH, PSW_MAX_AGE (days, 0 = no expiry), DB_VERSION.
+CREATE TABLE settings (
+    name text PRIMARY KEY,
+    value text
+);
+
+-- Licence of the database: the last day the complexes may be used.
+CREATE TABLE license (
+    license_date date NOT NULL
+);
+
+-- Project class (initialisation object) of each complex.
+CREATE TABLE project_class (
+    complex_name text PRIMARY KEY REFERENCES complexes(name),
+    name text NOT NULL,
+    version text,
+    email text,
+    main_menu_query text,                        -- code of the main menu root in objects
+    object_init_method text,                     -- start-up plug-in of the Windows client
+    object_init_method_web text                  -- start-up plug-in of the web client
+);
+
+-- Objects tree: navigator, main menu, toolbar and context menu items.
+CREATE TABLE objects (
+    link serial PRIMARY KEY,
+    rel_id integer REFERENCES objects(link) ON DELETE CASCADE,
+    code text NOT NULL,
+    name text,
+    image text,
+    selected_image text,
+    plugin_name text,
+    plugin_name_web text,
+    link_var text,
+    hot_key text,
+    node_type integer NOT NULL DEFAULT 0,        -- NodeType: 0 folder, 1 object, 2 toolbar button, 3 context menu item
+    node_style integer NOT NULL DEFAULT 0,       -- UINodeStyle
+    mask integer NOT NULL DEFAULT 0,             -- ViewMask
+    access_base integer NOT NULL DEFAULT 1,      -- access when the user has no own row in user_access
+    ord integer NOT NULL DEFAULT 0
+);
+CREATE INDEX objects_rel_id ON objects(rel_id);
+CREATE INDEX objects_code ON objects(code);
+
+-- Access of a user to an object (0 = no access).
+CREATE TABLE user_access (
+    login text NOT NULL REFERENCES users(login) ON DELETE CASCADE,
+    link integer NOT NULL REFERENCES objects(link) ON DELETE CASCADE,
+    access integer NOT NULL,
+    PRIMARY KEY (login, link)
+);
+
+-- Personal settings of the users (grid and toolbar settings, ...) as XML;
+-- a row with NULL data is a profile folder.
+CREATE TABLE profile (
+    login text NOT NULL,
+    key text NOT NULL,
+    data text,
+    PRIMARY KEY (login, key)
+);
+
+-- Seed data: one complex, one user (admin / admin), the objects tree. No licence.
+INSERT INTO settings (name, value) VALUES
+    ('PSW_MIN_LENGTH', '5'),
+    ('PSW_MAX_AGE', '0'),
+    ('DB_VERSION', '1.0');
+
+INSERT INTO complexes (bit, name, client) VALUES (0, 'Ревизор', 'web');
+
+INSERT INTO users (login, password_hash, user_type, complex_mask)
+VALUES ('admin', encode(sha256(convert_to('admin', 'UTF8')), 'hex'), 1, 1);
+
+INSERT INTO project_class (complex_name, name, version, email, main_menu_query, object_init_method, object_init_method_web)
+VALUES ('Ревизор', 'Ревизор', '1.0', 'support@allabex.ru', 'MAINMENU',
+        'Allabex.Revizor.WebPlugins.RKSStartUpPlugin', 'Allabex.Revizor.WebPlugins.RKSStartUpPlugin');
+
+INSERT INTO objects (link, rel_id, code, name, image, plugin_name, plugin_name_web, node_type, node_style, ord) VALUES
+    (1, NULL, 'NAVIGATOR', 'Навигатор', NULL, NULL, NULL, 0, 0, 0),
+    (2, 1, 'REVIZ', 'Ревизии', 'folder', NULL, NULL, 0, 0, 1),
+    (3, 2, 'REVIZ_LIST', 'Список ревизий', 'reviz', 'RevizList', 'RevizList.aspx@LINK@CODE@TITLE', 1, 0, 1),
+    (4, 1, 'DICTIONARY', 'Справочники', 'folder', NULL, NULL, 0, 0, 2),
+    (5, 4, 'DICTIONARY_SORG', 'Организации', 'dictionary', 'Dictionary', 'Dictionary_Data.aspx@LINK@CODE@TITLE', 1, 0, 1),
+    (6, 4, 'DICTIONARY_SPERSON', 'Сотрудники', 'dictionary', 'Dictionary', 'Dictionary_Data.aspx@LINK@CODE@TITLE', 1, 0, 2),
+    (7, 5, 'SETTINGS_SORG', 'Свойства', 'settings', 'Settings', 'SettingsEdit.aspx@CODE', 3, 0, 1),
+    (10, NULL, 'MAINMENU', 'Главное меню', NULL, NULL, NULL, 0, 0, 0),
+    (11, 10, 'MENU_SERVICE', 'Сервис', 'service', NULL, NULL, 0, 1, 1),
+    (12, 11, 'MENU_SETTINGS', 'Свойства объектов', 'settings', 'Settings', 'Settings.aspx', 2, 1, 1),
+    (13, 11, 'MENU_TOOLBAR', 'Настройка панели инструментов', 'toolbar', 'ToolbarSettings', 'ToolbarSettings.aspx', 2, 1, 2),
+    (14, 11, 'MENU_PASSWORD', 'Сменить пароль', 'password', 'ChangePassword', 'ChangePassword.aspx', 2, 1, 3),
+    (15, 10, 'MENU_HELP', 'Справка', 'help', NULL, NULL, 0, 1, 2),
+    (16, 15, 'MENU_ABOUT', 'О программе', 'about', 'About', 'About.aspx', 2, 1, 1);
+SELECT setval('objects_link_seq', (SELECT max(link) FROM objects));

@@ -1,0 +1,53 @@
+using System;
+using System.Data;
+using Allabex.Core.Data;
+using Allabex.Core.Exceptions;
+using Allabex.Core.Logging;
+using Allabex.Revizor.Misc;
+
+namespace Allabex.Revizor.DomainControllers
+{
+    /// <summary>
+    /// Проверки и данные базы данных комплекса "Ревизор".
+    /// </summary>
+    public static class DatabaseController
+    {
+        /// <summary>
+        /// Проверка лицензии после подключения (RegController.AfterConnect): база данных должна
+        /// хранить дату лицензии не раньше сегодняшней, иначе подключение отменяется.
+        /// </summary>
+        public static void CheckLicenseDate(ConnectionSettings settings)
+        {
+            var licenseDate = DataAccess.ExecuteScalar("SELECT max(license_date) FROM license");
+            if (licenseDate == null || Convert.ToDateTime(licenseDate).Date < DateTime.Today)
+            {
+                Loggers.Main.ErrorFormat("Нет действующей лицензии. Дата лицензии: {0}", licenseDate ?? "не задана");
+                throw new AuthorizationException("Нет действующей лицензии на работу с комплексом: срок действия лицензии истек или лицензия не задана. Обратитесь к разработчику.", null);
+            }
+        }
+
+        /// <summary>
+        /// Заполняет пользовательские данные (организация, регион, работа с финансированием)
+        /// текущего пользователя.
+        /// </summary>
+        public static void StoreUserData()
+        {
+            var settings = ConnectionSettings.Current;
+            if (settings == null)
+            {
+                throw new InvalidOperationException("Пользователь не зарегистрирован");
+            }
+            var table = DataAccess.Fill("SELECT org, region, is_financ FROM users WHERE login = @login",
+                DataAccess.Param("login", settings.UserName));
+            if (table.Rows.Count == 0)
+            {
+                throw new IncorrectSqlResultException(string.Format("Пользователь {0} не найден", settings.UserName));
+            }
+            DataRow row = table.Rows[0];
+            User.Store(settings.UserName,
+                       row["org"] == DBNull.Value ? (int?)null : Convert.ToInt32(row["org"]),
+                       row["region"] == DBNull.Value ? (int?)null : Convert.ToInt32(row["region"]),
+                       (bool)row["is_financ"]);
+        }
+    }
+}
