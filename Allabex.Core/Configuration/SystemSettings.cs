@@ -97,7 +97,7 @@ namespace Allabex.Core.Configuration
         private static T GetEnum<T>(string key, T defaultValue) where T : struct
         {
             T value;
-            return Enum.TryParse(ConfigurationManager.AppSettings[key], true, out value) ? value : defaultValue;
+            return System.Enum.TryParse(ConfigurationManager.AppSettings[key], true, out value) ? value : defaultValue;
         }
     }
 }

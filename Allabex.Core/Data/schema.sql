@@ -61,10 +61,12 @@ CREATE TABLE project_class (
     object_init_method_web text                  -- start-up plug-in of the web client
 );
 
--- Objects tree: navigator, main menu, toolbar and context menu items.
+-- Objects tree: navigator (root NAVIGATOR), main menu (root named by
+-- project_class.main_menu_query), toolbar buttons and context menu items of the objects.
 CREATE TABLE objects (
     link serial PRIMARY KEY,
-    rel_id integer REFERENCES objects(link) ON DELETE CASCADE,
+    parent_link integer REFERENCES objects(link) ON DELETE CASCADE,
+    rel_id integer REFERENCES objects(link) ON DELETE SET NULL,   -- the object this one redirects to
     code text NOT NULL,
     name text,
     image text,
@@ -79,7 +81,7 @@ CREATE TABLE objects (
     access_base integer NOT NULL DEFAULT 1,      -- access when the user has no own row in user_access
     ord integer NOT NULL DEFAULT 0
 );
-CREATE INDEX objects_rel_id ON objects(rel_id);
+CREATE INDEX objects_parent_link ON objects(parent_link);
 CREATE INDEX objects_code ON objects(code);
 
 -- Access of a user to an object (0 = no access).
@@ -114,7 +116,7 @@ INSERT INTO project_class (complex_name, name, version, email, main_menu_query, 
 VALUES ('Ревизор', 'Ревизор', '1.0', 'support@allabex.ru', 'MAINMENU',
         'Allabex.Revizor.WebPlugins.RKSStartUpPlugin', 'Allabex.Revizor.WebPlugins.RKSStartUpPlugin');
 
-INSERT INTO objects (link, rel_id, code, name, image, plugin_name, plugin_name_web, node_type, node_style, ord) VALUES
+INSERT INTO objects (link, parent_link, code, name, image, plugin_name, plugin_name_web, node_type, node_style, ord) VALUES
     (1, NULL, 'NAVIGATOR', 'Навигатор', NULL, NULL, NULL, 0, 0, 0),
     (2, 1, 'REVIZ', 'Ревизии', 'folder', NULL, NULL, 0, 0, 1),
     (3, 2, 'REVIZ_LIST', 'Список ревизий', 'reviz', 'RevizList', 'RevizList.aspx@LINK@CODE@TITLE', 1, 0, 1),

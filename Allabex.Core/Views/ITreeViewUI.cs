@@ -1,0 +1,9 @@
+namespace Allabex.Core.Views
+{
+    /// <summary>
+    /// Представление дерева, к которому относится контекстное меню.
+    /// </summary>
+    public interface ITreeViewUI
+    {
+    }
+}

@@ -1,0 +1,9 @@
+using System;
+
+namespace Allabex.Core.Views
+{
+    /// <summary>
+    /// Запрос представления к контроллеру.
+    /// </summary>
+    public delegate void ViewEH(object sender, EventArgs e);
+}
