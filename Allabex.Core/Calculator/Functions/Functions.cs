@@ -1,0 +1,9 @@
+namespace Allabex.Core.Calculator.Functions
+{
+    /// <summary>
+    /// Общие функции калькулятора выражений.
+    /// </summary>
+    public static class Functions
+    {
+    }
+}
