@@ -14,6 +14,7 @@ CREATE TABLE complexes (
 -- Users; passwords are kept as the hex SHA-256 of their UTF-8 text.
 CREATE TABLE users (
     login text PRIMARY KEY,
+    id serial NOT NULL UNIQUE,                   -- user number in the object settings
     password_hash text NOT NULL,
     user_type integer NOT NULL DEFAULT 0,        -- UserTypes: 0 user, 1 administrator
     complex_mask integer NOT NULL DEFAULT 0,     -- complexes the user may choose
@@ -101,6 +102,40 @@ CREATE TABLE profile (
     PRIMARY KEY (login, key)
 );
 
+-- Properties of the objects (object settings): the definitions ...
+CREATE TABLE obj_properties (
+    obj_code text NOT NULL,
+    code text NOT NULL,
+    category text NOT NULL,
+    name text NOT NULL,
+    data_type text NOT NULL,                     -- STRING, INT, BIT, DATETIME, CASE, COMBO, MCASE, REFER, ...
+    type_name text,                              -- type converter of the property editor
+    ext_value text,                              -- choices of CASE/COMBO/MCASE: "code=text;code=text"
+    default_value text,
+    ord integer NOT NULL DEFAULT 0,
+    PRIMARY KEY (obj_code, code)
+);
+
+-- ... their values: user_id 0 holds the value common to all users.
+CREATE TABLE obj_property_values (
+    obj_code text NOT NULL,
+    prop_code text NOT NULL,
+    user_id integer NOT NULL DEFAULT 0,
+    value text,
+    PRIMARY KEY (obj_code, prop_code, user_id),
+    FOREIGN KEY (obj_code, prop_code) REFERENCES obj_properties(obj_code, code) ON DELETE CASCADE
+);
+
+-- ... and the dictionary records a REFER property refers to.
+CREATE TABLE obj_property_refer (
+    obj_code text NOT NULL,
+    prop_code text NOT NULL,
+    user_id integer NOT NULL DEFAULT 0,
+    dict_code text NOT NULL,
+    link integer NOT NULL,
+    PRIMARY KEY (obj_code, prop_code, user_id, link)
+);
+
 -- Seed data: one complex, one user (admin / admin), the objects tree. No licence.
 INSERT INTO settings (name, value) VALUES
     ('PSW_MIN_LENGTH', '5'),
@@ -132,3 +167,8 @@ INSERT INTO objects (link, parent_link, code, name, image, plugin_name, plugin_n
     (15, 10, 'MENU_HELP', 'Справка', 'help', NULL, NULL, 0, 1, 2),
     (16, 15, 'MENU_ABOUT', 'О программе', 'about', 'About', 'About.aspx', 2, 1, 1);
 SELECT setval('objects_link_seq', (SELECT max(link) FROM objects));
+
+INSERT INTO obj_properties (obj_code, code, category, name, data_type, ext_value, default_value, ord) VALUES
+    ('DICTIONARY_SORG', 'PAGE_SIZE', 'Вид', 'Строк на странице', 'INT', NULL, '50', 1),
+    ('DICTIONARY_SORG', 'SHOW_DELETED', 'Вид', 'Показывать удаленные', 'BIT', NULL, '0', 2),
+    ('DICTIONARY_SORG', 'SORT', 'Вид', 'Сортировка', 'CASE', 'CODE=По коду;NAME=По наименованию', 'NAME', 3);

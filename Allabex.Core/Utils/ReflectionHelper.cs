@@ -41,13 +41,29 @@ namespace Allabex.Core.Utils
         }
 
         /// <summary>
-        /// Тип по имени ("Пространство.Класс" или "Пространство.Класс, Сборка"); null, если не найден.
+        /// Тип по имени ("Пространство.Класс", "Пространство.Класс, Сборка" или
+        /// "Пространство.Класс@путь\к\сборке.dll" от папки приложения); null, если не найден.
         /// </summary>
         public static Type GetType(string typeName)
         {
             if (string.IsNullOrEmpty(typeName))
             {
                 return null;
+            }
+            var at = typeName.IndexOf('@');
+            if (at >= 0)
+            {
+                var file = Path.Combine(AppDomain.CurrentDomain.BaseDirectory,
+                                        typeName.Substring(at + 1).Replace('\\', Path.DirectorySeparatorChar));
+                typeName = typeName.Substring(0, at);
+                if (File.Exists(file))
+                {
+                    var found = Assembly.LoadFrom(file).GetType(typeName, false);
+                    if (found != null)
+                    {
+                        return found;
+                    }
+                }
             }
             var type = Type.GetType(typeName, false);
             if (type != null)
