@@ -136,6 +136,13 @@ CREATE TABLE obj_property_refer (
     PRIMARY KEY (obj_code, prop_code, user_id, link)
 );
 
+-- Working-days calendar: the type of each day of the saved years
+-- (Year.DayType: 0 working day, 1 non-working day, 2 holiday).
+CREATE TABLE calendar (
+    day date PRIMARY KEY,
+    day_type integer NOT NULL
+);
+
 -- Seed data: one complex, one user (admin / admin), the objects tree. No licence.
 INSERT INTO settings (name, value) VALUES
     ('PSW_MIN_LENGTH', '5'),

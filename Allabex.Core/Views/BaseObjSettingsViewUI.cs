@@ -6,6 +6,7 @@ using Allabex.Core.DomainObjects;
 using Allabex.Core.DomainObjects.Nodes;
 using Allabex.Core.DomainObjects.Settings;
 using Allabex.Core.Nodes;
+using Allabex.Core.Views.EventHandlers;
 
 namespace Allabex.Core.Views
 {

@@ -8,6 +8,7 @@ using Allabex.Core.DomainObjects.Nodes;
 using Allabex.Core.DomainObjects.Settings;
 using Allabex.Core.Nodes;
 using Allabex.Core.Views;
+using Allabex.Core.Views.EventHandlers;
 using Xunit;
 
 namespace Allabex.Core.Tests

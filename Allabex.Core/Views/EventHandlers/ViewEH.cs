@@ -1,6 +1,6 @@
 using System;
 
-namespace Allabex.Core.Views
+namespace Allabex.Core.Views.EventHandlers
 {
     /// <summary>
     /// Запрос представления к контроллеру.

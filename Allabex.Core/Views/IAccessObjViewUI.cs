@@ -1,0 +1,9 @@
+namespace Allabex.Core.Views
+{
+    /// <summary>
+    /// Представление прав доступа к объектам.
+    /// </summary>
+    public interface IAccessObjViewUI
+    {
+    }
+}
