@@ -12,7 +12,6 @@ namespace Allabex.Core.Data
     {
         private const string SESSION_KEY = "UserSession";
 
-        [NonSerialized]
         private static ConnectionSettings m_current;
 
         /// <summary>
@@ -49,18 +48,22 @@ namespace Allabex.Core.Data
             get
             {
                 var context = HttpContext.Current;
-                if (context != null && context.Session != null)
+                if (context != null)
                 {
-                    return context.Session[SESSION_KEY] as ConnectionSettings;
+                    return context.Session != null ? context.Session[SESSION_KEY] as ConnectionSettings : null;
                 }
                 return m_current;
             }
             set
             {
                 var context = HttpContext.Current;
-                if (context != null && context.Session != null)
+                if (context != null)
                 {
-                    context.Session[SESSION_KEY] = value;
+                    if (context.Session != null)
+                    {
+                        context.Session[SESSION_KEY] = value;
+                    }
+                    return;
                 }
                 m_current = value;
             }

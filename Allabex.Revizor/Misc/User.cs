@@ -27,18 +27,22 @@ namespace Allabex.Revizor.Misc
             get
             {
                 var context = HttpContext.Current;
-                if (context != null && context.Session != null)
+                if (context != null)
                 {
-                    return context.Session[SESSION_KEY] as UserData;
+                    return context.Session != null ? context.Session[SESSION_KEY] as UserData : null;
                 }
                 return m_data;
             }
             set
             {
                 var context = HttpContext.Current;
-                if (context != null && context.Session != null)
+                if (context != null)
                 {
-                    context.Session[SESSION_KEY] = value;
+                    if (context.Session != null)
+                    {
+                        context.Session[SESSION_KEY] = value;
+                    }
+                    return;
                 }
                 m_data = value;
             }
