@@ -286,7 +286,7 @@ namespace Reload
                 StaticVariables.AppPath = m_transferParams.AppPath.Replace("*", " ");
 
                 // задание пути для архивирования
-                if (StaticVariables.AppPath.IndexOf("\\" + StaticVariables.ArchiveName) != -1)
+                if (StaticVariables.AppPath.IndexOf(Path.DirectorySeparatorChar + StaticVariables.ArchiveName) != -1)
                 {
                     m_startApp = AdminToolsEnum.StartApp.Archive;
                 }
@@ -419,7 +419,7 @@ namespace Reload
             var listDirReplace = new List<string>();
             foreach (var l in listDir)
             {
-                listDirReplace.Add(l.Replace(StaticVariables.AppPathUpdateTemp + "\\", ""));
+                listDirReplace.Add(l.Replace(StaticVariables.AppPathUpdateTemp + Path.DirectorySeparatorChar, ""));
             }
 
             var listDirDelete = new List<string>();
@@ -435,7 +435,7 @@ namespace Reload
             StringBuilder stringError = new StringBuilder();
             foreach (string s in listDir)
             {
-                var name = s.Replace(StaticVariables.AppPathUpdateTemp + "\\", "");
+                var name = s.Replace(StaticVariables.AppPathUpdateTemp + Path.DirectorySeparatorChar, "");
                 // The per-file error strings are concatenated, and any non-empty text means at
                 // least one copy or delete failed.
                 stringError.Append(Functions.CopyOneFile(
@@ -467,7 +467,7 @@ namespace Reload
             int i;
             for (i = 0; i < listAdd.Count; i++)
             {
-                listAdd[i] = listAdd[i].Replace(StaticVariables.AppPathUpdateTemp + "\\", "");
+                listAdd[i] = listAdd[i].Replace(StaticVariables.AppPathUpdateTemp + Path.DirectorySeparatorChar, "");
             }
 
             ArrayList temp = new ArrayList();
@@ -475,7 +475,7 @@ namespace Reload
             temp = Functions.GetFilesDir(StaticVariables.AppPath);
             foreach (var l in temp)
             {
-                firstListDir.Add(l.ToString().Replace(StaticVariables.AppPath + "\\", ""));
+                firstListDir.Add(l.ToString().Replace(StaticVariables.AppPath + Path.DirectorySeparatorChar, ""));
             }
 
             // Files listed as new are those in the update set that were not already in the
@@ -494,7 +494,7 @@ namespace Reload
             {
                 // The prefix is lowercased here, so it is stripped only from paths that are
                 // already in lower case.
-                abso.Add(l.Replace(path.ToLower() + "\\", ""));
+                abso.Add(l.Replace(path.ToLower() + Path.DirectorySeparatorChar, ""));
             }
 
             return abso;
@@ -645,7 +645,7 @@ namespace Reload
                 Version versionmy;
                 foreach (string d in dir)
                 {
-                    versionstring = d.Replace(version + "\\", "");
+                    versionstring = d.Replace(version + Path.DirectorySeparatorChar, "");
                     try
                     {
                         versionmy = new Version(versionstring);
@@ -716,7 +716,7 @@ namespace Reload
             Version versionmy;
             foreach (string d in dir)
             {
-                versionstring = d.Replace(version + "\\", "");
+                versionstring = d.Replace(version + Path.DirectorySeparatorChar, "");
                 try
                 {
                     versionmy = new Version(versionstring);

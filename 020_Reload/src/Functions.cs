@@ -288,7 +288,7 @@ namespace Reload
                         FunHandleForm(2, string.Format("Ошибка при обновлении. Восстановление из архива"));
                     }
                     // не архив
-                    if (StaticVariables.AppPath.IndexOf("\\" + StaticVariables.ArchiveName) == -1)
+                    if (StaticVariables.AppPath.IndexOf(Path.DirectorySeparatorChar + StaticVariables.ArchiveName) == -1)
                     {
                         CopyFile(StaticVariables.Archive, StaticVariables.AppPath, null, Functions.FILE_RECOVERY, true);
                     }
@@ -393,7 +393,7 @@ namespace Reload
                             FunHandleForm(2, string.Format("Ошибка при обновлении. Восстановление из архива"));
                         }
                         // не архив
-                        if (StaticVariables.AppPath.IndexOf("\\" + StaticVariables.ArchiveName) == -1)
+                        if (StaticVariables.AppPath.IndexOf(Path.DirectorySeparatorChar + StaticVariables.ArchiveName) == -1)
                         {
                             CopyFile(StaticVariables.Archive, StaticVariables.AppPath, null, Functions.FILE_RECOVERY, true);
                         }
@@ -480,7 +480,7 @@ namespace Reload
                     {
                         foreach (String str in arrayList)
                         {
-                            if (listfiles[i].ToString().Replace(fromPath + "\\", "") == str)
+                            if (listfiles[i].ToString().Replace(fromPath + Path.DirectorySeparatorChar, "") == str)
                             {
                                 listfiles.Remove(listfiles[i]);
                                 i--;
@@ -763,7 +763,7 @@ namespace Reload
                 {
                     // Archive entries carry full paths. The archive prefix is removed so that each
                     // name is relative to fromPath.
-                    string file = updateFileInfo.Name.Replace(StaticVariables.Archive + "\\", "");
+                    string file = updateFileInfo.Name.Replace(StaticVariables.Archive + Path.DirectorySeparatorChar, "");
                     CopyOneFile(fromPath, toPath, file, true, visible, FILE_ADD);
                 }
             }
@@ -925,7 +925,7 @@ namespace Reload
                         {
                             // The relative part comes from removing sourceName plus a separator,
                             // so sourceName must be given without a trailing separator.
-                            string t = Path.Combine(destName, s.Replace(sourceName + "\\", ""));
+                            string t = Path.Combine(destName, s.Replace(sourceName + Path.DirectorySeparatorChar, ""));
                             if (!Directory.Exists(Path.GetDirectoryName(t)))
                             {
                                 Directory.CreateDirectory(Path.GetDirectoryName(t));
@@ -1211,7 +1211,7 @@ namespace Reload
             string[] dirs = Directory.GetFiles(patharchive, nameverchive);
             foreach (string dir in dirs)
             {
-                versionRead = dir.Replace(patharchive + @"\", "");
+                versionRead = dir.Replace(patharchive + Path.DirectorySeparatorChar, "");
                 // The name after the archive path must parse as a Version. Any other matching file
                 // throws out of the method, because there is no catch here.
                 Version v1 = new Version(versionRead);

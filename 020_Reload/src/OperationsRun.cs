@@ -125,7 +125,7 @@ namespace Reload
                                 foreach (object item2 in patch)
                                 {
                                     m_updateSetXml.Delete.Add(item2.ToString()
-                                        .Replace(StaticVariables.AppPath + @"\", ""));
+                                        .Replace(StaticVariables.AppPath + Path.DirectorySeparatorChar, ""));
                                 }
                             }
                             break;
@@ -138,7 +138,7 @@ namespace Reload
                 foreach (object item2 in patch2)
                 {
                     m_updateSetXml.Delete.Add(item2.ToString()
-                    .Replace(StaticVariables.AppPath + @"\", ""));
+                    .Replace(StaticVariables.AppPath + Path.DirectorySeparatorChar, ""));
                 }
             }
             catch (Exception exp)
@@ -226,7 +226,7 @@ namespace Reload
                 {
                     try
                     {
-                        Version versionTemp = new Version(item.Remove(0, item.LastIndexOf(@"\") + 1) + ".0.0");
+                        Version versionTemp = new Version(item.Remove(0, item.LastIndexOf(Path.DirectorySeparatorChar) + 1) + ".0.0");
                         list.Add(versionTemp);
                     }
                     catch

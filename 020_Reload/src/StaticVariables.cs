@@ -77,9 +77,9 @@ namespace Reload
 
         public static string UserPath { get { return _mUserPath; } set { _mUserPath = value; } }
         /// <summary>
-        /// Strips exactly one trailing backslash, so "C:\Data\" becomes "C:\Data".
+        /// Strips exactly one trailing separator, so "C:\Data\" becomes "C:\Data".
         /// </summary>
-        public static string CommonPath { get { return _mCommonPath; } set { if (value.LastIndexOf("\\") == (value.Length - 1)) _mCommonPath = value.Substring(0, value.Length - 1); else _mCommonPath = value; } }
+        public static string CommonPath { get { return _mCommonPath; } set { if (value.LastIndexOf(Path.DirectorySeparatorChar) == (value.Length - 1)) _mCommonPath = value.Substring(0, value.Length - 1); else _mCommonPath = value; } }
 
         public static string Version { get { return _mVersion; } set { _mVersion = value; } }
         public static string VersionOld { get { return _mVersionold; } set { _mVersionold = value; } }

@@ -13,10 +13,10 @@ namespace Reload.Logging
         #region Fields
 
         /// <summary>
-        /// The leading backslash is the separator, so CommonPath "C:\Data" gives
+        /// The leading separator joins it to CommonPath, so CommonPath "C:\Data" gives
         /// "C:\Data\Update.log".
         /// </summary>
-        private const string LOG_FILE = @"\Update.log";
+        private static readonly string LOG_FILE = System.IO.Path.DirectorySeparatorChar + "Update.log";
 
         private static ILog m_mainLogger;
 

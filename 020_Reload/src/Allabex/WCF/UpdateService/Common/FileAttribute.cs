@@ -11,6 +11,10 @@ namespace Allabex.WCF.UpdateService.Common
         /// </summary>
         Directory,
         File,
-        HiddenDirectory
+        HiddenDirectory,
+        /// <summary>
+        /// Ссылка (symbolic link, junction); walked into like a directory.
+        /// </summary>
+        Link
     }
 }
