@@ -158,6 +158,8 @@ namespace Reload.Tests
 
         public void Dispose()
         {
+            // Loggers.Configure adds an appender each time; drop them so no later test writes here.
+            log4net.LogManager.ResetConfiguration();
             Run("chattr", "-R -i \"" + Root + "\"");
             try { Directory.Delete(Root, true); } catch { }
         }
