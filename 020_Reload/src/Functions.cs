@@ -400,9 +400,8 @@ namespace Reload
 
                         m_countrun++;
 
-                        // The restored program is launched from AppPath, not from the original
-                        // AppName.
-                        RunnerApplication(StaticVariables.AppPath);
+                        // The restored program is launched from AppPath.
+                        RunnerApplication(Path.Combine(StaticVariables.AppPath, StaticVariables.AppNameWithExtension));
                     }
                 }
                 catch (Exception ex)
