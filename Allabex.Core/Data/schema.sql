@@ -179,3 +179,30 @@ INSERT INTO obj_properties (obj_code, code, category, name, data_type, ext_value
     ('DICTIONARY_SORG', 'PAGE_SIZE', 'Вид', 'Строк на странице', 'INT', NULL, '50', 1),
     ('DICTIONARY_SORG', 'SHOW_DELETED', 'Вид', 'Показывать удаленные', 'BIT', NULL, '0', 2),
     ('DICTIONARY_SORG', 'SORT', 'Вид', 'Сортировка', 'CASE', 'CODE=По коду;NAME=По наименованию', 'NAME', 3);
+
+-- ===== Plans of audits and the auto-plan (Allabex.Revizor.DomainControllers.Plan / .AutoCalc, 012_AutoCalcWin) =====
+-- Plans of audits, one per year (PlanListController).
+CREATE TABLE plan_list (
+    link serial PRIMARY KEY,
+    name text NOT NULL,
+    plan_year integer NOT NULL
+);
+
+-- Organisations the auto-plan chooses from: an audit is due every `periodicity` years
+-- after the year of the last one (last_reviz NULL: never audited, always due).
+CREATE TABLE plan_org (
+    link serial PRIMARY KEY,
+    name text NOT NULL,
+    periodicity integer NOT NULL DEFAULT 1 CHECK (periodicity > 0),
+    last_reviz date
+);
+
+-- Audits of a plan: one per organisation; auto = added by the auto-plan (AutoPlanController.Get).
+CREATE TABLE plan_reviz (
+    link serial PRIMARY KEY,
+    plan integer NOT NULL REFERENCES plan_list(link) ON DELETE CASCADE,
+    org integer NOT NULL REFERENCES plan_org(link),
+    auto boolean NOT NULL DEFAULT false,
+    UNIQUE (plan, org)
+);
+-- ===== end of plans and the auto-plan =====
