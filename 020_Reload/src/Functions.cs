@@ -395,7 +395,7 @@ namespace Reload
                         // не архив
                         if (StaticVariables.AppPath.IndexOf(Path.DirectorySeparatorChar + StaticVariables.ArchiveName) == -1)
                         {
-                            CopyFile(StaticVariables.Archive, StaticVariables.AppPath, null, Functions.FILE_RECOVERY, true);
+                            CopyFile(Path.Combine(Path.GetDirectoryName(StaticVariables.Archive), StaticVariables.VersionOld), StaticVariables.AppPath, null, Functions.FILE_RECOVERY, true);
                         }
 
                         m_countrun++;
@@ -1170,7 +1170,8 @@ namespace Reload
         }
 
         /// <summary>
-        /// Same rule as the ArrayList overload, and it also lowercases the caller's lists in place.
+        /// Same rule as the ArrayList overload and it lowercases source in place, but the result
+        /// keeps the desc names as given, because they are used as paths.
         /// </summary>
         public static List<string> CompareLists(List<string> source, List<string> desc)
         {
@@ -1178,15 +1179,11 @@ namespace Reload
             {
                 source[i] = source[i].ToLower();
             }
-            for (int i = 0; i < desc.Count; i++)
-            {
-                desc[i] = desc[i].ToLower();
-            }
             List<string> resultList = new List<string>();
 
             foreach (string x in desc)
             {
-                if (source.IndexOf(x) == -1)
+                if (source.IndexOf(x.ToLower()) == -1)
                 {
                     resultList.Add(x);
                 }

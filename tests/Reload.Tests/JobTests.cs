@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
+using System.Threading;
 using System.Xml;
 using Xunit;
 
@@ -61,6 +62,31 @@ namespace Reload.Tests
                 Assert.Equal("1.0.0.0", node.GetAttribute("AppVersionOld"));
                 // relaunched with -noupdate
                 Assert.Equal("-noupdate\n", tree.WaitRunLog());
+                Assert.Empty(dialogs.Seen);
+            }
+        }
+
+        [Fact]
+        public void Job2_RelaunchedExitsNonZero_PutsOldVersionBack()
+        {
+            using (Tree tree = new Tree())
+            using (DialogCloser dialogs = new DialogCloser())
+            {
+                // Version 1.1 fails a second after it starts, when the new version is archived.
+                tree.Write("common/Update/Temp/TestApp.exe", "#!/bin/sh\necho new >> \"" + tree.RunLog + "\"\nsleep 1\nexit 3\n");
+                Tree.Run("chmod", "+x \"" + tree.P("common/Update/Temp/TestApp.exe") + "\"");
+                Copy copy = tree.Load();
+                List<string> log = new List<string>();
+                copy.EventCopyFile += log.Add;
+
+                copy.Start();
+                for (int i = 0; i < 100 && tree.WaitRunLog() != "new\n-noupdate\n"; i++)
+                    Thread.Sleep(100);
+
+                // the old version is back and was started again
+                Assert.Equal("new\n-noupdate\n", tree.WaitRunLog());
+                Assert.Equal("readme 1.0", tree.Read("app/readme.txt"));
+                Assert.Contains("[Восстановлен] - readme.txt", log);
                 Assert.Empty(dialogs.Seen);
             }
         }

@@ -98,6 +98,21 @@ namespace Reload.Tests
         }
 
         [Fact]
+        public void Update_DeleteList_KeepsCaseOfNames()
+        {
+            // Names on Linux are case-sensitive, so the name must reach the disk as written.
+            using (Tree tree = new Tree(runAppAfterUpdate: false, operations: Tree.Op("Old.Lib", "StartPath", "Delete", "", "")))
+            {
+                tree.Write("app/Old.Lib", "old library");
+                Copy copy = tree.Load();
+
+                copy.Start();
+
+                Assert.False(tree.Exists("app/Old.Lib"));
+            }
+        }
+
+        [Fact]
         public void OperationsFile_Missing_LeavesListsEmpty()
         {
             using (Tree tree = new Tree())
@@ -119,8 +134,7 @@ namespace Reload.Tests
         public void Relaunch_WithoutExe_PutsArchivedVersionBack()
         {
             // The update deletes the program it must relaunch.
-            // (lower case: the delete list is lower-cased, and Linux names are case-sensitive)
-            using (Tree tree = new Tree(operations: Tree.Op("testapp.exe", "StartPath", "Delete", "", ""), appName: "testapp.exe"))
+            using (Tree tree = new Tree(operations: Tree.Op("TestApp.exe", "StartPath", "Delete", "", "")))
             using (DialogCloser dialogs = new DialogCloser())
             {
                 Copy copy = tree.Load();
@@ -130,7 +144,7 @@ namespace Reload.Tests
                 copy.Start();
 
                 Assert.Equal("-noupdate\n", tree.WaitRunLog());
-                Assert.Contains("[Восстановлен] - testapp.exe", log);
+                Assert.Contains("[Восстановлен] - TestApp.exe", log);
                 Assert.Equal("readme 1.0", tree.Read("app/readme.txt"));
                 Assert.Empty(dialogs.Seen);
             }

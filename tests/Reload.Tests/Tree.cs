@@ -147,7 +147,7 @@ namespace Reload.Tests
             Assert.Equal(0, Run("chattr", (locked ? "+i" : "-i") + " \"" + P(relative) + "\""));
         }
 
-        private static int Run(string command, string arguments)
+        public static int Run(string command, string arguments)
         {
             using (System.Diagnostics.Process process = System.Diagnostics.Process.Start(command, arguments))
             {
