@@ -1,0 +1,63 @@
+// Stand-in members of Infragistics.WebUI.Shared.Style (vendor library not available) that the listbar
+// and tab parts call on their styles.
+namespace Infragistics.WebUI.Shared
+{
+	public partial class Style
+	{
+		public new bool IsEmpty()
+		{
+			return base.IsEmpty;
+		}
+
+		// Takes the values set on the source; with overwrite they replace the values set here.
+		public void Merge(System.Web.UI.WebControls.Style source, bool overwrite)
+		{
+			if (source == null)
+				return;
+			if (overwrite)
+				CopyFrom(source);
+			else
+				MergeWith(source);
+		}
+
+		// Marks every set value as changed so it is saved into view state.
+		internal new void SetDirty()
+		{
+			base.SetDirty();
+		}
+	}
+}
+
+namespace Infragistics.WebUI.Shared
+{
+	public partial class Style
+	{
+		private object designerOwner;
+		private string designerProperty;
+
+		public Style(bool trackViewState) : this()
+		{
+			if (trackViewState)
+				((System.Web.UI.IStateManager)this).TrackViewState();
+		}
+
+		// The control and property this style belongs to, told to a forms designer when it changes.
+		internal void SetDesignerOwner(object owner, string propertyName)
+		{
+			designerOwner = owner;
+			designerProperty = propertyName;
+		}
+
+		// Tells a forms designer that a property of the control changed; nothing to do at run time.
+		internal static void UpdateDesigner(object owner, string propertyName)
+		{
+			System.Web.UI.Control control = owner as System.Web.UI.Control;
+			if (control == null || control.Site == null || !control.Site.DesignMode)
+				return;
+			System.ComponentModel.Design.IComponentChangeService changes =
+				control.Site.GetService(typeof(System.ComponentModel.Design.IComponentChangeService)) as System.ComponentModel.Design.IComponentChangeService;
+			if (changes != null)
+				changes.OnComponentChanged(control, System.ComponentModel.TypeDescriptor.GetProperties(control)[propertyName], null, null);
+		}
+	}
+}
