@@ -1,0 +1,858 @@
+// Stand-in for the control vendor's (Infragistics NetAdvantage 10.3) UltraWebGrid control, as the
+// application (parts 008, 034, 035) uses it. Written from the callers in this repo only.
+// It renders its bands, columns and rows as an HTML table, keeps its columns, rows, selection,
+// sorting and page across a postback (view state), and raises the server events the pages handle.
+// Postback protocol of this stand-in: the hidden field named after the grid holds the indexes of
+// the selected rows ("1,3"); an editable cell posts an input named "<grid>$r<row>$<column key>";
+// links post back "sort:<band>:<column>", "click:<row>:<column>" and "page:<index>".
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Collections.Specialized;
+using System.ComponentModel;
+using System.Data;
+using System.Globalization;
+using System.IO;
+using System.Web;
+using System.Web.UI;
+using System.Web.UI.WebControls;
+using System.Xml;
+
+namespace Infragistics.WebUI.UltraWebGrid
+{
+	[ParseChildren(true), PersistChildren(false)]
+	public class UltraWebGrid : WebControl, INamingContainer, IPostBackDataHandler, IPostBackEventHandler
+	{
+		private readonly UltraGridLayout layout;
+		private readonly RowsCollection rows;
+		private bool bound;
+		private readonly List<UltraGridCell> updatedCells = new List<UltraGridCell>();
+		private bool selectionChanged;
+
+		public UltraWebGrid() : base(HtmlTextWriterTag.Div)
+		{
+			layout = new UltraGridLayout(this);
+			rows = new RowsCollection(this);
+		}
+
+		public UltraWebGrid(string id) : this()
+		{
+			ID = id;
+		}
+
+		public event InitializeDataSourceEventHandler InitializeDataSource;
+		public event InitializeLayoutEventHandler InitializeLayout;
+		public event InitializeRowEventHandler InitializeRow;
+		public event UpdateCellEventHandler UpdateCell;
+		public event SortColumnEventHandler SortColumn;
+		public event ClickEventHandler Click;
+		public event SelectedRowsEventHandler SelectedRowsChange;
+		public event ActiveRowChangeEventHandler ActiveRowChange;
+		public event PageIndexChangedEventHandler PageIndexChanged;
+
+		[PersistenceMode(PersistenceMode.InnerProperty)]
+		public UltraGridLayout DisplayLayout { get { return layout; } }
+
+		[PersistenceMode(PersistenceMode.InnerProperty)]
+		public BandsCollection Bands { get { return layout.Bands; } }
+
+		public ColumnsCollection Columns { get { return Bands[0].Columns; } }
+
+		public RowsCollection Rows { get { return rows; } }
+
+		public object DataSource { get; set; }
+
+		public string DataMember { get; set; }
+
+		public string DataKeyField { get; set; }
+
+		/// <summary>
+		/// Sets the grid's properties from a preset XML file: each element names a property of the
+		/// object above it (the root stands for the grid) and each attribute sets a property of
+		/// that object, e.g. &lt;Grid&gt;&lt;DisplayLayout RowSelectorsDefault="No"/&gt;&lt;/Grid&gt;.
+		/// </summary>
+		public void LoadPreset(string fileName, bool resetProperties)
+		{
+			Presets.Load(this, fileName);
+		}
+
+		public override void DataBind()
+		{
+			OnDataBinding(EventArgs.Empty);
+			bound = false;
+			Bind();
+		}
+
+		protected override void OnPreRender(EventArgs e)
+		{
+			base.OnPreRender(e);
+			if (!bound)
+				Bind();
+			if (Page != null)
+				Page.RegisterRequiresPostBack(this);
+		}
+
+		#region binding
+
+		/// <summary>
+		/// Asks the page for the data source (InitializeDataSource), makes the columns and rows
+		/// from it, then lets the page lay out the grid (InitializeLayout) and each row
+		/// (InitializeRow). Rows set from code or kept from the last request stay when no data
+		/// source is given.
+		/// </summary>
+		private void Bind()
+		{
+			bound = true;
+			OnInitializeDataSource(new UltraGridEventArgs());
+			DataView view = DataRows.ToView(DataSource, DataMember);
+			List<int> selected = SelectedIndexes();
+			int active = layout.ActiveRow != null ? layout.ActiveRow.Index : -1;
+			if (DataSource != null)
+			{
+				rows.Clear();
+				if (view != null)
+					MakeColumns(Bands[0], view.Table);
+				else
+					MakeColumns(Bands[0], DataRows.Enumerate(DataSource, null));
+			}
+			OnInitializeLayout(new LayoutEventArgs(layout));
+			if (DataSource != null)
+			{
+				if (view != null)
+					FillRows(rows, Bands[0], view);
+				else
+					foreach (object item in DataRows.Enumerate(DataSource, null))
+						AddRow(rows, Bands[0], item);
+			}
+			SortRows(rows);
+			layout.SelectedRows.Clear();
+			foreach (int i in selected)
+				if (i < rows.Count)
+					layout.SelectedRows.Add(rows[i]);
+			layout.ActiveRow = active >= 0 && active < rows.Count ? rows[active] : null;
+			InstantiateTemplates();
+		}
+
+		private void MakeColumns(UltraGridBand band, DataTable table)
+		{
+			if (string.IsNullOrEmpty(band.BaseTableName))
+				band.BaseTableName = table.TableName;
+			if (string.IsNullOrEmpty(band.Key))
+				band.Key = table.TableName;
+			if (!layout.AutoGenerateColumns)
+				return;
+			foreach (DataColumn dc in table.Columns)
+			{
+				UltraGridColumn column = band.Columns.FromKey(dc.ColumnName);
+				if (column == null)
+				{
+					column = new UltraGridColumn(dc.ColumnName, dc.Caption);
+					column.DataType = dc.DataType.ToString();
+					band.Columns.Add(column);
+				}
+			}
+			if (table.DataSet != null)
+				foreach (DataRelation relation in table.ChildRelations)
+				{
+					while (Bands.Count <= band.Index + 1)
+						Bands.Add(new UltraGridBand());
+					MakeColumns(Bands[band.Index + 1], relation.ChildTable);
+					break;
+				}
+		}
+
+		private void MakeColumns(UltraGridBand band, IEnumerable items)
+		{
+			if (!layout.AutoGenerateColumns)
+				return;
+			foreach (object item in items)
+			{
+				foreach (PropertyDescriptor p in TypeDescriptor.GetProperties(item))
+					if (band.Columns.FromKey(p.Name) == null)
+					{
+						UltraGridColumn column = new UltraGridColumn(p.Name, p.DisplayName);
+						column.DataType = p.PropertyType.ToString();
+						band.Columns.Add(column);
+					}
+				break;
+			}
+		}
+
+		private void FillRows(RowsCollection target, UltraGridBand band, DataView view)
+		{
+			DataRelation child = null;
+			if (view.Table.DataSet != null && view.Table.ChildRelations.Count > 0 && Bands.Count > band.Index + 1)
+				child = view.Table.ChildRelations[0];
+			foreach (DataRowView drv in view)
+			{
+				UltraGridRow row = AddRow(target, band, drv);
+				if (child != null)
+					FillRows(row.Rows, Bands[band.Index + 1], drv.CreateChildView(child));
+			}
+		}
+
+		private UltraGridRow AddRow(RowsCollection target, UltraGridBand band, object item)
+		{
+			UltraGridRow row = new UltraGridRow();
+			target.Add(row);
+			DataRowView drv = item as DataRowView;
+			foreach (UltraGridColumn column in band.Columns)
+			{
+				string field = column.BaseColumnName ?? column.Key;
+				object value = null;
+				if (drv != null)
+				{
+					if (field != null && drv.DataView.Table.Columns.Contains(field))
+						value = drv[field];
+				}
+				else if (field != null)
+				{
+					PropertyDescriptor p = TypeDescriptor.GetProperties(item).Find(field, true);
+					if (p != null)
+						value = p.GetValue(item);
+				}
+				UltraGridCell cell = row.Cells.FromKey(column.Key);
+				cell.Value = value;
+			}
+			if (drv != null)
+			{
+				string keyField = string.IsNullOrEmpty(band.DataKeyField) ? DataKeyField : band.DataKeyField;
+				DataColumn[] pk = drv.DataView.Table.PrimaryKey;
+				if (!string.IsNullOrEmpty(keyField) && drv.DataView.Table.Columns.Contains(keyField))
+					row.DataKey = drv[keyField];
+				else if (pk.Length == 1)
+					row.DataKey = drv[pk[0].ColumnName];
+				else if (pk.Length > 1)
+				{
+					object[] key = new object[pk.Length];
+					for (int i = 0; i < pk.Length; i++)
+						key[i] = drv[pk[i].ColumnName];
+					row.DataKey = key;
+				}
+			}
+			OnInitializeRow(new RowEventArgs(row, item));
+			return row;
+		}
+
+		/// <summary>
+		/// Orders the rows by the sorted columns of their band.
+		/// </summary>
+		private void SortRows(RowsCollection target)
+		{
+			UltraGridBand band = target.Band;
+			if (band != null && band.SortedColumns.Count > 0)
+			{
+				List<UltraGridColumn> sorted = new List<UltraGridColumn>();
+				foreach (UltraGridColumn c in band.SortedColumns)
+					sorted.Add(c);
+				target.Sort((a, b) =>
+				{
+					foreach (UltraGridColumn c in sorted)
+					{
+						bool ignoreCase = c.SortingAlgorithm == SortingAlgorithm.OrdinalIgnoreCase
+							|| layout.SortCaseSensitiveDefault != Shared.DefaultableBoolean.True;
+						int order = DataRows.Compare(a.Cells.FromKey(c.Key).Value, b.Cells.FromKey(c.Key).Value, ignoreCase);
+						if (order != 0)
+							return c.SortIndicator == SortIndicator.Descending ? -order : order;
+					}
+					return 0;
+				});
+			}
+			foreach (UltraGridRow r in target)
+				if (r.HasChildRows)
+					SortRows(r.Rows);
+		}
+
+		private void InstantiateTemplates()
+		{
+			Controls.Clear();
+			for (int c = 0; c < Columns.Count; c++)
+			{
+				TemplatedColumn tc = Columns[c] as TemplatedColumn;
+				if (tc == null)
+					continue;
+				tc.CellItems.Clear();
+				if (tc.CellTemplate == null)
+					continue;
+				for (int r = 0; r < rows.Count; r++)
+				{
+					CellItem item = new CellItem(rows[r].Cells.FromKey(tc.Key));
+					item.ID = "ci" + r.ToString(CultureInfo.InvariantCulture) + "_" + c.ToString(CultureInfo.InvariantCulture);
+					tc.CellTemplate.InstantiateIn(item);
+					tc.CellItems.Add(item);
+					Controls.Add(item);
+				}
+			}
+		}
+
+		private List<int> SelectedIndexes()
+		{
+			List<int> list = new List<int>();
+			foreach (UltraGridRow r in layout.SelectedRows)
+				if (r.ParentCollection == rows && r.Index >= 0)
+					list.Add(r.Index);
+			return list;
+		}
+
+		#endregion
+
+		#region events
+
+		protected virtual void OnInitializeDataSource(UltraGridEventArgs e)
+		{
+			if (InitializeDataSource != null)
+				InitializeDataSource(this, e);
+		}
+
+		protected virtual void OnInitializeLayout(LayoutEventArgs e)
+		{
+			if (InitializeLayout != null)
+				InitializeLayout(this, e);
+		}
+
+		protected virtual void OnInitializeRow(RowEventArgs e)
+		{
+			if (InitializeRow != null)
+				InitializeRow(this, e);
+		}
+
+		protected virtual void OnUpdateCell(CellEventArgs e)
+		{
+			if (UpdateCell != null)
+				UpdateCell(this, e);
+		}
+
+		protected virtual void OnSortColumn(SortColumnEventArgs e)
+		{
+			if (SortColumn != null)
+				SortColumn(this, e);
+		}
+
+		protected virtual void OnClick(ClickEventArgs e)
+		{
+			if (Click != null)
+				Click(this, e);
+		}
+
+		bool IPostBackDataHandler.LoadPostData(string postDataKey, NameValueCollection postCollection)
+		{
+			string posted = postCollection[postDataKey];
+			if (posted != null)
+			{
+				List<int> now = SelectedIndexes();
+				List<int> sent = new List<int>();
+				foreach (string s in posted.Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries))
+				{
+					int i;
+					if (int.TryParse(s, NumberStyles.Integer, CultureInfo.InvariantCulture, out i) && i >= 0 && i < rows.Count)
+						sent.Add(i);
+				}
+				if (string.Join(",", now.ConvertAll(i => i.ToString(CultureInfo.InvariantCulture)).ToArray())
+					!= string.Join(",", sent.ConvertAll(i => i.ToString(CultureInfo.InvariantCulture)).ToArray()))
+				{
+					layout.SelectedRows.Clear();
+					foreach (int i in sent)
+						layout.SelectedRows.Add(rows[i]);
+					layout.ActiveRow = sent.Count > 0 ? rows[sent[0]] : null;
+					selectionChanged = true;
+				}
+			}
+			foreach (int r in PageRowIndexes())
+			{
+				UltraGridRow row = rows[r];
+				foreach (UltraGridColumn column in Columns)
+				{
+					if (!column.Editable || column.Hidden)
+						continue;
+					string name = CellInputName(r, column);
+					string text = postCollection[name];
+					UltraGridCell cell = row.Cells.FromKey(column.Key);
+					if (column.Type == ColumnType.CheckBox)
+					{
+						bool was = IsChecked(cell.Value);
+						bool now = text != null;
+						if (was != now)
+						{
+							cell.Value = now;
+							updatedCells.Add(cell);
+						}
+					}
+					else if (text != null && text != column.FormatValue(cell.Value))
+					{
+						cell.Value = column.ParseValue(text);
+						updatedCells.Add(cell);
+					}
+				}
+			}
+			return selectionChanged || updatedCells.Count > 0;
+		}
+
+		void IPostBackDataHandler.RaisePostDataChangedEvent()
+		{
+			foreach (UltraGridCell cell in updatedCells)
+				OnUpdateCell(new CellEventArgs(cell));
+			updatedCells.Clear();
+			if (selectionChanged)
+			{
+				selectionChanged = false;
+				if (SelectedRowsChange != null)
+					SelectedRowsChange(this, new SelectedRowsEventArgs(layout.SelectedRows));
+				if (ActiveRowChange != null && layout.ActiveRow != null)
+					ActiveRowChange(this, new RowEventArgs(layout.ActiveRow, null));
+			}
+		}
+
+		void IPostBackEventHandler.RaisePostBackEvent(string eventArgument)
+		{
+			string[] parts = (eventArgument ?? string.Empty).Split(':');
+			int a = parts.Length > 1 ? int.Parse(parts[1], CultureInfo.InvariantCulture) : 0;
+			int b = parts.Length > 2 ? int.Parse(parts[2], CultureInfo.InvariantCulture) : 0;
+			switch (parts[0])
+			{
+				case "sort":
+					UltraGridColumn column = Bands[a].Columns[b];
+					SortColumnEventArgs se = new SortColumnEventArgs(a, b);
+					OnSortColumn(se);
+					if (se.Cancel)
+						return;
+					column.SortIndicator = column.SortIndicator == SortIndicator.Ascending ? SortIndicator.Descending : SortIndicator.Ascending;
+					Bands[a].SortedColumns.Add(column, false);
+					SortRows(rows);
+					InstantiateTemplates();
+					break;
+				case "click":
+					UltraGridRow row = rows[a];
+					layout.SelectedRows.Clear();
+					layout.SelectedRows.Add(row);
+					row.Activate();
+					OnClick(new ClickEventArgs(row, b >= 0 && b < Columns.Count ? row.Cells.FromKey(Columns[b].Key) : null));
+					if (SelectedRowsChange != null)
+						SelectedRowsChange(this, new SelectedRowsEventArgs(layout.SelectedRows));
+					if (ActiveRowChange != null)
+						ActiveRowChange(this, new RowEventArgs(row, null));
+					break;
+				case "page":
+					layout.Pager.CurrentPageIndex = a;
+					if (PageIndexChanged != null)
+						PageIndexChanged(this, new PageEventArgs(a));
+					break;
+			}
+		}
+
+		#endregion
+
+		#region view state
+
+		protected override object SaveViewState()
+		{
+			List<object> columns = new List<object>();
+			foreach (UltraGridColumn c in Columns)
+				columns.Add(new object[] { c.Key, c.HeaderText, c.DataType, c.Hidden, (int)c.AllowUpdate, (int)c.Type, (int)c.SortIndicator, c.Format, c.BaseColumnName });
+			List<object> data = new List<object>();
+			foreach (UltraGridRow r in rows)
+			{
+				object[] values = new object[Columns.Count];
+				for (int i = 0; i < Columns.Count; i++)
+				{
+					object v = r.Cells.FromKey(Columns[i].Key).Value;
+					values[i] = v is DBNull ? null : v;
+				}
+				data.Add(new object[] { r.DataKey, r.Hidden, values });
+			}
+			List<string> sorted = new List<string>();
+			foreach (UltraGridColumn c in Bands[0].SortedColumns)
+				sorted.Add(c.Key);
+			int active = layout.ActiveRow != null && layout.ActiveRow.ParentCollection == rows ? layout.ActiveRow.Index : -1;
+			return new object[] { base.SaveViewState(), columns.ToArray(), data.ToArray(), SelectedIndexes().ToArray(), active, layout.Pager.CurrentPageIndex, sorted.ToArray() };
+		}
+
+		protected override void LoadViewState(object savedState)
+		{
+			object[] state = savedState as object[];
+			if (state == null)
+			{
+				base.LoadViewState(savedState);
+				return;
+			}
+			base.LoadViewState(state[0]);
+			foreach (object[] c in (object[])state[1])
+			{
+				UltraGridColumn column = Columns.FromKey((string)c[0]);
+				if (column == null)
+				{
+					column = new UltraGridColumn((string)c[0], (string)c[1]);
+					Columns.Add(column);
+					column.DataType = (string)c[2];
+					column.Hidden = (bool)c[3];
+					column.AllowUpdate = (AllowUpdate)(int)c[4];
+					column.Type = (ColumnType)(int)c[5];
+					column.Format = (string)c[7];
+					column.BaseColumnName = (string)c[8];
+				}
+				column.SortIndicator = (SortIndicator)(int)c[6];
+			}
+			rows.Clear();
+			object[] keys = Array.ConvertAll((object[])state[1], c => ((object[])c)[0]);
+			foreach (object[] r in (object[])state[2])
+			{
+				UltraGridRow row = new UltraGridRow();
+				rows.Add(row);
+				row.DataKey = r[0];
+				row.Hidden = (bool)r[1];
+				object[] values = (object[])r[2];
+				for (int i = 0; i < values.Length; i++)
+				{
+					UltraGridCell cell = row.Cells.FromKey((string)keys[i]);
+					if (cell != null)
+						cell.Value = values[i];
+				}
+			}
+			layout.SelectedRows.Clear();
+			foreach (int i in (int[])state[3])
+				if (i < rows.Count)
+					layout.SelectedRows.Add(rows[i]);
+			int active = (int)state[4];
+			layout.ActiveRow = active >= 0 && active < rows.Count ? rows[active] : null;
+			layout.Pager.CurrentPageIndex = (int)state[5];
+			Bands[0].SortedColumns.Clear();
+			foreach (string key in (string[])state[6])
+			{
+				UltraGridColumn column = Columns.FromKey(key);
+				if (column != null)
+					Bands[0].SortedColumns.Add(column, true);
+			}
+			InstantiateTemplates();
+		}
+
+		#endregion
+
+		#region rendering
+
+		private IEnumerable<int> PageRowIndexes()
+		{
+			Pager pager = layout.Pager;
+			int first = 0, last = rows.Count;
+			if (pager.AllowPaging && pager.PageSize > 0)
+			{
+				first = Math.Min(pager.CurrentPageIndex * pager.PageSize, rows.Count);
+				last = Math.Min(first + pager.PageSize, rows.Count);
+			}
+			for (int i = first; i < last; i++)
+				if (!rows[i].Hidden && PassesFilters(rows[i]))
+					yield return i;
+		}
+
+		private bool PassesFilters(UltraGridRow row)
+		{
+			foreach (ColumnFilter f in rows.ColumnFilters)
+				if (!f.Matches(row))
+					return false;
+			return true;
+		}
+
+		private string CellInputName(int row, UltraGridColumn column)
+		{
+			return UniqueID + IdSeparator + "r" + row.ToString(CultureInfo.InvariantCulture) + IdSeparator + column.Key;
+		}
+
+		private static bool IsChecked(object value)
+		{
+			if (value == null || value is DBNull)
+				return false;
+			if (value is bool)
+				return (bool)value;
+			string s = Convert.ToString(value, CultureInfo.InvariantCulture);
+			return s == "1" || string.Equals(s, "true", StringComparison.OrdinalIgnoreCase);
+		}
+
+		private string PostBackLink(string argument)
+		{
+			if (Page == null)
+				return "javascript:__doPostBack('" + UniqueID + "','" + argument + "')";
+			return Page.ClientScript.GetPostBackClientHyperlink(this, argument, false);
+		}
+
+		protected override void AddAttributesToRender(HtmlTextWriter writer)
+		{
+			writer.AddAttribute(HtmlTextWriterAttribute.Id, ClientID);
+			if (!layout.FrameStyle.IsEmpty)
+				ControlStyle.MergeWith(layout.FrameStyle);
+			base.AddAttributesToRender(writer);
+			foreach (KeyValuePair<string, string> h in layout.ClientSideEvents.Handlers())
+				writer.AddAttribute("data-" + h.Key.ToLowerInvariant(), h.Value);
+		}
+
+		protected override void RenderContents(HtmlTextWriter writer)
+		{
+			writer.AddAttribute(HtmlTextWriterAttribute.Type, "hidden");
+			writer.AddAttribute(HtmlTextWriterAttribute.Name, UniqueID);
+			writer.AddAttribute(HtmlTextWriterAttribute.Id, ClientID + "_sel");
+			writer.AddAttribute(HtmlTextWriterAttribute.Value, string.Join(",", SelectedIndexes().ConvertAll(i => i.ToString(CultureInfo.InvariantCulture)).ToArray()));
+			writer.RenderBeginTag(HtmlTextWriterTag.Input);
+			writer.RenderEndTag();
+
+			UltraGridBand band = Bands[0];
+			writer.AddAttribute(HtmlTextWriterAttribute.Id, ClientID + "_main");
+			writer.AddAttribute(HtmlTextWriterAttribute.Cellspacing, layout.CellSpacingDefault.ToString(CultureInfo.InvariantCulture));
+			writer.AddAttribute(HtmlTextWriterAttribute.Cellpadding, layout.CellPaddingDefault.ToString(CultureInfo.InvariantCulture));
+			writer.AddAttribute(HtmlTextWriterAttribute.Border, "1");
+			writer.AddStyleAttribute(HtmlTextWriterStyle.BorderCollapse, layout.BorderCollapseDefault == BorderCollapse.Separate ? "separate" : "collapse");
+			writer.RenderBeginTag(HtmlTextWriterTag.Table);
+			if (band.HeadersVisible)
+				RenderHeader(writer, band);
+			writer.RenderBeginTag(HtmlTextWriterTag.Tbody);
+			bool alternate = false;
+			foreach (int r in PageRowIndexes())
+			{
+				RenderRow(writer, band, rows[r], r, alternate);
+				alternate = !alternate;
+			}
+			writer.RenderEndTag();
+			if (band.FootersVisible)
+				RenderFooter(writer, band);
+			writer.RenderEndTag();
+			RenderPager(writer);
+		}
+
+		private void RenderHeader(HtmlTextWriter writer, UltraGridBand band)
+		{
+			writer.RenderBeginTag(HtmlTextWriterTag.Thead);
+			writer.RenderBeginTag(HtmlTextWriterTag.Tr);
+			bool sortable = band.AllowSortingResolved == AllowSorting.Yes;
+			for (int c = 0; c < band.Columns.Count; c++)
+			{
+				UltraGridColumn column = band.Columns[c];
+				if (column.Hidden)
+					continue;
+				ApplyStyle(writer, layout.HeaderStyleDefault, column.HeaderStyle);
+				if (!column.WidthResolved.IsEmpty)
+					writer.AddStyleAttribute(HtmlTextWriterStyle.Width, column.WidthResolved.ToString());
+				if (!string.IsNullOrEmpty(column.Header.Title))
+					writer.AddAttribute(HtmlTextWriterAttribute.Title, column.Header.Title);
+				writer.RenderBeginTag(HtmlTextWriterTag.Th);
+				string caption = HttpUtility.HtmlEncode(column.Header.Caption ?? column.Key);
+				if (sortable && column.SortIndicator != SortIndicator.Disabled)
+				{
+					writer.AddAttribute(HtmlTextWriterAttribute.Href, PostBackLink("sort:" + band.Index.ToString(CultureInfo.InvariantCulture) + ":" + c.ToString(CultureInfo.InvariantCulture)));
+					writer.RenderBeginTag(HtmlTextWriterTag.A);
+					writer.Write(caption);
+					writer.RenderEndTag();
+				}
+				else
+					writer.Write(caption);
+				if (column.SortIndicator == SortIndicator.Ascending)
+					writer.Write(" &#9650;");
+				else if (column.SortIndicator == SortIndicator.Descending)
+					writer.Write(" &#9660;");
+				writer.RenderEndTag();
+			}
+			writer.RenderEndTag();
+			writer.RenderEndTag();
+		}
+
+		private void RenderRow(HtmlTextWriter writer, UltraGridBand band, UltraGridRow row, int r, bool alternate)
+		{
+			writer.AddAttribute(HtmlTextWriterAttribute.Id, ClientID + "_r_" + r.ToString(CultureInfo.InvariantCulture));
+			GridItemStyle rowStyle = alternate && layout.RowAlternateStylingDefault != Shared.DefaultableBoolean.False && !layout.RowAlternateStyleDefault.IsEmpty
+				? layout.RowAlternateStyleDefault : layout.RowStyleDefault;
+			ApplyStyle(writer, rowStyle, row.Selected ? layout.SelectedRowStyleDefault : null, row.Style);
+			if (row.Selected)
+				writer.AddAttribute(HtmlTextWriterAttribute.Class, "selected");
+			writer.RenderBeginTag(HtmlTextWriterTag.Tr);
+			for (int c = 0; c < band.Columns.Count; c++)
+			{
+				UltraGridColumn column = band.Columns[c];
+				if (column.Hidden)
+					continue;
+				UltraGridCell cell = row.Cells.FromKey(column.Key);
+				ApplyStyle(writer, column.CellStyle, cell.Style);
+				if (!string.IsNullOrEmpty(cell.Title))
+					writer.AddAttribute(HtmlTextWriterAttribute.Title, cell.Title);
+				writer.RenderBeginTag(HtmlTextWriterTag.Td);
+				RenderCell(writer, column, cell, r, c);
+				writer.RenderEndTag();
+			}
+			writer.RenderEndTag();
+			if (row.HasChildRows && row.Expanded && Bands.Count > band.Index + 1)
+			{
+				writer.RenderBeginTag(HtmlTextWriterTag.Tr);
+				writer.AddAttribute(HtmlTextWriterAttribute.Colspan, band.Columns.Count.ToString(CultureInfo.InvariantCulture));
+				writer.RenderBeginTag(HtmlTextWriterTag.Td);
+				writer.AddAttribute(HtmlTextWriterAttribute.Border, "1");
+				writer.RenderBeginTag(HtmlTextWriterTag.Table);
+				UltraGridBand child = Bands[band.Index + 1];
+				foreach (UltraGridRow cr in row.Rows)
+				{
+					writer.RenderBeginTag(HtmlTextWriterTag.Tr);
+					foreach (UltraGridColumn column in child.Columns)
+					{
+						if (column.Hidden)
+							continue;
+						writer.RenderBeginTag(HtmlTextWriterTag.Td);
+						writer.Write(HttpUtility.HtmlEncode(column.FormatValue(cr.Cells.FromKey(column.Key).Value)));
+						writer.RenderEndTag();
+					}
+					writer.RenderEndTag();
+				}
+				writer.RenderEndTag();
+				writer.RenderEndTag();
+				writer.RenderEndTag();
+			}
+		}
+
+		private void RenderCell(HtmlTextWriter writer, UltraGridColumn column, UltraGridCell cell, int r, int c)
+		{
+			TemplatedColumn tc = column as TemplatedColumn;
+			if (tc != null && tc.CellTemplate != null)
+			{
+				if (r < tc.CellItems.Count)
+					((Control)tc.CellItems[r]).RenderControl(writer);
+				return;
+			}
+			bool editable = column.Editable;
+			if (column.Type == ColumnType.CheckBox)
+			{
+				writer.AddAttribute(HtmlTextWriterAttribute.Type, "checkbox");
+				writer.AddAttribute(HtmlTextWriterAttribute.Name, CellInputName(r, column));
+				if (IsChecked(cell.Value))
+					writer.AddAttribute(HtmlTextWriterAttribute.Checked, "checked");
+				if (!editable)
+					writer.AddAttribute(HtmlTextWriterAttribute.Disabled, "disabled");
+				writer.RenderBeginTag(HtmlTextWriterTag.Input);
+				writer.RenderEndTag();
+				return;
+			}
+			if (editable)
+			{
+				if (column.Type == ColumnType.DropDownList && column.ValueList != null)
+				{
+					writer.AddAttribute(HtmlTextWriterAttribute.Name, CellInputName(r, column));
+					writer.RenderBeginTag(HtmlTextWriterTag.Select);
+					string current = column.FormatValue(cell.Value);
+					foreach (ValueListItem item in column.ValueList.ValueListItems)
+					{
+						writer.AddAttribute(HtmlTextWriterAttribute.Value, item.DisplayText);
+						if (item.DisplayText == current)
+							writer.AddAttribute(HtmlTextWriterAttribute.Selected, "selected");
+						writer.RenderBeginTag(HtmlTextWriterTag.Option);
+						writer.Write(HttpUtility.HtmlEncode(item.DisplayText));
+						writer.RenderEndTag();
+					}
+					writer.RenderEndTag();
+					return;
+				}
+				writer.AddAttribute(HtmlTextWriterAttribute.Type, "text");
+				writer.AddAttribute(HtmlTextWriterAttribute.Name, CellInputName(r, column));
+				writer.AddAttribute(HtmlTextWriterAttribute.Value, column.FormatValue(cell.Value));
+				writer.RenderBeginTag(HtmlTextWriterTag.Input);
+				writer.RenderEndTag();
+				return;
+			}
+			writer.AddAttribute(HtmlTextWriterAttribute.Href, PostBackLink("click:" + r.ToString(CultureInfo.InvariantCulture) + ":" + c.ToString(CultureInfo.InvariantCulture)));
+			writer.RenderBeginTag(HtmlTextWriterTag.A);
+			writer.Write(HttpUtility.HtmlEncode(column.FormatValue(cell.Value)));
+			writer.RenderEndTag();
+		}
+
+		private void RenderFooter(HtmlTextWriter writer, UltraGridBand band)
+		{
+			writer.RenderBeginTag(HtmlTextWriterTag.Tfoot);
+			writer.RenderBeginTag(HtmlTextWriterTag.Tr);
+			foreach (UltraGridColumn column in band.Columns)
+			{
+				if (column.Hidden)
+					continue;
+				ApplyStyle(writer, layout.FooterStyleDefault);
+				writer.RenderBeginTag(HtmlTextWriterTag.Td);
+				string text = column.Footer.Total != null ? column.FormatValue(column.Footer.Total) : column.FooterText;
+				writer.Write(HttpUtility.HtmlEncode(text ?? string.Empty));
+				writer.RenderEndTag();
+			}
+			writer.RenderEndTag();
+			writer.RenderEndTag();
+		}
+
+		private void RenderPager(HtmlTextWriter writer)
+		{
+			Pager pager = layout.Pager;
+			int count = pager.PageCount(rows.Count);
+			if (!pager.AllowPaging || count <= 1)
+				return;
+			writer.AddAttribute(HtmlTextWriterAttribute.Id, ClientID + "_pager");
+			writer.RenderBeginTag(HtmlTextWriterTag.Div);
+			for (int i = 0; i < count; i++)
+			{
+				string text = (i + 1).ToString(CultureInfo.InvariantCulture);
+				if (i == pager.CurrentPageIndex)
+				{
+					writer.RenderBeginTag(HtmlTextWriterTag.B);
+					writer.Write(text);
+					writer.RenderEndTag();
+				}
+				else
+				{
+					writer.AddAttribute(HtmlTextWriterAttribute.Href, PostBackLink("page:" + i.ToString(CultureInfo.InvariantCulture)));
+					writer.RenderBeginTag(HtmlTextWriterTag.A);
+					writer.Write(text);
+					writer.RenderEndTag();
+				}
+				writer.Write(" ");
+			}
+			writer.RenderEndTag();
+		}
+
+		private static void ApplyStyle(HtmlTextWriter writer, params System.Web.UI.WebControls.Style[] styles)
+		{
+			TableItemStyle merged = new TableItemStyle();
+			CssStyleCollection extra = new System.Web.UI.AttributeCollection(new StateBag()).CssStyle;
+			for (int i = styles.Length - 1; i >= 0; i--)
+				if (styles[i] != null)
+				{
+					merged.MergeWith(styles[i]);
+					GridItemStyle g = styles[i] as GridItemStyle;
+					if (g != null)
+						g.AddTo(extra);
+				}
+			if (!merged.IsEmpty)
+				merged.AddAttributesToRender(writer);
+			foreach (string key in extra.Keys)
+				writer.AddStyleAttribute(key, extra[key]);
+		}
+
+		#endregion
+	}
+
+	/// <summary>
+	/// Applies a preset XML file to a control (see UltraWebGrid.LoadPreset).
+	/// </summary>
+	internal static class Presets
+	{
+		internal static void Load(object target, string fileName)
+		{
+			XmlDocument doc = new XmlDocument();
+			doc.Load(fileName);
+			Apply(target, doc.DocumentElement);
+		}
+
+		private static void Apply(object target, XmlElement element)
+		{
+			foreach (XmlAttribute attribute in element.Attributes)
+			{
+				PropertyDescriptor p = TypeDescriptor.GetProperties(target).Find(attribute.Name, false);
+				if (p == null || p.IsReadOnly)
+					continue;
+				p.SetValue(target, p.Converter.ConvertFromInvariantString(attribute.Value));
+			}
+			foreach (XmlNode node in element.ChildNodes)
+			{
+				XmlElement child = node as XmlElement;
+				if (child == null)
+					continue;
+				PropertyDescriptor p = TypeDescriptor.GetProperties(target).Find(child.Name, false);
+				object value = p == null ? null : p.GetValue(target);
+				if (value != null)
+					Apply(value, child);
+			}
+		}
+	}
+}
