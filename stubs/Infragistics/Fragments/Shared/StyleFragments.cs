@@ -47,17 +47,5 @@ namespace Infragistics.WebUI.Shared
 			designerOwner = owner;
 			designerProperty = propertyName;
 		}
-
-		// Tells a forms designer that a property of the control changed; nothing to do at run time.
-		internal static void UpdateDesigner(object owner, string propertyName)
-		{
-			System.Web.UI.Control control = owner as System.Web.UI.Control;
-			if (control == null || control.Site == null || !control.Site.DesignMode)
-				return;
-			System.ComponentModel.Design.IComponentChangeService changes =
-				control.Site.GetService(typeof(System.ComponentModel.Design.IComponentChangeService)) as System.ComponentModel.Design.IComponentChangeService;
-			if (changes != null)
-				changes.OnComponentChanged(control, System.ComponentModel.TypeDescriptor.GetProperties(control)[propertyName], null, null);
-		}
 	}
 }

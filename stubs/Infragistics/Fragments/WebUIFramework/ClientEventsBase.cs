@@ -7,7 +7,7 @@ using System.Text;
 using System.Web;
 using System.Web.UI;
 
-namespace Infragistics.Web.UI.Framework
+namespace Infragistics.Web.UI
 {
 	public enum AutoPostBackFlag
 	{
@@ -15,7 +15,10 @@ namespace Infragistics.Web.UI.Framework
 		On,
 		Async
 	}
+}
 
+namespace Infragistics.Web.UI.Framework
+{
 	public abstract class ClientEventsBase : IStateManager
 	{
 		// Ids 0 to 2 are the events every control has; the derived classes number theirs from here.
@@ -105,9 +108,12 @@ namespace Infragistics.Web.UI.Framework
 				((IStateManager)viewState).LoadViewState(state);
 		}
 	}
+}
 
+namespace Infragistics.Web.UI.GridControls
+{
 	// The client events of a grid behavior; the owner is the behavior (or its grid).
-	public abstract class BehaviorClientEventsBase : ClientEventsBase
+	public abstract class BehaviorClientEventsBase : Infragistics.Web.UI.Framework.ClientEventsBase
 	{
 		protected BehaviorClientEventsBase(object owner, bool trackViewState) : base(owner, trackViewState)
 		{
