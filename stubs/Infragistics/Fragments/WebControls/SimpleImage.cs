@@ -58,6 +58,23 @@ namespace Infragistics.WebUI.WebControls
 			get { return resolver == null ? Url : resolver.ResolveImageUrl(Url); }
 		}
 
+		// Adds the image's attributes to the tag about to be written.
+		protected virtual void OnRenderAdditionalProperties(HtmlTextWriter writer)
+		{
+		}
+
+		// Writes the image tag, or nothing when no url is set.
+		public void Render(HtmlTextWriter writer)
+		{
+			if (IsEmpty())
+				return;
+			writer.AddAttribute(HtmlTextWriterAttribute.Src, ResolvedUrl);
+			writer.AddAttribute(HtmlTextWriterAttribute.Alt, string.Empty);
+			OnRenderAdditionalProperties(writer);
+			writer.RenderBeginTag(HtmlTextWriterTag.Img);
+			writer.RenderEndTag();
+		}
+
 		public virtual bool ShouldSerialize()
 		{
 			return Url.Length > 0;
