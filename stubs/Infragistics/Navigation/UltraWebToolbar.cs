@@ -1,0 +1,434 @@
+// Stand-in for the control vendor's (Infragistics NetAdvantage 10.3) UltraWebToolbar and its items
+// (TBarButton, TBLabel, TBSeparator, TBButtonGroup, TBCustom), as the application (parts 008, 034,
+// 035) uses them. Written from the callers in this repo only.
+// The toolbar renders a one-row table; a button with a TargetURL links there, any other button
+// posts back "<key>" (IPostBackEventHandler) and raises ButtonClicked with the button. The keys,
+// texts and tags of the buttons are kept in view state, so a click is reported with its button
+// even when the page does not build the toolbar again on the postback.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Web;
+using System.Web.UI;
+using System.Web.UI.WebControls;
+
+namespace Infragistics.WebUI.UltraWebToolbar
+{
+	public enum TextAlign { NotSet, Left, Center, Right }
+
+	/// <summary>
+	/// Style of toolbar items: the System.Web style with a background image and text alignment.
+	/// </summary>
+	public class ButtonStyle : System.Web.UI.WebControls.Style
+	{
+		public string BackgroundImage { get; set; }
+		public TextAlign TextAlign { get; set; }
+
+		internal void AddTo(HtmlTextWriter writer, Control owner)
+		{
+			AddAttributesToRender(writer);
+			if (!string.IsNullOrEmpty(BackgroundImage))
+				writer.AddStyleAttribute(HtmlTextWriterStyle.BackgroundImage, "url(" + owner.ResolveClientUrl(BackgroundImage) + ")");
+			if (TextAlign != TextAlign.NotSet)
+				writer.AddStyleAttribute(HtmlTextWriterStyle.TextAlign, TextAlign.ToString().ToLowerInvariant());
+		}
+	}
+
+	public class ClientSideEvents
+	{
+		public string Click { get; set; }
+		public string InitializeToolbar { get; set; }
+	}
+
+	/// <summary>
+	/// An item of the toolbar.
+	/// </summary>
+	public abstract class TBObject
+	{
+		private readonly ButtonStyle defaultStyle = new ButtonStyle();
+
+		public string Key { get; set; }
+		public string Text { get; set; }
+		public string ToolTip { get; set; }
+		public object Tag { get; set; }
+		public bool Visible { get; set; } = true;
+		public ButtonStyle DefaultStyle { get { return defaultStyle; } }
+
+		internal abstract void Render(HtmlTextWriter writer, UltraWebToolbar toolbar);
+	}
+
+	public class TBarButton : TBObject
+	{
+		private readonly ButtonStyle hoverStyle = new ButtonStyle();
+		private readonly ButtonStyle selectedStyle = new ButtonStyle();
+
+		public TBarButton()
+		{
+		}
+
+		public TBarButton(string text) : this(text, text)
+		{
+		}
+
+		public TBarButton(string text, string key)
+		{
+			Text = text;
+			Key = key;
+		}
+
+		public string Image { get; set; } = string.Empty;
+		public string HoverImage { get; set; } = string.Empty;
+		public string SelectedImage { get; set; } = string.Empty;
+		public string TargetURL { get; set; }
+		public string TargetFrame { get; set; }
+		public bool Selected { get; set; }
+		public ButtonStyle HoverStyle { get { return hoverStyle; } }
+		public ButtonStyle SelectedStyle { get { return selectedStyle; } }
+
+		/// <summary>
+		/// The button shows no image (its text only).
+		/// </summary>
+		public void ResetImage()
+		{
+			Image = string.Empty;
+			HoverImage = string.Empty;
+			SelectedImage = string.Empty;
+		}
+
+		internal override void Render(HtmlTextWriter writer, UltraWebToolbar toolbar)
+		{
+			string href = !string.IsNullOrEmpty(TargetURL) ? TargetURL : toolbar.PostBackLink(Key ?? string.Empty);
+			writer.AddAttribute(HtmlTextWriterAttribute.Href, href);
+			if (!string.IsNullOrEmpty(ToolTip))
+				writer.AddAttribute(HtmlTextWriterAttribute.Title, ToolTip);
+			if (!string.IsNullOrEmpty(toolbar.ClientSideEvents.Click))
+				writer.AddAttribute(HtmlTextWriterAttribute.Onclick, "return " + toolbar.ClientSideEvents.Click + "('" + toolbar.ClientID + "','" + (Key ?? string.Empty) + "',event)!==false;");
+			writer.RenderBeginTag(HtmlTextWriterTag.A);
+			string image = Selected && !string.IsNullOrEmpty(SelectedImage) ? SelectedImage : Image;
+			if (!string.IsNullOrEmpty(image))
+			{
+				writer.AddAttribute(HtmlTextWriterAttribute.Src, toolbar.ResolveImage(image));
+				writer.AddAttribute(HtmlTextWriterAttribute.Alt, ToolTip ?? Text ?? string.Empty);
+				writer.RenderBeginTag(HtmlTextWriterTag.Img);
+				writer.RenderEndTag();
+			}
+			if (!string.IsNullOrEmpty(Text))
+				writer.Write(HttpUtility.HtmlEncode(Text));
+			writer.RenderEndTag();
+		}
+	}
+
+	public class TBLabel : TBObject
+	{
+		public TBLabel()
+		{
+		}
+
+		public TBLabel(string text)
+		{
+			Text = text;
+		}
+
+		internal override void Render(HtmlTextWriter writer, UltraWebToolbar toolbar)
+		{
+			if (!string.IsNullOrEmpty(ToolTip))
+				writer.AddAttribute(HtmlTextWriterAttribute.Title, ToolTip);
+			writer.RenderBeginTag(HtmlTextWriterTag.Span);
+			writer.Write(HttpUtility.HtmlEncode(Text ?? string.Empty));
+			writer.RenderEndTag();
+		}
+	}
+
+	public class TBSeparator : TBObject
+	{
+		internal override void Render(HtmlTextWriter writer, UltraWebToolbar toolbar)
+		{
+			writer.Write("|");
+		}
+	}
+
+	/// <summary>
+	/// An item that holds controls (a control added to the toolbar's items is wrapped in one).
+	/// </summary>
+	public class TBCustom : TBObject
+	{
+		private readonly PlaceHolder holder = new PlaceHolder();
+
+		public Unit Width { get; set; }
+		public ControlCollection Controls { get { return holder.Controls; } }
+		internal PlaceHolder Holder { get { return holder; } }
+
+		internal override void Render(HtmlTextWriter writer, UltraWebToolbar toolbar)
+		{
+			holder.RenderControl(writer);
+		}
+	}
+
+	public class TBButtonCollection : IEnumerable
+	{
+		private readonly List<TBarButton> list = new List<TBarButton>();
+
+		public int Count { get { return list.Count; } }
+		public TBarButton this[int index] { get { return list[index]; } }
+		public int Add(TBarButton button) { list.Add(button); return list.Count - 1; }
+		public void Clear() { list.Clear(); }
+		public IEnumerator GetEnumerator() { return list.GetEnumerator(); }
+	}
+
+	/// <summary>
+	/// Buttons of which one is selected at a time.
+	/// </summary>
+	public class TBButtonGroup : TBObject
+	{
+		private readonly TBButtonCollection buttons = new TBButtonCollection();
+		private TBarButton selectedButton;
+
+		public TBButtonCollection Buttons { get { return buttons; } }
+
+		public TBarButton SelectedButton
+		{
+			get { return selectedButton; }
+			set
+			{
+				selectedButton = value;
+				foreach (TBarButton b in buttons)
+					b.Selected = b == value;
+			}
+		}
+
+		internal override void Render(HtmlTextWriter writer, UltraWebToolbar toolbar)
+		{
+			foreach (TBarButton b in buttons)
+				b.Render(writer, toolbar);
+		}
+	}
+
+	public class TBItemCollection : IEnumerable
+	{
+		private readonly List<TBObject> list = new List<TBObject>();
+		private readonly UltraWebToolbar owner;
+
+		internal TBItemCollection(UltraWebToolbar owner)
+		{
+			this.owner = owner;
+		}
+
+		public int Count { get { return list.Count; } }
+		public TBObject this[int index] { get { return list[index]; } }
+
+		public TBObject Add(TBObject item)
+		{
+			list.Add(item);
+			TBCustom custom = item as TBCustom;
+			if (custom != null)
+				owner.Controls.Add(custom.Holder);
+			return item;
+		}
+
+		/// <summary>
+		/// Adds a control to the toolbar, wrapped in a TBCustom item.
+		/// </summary>
+		public TBObject Add(Control control)
+		{
+			TBCustom custom = new TBCustom();
+			custom.Key = control.ID;
+			custom.Controls.Add(control);
+			return Add(custom);
+		}
+
+		public TBSeparator AddSeparator()
+		{
+			TBSeparator separator = new TBSeparator();
+			Add(separator);
+			return separator;
+		}
+
+		public TBLabel AddLabel(string text, string key)
+		{
+			TBLabel label = new TBLabel(text);
+			label.Key = key;
+			Add(label);
+			return label;
+		}
+
+		public TBObject FromKey(string key)
+		{
+			foreach (TBObject item in list)
+			{
+				if (item.Key == key)
+					return item;
+				TBButtonGroup group = item as TBButtonGroup;
+				if (group != null)
+					foreach (TBarButton b in group.Buttons)
+						if (b.Key == key)
+							return b;
+			}
+			return null;
+		}
+
+		public TBarButton FromKeyButton(string key)
+		{
+			return FromKey(key) as TBarButton;
+		}
+
+		public TBButtonGroup FromKeyButtonGroup(string key)
+		{
+			return list.Find(i => i.Key == key) as TBButtonGroup;
+		}
+
+		public void Remove(TBObject item)
+		{
+			list.Remove(item);
+			TBCustom custom = item as TBCustom;
+			if (custom != null)
+				owner.Controls.Remove(custom.Holder);
+		}
+
+		public void Clear()
+		{
+			foreach (TBObject item in list.ToArray())
+				Remove(item);
+		}
+
+		public IEnumerator GetEnumerator() { return list.GetEnumerator(); }
+	}
+
+	public class ButtonEvent : EventArgs
+	{
+		public ButtonEvent(TBarButton button)
+		{
+			Button = button;
+		}
+
+		public TBarButton Button { get; private set; }
+		public bool Cancel { get; set; }
+	}
+
+	public delegate void ButtonClickedEventHandler(object sender, ButtonEvent e);
+
+	public class UltraWebToolbar : WebControl, INamingContainer, IPostBackEventHandler
+	{
+		private readonly TBItemCollection items;
+		private readonly ClientSideEvents clientSideEvents = new ClientSideEvents();
+		private readonly ButtonStyle buttonStyle = new ButtonStyle();
+		private readonly ButtonStyle separatorStyle = new ButtonStyle();
+		private Dictionary<string, string[]> renderedButtons = new Dictionary<string, string[]>();
+
+		public UltraWebToolbar() : base(HtmlTextWriterTag.Div)
+		{
+			items = new TBItemCollection(this);
+		}
+
+		public event ButtonClickedEventHandler ButtonClicked;
+
+		public TBItemCollection Items { get { return items; } }
+		public ClientSideEvents ClientSideEvents { get { return clientSideEvents; } }
+		public ButtonStyle ButtonStyle { get { return buttonStyle; } }
+		public ButtonStyle SeparatorStyle { get { return separatorStyle; } }
+		public string BackgroundImage { get; set; }
+		public string ImageDirectory { get; set; }
+		public Unit ItemWidthDefault { get; set; }
+
+		public void LoadPreset(string fileName, bool resetProperties)
+		{
+			UltraWebGrid.Presets.Load(this, fileName);
+		}
+
+		internal string PostBackLink(string argument)
+		{
+			if (Page == null)
+				return "javascript:__doPostBack('" + UniqueID + "','" + argument + "')";
+			return Page.ClientScript.GetPostBackClientHyperlink(this, argument, false);
+		}
+
+		internal string ResolveImage(string image)
+		{
+			if (!string.IsNullOrEmpty(ImageDirectory) && image.IndexOf('/') < 0 && image.IndexOf(':') < 0)
+				image = ImageDirectory.TrimEnd('/') + "/" + image;
+			return ResolveClientUrl(image);
+		}
+
+		protected override void AddAttributesToRender(HtmlTextWriter writer)
+		{
+			writer.AddAttribute(HtmlTextWriterAttribute.Id, ClientID);
+			if (!string.IsNullOrEmpty(BackgroundImage))
+				writer.AddStyleAttribute(HtmlTextWriterStyle.BackgroundImage, "url(" + ResolveClientUrl(BackgroundImage) + ")");
+			base.AddAttributesToRender(writer);
+		}
+
+		protected override void RenderContents(HtmlTextWriter writer)
+		{
+			writer.AddAttribute(HtmlTextWriterAttribute.Cellspacing, "0");
+			writer.RenderBeginTag(HtmlTextWriterTag.Table);
+			writer.RenderBeginTag(HtmlTextWriterTag.Tr);
+			foreach (TBObject item in items)
+			{
+				if (!item.Visible)
+					continue;
+				ButtonStyle style = item is TBSeparator ? separatorStyle : buttonStyle;
+				style.AddTo(writer, this);
+				item.DefaultStyle.AddTo(writer, this);
+				Unit width = item is TBCustom ? ((TBCustom)item).Width : Unit.Empty;
+				if (width.IsEmpty && item.DefaultStyle.Width.IsEmpty && buttonStyle.Width.IsEmpty && !ItemWidthDefault.IsEmpty && item is TBarButton)
+					width = ItemWidthDefault;
+				if (!width.IsEmpty)
+					writer.AddStyleAttribute(HtmlTextWriterStyle.Width, width.ToString(CultureInfo.InvariantCulture));
+				writer.RenderBeginTag(HtmlTextWriterTag.Td);
+				item.Render(writer, this);
+				writer.RenderEndTag();
+			}
+			writer.RenderEndTag();
+			writer.RenderEndTag();
+		}
+
+		protected override object SaveViewState()
+		{
+			// Key, text, tooltip and tag (when it is text) of every button, for ButtonClicked.
+			List<string[]> buttons = new List<string[]>();
+			foreach (TBObject item in items)
+			{
+				TBButtonGroup group = item as TBButtonGroup;
+				IEnumerable members = group != null ? (IEnumerable)group.Buttons : new TBObject[] { item };
+				foreach (TBObject b in members)
+					if (b is TBarButton && b.Key != null)
+						buttons.Add(new string[] { b.Key, b.Text, b.ToolTip, b.Tag as string });
+			}
+			return new object[] { base.SaveViewState(), buttons.ToArray() };
+		}
+
+		protected override void LoadViewState(object savedState)
+		{
+			object[] state = savedState as object[];
+			if (state == null)
+			{
+				base.LoadViewState(savedState);
+				return;
+			}
+			base.LoadViewState(state[0]);
+			renderedButtons = new Dictionary<string, string[]>();
+			foreach (string[] b in (string[][])state[1])
+				renderedButtons[b[0]] = b;
+		}
+
+		void IPostBackEventHandler.RaisePostBackEvent(string eventArgument)
+		{
+			TBarButton button = items.FromKey(eventArgument) as TBarButton;
+			string[] saved;
+			if (button == null && renderedButtons.TryGetValue(eventArgument, out saved))
+			{
+				button = new TBarButton(saved[1], saved[0]);
+				button.ToolTip = saved[2];
+				button.Tag = saved[3];
+			}
+			if (button != null)
+				OnButtonClicked(new ButtonEvent(button));
+		}
+
+		protected virtual void OnButtonClicked(ButtonEvent e)
+		{
+			if (ButtonClicked != null)
+				ButtonClicked(this, e);
+		}
+	}
+}
