@@ -63,7 +63,12 @@ namespace Infragistics.Web.UI.Framework
 		protected T GetValue<T>(string key, T defaultValue)
 		{
 			object value = viewState == null ? null : viewState[key];
-			return value is T ? (T)value : defaultValue;
+			if (value is T)
+				return (T)value;
+			// A number stored as another numeric type (a double offset read with an int default).
+			if (value is IConvertible && typeof(T).IsPrimitive)
+				return (T)Convert.ChangeType(value, typeof(T), System.Globalization.CultureInfo.InvariantCulture);
+			return defaultValue;
 		}
 
 		protected void SetValue(int index, object value)
@@ -74,6 +79,31 @@ namespace Infragistics.Web.UI.Framework
 		protected void SetValue(string key, object value)
 		{
 			ViewState[key] = value;
+		}
+
+		// Values sent to the client object only (not kept in view state), by name.
+		private System.Collections.Generic.Dictionary<string, object> clientOnlyProperties;
+
+		internal System.Collections.Generic.IDictionary<string, object> ClientOnlyProperties
+		{
+			get
+			{
+				clientOnlyProperties = new System.Collections.Generic.Dictionary<string, object>();
+				SaveClientProperties();
+				return clientOnlyProperties;
+			}
+		}
+
+		// Collects what the client object needs beside the settings.
+		protected virtual void SaveClientProperties()
+		{
+		}
+
+		protected void WriteClientOnlyProperty(string name, object value)
+		{
+			if (clientOnlyProperties == null)
+				clientOnlyProperties = new System.Collections.Generic.Dictionary<string, object>();
+			clientOnlyProperties[name] = value;
 		}
 
 		protected internal void SetDirty()
