@@ -49,9 +49,26 @@ namespace Infragistics.Web.UI.LayoutControls
 		public AutoPostBackFlag SplitterBarPositionChanged { get; set; }
 	}
 
-	public class WebSplitter : WebControl
+	public enum CollapseDirection
+	{
+		None
+	}
+
+	public class WebSplitter : WebControl, ILayoutPaneOwner
 	{
 		private readonly SplitterAutoPostBackFlags autoPostBackFlags = new SplitterAutoPostBackFlags();
+		private SplitterPaneCollection panes;
+
+		[PersistenceMode(PersistenceMode.InnerProperty)]
+		public SplitterPaneCollection Panes
+		{
+			get { return panes ?? (panes = new SplitterPaneCollection { ControlMain = this }); }
+		}
+
+		ContentPane ILayoutPaneOwner.CreateLayoutPane()
+		{
+			return new SplitterPane();
+		}
 
 		[PersistenceMode(PersistenceMode.InnerProperty)]
 		public SplitterAutoPostBackFlags AutoPostBackFlags { get { return autoPostBackFlags; } }
