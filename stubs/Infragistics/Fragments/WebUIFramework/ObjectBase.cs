@@ -23,6 +23,25 @@ namespace Infragistics.Web.UI.Framework
 				((IStateManager)this).TrackViewState();
 		}
 
+		// A copy with the same settings.
+		public virtual object Clone()
+		{
+			ObjectBase clone = (ObjectBase)MemberwiseClone();
+			clone.isTrackingViewState = false;
+			clone.CopyViewStateFrom(this);
+			return clone;
+		}
+
+		// Takes the settings of another object of the same kind.
+		protected void CopyViewStateFrom(ObjectBase source)
+		{
+			viewState = null;
+			if (source.viewState == null)
+				return;
+			foreach (string key in source.viewState.Keys)
+				ViewState[key] = source.viewState[key];
+		}
+
 		// The number of numbered slots the object uses.
 		protected virtual int PropCount
 		{

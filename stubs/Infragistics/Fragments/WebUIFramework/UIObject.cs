@@ -15,6 +15,18 @@ namespace Infragistics.Web.UI
 		True,
 		False
 	}
+
+	// An object of a framework collection: it learns when it joins or leaves the collection.
+	public interface ICollectionObject
+	{
+		// The name the collection's saved state records for the object's type.
+		string GetObjectType();
+		void OnAddedToCollection(Infragistics.Web.UI.Framework.ObjectCollection collection);
+		void OnRemovedFromCollection(Infragistics.Web.UI.Framework.ObjectCollection collection);
+		// Marks all the object's settings to be saved.
+		void SetDirty();
+		int Index { get; }
+	}
 }
 
 namespace Infragistics.Web.UI.Framework
@@ -32,12 +44,6 @@ namespace Infragistics.Web.UI.Framework
 	public enum ClientUIFlagType
 	{
 		DefaultableBoolean
-	}
-
-	// An object of a collection that knows the collection it is in.
-	public interface ICollectionObject
-	{
-		void OnAddedToCollection(ObjectCollection collection);
 	}
 
 	public abstract class UIObject : ObjectBase
@@ -91,16 +97,40 @@ namespace Infragistics.Web.UI.Framework
 	}
 
 	// A pane of a layout control (a splitter's panes, ...).
-	public abstract class ContentPane : UIObject
+	public abstract class ContentPane : UIObject, ICollectionObject
 	{
+		private ObjectCollection owner;
+
+		string ICollectionObject.GetObjectType() { return GetType().Name; }
+		void ICollectionObject.OnAddedToCollection(ObjectCollection collection) { owner = collection; }
+		void ICollectionObject.OnRemovedFromCollection(ObjectCollection collection) { owner = null; }
+		void ICollectionObject.SetDirty() { SetDirty(); }
+		int ICollectionObject.Index { get { return owner == null ? -1 : owner.IndexOfObject(this); } }
+	}
+
+	// The changes made to a collection after it began tracking its state, in order.
+	public class ViewStateJournal
+	{
+		private readonly System.Collections.Generic.List<object[]> records = new System.Collections.Generic.List<object[]>();
+
+		public int Count { get { return records.Count; } }
+
+		// Records an operation ("t" insert, ...) on the object at the index.
+		public void AddRecord(int index, string operation, object item)
+		{
+			records.Add(new object[] { index, operation, item is ICollectionObject ? ((ICollectionObject)item).GetObjectType() : null });
+		}
 	}
 
 	public abstract class ObjectCollection : IStateManager, IEnumerable
 	{
 		private readonly ArrayList innerList = new ArrayList();
+		private ViewStateJournal journal;
 		private bool isTrackingViewState;
 
 		protected ArrayList InnerList { get { return innerList; } }
+
+		protected IList List { get { return innerList; } }
 
 		public int Count { get { return innerList.Count; } }
 
@@ -115,28 +145,76 @@ namespace Infragistics.Web.UI.Framework
 			return innerList[index];
 		}
 
-		protected internal virtual int InternalAdd(object item)
+		protected ViewStateJournal ViewStateJournal
+		{
+			get { return journal ?? (journal = CreateViewStateJournal()); }
+		}
+
+		protected virtual ViewStateJournal CreateViewStateJournal()
+		{
+			return new ViewStateJournal();
+		}
+
+		// Makes an object of the named type when the collection's saved state is loaded.
+		protected internal virtual ICollectionObject CreateCollectionObject(string objectType)
+		{
+			return null;
+		}
+
+		protected internal int InternalAdd(ICollectionObject item)
 		{
 			return InternalInsert(-1, item);
 		}
 
-		protected internal virtual int InternalInsert(int index, object item)
+		protected internal virtual int InternalInsert(int index, ICollectionObject item)
 		{
+			OnInsert(index, item);
 			if (index < 0 || index >= innerList.Count)
 				index = innerList.Add(item);
 			else
 				innerList.Insert(index, item);
 			if (isTrackingViewState && item is IStateManager)
 				((IStateManager)item).TrackViewState();
+			OnInsertComplete(index, item);
+			if (isTrackingViewState)
+				ViewStateJournal.AddRecord(index, "t", item);
 			return index;
+		}
+
+		protected virtual void OnInsert(int index, ICollectionObject item)
+		{
+		}
+
+		protected virtual void OnInsertComplete(int index, ICollectionObject item)
+		{
+			item.OnAddedToCollection(this);
+		}
+
+		protected internal void InternalRemove(ICollectionObject item)
+		{
+			int index = innerList.IndexOf(item);
+			if (index < 0)
+				return;
+			innerList.RemoveAt(index);
+			item.OnRemovedFromCollection(this);
+			if (isTrackingViewState)
+				ViewStateJournal.AddRecord(index, "r", item);
 		}
 
 		protected void Remove(object item)
 		{
-			innerList.Remove(item);
+			if (item is ICollectionObject)
+				InternalRemove((ICollectionObject)item);
+			else
+				innerList.Remove(item);
 		}
 
-		protected int IndexOf(object item)
+		public int IndexOf(object item)
+		{
+			return innerList.IndexOf(item);
+		}
+
+		internal int IndexOfObject(object item)
 		{
 			return innerList.IndexOf(item);
 		}
@@ -146,9 +224,27 @@ namespace Infragistics.Web.UI.Framework
 			return innerList.Contains(item);
 		}
 
+		// Records the objects already in the collection, so the saved state keeps their count.
+		protected internal void WriteTrackingJournal()
+		{
+			for (int i = 0; i < innerList.Count; i++)
+				ViewStateJournal.AddRecord(i, "t", innerList[i]);
+		}
+
+		// Marks every object's settings to be saved.
+		protected internal void SetDirty()
+		{
+			foreach (object item in innerList)
+				if (item is ICollectionObject)
+					((ICollectionObject)item).SetDirty();
+		}
+
 		public virtual void Clear()
 		{
 			OnClear();
+			foreach (object item in innerList)
+				if (item is ICollectionObject)
+					((ICollectionObject)item).OnRemovedFromCollection(this);
 			innerList.Clear();
 		}
 
@@ -168,14 +264,19 @@ namespace Infragistics.Web.UI.Framework
 					((IStateManager)item).TrackViewState();
 		}
 
+		// The saved state holds each object's type name and state, so the objects can be made again.
 		object IStateManager.SaveViewState()
 		{
 			object[] states = new object[innerList.Count];
 			bool any = false;
 			for (int i = 0; i < innerList.Count; i++)
-				if (innerList[i] is IStateManager)
-					any |= (states[i] = ((IStateManager)innerList[i]).SaveViewState()) != null;
-			return any ? states : null;
+			{
+				ICollectionObject item = innerList[i] as ICollectionObject;
+				object state = innerList[i] is IStateManager ? ((IStateManager)innerList[i]).SaveViewState() : null;
+				states[i] = new object[] { item == null ? null : item.GetObjectType(), state };
+				any |= state != null;
+			}
+			return any || journal != null && journal.Count > 0 ? states : null;
 		}
 
 		void IStateManager.LoadViewState(object state)
@@ -183,13 +284,22 @@ namespace Infragistics.Web.UI.Framework
 			object[] states = state as object[];
 			if (states == null)
 				return;
-			for (int i = 0; i < states.Length && i < innerList.Count; i++)
-				if (innerList[i] is IStateManager)
-					((IStateManager)innerList[i]).LoadViewState(states[i]);
+			for (int i = 0; i < states.Length; i++)
+			{
+				object[] entry = (object[])states[i];
+				if (i >= innerList.Count)
+				{
+					ICollectionObject created = CreateCollectionObject((string)entry[0]);
+					if (created == null)
+						break;
+					InternalAdd(created);
+				}
+				if (innerList[i] is IStateManager && entry[1] != null)
+					((IStateManager)innerList[i]).LoadViewState(entry[1]);
+			}
 		}
 	}
 }
-
 namespace Infragistics.Web.UI.LayoutControls
 {
 	using Infragistics.Web.UI.Framework;
