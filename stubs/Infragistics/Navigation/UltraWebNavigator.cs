@@ -68,6 +68,11 @@ namespace Infragistics.WebUI.UltraWebNavigator
 		public Node Parent { get; internal set; }
 		public bool Expanded { get; set; }
 		public bool LoadOnDemand { get; set; }
+
+		/// <summary>
+		/// The node shows as selected (a tree with no SelectedNode selects it).
+		/// </summary>
+		public bool Selected { get; set; }
 		public bool HasChildren { get { return nodes != null && nodes.Count > 0; } }
 
 		public int Level
@@ -278,9 +283,23 @@ namespace Infragistics.WebUI.UltraWebNavigator
 		public event NodeClickedEventHandler NodeClicked;
 		public event NodeCheckedEventHandler NodeChecked;
 
+		private Node selectedNode;
+
 		public Nodes Nodes { get { return nodes; } }
 		public Levels Levels { get { return levels; } }
-		public Node SelectedNode { get; set; }
+
+		public Node SelectedNode
+		{
+			get { return selectedNode ?? Find(nodes, n => n.Selected); }
+			set
+			{
+				if (selectedNode != null)
+					selectedNode.Selected = false;
+				selectedNode = value;
+				if (value != null)
+					value.Selected = true;
+			}
+		}
 		public bool CheckBoxes { get; set; }
 		public bool DemandLoadEnabled { get; set; }
 

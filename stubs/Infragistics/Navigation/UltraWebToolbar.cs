@@ -83,6 +83,7 @@ namespace Infragistics.WebUI.UltraWebToolbar
 		public string TargetURL { get; set; }
 		public string TargetFrame { get; set; }
 		public bool Selected { get; set; }
+		public bool Enabled { get; set; } = true;
 		public ButtonStyle HoverStyle { get { return hoverStyle; } }
 		public ButtonStyle SelectedStyle { get { return selectedStyle; } }
 
@@ -99,10 +100,13 @@ namespace Infragistics.WebUI.UltraWebToolbar
 		internal override void Render(HtmlTextWriter writer, UltraWebToolbar toolbar)
 		{
 			string href = !string.IsNullOrEmpty(TargetURL) ? TargetURL : toolbar.PostBackLink(Key ?? string.Empty);
-			writer.AddAttribute(HtmlTextWriterAttribute.Href, href);
+			if (Enabled)
+				writer.AddAttribute(HtmlTextWriterAttribute.Href, href);
+			else
+				writer.AddAttribute(HtmlTextWriterAttribute.Disabled, "disabled");
 			if (!string.IsNullOrEmpty(ToolTip))
 				writer.AddAttribute(HtmlTextWriterAttribute.Title, ToolTip);
-			if (!string.IsNullOrEmpty(toolbar.ClientSideEvents.Click))
+			if (Enabled && !string.IsNullOrEmpty(toolbar.ClientSideEvents.Click))
 				writer.AddAttribute(HtmlTextWriterAttribute.Onclick, "return " + toolbar.ClientSideEvents.Click + "('" + toolbar.ClientID + "','" + (Key ?? string.Empty) + "',event)!==false;");
 			writer.RenderBeginTag(HtmlTextWriterTag.A);
 			string image = Selected && !string.IsNullOrEmpty(SelectedImage) ? SelectedImage : Image;
@@ -421,7 +425,7 @@ namespace Infragistics.WebUI.UltraWebToolbar
 				button.ToolTip = saved[2];
 				button.Tag = saved[3];
 			}
-			if (button != null)
+			if (button != null && button.Enabled)
 				OnButtonClicked(new ButtonEvent(button));
 		}
 

@@ -66,24 +66,51 @@ namespace Infragistics.WebUI.Shared
 		public System.Drawing.Color ColorTop { get; set; }
 		public System.Drawing.Color ColorBottom { get; set; }
 
-		internal void AddTo(System.Web.UI.HtmlTextWriter writer)
+		internal void AddTo(System.Web.UI.CssStyleCollection css)
 		{
-			Side(writer, "border-left-style", StyleLeft);
-			Side(writer, "border-right-style", StyleRight);
-			Side(writer, "border-top-style", StyleTop);
-			Side(writer, "border-bottom-style", StyleBottom);
+			Side(css, "border-left-style", StyleLeft);
+			Side(css, "border-right-style", StyleRight);
+			Side(css, "border-top-style", StyleTop);
+			Side(css, "border-bottom-style", StyleBottom);
 		}
 
-		private static void Side(System.Web.UI.HtmlTextWriter writer, string name, System.Web.UI.WebControls.BorderStyle style)
+		private static void Side(System.Web.UI.CssStyleCollection css, string name, System.Web.UI.WebControls.BorderStyle style)
 		{
 			if (style != System.Web.UI.WebControls.BorderStyle.NotSet)
-				writer.AddStyleAttribute(name, style.ToString().ToLowerInvariant());
+				css.Add(name, style.ToString().ToLowerInvariant());
+		}
+	}
+
+	/// <summary>
+	/// Widths of the four sides of a padding or a margin.
+	/// </summary>
+	public class BoxSpacing
+	{
+		public System.Web.UI.WebControls.Unit Left { get; set; }
+		public System.Web.UI.WebControls.Unit Right { get; set; }
+		public System.Web.UI.WebControls.Unit Top { get; set; }
+		public System.Web.UI.WebControls.Unit Bottom { get; set; }
+
+		internal void AddTo(System.Web.UI.CssStyleCollection css, string name)
+		{
+			Side(css, name + "-left", Left);
+			Side(css, name + "-right", Right);
+			Side(css, name + "-top", Top);
+			Side(css, name + "-bottom", Bottom);
+		}
+
+		private static void Side(System.Web.UI.CssStyleCollection css, string name, System.Web.UI.WebControls.Unit value)
+		{
+			if (!value.IsEmpty)
+				css.Add(name, value.ToString(System.Globalization.CultureInfo.InvariantCulture));
 		}
 	}
 
 	public partial class Style
 	{
 		private BorderDetails borderDetails;
+		private BoxSpacing padding;
+		private BoxSpacing margin;
 
 		public BorderDetails BorderDetails
 		{
@@ -95,11 +122,66 @@ namespace Infragistics.WebUI.Shared
 			}
 		}
 
+		public BoxSpacing Padding
+		{
+			get
+			{
+				if (padding == null)
+					padding = new BoxSpacing();
+				return padding;
+			}
+		}
+
+		public BoxSpacing Margin
+		{
+			get
+			{
+				if (margin == null)
+					margin = new BoxSpacing();
+				return margin;
+			}
+		}
+
+		/// <summary>
+		/// CSS declarations added to the style as written ("text-align:left; margin-left: 2px").
+		/// </summary>
+		public string CustomRules { get; set; }
+
+		public override bool IsEmpty
+		{
+			get { return base.IsEmpty && borderDetails == null && padding == null && margin == null && string.IsNullOrEmpty(CustomRules); }
+		}
+
+		protected override void FillStyleAttributes(System.Web.UI.CssStyleCollection attributes, System.Web.UI.IUrlResolutionService urlResolver)
+		{
+			base.FillStyleAttributes(attributes, urlResolver);
+			AddExtras(attributes);
+		}
+
+		protected virtual void AddExtras(System.Web.UI.CssStyleCollection css)
+		{
+			if (borderDetails != null)
+				borderDetails.AddTo(css);
+			if (padding != null)
+				padding.AddTo(css, "padding");
+			if (margin != null)
+				margin.AddTo(css, "margin");
+			if (!string.IsNullOrEmpty(CustomRules))
+				foreach (string rule in CustomRules.Split(';'))
+				{
+					int colon = rule.IndexOf(':');
+					if (colon > 0)
+						css.Add(rule.Substring(0, colon).Trim(), rule.Substring(colon + 1).Trim());
+				}
+		}
+
 		public override void AddAttributesToRender(System.Web.UI.HtmlTextWriter writer, System.Web.UI.WebControls.WebControl owner)
 		{
 			base.AddAttributesToRender(writer, owner);
-			if (borderDetails != null)
-				borderDetails.AddTo(writer);
+			System.Web.UI.CssStyleCollection css = new System.Web.UI.AttributeCollection(new System.Web.UI.StateBag()).CssStyle;
+			AddExtras(css);
+			foreach (string key in css.Keys)
+				writer.AddStyleAttribute(key, css[key]);
 		}
 	}
 }

@@ -16,18 +16,28 @@ namespace Infragistics.WebUI.UltraWebGrid
 	/// <summary>
 	/// Style of a grid part (frame, header, row, cell).
 	/// </summary>
-	public class GridItemStyle : TableItemStyle
+	public class GridItemStyle : Shared.Style
 	{
-		public Unit Padding { get; set; }
-		public string CustomRules { get; set; }
+		public HorizontalAlign HorizontalAlign { get; set; }
+		public VerticalAlign VerticalAlign { get; set; }
+		public bool Wrap { get; set; } = true;
 
-		internal void AddTo(CssStyleCollection css)
+		public override bool IsEmpty
 		{
-			if (!Padding.IsEmpty)
-				css.Add("padding", Padding.ToString());
-			if (!string.IsNullOrEmpty(CustomRules))
-				css.Value = (css.Value ?? "") + CustomRules;
+			get { return base.IsEmpty && HorizontalAlign == HorizontalAlign.NotSet && VerticalAlign == VerticalAlign.NotSet && Wrap; }
 		}
+
+		protected override void AddExtras(CssStyleCollection css)
+		{
+			base.AddExtras(css);
+			if (HorizontalAlign != HorizontalAlign.NotSet)
+				css.Add("text-align", HorizontalAlign.ToString().ToLowerInvariant());
+			if (VerticalAlign != VerticalAlign.NotSet)
+				css.Add("vertical-align", VerticalAlign == VerticalAlign.Middle ? "middle" : VerticalAlign.ToString().ToLowerInvariant());
+			if (!Wrap)
+				css.Add("white-space", "nowrap");
+		}
+
 	}
 
 	public class ActivationObject
@@ -108,6 +118,20 @@ namespace Infragistics.WebUI.UltraWebGrid
 		public ShowFilterString ShowEmptyCondition { get; set; }
 		public ShowFilterString ShowNonEmptyCondition { get; set; }
 		public string AllString { get; set; }
+		public string ContainsString { get; set; }
+		public string DoesNotContainString { get; set; }
+		public string DoesNotEndWithString { get; set; }
+		public string DoesNotStartWithString { get; set; }
+		public string EndsWithString { get; set; }
+		public string EqualsString { get; set; }
+		public string GreaterThanOrEqualsString { get; set; }
+		public string GreaterThanString { get; set; }
+		public string LessThanOrEqualsString { get; set; }
+		public string LessThanString { get; set; }
+		public string LikeString { get; set; }
+		public string NotEqualsString { get; set; }
+		public string NotLikeString { get; set; }
+		public string StartsWithString { get; set; }
 		public string EmptyString { get; set; }
 		public string NonEmptyString { get; set; }
 	}
@@ -265,6 +289,7 @@ namespace Infragistics.WebUI.UltraWebGrid
 		}
 
 		public UltraGridLayout Layout { get; internal set; }
+		public UltraWebGrid Grid { get { return Layout != null ? Layout.Grid : null; } }
 		public int Index { get; internal set; }
 		public string Key { get; set; }
 		public string BaseTableName { get; set; }
@@ -280,6 +305,8 @@ namespace Infragistics.WebUI.UltraWebGrid
 		public AllowUpdate AllowUpdate { get; set; }
 		public AllowSorting AllowSorting { get; set; }
 		public Unit Indentation { get; set; }
+		public GridItemStyle SelectedRowStyle { get; } = new GridItemStyle();
+		public GridItemStyle SelectedHeaderStyle { get; } = new GridItemStyle();
 
 		internal AllowUpdate AllowUpdateResolved
 		{
@@ -390,16 +417,19 @@ namespace Infragistics.WebUI.UltraWebGrid
 		public void Remove(UltraGridColumn column)
 		{
 			list.Remove(column);
+			if (band != null)
+				band.HeaderLayout.Remove(column.Header);
 		}
 
 		public void RemoveAt(int index)
 		{
-			list.RemoveAt(index);
+			Remove(list[index]);
 		}
 
 		public void Clear()
 		{
-			list.Clear();
+			foreach (UltraGridColumn column in list.ToArray())
+				Remove(column);
 		}
 
 		/// <summary>
@@ -420,8 +450,16 @@ namespace Infragistics.WebUI.UltraWebGrid
 
 		private void Attach(UltraGridColumn column)
 		{
-			if (band != null)
-				column.Band = band;
+			if (band == null)
+				return;
+			column.Band = band;
+			// The header of a column joins its band's header layout, at the column's place.
+			if (!band.HeaderLayout.Contains(column.Header))
+			{
+				if (column.Header.RowLayoutColumnInfo.OriginX == 0)
+					column.Header.RowLayoutColumnInfo.OriginX = list.Count;
+				band.HeaderLayout.Add(column.Header);
+			}
 		}
 
 		public IEnumerator GetEnumerator()
@@ -477,21 +515,20 @@ namespace Infragistics.WebUI.UltraWebGrid
 
 	public class ColumnFooter : HeaderBase
 	{
-		public object Total { get; set; }
+		public SummaryInfo Total { get; set; }
 	}
 
-	public class HeadersCollection : IEnumerable
+	/// <summary>
+	/// The headers of a band in their layout order (a list of HeaderBase).
+	/// </summary>
+	public class HeadersCollection : ArrayList
 	{
-		private readonly List<HeaderBase> list = new List<HeaderBase>();
+		public new HeaderBase this[int index] { get { return (HeaderBase)base[index]; } }
 
-		public int Count { get { return list.Count; } }
-		public HeaderBase this[int index] { get { return list[index]; } }
-		public int Add(HeaderBase header) { list.Add(header); return list.Count - 1; }
-		public void Insert(int index, HeaderBase header) { list.Insert(Math.Max(0, Math.Min(index, list.Count)), header); }
-		public bool Contains(HeaderBase header) { return list.Contains(header); }
-		public void Remove(HeaderBase header) { list.Remove(header); }
-		public void Clear() { list.Clear(); }
-		public IEnumerator GetEnumerator() { return list.GetEnumerator(); }
+		public override void Insert(int index, object value)
+		{
+			base.Insert(Math.Max(0, Math.Min(index, Count)), value);
+		}
 	}
 
 	public class SortedColumnsCollection : IEnumerable
@@ -582,7 +619,7 @@ namespace Infragistics.WebUI.UltraWebGrid
 		public ColumnFooter Footer { get { return footer; } }
 		public string HeaderText { get { return header.Caption; } set { header.Caption = value; } }
 		public string FooterText { get { return footer.Caption; } set { footer.Caption = value; } }
-		public bool HasFooter { get { return !string.IsNullOrEmpty(footer.Caption) || footer.Total != null; } }
+		public bool HasFooter { get { return !string.IsNullOrEmpty(footer.Caption) || footer.Total != SummaryInfo.None; } }
 		public GridItemStyle HeaderStyle { get { return header.Style; } }
 		public GridItemStyle CellStyle { get { return cellStyle; } }
 		public UltraGridBand Band { get; internal set; }
@@ -592,8 +629,30 @@ namespace Infragistics.WebUI.UltraWebGrid
 		public string Format { get; set; }
 		public AllowUpdate AllowUpdate { get; set; }
 		public AllowGroupBy AllowGroupBy { get; set; }
-		public RowFiltering AllowRowFiltering { get; set; }
+		public bool AllowRowFiltering { get; set; }
 		public bool IsGroupByColumn { get; set; }
+		public object DefaultValue { get; set; }
+
+		/// <summary>
+		/// The summary the footer shows (the same as Footer.Total).
+		/// </summary>
+		public SummaryInfo FooterTotal { get { return footer.Total; } set { footer.Total = value; } }
+
+		/// <summary>
+		/// The first cell of this column whose text or value is this text.
+		/// </summary>
+		public UltraGridCell Find(string text)
+		{
+			if (Band == null || Band.Layout == null)
+				return null;
+			foreach (UltraGridRow row in Band.Layout.Grid.Rows)
+			{
+				UltraGridCell cell = row.Cells.FromKey(Key);
+				if (cell != null && (cell.Text == text || Convert.ToString(cell.Value, System.Globalization.CultureInfo.InvariantCulture) == text))
+					return cell;
+			}
+			return null;
+		}
 		public SortIndicator SortIndicator { get; set; }
 		public SortingAlgorithm SortingAlgorithm { get; set; }
 		public ColumnType Type { get; set; }
@@ -948,7 +1007,8 @@ namespace Infragistics.WebUI.UltraWebGrid
 		public IEnumerator GetEnumerator() { return list.GetEnumerator(); }
 	}
 
-	public class SummaryInfo
-	{
-	}
+	/// <summary>
+	/// The summary a column footer shows over the column's values.
+	/// </summary>
+	public enum SummaryInfo { None, Sum, Avg, Min, Max, Count }
 }

@@ -62,6 +62,11 @@ namespace Infragistics.WebUI.UltraWebGrid
 
 		public bool HasChildRows { get { return rows != null && rows.Count > 0; } }
 
+		/// <summary>
+		/// Depth of the row in the hierarchy (0 for the rows of the first band).
+		/// </summary>
+		public int Level { get { return ParentRow == null ? 0 : ParentRow.Level + 1; } }
+
 		public void Expand(bool recursive)
 		{
 			Expanded = true;
@@ -179,6 +184,11 @@ namespace Infragistics.WebUI.UltraWebGrid
 			cell.Column = column;
 			list.Add(cell);
 			return cell;
+		}
+
+		public bool Exists(string key)
+		{
+			return FromKey(key) != null;
 		}
 
 		internal void Clear() { list.Clear(); }

@@ -21,7 +21,7 @@ using System.Xml;
 namespace Infragistics.WebUI.UltraWebGrid
 {
 	[ParseChildren(true), PersistChildren(false)]
-	public class UltraWebGrid : WebControl, INamingContainer, IPostBackDataHandler, IPostBackEventHandler
+	public class UltraWebGrid : BaseDataList, INamingContainer, IPostBackDataHandler, IPostBackEventHandler
 	{
 		private readonly UltraGridLayout layout;
 		private readonly RowsCollection rows;
@@ -29,7 +29,7 @@ namespace Infragistics.WebUI.UltraWebGrid
 		private readonly List<UltraGridCell> updatedCells = new List<UltraGridCell>();
 		private bool selectionChanged;
 
-		public UltraWebGrid() : base(HtmlTextWriterTag.Div)
+		public UltraWebGrid()
 		{
 			layout = new UltraGridLayout(this);
 			rows = new RowsCollection(this);
@@ -60,12 +60,6 @@ namespace Infragistics.WebUI.UltraWebGrid
 
 		public RowsCollection Rows { get { return rows; } }
 
-		public object DataSource { get; set; }
-
-		public string DataMember { get; set; }
-
-		public string DataKeyField { get; set; }
-
 		/// <summary>
 		/// Sets the grid's properties from a preset XML file: each element names a property of the
 		/// object above it (the root stands for the grid) and each attribute sets a property of
@@ -76,11 +70,34 @@ namespace Infragistics.WebUI.UltraWebGrid
 			Presets.Load(this, fileName);
 		}
 
-		public override void DataBind()
+		protected override HtmlTextWriterTag TagKey
 		{
-			OnDataBinding(EventArgs.Empty);
-			bound = false;
-			Bind();
+			get { return HtmlTextWriterTag.Div; }
+		}
+
+		/// <summary>
+		/// Called by DataBind (through OnDataBinding): binds the grid to its data source.
+		/// </summary>
+		protected override void CreateControlHierarchy(bool useDataSource)
+		{
+			if (useDataSource)
+				Bind();
+		}
+
+		protected override void PrepareControlHierarchy()
+		{
+		}
+
+		protected override void CreateChildControls()
+		{
+			// The template cells are made when the rows are (Bind, LoadViewState).
+		}
+
+		protected override void Render(HtmlTextWriter writer)
+		{
+			RenderBeginTag(writer);
+			RenderContents(writer);
+			RenderEndTag(writer);
 		}
 
 		protected override void OnPreRender(EventArgs e)
@@ -657,7 +674,7 @@ namespace Infragistics.WebUI.UltraWebGrid
 				? layout.RowAlternateStyleDefault : layout.RowStyleDefault;
 			ApplyStyle(writer, rowStyle, row.Selected ? layout.SelectedRowStyleDefault : null, row.Style);
 			if (row.Selected)
-				writer.AddAttribute(HtmlTextWriterAttribute.Class, "selected");
+				writer.AddAttribute("aria-selected", "true");
 			writer.RenderBeginTag(HtmlTextWriterTag.Tr);
 			for (int c = 0; c < band.Columns.Count; c++)
 			{
@@ -764,12 +781,45 @@ namespace Infragistics.WebUI.UltraWebGrid
 					continue;
 				ApplyStyle(writer, layout.FooterStyleDefault);
 				writer.RenderBeginTag(HtmlTextWriterTag.Td);
-				string text = column.Footer.Total != null ? column.FormatValue(column.Footer.Total) : column.FooterText;
+				string text = column.Footer.Total != SummaryInfo.None ? column.FormatValue(Summary(column)) : column.FooterText;
 				writer.Write(HttpUtility.HtmlEncode(text ?? string.Empty));
 				writer.RenderEndTag();
 			}
 			writer.RenderEndTag();
 			writer.RenderEndTag();
+		}
+
+		/// <summary>
+		/// The footer summary of a column over the rows that show.
+		/// </summary>
+		internal object Summary(UltraGridColumn column)
+		{
+			int count = 0;
+			decimal sum = 0m;
+			object min = null, max = null;
+			foreach (int r in PageRowIndexes())
+			{
+				object v = rows[r].Cells.FromKey(column.Key).Value;
+				if (v == null || v is DBNull)
+					continue;
+				count++;
+				decimal d;
+				if (decimal.TryParse(Convert.ToString(v, CultureInfo.InvariantCulture), NumberStyles.Any, CultureInfo.InvariantCulture, out d))
+					sum += d;
+				if (min == null || DataRows.Compare(v, min, true) < 0)
+					min = v;
+				if (max == null || DataRows.Compare(v, max, true) > 0)
+					max = v;
+			}
+			switch (column.Footer.Total)
+			{
+				case SummaryInfo.Sum: return sum;
+				case SummaryInfo.Avg: return count == 0 ? (object)null : sum / count;
+				case SummaryInfo.Min: return min;
+				case SummaryInfo.Max: return max;
+				case SummaryInfo.Count: return count;
+				default: return null;
+			}
 		}
 
 		private void RenderPager(HtmlTextWriter writer)
@@ -801,22 +851,28 @@ namespace Infragistics.WebUI.UltraWebGrid
 			writer.RenderEndTag();
 		}
 
+		/// <summary>
+		/// Writes the CSS of the styles (the later ones win) and the class of the last style that
+		/// names one.
+		/// </summary>
 		private static void ApplyStyle(HtmlTextWriter writer, params System.Web.UI.WebControls.Style[] styles)
 		{
-			TableItemStyle merged = new TableItemStyle();
-			CssStyleCollection extra = new System.Web.UI.AttributeCollection(new StateBag()).CssStyle;
-			for (int i = styles.Length - 1; i >= 0; i--)
-				if (styles[i] != null)
-				{
-					merged.MergeWith(styles[i]);
-					GridItemStyle g = styles[i] as GridItemStyle;
-					if (g != null)
-						g.AddTo(extra);
-				}
-			if (!merged.IsEmpty)
-				merged.AddAttributesToRender(writer);
-			foreach (string key in extra.Keys)
-				writer.AddStyleAttribute(key, extra[key]);
+			Dictionary<string, string> css = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
+			string cssClass = null;
+			foreach (System.Web.UI.WebControls.Style style in styles)
+			{
+				if (style == null || style.IsEmpty)
+					continue;
+				CssStyleCollection attributes = style.GetStyleAttributes(null);
+				foreach (string key in attributes.Keys)
+					css[key] = attributes[key];
+				if (!string.IsNullOrEmpty(style.CssClass))
+					cssClass = style.CssClass;
+			}
+			if (cssClass != null)
+				writer.AddAttribute(HtmlTextWriterAttribute.Class, cssClass);
+			foreach (KeyValuePair<string, string> p in css)
+				writer.AddStyleAttribute(p.Key, p.Value);
 		}
 
 		#endregion

@@ -50,6 +50,11 @@ namespace Infragistics.WebUI.UltraWebTab
 
 		public ContentPane ContentPane { get { return contentPane; } }
 
+		public Control FindControl(string id)
+		{
+			return contentPane.FindControl(id);
+		}
+
 		/// <summary>
 		/// The markup of the pane; it is made into the ContentPane's controls.
 		/// </summary>

@@ -96,6 +96,11 @@ namespace Infragistics.WebUI.WebDataInput
 		public string JavaScriptFileNameCommon { get; set; }
 
 		/// <summary>
+		/// Whether the page gets the script that sets the editor up in the browser.
+		/// </summary>
+		public bool RegisterInitJavaScript { get; set; } = true;
+
+		/// <summary>
 		/// The text the input shows for a value.
 		/// </summary>
 		protected virtual string FormatValue(object v)
@@ -202,10 +207,16 @@ namespace Infragistics.WebUI.WebDataInput
 		public object MinValue { get; set; }
 		public object MaxValue { get; set; }
 		public int MinDecimalPlaces { get; set; }
+		public bool UseBrowserDefaults { get; set; }
+
+		/// <summary>
+		/// The culture whose number format applies when NumberFormat is not set.
+		/// </summary>
+		public CultureInfo Culture { get; set; }
 
 		public NumberFormatInfo NumberFormat
 		{
-			get { return numberFormat ?? CultureInfo.CurrentCulture.NumberFormat; }
+			get { return numberFormat ?? (Culture ?? CultureInfo.CurrentCulture).NumberFormat; }
 			set { numberFormat = value; }
 		}
 

@@ -58,6 +58,7 @@ namespace Infragistics.WebUI.WebSchedule
 		public string InitializeDateChooser { get; set; }
 		public string ValueChanged { get; set; }
 		public string OnBlur { get; set; }
+		public string TextChanged { get; set; }
 	}
 
 	[ValidationProperty("Text")]
