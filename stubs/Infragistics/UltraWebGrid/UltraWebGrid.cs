@@ -592,7 +592,7 @@ namespace Infragistics.WebUI.UltraWebGrid
 		protected override void AddAttributesToRender(HtmlTextWriter writer)
 		{
 			writer.AddAttribute(HtmlTextWriterAttribute.Id, ClientID);
-			if (!layout.FrameStyle.IsEmpty)
+			if (!layout.FrameStyle.IsEmpty())
 				ControlStyle.MergeWith(layout.FrameStyle);
 			base.AddAttributesToRender(writer);
 			foreach (KeyValuePair<string, string> h in layout.ClientSideEvents.Handlers())
@@ -670,7 +670,7 @@ namespace Infragistics.WebUI.UltraWebGrid
 		private void RenderRow(HtmlTextWriter writer, UltraGridBand band, UltraGridRow row, int r, bool alternate)
 		{
 			writer.AddAttribute(HtmlTextWriterAttribute.Id, ClientID + "_r_" + r.ToString(CultureInfo.InvariantCulture));
-			GridItemStyle rowStyle = alternate && layout.RowAlternateStylingDefault != Shared.DefaultableBoolean.False && !layout.RowAlternateStyleDefault.IsEmpty
+			GridItemStyle rowStyle = alternate && layout.RowAlternateStylingDefault != Shared.DefaultableBoolean.False && !layout.RowAlternateStyleDefault.IsEmpty()
 				? layout.RowAlternateStyleDefault : layout.RowStyleDefault;
 			ApplyStyle(writer, rowStyle, row.Selected ? layout.SelectedRowStyleDefault : null, row.Style);
 			if (row.Selected)

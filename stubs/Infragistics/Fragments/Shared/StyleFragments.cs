@@ -4,11 +4,6 @@ namespace Infragistics.WebUI.Shared
 {
 	public partial class Style
 	{
-		public new bool IsEmpty()
-		{
-			return base.IsEmpty;
-		}
-
 		// Takes the values set on the source; with overwrite they replace the values set here.
 		public void Merge(System.Web.UI.WebControls.Style source, bool overwrite)
 		{
