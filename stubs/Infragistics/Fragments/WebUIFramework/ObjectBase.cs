@@ -23,11 +23,10 @@ namespace Infragistics.Web.UI.Framework
 				((IStateManager)this).TrackViewState();
 		}
 
-		// A copy with the same settings.
+		// A new object of the same type with the same settings (its sub-objects are not copied).
 		public virtual object Clone()
 		{
-			ObjectBase clone = (ObjectBase)MemberwiseClone();
-			clone.isTrackingViewState = false;
+			ObjectBase clone = (ObjectBase)Activator.CreateInstance(GetType(), true);
 			clone.CopyViewStateFrom(this);
 			return clone;
 		}

@@ -50,7 +50,7 @@ namespace Infragistics.Web.UI.GridControls
 		public override object Clone()
 		{
 			ColumnSetting clone = (ColumnSetting)base.Clone();
-			clone.owner = null;
+			clone.Grid = Grid;
 			return clone;
 		}
 

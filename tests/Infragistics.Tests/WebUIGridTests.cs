@@ -1,0 +1,120 @@
+using System;
+using System.Data;
+using System.Drawing;
+using Infragistics.UltraGauge.Resources;
+using Infragistics.Web.UI.GridControls;
+using Infragistics.Web.UI.LayoutControls;
+using Infragistics.Web.UI.NavigationControls;
+using System.Web.UI.WebControls;
+using Xunit;
+
+namespace Infragistics.Tests
+{
+	// Grid settings, filters, panes and explorer bar items of part 021, and the gauge annotations of 009.
+	public class WebUIGridTests
+	{
+		private static DataView Filtered(FilteringNode rule, string column, params object[] values)
+		{
+			DataTable table = new DataTable();
+			table.Columns.Add(column, values[0].GetType());
+			foreach (object value in values)
+				table.Rows.Add(value);
+			DataView view = new DataView(table);
+			view.RowFilter = rule.GetFilterRuleString(column);
+			return view;
+		}
+
+		[Fact]
+		public void TextRule_Contains_MatchesWildcardsLiterally()
+		{
+			DataView view = Filtered(new RuleTextNode(TextFilterRules.Contains, "50%"), "Скидка [руб]", "скидка 50%", "скидка 500", "нет");
+			Assert.Equal(1, view.Count);
+			Assert.Equal("скидка 50%", view[0][0]);
+		}
+
+		[Fact]
+		public void TextRule_Equals_KeepsQuotes_AndEmptyValueFiltersNothing()
+		{
+			Assert.Equal(1, Filtered(new RuleTextNode(TextFilterRules.Equals, "O'Brien"), "Name", "O'Brien", "Brien").Count);
+			Assert.Equal(string.Empty, new RuleTextNode(TextFilterRules.Equals, "").GetFilterRuleString("Name"));
+		}
+
+		[Fact]
+		public void NumberAndBoolRules_FilterRows()
+		{
+			RuleNumberNode greater = new RuleNumberNode();
+			greater.Rule = NumericFilterRules.GreaterThan;
+			greater.Value = 10;
+			Assert.Equal(2, Filtered(greater, "Сумма", 5.0, 11.0, 20.0).Count);
+			Assert.Equal(string.Empty, new RuleNumberNode().GetFilterRuleString("Сумма"));
+			Assert.Equal(1, Filtered(new RuleBoolNode(BooleanFilterRules.False), "Оплачен", true, false).Count);
+		}
+
+		[Fact]
+		public void SummaryRowSetting_SendsItsSummariesToTheClient_AndClonesThem()
+		{
+			SummaryRowSetting setting = new SummaryRowSetting(null, "Сумма");
+			setting.SummarySettings.Add(SummaryType.Count);
+			setting.SummarySettings.Add(SummaryType.Custom, "Итого");
+
+			var client = setting.ClientOnlyProperties;
+			Assert.Equal(2, client["srcc"]);
+			Assert.Equal("0|1", client["srsv"]);
+
+			SummaryRowSetting clone = (SummaryRowSetting)setting.Clone();
+			Assert.Equal("Сумма", clone.ColumnKey);
+			Assert.Equal(2, clone.SummarySettings.Count);
+			Assert.NotSame(setting.SummarySettings[1], clone.SummarySettings[1]);
+			Assert.Equal("Итого", clone.SummarySettings.CustomSummaryByName("Итого").CustomSummaryName);
+		}
+
+		[Fact]
+		public void SplitterPane_AcceptsPixelsAndPercent_RejectsOtherSizes()
+		{
+			WebSplitter splitter = new WebSplitter();
+			SplitterPane pane = splitter.Panes.Add();
+			pane.Size = Unit.Percentage(30);
+			Assert.Equal(Unit.Percentage(30), pane.Size);
+			Assert.Equal(Unit.Pixel(10), pane.MinSize);
+			Assert.Throws<ArgumentException>(() => pane.MaxSize = Unit.Pixel(-1));
+			Assert.Throws<ArgumentException>(() => pane.Size = Unit.Parse("2em"));
+			Assert.Equal(0, splitter.Panes.IndexOf(pane));
+		}
+
+		[Fact]
+		public void ExplorerBarItems_JoinTheGroupsNodeTree()
+		{
+			ExplorerBarGroup group = new ExplorerBarGroup("Документы");
+			ExplorerBarItem first = group.Items.Add("Акты");
+			ExplorerBarItem second = group.Items.Add("Сметы", "2", "smeta.aspx", null);
+
+			Assert.Equal(2, ((DataTreeNode)group).Nodes.Count);
+			Assert.Equal(1, second.Index);
+			Assert.Same(second, first.NextItem);
+			Assert.Same(group, second.ParentItem);
+			Assert.Equal("Документы/Сметы", second.GetFullPath("/"));
+
+			first.Remove();
+			Assert.Equal(1, group.Items.Count);
+			Assert.Equal(0, second.Index);
+		}
+
+		[Fact]
+		public void BoxAnnotation_InPercent_DrawsBoxThenLabelInScaledBounds()
+		{
+			BoxAnnotation box = new BoxAnnotation();
+			box.Bounds = new Rectangle(10, 20, 50, 50);
+			box.BoundsMeasure = Measure.Percent;
+			box.Label.FormatString = "Итог";
+			PrimitiveCollection scene = new PrimitiveCollection();
+
+			box.Render(scene, new Rectangle(0, 0, 200, 100));
+
+			Assert.Equal(2, scene.Count);
+			Assert.IsType<Box>(scene[0]);
+			Assert.Equal(new Rectangle(20, 20, 100, 50), scene[0].Bounds);
+			Assert.Equal("Итог", ((Text)scene[1]).TextString);
+			Assert.Same(box, scene[1].Element);
+		}
+	}
+}
