@@ -44,7 +44,8 @@ namespace Infragistics.WebUI.Misc
 
 		protected override void AddAttributesToRender(HtmlTextWriter writer)
 		{
-			writer.AddAttribute(HtmlTextWriterAttribute.Id, ClientID);
+			if (ID == null)
+				writer.AddAttribute(HtmlTextWriterAttribute.Id, ClientID);
 			if (RefreshInterval > 0)
 				writer.AddAttribute("data-refreshinterval", RefreshInterval.ToString(System.Globalization.CultureInfo.InvariantCulture));
 			if (!string.IsNullOrEmpty(clientSideEvents.RefreshComplete))

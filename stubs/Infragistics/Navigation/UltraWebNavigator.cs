@@ -232,7 +232,8 @@ namespace Infragistics.WebUI.UltraWebNavigator
 
 		protected override void AddAttributesToRender(HtmlTextWriter writer)
 		{
-			writer.AddAttribute(HtmlTextWriterAttribute.Id, ClientID);
+			if (ID == null)
+				writer.AddAttribute(HtmlTextWriterAttribute.Id, ClientID);
 			base.AddAttributesToRender(writer);
 		}
 

@@ -355,7 +355,8 @@ namespace Infragistics.WebUI.UltraWebToolbar
 
 		protected override void AddAttributesToRender(HtmlTextWriter writer)
 		{
-			writer.AddAttribute(HtmlTextWriterAttribute.Id, ClientID);
+			if (ID == null)
+				writer.AddAttribute(HtmlTextWriterAttribute.Id, ClientID);
 			if (!string.IsNullOrEmpty(BackgroundImage))
 				writer.AddStyleAttribute(HtmlTextWriterStyle.BackgroundImage, "url(" + ResolveClientUrl(BackgroundImage) + ")");
 			base.AddAttributesToRender(writer);

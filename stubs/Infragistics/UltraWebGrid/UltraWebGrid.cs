@@ -591,7 +591,8 @@ namespace Infragistics.WebUI.UltraWebGrid
 
 		protected override void AddAttributesToRender(HtmlTextWriter writer)
 		{
-			writer.AddAttribute(HtmlTextWriterAttribute.Id, ClientID);
+			if (ID == null)
+				writer.AddAttribute(HtmlTextWriterAttribute.Id, ClientID);
 			if (!layout.FrameStyle.IsEmpty)
 				ControlStyle.MergeWith(layout.FrameStyle);
 			base.AddAttributesToRender(writer);
@@ -767,8 +768,23 @@ namespace Infragistics.WebUI.UltraWebGrid
 			}
 			writer.AddAttribute(HtmlTextWriterAttribute.Href, PostBackLink("click:" + r.ToString(CultureInfo.InvariantCulture) + ":" + c.ToString(CultureInfo.InvariantCulture)));
 			writer.RenderBeginTag(HtmlTextWriterTag.A);
-			writer.Write(HttpUtility.HtmlEncode(column.FormatValue(cell.Value)));
+			writer.Write(HttpUtility.HtmlEncode(CellText(column, cell)));
 			writer.RenderEndTag();
+		}
+
+		/// <summary>
+		/// The text of a cell: the column's editor (EditorControlID) renders it when it can,
+		/// otherwise the column's format.
+		/// </summary>
+		private string CellText(UltraGridColumn column, UltraGridCell cell)
+		{
+			if (!string.IsNullOrEmpty(column.EditorControlID) && Page != null && cell.Value != null && !(cell.Value is DBNull))
+			{
+				Shared.IProvidesEmbeddableEditor editor = Page.FindControl(column.EditorControlID) as Shared.IProvidesEmbeddableEditor;
+				if (editor != null && editor.CanRenderType(cell.Value.GetType()))
+					return editor.RenderValue(cell.Value);
+			}
+			return column.FormatValue(cell.Value);
 		}
 
 		private void RenderFooter(HtmlTextWriter writer, UltraGridBand band)

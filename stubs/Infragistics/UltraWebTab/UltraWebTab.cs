@@ -191,7 +191,8 @@ namespace Infragistics.WebUI.UltraWebTab
 
 		protected override void AddAttributesToRender(HtmlTextWriter writer)
 		{
-			writer.AddAttribute(HtmlTextWriterAttribute.Id, ClientID);
+			if (ID == null)
+				writer.AddAttribute(HtmlTextWriterAttribute.Id, ClientID);
 			base.AddAttributesToRender(writer);
 		}
 

@@ -132,7 +132,8 @@ namespace Infragistics.WebUI.WebCombo
 
 		protected override void AddAttributesToRender(HtmlTextWriter writer)
 		{
-			writer.AddAttribute(HtmlTextWriterAttribute.Id, ClientID);
+			if (ID == null)
+				writer.AddAttribute(HtmlTextWriterAttribute.Id, ClientID);
 			base.AddAttributesToRender(writer);
 		}
 

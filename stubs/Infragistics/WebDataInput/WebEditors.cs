@@ -38,7 +38,7 @@ namespace Infragistics.WebUI.WebDataInput
 	/// A text editor: an input box whose text is the value.
 	/// </summary>
 	[ValidationProperty("Text")]
-	public class WebTextEdit : WebControl, IPostBackDataHandler
+	public class WebTextEdit : WebControl, IPostBackDataHandler, Shared.IProvidesEmbeddableEditor
 	{
 		private ClientSideEvents clientSideEvents;
 		private SpinButtons spinButtons;
@@ -188,6 +188,34 @@ namespace Infragistics.WebUI.WebDataInput
 		{
 			if (ValueChange != null)
 				ValueChange(this, e);
+		}
+
+		bool Shared.IProvidesEmbeddableEditor.CanEditType(Type type)
+		{
+			object parsed;
+			return type == typeof(string) || TryParseValue("0", out parsed);
+		}
+
+		bool Shared.IProvidesEmbeddableEditor.CanRenderType(Type type)
+		{
+			return true;
+		}
+
+		string Shared.IProvidesEmbeddableEditor.RenderValue(object v)
+		{
+			return FormatValue(v is DBNull ? null : v);
+		}
+
+		string Shared.IProvidesEmbeddableEditor.EditorID
+		{
+			get { return ID; }
+			set { ID = value; }
+		}
+
+		string Shared.IProvidesEmbeddableEditor.EditorClientID
+		{
+			get { return ClientID; }
+			set { }
 		}
 	}
 

@@ -62,7 +62,7 @@ namespace Infragistics.WebUI.WebSchedule
 	}
 
 	[ValidationProperty("Text")]
-	public class WebDateChooser : WebControl, IPostBackDataHandler
+	public class WebDateChooser : WebControl, IPostBackDataHandler, Shared.IProvidesEmbeddableEditor
 	{
 		public class WebDateChooserEventArgs : EventArgs
 		{
@@ -170,7 +170,8 @@ namespace Infragistics.WebUI.WebSchedule
 
 		protected override void AddAttributesToRender(HtmlTextWriter writer)
 		{
-			writer.AddAttribute(HtmlTextWriterAttribute.Id, ClientID);
+			if (ID == null)
+				writer.AddAttribute(HtmlTextWriterAttribute.Id, ClientID);
 			base.AddAttributesToRender(writer);
 		}
 
@@ -258,6 +259,35 @@ namespace Infragistics.WebUI.WebSchedule
 		{
 			if (ValueChanged != null)
 				ValueChanged(this, e);
+		}
+
+		bool Shared.IProvidesEmbeddableEditor.CanEditType(Type type)
+		{
+			return type == typeof(DateTime);
+		}
+
+		bool Shared.IProvidesEmbeddableEditor.CanRenderType(Type type)
+		{
+			return type == typeof(DateTime) || type == typeof(string);
+		}
+
+		string Shared.IProvidesEmbeddableEditor.RenderValue(object v)
+		{
+			if (!(v is DateTime))
+				return Convert.ToString(v is DBNull ? null : v, Culture);
+			return ((DateTime)v).ToString(string.IsNullOrEmpty(Format) ? "d" : Format, Culture);
+		}
+
+		string Shared.IProvidesEmbeddableEditor.EditorID
+		{
+			get { return ID; }
+			set { ID = value; }
+		}
+
+		string Shared.IProvidesEmbeddableEditor.EditorClientID
+		{
+			get { return ClientID; }
+			set { }
 		}
 	}
 }
