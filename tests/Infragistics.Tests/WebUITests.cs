@@ -76,3 +76,52 @@ namespace Infragistics.Tests
 		}
 	}
 }
+
+namespace Infragistics.Tests
+{
+	using System.Collections.Generic;
+	using System.Data;
+	using Infragistics.Web.UI.ListControls;
+
+	// Data binding of the list controls through their binding managers (part 021).
+	public class WebUIBindingTests
+	{
+		[Fact]
+		public void WebDropDown_BindsOneItemPerRow()
+		{
+			DataTable table = new DataTable();
+			table.Columns.Add("ID", typeof(int));
+			table.Columns.Add("Name", typeof(string));
+			table.Rows.Add(1, "Склад");
+			table.Rows.Add(2, "Касса");
+			WebDropDown dropDown = new WebDropDown();
+			dropDown.Items.Add(new DropDownItem { Text = "старый" });
+			dropDown.DataSource = table;
+			dropDown.TextField = "Name";
+			dropDown.ValueField = "ID";
+			List<string> bound = new List<string>();
+			dropDown.ItemBound += (sender, e) => bound.Add(e.Value.Text);
+
+			dropDown.DataBind();
+
+			Assert.Equal(2, dropDown.Items.Count);
+			Assert.Equal("Касса", dropDown.Items[1].Text);
+			Assert.Equal("2", dropDown.Items[1].Value);
+			Assert.Same(table.DefaultView[1], dropDown.Items[1].DataItem);
+			Assert.Equal(new[] { "Склад", "Касса" }, bound);
+		}
+
+		[Fact]
+		public void WebImageViewer_BindsAnEnumerable_AndRejectsUnknownSources()
+		{
+			WebImageViewer viewer = new WebImageViewer();
+			viewer.ImageItemBinding.ImageUrlField = "Url";
+			viewer.DataSource = new[] { new { Url = "a.png" }, new { Url = "b.png" } };
+			viewer.DataBind();
+			Assert.Equal("b.png", viewer.Items[1].ImageUrl);
+
+			viewer.DataSource = 42;
+			Assert.Throws<InvalidOperationException>(() => viewer.DataBind());
+		}
+	}
+}

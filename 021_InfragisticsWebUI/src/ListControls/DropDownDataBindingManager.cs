@@ -1,7 +1,6 @@
 using System.Collections;
 using System.Web.UI.WebControls;
 
-using Infragistics.Collections;
 using Infragistics.Web.UI.Framework.Data;
 using Infragistics.Web.UI.Framework;
 

@@ -6,36 +6,178 @@ using Infragistics.Web.UI.Framework;
 
 namespace Infragistics.Web.UI.ListControls
 {
+	using System;
+	using Infragistics.Web.UI.Framework;
+	using Infragistics.Web.UI.Framework.Data;
+
 	public class DropDownAutoPostBackFlags
 	{
 		public AutoPostBackFlag ValueChanged { get; set; }
 		public AutoPostBackFlag SelectionChanged { get; set; }
 	}
 
-	public class WebDropDown : WebControl
+	// An item of a list control (drop-down item, image), made by its control when it is bound to data.
+	public abstract class CollectionUIObject : UIObject, IDataObject
+	{
+		public object DataItem { get; set; }
+	}
+
+	public class DropDownItem : CollectionUIObject
+	{
+		public string Text { get; set; }
+		public string Value { get; set; }
+	}
+
+	public class DropDownItemCollection : System.Collections.ObjectModel.Collection<DropDownItem>
+	{
+	}
+
+	public class DropDownItemBoundEventArgs : EventArgs
+	{
+		public DropDownItemBoundEventArgs(DropDownItem item)
+		{
+			Value = item;
+		}
+
+		public DropDownItem Value { get; private set; }
+	}
+
+	// Which fields fill the text and the value of the bound items.
+	public class DropDownItemBinding : DataBinding
+	{
+		public string TextField { get { return GetField("Text"); } set { SetField("Text", value); } }
+		public string ValueField { get { return GetField("Value"); } set { SetField("Value", value); } }
+	}
+
+	public class WebDropDown : WebControl, IDataBoundControl
 	{
 		private readonly DropDownAutoPostBackFlags autoPostBackFlags = new DropDownAutoPostBackFlags();
+		private readonly DropDownItemCollection items = new DropDownItemCollection();
+		private readonly DropDownItemBinding dropDownItemBinding = new DropDownItemBinding();
 
 		public bool AutoPostBack { get; set; }
 
 		[PersistenceMode(PersistenceMode.InnerProperty)]
 		public DropDownAutoPostBackFlags AutoPostBackFlags { get { return autoPostBackFlags; } }
+
+		public object DataSource { get; set; }
+
+		public string TextField { get { return dropDownItemBinding.TextField; } set { dropDownItemBinding.TextField = value; } }
+
+		public string ValueField { get { return dropDownItemBinding.ValueField; } set { dropDownItemBinding.ValueField = value; } }
+
+		public DropDownItemCollection Items { get { return items; } }
+
+		internal DropDownItemBinding DropDownItemBinding { get { return dropDownItemBinding; } }
+
+		public event EventHandler<DropDownItemBoundEventArgs> ItemBound;
+
+		public override void DataBind()
+		{
+			OnDataBinding(EventArgs.Empty);
+			new DropDownDataBindingManager(this).DataBind(DataSource);
+		}
+
+		internal CollectionUIObject CallCreateItem()
+		{
+			return new DropDownItem();
+		}
+
+		internal void CallOnItemBound(DropDownItemBoundEventArgs e)
+		{
+			if (ItemBound != null)
+				ItemBound(this, e);
+		}
+
+		void IDataBoundControl.ClearDataItems()
+		{
+			items.Clear();
+		}
+
+		DataSourceSelectArguments IDataBoundControl.CreateDataSourceSelectArguments()
+		{
+			return DataSourceSelectArguments.Empty;
+		}
 	}
 
-	public class WebImageViewer : WebControl
+	public class ImageItem : CollectionUIObject
 	{
+		public string ImageUrl { get; set; }
+		public string AltText { get; set; }
+	}
+
+	public class ImageItemCollection : System.Collections.ObjectModel.Collection<ImageItem>
+	{
+	}
+
+	public class ImageItemEventArgs : EventArgs
+	{
+		public ImageItemEventArgs(ImageItem item)
+		{
+			ImageItem = item;
+		}
+
+		public ImageItem ImageItem { get; private set; }
+	}
+
+	// Which fields fill the url and the alternate text of the bound images.
+	public class ImageItemBinding : DataBinding
+	{
+		public string ImageUrlField { get { return GetField("ImageUrl"); } set { SetField("ImageUrl", value); } }
+		public string AltTextField { get { return GetField("AltText"); } set { SetField("AltText", value); } }
+	}
+
+	public class WebImageViewer : WebControl, IDataBoundControl
+	{
+		private static readonly object SelectedIndexChangedEvent = new object();
+		private readonly ImageItemCollection items = new ImageItemCollection();
+		private readonly ImageItemBinding imageItemBinding = new ImageItemBinding();
+
+		public object DataSource { get; set; }
+
+		public ImageItemCollection Items { get { return items; } }
+
+		internal ImageItemBinding ImageItemBinding { get { return imageItemBinding; } }
+
+		public event EventHandler<ImageItemEventArgs> ItemBound;
+
 		// Whether a server handler listens to the selected image changing.
 		public bool HasSelectedIndexChanged
 		{
 			get { return Events[SelectedIndexChangedEvent] != null; }
 		}
 
-		private static readonly object SelectedIndexChangedEvent = new object();
-
-		public event System.EventHandler SelectedIndexChanged
+		public event EventHandler SelectedIndexChanged
 		{
 			add { Events.AddHandler(SelectedIndexChangedEvent, value); }
 			remove { Events.RemoveHandler(SelectedIndexChangedEvent, value); }
+		}
+
+		public override void DataBind()
+		{
+			OnDataBinding(EventArgs.Empty);
+			new ImageViewerDataBindingManager(this).DataBind(DataSource);
+		}
+
+		internal CollectionUIObject CallCreateItem()
+		{
+			return new ImageItem();
+		}
+
+		internal void CallOnItemBound(ImageItemEventArgs e)
+		{
+			if (ItemBound != null)
+				ItemBound(this, e);
+		}
+
+		void IDataBoundControl.ClearDataItems()
+		{
+			items.Clear();
+		}
+
+		DataSourceSelectArguments IDataBoundControl.CreateDataSourceSelectArguments()
+		{
+			return DataSourceSelectArguments.Empty;
 		}
 	}
 }
