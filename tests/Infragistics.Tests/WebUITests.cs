@@ -125,3 +125,43 @@ namespace Infragistics.Tests
 		}
 	}
 }
+
+namespace Infragistics.Tests
+{
+	using System.ComponentModel;
+	using System.Globalization;
+	using System.IO;
+	using System.Web.UI;
+	using Infragistics.Web.UI.EditorControls;
+	using Infragistics.Web.UI.GridControls;
+
+	// The month calendar of part 021 and its licence attribute.
+	public class WebMonthCalendarTests
+	{
+		[Fact]
+		public void MonthCalendarProvider_RendersTheSelectedMonthIntoTheCell()
+		{
+			MonthCalendarProvider provider = new MonthCalendarProvider();
+			WebMonthCalendar calendar = (WebMonthCalendar)provider.GetEditor();
+			calendar.Culture = new CultureInfo("ru-RU");
+			calendar.SelectedDate = new DateTime(2026, 2, 11);
+
+			StringWriter text = new StringWriter();
+			provider.RenderEditorInCell(new HtmlTextWriter(text), null);
+			string html = text.ToString();
+
+			Assert.StartsWith("<td", html);
+			Assert.Contains("Февраль 2026", html, StringComparison.OrdinalIgnoreCase);
+			Assert.Contains("class=\"igmc_SelectedDay\" data-date=\"2026-02-11\"", html);
+			Assert.Contains("data-date=\"2026-02-28\"", html);
+			Assert.Contains("data-date=\"2026-01-26\"", html);
+			Assert.DoesNotContain("data-date=\"2026-03-02\"", html);
+		}
+
+		[Fact]
+		public void WebMonthCalendar_Licence_IsNotGrantedWithoutAKey()
+		{
+			Assert.Throws<LicenseException>(() => LicenseManager.Validate(typeof(WebMonthCalendar)));
+		}
+	}
+}

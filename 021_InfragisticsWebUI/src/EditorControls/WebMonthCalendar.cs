@@ -16,7 +16,8 @@ using System.Security.Permissions;
 using System.Web.Security;
 using Infragistics.Web.UI.Framework;
 using Infragistics.Web.UI.LayoutControls;
-using Infragistics.Web.UI.Internal;
+using UltraLicenseAttribute = Infragistics.WebUI.Shared.UltraLicenseAttribute;
+using UltraLicenseProvider = Infragistics.WebUI.Shared.UltraLicenseProvider;
 using Infragistics.Web.UI.GridControls;
 using Infragistics.Web.UI.EditorControls;
 

@@ -59,3 +59,18 @@ namespace Infragistics.WebUI.Shared
 		public abstract UltraProductInfoBase[] LicensedWithProducts { get; }
 	}
 }
+
+namespace Infragistics.WebUI.Shared
+{
+	// The licence provider named by the licensed controls. No licence key is shipped or made here, so
+	// a control it is asked to validate gets no licence.
+	public class UltraLicenseProvider : System.ComponentModel.LicenseProvider
+	{
+		public override System.ComponentModel.License GetLicense(System.ComponentModel.LicenseContext context, Type type, object instance, bool allowExceptions)
+		{
+			if (allowExceptions)
+				throw new System.ComponentModel.LicenseException(type, instance, "Лицензия на компонент " + type.Name + " не найдена.");
+			return null;
+		}
+	}
+}

@@ -53,6 +53,17 @@ namespace Infragistics.Web.UI.EditorControls
 			get { return clientEvents ?? (clientEvents = new TextEditorClientEvents(this, IsTrackingViewState)); }
 		}
 
+		// Tells a forms designer hosting the control that one of its properties changed.
+		internal static void UpdateDesigner(Control control, string propertyName)
+		{
+			if (control == null || control.Site == null || !control.Site.DesignMode)
+				return;
+			System.ComponentModel.Design.IComponentChangeService changes =
+				control.Site.GetService(typeof(System.ComponentModel.Design.IComponentChangeService)) as System.ComponentModel.Design.IComponentChangeService;
+			if (changes != null)
+				changes.OnComponentChanged(control, TypeDescriptor.GetProperties(control)[propertyName], null, null);
+		}
+
 		protected override void AddAttributesToRender(HtmlTextWriter writer)
 		{
 			writer.AddAttribute(HtmlTextWriterAttribute.Type, "text");
