@@ -30,12 +30,6 @@ namespace Infragistics.WebUI.Shared
 		private object designerOwner;
 		private string designerProperty;
 
-		public Style(bool trackViewState) : this()
-		{
-			if (trackViewState)
-				((System.Web.UI.IStateManager)this).TrackViewState();
-		}
-
 		// The control and property this style belongs to, told to a forms designer when it changes.
 		internal void SetDesignerOwner(object owner, string propertyName)
 		{

@@ -1,4 +1,4 @@
-// Stand-in for Infragistics.WebUI.Shared.WebAgent and the app-styling contract (vendor library not available):
+// Stand-in for the app-styling contract of Infragistics.WebUI.Shared and the app-styling members of WebAgent (vendor library not available):
 // the per-control helper that knows whether the control is in a designer, keeps the page's app-styling
 // provider and resolves image urls; styles come from the page, no style sets are shipped.
 using System;
@@ -28,22 +28,12 @@ namespace Infragistics.WebUI.Shared
 		public string CssFileName { get; set; }
 	}
 
-	public class WebAgent
+	// The app-styling members of WebAgent (the WebAgent stand-in is in stubs/Infragistics/WebSchedule/SmartWebControl.cs).
+	public partial class WebAgent
 	{
 		private const string PageControlsKey = "Infragistics.WebUI.Shared.WebAgent.PageControls";
-		private readonly Control control;
 		private readonly AppStyleInfo styleInfo = new AppStyleInfo();
 		private string styleSetPath = string.Empty;
-
-		public WebAgent(Control control)
-		{
-			this.control = control;
-		}
-
-		public bool IsDesignMode
-		{
-			get { return control != null && control.Site != null && control.Site.DesignMode; }
-		}
 
 		public AppStyleInfo StyleInfo { get { return styleInfo; } }
 

@@ -6,11 +6,6 @@ using System.Web.UI.WebControls;
 
 namespace Infragistics.WebUI.WebSchedule
 {
-	// The schedule a data object belongs to.
-	public partial class WebScheduleInfo : WebControl
-	{
-	}
-
 	public abstract class WebDataObject
 	{
 		public string Key { get; set; }
