@@ -6,7 +6,6 @@ using System.Drawing.Design;
 using Infragistics.WebUI.Design;
 using System.Security.Permissions;
 using Infragistics.WebUI.Shared;
-using Infragistics.WebUI.Shared.Render;
 using System.Web.UI.WebControls;
 using System.Text;
 using System.Collections;
