@@ -118,3 +118,62 @@ namespace Infragistics.Tests
 		}
 	}
 }
+
+namespace Infragistics.Tests
+{
+	using System.IO;
+	using System.Linq;
+	using System.Web.UI;
+	using System.Xml.XPath;
+	using Infragistics.Web.UI.Shared;
+
+	// The field model of the WebDataGrid (part 021 FieldCollection, FieldCaption and caption collections).
+	public class WebDataGridFieldTests
+	{
+		private static WebDataGrid Grid()
+		{
+			WebDataGrid grid = new WebDataGrid();
+			grid.Fields.Add(new GridField { Key = "Name" });
+			grid.Fields.Add(new GridField { Key = "Secret", Hidden = true });
+			grid.Fields.Add(new GridField { Key = "Sum" });
+			grid.Fields[2].VisibleIndex = 0;
+			grid.Fields[0].VisibleIndex = 1;
+			grid.Fields[2].HeaderCaption.Text = "Сумма";
+			return grid;
+		}
+
+		[Fact]
+		public void Fields_XPathView_ListsTheShownColumnsInShownOrder()
+		{
+			WebDataGrid grid = Grid();
+			XPathNavigator navigator = ((IXPathDataNavigableObject)grid.Fields).Xml.CreateNavigator();
+
+			string[] keys = navigator.Select("/Fields/Column/@key").Cast<XPathNavigator>().Select(n => n.Value).ToArray();
+
+			Assert.Equal(new[] { "Sum", "Name" }, keys);
+		}
+
+		[Fact]
+		public void Grid_RendersAHeaderCellPerShownColumn()
+		{
+			StringWriter text = new StringWriter();
+			Grid().RenderControl(new HtmlTextWriter(text));
+			string html = text.ToString();
+
+			Assert.True(html.IndexOf("<th>Сумма</th>") < html.IndexOf("<th>Name</th>"));
+			Assert.DoesNotContain("Secret", html);
+		}
+
+		[Fact]
+		public void Fields_NeedUniqueKeys_AndAreFoundByKeyOrIndex()
+		{
+			WebDataGrid grid = Grid();
+			Assert.Throws<NotSupportedException>(() => grid.Fields.Add(new GridField { Key = "Sum" }));
+			Assert.Throws<NotSupportedException>(() => grid.Fields.Add(new GridField()));
+			Assert.Same(grid.Fields[2], grid.Fields.FromIDPair(new IDPair(new object[] { "Sum" }, -1)));
+			Assert.Same(grid.Fields[1], grid.Fields.FromIDPair(new IDPair(null, 1)));
+			Assert.Same(grid.Fields[2], grid.Fields.FromVisibleIndex(0));
+			Assert.Same(grid.Fields[2].HeaderCaption, grid.HeaderCaptions[2]);
+		}
+	}
+}

@@ -12,8 +12,8 @@ namespace Infragistics.Web.UI.Framework
 		RunBot RunBot { get; }
 	}
 
-	// Keeps a control's settings in its view state under short ids.
-	public class RunBot
+	// Keeps a control's settings in its view state under short ids; its state is the control's.
+	public class RunBot : IStateManager
 	{
 		private readonly ControlMain owner;
 
@@ -36,6 +36,11 @@ namespace Infragistics.Web.UI.Framework
 		{
 			owner.ViewStateBag[id] = value;
 		}
+
+		bool IStateManager.IsTrackingViewState { get { return owner.IsTracking; } }
+		void IStateManager.TrackViewState() { }
+		object IStateManager.SaveViewState() { return null; }
+		void IStateManager.LoadViewState(object state) { }
 	}
 
 	// Writes a control's markup.
@@ -57,6 +62,8 @@ namespace Infragistics.Web.UI.Framework
 		public RunBot RunBot { get { return runBot ?? (runBot = CreateRunBot()); } }
 
 		internal StateBag ViewStateBag { get { return ViewState; } }
+
+		internal bool IsTracking { get { return IsTrackingViewState; } }
 
 		protected abstract RunBot CreateRunBot();
 

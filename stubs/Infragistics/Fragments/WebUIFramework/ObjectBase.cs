@@ -124,6 +124,18 @@ namespace Infragistics.Web.UI.Framework
 			clientOnlyProperties[name] = value;
 		}
 
+		// Stores the value, or forgets it when it equals the default.
+		protected void SetValue(string key, object value, object defaultValue)
+		{
+			if (Equals(value, defaultValue))
+			{
+				if (viewState != null)
+					viewState.Remove(key);
+			}
+			else
+				ViewState[key] = value;
+		}
+
 		protected internal void SetDirty()
 		{
 			if (viewState != null)

@@ -128,6 +128,9 @@ namespace Infragistics.Web.UI.Framework
 		private ViewStateJournal journal;
 		private bool isTrackingViewState;
 
+		// The control the collection belongs to.
+		public Control ControlMain { get; internal set; }
+
 		protected ArrayList InnerList { get { return innerList; } }
 
 		protected IList List { get { return innerList; } }
@@ -313,8 +316,6 @@ namespace Infragistics.Web.UI.LayoutControls
 	// The panes of a layout control.
 	public abstract class LayoutPaneCollection : ObjectCollection
 	{
-		public Control ControlMain { get; internal set; }
-
 		protected ContentPane CreateLayoutPane()
 		{
 			ILayoutPaneOwner owner = ControlMain as ILayoutPaneOwner;

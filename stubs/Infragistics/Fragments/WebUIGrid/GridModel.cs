@@ -3,17 +3,104 @@
 using System;
 using System.Web.UI.WebControls;
 using System.Xml;
+using System.Web.UI;
+using Infragistics.Web.UI.Framework;
+using Infragistics.Web.UI.Shared;
 
 namespace Infragistics.Web.UI.GridControls
 {
-	// A column of a grid.
-	public class GridField
+	// A column of a grid: its key, type, width and visibility, its header and footer captions, and
+	// its element in the grid's XPath view.
+	public abstract class ControlDataField : ObjectBase, ICollectionObject, IXPathDataNavigableObject, IXPathDataNavigableChild, IVisibleItem
 	{
-		public string Key { get; set; }
+		private FieldCollection owner;
+		private FieldCaption headerCaption;
+		private FieldCaption footerCaption;
+		private IXPathDataNavigable xml;
+
+		public string Key
+		{
+			get { return GetValue("Key", string.Empty); }
+			set { SetValue("Key", value, string.Empty); }
+		}
+
+		public bool Hidden
+		{
+			get { return GetValue("Hidden", false); }
+			set { SetValue("Hidden", value, false); }
+		}
+
+		// The position the column is shown at; -1 keeps its place in the list.
+		public int VisibleIndex
+		{
+			get { return GetValue("VisibleIndex", -1); }
+			set { SetValue("VisibleIndex", value, -1); }
+		}
+
+		public Unit Width
+		{
+			get { string text = GetValue("Width", string.Empty); return text.Length == 0 ? Unit.Empty : Unit.Parse(text, System.Globalization.CultureInfo.InvariantCulture); }
+			set { SetValue("Width", value.IsEmpty ? string.Empty : value.ToString(System.Globalization.CultureInfo.InvariantCulture), string.Empty); }
+		}
+
 		// The type of the column's values.
 		public Type Type { get; set; }
-		public bool Hidden { get; set; }
-		public Unit Width { get; set; }
+
+		public int Index { get { return owner == null ? -1 : owner.IndexOf(this); } }
+
+		// The position of the column in the field list, which its captions are taken by.
+		public int RenderIndex { get { return Index; } }
+
+		public int VisibleIndexResolved { get { return VisibleIndex >= 0 ? VisibleIndex : Index; } }
+
+		public FieldCollection OwnerCollection { get { return owner; } }
+
+		public FieldCaption HeaderCaption { get { return headerCaption ?? (headerCaption = CreateCaption()); } }
+
+		public FieldCaption FooterCaption { get { return footerCaption ?? (footerCaption = CreateCaption()); } }
+
+		protected virtual FieldCaption CreateCaption()
+		{
+			return new FieldCaption(this);
+		}
+
+		string ICollectionObject.GetObjectType() { return GetType().FullName.Replace('.', '~'); }
+		void ICollectionObject.OnAddedToCollection(ObjectCollection collection) { owner = collection as FieldCollection; xml = null; }
+		void ICollectionObject.OnRemovedFromCollection(ObjectCollection collection) { owner = null; xml = null; }
+		void ICollectionObject.SetDirty() { SetDirty(); }
+		int ICollectionObject.Index { get { return Index; } }
+
+		IXPathDataNavigable IXPathDataNavigableObject.Xml
+		{
+			get
+			{
+				if (xml == null)
+				{
+					IXPathDataNavigableParent parent = owner;
+					xml = new XPathDataNavigable(this, "Column", parent, null,
+						parent == null ? null : parent.GetFirstChild() as IXPathDataNavigableObject,
+						parent == null ? null : parent.GetNextSibling(this) as IXPathDataNavigableObject,
+						parent == null ? null : parent.GetPrevSibling(this) as IXPathDataNavigableObject,
+						attributes => { attributes["key"] = Key; attributes["index"] = Index; });
+				}
+				return xml;
+			}
+		}
+
+		void IXPathDataNavigableObject.Reset() { xml = null; }
+
+		IXPathDataNavigableParent IXPathDataNavigableChild.Parent
+		{
+			get { return owner; }
+			set { throw new NotSupportedException(); }
+		}
+
+		int IXPathDataNavigableChild.ChildIndex { get { return Index; } }
+	}
+
+	// A column of a WebDataGrid.
+	public class GridField : ControlDataField
+	{
 		// The display format of the column's values, e.g. "{0:d}".
 		public string DataFormatString { get; set; }
 
@@ -23,6 +110,67 @@ namespace Infragistics.Web.UI.GridControls
 				return string.Empty;
 			return string.IsNullOrEmpty(DataFormatString) ? Convert.ToString(value) : string.Format(DataFormatString, value);
 		}
+
+		protected override FieldCaption CreateCaption()
+		{
+			return new GridFieldCaption(this);
+		}
+	}
+
+	// The header or footer caption of a grid column.
+	public class GridFieldCaption : FieldCaption
+	{
+		public GridFieldCaption(ControlDataField ownerField) : base(ownerField)
+		{
+		}
+	}
+
+	// A cell of a grid row: its value in its column.
+	public class GridRecordItem
+	{
+		public GridRecordItem(GridField column, object value)
+		{
+			Column = column;
+			Value = value;
+		}
+
+		public GridField Column { get; private set; }
+		public object Value { get; set; }
+	}
+
+	// The id of a grid object: its key values, or its index when it has no key.
+	public class IDPair
+	{
+		public IDPair(object[] key, int index)
+		{
+			Key = key;
+			Index = index;
+		}
+
+		public object[] Key { get; private set; }
+		public int Index { get; private set; }
+
+		public string KeyString
+		{
+			get { return Key == null ? Index.ToString() : string.Join(",", Array.ConvertAll(Key, Convert.ToString)); }
+		}
+	}
+
+	// An object of the grid shown through a template.
+	public interface ITemplatedGridObject
+	{
+		ITemplate Template { get; set; }
+	}
+
+	// The control a grid object's template is instantiated in.
+	public class TemplateContainer : Control, INamingContainer
+	{
+		public TemplateContainer(object owner)
+		{
+			Owner = owner;
+		}
+
+		public object Owner { get; private set; }
 	}
 
 	public enum SummaryType
