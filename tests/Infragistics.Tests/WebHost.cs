@@ -41,6 +41,7 @@ namespace Infragistics.Tests
     </httpHandlers>
   </system.web>
 </configuration>");
+			File.WriteAllText(Path.Combine(root, "markup.aspx"), MarkupPage.Markup);
 			host = (Host)ApplicationHost.CreateApplicationHost(typeof(Host), "/", root);
 		}
 

@@ -208,7 +208,7 @@ namespace Infragistics.WebUI.UltraWebToolbar
 		}
 	}
 
-	public class TBItemCollection : IEnumerable
+	public class TBItemCollection : IList
 	{
 		private readonly List<TBObject> list = new List<TBObject>();
 		private readonly UltraWebToolbar owner;
@@ -240,6 +240,22 @@ namespace Infragistics.WebUI.UltraWebToolbar
 			custom.Controls.Add(control);
 			return Add(custom);
 		}
+
+
+		// IList, so that ASP.NET markup can list the items of a control.
+		bool IList.IsFixedSize { get { return false; } }
+		bool IList.IsReadOnly { get { return false; } }
+		object IList.this[int index] { get { return list[index]; } set { throw new NotSupportedException(); } }
+		int IList.Add(object value) { Add((TBObject)value); return list.Count - 1; }
+		bool IList.Contains(object value) { return list.Contains(value as TBObject); }
+		int IList.IndexOf(object value) { return list.IndexOf(value as TBObject); }
+		void IList.Insert(int index, object value) { list.Insert(index, (TBObject)value); }
+		void IList.Remove(object value) { Remove(value as TBObject); }
+		void IList.RemoveAt(int index) { Remove(list[index]); }
+		void IList.Clear() { Clear(); }
+		bool ICollection.IsSynchronized { get { return false; } }
+		object ICollection.SyncRoot { get { return this; } }
+		void ICollection.CopyTo(Array array, int index) { ((ICollection)list).CopyTo(array, index); }
 
 		public TBSeparator AddSeparator()
 		{
@@ -311,7 +327,8 @@ namespace Infragistics.WebUI.UltraWebToolbar
 
 	public delegate void ButtonClickedEventHandler(object sender, ButtonEvent e);
 
-	public class UltraWebToolbar : WebControl, INamingContainer, IPostBackEventHandler
+	[ParseChildren(true), PersistChildren(false)]
+	public partial class UltraWebToolbar : WebControl, INamingContainer, IPostBackEventHandler
 	{
 		private readonly TBItemCollection items;
 		private readonly ClientSideEvents clientSideEvents = new ClientSideEvents();
@@ -326,6 +343,7 @@ namespace Infragistics.WebUI.UltraWebToolbar
 
 		public event ButtonClickedEventHandler ButtonClicked;
 
+		[PersistenceMode(PersistenceMode.InnerProperty)]
 		public TBItemCollection Items { get { return items; } }
 		public ClientSideEvents ClientSideEvents { get { return clientSideEvents; } }
 		public ButtonStyle ButtonStyle { get { return buttonStyle; } }

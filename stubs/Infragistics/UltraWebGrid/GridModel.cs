@@ -64,7 +64,7 @@ namespace Infragistics.WebUI.UltraWebGrid
 	/// <summary>
 	/// Paging of the grid's rows.
 	/// </summary>
-	public class Pager
+	public partial class Pager
 	{
 		public Pager()
 		{
@@ -139,7 +139,7 @@ namespace Infragistics.WebUI.UltraWebGrid
 	/// <summary>
 	/// The grid's display settings: bands, defaults of every band, styles, paging, selection.
 	/// </summary>
-	public class UltraGridLayout
+	public partial class UltraGridLayout
 	{
 		private readonly UltraWebGrid grid;
 		private readonly BandsCollection bands;
@@ -217,7 +217,7 @@ namespace Infragistics.WebUI.UltraWebGrid
 		public ImageUrlsEx Images { get; set; }
 	}
 
-	public class BandsCollection : IEnumerable
+	public class BandsCollection : IList
 	{
 		private readonly List<UltraGridBand> list = new List<UltraGridBand>();
 		private readonly UltraGridLayout layout;
@@ -253,6 +253,22 @@ namespace Infragistics.WebUI.UltraWebGrid
 			return list.Find(b => string.Equals(b.Key, key, StringComparison.OrdinalIgnoreCase));
 		}
 
+		// IList, so that ASP.NET markup can list the bands of a control.
+		bool IList.IsFixedSize { get { return false; } }
+		bool IList.IsReadOnly { get { return false; } }
+		object IList.this[int index] { get { return list[index]; } set { throw new NotSupportedException(); } }
+		int IList.Add(object value) { Add((UltraGridBand)value); return list.Count - 1; }
+		bool IList.Contains(object value) { return list.Contains(value as UltraGridBand); }
+		int IList.IndexOf(object value) { return list.IndexOf(value as UltraGridBand); }
+		void IList.Insert(int index, object value) { if (index != list.Count) throw new NotSupportedException(); Add((UltraGridBand)value); }
+		void IList.Remove(object value) { throw new NotSupportedException(); }
+		void IList.RemoveAt(int index) { throw new NotSupportedException(); }
+		void IList.Clear() { Clear(); }
+		bool ICollection.IsSynchronized { get { return false; } }
+		object ICollection.SyncRoot { get { return this; } }
+		void ICollection.CopyTo(Array array, int index) { ((ICollection)list).CopyTo(array, index); }
+
+
 		public bool Exists(string key)
 		{
 			return FromKey(key) != null;
@@ -272,7 +288,7 @@ namespace Infragistics.WebUI.UltraWebGrid
 	/// <summary>
 	/// One level of the grid's hierarchy: its columns and the settings of its rows.
 	/// </summary>
-	public class UltraGridBand
+	public partial class UltraGridBand
 	{
 		private readonly ColumnsCollection columns;
 		private readonly HeadersCollection headerLayout = new HeadersCollection();
@@ -349,7 +365,7 @@ namespace Infragistics.WebUI.UltraWebGrid
 		}
 	}
 
-	public class ColumnsCollection : IEnumerable
+	public class ColumnsCollection : IList
 	{
 		private readonly List<UltraGridColumn> list = new List<UltraGridColumn>();
 		private readonly UltraGridBand band;
@@ -383,6 +399,22 @@ namespace Infragistics.WebUI.UltraWebGrid
 		{
 			return list.Contains(column);
 		}
+
+		// IList, so that ASP.NET markup can list the columns of a control.
+		bool IList.IsFixedSize { get { return false; } }
+		bool IList.IsReadOnly { get { return false; } }
+		object IList.this[int index] { get { return list[index]; } set { throw new NotSupportedException(); } }
+		int IList.Add(object value) { Add((UltraGridColumn)value); return list.Count - 1; }
+		bool IList.Contains(object value) { return list.Contains(value as UltraGridColumn); }
+		int IList.IndexOf(object value) { return list.IndexOf(value as UltraGridColumn); }
+		void IList.Insert(int index, object value) { Insert(index, (UltraGridColumn)value); }
+		void IList.Remove(object value) { Remove(value as UltraGridColumn); }
+		void IList.RemoveAt(int index) { RemoveAt(index); }
+		void IList.Clear() { Clear(); }
+		bool ICollection.IsSynchronized { get { return false; } }
+		object ICollection.SyncRoot { get { return this; } }
+		void ICollection.CopyTo(Array array, int index) { ((ICollection)list).CopyTo(array, index); }
+
 
 		public int IndexOf(UltraGridColumn column)
 		{
@@ -571,7 +603,7 @@ namespace Infragistics.WebUI.UltraWebGrid
 	/// <summary>
 	/// A column of a band: key, caption, data type, format, edit and sort settings.
 	/// </summary>
-	public class UltraGridColumn
+	public partial class UltraGridColumn
 	{
 		private readonly ColumnHeader header = new ColumnHeader();
 		private readonly ColumnFooter footer = new ColumnFooter();

@@ -13,7 +13,7 @@ namespace Infragistics.WebUI.UltraWebGrid
 	/// <summary>
 	/// A row of the grid: its cells by column, its child rows and its display state.
 	/// </summary>
-	public class UltraGridRow
+	public partial class UltraGridRow
 	{
 		private readonly CellsCollection cells;
 		private readonly GridItemStyle style = new GridItemStyle();

@@ -21,7 +21,7 @@ using System.Xml;
 namespace Infragistics.WebUI.UltraWebGrid
 {
 	[ParseChildren(true), PersistChildren(false)]
-	public class UltraWebGrid : BaseDataList, INamingContainer, IPostBackDataHandler, IPostBackEventHandler
+	public partial class UltraWebGrid : BaseDataList, INamingContainer, IPostBackDataHandler, IPostBackEventHandler
 	{
 		private readonly UltraGridLayout layout;
 		private readonly RowsCollection rows;
@@ -632,39 +632,94 @@ namespace Infragistics.WebUI.UltraWebGrid
 			RenderPager(writer);
 		}
 
+		/// <summary>
+		/// The header rows: one row of column captions, or, when the band's header layout holds
+		/// group headers or places headers below the first row, the rows of that layout (each
+		/// header at its OriginY, spanning SpanY rows and the visible columns of its SpanX).
+		/// </summary>
 		private void RenderHeader(HtmlTextWriter writer, UltraGridBand band)
 		{
-			writer.RenderBeginTag(HtmlTextWriterTag.Thead);
-			writer.RenderBeginTag(HtmlTextWriterTag.Tr);
-			bool sortable = band.AllowSortingResolved == AllowSorting.Yes;
-			for (int c = 0; c < band.Columns.Count; c++)
+			bool layoutMode = false;
+			int rowCount = 1;
+			foreach (HeaderBase h in band.HeaderLayout)
 			{
-				UltraGridColumn column = band.Columns[c];
-				if (column.Hidden)
-					continue;
-				ApplyStyle(writer, layout.HeaderStyleDefault, column.HeaderStyle);
-				if (!column.WidthResolved.IsEmpty)
-					writer.AddStyleAttribute(HtmlTextWriterStyle.Width, column.WidthResolved.ToString());
-				if (!string.IsNullOrEmpty(column.Header.Title))
-					writer.AddAttribute(HtmlTextWriterAttribute.Title, column.Header.Title);
-				writer.RenderBeginTag(HtmlTextWriterTag.Th);
-				string caption = HttpUtility.HtmlEncode(column.Header.Caption ?? column.Key);
-				if (sortable && column.SortIndicator != SortIndicator.Disabled)
-				{
-					writer.AddAttribute(HtmlTextWriterAttribute.Href, PostBackLink("sort:" + band.Index.ToString(CultureInfo.InvariantCulture) + ":" + c.ToString(CultureInfo.InvariantCulture)));
-					writer.RenderBeginTag(HtmlTextWriterTag.A);
-					writer.Write(caption);
-					writer.RenderEndTag();
-				}
-				else
-					writer.Write(caption);
-				if (column.SortIndicator == SortIndicator.Ascending)
-					writer.Write(" &#9650;");
-				else if (column.SortIndicator == SortIndicator.Descending)
-					writer.Write(" &#9660;");
+				RowLayoutColumnInfo info = h.RowLayoutColumnInfo;
+				if (h.Column == null || info.OriginY > 0 || info.SpanY > 1)
+					layoutMode = true;
+				rowCount = Math.Max(rowCount, info.OriginY + Math.Max(1, info.SpanY));
+			}
+			writer.RenderBeginTag(HtmlTextWriterTag.Thead);
+			if (!layoutMode)
+			{
+				writer.RenderBeginTag(HtmlTextWriterTag.Tr);
+				for (int c = 0; c < band.Columns.Count; c++)
+					if (!band.Columns[c].Hidden)
+						RenderHeaderCell(writer, band, band.Columns[c].Header, 1, 1);
 				writer.RenderEndTag();
 			}
+			else
+			{
+				List<HeaderBase> headers = new List<HeaderBase>();
+				foreach (HeaderBase h in band.HeaderLayout)
+					headers.Add(h);
+				for (int y = 0; y < rowCount; y++)
+				{
+					List<HeaderBase> row = headers.FindAll(h => h.RowLayoutColumnInfo.OriginY == y);
+					row.Sort((a, b) => a.RowLayoutColumnInfo.OriginX.CompareTo(b.RowLayoutColumnInfo.OriginX));
+					writer.RenderBeginTag(HtmlTextWriterTag.Tr);
+					foreach (HeaderBase h in row)
+					{
+						int span = 1;
+						if (h.Column != null)
+						{
+							if (h.Column.Hidden)
+								continue;
+						}
+						else
+						{
+							span = 0;
+							RowLayoutColumnInfo info = h.RowLayoutColumnInfo;
+							foreach (UltraGridColumn column in band.Columns)
+								if (!column.Hidden && column.Index >= info.OriginX && column.Index < info.OriginX + Math.Max(1, info.SpanX))
+									span++;
+							if (span == 0)
+								continue;
+						}
+						RenderHeaderCell(writer, band, h, span, Math.Max(1, h.RowLayoutColumnInfo.SpanY));
+					}
+					writer.RenderEndTag();
+				}
+			}
 			writer.RenderEndTag();
+		}
+
+		private void RenderHeaderCell(HtmlTextWriter writer, UltraGridBand band, HeaderBase header, int colSpan, int rowSpan)
+		{
+			UltraGridColumn column = header.Column;
+			ApplyStyle(writer, layout.HeaderStyleDefault, header.Style);
+			if (colSpan > 1)
+				writer.AddAttribute(HtmlTextWriterAttribute.Colspan, colSpan.ToString(CultureInfo.InvariantCulture));
+			if (rowSpan > 1)
+				writer.AddAttribute(HtmlTextWriterAttribute.Rowspan, rowSpan.ToString(CultureInfo.InvariantCulture));
+			if (column != null && !column.WidthResolved.IsEmpty)
+				writer.AddStyleAttribute(HtmlTextWriterStyle.Width, column.WidthResolved.ToString());
+			if (!string.IsNullOrEmpty(header.Title))
+				writer.AddAttribute(HtmlTextWriterAttribute.Title, header.Title);
+			writer.RenderBeginTag(HtmlTextWriterTag.Th);
+			string caption = HttpUtility.HtmlEncode(header.Caption ?? (column != null ? column.Key : header.Key) ?? string.Empty);
+			if (column != null && band.AllowSortingResolved == AllowSorting.Yes && column.SortIndicator != SortIndicator.Disabled)
+			{
+				writer.AddAttribute(HtmlTextWriterAttribute.Href, PostBackLink("sort:" + band.Index.ToString(CultureInfo.InvariantCulture) + ":" + column.Index.ToString(CultureInfo.InvariantCulture)));
+				writer.RenderBeginTag(HtmlTextWriterTag.A);
+				writer.Write(caption);
+				writer.RenderEndTag();
+			}
+			else
+				writer.Write(caption);
+			if (column != null && column.SortIndicator == SortIndicator.Ascending)
+				writer.Write(" &#9650;");
+			else if (column != null && column.SortIndicator == SortIndicator.Descending)
+				writer.Write(" &#9660;");
 			writer.RenderEndTag();
 		}
 

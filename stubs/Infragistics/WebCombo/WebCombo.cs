@@ -17,7 +17,7 @@ namespace Infragistics.WebUI.WebCombo
 	/// <summary>
 	/// The combo's settings that the drop-down layout reads and writes.
 	/// </summary>
-	internal class RenderProps
+	internal partial class RenderProps
 	{
 		internal readonly UltraWebGrid.UltraWebGrid grid;
 
@@ -32,7 +32,7 @@ namespace Infragistics.WebUI.WebCombo
 		internal string BaseTableName;
 	}
 
-	public class WebCombo : WebControl, INamingContainer, IPostBackDataHandler
+	public partial class WebCombo : WebControl, INamingContainer, IPostBackDataHandler
 	{
 		private readonly UltraWebGrid.UltraWebGrid grid = new UltraWebGrid.UltraWebGrid();
 		private readonly RenderProps renderProps;

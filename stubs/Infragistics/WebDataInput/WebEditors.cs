@@ -38,7 +38,7 @@ namespace Infragistics.WebUI.WebDataInput
 	/// A text editor: an input box whose text is the value.
 	/// </summary>
 	[ValidationProperty("Text")]
-	public class WebTextEdit : WebControl, IPostBackDataHandler, Shared.IProvidesEmbeddableEditor
+	public partial class WebTextEdit : WebControl, IPostBackDataHandler, Shared.IProvidesEmbeddableEditor
 	{
 		private ClientSideEvents clientSideEvents;
 		private SpinButtons spinButtons;

@@ -107,7 +107,7 @@ namespace Infragistics.WebUI.WebControls
 		void IStateManager.TrackViewState() { ((IStateManager)viewState).TrackViewState(); }
 	}
 
-	public abstract class SmartWebControl : WebControl
+	public abstract partial class SmartWebControl : WebControl
 	{
 		private readonly Dictionary<string, IStateManager> subObjects = new Dictionary<string, IStateManager>();
 		private WebAgent webAgent;
@@ -296,7 +296,7 @@ namespace Infragistics.WebUI.WebControls
 	/// <summary>
 	/// Writes the HTML and the client script of a smart control.
 	/// </summary>
-	public abstract class SmartRenderer
+	public abstract partial class SmartRenderer
 	{
 		protected readonly SmartWebControl smartWebControl;
 		protected readonly WebAgent webAgent;

@@ -62,7 +62,7 @@ namespace Infragistics.WebUI.WebSchedule
 	}
 
 	[ValidationProperty("Text")]
-	public class WebDateChooser : WebControl, IPostBackDataHandler, Shared.IProvidesEmbeddableEditor
+	public partial class WebDateChooser : WebControl, IPostBackDataHandler, Shared.IProvidesEmbeddableEditor
 	{
 		public class WebDateChooserEventArgs : EventArgs
 		{

@@ -45,7 +45,7 @@ namespace Infragistics.WebUI.WebSchedule
 	/// <summary>
 	/// The schedule of a page: the active day and the time zone that the views share.
 	/// </summary>
-	public class WebScheduleInfo : Control
+	public partial class WebScheduleInfo : Control
 	{
 		internal int _scriptManagerCountrolCount;
 
@@ -109,7 +109,7 @@ namespace Infragistics.WebUI.WebSchedule
 	/// <summary>
 	/// Base of the schedule views: their schedule, styles and the interval they show.
 	/// </summary>
-	public abstract class WebScheduleViewBase : SmartWebControl
+	public abstract partial class WebScheduleViewBase : SmartWebControl
 	{
 		private WebScheduleInfo defaultInfo;
 		protected StyleInfoNames styleInfoName;

@@ -1,0 +1,23 @@
+using System.Collections.Generic;
+using Xunit;
+
+namespace Infragistics.Tests
+{
+	public class MarkupTests
+	{
+		[Fact]
+		public void ControlsDeclaredInMarkupRenderAndPostBack()
+		{
+			WebApp app = WebApp.Instance;
+			string html = app.Get("markup.aspx");
+			Assert.Contains(">Сохранить</a>", html);
+			Assert.Contains(">Отметка</a>", html);
+			Assert.Contains("Альфа", html);
+			Assert.Contains("type=\"checkbox\"", html);
+
+			string posted = app.PostBack("markup.aspx", html, new Dictionary<string, string> {
+				{ "__EVENTTARGET", "toolbar" }, { "__EVENTARGUMENT", "save" }, { "tab$_ctl0$CODE", "42" } });
+			Assert.Contains("Button save CODE=42", posted);
+		}
+	}
+}
