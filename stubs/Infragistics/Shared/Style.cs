@@ -24,7 +24,7 @@ namespace Infragistics.WebUI.Shared
 		/// </summary>
 		public static bool HasData(System.Web.UI.WebControls.Style style)
 		{
-			return style != null && !style.IsEmpty;
+			return style != null && !(style is Style ? ((Style)style).IsEmpty() : style.IsEmpty);
 		}
 
 		/// <summary>
@@ -147,9 +147,10 @@ namespace Infragistics.WebUI.Shared
 		/// </summary>
 		public string CustomRules { get; set; }
 
-		public override bool IsEmpty
+		// The parts call IsEmpty() as a method (024, 027), so it is a method here.
+		public new virtual bool IsEmpty()
 		{
-			get { return base.IsEmpty && borderDetails == null && padding == null && margin == null && string.IsNullOrEmpty(CustomRules); }
+			return base.IsEmpty && borderDetails == null && padding == null && margin == null && string.IsNullOrEmpty(CustomRules);
 		}
 
 		protected override void FillStyleAttributes(System.Web.UI.CssStyleCollection attributes, System.Web.UI.IUrlResolutionService urlResolver)

@@ -22,9 +22,9 @@ namespace Infragistics.WebUI.UltraWebGrid
 		public VerticalAlign VerticalAlign { get; set; }
 		public bool Wrap { get; set; } = true;
 
-		public override bool IsEmpty
+		public override bool IsEmpty()
 		{
-			get { return base.IsEmpty && HorizontalAlign == HorizontalAlign.NotSet && VerticalAlign == VerticalAlign.NotSet && Wrap; }
+			return base.IsEmpty() && HorizontalAlign == HorizontalAlign.NotSet && VerticalAlign == VerticalAlign.NotSet && Wrap;
 		}
 
 		protected override void AddExtras(CssStyleCollection css)

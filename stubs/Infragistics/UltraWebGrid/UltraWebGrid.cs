@@ -593,7 +593,7 @@ namespace Infragistics.WebUI.UltraWebGrid
 		{
 			if (ID == null)
 				writer.AddAttribute(HtmlTextWriterAttribute.Id, ClientID);
-			if (!layout.FrameStyle.IsEmpty)
+			if (!layout.FrameStyle.IsEmpty())
 				ControlStyle.MergeWith(layout.FrameStyle);
 			base.AddAttributesToRender(writer);
 			foreach (KeyValuePair<string, string> h in layout.ClientSideEvents.Handlers())
@@ -726,7 +726,7 @@ namespace Infragistics.WebUI.UltraWebGrid
 		private void RenderRow(HtmlTextWriter writer, UltraGridBand band, UltraGridRow row, int r, bool alternate)
 		{
 			writer.AddAttribute(HtmlTextWriterAttribute.Id, ClientID + "_r_" + r.ToString(CultureInfo.InvariantCulture));
-			GridItemStyle rowStyle = alternate && layout.RowAlternateStylingDefault != Shared.DefaultableBoolean.False && !layout.RowAlternateStyleDefault.IsEmpty
+			GridItemStyle rowStyle = alternate && layout.RowAlternateStylingDefault != Shared.DefaultableBoolean.False && !layout.RowAlternateStyleDefault.IsEmpty()
 				? layout.RowAlternateStyleDefault : layout.RowStyleDefault;
 			ApplyStyle(writer, rowStyle, row.Selected ? layout.SelectedRowStyleDefault : null, row.Style);
 			if (row.Selected)
@@ -932,7 +932,7 @@ namespace Infragistics.WebUI.UltraWebGrid
 			string cssClass = null;
 			foreach (System.Web.UI.WebControls.Style style in styles)
 			{
-				if (style == null || style.IsEmpty)
+				if (!Shared.Style.HasData(style))
 					continue;
 				CssStyleCollection attributes = style.GetStyleAttributes(null);
 				foreach (string key in attributes.Keys)

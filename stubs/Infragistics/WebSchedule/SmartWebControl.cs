@@ -19,7 +19,7 @@ namespace Infragistics.WebUI.Shared
 	/// <summary>
 	/// What the control knows of its surroundings: design mode and application styling.
 	/// </summary>
-	public class WebAgent
+	public partial class WebAgent
 	{
 		private readonly Control control;
 

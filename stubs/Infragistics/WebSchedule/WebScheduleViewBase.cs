@@ -251,7 +251,7 @@ namespace Infragistics.WebUI.WebSchedule
 		private static void Style(HtmlTextWriter writer, params System.Web.UI.WebControls.Style[] styles)
 		{
 			foreach (System.Web.UI.WebControls.Style s in styles)
-				if (s != null && !s.IsEmpty)
+				if (Shared.Style.HasData(s))
 				{
 					s.AddAttributesToRender(writer);
 					return;
