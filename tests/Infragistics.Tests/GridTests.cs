@@ -36,3 +36,45 @@ namespace Infragistics.Tests
 		}
 	}
 }
+
+namespace Infragistics.Tests
+{
+	using System.IO;
+	using System.Web.UI;
+	using Infragistics.WebUI.UltraWebGrid;
+
+	public class GridPagingAndFilterTests
+	{
+		private static string Render(Control control)
+		{
+			StringWriter html = new StringWriter();
+			control.RenderControl(new HtmlTextWriter(html));
+			return html.ToString();
+		}
+
+		[Fact]
+		public void PagerShowsOnePageAndFiltersHideRows()
+		{
+			UltraWebGrid grid = new UltraWebGrid { ID = "g" };
+			grid.DataSource = GridPage.Data();
+			grid.DataBind();
+			grid.DisplayLayout.Pager.AllowPaging = true;
+			grid.DisplayLayout.Pager.PageSize = 2;
+			string first = Render(grid);
+			Assert.Contains(">Бета<", first);
+			Assert.DoesNotContain(">Гамма<", first);
+			Assert.Contains("page:2", first);
+
+			((IPostBackEventHandler)grid).RaisePostBackEvent("page:2");
+			string second = Render(grid);
+			Assert.Contains(">Гамма<", second);
+			Assert.DoesNotContain(">Бета<", second);
+
+			grid.DisplayLayout.Pager.AllowPaging = false;
+			grid.Rows.ColumnFilters.Add(grid.Columns.FromKey("SUMMA")).FilterConditions.Add(FilterComparisionOperator.GreaterThan, 15m);
+			string filtered = Render(grid);
+			Assert.Contains(">Бета<", filtered);
+			Assert.DoesNotContain(">Альфа<", filtered);
+		}
+	}
+}

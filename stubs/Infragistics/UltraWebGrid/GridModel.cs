@@ -69,10 +69,15 @@ namespace Infragistics.WebUI.UltraWebGrid
 		public Pager()
 		{
 			PageSize = 20;
+			CurrentPageIndex = 1;
 		}
 
 		public bool AllowPaging { get; set; }
 		public int PageSize { get; set; }
+
+		/// <summary>
+		/// The page shown, counted from 1 (the pages show it as the page number).
+		/// </summary>
 		public int CurrentPageIndex { get; set; }
 
 		public int PageCount(int rowCount)

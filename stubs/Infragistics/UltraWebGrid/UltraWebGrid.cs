@@ -4,7 +4,7 @@
 // sorting and page across a postback (view state), and raises the server events the pages handle.
 // Postback protocol of this stand-in: the hidden field named after the grid holds the indexes of
 // the selected rows ("1,3"); an editable cell posts an input named "<grid>$r<row>$<column key>";
-// links post back "sort:<band>:<column>", "click:<row>:<column>" and "page:<index>".
+// links post back "sort:<band>:<column>", "click:<row>:<column>" and "page:<page number from 1>".
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -551,7 +551,7 @@ namespace Infragistics.WebUI.UltraWebGrid
 			int first = 0, last = rows.Count;
 			if (pager.AllowPaging && pager.PageSize > 0)
 			{
-				first = Math.Min(pager.CurrentPageIndex * pager.PageSize, rows.Count);
+				first = Math.Min(Math.Max(0, pager.CurrentPageIndex - 1) * pager.PageSize, rows.Count);
 				last = Math.Min(first + pager.PageSize, rows.Count);
 			}
 			for (int i = first; i < last; i++)
@@ -901,9 +901,9 @@ namespace Infragistics.WebUI.UltraWebGrid
 				return;
 			writer.AddAttribute(HtmlTextWriterAttribute.Id, ClientID + "_pager");
 			writer.RenderBeginTag(HtmlTextWriterTag.Div);
-			for (int i = 0; i < count; i++)
+			for (int i = 1; i <= count; i++)
 			{
-				string text = (i + 1).ToString(CultureInfo.InvariantCulture);
+				string text = i.ToString(CultureInfo.InvariantCulture);
 				if (i == pager.CurrentPageIndex)
 				{
 					writer.RenderBeginTag(HtmlTextWriterTag.B);
