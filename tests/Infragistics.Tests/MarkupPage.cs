@@ -27,7 +27,7 @@ namespace Infragistics.Tests
   <Tabs>
     <igtab:Tab Key=""main"" Text=""Главная""><ContentTemplate><asp:TextBox ID=""CODE"" runat=""server"" /></ContentTemplate></igtab:Tab>
     <igtab:Tab Key=""grid"" Text=""Таблица""><ContentTemplate>
-      <igtbl:UltraWebGrid ID=""uwg"" runat=""server"" OnInitializeDataSource=""Grid_InitializeDataSource"">
+      <igtbl:UltraWebGrid ID=""uwg"" runat=""server"" OnInitializeDataSource=""Grid_InitializeDataSource"" OnInitializeRow=""Grid_InitializeRow"">
         <DisplayLayout AllowSortingDefault=""Yes"" RowSelectorsDefault=""No"" />
         <Bands><igtbl:UltraGridBand>
           <Columns>
@@ -53,6 +53,13 @@ namespace Infragistics.Tests
 		protected void Grid_InitializeDataSource(object sender, UltraGridEventArgs e)
 		{
 			((UltraWebGrid)sender).DataSource = GridPage.Data();
+		}
+
+		protected void Grid_InitializeRow(object sender, RowEventArgs e)
+		{
+			TemplatedColumn column = (TemplatedColumn)((UltraWebGrid)sender).Columns.FromKey("MARK");
+			CheckBox mark = (CheckBox)((CellItem)column.CellItems[e.Row.Index]).Controls[0];
+			mark.Checked = (decimal)e.Row.Cells.FromKey("SUMMA").Value > 15m;
 		}
 	}
 }

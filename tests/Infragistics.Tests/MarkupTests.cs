@@ -13,7 +13,8 @@ namespace Infragistics.Tests
 			Assert.Contains(">Сохранить</a>", html);
 			Assert.Contains(">Отметка</a>", html);
 			Assert.Contains("Альфа", html);
-			Assert.Contains("type=\"checkbox\"", html);
+			Assert.Equal(3, System.Text.RegularExpressions.Regex.Matches(html, "type=\"checkbox\"").Count);
+			Assert.Equal(2, System.Text.RegularExpressions.Regex.Matches(html, "checked=\"checked\"").Count);
 
 			string posted = app.PostBack("markup.aspx", html, new Dictionary<string, string> {
 				{ "__EVENTTARGET", "toolbar" }, { "__EVENTARGUMENT", "save" }, { "tab$_ctl0$CODE", "42" } });

@@ -127,6 +127,7 @@ namespace Infragistics.WebUI.UltraWebGrid
 			if (DataSource != null)
 			{
 				rows.Clear();
+				ClearTemplates();
 				if (view != null)
 					MakeColumns(Bands[0], view.Table);
 				else
@@ -147,7 +148,10 @@ namespace Infragistics.WebUI.UltraWebGrid
 				if (i < rows.Count)
 					layout.SelectedRows.Add(rows[i]);
 			layout.ActiveRow = active >= 0 && active < rows.Count ? rows[active] : null;
-			InstantiateTemplates();
+			if (DataSource != null)
+				ReorderTemplates();
+			else
+				InstantiateTemplates();
 		}
 
 		private void MakeColumns(UltraGridBand band, DataTable table)
@@ -247,6 +251,9 @@ namespace Infragistics.WebUI.UltraWebGrid
 					row.DataKey = key;
 				}
 			}
+			if (band.Index == 0)
+				for (int c = 0; c < band.Columns.Count; c++)
+					AddCellItem(band.Columns[c] as TemplatedColumn, row, c);
 			OnInitializeRow(new RowEventArgs(row, item));
 			return row;
 		}
@@ -280,24 +287,57 @@ namespace Infragistics.WebUI.UltraWebGrid
 					SortRows(r.Rows);
 		}
 
-		private void InstantiateTemplates()
+		private void ClearTemplates()
 		{
 			Controls.Clear();
+			foreach (UltraGridColumn column in Columns)
+			{
+				TemplatedColumn tc = column as TemplatedColumn;
+				if (tc != null)
+					tc.CellItems.Clear();
+			}
+		}
+
+		/// <summary>
+		/// Makes the template cell of a row (its CellItem, CellItems[row index]), so the page
+		/// finds it when the row is initialized.
+		/// </summary>
+		private void AddCellItem(TemplatedColumn tc, UltraGridRow row, int c)
+		{
+			if (tc == null || tc.CellTemplate == null)
+				return;
+			CellItem item = new CellItem(row.Cells.FromKey(tc.Key));
+			item.ID = "ci" + row.Index.ToString(CultureInfo.InvariantCulture) + "_" + c.ToString(CultureInfo.InvariantCulture);
+			tc.CellTemplate.InstantiateIn(item);
+			tc.CellItems.Add(item);
+			Controls.Add(item);
+		}
+
+		private void InstantiateTemplates()
+		{
+			ClearTemplates();
+			foreach (UltraGridRow row in rows)
+				for (int c = 0; c < Columns.Count; c++)
+					AddCellItem(Columns[c] as TemplatedColumn, row, c);
+		}
+
+		/// <summary>
+		/// After sorting: the template cells follow their rows (CellItems by row index again).
+		/// </summary>
+		private void ReorderTemplates()
+		{
 			for (int c = 0; c < Columns.Count; c++)
 			{
 				TemplatedColumn tc = Columns[c] as TemplatedColumn;
-				if (tc == null)
+				if (tc == null || tc.CellItems.Count == 0)
 					continue;
+				ArrayList items = new ArrayList(tc.CellItems);
+				items.Sort(Comparer<object>.Create((a, b) => ((CellItem)a).Cell.Row.Index.CompareTo(((CellItem)b).Cell.Row.Index)));
 				tc.CellItems.Clear();
-				if (tc.CellTemplate == null)
-					continue;
-				for (int r = 0; r < rows.Count; r++)
+				foreach (CellItem item in items)
 				{
-					CellItem item = new CellItem(rows[r].Cells.FromKey(tc.Key));
-					item.ID = "ci" + r.ToString(CultureInfo.InvariantCulture) + "_" + c.ToString(CultureInfo.InvariantCulture);
-					tc.CellTemplate.InstantiateIn(item);
+					item.ID = "ci" + item.Cell.Row.Index.ToString(CultureInfo.InvariantCulture) + "_" + c.ToString(CultureInfo.InvariantCulture);
 					tc.CellItems.Add(item);
-					Controls.Add(item);
 				}
 			}
 		}
@@ -435,7 +475,7 @@ namespace Infragistics.WebUI.UltraWebGrid
 					column.SortIndicator = column.SortIndicator == SortIndicator.Ascending ? SortIndicator.Descending : SortIndicator.Ascending;
 					Bands[a].SortedColumns.Add(column, false);
 					SortRows(rows);
-					InstantiateTemplates();
+					ReorderTemplates();
 					break;
 				case "click":
 					UltraGridRow row = rows[a];
