@@ -19,11 +19,6 @@ namespace Infragistics.Documents
 	{
 		private readonly Dictionary<string, string> values = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
 
-		public string this[string keyword]
-		{
-			get { string value; return values.TryGetValue(keyword, out value) ? value : null; }
-		}
-
 		internal void Set(CssAttribute attribute, bool overwrite)
 		{
 			if (attribute.Type != AttributeType.Normal)
@@ -125,39 +120,16 @@ namespace Infragistics.Documents
 		}
 	}
 
-	// A drawing surface the style sheet measures text on, released with the style sheet.
+	// The drawing resources of a style sheet (fonts, images), released with it; the exporter that
+	// measured with them is not part of the build, so it holds none.
 	internal class GraphicsCache : IDisposable
 	{
-		private readonly StyleSheet owner;
-		private Bitmap bitmap;
-		private Graphics graphics;
-
 		public GraphicsCache(StyleSheet owner)
 		{
-			this.owner = owner;
-		}
-
-		public Graphics Graphics
-		{
-			get
-			{
-				if (graphics == null)
-				{
-					bitmap = new Bitmap(1, 1);
-					graphics = Graphics.FromImage(bitmap);
-				}
-				return graphics;
-			}
 		}
 
 		void IDisposable.Dispose()
 		{
-			if (graphics != null)
-				graphics.Dispose();
-			if (bitmap != null)
-				bitmap.Dispose();
-			graphics = null;
-			bitmap = null;
 		}
 	}
 }

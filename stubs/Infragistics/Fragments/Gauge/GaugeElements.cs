@@ -23,20 +23,12 @@ namespace Infragistics.UltraGauge.Resources
 	{
 		public BrushElement() : base(null) { }
 
-		public Color Color { get; set; }
-
 		protected internal override GaugeCollectionObject OnClone()
 		{
 			BrushElement clone = new BrushElement();
-			clone.Color = Color;
 			clone.Key = Key;
 			clone.SetComponent(GaugeComponent);
 			return clone;
-		}
-
-		internal override bool ShouldSerialize()
-		{
-			return base.ShouldSerialize() || !Color.IsEmpty;
 		}
 	}
 
@@ -57,23 +49,11 @@ namespace Infragistics.UltraGauge.Resources
 
 	public class StrokeElement : GaugeAppearanceObject
 	{
-		public StrokeElement(IGaugeComponent gaugeComponent) : base(gaugeComponent) { Thickness = 1; }
-
-		public Color Color { get; set; }
-
-		public int Thickness { get; set; }
+		public StrokeElement(IGaugeComponent gaugeComponent) : base(gaugeComponent) { }
 
 		public StrokeElement Clone()
 		{
-			StrokeElement clone = new StrokeElement(GaugeComponent);
-			clone.Color = Color;
-			clone.Thickness = Thickness;
-			return clone;
-		}
-
-		internal override bool ShouldSerialize()
-		{
-			return !Color.IsEmpty || Thickness != 1;
+			return new StrokeElement(GaugeComponent);
 		}
 	}
 

@@ -1,24 +1,14 @@
 // Stand-in for the UltraWebGauge control (Infragistics.WebUI.UltraWebGauge.UltraGauge, vendor library not available):
-// only what its client-side events object reaches.
+// the owner type its client-side events name, and the gauge string table.
 using System.Web.UI.WebControls;
 
 namespace Infragistics.WebUI.UltraWebGauge
 {
-	public class UltraGauge : WebControl, Infragistics.UltraGauge.Resources.IGaugeComponent
+	public class UltraGauge : WebControl
 	{
-		private ClientSideEvents clientSideEvents;
-
-		public ClientSideEvents ClientSideEvents
-		{
-			get { return clientSideEvents ?? (clientSideEvents = new ClientSideEvents(this)); }
-		}
-
-		public void Invalidate()
-		{
-			ChildControlsCreated = false;
-		}
 	}
 
+	// Without the gauge's resource table the name of the string is shown.
 	internal static class SR
 	{
 		public static string GetString(string name)

@@ -111,8 +111,6 @@ namespace Infragistics.WebUI.UltraWebListbar
 
 		public string Text { get; set; }
 
-		public string Key { get; set; }
-
 		[DefaultValue(true)]
 		public bool Expanded { get; set; }
 
@@ -209,12 +207,6 @@ namespace Infragistics.WebUI.UltraWebListbar
 		{
 			if (isTrackingViewState)
 				((IStateManager)this).TrackViewState();
-		}
-
-		public string this[string name]
-		{
-			get { return (string)viewState[name] ?? string.Empty; }
-			set { viewState[name] = value; }
 		}
 
 		bool IStateManager.IsTrackingViewState { get { return isTrackingViewState; } }

@@ -1,6 +1,5 @@
 // Stand-in for Infragistics.WebUI.WebControls.SimpleImage and KeyedObjectBase (vendor library not available):
-// an image url kept in view state (resolved against the control's image directory when one is given),
-// and the base of objects found by key in their collection.
+// an image url kept in view state, and the base of objects found by key in their collection.
 using System;
 using System.ComponentModel;
 using System.Web.UI;
@@ -15,7 +14,6 @@ namespace Infragistics.WebUI.WebControls
 	[TypeConverter(typeof(ExpandableObjectConverter))]
 	public class SimpleImage : IStateManager
 	{
-		private readonly IProvideImageDirectoryResolution resolver;
 		private StateBag viewState;
 		private bool isTrackingViewState;
 
@@ -25,7 +23,6 @@ namespace Infragistics.WebUI.WebControls
 
 		public SimpleImage(IProvideImageDirectoryResolution imageUrlResolutionProvider, bool isTrackingViewState)
 		{
-			resolver = imageUrlResolutionProvider;
 			if (isTrackingViewState)
 				((IStateManager)this).TrackViewState();
 		}
@@ -52,27 +49,9 @@ namespace Infragistics.WebUI.WebControls
 			set { ViewState["url"] = value; }
 		}
 
-		// The url to write into the page.
-		public string ResolvedUrl
-		{
-			get { return resolver == null ? Url : resolver.ResolveImageUrl(Url); }
-		}
-
 		// Adds the image's attributes to the tag about to be written.
 		protected virtual void OnRenderAdditionalProperties(HtmlTextWriter writer)
 		{
-		}
-
-		// Writes the image tag, or nothing when no url is set.
-		public void Render(HtmlTextWriter writer)
-		{
-			if (IsEmpty())
-				return;
-			writer.AddAttribute(HtmlTextWriterAttribute.Src, ResolvedUrl);
-			writer.AddAttribute(HtmlTextWriterAttribute.Alt, string.Empty);
-			OnRenderAdditionalProperties(writer);
-			writer.RenderBeginTag(HtmlTextWriterTag.Img);
-			writer.RenderEndTag();
 		}
 
 		public virtual bool ShouldSerialize()

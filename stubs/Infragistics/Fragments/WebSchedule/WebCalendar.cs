@@ -7,14 +7,6 @@ namespace Infragistics.WebUI.WebSchedule
 {
 	public class WebCalendar : WebControl
 	{
-		private CalendarAutoPostBack autoPostBack;
-
-		[PersistenceMode(PersistenceMode.InnerProperty)]
-		public CalendarAutoPostBack AutoPostBack
-		{
-			get { return autoPostBack ?? (autoPostBack = new CalendarAutoPostBack(this)); }
-		}
-
 		internal StateBag GetBag()
 		{
 			return ViewState;

@@ -68,14 +68,6 @@ namespace Infragistics.Web.UI.EditorControls
 
 		public int Count { get { return days.Count; } }
 
-		public DateTime this[int index] { get { return days[index]; } }
-
-		public void Add(DateTime day)
-		{
-			days.Add(day.Date);
-			Save();
-		}
-
 		public void Clear()
 		{
 			days.Clear();
@@ -102,17 +94,6 @@ namespace Infragistics.Web.UI.EditorControls
 		public CalendarWeekendDays(RunBot owner) : base(owner, "Z3")
 		{
 		}
-
-		public bool IsWeekend(DayOfWeek day)
-		{
-			string text = Text;
-			return text.Length == 0 ? day == DayOfWeek.Saturday || day == DayOfWeek.Sunday : text.IndexOf(((int)day).ToString()) >= 0;
-		}
-
-		public void Set(params DayOfWeek[] days)
-		{
-			Text = string.Concat(Array.ConvertAll(days, d => ((int)d).ToString()));
-		}
 	}
 
 	// The keys that move through the calendar.
@@ -129,18 +110,11 @@ namespace Infragistics.Web.UI.EditorControls
 		public SlideFadeAnimation(RunBot owner, string name) : base(owner, "Z5" + name)
 		{
 		}
-
-		public int Duration
-		{
-			get { int value; return int.TryParse(Text, out value) ? value : 0; }
-			set { Text = value == 0 ? string.Empty : value.ToString(CultureInfo.InvariantCulture); }
-		}
 	}
 
 	// The selected dates, and the range of a range selection.
 	public class CalendarSelectedDates : List<DateTime>
 	{
-		public DateTime RangeMin { get; set; }
 		public DateTime RangeMax { get; set; }
 
 		// The first selected date, or MinValue when none is selected.
@@ -160,18 +134,6 @@ namespace Infragistics.Web.UI.EditorControls
 		{
 			if (trackViewState)
 				((IStateManager)this).TrackViewState();
-		}
-
-		public string Text
-		{
-			get { return (string)viewState["Text"] ?? string.Empty; }
-			set { viewState["Text"] = value; }
-		}
-
-		public string ImageUrl
-		{
-			get { return (string)viewState["ImageUrl"] ?? string.Empty; }
-			set { viewState["ImageUrl"] = value; }
 		}
 
 		public bool IsEmpty { get { return viewState.Count == 0; } }

@@ -76,7 +76,6 @@ namespace Infragistics.Web.UI.EditorControls
 
 	public class WebMaskEditor : WebTextEditor
 	{
-		public string InputMask { get; set; }
 	}
 
 	public class WebNumericEditor : WebTextEditor

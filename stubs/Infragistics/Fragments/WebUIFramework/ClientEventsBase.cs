@@ -59,17 +59,6 @@ namespace Infragistics.Web.UI.Framework
 			return AutoPostBackFlag.Off;
 		}
 
-		public bool IsEmpty
-		{
-			get
-			{
-				for (int i = 0; i < names.Count; i++)
-					if (GetProperty(i).Length > 0 || PostBackAction(i) != AutoPostBackFlag.Off)
-						return false;
-				return true;
-			}
-		}
-
 		// The handlers set and the postback of each event, as a JavaScript object:
 		// {"name":["handler",postBack],...} where postBack is 0 (off), 1 (on) or 2 (asynchronous).
 		public override string ToString()

@@ -101,16 +101,6 @@ namespace Infragistics.Web.UI.GridControls
 	// A column of a WebDataGrid.
 	public class GridField : ControlDataField
 	{
-		// The display format of the column's values, e.g. "{0:d}".
-		public string DataFormatString { get; set; }
-
-		public string FormattedString(object value)
-		{
-			if (value == null || value == DBNull.Value)
-				return string.Empty;
-			return string.IsNullOrEmpty(DataFormatString) ? Convert.ToString(value) : string.Format(DataFormatString, value);
-		}
-
 		protected override FieldCaption CreateCaption()
 		{
 			return new GridFieldCaption(this);
@@ -149,11 +139,6 @@ namespace Infragistics.Web.UI.GridControls
 
 		public object[] Key { get; private set; }
 		public int Index { get; private set; }
-
-		public string KeyString
-		{
-			get { return Key == null ? Index.ToString() : string.Join(",", Array.ConvertAll(Key, Convert.ToString)); }
-		}
 	}
 
 	// An object of the grid shown through a template.
@@ -179,22 +164,14 @@ namespace Infragistics.Web.UI.GridControls
 		Custom
 	}
 
-	// One summary (count, custom, ...) shown for a column.
+	// One summary (count, custom, ...) shown for a column; the summary event data carry it.
 	public class Summary
 	{
-		public Summary(SummaryType summaryType)
-		{
-			SummaryType = summaryType;
-		}
-
-		public SummaryType SummaryType { get; private set; }
-		public string CustomSummaryName { get; set; }
 	}
 
-	// The summaries of one column.
+	// The summaries of one column; the summary event data carry it.
 	public class ColumnSummaryInfo
 	{
-		public string ColumnKey { get; set; }
 	}
 
 	public static class GridBehaviorEvents
