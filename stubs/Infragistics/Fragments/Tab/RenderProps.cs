@@ -7,7 +7,6 @@ namespace Infragistics.WebUI.UltraWebTab
 	public enum ScrollButtonsVisibility
 	{
 		None,
-		OnLeft,
 		OnRight
 	}
 
@@ -26,6 +25,7 @@ namespace Infragistics.WebUI.UltraWebTab
 
 		internal StateBag ViewState { get { return viewState; } }
 
+		// Called by the owning tab control when it starts tracking its own view state.
 		internal void TrackViewState()
 		{
 			isTrackingViewState = true;
