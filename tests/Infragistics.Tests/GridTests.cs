@@ -76,5 +76,33 @@ namespace Infragistics.Tests
 			Assert.Contains(">Бета<", filtered);
 			Assert.DoesNotContain(">Альфа<", filtered);
 		}
+	
+		[Fact]
+		public void DropDownCellPostsTheDataValueOfTheChosenItem()
+		{
+			UltraWebGrid grid = new UltraWebGrid { ID = "g" };
+			grid.DataSource = GridPage.Data();
+			grid.DataBind();
+			UltraGridColumn column = grid.Columns.FromKey("ID");
+			column.Type = ColumnType.DropDownList;
+			column.AllowUpdate = AllowUpdate.Yes;
+			column.ValueList = new ValueList();
+			column.ValueList.ValueListItems.Add(1, "Первый");
+			column.ValueList.ValueListItems.Add(3, "Третий");
+			Assert.Matches("<option value=\"3\">\\s*Третий", Render(grid));
+			Assert.Equal("Третий", grid.Rows[2].Cells.FromKey("ID").Text);
+
+			UltraGridCell updated = null;
+			grid.UpdateCell += (s, e) => updated = e.Cell;
+			System.Collections.Specialized.NameValueCollection form = new System.Collections.Specialized.NameValueCollection();
+			form["g$r0$ID"] = "3";
+			form["g$r1$ID"] = "5";
+			IPostBackDataHandler handler = grid;
+			Assert.True(handler.LoadPostData("g", form));
+			handler.RaisePostDataChangedEvent();
+			Assert.Same(grid.Rows[0].Cells.FromKey("ID"), updated);
+			Assert.Equal(3, updated.Value);
+			Assert.Equal(2, grid.Rows[1].Cells.FromKey("ID").Value);
+		}
 	}
 }

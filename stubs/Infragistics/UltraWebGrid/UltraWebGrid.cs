@@ -434,6 +434,16 @@ namespace Infragistics.WebUI.UltraWebGrid
 							updatedCells.Add(cell);
 						}
 					}
+					else if (text != null && column.Type == ColumnType.DropDownList && column.ValueList != null)
+					{
+						// A drop-down posts the data value of the chosen item.
+						ValueListItem item = column.ValueList.ValueListItems.FindByDataValue(text);
+						if (item != null && text != Convert.ToString(cell.Value, CultureInfo.InvariantCulture))
+						{
+							cell.Value = item.DataValue;
+							updatedCells.Add(cell);
+						}
+					}
 					else if (text != null && text != column.FormatValue(cell.Value))
 					{
 						cell.Value = column.ParseValue(text);
@@ -841,11 +851,12 @@ namespace Infragistics.WebUI.UltraWebGrid
 				{
 					writer.AddAttribute(HtmlTextWriterAttribute.Name, CellInputName(r, column));
 					writer.RenderBeginTag(HtmlTextWriterTag.Select);
-					string current = column.FormatValue(cell.Value);
+					string current = Convert.ToString(cell.Value, CultureInfo.InvariantCulture);
 					foreach (ValueListItem item in column.ValueList.ValueListItems)
 					{
-						writer.AddAttribute(HtmlTextWriterAttribute.Value, item.DisplayText);
-						if (item.DisplayText == current)
+						string value = Convert.ToString(item.DataValue, CultureInfo.InvariantCulture);
+						writer.AddAttribute(HtmlTextWriterAttribute.Value, value);
+						if (value == current)
 							writer.AddAttribute(HtmlTextWriterAttribute.Selected, "selected");
 						writer.RenderBeginTag(HtmlTextWriterTag.Option);
 						writer.Write(HttpUtility.HtmlEncode(item.DisplayText));
