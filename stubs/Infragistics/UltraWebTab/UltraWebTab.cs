@@ -199,6 +199,9 @@ namespace Infragistics.WebUI.UltraWebTab
 		protected override void RenderContents(HtmlTextWriter writer)
 		{
 			writer.AddAttribute(HtmlTextWriterAttribute.Class, "tabs");
+			writer.AddStyleAttribute("list-style", "none");
+			writer.AddStyleAttribute(HtmlTextWriterStyle.Margin, "0");
+			writer.AddStyleAttribute(HtmlTextWriterStyle.Padding, "0");
 			writer.RenderBeginTag(HtmlTextWriterTag.Ul);
 			for (int i = 0; i < tabs.Count; i++)
 			{
@@ -206,7 +209,13 @@ namespace Infragistics.WebUI.UltraWebTab
 				if (!tab.Visible)
 					continue;
 				if (i == SelectedTab)
+				{
 					writer.AddAttribute(HtmlTextWriterAttribute.Class, "selected");
+					writer.AddStyleAttribute(HtmlTextWriterStyle.FontWeight, "bold");
+				}
+				writer.AddStyleAttribute(HtmlTextWriterStyle.Display, "inline-block");
+				writer.AddStyleAttribute("border", "1px solid #999");
+				writer.AddStyleAttribute(HtmlTextWriterStyle.Padding, "2px 8px");
 				tab.Style.AddAttributesToRender(writer);
 				writer.RenderBeginTag(HtmlTextWriterTag.Li);
 				string href = Page != null
@@ -229,6 +238,8 @@ namespace Infragistics.WebUI.UltraWebTab
 				writer.AddAttribute(HtmlTextWriterAttribute.Id, ClientID + "_pane" + i.ToString(CultureInfo.InvariantCulture));
 				if (i != SelectedTab)
 					writer.AddStyleAttribute(HtmlTextWriterStyle.Display, "none");
+				else
+					writer.AddStyleAttribute("border", "1px solid #999");
 				writer.RenderBeginTag(HtmlTextWriterTag.Div);
 				if (!string.IsNullOrEmpty(tab.ContentPane.TargetUrl))
 				{
