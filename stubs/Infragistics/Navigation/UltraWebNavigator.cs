@@ -117,11 +117,6 @@ namespace Infragistics.WebUI.UltraWebNavigator
 			return node;
 		}
 
-		public Node Add(string text)
-		{
-			return Add(new Node(text, null, null, null, null));
-		}
-
 		public void Remove(Node node) { list.Remove(node); }
 		public void Clear() { list.Clear(); }
 		public IEnumerator GetEnumerator() { return list.GetEnumerator(); }
@@ -598,11 +593,6 @@ namespace Infragistics.WebUI.UltraWebNavigator
 			item.Parent = parent;
 			list.Add(item);
 			return item;
-		}
-
-		public Item Add(string text)
-		{
-			return Add(new Item(text, null, null, null, null));
 		}
 
 		public void Remove(Item item) { list.Remove(item); }

@@ -67,11 +67,7 @@ namespace Infragistics.WebUI.UltraWebToolbar
 		{
 		}
 
-		public TBarButton(string text) : this(text, text)
-		{
-		}
-
-		public TBarButton(string text, string key)
+		internal TBarButton(string text, string key)
 		{
 			Text = text;
 			Key = key;
@@ -129,7 +125,7 @@ namespace Infragistics.WebUI.UltraWebToolbar
 		{
 		}
 
-		public TBLabel(string text)
+		internal TBLabel(string text)
 		{
 			Text = text;
 		}
@@ -285,11 +281,6 @@ namespace Infragistics.WebUI.UltraWebToolbar
 							return b;
 			}
 			return null;
-		}
-
-		public TBarButton FromKeyButton(string key)
-		{
-			return FromKey(key) as TBarButton;
 		}
 
 		public TBButtonGroup FromKeyButtonGroup(string key)

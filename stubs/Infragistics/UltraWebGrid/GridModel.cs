@@ -433,18 +433,6 @@ namespace Infragistics.WebUI.UltraWebGrid
 			return list.Count - 1;
 		}
 
-		public UltraGridColumn Add(string key)
-		{
-			return Add(key, key);
-		}
-
-		public UltraGridColumn Add(string key, string caption)
-		{
-			UltraGridColumn column = new UltraGridColumn(key, caption);
-			Add(column);
-			return column;
-		}
-
 		public void Insert(int index, UltraGridColumn column)
 		{
 			Attach(column);
@@ -878,11 +866,6 @@ namespace Infragistics.WebUI.UltraWebGrid
 			string s = Convert.ToString(dataValue, System.Globalization.CultureInfo.InvariantCulture);
 			return list.Find(i => Equals(i.DataValue, dataValue)
 				|| Convert.ToString(i.DataValue, System.Globalization.CultureInfo.InvariantCulture) == s);
-		}
-
-		public ValueListItem FindByText(string text)
-		{
-			return list.Find(i => i.DisplayText == text);
 		}
 
 		public IEnumerator GetEnumerator() { return list.GetEnumerator(); }

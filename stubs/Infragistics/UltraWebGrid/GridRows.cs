@@ -28,12 +28,6 @@ namespace Infragistics.WebUI.UltraWebGrid
 		{
 		}
 
-		public UltraGridRow(object[] values) : this()
-		{
-			foreach (object v in values)
-				cells.Add(v);
-		}
-
 		public CellsCollection Cells { get { return cells; } }
 		public GridItemStyle Style { get { return style; } }
 		public UltraGridBand Band { get; internal set; }
