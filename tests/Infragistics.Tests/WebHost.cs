@@ -43,6 +43,7 @@ namespace Infragistics.Tests
 </configuration>");
 			File.WriteAllText(Path.Combine(root, "markup.aspx"), MarkupPage.Markup);
 			host = (Host)ApplicationHost.CreateApplicationHost(typeof(Host), "/", root);
+			AppDomain.CurrentDomain.DomainUnload += (s, e) => Dispose();
 		}
 
 		public static WebApp Instance
@@ -88,6 +89,16 @@ namespace Infragistics.Tests
 
 		public void Dispose()
 		{
+			try
+			{
+				Directory.Delete(root, true);
+			}
+			catch (IOException)
+			{
+			}
+			catch (UnauthorizedAccessException)
+			{
+			}
 		}
 
 		public class Host : MarshalByRefObject
