@@ -1,0 +1,152 @@
+// Stand-in for the WebDataGrid family (Infragistics.Web.UI.GridControls, vendor library not available):
+// the grids with their behaviors, as far as the grid fragments' client events and settings reach them.
+using System;
+using System.Collections.Generic;
+using System.Web.UI;
+using System.Web.UI.WebControls;
+using Infragistics.Web.UI.Framework;
+using Infragistics.Web.UI.Shared;
+
+namespace Infragistics.Web.UI.GridControls
+{
+	// A behavior of a grid (editing, summaries, ...).
+	public abstract class GridBehavior
+	{
+	}
+
+	// The behaviors switched on for a grid.
+	public class GridBehaviorCollection : List<GridBehavior>
+	{
+		public T GetBehavior<T>() where T : GridBehavior
+		{
+			foreach (GridBehavior behavior in this)
+				if (behavior is T)
+					return (T)behavior;
+			return null;
+		}
+
+		public T GetBehaviorByInterface<T>() where T : class
+		{
+			foreach (GridBehavior behavior in this)
+				if (behavior is T)
+					return behavior as T;
+			return null;
+		}
+	}
+
+	public interface IEditingBehavior
+	{
+		bool HasRowUpdatingHandled { get; }
+		bool HasRowUpdatedHandled { get; }
+	}
+
+	// The base of the grids: the columns (fields) with their header and footer captions, which make
+	// the grid's XPath view (fields, header, footer), and the grid's run bot.
+	public abstract class BaseGrid : ControlMain, IXPathDataNavigableParent
+	{
+		private static readonly System.Web.Script.Serialization.JavaScriptSerializer serializer = new System.Web.Script.Serialization.JavaScriptSerializer();
+		private FieldCollection fields;
+		private HeaderCaptionCollection headerCaptions;
+		private FooterCaptionCollection footerCaptions;
+
+		// Writes values for the client objects.
+		public static System.Web.Script.Serialization.JavaScriptSerializer JavaScriptSerializer { get { return serializer; } }
+
+		[PersistenceMode(PersistenceMode.InnerProperty)]
+		public FieldCollection Fields { get { return fields ?? (fields = new FieldCollection(this) { ControlMain = this }); } }
+
+		public HeaderCaptionCollection HeaderCaptions { get { return headerCaptions ?? (headerCaptions = new HeaderCaptionCollection(Fields)); } }
+
+		public FooterCaptionCollection FooterCaptions { get { return footerCaptions ?? (footerCaptions = new FooterCaptionCollection(Fields)); } }
+
+		protected override RunBot CreateRunBot()
+		{
+			return new RunBot(this);
+		}
+
+		protected override RendererBase CreateRenderer()
+		{
+			return new GridRenderer();
+		}
+
+		private IXPathDataNavigableChild[] Children
+		{
+			get { return new IXPathDataNavigableChild[] { Fields, HeaderCaptions, FooterCaptions }; }
+		}
+
+		IXPathDataNavigableChild IXPathDataNavigableParent.GetFirstChild()
+		{
+			return Children[0];
+		}
+
+		IXPathDataNavigableChild IXPathDataNavigableParent.GetNextSibling(IXPathDataNavigableChild item)
+		{
+			int index = Array.IndexOf(Children, item);
+			return index >= 0 && index + 1 < Children.Length ? Children[index + 1] : null;
+		}
+
+		IXPathDataNavigableChild IXPathDataNavigableParent.GetPrevSibling(IXPathDataNavigableChild item)
+		{
+			int index = Array.IndexOf(Children, item);
+			return index > 0 ? Children[index - 1] : null;
+		}
+	}
+
+	// Writes the grid's table with a header cell per shown column.
+	internal class GridRenderer : RendererBase
+	{
+		public override void Render(ControlMain control, HtmlTextWriter writer)
+		{
+			BaseGrid grid = (BaseGrid)control;
+			writer.RenderBeginTag(HtmlTextWriterTag.Table);
+			writer.RenderBeginTag(HtmlTextWriterTag.Tr);
+			VisibleItemsEnumerator columns = ((IVisibleItemsEnumerable)grid.Fields).GetEnumerator();
+			while (columns.MoveNext())
+			{
+				ControlDataField field = (ControlDataField)columns.Current;
+				if (!field.Width.IsEmpty)
+					writer.AddStyleAttribute(HtmlTextWriterStyle.Width, field.Width.ToString());
+				writer.RenderBeginTag(HtmlTextWriterTag.Th);
+				writer.WriteEncodedText(field.HeaderCaption.Text.Length > 0 ? field.HeaderCaption.Text : field.Key);
+				writer.RenderEndTag();
+			}
+			writer.RenderEndTag();
+			writer.RenderEndTag();
+		}
+	}
+
+	public class WebDataGrid : BaseGrid
+	{
+		private readonly GridBehaviorCollection behaviors = new GridBehaviorCollection();
+
+		[PersistenceMode(PersistenceMode.InnerProperty)]
+		public GridClientEvents ClientEvents { get { return (GridClientEvents)GetClientEventsObject(); } }
+
+		protected override ClientEventsBase CreateClientEvents()
+		{
+			return new GridClientEvents(this, IsTrackingViewState);
+		}
+
+		[PersistenceMode(PersistenceMode.InnerProperty)]
+		public GridBehaviorCollection Behaviors { get { return behaviors; } }
+
+		public bool EnableAjax { get; set; }
+	}
+
+	public class WebHierarchicalDataGrid : WebDataGrid
+	{
+		// How many levels are bound when the page is first shown; -1 binds them all.
+		public int InitialDataBindDepth { get; set; }
+	}
+
+	// A child grid of a hierarchical grid.
+	public class ContainerGrid : WebDataGrid
+	{
+		public WebHierarchicalDataGrid MainGrid { get; set; }
+	}
+
+	// The summary row behavior of a grid.
+	public class SummaryRow : GridBehavior
+	{
+	}
+}
