@@ -33,6 +33,10 @@ namespace Infragistics.Tests
 			string edited = app.PostBack("grid.axd", clicked, new Dictionary<string, string> { { "grid$r1$NAME", "Дельта" } });
 			Assert.Contains("UpdateCell 1 NAME=Дельта", edited);
 			Assert.DoesNotContain("Selected", edited);
+
+			// A row selected in the browser comes back in the grid's hidden field.
+			string selected = app.PostBack("grid.axd", edited, new Dictionary<string, string> { { "grid", "0" } });
+			Assert.Contains("Selected 1 2", selected);
 		}
 	}
 }

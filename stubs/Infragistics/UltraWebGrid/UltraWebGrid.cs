@@ -781,6 +781,9 @@ namespace Infragistics.WebUI.UltraWebGrid
 			ApplyStyle(writer, rowStyle, row.Selected ? layout.SelectedRowStyleDefault : null, row.Style);
 			if (row.Selected)
 				writer.AddAttribute("aria-selected", "true");
+			// A click selects the row in the browser: the hidden field of the grid carries it to
+			// the server with the next postback.
+			writer.AddAttribute(HtmlTextWriterAttribute.Onclick, "document.getElementById('" + ClientID + "_sel').value='" + r.ToString(CultureInfo.InvariantCulture) + "';");
 			writer.RenderBeginTag(HtmlTextWriterTag.Tr);
 			for (int c = 0; c < band.Columns.Count; c++)
 			{
@@ -872,6 +875,12 @@ namespace Infragistics.WebUI.UltraWebGrid
 				writer.RenderEndTag();
 				return;
 			}
+			if (Click == null && SelectedRowsChange == null && ActiveRowChange == null)
+			{
+				writer.Write(HttpUtility.HtmlEncode(CellText(column, cell)));
+				return;
+			}
+			// The server handles clicks: the cell posts back.
 			writer.AddAttribute(HtmlTextWriterAttribute.Href, PostBackLink("click:" + r.ToString(CultureInfo.InvariantCulture) + ":" + c.ToString(CultureInfo.InvariantCulture)));
 			writer.RenderBeginTag(HtmlTextWriterTag.A);
 			writer.Write(HttpUtility.HtmlEncode(CellText(column, cell)));
