@@ -12,12 +12,9 @@ using Allabex.WCF.UpdateService.Common;
 using System.ServiceModel.Configuration;
 using Allabex.WCF.Services.Forms;
 using Allabex.WCF.UpdateService.Configuration;
-using Allabex.ApplicationUpdate;
-using Allabex.ApplicationUpdate.Configuration;
 using Allabex.WCF.Common.Configuration;
 using Allabex.WCF.UpdateService.Forms.Properties;
 using Allabex.WCF.Services;
-using Allabex.WCF.Services.Configuration;
 
 namespace Allabex.WCF.UpdateService.Forms
 {

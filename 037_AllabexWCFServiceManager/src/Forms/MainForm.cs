@@ -461,6 +461,8 @@ namespace Allabex.WCF.ServiceManager.Forms
                     // IsAutoStart stays at whatever the loader gave it.
                     if (serviceDomain != null)
                         serviceBindingSource.Add(serviceDomain);
+                    else
+                        throw new Exception(string.Format("В каталоге {0} сервис не найден.", serviceDir));
                 }
                 else
                 {
