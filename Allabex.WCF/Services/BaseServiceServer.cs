@@ -4,6 +4,7 @@ using System.IO;
 using System.Reflection;
 using System.ServiceModel;
 using System.ServiceModel.Configuration;
+using System.Threading;
 using System.Windows.Forms;
 using Allabex.WCF.Common;
 using Allabex.WCF.Common.Configuration;
@@ -20,6 +21,7 @@ namespace Allabex.WCF.Services
         private ServiceHost host;
         private Configurator configurator;
         private ServiceFormBase visualContainer;
+        private Control windowThread;
 
         public event EventHandler Started;
         public event EventHandler Stoped;
@@ -91,12 +93,45 @@ namespace Allabex.WCF.Services
             {
                 if (visualContainer == null || visualContainer.IsDisposed)
                 {
-                    visualContainer = CreateVisualContainer();
-                    if (visualContainer != null)
-                        visualContainer.Attach(this);
+                    OnWindowThread(() =>
+                    {
+                        visualContainer = CreateVisualContainer();
+                        if (visualContainer != null)
+                        {
+                            visualContainer.Attach(this);
+                            visualContainer.CreateControl();
+                        }
+                    });
                 }
                 return visualContainer;
             }
+        }
+
+        /// <summary>
+        /// The service's windows live on a thread of the service's own AppDomain with its own
+        /// message loop: the manager's loop runs in another domain and does not reach them.
+        /// </summary>
+        private void OnWindowThread(MethodInvoker action)
+        {
+            if (windowThread == null)
+            {
+                ManualResetEvent ready = new ManualResetEvent(false);
+                Thread thread = new Thread(() =>
+                {
+                    windowThread = new Control();
+                    windowThread.CreateControl();
+                    ready.Set();
+                    Application.Run();
+                });
+                thread.IsBackground = true;
+                thread.SetApartmentState(ApartmentState.STA);
+                thread.Start();
+                ready.WaitOne();
+            }
+            if (windowThread.InvokeRequired)
+                windowThread.Invoke(action);
+            else
+                action();
         }
 
         /// <summary>
@@ -163,8 +198,7 @@ namespace Allabex.WCF.Services
                 OnServiceError(ex);
                 throw new Exception(string.Format("Не удалось запустить сервис {0}.", Name), ex);
             }
-            if (Started != null)
-                Started(this, EventArgs.Empty);
+            Raise(() => { if (Started != null) Started(this, EventArgs.Empty); });
         }
 
         public void Stop()
@@ -183,8 +217,7 @@ namespace Allabex.WCF.Services
                 host = null;
             }
             State = ServiceState.Stopped;
-            if (Stoped != null)
-                Stoped(this, EventArgs.Empty);
+            Raise(() => { if (Stoped != null) Stoped(this, EventArgs.Empty); });
         }
 
         public void ShowForm()
@@ -192,9 +225,12 @@ namespace Allabex.WCF.Services
             Form form = VisualContainer;
             if (form != null)
             {
-                form.Show();
-                form.WindowState = FormWindowState.Normal;
-                form.Activate();
+                OnWindowThread(() =>
+                {
+                    form.Show();
+                    form.WindowState = FormWindowState.Normal;
+                    form.Activate();
+                });
             }
         }
 
@@ -204,26 +240,31 @@ namespace Allabex.WCF.Services
         public DialogResult ShowConfigEditForm()
         {
             XmlSettings settings = ServiceConfigurator.Settings;
-            using (ConfigEditForm editForm = new ConfigEditForm())
+            DialogResult result = DialogResult.None;
+            OnWindowThread(() =>
             {
-                EventHandler save = (s, a) =>
+                using (ConfigEditForm editForm = new ConfigEditForm())
                 {
-                    try
+                    EventHandler save = (s, a) =>
                     {
-                        editForm.Settings.CopyTo(settings);
-                        settings.Save();
-                    }
-                    catch (Exception ex)
-                    {
-                        settings.OnSaveError(ex);
-                    }
-                };
-                editForm.Text = string.Format("Настройки сервиса {0}", DisplayName);
-                editForm.SettingsChangeSave += save;
-                editForm.SettingsChangeApply += save;
-                editForm.Settings = settings.Copy();
-                return editForm.ShowDialog();
-            }
+                        try
+                        {
+                            editForm.Settings.CopyTo(settings);
+                            settings.Save();
+                        }
+                        catch (Exception ex)
+                        {
+                            settings.OnSaveError(ex);
+                        }
+                    };
+                    editForm.Text = string.Format("Настройки сервиса {0}", DisplayName);
+                    editForm.SettingsChangeSave += save;
+                    editForm.SettingsChangeApply += save;
+                    editForm.Settings = settings.Copy();
+                    result = editForm.ShowDialog();
+                }
+            });
+            return result;
         }
 
         /// <summary>

@@ -26,10 +26,12 @@ namespace Allabex.WCF.ServiceManager.Forms
 
         /// <summary>
         /// Null when the list is empty, so every action that uses it checks for null first.
+        /// Mono's BindingSource.Current throws instead while the position is still -1 after a
+        /// new list is set, hence the position test.
         /// </summary>
         private ServiceDomain CurrentServiceDomain
         {
-            get { return (ServiceDomain)serviceBindingSource.Current; }
+            get { return serviceBindingSource.Position < 0 ? null : (ServiceDomain)serviceBindingSource.Current; }
         }
 
         /// <summary>
@@ -250,8 +252,9 @@ namespace Allabex.WCF.ServiceManager.Forms
             {
                 // Row numbers are 1-based: index 0 is drawn as "1". The 15 and 4 pixel offsets
                 // place the text inside the 35-pixel row header.
+                // Mono leaves the inherited row font null, so the grid's font stands in.
                 e.Graphics.DrawString((e.RowIndex + 1).ToString(),
-                    e.InheritedRowStyle.Font, b,
+                    e.InheritedRowStyle.Font ?? ((DataGridView)sender).Font, b,
                     e.RowBounds.Location.X + 15, e.RowBounds.Location.Y + 4);
             }
         }
