@@ -184,6 +184,9 @@ namespace Allabex.WCF.Services
 
         public void Start()
         {
+            // The window is made first, so it sees the start even when nobody has opened it yet
+            // (a service started at load).
+            Form form = VisualContainer;
             try
             {
                 host = new ServiceHost(CreateServiceInstance());
