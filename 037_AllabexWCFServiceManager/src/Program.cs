@@ -1,6 +1,7 @@
 using System;
 using System.Windows.Forms;
 using Allabex.WCF.ServiceManager.Forms;
+using Allabex.WCF.Services;
 
 namespace Allabex.WCF.ServiceManager
 {
@@ -9,6 +10,7 @@ namespace Allabex.WCF.ServiceManager
         [STAThread]
         static void Main()
         {
+            ServiceHostWarmUp.Run();
             Application.Run(new MainForm());
         }
     }

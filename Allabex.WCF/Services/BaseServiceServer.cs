@@ -1,9 +1,7 @@
 using System;
-using System.Configuration;
 using System.IO;
 using System.Reflection;
 using System.ServiceModel;
-using System.ServiceModel.Configuration;
 using System.Threading;
 using System.Windows.Forms;
 using Allabex.WCF.Common;
@@ -40,6 +38,16 @@ namespace Allabex.WCF.Services
         protected abstract XmlSettings LoadSettings(string fileName);
 
         /// <summary>
+        /// Runs once the host is open.
+        /// </summary>
+        protected virtual void OnStart() { }
+
+        /// <summary>
+        /// Runs once the host is closed.
+        /// </summary>
+        protected virtual void OnStop() { }
+
+        /// <summary>
         /// The service's window, or null for a service without one.
         /// </summary>
         protected virtual ServiceFormBase CreateVisualContainer()
@@ -58,21 +66,16 @@ namespace Allabex.WCF.Services
         }
 
         /// <summary>
-        /// Адрес: the first endpoint of the open host, else the first one in the configuration.
+        /// Адрес: the first endpoint of the service in its configuration.
         /// </summary>
         public string Address
         {
             get
             {
-                if (host != null && host.Description.Endpoints.Count > 0)
-                    return host.Description.Endpoints[0].Address.Uri.ToString();
-                ServicesSection services = ConfigurationManager.GetSection("system.serviceModel/services") as ServicesSection;
-                if (services != null)
-                {
-                    foreach (ServiceElement service in services.Services)
-                        foreach (ServiceEndpointElement endpoint in service.Endpoints)
-                            return endpoint.Address != null ? endpoint.Address.ToString() : string.Empty;
-                }
+                // A host that is not opened only reads the configuration.
+                ServiceHost description = host ?? new ServiceHost(CreateServiceInstance());
+                if (description.Description.Endpoints.Count > 0)
+                    return description.Description.Endpoints[0].Address.Uri.ToString();
                 return string.Empty;
             }
         }
@@ -127,6 +130,18 @@ namespace Allabex.WCF.Services
                 thread.SetApartmentState(ApartmentState.STA);
                 thread.Start();
                 ready.WaitOne();
+                // The loop ends before the manager unloads the domain, rather than being aborted
+                // in the middle of a paint.
+                AppDomain.CurrentDomain.DomainUnload += (s, a) =>
+                {
+                    windowThread.Invoke((MethodInvoker)(() =>
+                    {
+                        if (visualContainer != null)
+                            visualContainer.Dispose();
+                        Application.ExitThread();
+                    }));
+                    thread.Join(5000);
+                };
             }
             if (windowThread.InvokeRequired)
                 windowThread.Invoke(action);
@@ -184,14 +199,12 @@ namespace Allabex.WCF.Services
 
         public void Start()
         {
-            // The window is made first, so it sees the start even when nobody has opened it yet
-            // (a service started at load).
-            Form form = VisualContainer;
             try
             {
                 host = new ServiceHost(CreateServiceInstance());
                 host.Open();
                 State = ServiceState.Started;
+                OnStart();
             }
             catch (Exception ex)
             {
@@ -220,6 +233,7 @@ namespace Allabex.WCF.Services
                 host = null;
             }
             State = ServiceState.Stopped;
+            OnStop();
             Raise(() => { if (Stoped != null) Stoped(this, EventArgs.Empty); });
         }
 

@@ -11,9 +11,14 @@ namespace Allabex.WCF.Services.Forms
     {
         public BaseServiceServer Service { get; private set; }
 
+        /// <summary>
+        /// A window made after its service started shows the start as well.
+        /// </summary>
         internal void Attach(BaseServiceServer service)
         {
             AssignService(service);
+            if (service.State == ServiceState.Started)
+                Service_Started(service, EventArgs.Empty);
         }
 
         protected virtual void AssignService(BaseServiceServer service)

@@ -25,16 +25,17 @@ namespace Allabex.WCF.UpdateService
         public event UpdateStopEventHandler DownloadFinished;
         public event UpdateErrorEventHandler DownloadError;
 
-        public UpdateServiceServer()
+        protected override void OnStart()
         {
-            Started += (s, a) => downloadTimer = new Timer(state => Download(), null, TimeSpan.Zero, TimeSpan.FromMinutes(Math.Max(1, Settings.DownloadParams.Interval)));
-            Stoped += (s, a) =>
-            {
-                if (downloadTimer != null)
-                    downloadTimer.Dispose();
-                downloadTimer = null;
-                UpdateService.ClearSessions();
-            };
+            downloadTimer = new Timer(state => Download(), null, TimeSpan.Zero, TimeSpan.FromMinutes(Math.Max(1, Settings.DownloadParams.Interval)));
+        }
+
+        protected override void OnStop()
+        {
+            if (downloadTimer != null)
+                downloadTimer.Dispose();
+            downloadTimer = null;
+            UpdateService.ClearSessions();
         }
 
         public override string Name

@@ -1,0 +1,193 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using Allabex.WCF.Common;
+using Allabex.WCF.ServiceManager;
+using Allabex.WCF.ServiceManager.Forms;
+using Allabex.WCF.Services;
+using Allabex.WCF.Services.Forms;
+using Xunit;
+
+namespace Allabex.WCF.Tests
+{
+    public class ServiceManagerTests : IClassFixture<ServiceFolder>
+    {
+        private readonly ServiceFolder folder;
+
+        public ServiceManagerTests(ServiceFolder folder)
+        {
+            this.folder = folder;
+        }
+
+        private static MainForm Open(string servicesDir)
+        {
+            AppSettings.Current.ServicesDir = servicesDir;
+            MainForm form = new MainForm();
+            form.Show();
+            return form;
+        }
+
+        private static void Close(MainForm form)
+        {
+            form.UnloadServices();
+            form.Hide();
+            form.Dispose();
+        }
+
+        [Fact]
+        public void Job1_ListsTheServicesOfTheServicesFolderWithTheirState()
+        {
+                        {
+                Directory.CreateDirectory(Path.Combine(folder.Root, "Empty"));
+                MainForm form = Open(folder.Root);
+                try
+                {
+                    ServiceDomain domain = (ServiceDomain)form.Services.Cast<object>().Single();
+                    Assert.Equal("UpdateService", domain.Name);
+                    Assert.Equal(folder.Address, domain.Address);
+                    Assert.Equal(ServiceState.Stopped, domain.State);
+                    Assert.True(domain.IsVisual);
+                }
+                finally { Close(form); }
+            }
+        }
+
+        [Fact]
+        public void Job2_StartStopOneAndAll_ClientCallShowsAsSessionAndUpdateEvent()
+        {
+                        {
+                MainForm form = Open(folder.Root);
+                try
+                {
+                    ServiceDomain domain = (ServiceDomain)form.Services[0];
+                    ServiceFolder.Call(form, "tbiStartAll_Click", null, EventArgs.Empty);
+                    Assert.Equal(ServiceState.Started, domain.State);
+
+                    domain.Service.ShowForm();
+                    var client = folder.Client();
+                    ClientInfo me = ClientInfo.FromCurrentProcess();
+                    client.BeginUpdate(me, "Revizor", "1.2.0.0");
+                    client.EndUpdate(me, "Revizor", "1.2.0.0");
+
+                    WindowProbe probe = WindowProbe.In(domain.Domain);
+                    Assert.Equal(1, probe.SessionCount());
+                    ServiceFolder.Wait(() => probe.Items(domain.Service, "listServiceEvents").Length >= 3);
+                    string[] events = probe.Items(domain.Service, "listServiceEvents");
+                    Assert.Contains(events, e => e.Contains("Service started on: " + folder.Address));
+                    Assert.Contains(events, e => e.EndsWith(me + ": начало обновления Revizor до версии 1.2.0.0"));
+                    Assert.Contains(events, e => e.EndsWith(me + ": Revizor обновлено до версии 1.2.0.0"));
+                    Assert.Contains(probe.Items(domain.Service, "listClientSessions"), s => s.Contains("(ProcessId:" + me.ProcessId + ")"));
+
+                    ServiceFolder.Call(form, "ServiceStartStop_Click", null, EventArgs.Empty);
+                    Assert.Equal(ServiceState.Stopped, domain.State);
+                    Assert.Equal(0, probe.SessionCount());
+                    Assert.ThrowsAny<Exception>(() => folder.Client().GetLastVersion(me, "Revizor"));
+
+                    ServiceFolder.Call(form, "ServiceStartStop_Click", null, EventArgs.Empty);
+                    Assert.Equal(ServiceState.Started, domain.State);
+                    ServiceFolder.Call(form, "tbiStopAll_Click", null, EventArgs.Empty);
+                    Assert.Equal(ServiceState.Stopped, domain.State);
+                }
+                finally { Close(form); }
+            }
+        }
+
+        [Fact]
+        public void Job3_LoadsAServiceFromAChosenFolderAndUnloadsIt_AFolderWithoutServiceIsReported()
+        {
+                        {
+                string empty = Path.Combine(folder.Root, "Empty");
+                Directory.CreateDirectory(empty);
+                MainForm form = Open(empty);
+                try
+                {
+                    Assert.Equal(0, form.Services.Count);
+
+                    ServiceFolder.Call(form, "LoadService", folder.ServiceDir);
+                    ServiceDomain domain = (ServiceDomain)form.Services.Cast<object>().Single();
+                    Assert.Equal(folder.ServiceDir, domain.Service.WorkingDir);
+
+                    // The same folder again is refused.
+                    Assert.Equal("Внимание!", ServiceFolder.CloseDialog(() => ServiceFolder.Call(form, "LoadService", folder.ServiceDir)));
+                    Assert.Equal(1, form.Services.Count);
+
+                    ServiceFolder.Call(form, "UnloadCurrentService");
+                    Assert.Equal(0, form.Services.Count);
+                    Assert.Null(domain.State);
+
+                    Assert.Null(new ServiceLoader().LoadFrom(empty));
+                    Assert.Equal("Внимание!", ServiceFolder.CloseDialog(() => ServiceFolder.Call(form, "LoadService", empty)));
+                    Assert.Equal(0, form.Services.Count);
+                }
+                finally { Close(form); }
+            }
+        }
+
+        [Fact]
+        public void Job4_RunningServicesStartAgainAtNextStart_SettingsFormSavesTheServicesFolder()
+        {
+            string autoStartFile = Path.Combine(Application.StartupPath, "autostartlist.xml");
+            string settingsFile = AppSettings.Current.FileName;
+                        {
+                MainForm form = Open(folder.Root);
+                try
+                {
+                    ((ServiceDomain)form.Services[0]).Start();
+                    ServiceFolder.Call(form, "SaveServicesAutoStartInfo");
+                }
+                finally { Close(form); }
+
+                form = Open(folder.Root);
+                try
+                {
+                    Assert.True(((ServiceDomain)form.Services[0]).IsStarted);
+
+                    string other = Path.Combine(folder.Root, "Other");
+                    Directory.CreateDirectory(other);
+                    form.UnloadServices();
+                    ServiceFolder.CloseDialog(() => form.ShowConfigEditForm(), dialog =>
+                    {
+                        ConfigEditForm edit = (ConfigEditForm)dialog;
+                        ((AppSettings)edit.Settings).ServicesDir = other;
+                        ((Button)edit.Controls.Find("btnSave", true)[0]).PerformClick();
+                        return true;
+                    });
+                    Assert.Equal(other, AppSettings.Current.ServicesDir);
+                    Assert.Contains("<ServicesDir>" + other + "</ServicesDir>", File.ReadAllText(settingsFile));
+                }
+                finally
+                {
+                    Close(form);
+                    File.Delete(autoStartFile);
+                    File.Delete(settingsFile);
+                }
+            }
+        }
+
+        [Fact]
+        public void Job5_NavigatorListsApplicationsAndVersionsAndFollowsTheDisk()
+        {
+                        {
+                string updates = Path.Combine(folder.ServiceDir, "Updates");
+                Directory.CreateDirectory(Path.Combine(updates, "Revizor", "1.10.0.0"));
+                Directory.CreateDirectory(Path.Combine(updates, "Revizor", "1.9.0.0"));
+                Directory.CreateDirectory(Path.Combine(updates, "Revizor", "notes"));
+                ServiceDomain domain = new ServiceLoader().LoadFrom(folder.ServiceDir);
+                try
+                {
+                    domain.Service.ShowForm();
+                    WindowProbe probe = WindowProbe.In(domain.Domain);
+                    Assert.Equal(new[] { "Revizor", "v1.9.0.0", "v1.10.0.0" }, probe.Navigator(domain.Service, "Revizor"));
+
+                    // The navigator's timer points its watcher at the folder on its first tick.
+                    System.Threading.Thread.Sleep(1500);
+                    Directory.CreateDirectory(Path.Combine(updates, "Reload", "2.0.0.0"));
+                    ServiceFolder.Wait(() => probe.Navigator(domain.Service, "Reload").Contains("v2.0.0.0"));
+                    Assert.Equal(new[] { "Reload", "Revizor", "v2.0.0.0" }, probe.Navigator(domain.Service, "Reload").OrderBy(s => s));
+                }
+                finally { domain.Unload(); }
+            }
+        }
+    }
+}
