@@ -1,4 +1,5 @@
 using System;
+using System.ComponentModel;
 using System.IO;
 using System.Reflection;
 using System.Xml;
@@ -48,6 +49,7 @@ namespace Allabex.WCF.Common.Configuration
         /// Файл настроек.
         /// </summary>
         [XmlIgnore]
+        [Browsable(false)]
         public string FileName { get; set; }
 
         /// <summary>
