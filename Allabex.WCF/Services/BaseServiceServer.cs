@@ -20,6 +20,7 @@ namespace Allabex.WCF.Services
         private Configurator configurator;
         private ServiceFormBase visualContainer;
         private Control windowThread;
+        private string configuredAddress;
 
         public event EventHandler Started;
         public event EventHandler Stoped;
@@ -72,12 +73,19 @@ namespace Allabex.WCF.Services
         {
             get
             {
-                // A host that is not opened only reads the configuration.
-                ServiceHost description = host ?? new ServiceHost(CreateServiceInstance());
-                if (description.Description.Endpoints.Count > 0)
-                    return description.Description.Endpoints[0].Address.Uri.ToString();
-                return string.Empty;
+                if (host != null)
+                    return EndpointAddress(host);
+                // A host that is not opened only reads the configuration; read once, as the
+                // manager asks every half second.
+                if (configuredAddress == null)
+                    configuredAddress = EndpointAddress(new ServiceHost(CreateServiceInstance()));
+                return configuredAddress;
             }
+        }
+
+        private static string EndpointAddress(ServiceHost serviceHost)
+        {
+            return serviceHost.Description.Endpoints.Count > 0 ? serviceHost.Description.Endpoints[0].Address.Uri.ToString() : string.Empty;
         }
 
         public ServiceState State { get; private set; }
