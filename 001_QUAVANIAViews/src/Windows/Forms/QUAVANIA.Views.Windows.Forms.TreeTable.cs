@@ -10,10 +10,7 @@ using System.Security.Permissions;
 using System.Windows.Forms;
 using QUAVANIA.Views.Internal.Collections;
 using QUAVANIA.Views.Internal.Drawing;
-using QUAVANIA.Views.Internal.ObjectModel;
-using QUAVANIA.Views.Internal.Utils;
 using QUAVANIA.Views.Windows.Forms.Design;
-using QUAVANIA.Views.Windows.Forms.Properties;
 
 namespace QUAVANIA.Views.Windows.Forms
 {

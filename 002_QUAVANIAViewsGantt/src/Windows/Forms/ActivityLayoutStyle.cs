@@ -10,5 +10,9 @@ namespace QUAVANIA.Views.Gantt.Windows.Forms
         Simple,
         Cascade,
         Pretty,
+        // Other names the files use for the same layouts.
+        TightFit = Simple,
+        Stacked = Cascade,
+        Auto = Pretty, ActivityGroups = Pretty, ExpandingRow = Pretty,
     }
 }

@@ -12,5 +12,7 @@ namespace QUAVANIA.Views.Gantt.Windows.Forms
         None,
         Direct,
         Horizontal,
+        // Other names the files use for the default style.
+        FinishToStart = Direct, RightToLeft = Direct,
     }
 }

@@ -13,11 +13,7 @@ using System.Collections;
 using System.Security.Permissions;
 
 using QUAVANIA.Views.Gantt.Data;
-using QUAVANIA.Views.Gantt.Serialization;
-using QUAVANIA.Views.Gantt.Windows.Forms.ComponentModel;
-using QUAVANIA.Views.Gantt.Windows.Forms.Data;
 using QUAVANIA.Views.Gantt.Windows.Forms.Design;
-using QUAVANIA.Views.Gantt.Windows.Forms.Serialization;
 using QUAVANIA.Views.Internal;
 using QUAVANIA.Views.Internal.Drawing;
 using QUAVANIA.Views.Internal.Expressions;

@@ -14,7 +14,6 @@ using QUAVANIA.Views;
 using QUAVANIA.Views.Internal.Drawing;
 using QUAVANIA.Views.Windows.Forms;
 using QUAVANIA.Views.Gantt.Data;
-using QUAVANIA.Views.Gantt.Native;
 
 using QUAVANIA.Views.Gantt.Windows.Forms.Design;
 

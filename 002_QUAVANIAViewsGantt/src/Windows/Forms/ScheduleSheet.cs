@@ -13,7 +13,6 @@ namespace QUAVANIA.Views.Gantt.Windows.Forms
 	using QUAVANIA.Views.Internal;
 	using QUAVANIA.Views.Internal.Collections;
 	using QUAVANIA.Views.Internal.Drawing;
-	using QUAVANIA.Views.Internal.Windows.Forms;
 
 	/// <summary>
 	/// <para>Displays a chart where each line represents activity bars for the

@@ -4,7 +4,6 @@ using System.ComponentModel.Design;
 using System.Windows.Forms;
 
 using QUAVANIA.Views.Gantt.Data;
-using QUAVANIA.Views.Gantt.Drawing;
 
 namespace QUAVANIA.Views.Gantt.Windows.Forms {
     /// <summary>

@@ -7,6 +7,7 @@ using System.Security.Permissions;
 using System.Windows.Forms;
 using System.Drawing;
 using QUAVANIA.Views.Util;
+using QUAVANIA.Views.Internal;
 using QUAVANIA.Views.Internal.Drawing;
 using QUAVANIA.Views.Gantt.Windows.Forms.Printing;
 using System.Windows.Forms.VisualStyles;

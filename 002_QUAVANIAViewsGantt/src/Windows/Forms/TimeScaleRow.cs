@@ -8,6 +8,7 @@ using System.Windows.Forms;
 using System.Windows.Forms.VisualStyles;
 
 using QUAVANIA.Views.Util;
+using QUAVANIA.Views.Internal;
 
 namespace QUAVANIA.Views.Gantt.Windows.Forms
 {

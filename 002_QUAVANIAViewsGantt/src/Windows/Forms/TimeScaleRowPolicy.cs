@@ -12,5 +12,7 @@ namespace QUAVANIA.Views.Gantt.Windows.Forms
         OneRow,
         TwoRows,
         ThreeRows,
+        // Other names the files use for the default policy.
+        Bounded = TwoRows, Invariant = TwoRows,
     }
 }

@@ -1,6 +1,5 @@
 using System;
 using System.ComponentModel;
-using Allabex.Revizor.Views;
 
 
 namespace QUAVANIA.Views.Gantt.Windows.Forms.Design

@@ -5,7 +5,6 @@ using System.ComponentModel.Design;
 using System.Drawing;
 using System.Drawing.Drawing2D;
 using System.Drawing.Printing;
-using QUAVANIA.Views.Gantt.Windows.Forms.Drawing;
 using QUAVANIA.Views.Windows.Forms.Printing;
 
 namespace QUAVANIA.Views.Gantt.Windows.Forms.Printing{

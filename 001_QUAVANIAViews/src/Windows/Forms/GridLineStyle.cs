@@ -1,0 +1,17 @@
+namespace QUAVANIA.Views.Windows.Forms
+{
+	/// <summary>
+	/// How grid lines are drawn; the values follow System.Drawing.Drawing2D.DashStyle.
+	/// </summary>
+	public enum GridLineStyle
+	{
+		Solid,
+		Dash,
+		Dot,
+		DashDot,
+		DashDotDot,
+		None,
+		// The web files spell Dot this way.
+		Dotted = Dot
+	}
+}
