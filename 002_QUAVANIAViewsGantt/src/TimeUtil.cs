@@ -33,6 +33,29 @@ namespace QUAVANIA.Views.Gantt
 			return t1 < t2 ? t1 : t2;
 		}
 
+		/// <summary>
+		/// The largest unit whose nominal length (a month of 30 days, a year of 365) fits in
+		/// duration; None for a zero or negative duration.
+		/// </summary>
+		public static TimeUnit GetTimeUnit( TimeSpan duration )
+		{
+			long ticks = duration.Ticks;
+			if( ticks <= 0 ) return TimeUnit.None;
+			if( ticks >= 36500 * TimeSpan.TicksPerDay ) return TimeUnit.Century;
+			if( ticks >= 3650 * TimeSpan.TicksPerDay ) return TimeUnit.Decade;
+			if( ticks >= 365 * TimeSpan.TicksPerDay ) return TimeUnit.Year;
+			if( ticks >= 182 * TimeSpan.TicksPerDay ) return TimeUnit.HalfYear;
+			if( ticks >= 90 * TimeSpan.TicksPerDay ) return TimeUnit.Quarter;
+			if( ticks >= 28 * TimeSpan.TicksPerDay ) return TimeUnit.Month;
+			if( ticks >= 7 * TimeSpan.TicksPerDay ) return TimeUnit.Week;
+			if( ticks >= TimeSpan.TicksPerDay ) return TimeUnit.Day;
+			if( ticks >= 12 * TimeSpan.TicksPerHour ) return TimeUnit.HalfDay;
+			if( ticks >= TimeSpan.TicksPerHour ) return TimeUnit.Hour;
+			if( ticks >= TimeSpan.TicksPerMinute ) return TimeUnit.Minute;
+			if( ticks >= TimeSpan.TicksPerSecond ) return TimeUnit.Second;
+			return TimeUnit.Millisecond;
+		}
+
 		public static DateTime AddTimeUnit( DateTime time, TimeSpan duration, int steps )
 		{
 			return time.AddTicks( duration.Ticks * steps );

@@ -144,7 +144,7 @@ namespace QUAVANIA.Views.Gantt
 
 		protected virtual void OnChanged( EventArgs e )
 		{
-			if( Changed != null )
+			if( Changed != null && !_initializing )
 				Changed( this, e );
 		}
 
@@ -510,6 +510,176 @@ namespace QUAVANIA.Views.Gantt
 		public bool IsPredefinedCalendar
 		{
 			get { return _predefined; }
+		}
+
+		#endregion
+
+		#region Members the Windows Forms calendar views use
+
+		private bool _initializing;
+
+		public void BeginInit()
+		{
+			_initializing = true;
+		}
+
+		public void EndInit()
+		{
+			_initializing = false;
+			OnChanged( EventArgs.Empty );
+		}
+
+		/// <summary>
+		/// Makes this calendar a copy of the days and periods of source (its name and base stay).
+		/// </summary>
+		public void CopyFrom( WorkCalendar source )
+		{
+			CheckEditable();
+			WorkCalendar copy = (WorkCalendar) source.Clone();
+			for( int i = 0; i < 7; i++ )
+			{
+				WorkingDay day = source._days[ i ] == null && source._baseCalendar != null && _baseCalendar == null ? source.GetDay( (DayOfWeek) i ) : copy._days[ i ];
+				if( day != null )
+				{
+					WorkingDay own = new WorkingDay( this, day.IsWorking, (DayOfWeek) i );
+					SetTimes( own, day.GetWorkingTimes() );
+					day = own;
+				}
+				_days[ i ] = day;
+			}
+			ArrayList periods = new ArrayList();
+			foreach( Period p in copy._periods )
+			{
+				Period period = new Period( this, p.IsWorking, p.StartDate, p.EndDate );
+				SetTimes( period, p.GetWorkingTimes() );
+				periods.Add( period );
+			}
+			_periods = periods;
+			OnChanged( EventArgs.Empty );
+		}
+
+		/// <summary>
+		/// Removes the periods set on the days from start to end, so those days follow the days
+		/// of the week again.
+		/// </summary>
+		public void ResetToDefault( DateTime start, DateTime end )
+		{
+			CheckEditable();
+			Period range = new Period( this, false, start.Date, end.Date );
+			ArrayList periods = new ArrayList();
+			foreach( Period p in _periods )
+			{
+				if( !p.Intersects( range ) )
+				{
+					periods.Add( p );
+					continue;
+				}
+				if( p.StartDate < range.StartDate )
+				{
+					Period before = (Period) p.Clone();
+					before.EndDate = range.StartDate.AddDays( -1 );
+					periods.Add( before );
+				}
+				if( p.EndDate > range.EndDate )
+				{
+					Period after = (Period) p.Clone();
+					after.StartDate = range.EndDate.AddDays( 1 );
+					periods.Add( after );
+				}
+			}
+			_periods = periods;
+			OnChanged( EventArgs.Empty );
+		}
+
+		public WorkingTime[] GetWorkingTimes( DateTime date )
+		{
+			return GetPeriod( date.Date ).GetWorkingTimes();
+		}
+
+		public bool IsWorkingDay( DateTime date )
+		{
+			return GetPeriod( date.Date ).IsWorking;
+		}
+
+		/// <summary>
+		/// True when no period of this calendar changes the date and its day of the week is the
+		/// default one.
+		/// </summary>
+		public bool IsDefaultWorkingDay( DateTime date )
+		{
+			return FindPeriod( date.Date ) == null && IsDefaultDayOfWeek( date.DayOfWeek );
+		}
+
+		/// <summary>
+		/// True when a period of this calendar sets the date.
+		/// </summary>
+		public bool IsModifiedPeriod( DateTime date )
+		{
+			return FindPeriod( date.Date ) != null;
+		}
+
+		/// <summary>
+		/// True when the date has the working times of a default working day.
+		/// </summary>
+		public bool HasStandardWorkingTimes( DateTime date )
+		{
+			return GetPeriod( date.Date ).SameWorkingTimes( new WorkingDay( this, true, DayOfWeek.Monday ) );
+		}
+
+		public bool HasNextWorkingTime( DateTime time )
+		{
+			return HasTime( time, true, true );
+		}
+
+		public bool HasPreviousWorkingTime( DateTime time )
+		{
+			return HasTime( time, false, true );
+		}
+
+		public bool HasNextNonWorkingTime( DateTime time )
+		{
+			return HasTime( time, true, false );
+		}
+
+		private bool HasTime( DateTime time, bool next, bool working )
+		{
+			try
+			{
+				if( working )
+				{
+					if( next ) NextWorkingTime( time ); else PreviousWorkingTime( time );
+				}
+				else
+					NextNonWorkingTime( time );
+				return true;
+			}
+			catch( InvalidOperationException )
+			{
+				return false;
+			}
+			catch( ArgumentOutOfRangeException )
+			{
+				return false;
+			}
+		}
+
+		/// <summary>
+		/// The first time at or after time that is not working time.
+		/// </summary>
+		public DateTime NextNonWorkingTime( DateTime time )
+		{
+			for( int i = 0; i < MaxDays; i++ )
+			{
+				CalendarPeriod period = GetPeriod( time );
+				if( !period.IsWorking || period.WorkingTimes.Count == 0 )
+					return time;
+				bool nonworking;
+				DateTime next = period.NextNonWorkingTimeFromWT( time, out nonworking );
+				if( nonworking && next < time.Date.AddTicks( OneDay ) )
+					return next;
+				time = time.Date.AddTicks( OneDay );
+			}
+			throw new InvalidOperationException( "The calendar has no non-working time" );
 		}
 
 		#endregion

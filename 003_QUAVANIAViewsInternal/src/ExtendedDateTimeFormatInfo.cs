@@ -25,12 +25,26 @@ namespace QUAVANIA.Views.Internal
 
         public virtual string Format(string format, object arg, IFormatProvider provider)
         {
+            // Dates go through PreFormatDate first, so a subclass can replace its own tokens
+            // before the standard date format runs.
+            if (arg is DateTime && format != null)
+            {
+                format = PreFormatDate(format, (DateTime)arg, (BaseProvider as CultureInfo) ?? CultureInfo.CurrentCulture);
+            }
             IFormattable formattable = arg as IFormattable;
             if (formattable != null)
             {
                 return formattable.ToString(format, BaseProvider);
             }
             return (arg != null) ? arg.ToString() : string.Empty;
+        }
+
+        /// <summary>
+        /// Rewrites the extended tokens of a date format; the base class has none.
+        /// </summary>
+        protected virtual string PreFormatDate(string format, DateTime time, CultureInfo culture)
+        {
+            return format;
         }
 
         public virtual object GetFormat(Type formatType)

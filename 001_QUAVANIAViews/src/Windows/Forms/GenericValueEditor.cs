@@ -17,6 +17,8 @@ namespace QUAVANIA.Views.Windows.Forms
 		private object _value;
 
 		public event ValueChangedEventHandler ValueChanged;
+		public event EventHandler UpButtonClick;
+		public event EventHandler DownButtonClick;
 
 		public GenericValueEditor() : this(typeof(string))
 		{
@@ -107,7 +109,17 @@ namespace QUAVANIA.Views.Windows.Forms
 
 		private void TextKeyDown(object sender, KeyEventArgs e)
 		{
-			if (e.KeyCode == Keys.Return)
+			if (e.KeyCode == Keys.Up && UpButtonClick != null)
+			{
+				e.Handled = true;
+				UpButtonClick(this, EventArgs.Empty);
+			}
+			else if (e.KeyCode == Keys.Down && DownButtonClick != null)
+			{
+				e.Handled = true;
+				DownButtonClick(this, EventArgs.Empty);
+			}
+			else if (e.KeyCode == Keys.Return)
 			{
 				try
 				{

@@ -32,7 +32,10 @@ namespace QUAVANIA.Views.Windows.Forms
 		Delete,
 		Move,
 		PropertyChange,
-		Reset
+		Reset,
+		// Other names the files use for the same actions.
+		InsertChildren = Add, InsertAction = Add,
+		RemoveChildren = Delete, Remove = Delete, DeleteAction = Delete
 	};
 
 	public delegate void TreeModelChangeEventHandler( object sender, 

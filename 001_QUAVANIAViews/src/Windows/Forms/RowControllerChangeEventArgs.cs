@@ -78,8 +78,8 @@ namespace QUAVANIA.Views.Windows.Forms
 		}
 
 		public RowControllerAction Action { get { return _action; } }
-		public int Index { get { return _index; } }
-		public int Count { get { return _count; } }
+		public int Row { get { return _index; } }
+		public int RowCount { get { return _count; } }
 		public int Height { get { return _height; } }
 	}
 }

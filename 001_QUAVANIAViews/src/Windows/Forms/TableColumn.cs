@@ -32,6 +32,11 @@ namespace QUAVANIA.Views.Windows.Forms
 		private ITreeTableCellEditor _cellEditor;
 		private ImageList _imageList;
 		private StringFormat _stringFormat;
+		private bool _showToolTip;
+		private bool _allowSort = true;
+		private bool _isSorted;
+		private bool _sortDescending;
+		private System.Collections.IComparer _sortComparer;
 
 		public TableColumn()
 		{
@@ -181,6 +186,58 @@ namespace QUAVANIA.Views.Windows.Forms
 			set { _alignment = value; _stringFormat = null; Changed(false); }
 		}
 
+		/// <summary>
+		/// The alignment of the text in the cells, as Alignment.
+		/// </summary>
+		[Browsable(false), DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
+		public StringAlignment TextAlign
+		{
+			get { return _alignment == HorizontalAlignment.Center ? StringAlignment.Center : (_alignment == HorizontalAlignment.Right ? StringAlignment.Far : StringAlignment.Near); }
+			set { Alignment = value == StringAlignment.Center ? HorizontalAlignment.Center : (value == StringAlignment.Far ? HorizontalAlignment.Right : HorizontalAlignment.Left); }
+		}
+
+		/// <summary>
+		/// Whether a tooltip shows the whole text of a cell that does not fit.
+		/// </summary>
+		[Category("Behavior"), DefaultValue(false)]
+		public bool ShowToolTip
+		{
+			get { return _showToolTip; }
+			set { _showToolTip = value; }
+		}
+
+		[Category("Behavior"), DefaultValue(true)]
+		public bool AllowSort
+		{
+			get { return _allowSort; }
+			set { _allowSort = value; }
+		}
+
+		[Browsable(false), DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
+		public bool IsSorted
+		{
+			get { return _isSorted; }
+			set { _isSorted = value; }
+		}
+
+		[Browsable(false), DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
+		public bool SorteDescending
+		{
+			get { return _sortDescending; }
+			set { _sortDescending = value; }
+		}
+
+		/// <summary>
+		/// Compares the values of the column when the rows are sorted by it; null compares them
+		/// as they are.
+		/// </summary>
+		[Browsable(false), DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
+		public System.Collections.IComparer SortComparer
+		{
+			get { return _sortComparer; }
+			set { _sortComparer = value; }
+		}
+
 		[Category("Appearance"), DefaultValue(null)]
 		public ImageList ImageList
 		{
@@ -284,11 +341,18 @@ namespace QUAVANIA.Views.Windows.Forms
 
 		protected internal virtual object GetColumnValueAtRow(int rowIndex)
 		{
-			object node = _table.GetValueAt(rowIndex);
+			return GetNodeValue(_table.GetValueAt(rowIndex));
+		}
+
+		/// <summary>
+		/// The value of the column's property on node.
+		/// </summary>
+		internal object GetNodeValue(object node)
+		{
 			PropertyDescriptor pd = PropertyDescriptor;
-			if (node == null || pd == null)
+			if (node == null || string.IsNullOrEmpty(_mappingName) && pd == null)
 				return null;
-			if (!pd.ComponentType.IsInstanceOfType(node))
+			if (pd == null || !pd.ComponentType.IsInstanceOfType(node))
 			{
 				pd = TypeDescriptor.GetProperties(node).Find(_mappingName, false);
 				if (pd == null)
@@ -399,7 +463,7 @@ namespace QUAVANIA.Views.Windows.Forms
 
 		public virtual bool ShouldShowToolTip(int rowIndex, Point p)
 		{
-			if (_table == null)
+			if (_table == null || !_showToolTip)
 				return false;
 			using (Graphics g = _table.CreateGraphics())
 			{

@@ -140,6 +140,34 @@ namespace QUAVANIA.Views.Windows.Forms
 			OnChanged(e);
 		}
 
+		/// <summary>
+		/// Puts the columns of each column group of the table next to each other again, after
+		/// the first column of the group, in the group's order.
+		/// </summary>
+		public void ReArrangeColumnsToGroups()
+		{
+			if (_table == null)
+				return;
+			foreach (List<int> group in _table.ColumnGroups)
+			{
+				if (group.Count < 2 || group[0] >= InnerList.Count)
+					continue;
+				List<TableColumn> columns = new List<TableColumn>();
+				foreach (int index in group)
+				{
+					if (index < InnerList.Count)
+						columns.Add((TableColumn)InnerList[index]);
+				}
+				for (int i = 1; i < columns.Count; i++)
+				{
+					int from = InnerList.IndexOf(columns[i]);
+					int to = InnerList.IndexOf(columns[i - 1]) + 1;
+					if (from != to)
+						Move(from, to);
+				}
+			}
+		}
+
 		private void OnChanging(TableColumnsChangeEventArgs e)
 		{
 			if (_table != null)

@@ -65,6 +65,13 @@ namespace QUAVANIA.Views.Windows.Forms
 			_index = index;
 		}
 
+		/// <summary>
+		/// The whole tree changed.
+		/// </summary>
+		public TreeModelChangeEventArgs() : this((object)null)
+		{
+		}
+
 		public TreeModelChangeEventArgs(object node)
 		{
 			_action = TreeModelAction.Reset;

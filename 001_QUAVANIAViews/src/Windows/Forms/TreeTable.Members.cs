@@ -172,6 +172,12 @@ namespace QUAVANIA.Views.Windows.Forms
 		private static readonly object EventNodeStateChanged = new object();
 		private static readonly object EventQueryNewRow = new object();
 		private static readonly object EventScrollBarVisibilityChanged = new object();
+		private static readonly object EventOwnerDrawChanged = new object();
+		private static readonly object EventMultiSelectChanged = new object();
+		private static readonly object EventRowHeadersVisibleChanged = new object();
+		private static readonly object EventRowHeaderWidthChanged = new object();
+		private static readonly object EventSelectionBackColorChanged = new object();
+		private static readonly object EventSelectionForeColorChanged = new object();
 
 		private ulong _flags;
 		private int _updating;
@@ -182,7 +188,12 @@ namespace QUAVANIA.Views.Windows.Forms
 		private Hashtable _tableRowsCache = new Hashtable();
 		private HashSet _selectedRows = new HashSet();
 		private HashSet _expandedCollapsedRows = new HashSet();
-		private List<TableColumn> m_sortedColumns = new List<TableColumn>();
+		/// <summary>
+		/// The columns the rows are sorted by, the first one first.
+		/// </summary>
+		protected List<TableColumn> m_sortedColumns = new List<TableColumn>();
+		private bool _allowSort = true;
+		private int _sortDepth = -1;
 		private Dictionary<int, int> _columnGroup = new Dictionary<int, int>();
 		private Dictionary<int, List<int>> _groupListColumns = new Dictionary<int, List<int>>();
 		private bool _hideExpandedParents;
@@ -297,6 +308,12 @@ namespace QUAVANIA.Views.Windows.Forms
 		public event RowControllerChangeEventHandler RowControllerChanged { add { Events.AddHandler(EventRowControllerChanged, value); } remove { Events.RemoveHandler(EventRowControllerChanged, value); } }
 		public event NodeStateChangeEventHandler NodeStateChanging { add { Events.AddHandler(EventNodeStateChanging, value); } remove { Events.RemoveHandler(EventNodeStateChanging, value); } }
 		public event NodeStateChangeEventHandler NodeStateChanged { add { Events.AddHandler(EventNodeStateChanged, value); } remove { Events.RemoveHandler(EventNodeStateChanged, value); } }
+		public event EventHandler OwnerDrawChanged { add { Events.AddHandler(EventOwnerDrawChanged, value); } remove { Events.RemoveHandler(EventOwnerDrawChanged, value); } }
+		public event EventHandler MultiSelectChanged { add { Events.AddHandler(EventMultiSelectChanged, value); } remove { Events.RemoveHandler(EventMultiSelectChanged, value); } }
+		public event EventHandler RowHeadersVisibleChanged { add { Events.AddHandler(EventRowHeadersVisibleChanged, value); } remove { Events.RemoveHandler(EventRowHeadersVisibleChanged, value); } }
+		public event EventHandler RowHeaderWidthChanged { add { Events.AddHandler(EventRowHeaderWidthChanged, value); } remove { Events.RemoveHandler(EventRowHeaderWidthChanged, value); } }
+		public event EventHandler SelectionBackColorChanged { add { Events.AddHandler(EventSelectionBackColorChanged, value); } remove { Events.RemoveHandler(EventSelectionBackColorChanged, value); } }
+		public event EventHandler SelectionForeColorChanged { add { Events.AddHandler(EventSelectionForeColorChanged, value); } remove { Events.RemoveHandler(EventSelectionForeColorChanged, value); } }
 		public event DrawTableCellEventHandler DrawTableCell;
 		public event UnhandledExceptionEventHandler InteractionException;
 
@@ -480,7 +497,14 @@ namespace QUAVANIA.Views.Windows.Forms
 		public bool MultiSelect
 		{
 			get { return GetFlag(FlagMultiSelect); }
-			set { SetFlag(FlagMultiSelect, value); }
+			set
+			{
+				if (MultiSelect != value)
+				{
+					SetFlag(FlagMultiSelect, value);
+					FireEvent(EventMultiSelectChanged, EventArgs.Empty);
+				}
+			}
 		}
 
 		internal bool InMultipleSelection
@@ -606,6 +630,7 @@ namespace QUAVANIA.Views.Windows.Forms
 				if (RowHeadersVisible != value)
 				{
 					SetFlag(FlagRowHeadersVisible, value);
+					FireEvent(EventRowHeadersVisibleChanged, EventArgs.Empty);
 					UpdateScroll();
 					InternalInvalidate();
 				}
@@ -621,6 +646,7 @@ namespace QUAVANIA.Views.Windows.Forms
 				if (_rowHeaderWidth != value)
 				{
 					_rowHeaderWidth = value;
+					FireEvent(EventRowHeaderWidthChanged, EventArgs.Empty);
 					UpdateScroll();
 					InternalInvalidate();
 				}
@@ -797,14 +823,14 @@ namespace QUAVANIA.Views.Windows.Forms
 		public Color SelectionBackColor
 		{
 			get { return _selectionBackColor; }
-			set { if (_selectionBackColor != value) { _selectionBackColor = value; InternalInvalidate(); } }
+			set { if (_selectionBackColor != value) { _selectionBackColor = value; FireEvent(EventSelectionBackColorChanged, EventArgs.Empty); InternalInvalidate(); } }
 		}
 
 		[Category("Colors")]
 		public Color SelectionForeColor
 		{
 			get { return _selectionForeColor; }
-			set { if (_selectionForeColor != value) { _selectionForeColor = value; InternalInvalidate(); } }
+			set { if (_selectionForeColor != value) { _selectionForeColor = value; FireEvent(EventSelectionForeColorChanged, EventArgs.Empty); InternalInvalidate(); } }
 		}
 
 		[Category("Colors")]
@@ -875,7 +901,7 @@ namespace QUAVANIA.Views.Windows.Forms
 		public bool OwnerDraw
 		{
 			get { return _ownerDraw; }
-			set { _ownerDraw = value; InternalInvalidate(); }
+			set { if (_ownerDraw != value) { _ownerDraw = value; FireEvent(EventOwnerDrawChanged, EventArgs.Empty); InternalInvalidate(); } }
 		}
 
 		[DefaultValue(false), Category("Behavior")]
@@ -905,6 +931,14 @@ namespace QUAVANIA.Views.Windows.Forms
 			}
 		}
 
+		/// <summary>
+		/// The column groups: the indexes of the columns that move together.
+		/// </summary>
+		internal IEnumerable<List<int>> ColumnGroups
+		{
+			get { return _groupListColumns.Values; }
+		}
+
 		internal bool CanInvalidate
 		{
 			get { return _updating == 0 && !IsInitializing() && IsHandleCreated; }
@@ -921,6 +955,98 @@ namespace QUAVANIA.Views.Windows.Forms
 		}
 
 		#endregion
+
+		/// <summary>
+		/// Whether the rows can be sorted by the sorted columns.
+		/// </summary>
+		[DefaultValue(true), Category("Behavior")]
+		public bool AllowSort
+		{
+			get { return _allowSort; }
+			set { _allowSort = value; }
+		}
+
+		/// <summary>
+		/// How many levels of the tree a sort reorders; -1 sorts every level.
+		/// </summary>
+		[DefaultValue(-1), Category("Behavior")]
+		public int SortDepth
+		{
+			get { return _sortDepth; }
+			set { _sortDepth = value; }
+		}
+
+		/// <summary>
+		/// Set while the layout is being read back from a profile.
+		/// </summary>
+		protected bool IsLoadProfile { get; set; }
+
+		/// <summary>
+		/// Stops repainting until the matching EndUpdate.
+		/// </summary>
+		public void BeginUpdate()
+		{
+			_updating++;
+		}
+
+		public void CollapseRow(int row)
+		{
+			CollapseRow(GetValueAt(row));
+		}
+
+		/// <summary>
+		/// Collapses every expanded node.
+		/// </summary>
+		public void CollapseAll()
+		{
+			CollapseAll(null);
+		}
+
+		/// <summary>
+		/// Collapses node (the root when null) and all its descendants.
+		/// </summary>
+		public void CollapseAll(object node)
+		{
+			SetFlag(FlagLargeExpandCollapse, true);
+			try
+			{
+				for (int i = RowCount - 1; i >= 0; i--)
+				{
+					object value = GetValueAt(i);
+					if ((node == null || value == node || TreeModelUtil.IsAnAncestor(_view, node, value)) && !IsLeaf(i) && IsRowExpanded(i))
+						CollapseRow(value);
+				}
+			}
+			finally
+			{
+				SetFlag(FlagLargeExpandCollapse, false);
+			}
+			OnRowControllerChanged(new RowControllerChangeEventArgs());
+			UpdateScroll();
+			InternalInvalidate();
+		}
+
+		/// <summary>
+		/// Moves the current row one page down.
+		/// </summary>
+		public void PageDown()
+		{
+			if (RowCount == 0)
+				return;
+			int row = RowIndexFromPosition(PositionFromRowIndex(CurrentRow) + GetVisibleHeight());
+			ChangeSelection(row < 0 ? RowCount - 1 : row, false, false);
+		}
+
+		/// <summary>
+		/// Moves the current row one page up.
+		/// </summary>
+		public void PageUp()
+		{
+			if (RowCount == 0)
+				return;
+			int row = RowIndexFromPosition(Math.Max(0, PositionFromRowIndex(CurrentRow) + GetRowHeight(CurrentRow) - GetVisibleHeight()));
+			ChangeSelection(row < 0 ? 0 : row, false, false);
+		}
 
 		#region Selection
 
@@ -1016,6 +1142,17 @@ namespace QUAVANIA.Views.Windows.Forms
 			EnsureRowVisible(row, row);
 		}
 
+		/// <summary>
+		/// Sorts the rows by the sorted columns, the first one first. The base table sorts only
+		/// its view; changeModel is for tables that sort their model.
+		/// </summary>
+		public virtual void SortBySortedColumns(bool changeModel)
+		{
+			if (m_sortedColumns.Count == 0)
+				return;
+			_view.SortRows(null, new TableColumnComparer(m_sortedColumns), -1);
+		}
+
 		private bool CanEditCell(int row, int column)
 		{
 			return !ReadOnly && row >= 0 && row < RowCount && column >= 0 && column < Columns.Count && IsCellEditable(row, column);
@@ -1073,6 +1210,12 @@ namespace QUAVANIA.Views.Windows.Forms
 						else
 							ControlPaint.DrawBorder3D(g, r, Border3DStyle.RaisedInner);
 						Rectangle textRect = Rectangle.Inflate(r, -3, 0);
+						ImageTableColumn imageColumn = column as ImageTableColumn;
+						if (imageColumn != null && imageColumn.HeaderImage != null)
+						{
+							Image image = imageColumn.HeaderImage;
+							g.DrawImage(image, r.X + Math.Max(0, (r.Width - image.Width) / 2), r.Y + Math.Max(0, (r.Height - image.Height) / 2), image.Width, image.Height);
+						}
 						if (!string.IsNullOrEmpty(column.HeaderText))
 							g.DrawString(column.HeaderText, HeaderFont, fore, textRect, format);
 						x += rightToLeft ? -column.Width : column.Width;

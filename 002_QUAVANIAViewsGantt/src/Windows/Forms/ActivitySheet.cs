@@ -1162,7 +1162,7 @@ namespace QUAVANIA.Views.Gantt.Windows.Forms
                     base.TimeLine.Adjusting = true;
                     if (this.ShowEditingToolTips && this._interactionActivityBarStyleInfo.Style.ShowEditingToolTip)
                     {
-                        this.EditingToolTip.ShowToolTip(this, this._interactionActivity, new Point(e.X, this.GetRowPosition(hti.Row)), this._interactionActivityBarStyleInfo.Style, this._activityInteractionMode, this._initialTimeInterval, this.ShowEditingToolTipDates);
+                        EditingToolTip.ShowToolTip(this, this._interactionActivity, new Point(e.X, this.GetRowPosition(hti.Row)), this._interactionActivityBarStyleInfo.Style, this._activityInteractionMode, this._initialTimeInterval, this.ShowEditingToolTipDates);
                     }
                 }
             }
@@ -1425,14 +1425,14 @@ namespace QUAVANIA.Views.Gantt.Windows.Forms
                             {
                                 this.SetFlag(4, true);
                                 base.SetTemporaryCursor(this.CreateConstraintCursor);
-                                this.EditingToolTip.HideToolTip(this);
+                                EditingToolTip.HideToolTip(this);
                                 base.OnBeginInteraction(EventArgs.Empty);
                             }
                             else if (flag)
                             {
                                 if (this._activityInteractionMode == ActivityBarStyle.EditAction.FromAndToProperties)
                                 {
-                                    base.SetTemporaryCursor(GanttSheet.MoveActivityCursor);
+                                    base.SetTemporaryCursor(this.MoveActivityCursor);
                                 }
                                 this.SetFlag(1, true);
                                 if (this.InstantEditing)
@@ -1508,7 +1508,7 @@ namespace QUAVANIA.Views.Gantt.Windows.Forms
                             if (flag3 || ((info2.Type == GanttSheet.HitTestType.Activity) && (info2.Activity != this._interactionActivity)))
                             {
                                 this.SetFlag(1, false);
-                                this.EditingToolTip.HideToolTip(this);
+                                EditingToolTip.HideToolTip(this);
                                 this.InvalidateActivityGhost();
                                 this.SetFlag(4, true);
                                 base.SetTemporaryCursor(this.CreateConstraintCursor);
@@ -1530,7 +1530,7 @@ namespace QUAVANIA.Views.Gantt.Windows.Forms
                             {
                                 this.SetFlag(0x10, true);
                                 this.InvalidateActivityGhost();
-                                this.EditingToolTip.Update(this, this._activityInteractionMode, this._interactionActivityBarStyleInfo.Style.GetTimeInterval(this._interactionActivity));
+                                EditingToolTip.Update(this, this._activityInteractionMode, this._interactionActivityBarStyleInfo.Style.GetTimeInterval(this._interactionActivity));
                             }
                         }
                         else if (this.GetFlag(0x10))
@@ -1630,7 +1630,7 @@ namespace QUAVANIA.Views.Gantt.Windows.Forms
                             // style changed it.
                             interval2 = this._interactionActivityBarStyleInfo.Style.GetTimeInterval(this._interactionActivity);
                         }
-                        this.EditingToolTip.Update(this, this._activityInteractionMode, interval2, this.ShowEditingToolTipDates);
+                        EditingToolTip.Update(this, this._activityInteractionMode, interval2, this.ShowEditingToolTipDates);
                     }
                     if (this.CanInvalidate)
                     {
@@ -2098,7 +2098,7 @@ namespace QUAVANIA.Views.Gantt.Windows.Forms
             }
             finally
             {
-                this.EditingToolTip.HideToolTip(this);
+                EditingToolTip.HideToolTip(this);
                 if (flag)
                 {
                     base.OnEndInteraction(EventArgs.Empty);

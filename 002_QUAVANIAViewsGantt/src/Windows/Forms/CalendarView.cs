@@ -861,7 +861,6 @@ namespace QUAVANIA.Views.Gantt.Windows.Forms
       _tooltipObject = null;
       switch (e.Action) {
         case ActivitiesAction.Added:
-        case ActivitiesAction.Changed:
         case ActivitiesAction.Moved:
           if (InvokeRequired) {
             BeginInvoke(new MethodInvoker(InvalidateActivityList));

@@ -1,6 +1,7 @@
 using QUAVANIA.Views.Internal.Drawing;
 using QUAVANIA.Views.Gantt.Data;
 using QUAVANIA.Views.Util;
+using QUAVANIA.Views.Internal;
 using System;
 using System.Drawing;
 using System.Globalization;

@@ -774,6 +774,7 @@ static GanttSheet GetGanttSheet(object instance)
 			return ((HierarchyChart) instance).GanttSheet;
 		}
 
+#if QUAVANIA_WEB // the Web.UI controls join the build with issue 5
 		if (instance is QUAVANIA.Views.Gantt.Web.UI.GanttSheet)
 		{
 			return ((QUAVANIA.Views.Gantt.Web.UI.GanttSheet) instance).InnerControl;
@@ -788,6 +789,7 @@ static GanttSheet GetGanttSheet(object instance)
 		{
 			return ((QUAVANIA.Views.Gantt.Web.UI.HierarchyChart) instance).InnerControl.GanttSheet;
 		}
+#endif
 	}
 	return null;
 }
@@ -1810,7 +1812,7 @@ protected override void OnTimeLineChanging(TimeLineChangeEventArgs e)
 	base.OnTimeLineChanging(e);
 	// Only plain scrolling keeps the scale, so only then can the previous first visible time be
 	// used to blit.
-	if (e.EventType == TimeLineEventType.Scrolling)
+	if (e.EventType == TimeLineEventType.FirstVisibleTimeChanged)
 	{
 		this._previousVisibleTime = this.FirstVisibleTime;
 		this._previousVisibleTimeIsValid = true;

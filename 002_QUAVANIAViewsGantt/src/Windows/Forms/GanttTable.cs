@@ -12,7 +12,6 @@ using QUAVANIA.Views.Windows.Forms;
 using System.Linq;
 using Allabex.Revizor.Views;
 using Allabex.Revizor.Views.Controls;
-using Allabex.Revizor.DomainModels;
 using Allabex.Core.DomainObjects.Nodes;
 using Allabex.Revizor.Misc;
 using System.Collections.Generic;

@@ -7,10 +7,8 @@ using System.Security.Permissions;
 using System.Windows.Forms;
 using QUAVANIA.Views.Gantt.Data;
 using QUAVANIA.Views.Windows.Forms;
-using Allabex.Revizor.DomainModels;
 using Allabex.Revizor.Views;
 using Allabex.Revizor.Views.Controls;
-using Allabex.Revizor.Win.Forms;
 using Allabex.Revizor.Win.Misc;
 
 namespace QUAVANIA.Views.Gantt.Windows.Forms

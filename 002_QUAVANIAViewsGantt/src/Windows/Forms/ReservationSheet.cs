@@ -88,11 +88,11 @@ namespace QUAVANIA.Views.Gantt.Windows.Forms
         {
             ActivityBarStyle item = new ActivityBarStyle();
             item.InsideText.Value = "Name";
-            item.Name = QUAVANIA.Views.Gantt.Windows.Forms.GanttResourceManager.GetString("ActivityStyleName");
+            item.Name = GanttResourceManager.GetString("ActivityStyleName");
             item.StyleFor = "Normal";
             this.ActivityBarStyles.Add(item);
             item = new ActivityBarStyle();
-            item.Name = QUAVANIA.Views.Gantt.Windows.Forms.GanttResourceManager.GetString("OverdueStyleName");
+            item.Name = GanttResourceManager.GetString("OverdueStyleName");
             item.Bar.Color = Color.Red;
             // The overdue filter includes today's date as it is when the styles are created. It is
             // built with the "M/d/yyyy" pattern in the current culture, and it is not updated
@@ -100,7 +100,7 @@ namespace QUAVANIA.Views.Gantt.Windows.Forms
             item.StyleFor = string.Format("Normal && (EndTime<=#{0}#) && (WorkComplete<1)", DateTime.Now.ToString("M/d/yyyy"));
             this.ActivityBarStyles.Add(item);
             item = new ActivityBarStyle();
-            item.Name = QUAVANIA.Views.Gantt.Windows.Forms.GanttResourceManager.GetString("SummaryStyleName");
+            item.Name = GanttResourceManager.GetString("SummaryStyleName");
             item.StyleFor = "IsSummary";
             item.Bar.Color = Color.Black;
             item.Bar.BorderColor = Color.Black;
@@ -113,7 +113,7 @@ namespace QUAVANIA.Views.Gantt.Windows.Forms
             item.EndSymbol.Shape = BarSymbolShape.DownPentagon;
             this.ActivityBarStyles.Add(item);
             item = new ActivityBarStyle();
-            item.Name = QUAVANIA.Views.Gantt.Windows.Forms.GanttResourceManager.GetString("MilestoneStyleName");
+            item.Name = GanttResourceManager.GetString("MilestoneStyleName");
             // The milestone style sets ToProperty to StartTime, so start and end are the same and
             // only the start diamond is drawn.
             item.ToProperty = "StartTime";
@@ -534,7 +534,7 @@ namespace QUAVANIA.Views.Gantt.Windows.Forms
                         this._ghostTimeInterval = newTimeInterval;
                         this.InvalidateActivityGhost();
                     }
-                    this.EditingToolTip.Update((Control)this, this._activityInteractionMode, newTimeInterval);
+                    EditingToolTip.Update((Control)this, this._activityInteractionMode, newTimeInterval);
                     if (base.CanInvalidate)
                     {
                         // The control is repainted at once rather than waiting for the message
@@ -650,7 +650,7 @@ namespace QUAVANIA.Views.Gantt.Windows.Forms
                     this.TimeLine.Adjusting = true;
                     if (this.ShowEditingToolTips && this._movedReservationBarStyleInfo.Style.ShowEditingToolTip)
                     {
-                        this.EditingToolTip.ShowToolTip(this, this._movedReservation, new Point(e.X, base.GetRowPosition(hti.Row)), this._movedReservationBarStyleInfo.Style, this._activityInteractionMode, this._initialTimeInterval);
+                        EditingToolTip.ShowToolTip(this, this._movedReservation, new Point(e.X, base.GetRowPosition(hti.Row)), this._movedReservationBarStyleInfo.Style, this._activityInteractionMode, this._initialTimeInterval);
                     }
                 }
             }
@@ -914,7 +914,7 @@ namespace QUAVANIA.Views.Gantt.Windows.Forms
             finally
             {
                 // The editing tooltip is hidden even if the commit throws.
-                this.EditingToolTip.HideToolTip(this);
+                EditingToolTip.HideToolTip(this);
                 if (endInteraction)
                 {
                     base.OnEndInteraction(EventArgs.Empty);

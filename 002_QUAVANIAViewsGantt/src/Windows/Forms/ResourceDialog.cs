@@ -317,7 +317,7 @@ namespace QUAVANIA.Views.Gantt.Windows.Forms
 		private void InitializeComponent()
 		{
 			System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(ResourceDialog));
-			this.workCalendar1 = new QUAVANIA.Views.Gantt.Windows.Forms.WorkCalendar();
+			this.workCalendar1 = new QUAVANIA.Views.Gantt.WorkCalendar();
 			this.tabControl = new System.Windows.Forms.TabControl();
 			this.generalTab = new System.Windows.Forms.TabPage();
 			this.unitsTextBox = new System.Windows.Forms.TextBox();

@@ -1282,7 +1282,7 @@ namespace QUAVANIA.Views.Gantt.Windows.Forms
 						InvalidateActivityGhost();
 					}
 
-					this.EditingToolTip.Update( this, this._activityInteractionMode, newInterval );
+					EditingToolTip.Update( this, this._activityInteractionMode, newInterval );
 
 					if ( this.CanInvalidate )
 						this.Update();
@@ -1470,7 +1470,7 @@ namespace QUAVANIA.Views.Gantt.Windows.Forms
 					this.TimeLine.Adjusting = true;
 
 					if ( this.ShowEditingToolTips && this._movedReservationBarStyleInfo.Style.ShowEditingToolTip )
-						this.EditingToolTip.ShowToolTip( this, this._movedReservation, new Point( e.X, GetRowPosition( hti.Row ) ),
+						EditingToolTip.ShowToolTip( this, this._movedReservation, new Point( e.X, GetRowPosition( hti.Row ) ),
 							this._movedReservationBarStyleInfo.Style, this._activityInteractionMode, this._initialTimeInterval );
 				}
 			}
@@ -1995,7 +1995,7 @@ namespace QUAVANIA.Views.Gantt.Windows.Forms
 			{
 				// The tooltip is always hidden and EndInteraction is raised, even if applying the
 				// edit throws.
-				this.EditingToolTip.HideToolTip( this );
+				EditingToolTip.HideToolTip( this );
 
 				if ( someInteraction )
 					OnEndInteraction( EventArgs.Empty );

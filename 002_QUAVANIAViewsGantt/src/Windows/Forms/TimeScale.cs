@@ -852,7 +852,7 @@ namespace QUAVANIA.Views.Gantt.Windows.Forms
 		{
 			// Adjust.
 
-			if (e.EventType != TimeLineChangeEventType.Adjusting)
+			if (e.EventType != TimeLineEventType.FirstVisibleTimeChanged)
 			{
 				this.OnAdjustRows(EventArgs.Empty);
 			}
@@ -1329,7 +1329,7 @@ namespace QUAVANIA.Views.Gantt.Windows.Forms
 		private Brush CreateZoomInBrush()
 		{
 			GenericColor color = GenericColor.FromColor(this.BackColor);
-			float lightness = color.GetColorComponent(ColorComponentType.Lightness);
+			float lightness = color.GetColorComponent(ColorComponentType.Luminance);
 			// A black background has lightness 0. Treating it as 1 sends it down the darkening
 			// branch (0.33), so the band is never drawn fully black.
 			if (lightness == 0.0)
@@ -1339,7 +1339,7 @@ namespace QUAVANIA.Views.Gantt.Windows.Forms
 
 			// Change lightness.
 
-			color = color.SetColorComponent(ColorComponentType.Lightness, (lightness > 0.5)?(float)(lightness*0.33):Math.Min((float)(lightness*3), 1.0F));
+			color = color.SetColorComponent(ColorComponentType.Luminance, (lightness > 0.5)?(float)(lightness*0.33):Math.Min((float)(lightness*3), 1.0F));
 			// Alpha 50 of 255 keeps the band translucent over the row labels. Dark colours are
 			// lightened threefold, capped at 1, and light colours are darkened to a third.
 			return new SolidBrush(Color.FromArgb(50, color.ToColor()));

@@ -19,7 +19,7 @@ namespace QUAVANIA.Views.Gantt.Windows.Forms
 
 			// Rows can be edited only under the Manual policy. Under any other policy an exception
 			// is thrown before the editor opens.
-			if (rows != null && rows.TimeScale != null && rows.TimeScale.RowPolicy != RowPolicy.Manual)
+			if (rows != null && rows.TimeScale != null && rows.TimeScale.RowPolicy != TimeScaleRowPolicy.Manual)
 			{
 				throw new NotSupportedException("Cannot modify rows of a TimeScale if RowPolicy is not Manual.");
 			}

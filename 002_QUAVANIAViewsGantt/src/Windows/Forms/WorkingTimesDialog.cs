@@ -61,7 +61,7 @@ namespace QUAVANIA.Views.Gantt.Windows.Forms {
 		private void InitializeComponent()
 		{
             System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(WorkingTimesDialog));
-            this.workCalendar1 = new QUAVANIA.Views.Gantt.Windows.Forms.WorkCalendar();
+            this.workCalendar1 = new QUAVANIA.Views.Gantt.WorkCalendar();
             this._okButton = new System.Windows.Forms.Button();
             this._cancelButton = new System.Windows.Forms.Button();
             this._editor = new QUAVANIA.Views.Gantt.Windows.Forms.WorkingTimesEditor();

@@ -347,7 +347,7 @@ namespace QUAVANIA.Views.Gantt.Windows.Forms
 			 * NOTE: The component editor will be able to correctly edit the code in this function
 			 *****/
 			System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(WorkingTimesEditor));
-			this.workCalendar1 = new QUAVANIA.Views.Gantt.Windows.Forms.WorkCalendar();
+			this.workCalendar1 = new QUAVANIA.Views.Gantt.WorkCalendar();
 			this.calendar = new QUAVANIA.Views.Gantt.Windows.Forms.CalendarViewer();
 			this.selectDatesLabel = new System.Windows.Forms.Label();
 			this.rbDefault = new System.Windows.Forms.RadioButton();

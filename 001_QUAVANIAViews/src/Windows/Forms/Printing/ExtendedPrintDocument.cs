@@ -21,6 +21,7 @@ namespace QUAVANIA.Views.Windows.Forms.Printing
 		private bool _overThenDown = true;
 		private bool _mustPrintFrame;
 		private RectangleF _clientPrintingArea;
+		private RectangleF _frameSize;
 
 		[Category("Appearance"), DesignerSerializationVisibility(DesignerSerializationVisibility.Content)]
 		public Header Header
@@ -97,6 +98,17 @@ namespace QUAVANIA.Views.Windows.Forms.Printing
 			get { return _clientPrintingArea; }
 		}
 
+		/// <summary>
+		/// The frame drawn around the content when MustPrintFrame is set; the content may make it
+		/// smaller than ClientPrintingArea.
+		/// </summary>
+		[Browsable(false)]
+		public RectangleF FrameSize
+		{
+			get { return _frameSize; }
+			set { _frameSize = value; }
+		}
+
 		protected void SetPages(int pages)
 		{
 			_pages = Math.Max(1, pages);
@@ -120,9 +132,10 @@ namespace QUAVANIA.Views.Windows.Forms.Printing
 			if (_footer != null)
 				_footer.Print(e.Graphics, new RectangleF(bounds.X, bounds.Bottom - footerHeight, bounds.Width, footerHeight), this);
 			_clientPrintingArea = new RectangleF(bounds.X, bounds.Y + headerHeight, bounds.Width, Math.Max(0, bounds.Height - headerHeight - footerHeight));
-			if (_mustPrintFrame)
-				e.Graphics.DrawRectangle(Pens.Black, _clientPrintingArea.X, _clientPrintingArea.Y, _clientPrintingArea.Width, _clientPrintingArea.Height);
+			_frameSize = _clientPrintingArea;
 			OnPrintPageContent(e);
+			if (_mustPrintFrame)
+				e.Graphics.DrawRectangle(Pens.Black, _frameSize.X, _frameSize.Y, _frameSize.Width, _frameSize.Height);
 			_pageIndex++;
 			e.HasMorePages = _pageIndex < _pages;
 		}
