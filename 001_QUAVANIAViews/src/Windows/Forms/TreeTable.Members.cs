@@ -277,6 +277,7 @@ namespace QUAVANIA.Views.Windows.Forms
 			_view.TreeModelChanged += new TreeModelChangeEventHandler(TreeChanged);
 			InitColors();
 			CreateScrollBars();
+			ResetColumns();
 		}
 
 		#region Events
@@ -358,6 +359,11 @@ namespace QUAVANIA.Views.Windows.Forms
 		#endregion
 
 		#region Properties
+
+		protected override Size DefaultSize
+		{
+			get { return new Size(300, 150); }
+		}
 
 		[Browsable(false), DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
 		public ITreeModel TreeModel

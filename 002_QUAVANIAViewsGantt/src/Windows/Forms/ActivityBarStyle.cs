@@ -42,24 +42,26 @@ namespace QUAVANIA.Views.Gantt.Windows.Forms
 		}
 
 		/// <summary>
-		/// The result of a hit test of a bar: what was hit, in which style, and where.
+		/// The result of a hit test of a bar: what was hit, in which style, and where. A value
+		/// type, so an empty result is its default.
 		/// </summary>
-		public class HitTestInfo
+		public struct HitTestInfo
 		{
 			internal HitTestType type;
 			internal ActivityBarStyle style;
 			internal RectangleF barBounds;
 			internal Point point;
 
-			public HitTestInfo(HitTestType type)
+			public HitTestInfo(HitTestType type) : this(type, null)
 			{
-				this.type = type;
 			}
 
 			public HitTestInfo(HitTestType type, ActivityBarStyle style)
 			{
 				this.type = type;
 				this.style = style;
+				this.barBounds = RectangleF.Empty;
+				this.point = Point.Empty;
 			}
 
 			public HitTestType Type
@@ -650,7 +652,7 @@ namespace QUAVANIA.Views.Gantt.Windows.Forms
 		/// </summary>
 		public virtual EditAction GetEditAction(object obj, HitTestInfo hti, bool canMove, bool canEditComplete)
 		{
-			if (hti == null || hti.type == HitTestType.None)
+			if (hti.type == HitTestType.None)
 				return EditAction.None;
 			RectangleF bar = hti.barBounds;
 			float startEdge = bar.Left;
@@ -698,7 +700,7 @@ namespace QUAVANIA.Views.Gantt.Windows.Forms
 		public RectangleF GetBarBounds(Graphics g, object obj, GanttSheet sheet, int verticalPos)
 		{
 			RectangleF bounds = GetNormalBarBounds(g, obj, sheet, verticalPos, sheet.IsRightToLeft());
-			if (bounds.IsEmpty)
+			if (bounds.Height <= 0)
 				return bounds;
 			return _bar.GetBounds(g, obj, bounds);
 		}
@@ -709,9 +711,9 @@ namespace QUAVANIA.Views.Gantt.Windows.Forms
 		internal RectangleF GetBarAndSymbolBounds(Graphics g, object obj, GanttSheet sheet, int verticalPos)
 		{
 			RectangleF bounds = GetNormalBarBounds(g, obj, sheet, verticalPos, sheet.IsRightToLeft());
-			if (bounds.IsEmpty)
+			if (bounds.Height <= 0)
 				return bounds;
-			RectangleF result = _bar.GetBounds(g, obj, bounds);
+			RectangleF result = bounds.Width > 0 ? _bar.GetBounds(g, obj, bounds) : RectangleF.Empty;
 			bool rtl = sheet.IsRightToLeft();
 			RectangleF start = SymbolRect(bounds, !rtl);
 			RectangleF end = SymbolRect(bounds, rtl);
@@ -754,7 +756,7 @@ namespace QUAVANIA.Views.Gantt.Windows.Forms
 			if (string.IsNullOrEmpty(s))
 				return RectangleF.Empty;
 			RectangleF bar = GetNormalBarBounds(g, obj, sheet, verticalPos, sheet.IsRightToLeft());
-			if (bar.IsEmpty)
+			if (bar.Height <= 0)
 				return RectangleF.Empty;
 			return GetTextRect(g, text, s, font != null ? font : sheet.Font, bar, sheet.GetFontHeight(), sheet.IsRightToLeft());
 		}
@@ -798,7 +800,7 @@ namespace QUAVANIA.Views.Gantt.Windows.Forms
 		{
 			HitTestInfo info = new HitTestInfo(HitTestType.None, this);
 			RectangleF bar = GetNormalBarBounds(g, obj, sheet, verticalPos, sheet.IsRightToLeft());
-			if (bar.IsEmpty)
+			if (bar.Height <= 0)
 				return info;
 			info.barBounds = bar;
 			info.point = point;
@@ -847,7 +849,7 @@ namespace QUAVANIA.Views.Gantt.Windows.Forms
 		internal void Paint(Graphics g, ActivityBarStylePaintContext context)
 		{
 			RectangleF bar = context.barBounds;
-			if (bar.IsEmpty)
+			if (bar.Height <= 0)
 				return;
 			RectangleF clip = g.ClipBounds;
 			bool rtl = context.sheet.IsRightToLeft();
@@ -897,7 +899,7 @@ namespace QUAVANIA.Views.Gantt.Windows.Forms
 			RectangleF r = GetTextRect(g, text, s, font, context.barBounds, context.sheet.GetFontHeight(), rtl);
 			if (text == _insideText)
 				r = RectangleF.Intersect(r, context.barBounds);
-			if (r.IsEmpty || r.X > clip.Right || r.Right < clip.X)
+			if (r.Width <= 0 || r.Height <= 0 || r.X > clip.Right || r.Right < clip.X)
 				return;
 			bool ownBrush = brush == null;
 			if (ownBrush)
