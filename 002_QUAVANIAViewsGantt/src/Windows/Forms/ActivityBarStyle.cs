@@ -647,26 +647,25 @@ namespace QUAVANIA.Views.Gantt.Windows.Forms
 		}
 
 		/// <summary>
-		/// What a drag that starts at the hit point edits: the end it is near (when that end can
-		/// be edited) or the whole bar.
+		/// What a drag that starts at the hit point edits: with allowResize, the end of the bar it
+		/// is near (when that end can be edited); otherwise the whole bar moves. A bar that ends
+		/// at a fraction (such as WorkComplete) is edited only with canEditComplete.
 		/// </summary>
-		public virtual EditAction GetEditAction(object obj, HitTestInfo hti, bool canMove, bool canEditComplete)
+		public virtual EditAction GetEditAction(object obj, HitTestInfo hti, bool allowResize, bool canEditComplete)
 		{
 			if (hti.type == HitTestType.None)
 				return EditAction.None;
 			RectangleF bar = hti.barBounds;
-			float startEdge = bar.Left;
-			float endEdge = bar.Right;
 			int x = hti.point.X;
 			bool toIsDate = IsDateProperty(obj, _toProperty);
-			if (_canEditToProperty && Math.Abs(x - endEdge) <= EdgeWidth && (toIsDate || canEditComplete))
+			if (!toIsDate)
+				return (_canEditToProperty && canEditComplete) ? EditAction.ToProperty : EditAction.None;
+			if (allowResize && _canEditToProperty && Math.Abs(x - bar.Right) <= EdgeWidth)
 				return EditAction.ToProperty;
-			if (_canEditFromProperty && Math.Abs(x - startEdge) <= EdgeWidth)
+			if (allowResize && _canEditFromProperty && Math.Abs(x - bar.Left) <= EdgeWidth)
 				return EditAction.FromProperty;
-			if (_canMove && canMove && _canEditFromProperty && toIsDate)
+			if (_canMove && _canEditFromProperty)
 				return EditAction.FromAndToProperties;
-			if (!toIsDate && _canEditToProperty && canEditComplete)
-				return EditAction.ToProperty;
 			return EditAction.None;
 		}
 
