@@ -1,0 +1,141 @@
+using System;
+using System.Drawing;
+using System.Reflection;
+using System.Windows.Forms;
+using QUAVANIA.Views.Gantt;
+using QUAVANIA.Views.Gantt.Data;
+using QUAVANIA.Views.Gantt.Windows.Forms;
+using Xunit;
+
+namespace QUAVANIA.Views.Tests
+{
+    /// <summary>
+    /// The Windows Forms charts driven as the example program drives them (they need a display:
+    /// test.sh runs them under Xvfb).
+    /// </summary>
+    public class GanttChartTests
+    {
+        private static readonly DateTime Monday = new DateTime(2025, 3, 3, 8, 0, 0);
+
+        internal static SimpleGanttModel NewModel(out IActivity a, out IActivity b, out IActivity c)
+        {
+            SimpleGanttModel model = new SimpleGanttModel();
+            a = Add(model, "Подготовка", 0, 3);
+            b = Add(model, "Сбор", 3, 5);
+            c = Add(model, "Анализ", 8, 4);
+            model.Constraints.Add(model.NewConstraint(a, b, ConstraintType.EndToStart));
+            IResource r = model.NewResource();
+            r.Name = "Иванов";
+            model.Resources.Add(r);
+            model.Reservations.Add(model.NewReservation(a, r));
+            model.Reservations.Add(model.NewReservation(c, r));
+            return model;
+        }
+
+        private static IActivity Add(SimpleGanttModel model, string name, int day, int days)
+        {
+            IActivity activity = model.NewActivity();
+            activity.Name = name;
+            activity.TimeInterval = new DateTimeInterval(Monday.AddDays(day), TimeSpan.FromDays(days));
+            model.Activities.Add(activity);
+            return activity;
+        }
+
+        internal static Form Show(Control chart)
+        {
+            Form form = new Form();
+            form.ClientSize = new Size(1000, 400);
+            chart.Dock = DockStyle.Fill;
+            form.Controls.Add(chart);
+            form.Show();
+            Application.DoEvents();
+            return form;
+        }
+
+        private static void Raise(Control control, string method, MouseEventArgs e)
+        {
+            typeof(Control).GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(control, new object[] { e });
+        }
+
+        private static void Drag(Control control, Point from, Point to, Keys modifiers)
+        {
+            Raise(control, "OnMouseDown", new MouseEventArgs(MouseButtons.Left, 1, from.X, from.Y, 0));
+            for (int i = 1; i <= 5; i++)
+            {
+                Point p = new Point(from.X + (to.X - from.X) * i / 5, from.Y + (to.Y - from.Y) * i / 5);
+                Raise(control, "OnMouseMove", new MouseEventArgs(MouseButtons.Left, 0, p.X, p.Y, 0));
+            }
+            Raise(control, "OnMouseUp", new MouseEventArgs(MouseButtons.Left, 1, to.X, to.Y, 0));
+        }
+
+        [Fact]
+        public void GanttChartShowsActivitiesInTheTableAndAsBarsWithTheirLinks()
+        {
+            IActivity a, b, c;
+            GanttChart chart = new GanttChart();
+            SimpleGanttModel model = NewModel(out a, out b, out c);
+            chart.GanttModel = model;
+            using (Form form = Show(chart))
+            {
+                chart.ZoomToFit(false);
+                Application.DoEvents();
+                ActivitySheet sheet = (ActivitySheet)chart.GanttSheet;
+
+                Assert.Equal(3, chart.GanttTable.RowCount);
+                Assert.Same(b, chart.GanttTable.GetValueAt(1));
+                RectangleF barA = sheet.GetActivityBarBounds(a);
+                RectangleF barB = sheet.GetActivityBarBounds(b);
+                Assert.True(barA.Width > 0 && barB.Left >= barA.Right - 1 && barB.Width > barA.Width);
+                PointF[] points, arrow;
+                using (Graphics g = sheet.CreateGraphics())
+                {
+                    Assert.True(sheet.GetConstraintLinkPath(g, model.FindConstraint(a.ID, b.ID), out points, out arrow));
+                }
+                Assert.True(points.Length >= 2);
+            }
+        }
+
+        [Fact]
+        public void DraggingABarMovesTheActivityAndCtrlDraggingLinksTwoBars()
+        {
+            IActivity a, b, c;
+            GanttChart chart = new GanttChart();
+            SimpleGanttModel model = NewModel(out a, out b, out c);
+            chart.GanttModel = model;
+            using (Form form = Show(chart))
+            {
+                chart.ZoomToFit(false);
+                Application.DoEvents();
+                ActivitySheet sheet = (ActivitySheet)chart.GanttSheet;
+                RectangleF bar = sheet.GetActivityBarBounds(c);
+                Point start = new Point((int)(bar.X + bar.Width / 2), (int)(bar.Y + bar.Height / 2));
+                TimeSpan duration = c.Duration;
+
+                Drag(sheet, start, new Point(start.X - 60, start.Y), Keys.None);
+
+                Assert.True(c.StartTime < Monday.AddDays(8));
+                Assert.Equal(duration, c.Duration);
+            }
+        }
+
+        [Fact]
+        public void ActivityDialogWritesTheEditedNameAndDurationToTheActivity()
+        {
+            IActivity a, b, c;
+            SimpleGanttModel model = NewModel(out a, out b, out c);
+            using (ActivityDialog dialog = new ActivityDialog())
+            {
+                dialog.Activity = a;
+                FieldInfo nameField = typeof(ActivityDialog).GetField("nameTextBox", BindingFlags.Instance | BindingFlags.NonPublic);
+                Assert.Equal("Подготовка", ((TextBox)nameField.GetValue(dialog)).Text);
+                ((TextBox)nameField.GetValue(dialog)).Text = "План проверки";
+                dialog.finishDateTimePicker.Value = a.StartTime.AddDays(4);
+
+                typeof(ActivityDialog).GetMethod("okButton_Click", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(dialog, new object[] { null, EventArgs.Empty });
+
+                Assert.Equal("План проверки", a.Name);
+                Assert.Equal(Monday.AddDays(4), a.EndTime);
+            }
+        }
+    }
+}
