@@ -63,6 +63,9 @@ namespace QUAVANIA.Views.Internal
         }
 
         public static Rectangle GetWorkingArea(Point p) {
+            // Without user32 (Mono on Linux) the screen's working area comes from WinForms.
+            if (!IsWindows)
+                return System.Windows.Forms.Screen.FromPoint(p).WorkingArea;
             // Mode 2 asks for the nearest monitor, so a point outside every screen still resolves
             // to a monitor.
             IntPtr monitor = MonitorFromPoint(new POINT(p.X, p.Y), 2);
@@ -175,15 +178,47 @@ namespace QUAVANIA.Views.Internal
         /// <devdoc>
         ///     This function scrolls the contents of a client window's rectangule.
         /// </devdoc>
-        [DllImport("user32", CharSet=CharSet.Ansi)]
-        public static extern bool ScrollWindow(IntPtr hWnd, int nXAmount,
+        public static bool ScrollWindow(IntPtr hWnd, int nXAmount,
+            int nYAmount, ref RECT rectScrollRegion, ref RECT rectClip)
+        {
+            // Without user32 the scrolled area is repainted instead of moved.
+            if (!IsWindows)
+            {
+                System.Windows.Forms.Control control = System.Windows.Forms.Control.FromHandle(hWnd);
+                if (control != null)
+                    control.Invalidate(Rectangle.FromLTRB(rectScrollRegion.left, rectScrollRegion.top, rectScrollRegion.right, rectScrollRegion.bottom));
+                return true;
+            }
+            return ScrollWindowNative(hWnd, nXAmount, nYAmount, ref rectScrollRegion, ref rectClip);
+        }
+
+        [DllImport("user32", CharSet=CharSet.Ansi, EntryPoint="ScrollWindow")]
+        private static extern bool ScrollWindowNative(IntPtr hWnd, int nXAmount,
             int nYAmount, ref RECT rectScrollRegion, ref RECT rectClip);
+
+        private static bool IsWindows
+        {
+            get { return Environment.OSVersion.Platform == PlatformID.Win32NT; }
+        }
 
         /// <devdoc>
         ///      Specifies the function to show the window.
         /// </devdoc>
-        [DllImport("User32.dll", CharSet=CharSet.Auto)]
-        public static extern int ShowWindow(IntPtr hWnd, short cmdShow);
+        public static int ShowWindow(IntPtr hWnd, short cmdShow)
+        {
+            // Without user32 the window is shown or hidden through WinForms.
+            if (!IsWindows)
+            {
+                System.Windows.Forms.Control control = System.Windows.Forms.Control.FromHandle(hWnd);
+                if (control != null)
+                    control.Visible = cmdShow != 0;
+                return 1;
+            }
+            return ShowWindowNative(hWnd, cmdShow);
+        }
+
+        [DllImport("User32.dll", CharSet=CharSet.Auto, EntryPoint="ShowWindow")]
+        private static extern int ShowWindowNative(IntPtr hWnd, short cmdShow);
 
         /// <devdoc>
         ///      This function retrieves or sets systemwide parameters.
