@@ -119,6 +119,33 @@ namespace QUAVANIA.Views.Tests
         }
 
         [Fact]
+        public void DraggingFromOneBarDownToAnotherLinksThem()
+        {
+            IActivity a, b, c;
+            GanttChart chart = new GanttChart();
+            SimpleGanttModel model = NewModel(out a, out b, out c);
+            chart.GanttModel = model;
+            using (Form form = Show(chart))
+            {
+                chart.ZoomToFit(false);
+                Application.DoEvents();
+                ActivitySheet sheet = (ActivitySheet)chart.GanttSheet;
+                // Without instant editing a mostly vertical drag draws a link instead of moving.
+                sheet.InstantEditing = false;
+                RectangleF from = sheet.GetActivityBarBounds(a);
+                RectangleF to = sheet.GetActivityBarBounds(c);
+                Assert.Null(model.FindConstraint(a.ID, c.ID));
+
+                Drag(sheet, new Point((int)(from.X + from.Width / 2), (int)(from.Y + from.Height / 2)),
+                    new Point((int)(to.X + to.Width / 2), (int)(to.Y + to.Height / 2)), Keys.None);
+
+                IConstraint link = model.FindConstraint(a.ID, c.ID);
+                Assert.NotNull(link);
+                Assert.Equal(ConstraintType.EndToStart, link.Type);
+            }
+        }
+
+        [Fact]
         public void ActivityDialogWritesTheEditedNameAndDurationToTheActivity()
         {
             IActivity a, b, c;
