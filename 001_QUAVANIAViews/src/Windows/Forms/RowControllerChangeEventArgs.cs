@@ -33,11 +33,11 @@ namespace QUAVANIA.Views.Windows.Forms
 		private int _height = -1;
 
 		/// <summary>
-		/// Every row may have changed.
+		/// Every row may have changed: the rows are read again.
 		/// </summary>
 		public RowControllerChangeEventArgs()
 		{
-			_action = RowControllerAction.Change;
+			_action = RowControllerAction.RowsDeserialized;
 		}
 
 		public RowControllerChangeEventArgs(RowControllerAction action)

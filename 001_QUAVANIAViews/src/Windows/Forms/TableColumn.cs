@@ -388,7 +388,8 @@ namespace QUAVANIA.Views.Windows.Forms
 			if (!string.IsNullOrEmpty(_format) && value is IFormattable)
 				return ((IFormattable)value).ToString(_format, _formatInfo);
 			PropertyDescriptor pd = PropertyDescriptor;
-			if (pd != null && pd.Converter != null && !(value is string))
+			// A reference converter names sited components only; other objects show as themselves.
+			if (pd != null && pd.Converter != null && !(pd.Converter is ReferenceConverter) && !(value is string))
 				return pd.Converter.ConvertToString(value);
 			return value.ToString();
 		}
