@@ -13,7 +13,6 @@ namespace QUAVANIA.Views.Gantt.Windows.Forms
 	using QUAVANIA.Views.Internal;
 	using QUAVANIA.Views.Internal.Collections;
 	using QUAVANIA.Views.Internal.Drawing;
-	using QUAVANIA.Views.Internal.Windows.Forms;
 
 	/// <summary>
 	/// <para>Displays a chart where each line represents activity bars for the
@@ -1283,7 +1282,7 @@ namespace QUAVANIA.Views.Gantt.Windows.Forms
 						InvalidateActivityGhost();
 					}
 
-					this.EditingToolTip.Update( this, this._activityInteractionMode, newInterval );
+					EditingToolTip.Update( this, this._activityInteractionMode, newInterval );
 
 					if ( this.CanInvalidate )
 						this.Update();
@@ -1471,7 +1470,7 @@ namespace QUAVANIA.Views.Gantt.Windows.Forms
 					this.TimeLine.Adjusting = true;
 
 					if ( this.ShowEditingToolTips && this._movedReservationBarStyleInfo.Style.ShowEditingToolTip )
-						this.EditingToolTip.ShowToolTip( this, this._movedReservation, new Point( e.X, GetRowPosition( hti.Row ) ),
+						EditingToolTip.ShowToolTip( this, this._movedReservation, new Point( e.X, GetRowPosition( hti.Row ) ),
 							this._movedReservationBarStyleInfo.Style, this._activityInteractionMode, this._initialTimeInterval );
 				}
 			}
@@ -1996,7 +1995,7 @@ namespace QUAVANIA.Views.Gantt.Windows.Forms
 			{
 				// The tooltip is always hidden and EndInteraction is raised, even if applying the
 				// edit throws.
-				this.EditingToolTip.HideToolTip( this );
+				EditingToolTip.HideToolTip( this );
 
 				if ( someInteraction )
 					OnEndInteraction( EventArgs.Empty );
