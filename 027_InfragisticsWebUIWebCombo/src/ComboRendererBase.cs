@@ -9,6 +9,7 @@ using Infragistics.WebUI.Shared;
 using System.Drawing;
 using System.Web;
 using System.Web.UI.WebControls;
+using Style = System.Web.UI.WebControls.Style;
 
 #endregion
 

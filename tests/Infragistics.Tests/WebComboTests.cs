@@ -64,5 +64,20 @@ namespace Infragistics.Tests
 			Assert.Null(combo.FindByValue(99));
 			Assert.Equal("Касса", combo.FindByValue(20).Row.Cells.FromKey("Name").Value);
 		}
+
+		[Fact]
+		public void DownLevelCombo_RendersRowsAsOptions_WithSelectedRow()
+		{
+			WebCombo combo = BoundCombo();
+			combo.SelectedIndex = 2;
+
+			StringWriter text = new StringWriter();
+			new RenderDownLevelCombo(combo.rp).Render(new HtmlTextWriter(text));
+			string html = text.ToString();
+
+			Assert.StartsWith("<select name='cbo' id='cbo'>", html);
+			Assert.Contains("<option  value=\"10\">Склад</option>", html);
+			Assert.Contains("<option  selected=\"selected\"  value=\"30\">Банк</option>", html);
+		}
 	}
 }

@@ -72,13 +72,18 @@ namespace Infragistics.WebUI.UltraWebGrid
 			CurrentPageIndex = 1;
 		}
 
-		public bool AllowPaging { get; set; }
+		public virtual bool AllowPaging { get; set; }
 		public int PageSize { get; set; }
 
 		/// <summary>
 		/// The page shown, counted from 1 (the pages show it as the page number).
 		/// </summary>
 		public int CurrentPageIndex { get; set; }
+
+		/// <summary>
+		/// The layout the pager pages (the WebCombo's pager binds itself to its combo's grid layout).
+		/// </summary>
+		internal UltraGridLayout Lo;
 
 		public int PageCount(int rowCount)
 		{
@@ -165,6 +170,7 @@ namespace Infragistics.WebUI.UltraWebGrid
 		internal UltraGridLayout(UltraWebGrid grid)
 		{
 			this.grid = grid;
+			pager.Lo = this;
 			bands = new BandsCollection(this);
 			AutoGenerateColumns = true;
 			ImageUrls = new ImageUrls();
@@ -314,6 +320,10 @@ namespace Infragistics.WebUI.UltraWebGrid
 		public int Index { get; internal set; }
 		public string Key { get; set; }
 		public string BaseTableName { get; set; }
+		/// <summary>
+		/// The filter the WebCombo's client sends back for loading its rows on demand.
+		/// </summary>
+		public string SelectWhere { get; set; }
 		public string DataKeyField { get; set; }
 		public bool Hidden { get; set; }
 		public ColumnsCollection Columns { get { return columns; } }

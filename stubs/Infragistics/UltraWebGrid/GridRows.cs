@@ -121,6 +121,11 @@ namespace Infragistics.WebUI.UltraWebGrid
 
 		public string Key { get { return Column != null ? Column.Key : null; } }
 
+		public string GetText()
+		{
+			return Text;
+		}
+
 		public int Index { get { return Row != null ? Row.Cells.IndexOf(this) : -1; } }
 	}
 

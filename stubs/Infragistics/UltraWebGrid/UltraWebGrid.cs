@@ -58,6 +58,12 @@ namespace Infragistics.WebUI.UltraWebGrid
 
 		public ColumnsCollection Columns { get { return Bands[0].Columns; } }
 
+		/// <summary>
+		/// Script the grid leaves to run after its own markup; this grid writes its script inline,
+		/// so it leaves none.
+		/// </summary>
+		internal System.Text.StringBuilder RenderedPostJavaScript { get; set; }
+
 		public RowsCollection Rows { get { return rows; } }
 
 		/// <summary>

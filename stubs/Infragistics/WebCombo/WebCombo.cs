@@ -44,6 +44,7 @@ namespace Infragistics.WebUI.WebCombo
 		{
 			grid.ID = "grid";
 			renderProps = new RenderProps(grid);
+			renderProps.combo = this;
 			dropDownLayout = new DropDownLayout(renderProps);
 			Controls.Add(grid);
 			grid.Click += (sender, e) =>
@@ -160,6 +161,8 @@ namespace Infragistics.WebUI.WebCombo
 		{
 			int index;
 			string text = postCollection[postDataKey];
+			if (text != null)
+				ReadPostedData(text);
 			if (text == null || !int.TryParse(text, NumberStyles.Integer, CultureInfo.InvariantCulture, out index) || index == SelectedIndex)
 				return false;
 			SelectedIndex = index;
