@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using Infragistics.WebUI.WebDataInput;
 using Xunit;
 
 namespace Infragistics.Tests
@@ -45,6 +46,23 @@ namespace Infragistics.Tests
 			Assert.Contains("Int32:12 null DateTime:2020-12-31", invalid);
 			string fraction = app.PostBack("editors.axd", html, new Dictionary<string, string> { { "number", "1,5" } });
 			Assert.Contains("Int32:12", fraction);
+		}
+
+		[Fact]
+		public void DownLevelRenderer_WritesPasswordInputWithEncodedValueAndTitle()
+		{
+			WebTextEdit edit = new WebTextEdit();
+			edit.ID = "pwd";
+			edit.PasswordMode = true;
+			edit.Section508Compliant = true;
+			edit.Text = "a\"b";
+			edit.Enabled = false;
+
+			System.IO.StringWriter text = new System.IO.StringWriter();
+			new RenderDownLevel(edit).Render(new System.Web.UI.HtmlTextWriter(text));
+
+			Assert.Equal("<input type=\"password\" value=\"a&quot;b\" title=\"a&quot;b\" id=\"pwd\" name=\"pwd\" disabled>",
+				text.ToString().Trim());
 		}
 	}
 }

@@ -87,6 +87,8 @@ namespace Infragistics.WebUI.WebDataInput
 		}
 
 		public bool ReadOnly { get; set; }
+		public bool PasswordMode { get; set; }
+		public bool Section508Compliant { get; set; }
 		public bool HideEnterKey { get; set; }
 		public bool AutoPostBack { get; set; }
 		public int MaxLength { get; set; }
@@ -99,6 +101,32 @@ namespace Infragistics.WebUI.WebDataInput
 		/// Whether the page gets the script that sets the editor up in the browser.
 		/// </summary>
 		public bool RegisterInitJavaScript { get; set; } = true;
+
+		/// <summary>
+		/// The id and name of the editor's input in the page.
+		/// </summary>
+		internal string htmlID { get { return ClientID; } }
+
+		/// <summary>
+		/// Whether the editor and every control it sits in are enabled.
+		/// </summary>
+		internal bool Enabled0 { get { return IsEnabled; } }
+
+		/// <summary>
+		/// The text the browser gets in the input.
+		/// </summary>
+		internal string GetClientText()
+		{
+			return Text;
+		}
+
+		/// <summary>
+		/// The text as a value of an HTML attribute.
+		/// </summary>
+		internal static string ToElementValue(string text)
+		{
+			return System.Web.HttpUtility.HtmlAttributeEncode(text ?? string.Empty);
+		}
 
 		/// <summary>
 		/// The text the input shows for a value.
@@ -126,7 +154,7 @@ namespace Infragistics.WebUI.WebDataInput
 
 		protected override void AddAttributesToRender(HtmlTextWriter writer)
 		{
-			writer.AddAttribute(HtmlTextWriterAttribute.Type, "text");
+			writer.AddAttribute(HtmlTextWriterAttribute.Type, PasswordMode ? "password" : "text");
 			writer.AddAttribute(HtmlTextWriterAttribute.Name, UniqueID);
 			writer.AddAttribute(HtmlTextWriterAttribute.Value, Text);
 			if (ReadOnly)
