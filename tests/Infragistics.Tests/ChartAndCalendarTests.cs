@@ -92,5 +92,25 @@ namespace Infragistics.Tests
 			Assert.Contains("onDbl(window.calendar_obj,event,&#39;2024-03-01&#39;)", s);
 			Assert.Contains("\"dblclick\":\"onDbl\"", s);
 		}
+
+		[Fact]
+		public void DayView_RendersAppointmentsOfActiveDayInTheirSlots()
+		{
+			WebDayView view = new WebDayView();
+			view.ID = "day";
+			WebScheduleInfo info = view.WebScheduleInfo;
+			info.TimeZoneOffset = TimeSpan.Zero;
+			info.ActiveDay = new DateTime(2024, 3, 5);
+			info.Activities.Add(new Appointment(info) { Subject = "Ревизия кассы", StartDateTimeUtc = new DateTime(2024, 3, 5, 10, 40, 0), Duration = 60 });
+			info.Activities.Add(new Appointment(info) { Subject = "Другой день", StartDateTimeUtc = new DateTime(2024, 3, 6, 10, 0, 0), Duration = 60 });
+
+			StringWriter text = new StringWriter();
+			view.RenderControl(new HtmlTextWriter(text));
+			string html = text.ToString();
+
+			Assert.Contains("props:[\"\",\"2024-2-5\",0,0,30,2,0,18,false,false,0,86400000,true,true,false,false,true,", html);
+			Assert.Matches("10:30</td><td[^>]*>Ревизия кассы</td>", html);
+			Assert.DoesNotContain("Другой день", html);
+		}
 	}
 }

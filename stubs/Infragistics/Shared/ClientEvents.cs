@@ -60,7 +60,7 @@ namespace Infragistics.WebUI.WebControls
 		/// <summary>
 		/// True when the handler of the event at this index names a server postback ("postback").
 		/// </summary>
-		public bool IsAutoPostBack(int index)
+		protected virtual bool IsAutoPostBack(int index)
 		{
 			string[] names = GetClientEventNameList();
 			if (index < 0 || index >= names.Length)

@@ -308,26 +308,46 @@ namespace Infragistics.WebUI.WebControls
 		}
 
 		/// <summary>
-		/// The client properties of the control as name/value pairs (added to the list).
+		/// The client properties of the control: the renderers add their values to the list in the
+		/// order the client reads them, and this writes each one into the buffer as a JavaScript
+		/// value followed by a comma.
 		/// </summary>
 		protected virtual void RenderControlProperties(ArrayList properties, StringBuilder script)
 		{
+			foreach (object value in properties)
+				script.Append(ToScriptValue(value)).Append(',');
+		}
+
+		private static string ToScriptValue(object value)
+		{
+			if (value == null)
+				return "null";
+			if (value is bool)
+				return (bool)value ? "true" : "false";
+			if (value is Enum)
+				return Convert.ToInt64(value, CultureInfo.InvariantCulture).ToString(CultureInfo.InvariantCulture);
+			if (value is int || value is long || value is double || value is decimal || value is float || value is short)
+				return Convert.ToString(value, CultureInfo.InvariantCulture);
+			if (value is System.Web.UI.WebControls.Style)
+				value = ((System.Web.UI.WebControls.Style)value).CssClass;
+			return "\"" + HttpUtility.JavaScriptStringEncode(value.ToString()) + "\"";
 		}
 
 		/// <summary>
-		/// The script that creates the control's client object ("new igCalendar('id', {...})").
+		/// The script that creates the control's client object, with its properties in order
+		/// ("window.id_obj={type:"Calendar",id:"id",props:[...]};").
 		/// </summary>
 		public virtual StringBuilder RenderControlScript(string className)
 		{
 			ArrayList properties = new ArrayList();
-			StringBuilder extra = new StringBuilder();
-			RenderControlProperties(properties, extra);
+			StringBuilder buffer = new StringBuilder();
+			RenderControlProperties(properties, buffer);
+			if (buffer.Length > 0 && buffer[buffer.Length - 1] == ',')
+				buffer.Length--;
 			StringBuilder sb = new StringBuilder();
-			sb.Append("window.").Append(smartWebControl.ClientID).Append("_obj={type:\"").Append(className).Append("\",id:\"").Append(smartWebControl.ClientID).Append('"');
-			for (int i = 0; i + 1 < properties.Count; i += 2)
-				sb.Append(',').Append(properties[i]).Append(':').Append(properties[i + 1]);
-			sb.Append("};");
-			sb.Append(extra);
+			sb.Append("window.").Append(smartWebControl.ClientID).Append("_obj={type:\"").Append(className).Append("\",id:\"").Append(smartWebControl.ClientID).Append("\",props:[");
+			sb.Append(buffer);
+			sb.Append("]};");
 			return sb;
 		}
 
@@ -353,7 +373,7 @@ namespace Infragistics.WebUI.WebControls
 		{
 		}
 
-		public virtual void InitializeStyles(WebAgent agent)
+		protected virtual void InitializeStyles(WebAgent agent)
 		{
 		}
 

@@ -31,6 +31,9 @@ namespace Infragistics.WebUI.WebSchedule
 		}
 
 		public DateTime Value { get; set; }
+		public int Year { get { return Value.Year; } }
+		public int Month { get { return Value.Month; } }
+		public int Day { get { return Value.Day; } }
 	}
 
 	/// <summary>
@@ -179,7 +182,7 @@ namespace Infragistics.WebUI.WebSchedule
 			get { return SubStyle("SelectedAppointmentStyle"); }
 		}
 
-		private Style SubStyle(string id)
+		protected Style SubStyle(string id)
 		{
 			Style style = GetSubObject(id) as Style;
 			if (style == null)
@@ -242,10 +245,8 @@ namespace Infragistics.WebUI.WebSchedule
 
 		protected override void RenderControlProperties(ArrayList properties, StringBuilder script)
 		{
-			properties.Add("props");
-			properties.Add(GetControlProps());
-			properties.Add("events");
-			properties.Add(view.ClientEvents.ToString());
+			script.Append(GetControlProps()).Append(',');
+			script.Append(view.ClientEvents.ToString()).Append(',');
 		}
 
 		private static void Style(HtmlTextWriter writer, params System.Web.UI.WebControls.Style[] styles)

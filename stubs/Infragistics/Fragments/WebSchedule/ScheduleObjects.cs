@@ -110,5 +110,8 @@ namespace Infragistics.WebUI.WebSchedule
 		public string EmailAddress { get; set; }
 		public string Description { get; set; }
 		public bool EnableEmailReminders { get; set; }
+
+		// The style of the resource's button in the views.
+		public Infragistics.WebUI.Shared.Style Style { get; } = new Infragistics.WebUI.Shared.Style();
 	}
 }
