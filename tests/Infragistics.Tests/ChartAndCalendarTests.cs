@@ -112,5 +112,21 @@ namespace Infragistics.Tests
 			Assert.Matches("10:30</td><td[^>]*>Ревизия кассы</td>", html);
 			Assert.DoesNotContain("Другой день", html);
 		}
+
+		[Fact]
+		public void DialogActivator_SendsItsSettingsToTheClientInOrder()
+		{
+			Infragistics.WebUI.WebDialog.WebDialogActivator dialog = new Infragistics.WebUI.WebDialog.WebDialogActivator();
+			dialog.ID = "dlg";
+			dialog.ContentUrl = "Edit.aspx?id=1";
+			dialog.Caption = "Правка";
+			dialog.FormWidth = 400;
+			dialog.FormHeight = 300;
+
+			StringWriter text = new StringWriter();
+			dialog.RenderControl(new HtmlTextWriter(text));
+
+			Assert.Contains("window.dlg_obj={type:\"WebDialogActivator\",id:\"dlg\",props:[\"Edit.aspx?id=1\",\"Правка\",400,300,0]};", text.ToString());
+		}
 	}
 }
