@@ -175,5 +175,28 @@ namespace Infragistics.Tests
 			Assert.Same(grid.Fields[2], grid.Fields.FromVisibleIndex(0));
 			Assert.Same(grid.Fields[2].HeaderCaption, grid.HeaderCaptions[2]);
 		}
+
+		[Fact]
+		public void GridDataBot_BindsRowsToRecordsInOrderAndByIndex()
+		{
+			DataTable table = new DataTable();
+			table.Columns.Add("Name", typeof(string));
+			table.Rows.Add("Склад");
+			table.Rows.Add("Касса");
+			table.Rows.Add("Банк");
+			WebDataGrid grid = new WebDataGrid();
+			grid.DataSource = table;
+			GridDataBot bot = new GridDataBot(grid);
+			ControlDataRecord row = new ControlDataRecord();
+
+			Assert.True(bot.BindRow(row, 2));
+			Assert.Equal("Банк", ((DataRowView)row.DataSourceRecord.DataItem)["Name"]);
+			Assert.True(bot.BindRow(row, 0));
+			Assert.Equal("Склад", ((DataRowView)row.DataSourceRecord.DataItem)["Name"]);
+			Assert.True(bot.BindRow(row));
+			Assert.Equal("Касса", ((DataRowView)row.DataSourceRecord.DataItem)["Name"]);
+			Assert.False(bot.BindRow(row, 5));
+			Assert.Null(row.DataSourceRecord);
+		}
 	}
 }

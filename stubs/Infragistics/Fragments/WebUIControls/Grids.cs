@@ -42,7 +42,7 @@ namespace Infragistics.Web.UI.GridControls
 
 	// The base of the grids: the columns (fields) with their header and footer captions, which make
 	// the grid's XPath view (fields, header, footer), and the grid's run bot.
-	public abstract class BaseGrid : ControlMain, IXPathDataNavigableParent
+	public abstract partial class BaseGrid : ControlMain, IXPathDataNavigableParent
 	{
 		private static readonly System.Web.Script.Serialization.JavaScriptSerializer serializer = new System.Web.Script.Serialization.JavaScriptSerializer();
 		private FieldCollection fields;
