@@ -198,5 +198,29 @@ namespace Infragistics.Tests
 			Assert.False(bot.BindRow(row, 5));
 			Assert.Null(row.DataSourceRecord);
 		}
+
+		[Fact]
+		public void ReportRow_CellsTakeTheirCssAndCollapsedBordersAndTheCaptionFitsTheCell()
+		{
+			Infragistics.Documents.StyleSheet sheet = new Infragistics.Documents.StyleSheet();
+			sheet.PageClasses.AddClass("cell", "width: 120px; padding: 4px; border-style: solid; border-width: 1px; background-color: #FFFF00");
+			sheet.PageClasses.AddClass("bold", "font-weight: bold; text-align: right");
+			Infragistics.Documents.Report.Table.TableElement table = new Infragistics.Documents.Report.Table.TableElement();
+			ReportTable report = new ReportTable(table, null, sheet, null, "border-collapse: collapse");
+			ReportRow row = new ReportRow(table.AddRow(), report, 0, null, "bold", null, false);
+
+			ReportCell first = row.AddCell(null, "cell", null, null);
+			ReportCell second = row.AddCell(null, "cell", null, null);
+			ReportCaption caption = first.AddText("Итого", null);
+
+			Assert.True(table.Rows[0].KeepSolid);
+			Assert.Equal(Color.FromArgb(255, 255, 0).ToArgb(), first.Background.Color.ToArgb());
+			Assert.NotNull(first.Borders.Left);
+			Assert.Null(second.Borders.Left);
+			Assert.Equal(Infragistics.Documents.Report.ContentAlignment.Right, second.Alignment);
+			Assert.Equal(110f, caption.Width.Value);
+			Assert.True(caption.Style.Font.Bold);
+			Assert.Equal("Итого", ((Infragistics.Documents.Report.Text.TextElement)caption.TextElement).Runs[0].Text);
+		}
 	}
 }

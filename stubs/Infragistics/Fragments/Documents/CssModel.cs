@@ -15,7 +15,7 @@ namespace Infragistics.Documents
 	}
 
 	// The CSS values an element ends up with, by keyword.
-	internal class CssStyle
+	internal partial class CssStyle
 	{
 		private readonly Dictionary<string, string> values = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
 
@@ -29,7 +29,7 @@ namespace Infragistics.Documents
 	}
 
 	// The classes of an element: its own and those it inherits from its parents.
-	internal class CssSelector
+	internal partial class CssSelector
 	{
 		private readonly List<string> classNames = new List<string>();
 		private readonly List<string> inheritedClassNames = new List<string>();

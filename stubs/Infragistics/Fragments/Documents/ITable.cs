@@ -2,7 +2,7 @@
 // a table of a report document; rows are added by the exporters.
 namespace Infragistics.Documents.Report.Table
 {
-	public interface ITable
+	public partial interface ITable
 	{
 	}
 }
