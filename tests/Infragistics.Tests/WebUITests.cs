@@ -163,5 +163,30 @@ namespace Infragistics.Tests
 		{
 			Assert.Throws<LicenseException>(() => LicenseManager.Validate(typeof(WebMonthCalendar)));
 		}
+
+		[Fact]
+		public void DataMenuBot_WritesMenuStateAndRaisesTheItemTheClientSelected()
+		{
+			Infragistics.Web.UI.NavigationControls.WebDataMenu menu = new Infragistics.Web.UI.NavigationControls.WebDataMenu();
+			menu.ID = "menu";
+			menu.Add("Файл").Add("Открыть");
+			menu.Add("Правка");
+			Infragistics.Web.UI.NavigationControls.DataMenuItem selected = null;
+			menu.ItemSelected += (sender, e) => selected = e.Item;
+			Infragistics.Web.UI.Framework.RunBot bot = menu.RunBot;
+
+			System.Text.StringBuilder state = new System.Text.StringBuilder();
+			bot.WriteClientState(state);
+			string json = state.ToString();
+			Assert.Contains("\"mivRoot\":\"igdm_MenuItemVerticalRoot\"", json);
+			Assert.Contains("\"tabIndex\":\"0\"", json);
+			Assert.Contains("[[[\"Файл\",0],[\"Открыть\",0],[\"Правка\",0]],[[\"-1\"],[\"0\"],[\"0.0\"],[\"1\"]]]", json);
+
+			bot.LoadClientState("[{},[{\"0.0\":[2],\"1\":[null,true]}],[]]");
+			bot.HandleRaisePostDataChangedEvent();
+
+			Assert.Equal("Открыть", selected.Text);
+			Assert.Same(selected, menu.SelectedItem);
+		}
 	}
 }

@@ -241,7 +241,7 @@ namespace Infragistics.Web.UI.NavigationControls
 		public AutoPostBackFlag ItemSelected { get; set; }
 	}
 
-	public class WebDataMenu : WebControl
+	public partial class WebDataMenu : WebControl
 	{
 		private static readonly object ItemClickEvent = new object();
 		private readonly DataMenuAutoPostBackFlags autoPostBackFlags = new DataMenuAutoPostBackFlags();

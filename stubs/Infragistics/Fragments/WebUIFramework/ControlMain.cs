@@ -13,7 +13,7 @@ namespace Infragistics.Web.UI.Framework
 	}
 
 	// Keeps a control's settings in its view state under short ids; its state is the control's.
-	public class RunBot : IStateManager
+	public partial class RunBot : IStateManager
 	{
 		private readonly ControlMain owner;
 
