@@ -92,5 +92,41 @@ namespace Infragistics.Tests
 			Assert.Contains("onDbl(window.calendar_obj,event,&#39;2024-03-01&#39;)", s);
 			Assert.Contains("\"dblclick\":\"onDbl\"", s);
 		}
+
+		[Fact]
+		public void DayView_RendersAppointmentsOfActiveDayInTheirSlots()
+		{
+			WebDayView view = new WebDayView();
+			view.ID = "day";
+			WebScheduleInfo info = view.WebScheduleInfo;
+			info.TimeZoneOffset = TimeSpan.Zero;
+			info.ActiveDay = new DateTime(2024, 3, 5);
+			info.Activities.Add(new Appointment(info) { Subject = "Ревизия кассы", StartDateTimeUtc = new DateTime(2024, 3, 5, 10, 40, 0), Duration = 60 });
+			info.Activities.Add(new Appointment(info) { Subject = "Другой день", StartDateTimeUtc = new DateTime(2024, 3, 6, 10, 0, 0), Duration = 60 });
+
+			StringWriter text = new StringWriter();
+			view.RenderControl(new HtmlTextWriter(text));
+			string html = text.ToString();
+
+			Assert.Contains("props:[\"\",\"2024-2-5\",0,0,30,2,0,18,false,false,0,86400000,true,true,false,false,true,", html);
+			Assert.Matches("10:30</td><td[^>]*>Ревизия кассы</td>", html);
+			Assert.DoesNotContain("Другой день", html);
+		}
+
+		[Fact]
+		public void DialogActivator_SendsItsSettingsToTheClientInOrder()
+		{
+			Infragistics.WebUI.WebDialog.WebDialogActivator dialog = new Infragistics.WebUI.WebDialog.WebDialogActivator();
+			dialog.ID = "dlg";
+			dialog.ContentUrl = "Edit.aspx?id=1";
+			dialog.Caption = "Правка";
+			dialog.FormWidth = 400;
+			dialog.FormHeight = 300;
+
+			StringWriter text = new StringWriter();
+			dialog.RenderControl(new HtmlTextWriter(text));
+
+			Assert.Contains("window.dlg_obj={type:\"WebDialogActivator\",id:\"dlg\",props:[\"Edit.aspx?id=1\",\"Правка\",400,300,0]};", text.ToString());
+		}
 	}
 }
