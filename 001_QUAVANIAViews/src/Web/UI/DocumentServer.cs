@@ -18,7 +18,7 @@ namespace QUAVANIA.Views.Web.UI {
 		private static void EnsureDocumentServer(Page page) {
 			// Make sure that the DocumentServer.ashx file is generated
 			//
-			string serverFile = page.Request.PhysicalApplicationPath + @"\" + ServerASPX;
+			string serverFile = Path.Combine(page.Request.PhysicalApplicationPath, ServerASPX);
 			// The handler file is written only if it is missing, so an edited copy already on disk
 			// is kept.
 			if(!File.Exists(serverFile)) {

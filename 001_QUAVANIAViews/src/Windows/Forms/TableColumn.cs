@@ -462,6 +462,16 @@ namespace QUAVANIA.Views.Windows.Forms
 			return GetTextValue(rowIndex);
 		}
 
+		/// <summary>
+		/// The parts of the cell, in cell coordinates, that show a tooltip: the whole cell.
+		/// </summary>
+		public virtual Rectangle[] GetToolTipAreas(int rowIndex)
+		{
+			if (_table == null)
+				return new Rectangle[0];
+			return new Rectangle[] { new Rectangle(0, 0, _width, _table.GetRowHeight(rowIndex)) };
+		}
+
 		public virtual bool ShouldShowToolTip(int rowIndex, Point p)
 		{
 			if (_table == null || !_showToolTip)

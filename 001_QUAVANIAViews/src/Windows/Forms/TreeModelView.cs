@@ -183,6 +183,15 @@ namespace QUAVANIA.Views.Windows.Forms
 			return false;
 		}
 
+		/// <summary>
+		/// Finds the group row of the given ID. This view makes no group rows (IRowGroup has
+		/// no members), so there is none to find.
+		/// </summary>
+		public object FindGroup(string id)
+		{
+			return null;
+		}
+
 		public bool Contains(object node)
 		{
 			if (_model == null || !_model.Contains(node))

@@ -491,6 +491,7 @@ namespace QUAVANIA.Views.Windows.Forms
 		public int HorizontalOffset
 		{
 			get { return _horizontalOffset; }
+			set { HorizontalScrollTo(value); }
 		}
 
 		[Browsable(false)]
@@ -926,6 +927,20 @@ namespace QUAVANIA.Views.Windows.Forms
 		internal Rectangle ColumnChooserBounds
 		{
 			get { return Rectangle.Empty; }
+		}
+
+		/// <summary>
+		/// The area of the cells: below the column headers, right of the row headers.
+		/// </summary>
+		[Browsable(false)]
+		public Rectangle CellsRectangle
+		{
+			get
+			{
+				Rectangle client = IsPrinting() ? _printingContext.ClientRect : ClientRectangle;
+				Rectangle header = HeaderBounds;
+				return Rectangle.FromLTRB(client.X + VisibleRowHeaderWidth, header.Bottom, header.Right, client.Bottom);
+			}
 		}
 
 		internal Rectangle HeaderBounds

@@ -1,3 +1,4 @@
+using System.ComponentModel;
 using System.Web;
 using System.Web.UI;
 using QUAVANIA.Views.Internal;

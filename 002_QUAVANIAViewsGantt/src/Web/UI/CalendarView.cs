@@ -487,11 +487,11 @@ namespace QUAVANIA.Views.Gantt.Web.UI
 		/// <summary>
 		/// The drawing mode for headers.
 		/// </summary>
-		[Category("Appearance"), Description(@"The drawing mode for headers."), DefaultValue(FlatStyle.Regular), ViewStateProperty]
+		[Category("Appearance"), Description(@"The drawing mode for headers."), DefaultValue(QUAVANIA.Views.Web.UI.FlatStyle.Regular), ViewStateProperty]
 		public QUAVANIA.Views.Web.UI.FlatStyle FlatStyle
 		{
-			get	{ return InnerControl.FlatStyle; }
-			set	{ InnerControl.FlatStyle = value; }
+			get	{ return (QUAVANIA.Views.Web.UI.FlatStyle)InnerControl.FlatStyle; }
+			set	{ InnerControl.FlatStyle = (System.Windows.Forms.FlatStyle)value; }
 		}
 
 		/// <summary>

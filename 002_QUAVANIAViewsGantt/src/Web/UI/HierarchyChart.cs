@@ -18,6 +18,7 @@ using System.Web.UI.WebControls;
 using QUAVANIA.Views.Gantt.Windows.Forms.Design;
 using QUAVANIA.Views.Gantt.Windows.Forms.Printing;
 using ImageControl = QUAVANIA.Views.Web.UI.ImageControl;
+using TreeTable = QUAVANIA.Views.Windows.Forms.TreeTable;
 
 namespace QUAVANIA.Views.Gantt.Web.UI
 {
@@ -294,7 +295,7 @@ namespace QUAVANIA.Views.Gantt.Web.UI
 		/// </summary>
 		private void ComputeNodeInfos(object node, ArrayList collapsedNodes, ArrayList selectedNodes, Hashtable rowHeights)
 		{
-			GanttTable table = InnerControl.GanttTable;
+			Windows.Forms.GanttTable table = InnerControl.GanttTable;
 
 			// The root itself has no row, so only its children are recorded.
 			if(node != null)
@@ -575,7 +576,7 @@ namespace QUAVANIA.Views.Gantt.Web.UI
 		/// </summary>
 		internal void LoadDataRelatedViewState()
 		{
-			GanttTable table = InnerControl.GanttTable;
+			Windows.Forms.GanttTable table = InnerControl.GanttTable;
 
 			// Starts from a fully expanded tree, so that only the nodes saved as collapsed end up
 			// collapsed.
@@ -832,7 +833,7 @@ namespace QUAVANIA.Views.Gantt.Web.UI
 		/// sheet coordinates: X relative to the scrolling sheet's left edge, Y relative to the
 		/// sheet's top.
 		/// </summary>
-		public GanttSheet.HitTestInfo HitTestSheet (Point point)
+		public Windows.Forms.GanttSheet.HitTestInfo HitTestSheet (Point point)
 		{
 			point.X -= InnerControl.ScrollGanttSheet.Left;
 			point.Y -= InnerControl.GanttSheet.Top;
@@ -1604,8 +1605,8 @@ namespace QUAVANIA.Views.Gantt.Web.UI
 		]
 		public QUAVANIA.Views.Web.UI.FlatStyle FlatStyle
 		{
-			get{return InnerControl.FlatStyle;}
-			set{InnerControl.FlatStyle = value;}
+			get{return (QUAVANIA.Views.Web.UI.FlatStyle)InnerControl.FlatStyle;}
+			set{InnerControl.FlatStyle = (System.Windows.Forms.FlatStyle)value;}
 		}
 
 		/// <summary>

@@ -237,7 +237,7 @@ namespace QUAVANIA.Views.Gantt.Web.UI
 		/// <summary>
 		/// Computes and returns which part of a gantt sheet is at a specified point in client coordinates.
 		/// </summary>
-		public GanttSheet.HitTestInfo HitTestSheet(Point point)
+		public Windows.Forms.GanttSheet.HitTestInfo HitTestSheet(Point point)
 		{
 			point.Y -= InnerControl.GanttSheet.Top;
 			return InnerControl.GanttSheet.HitTest(point);
@@ -780,8 +780,8 @@ namespace QUAVANIA.Views.Gantt.Web.UI
 		Localizable(true), DefaultValue(QUAVANIA.Views.Web.UI.FlatStyle.Popup), ViewStateProperty]
 		public QUAVANIA.Views.Web.UI.FlatStyle FlatStyle
 		{
-           get {return InnerControl.FlatStyle;}
-		   set {InnerControl.FlatStyle = value;}
+           get {return (QUAVANIA.Views.Web.UI.FlatStyle)InnerControl.FlatStyle;}
+		   set {InnerControl.FlatStyle = (System.Windows.Forms.FlatStyle)value;}
 		}
 
 		/// <summary>
@@ -1020,7 +1020,7 @@ namespace QUAVANIA.Views.Gantt.Web.UI
             {
                 if (Site != null && Site.DesignMode)
                 {
-                    TimeControl.CheckForTimeLineCycles(this, value);
+                    Windows.Forms.TimeControl.CheckForTimeLineCycles(this, value);
                 }
                 InnerControl.TimeLine = value;
             }

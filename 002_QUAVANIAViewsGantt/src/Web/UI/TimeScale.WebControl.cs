@@ -165,8 +165,8 @@ namespace QUAVANIA.Views.Gantt.Web.UI
 		[DefaultValue(FlatStyle.System), Category("Appearance"), ViewStateProperty(), Description("The drawing mode for separators.")]
 		public FlatStyle FlatStyle 
 		{
-			get { return InnerControl.FlatStyle; }
-			set { InnerControl.FlatStyle = value; }
+			get { return (QUAVANIA.Views.Web.UI.FlatStyle)InnerControl.FlatStyle; }
+			set { InnerControl.FlatStyle = (System.Windows.Forms.FlatStyle)value; }
 		}
 
 		/// <summary>
