@@ -216,23 +216,23 @@ namespace QUAVANIA.Views.Web.UI
 
 		private static void WriteArea(HtmlTextWriter writer, string shape, string coords, string toolTip, string href, string onclick, string ondblclick)
 		{
-			writer.AddAttribute(HtmlTextWriterAttribute.Shape, shape);
-			writer.AddAttribute(HtmlTextWriterAttribute.Coords, coords);
+			writer.WriteBeginTag("area");
+			writer.WriteAttribute("shape", shape);
+			writer.WriteAttribute("coords", coords);
 			if (href != null)
-				writer.AddAttribute(HtmlTextWriterAttribute.Href, href);
+				writer.WriteAttribute("href", href, true);
 			else
-				writer.AddAttribute("nohref", "nohref");
+				writer.WriteAttribute("nohref", "nohref");
 			if (!string.IsNullOrEmpty(toolTip))
 			{
-				writer.AddAttribute(HtmlTextWriterAttribute.Title, toolTip);
-				writer.AddAttribute(HtmlTextWriterAttribute.Alt, toolTip);
+				writer.WriteAttribute("title", toolTip, true);
+				writer.WriteAttribute("alt", toolTip, true);
 			}
 			if (!string.IsNullOrEmpty(onclick))
-				writer.AddAttribute(HtmlTextWriterAttribute.Onclick, onclick);
+				writer.WriteAttribute("onclick", onclick, true);
 			if (!string.IsNullOrEmpty(ondblclick))
-				writer.AddAttribute("ondblclick", ondblclick);
-			writer.RenderBeginTag(HtmlTextWriterTag.Area);
-			writer.RenderEndTag();
+				writer.WriteAttribute("ondblclick", ondblclick, true);
+			writer.Write(HtmlTextWriter.SelfClosingTagEnd);
 		}
 	}
 }

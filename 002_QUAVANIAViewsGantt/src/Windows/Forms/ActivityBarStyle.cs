@@ -636,11 +636,12 @@ namespace QUAVANIA.Views.Gantt.Windows.Forms
 
 		public virtual string GetToolTip(object obj)
 		{
+			// No text is an empty string, not null: the web charts read its Length.
 			if (string.IsNullOrEmpty(_toolTip))
-				return null;
+				return string.Empty;
 			GanttEvaluationContext context = CreateContext(obj);
 			if (context == null)
-				return null;
+				return string.Empty;
 			Expression expression = new Expression(_toolTip);
 			expression.Parse();
 			return expression.EvalString(context);
