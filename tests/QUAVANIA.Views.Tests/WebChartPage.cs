@@ -15,7 +15,8 @@ namespace QUAVANIA.Views.Tests
     /// A page built in code (a handler named in web.config) that shows the web chart named by
     /// ?chart= over the model of GanttChartTests, set from code on each request. A click on a bar
     /// calls activityClick(id), which posts the activity back through hfActivity and btnActivity;
-    /// ?end=1 ends the session.
+    /// ?notips=1 turns the chart's tooltips (and so its map) off on the first request; ?end=1 ends
+    /// the session.
     /// </summary>
     public class WebChartPage : Page, IRequiresSessionState
     {
@@ -80,6 +81,9 @@ namespace QUAVANIA.Views.Tests
         {
             base.OnLoad(e);
             HierarchyChart hierarchyChart = chart as HierarchyChart;
+            // Set on the first request only: a postback gets it from the view state.
+            if (hierarchyChart != null && !IsPostBack && Request.QueryString["notips"] != null)
+                hierarchyChart.ShowTooltips = false;
             if (hierarchyChart != null)
             {
                 // The bars get the chart's tooltip, as EditSTask sets them.

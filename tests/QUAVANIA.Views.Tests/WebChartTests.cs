@@ -78,6 +78,26 @@ namespace QUAVANIA.Views.Tests
             return HttpUtility.HtmlDecode(img.Groups[1].Value);
         }
 
+        /// <summary>
+        /// Posts the form of the page back with its hidden fields (view state) and the given ones.
+        /// </summary>
+        private string[] PostBack(string pathAndQuery, string html, IDictionary<string, string> fields)
+        {
+            Dictionary<string, string> form = new Dictionary<string, string>();
+            foreach (Match m in Regex.Matches(html, "<input[^>]*type=\"hidden\"[^>]*>"))
+            {
+                Match name = Regex.Match(m.Value, "name=\"([^\"]*)\"");
+                Match value = Regex.Match(m.Value, "value=\"([^\"]*)\"");
+                form[HttpUtility.HtmlDecode(name.Groups[1].Value)] = value.Success ? HttpUtility.HtmlDecode(value.Groups[1].Value) : "";
+            }
+            foreach (KeyValuePair<string, string> f in fields)
+                form[f.Key] = f.Value;
+            StringBuilder body = new StringBuilder();
+            foreach (KeyValuePair<string, string> f in form)
+                body.Append(body.Length > 0 ? "&" : "").Append(HttpUtility.UrlEncode(f.Key)).Append('=').Append(HttpUtility.UrlEncode(f.Value));
+            return Request("POST", pathAndQuery, body.ToString());
+        }
+
         [Theory]
         [InlineData("gantt", true)]
         [InlineData("schedule", true)]
@@ -124,24 +144,29 @@ namespace QUAVANIA.Views.Tests
 
             // What the page's activityClick does in a browser: the id into hfActivity, then
             // __doPostBack('btnActivity', '').
-            Dictionary<string, string> form = new Dictionary<string, string>();
-            foreach (Match m in Regex.Matches(html, "<input[^>]*type=\"hidden\"[^>]*>"))
-            {
-                Match name = Regex.Match(m.Value, "name=\"([^\"]*)\"");
-                Match value = Regex.Match(m.Value, "value=\"([^\"]*)\"");
-                form[HttpUtility.HtmlDecode(name.Groups[1].Value)] = value.Success ? HttpUtility.HtmlDecode(value.Groups[1].Value) : "";
-            }
-            form["hfActivity"] = call.Groups[1].Value;
-            form["__EVENTTARGET"] = "btnActivity";
-            form["__EVENTARGUMENT"] = "";
-            StringBuilder body = new StringBuilder();
-            foreach (KeyValuePair<string, string> f in form)
-                body.Append(body.Length > 0 ? "&" : "").Append(HttpUtility.UrlEncode(f.Key)).Append('=').Append(HttpUtility.UrlEncode(f.Value));
-            string[] response = Request("POST", "/app/gantt.axd?chart=gantt", body.ToString());
+            Dictionary<string, string> fields = new Dictionary<string, string>();
+            fields["hfActivity"] = call.Groups[1].Value;
+            fields["__EVENTTARGET"] = "btnActivity";
+            string[] response = PostBack("/app/gantt.axd?chart=gantt", html, fields);
 
             Assert.Equal("200", response[0]);
             Assert.Contains("ActivityClick " + call.Groups[1].Value + " ", response[2]);
             Assert.DoesNotContain("ActivityClick " + call.Groups[1].Value + " -", response[2]);
+        }
+
+        [Fact]
+        public void ChartSettingsOfTheFirstRequest_AreKeptInTheViewStateOnPostBack()
+        {
+            string html = Page("gantt&notips=1");
+            Assert.DoesNotContain("usemap=", html);
+
+            Dictionary<string, string> fields = new Dictionary<string, string>();
+            fields["__EVENTTARGET"] = "btnActivity";
+            string[] response = PostBack("/app/gantt.axd?chart=gantt&notips=1", html, fields);
+
+            Assert.Equal("200", response[0]);
+            Assert.Contains("<img id=\"chart\"", response[2]);
+            Assert.DoesNotContain("usemap=", response[2]);
         }
     }
 }
