@@ -17,11 +17,12 @@ fi
 
 # A display for the Windows Forms tests.
 if [ -z "${DISPLAY:-}" ]; then
-  Xvfb :97 -screen 0 1280x1024x24 >/dev/null 2>&1 &
+  n=97; while [ -e /tmp/.X$n-lock ]; do n=$((n+1)); done
+  Xvfb :$n -screen 0 1280x1024x24 >/dev/null 2>&1 &
   xvfb_pid=$!
   trap 'kill $xvfb_pid 2>/dev/null' EXIT
-  export DISPLAY=:97
-  sleep 1
+  export DISPLAY=:$n
+  for i in $(seq 1 50); do [ -e /tmp/.X11-unix/X$n ] && break; sleep 0.2; done
 fi
 
 runner=~/.nuget/packages/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe
