@@ -268,7 +268,7 @@ namespace Allabex.Core.WebResources
             {
                 var assemblyPath = assemblyName.Replace('.', '_');
 
-                var cachingPath = string.Format(@"{0}\temp\static\{1}\{2}\{3}.{4}"
+                var cachingPath = string.Format(@"{0}\temp\static\{1}\{2}\{3}.{4}".Replace('\\', Path.DirectorySeparatorChar)
                 , AppDomain.CurrentDomain.BaseDirectory
                 , version
                 ,assemblyPath
@@ -283,7 +283,7 @@ namespace Allabex.Core.WebResources
                 }
 
                 // get assemblyName
-                var assemblyFilePath = AppDomain.CurrentDomain.BaseDirectory + "\\bin\\" + assemblyName;
+                var assemblyFilePath = AppDomain.CurrentDomain.BaseDirectory + "\\bin\\".Replace('\\', Path.DirectorySeparatorChar) + assemblyName;
 
                 Assembly assemblyObject = null;
 
@@ -296,8 +296,8 @@ namespace Allabex.Core.WebResources
                     assemblyObject = ReflectionHelper.GetAssembly(assemblyName);
                 }
 
-                if(!Directory.Exists(string.Format(@"{0}\temp\static\{1}\{2}", AppDomain.CurrentDomain.BaseDirectory, version, assemblyPath)))
-                    Directory.CreateDirectory(string.Format(@"{0}\temp\static\{1}\{2}", AppDomain.CurrentDomain.BaseDirectory, version, assemblyPath));
+                if(!Directory.Exists(string.Format(@"{0}\temp\static\{1}\{2}".Replace('\\', Path.DirectorySeparatorChar), AppDomain.CurrentDomain.BaseDirectory, version, assemblyPath)))
+                    Directory.CreateDirectory(string.Format(@"{0}\temp\static\{1}\{2}".Replace('\\', Path.DirectorySeparatorChar), AppDomain.CurrentDomain.BaseDirectory, version, assemblyPath));
 
                 using (var fileStream = File.Create(cachingPath))
                 {
@@ -317,7 +317,7 @@ namespace Allabex.Core.WebResources
             catch (Exception)
             {
                 // get assemblyName
-                var assemblyFilePath = AppDomain.CurrentDomain.BaseDirectory + "\\bin\\" + assemblyName;
+                var assemblyFilePath = AppDomain.CurrentDomain.BaseDirectory + "\\bin\\".Replace('\\', Path.DirectorySeparatorChar) + assemblyName;
 
                 Assembly assemblyObject = null;
 
@@ -342,7 +342,7 @@ namespace Allabex.Core.WebResources
 
         public static string GetWebResourceUrl(string resourceName, Image image)
         {
-            var cachingPath = string.Format(@"{0}\temp\static\{1}.{2}",
+            var cachingPath = string.Format(@"{0}\temp\static\{1}.{2}".Replace('\\', Path.DirectorySeparatorChar),
                                                AppDomain.CurrentDomain.BaseDirectory,
                                                resourceName,
                                                "png");
@@ -353,8 +353,8 @@ namespace Allabex.Core.WebResources
                 return r1;
             }
 
-            if (!Directory.Exists(string.Format(@"{0}\temp\static\", AppDomain.CurrentDomain.BaseDirectory)))
-                Directory.CreateDirectory(string.Format(@"{0}\temp\static\", AppDomain.CurrentDomain.BaseDirectory));
+            if (!Directory.Exists(string.Format(@"{0}\temp\static\".Replace('\\', Path.DirectorySeparatorChar), AppDomain.CurrentDomain.BaseDirectory)))
+                Directory.CreateDirectory(string.Format(@"{0}\temp\static\".Replace('\\', Path.DirectorySeparatorChar), AppDomain.CurrentDomain.BaseDirectory));
 
             image.Save(cachingPath);
 

@@ -24,7 +24,7 @@ public class Global : System.Web.HttpApplication
     {
         HttpContext context = HttpContext.Current;
         if (context.Request.IsSecureConnection)
-            context.Response.Redirect(this.Request.Url.ToString().Replace("http:", "https:"));
+            context.Response.Redirect(this.Request.Url.ToString().Replace("https:", "http:"));
 
         string sCurrentPath = context.Request.RawUrl.ToLower();
         string sCurrentFile = (Path.GetFileName(context.Request.FilePath) ?? string.Empty).ToLower();
@@ -94,15 +94,15 @@ public class Global : System.Web.HttpApplication
         var logLevel = Allabex.Core.Configuration.SystemSettings.Instance.LogLevel;
         Allabex.Core.Logging.Loggers.CreateDefaultLogger(logLevel);
 
-        if (System.Environment.GetEnvironmentVariable("PATH").ToUpper().IndexOf(HostingEnvironment.MapPath("~\\Bin").ToUpper()) == -1)
+        if (System.Environment.GetEnvironmentVariable("PATH").ToUpper().IndexOf(HostingEnvironment.MapPath("~/Bin").ToUpper()) == -1)
         {
-            string systemPath = System.Environment.GetEnvironmentVariable("PATH") + ";" + HostingEnvironment.MapPath("~\\Bin") + "\\";
+            string systemPath = System.Environment.GetEnvironmentVariable("PATH") + Path.PathSeparator + HostingEnvironment.MapPath("~/Bin") + Path.DirectorySeparatorChar;
             System.Environment.SetEnvironmentVariable("PATH", systemPath, EnvironmentVariableTarget.Process); 
         }
 
-        if (System.Environment.GetEnvironmentVariable("TEMP").ToUpper().IndexOf(HostingEnvironment.MapPath("~\\Temp").ToUpper()) == -1)
+        if ((System.Environment.GetEnvironmentVariable("TEMP") ?? "").ToUpper().IndexOf(HostingEnvironment.MapPath("~/Temp").ToUpper()) == -1)
         {
-            string systemPath = HostingEnvironment.MapPath("~\\Temp") + @"\" + ";" + System.Environment.GetEnvironmentVariable("TEMP");
+            string systemPath = HostingEnvironment.MapPath("~/Temp") + Path.DirectorySeparatorChar + Path.PathSeparator + System.Environment.GetEnvironmentVariable("TEMP");
             System.Environment.SetEnvironmentVariable("TEMP", systemPath, EnvironmentVariableTarget.Process); 
         }
 

@@ -240,7 +240,7 @@ namespace Allabex.Core.WebForms
 		public void SetComplex(Complex complex, string complexName)
 		{
 			var ctrl = new RegController(HttpContext.Current.Session["UserSession"] as ConnectionSettings);
-			ctrl.SetComplex(1 << complex[complex.ComplexName], complexName, "web");
+			ctrl.SetComplex(1 << complex[complexName], complexName, "web");
 		}
 
         [AjaxMethod(HttpSessionStateRequirement.Read)]

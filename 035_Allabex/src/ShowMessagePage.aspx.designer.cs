@@ -1,0 +1,4 @@
+public partial class ShowMessagePage
+{
+    protected global::System.Web.UI.WebControls.Literal ErrorHTML;
+}

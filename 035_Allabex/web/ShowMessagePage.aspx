@@ -1,0 +1,12 @@
+<%@ Page Language="C#" Inherits="ShowMessagePage" %>
+<!DOCTYPE html>
+<html>
+<head runat="server">
+    <title>Ошибка подключения</title>
+</head>
+<body>
+    <form id="form1" runat="server">
+        <asp:Literal ID="ErrorHTML" runat="server" />
+    </form>
+</body>
+</html>

@@ -1,0 +1,9 @@
+namespace Allabex.Revizor.Functions
+{
+    /// <summary>
+    /// Функции калькулятора формул комплекса "Ревизор"
+    /// </summary>
+    public static class FunctionsKS
+    {
+    }
+}
