@@ -2,6 +2,7 @@
 <!DOCTYPE html>
 <html>
 <head runat="server">
+    <meta http-equiv="Content-Type" content="text/html; charset=utf-8" />
     <title>Вход в систему</title>
     <style type="text/css">
         body { font-family: Arial, sans-serif; font-size: 10pt; background: #eef2f8; }
@@ -68,8 +69,7 @@
                 window.location.href = 'ChangePassword.aspx?fromLogin=1';
                 return;
             }
-            var m = /[?&]ReturnUrl=([^&]*)/i.exec(window.location.search);
-            window.location.href = m ? decodeURIComponent(m[1]) : 'Navigator.aspx';
+            window.location.href = 'Navigator.aspx';
         }
     </script>
 </head>
