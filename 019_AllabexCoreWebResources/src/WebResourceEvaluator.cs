@@ -1,7 +1,6 @@
 using System.Web;
 using System.Text.RegularExpressions;
 using Allabex.Core.Logging;
-using Allabex.Core.Resources;
 
 namespace Allabex.Core.WebResources
 {

@@ -11,7 +11,7 @@ using System.Security.Cryptography;
 using System.Security.Permissions;
 using System.Text.RegularExpressions;
 using Allabex.Core.Logging;
-using Allabex.Core.Resources;
+using Allabex.Core.ResourcesHelper;
 using Allabex.Core.Utils;
 
 namespace Allabex.Core.WebResources

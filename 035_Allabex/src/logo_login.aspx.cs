@@ -11,7 +11,7 @@ using System.Drawing.Drawing2D;
 using System.Drawing.Imaging;
 
 using Allabex.Core.Configuration;
-using Allabex.Core.Resources;
+using Allabex.Core.ResourcesHelper;
 
 /// <summary>
 /// Формирует картинку с именем модуля на Логотипе

@@ -1,7 +1,7 @@
 namespace Allabex.Revizor.Functions
 {
     /// <summary>
-    /// Функции калькулятора формул комплекса "Ревизор"
+    /// Функции калькулятора выражений комплекса КС.
     /// </summary>
     public static class FunctionsKS
     {

@@ -1,7 +1,7 @@
 namespace Allabex.Revizor.Functions
 {
     /// <summary>
-    /// Функции калькулятора формул комплекса "Ревизор"
+    /// Функции калькулятора выражений комплекса РКС.
     /// </summary>
     public static class FunctionsRKS
     {

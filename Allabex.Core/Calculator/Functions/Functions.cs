@@ -1,7 +1,7 @@
 namespace Allabex.Core.Calculator.Functions
 {
     /// <summary>
-    /// Общие функции калькулятора формул
+    /// Общие функции калькулятора выражений.
     /// </summary>
     public static class Functions
     {
