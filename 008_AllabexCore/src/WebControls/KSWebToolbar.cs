@@ -6,7 +6,6 @@ using Allabex.Core.DomainObjects.Nodes;
 using Allabex.Core.Nodes;
 using AjaxPro;
 using Allabex.Core.Logging;
-using Allabex.Core.Views.Toolbars.Types;
 using Infragistics.WebUI.UltraWebToolbar;
 using System.Web.UI;
 using Allabex.Core.WebResources;

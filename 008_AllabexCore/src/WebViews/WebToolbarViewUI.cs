@@ -1,10 +1,8 @@
 using System;
 using Allabex.Core.Configuration;
 using Allabex.Core.DomainObjects.Nodes;
-using Allabex.Core.Events;
 using Allabex.Core.Nodes;
 using Allabex.Core.Views;
-using Allabex.Core.Views.EventHandlers;
 using Infragistics.WebUI.UltraWebToolbar;
 
 namespace Allabex.Core.WebViews

@@ -2,11 +2,9 @@ using System.Collections.Generic;
 using Allabex.Core.Configuration;
 using Allabex.Core.DomainObjects;
 using Allabex.Core.DomainObjects.Nodes;
-using Allabex.Core.Events;
 using Allabex.Core.Nodes;
 using Allabex.Core.Views;
 using Infragistics.WebUI.UltraWebNavigator;
-using Allabex.Core.Views.EventHandlers;
 
 
 namespace Allabex.Core.WebViews
@@ -104,7 +102,7 @@ namespace Allabex.Core.WebViews
                 return null;
             // Assumes the selected node is a Leaf whose Tag holds the ILeaf; anything else makes
             // the cast throw.
-            return (ILeaf)((Leaf)(m_ultraTree.SelectedNode)).Tag;
+            return (ILeaf)((Infragistics.WebUI.UltraWebNavigator.Leaf)(m_ultraTree.SelectedNode)).Tag;
         }
 
         public ILeaf GetActiveLeaf_Prev()

@@ -6,10 +6,10 @@ namespace Allabex.Core.WebViews.Utils
     using System.Web;
     using System.Web.UI.WebControls;
     using Infragistics.WebUI.UltraWebGrid;
-    using Allabex.Core.DomainControllers.Personalization;
+    using Allabex.Core.Personalization;
     using Allabex.Core.DomainObjects.Settings;
     using Allabex.Core.Logging;
-    using Allabex.Core.Resources;
+    using Allabex.Core.ResourcesHelper;
 
     using ConnectionSettings = Allabex.Core.Data.ConnectionSettings;
     #endregion

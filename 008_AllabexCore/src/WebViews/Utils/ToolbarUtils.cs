@@ -4,7 +4,7 @@ using System.Web.UI;
 using System.Web.UI.WebControls;
 using Infragistics.WebUI.UltraWebToolbar;
 using Allabex.Core.Data;
-using Allabex.Core.DomainControllers.Personalization;
+using Allabex.Core.Personalization;
 using Allabex.Core.DomainObjects.Settings;
 using Allabex.Core.Logging;
 using Allabex.Core.WebResources;
