@@ -5,12 +5,7 @@ using System.Web;
 using Infragistics.WebUI.UltraWebGrid;
 using Allabex.Core.Configuration;
 using Allabex.Core.Data;
-using Allabex.Core.Messaging;
-using Allabex.Core.Planning;
-using Allabex.Core.Security.Auth;
-using Allabex.Core.Security.Numerator;
 using Allabex.Core.ServiceHelper;
-using Allabex.Core.Services;
 using Allabex.Core.Views;
 using System.Web.UI.WebControls;
 
