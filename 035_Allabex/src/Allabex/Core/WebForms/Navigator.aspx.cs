@@ -19,7 +19,6 @@ namespace Allabex.Core.WebForms
     using Allabex.Core.DomainControllers.Models;
     using Allabex.Core.Utils;
     using Allabex.Core.DomainObjects;
-    using Allabex.Core.DomainObjectsSystem;
     using Allabex.Core.Multithreading;
 
     using Allabex.Core.DomainObjects.Nodes;
@@ -94,7 +93,7 @@ namespace Allabex.Core.WebForms
             Node node = e.Node;
             node.Nodes.Clear();
 
-            string s = ((Leaf)node).DataPath;
+            string s = ((Infragistics.WebUI.UltraWebNavigator.Leaf)node).DataPath;
 
             ILeaf leaf = m_treeController.Model.GetLeafByLink(s);
             if (leaf == null)
