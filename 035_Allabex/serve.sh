@@ -1,6 +1,6 @@
 #!/usr/bin/env bash
-# Starts the web application (035): PostgreSQL with the schema and seed of Allabex.Core (a new
-# database "allabex" the first time; one user admin/admin, no licence), fastcgi-mono-server4 on
+# Starts the web application (035): PostgreSQL with the schema and seed of Allabex.Core (the database
+# "allabex" made anew at each start; one user admin/admin, no licence), fastcgi-mono-server4 on
 # 127.0.0.1:9091 serving 035_Allabex/web/, and nginx on 127.0.0.1:8080 in front of it.
 # Run from anywhere after the build; stops both servers on exit (Ctrl-C).
 set -euo pipefail
@@ -18,10 +18,10 @@ ver=$(ls /etc/postgresql | sort -n | tail -1)
 pg_ctlcluster "$ver" main start 2>/dev/null || true
 for i in $(seq 1 30); do pg_isready -q -h 127.0.0.1 && break; sleep 1; done
 su postgres -c "psql -q -tc \"SELECT 1 FROM pg_roles WHERE rolname='allabex'\" | grep -q 1 || psql -q -c \"CREATE ROLE allabex SUPERUSER LOGIN PASSWORD 'allabex'\""
-if ! PGPASSWORD=allabex psql -h 127.0.0.1 -U allabex -d postgres -tAc "SELECT 1 FROM pg_database WHERE datname='allabex'" | grep -q 1; then
-  PGPASSWORD=allabex psql -q -h 127.0.0.1 -U allabex -d postgres -c "CREATE DATABASE allabex ENCODING 'UTF8' TEMPLATE template0"
-  PGPASSWORD=allabex psql -q -h 127.0.0.1 -U allabex -d allabex -v ON_ERROR_STOP=1 -f "$root/Allabex.Core/Data/schema.sql"
-fi
+export PGPASSWORD=allabex
+psql -q -h 127.0.0.1 -U allabex -d postgres -c "DROP DATABASE IF EXISTS allabex WITH (FORCE)"
+psql -q -h 127.0.0.1 -U allabex -d postgres -c "CREATE DATABASE allabex ENCODING 'UTF8' TEMPLATE template0"
+psql -q -h 127.0.0.1 -U allabex -d allabex -v ON_ERROR_STOP=1 -f "$root/Allabex.Core/Data/schema.sql" >/dev/null
 
 # nginx in front of the FastCGI server; every temp path under the run folder.
 mkdir -p "$run/nginx"

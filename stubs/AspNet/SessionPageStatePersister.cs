@@ -46,3 +46,16 @@ public class SessionPageStatePersister : PageStatePersister
         m_field.Save();
     }
 }
+
+namespace Allabex.Core.WebForms
+{
+    // The pages of this namespace that import System.Web.UI inside the namespace (Navigator) would
+    // bind to Mono's class before the global one: this one comes first for them.
+    public class SessionPageStatePersister : global::SessionPageStatePersister
+    {
+        public SessionPageStatePersister(System.Web.UI.Page page)
+            : base(page)
+        {
+        }
+    }
+}

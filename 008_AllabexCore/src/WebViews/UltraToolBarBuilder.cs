@@ -214,7 +214,7 @@ namespace Allabex.Core.WebViews
                                 Infragistics.WebUI.UltraWebNavigator.Item t = new Infragistics.WebUI.UltraWebNavigator.Item(child.Name, "", "", SetPluginToButton(child.PluginNameWeb, child), "");
                                 pm.Items.Add(t);
                             }
-                            string path = System.AppDomain.CurrentDomain.BaseDirectory + "\\Presets\\ContextMenu";
+                            string path = System.AppDomain.CurrentDomain.BaseDirectory + "\\Presets\\ContextMenu".Replace('\\', System.IO.Path.DirectorySeparatorChar);
 
                             System.Web.UI.Control cont = uwt.Parent;
                             cont.Controls.Add(pm);

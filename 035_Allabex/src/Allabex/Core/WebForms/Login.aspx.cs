@@ -56,7 +56,7 @@ namespace Allabex.Core.WebForms
 
 			if (!Page.ClientScript.IsClientScriptBlockRegistered("IDRequester"))
 			{
-				fileVersion = GetFileVersion(string.Format("{0}\\ActiveX\\IDRequester.cab", Server.MapPath("")));
+				fileVersion = GetFileVersion(string.Format("{0}\\ActiveX\\IDRequester.cab".Replace('\\', System.IO.Path.DirectorySeparatorChar), Server.MapPath("")));
 				Page.ClientScript.RegisterClientScriptBlock(t, "IDRequester",
 					string.Format(@"<object id=""IDRequester"" 
                                                                             classid='CLSID:51446219-AEED-4E58-B4AB-D64D35A3FE2A' 

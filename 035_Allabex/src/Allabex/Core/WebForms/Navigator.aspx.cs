@@ -251,8 +251,7 @@ namespace Allabex.Core.WebForms
             object sender, EventArgs e, AsyncCallback cb, object state)
         {
             _func = new AsyncTaskDelegate(DoTheAsyncTask);
-            state = HttpContext.Current;
-            IAsyncResult result = _func.BeginInvoke(state, cb, state);
+            IAsyncResult result = _func.BeginInvoke(HttpContext.Current, cb, state);
             return result;
         }
 

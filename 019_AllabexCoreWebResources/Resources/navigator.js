@@ -1,0 +1,32 @@
+// Client functions of the main frame (Navigator.aspx): pages of the tree, menu and toolbars open in
+// the content frame; the about box; the logout.
+
+// Opens a page of the tree, menu or toolbar ("Page.aspx?ARG=value&") in the content frame.
+function OpenSpecifiedPage(url) {
+    document.getElementById('CONTENT').src = url;
+}
+
+// The navigator tree marks the node that a (right) click chose.
+function SetNodeSelectedOnRightClick(treeId, nodeId) {
+    window.selectedNodeId = nodeId;
+}
+
+// The tree and the toolbars have no context menus of their own here.
+function SetContextMenuToTree(treeId) {
+}
+
+function SetContextMenuToToolbar() {
+}
+
+// The about box: the application's data from Navigator.HTMLInfoApplication.
+function ShowAbout() {
+    var res = Allabex.Core.WebForms.Navigator.HTMLInfoApplication();
+    $('#about').html(res.error ? res.error.Message : res.value).dialog({ modal: true, title: 'О программе', width: 420 });
+}
+
+// Logout: removes the user from the reg pool (Navigator.Disconnect) and returns to the login page,
+// which ends the session.
+function Logout() {
+    Allabex.Core.WebForms.Navigator.Disconnect();
+    window.location.href = 'login.aspx';
+}
