@@ -52,6 +52,7 @@ http {
 }
 CONF
 
+rm -rf "$webroot/temp/static"   # scripts cached by WebResourceHelper from the previous build
 fastcgi-mono-server4 --applications=/:"$webroot" --socket=tcp:127.0.0.1:$fcgi \
   --logfile="$run/fastcgi.log" >"$run/fastcgi.out" 2>&1 &
 fcgi_pid=$!

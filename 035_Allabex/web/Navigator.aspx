@@ -6,6 +6,7 @@
 <head id="Head1" runat="server">
     <meta http-equiv="Content-Type" content="text/html; charset=utf-8" />
     <title><asp:Literal ID="pageTitle" runat="server" /></title>
+    <base target="CONTENT" />
     <style type="text/css">
         html, body, form { height: 100%; margin: 0; font-family: Arial, sans-serif; font-size: 9pt; }
         #top { height: 58px; border-bottom: 1px solid #9ab; background: #eef2f8; }
@@ -27,8 +28,8 @@
             <ignav:UltraWebMenu ID="MainMenu" runat="server" />
             <igtbar:UltraWebToolbar ID="MenuToolbar" runat="server" />
             <div style="float: right; margin: 2px 8px">
-                <a href="javascript:ShowAbout();">О программе</a> |
-                <a id="logout" href="javascript:Logout();">Выход</a>
+                <a href="javascript:ShowAbout();" target="_self">О программе</a> |
+                <a id="logout" href="javascript:Logout();" target="_self">Выход</a>
             </div>
         </div>
         <div id="left">

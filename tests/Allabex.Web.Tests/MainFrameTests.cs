@@ -1,0 +1,106 @@
+using System;
+using Xunit;
+
+namespace Allabex.Web.Tests
+{
+    /// <summary>
+    /// The site with a licence row written by the tests' own setup.
+    /// </summary>
+    public class SiteWithLicence : Site
+    {
+        public SiteWithLicence()
+        {
+            WriteLicence();
+        }
+    }
+
+    /// <summary>
+    /// Jobs 2, 3 and 5: the main frame after login and the logout; password change and about box;
+    /// the embedded scripts and the grid profile.
+    /// </summary>
+    public class MainFrameTests : IClassFixture<SiteWithLicence>
+    {
+        readonly Site m_site;
+
+        public MainFrameTests(SiteWithLicence site)
+        {
+            m_site = site;
+        }
+
+        Browser LoggedIn(string login, string password)
+        {
+            var browser = new Browser(m_site);
+            Assert.Equal("{\"value\":\"\"}", LoginTests.Connect(browser, login, password).Body);
+            return browser;
+        }
+
+        [Fact]
+        public void LoginOpensTheMainFrameAndLogoutRemovesTheRegRow()
+        {
+            var browser = LoggedIn("admin", "admin");
+            Assert.Equal(1L, m_site.Scalar("SELECT count(*) FROM reg WHERE user_name = 'admin' AND connected IS NOT NULL"));
+
+            var page = browser.Get("/app/Navigator.aspx");
+
+            Assert.Equal(200, page.Status);
+            Assert.Contains("Сервис", page.Body);          // main menu
+            Assert.Contains("Сменить пароль", page.Body);
+            Assert.Contains("Ревизии", page.Body);         // navigator tree
+            Assert.Contains("id=\"MenuToolbar\"", page.Body);
+            Assert.Contains("id=\"NavigatorToolbar\"", page.Body);
+
+            browser.Ajax("Allabex.Core.WebForms.Navigator", "Disconnect", "{}");
+
+            Assert.Equal(0L, m_site.Scalar("SELECT count(*) FROM reg WHERE user_name = 'admin'"));
+        }
+
+        [Fact]
+        public void ChangedPasswordIsTheOneThatLogsIn()
+        {
+            m_site.Scalar("INSERT INTO users (login, password_hash, user_type, complex_mask) VALUES ('petrov', encode(sha256(convert_to('petrov1', 'UTF8')), 'hex'), 0, 1)");
+            var browser = LoggedIn("petrov", "petrov1");
+            Assert.Contains("минимум 5 символов", browser.Get("/app/ChangePassword.aspx").Body);
+
+            var changed = browser.Ajax("Allabex.Core.WebForms.ChangePassword", "BtnChangePassword", "{\"newPassword\":\"petrov2\"}");
+
+            Assert.Equal("{\"value\":true}", changed.Body);
+            Assert.Contains("\"error\"", LoginTests.GetComplex(new Browser(m_site), "petrov", "petrov1").Body);
+            LoggedIn("petrov", "petrov2");
+        }
+
+        [Fact]
+        public void AboutShowsTheProjectClassAndTheDatabase()
+        {
+            var page = LoggedIn("admin", "admin").Get("/app/About.aspx");
+
+            Assert.Contains("Ревизор 1.0", page.Body);
+            Assert.Contains("support@allabex.ru", page.Body);
+            Assert.Contains("allabex_web_", page.Body);
+        }
+
+        [Fact]
+        public void WebResourceHelperServesAnEmbeddedScript()
+        {
+            var query = Convert.ToBase64String(System.Text.Encoding.ASCII.GetBytes(
+                "&a=Allabex.Core.WebResources&r=jquery-1.9.1.min&e=js&t=2026-01-01 00:00:00&f=False"));
+
+            var response = new Browser(m_site).Get("/app/WebResourceHelper.axd?p=" + query);
+
+            Assert.Equal(200, response.Status);
+            Assert.Contains("jQuery v1.9.1", response.Body);
+        }
+
+        [Fact]
+        public void GridUtilsHandlerSavesTheGridProfile()
+        {
+            var browser = LoggedIn("admin", "admin");
+
+            browser.Post("/app/GridUtilsHandler.axd", new[] { "GridUtilsHandler", "1" },
+                "gridsettings=1%3BBand_2%3BCODE%400%40100px%40none%40none%40true%40false%3BNAME%401%40250px%40none%40none%40true%40false&mask=0&profilekey=GRID_TEST");
+
+            var data = (string)m_site.Scalar("SELECT data FROM profile WHERE login = 'admin' AND key = 'GRID_TEST'");
+            Assert.Contains("NAME", data);
+            Assert.Contains("250", data);
+        }
+    }
+}
