@@ -8,7 +8,6 @@ using Allabex.Core.Views;
 using Allabex.Core.DomainObjects;
 using Allabex.Core.Nodes;
 using Allabex.Core.ServiceHelper;
-using Allabex.Core.Controllers;
 using Allabex.Core.WebViews.UIBuilders;
 using System.Web;
 using Allabex.Core.WebResources;

@@ -3,6 +3,7 @@ using Infragistics.WebUI.UltraWebNavigator;
 using Allabex.Core.DomainObjects.Nodes;
 using Allabex.Core.Nodes;
 using Allabex.Core.Views;
+using Allabex.Core.Views.EventHandlers;
 
 namespace Allabex.Core.WebViews
 {

@@ -3,6 +3,7 @@ using Allabex.Core.Configuration;
 using Allabex.Core.DomainObjects.Nodes;
 using Allabex.Core.Nodes;
 using Allabex.Core.Views;
+using Allabex.Core.Views.EventHandlers;
 using Infragistics.WebUI.UltraWebToolbar;
 
 namespace Allabex.Core.WebViews

@@ -5,6 +5,7 @@ using Allabex.Core.DomainObjects.Nodes;
 using Allabex.Core.Nodes;
 using Allabex.Core.Views;
 using Infragistics.WebUI.UltraWebNavigator;
+using Allabex.Core.Views.EventHandlers;
 
 
 namespace Allabex.Core.WebViews
