@@ -11,12 +11,10 @@ function SetNodeSelectedOnRightClick(treeId, nodeId) {
     window.selectedNodeId = nodeId;
 }
 
-// The tree and the toolbars have no context menus of their own here.
+// The tree has no context menu of its own here.
 function SetContextMenuToTree(treeId) {
 }
 
-function SetContextMenuToToolbar() {
-}
 
 // The about box: the application's data from Navigator.HTMLInfoApplication.
 function ShowAbout() {

@@ -79,6 +79,22 @@ namespace Allabex.Web.Tests
         }
 
         [Fact]
+        public void ToolbarSettingsAreShownAgainAfterANewLogin()
+        {
+            m_site.Scalar("INSERT INTO users (login, password_hash, user_type, complex_mask) VALUES ('sidorov', encode(sha256(convert_to('sidorov1', 'UTF8')), 'hex'), 0, 1)");
+            m_site.Scalar("INSERT INTO objects (link, parent_link, code, name, image, plugin_name, plugin_name_web, node_type, node_style, ord) " +
+                          "VALUES (30, 10, 'TB_ABOUT', 'О программе', 'tb_about', 'About', 'About.aspx', 2, 0, 5)");
+            var browser = LoggedIn("sidorov", "sidorov1");
+            Assert.DoesNotContain("tb_about.png", browser.Get("/app/Navigator.aspx").Body);   // no saved settings: no buttons
+            Assert.Contains("Панель инструментов для Меню", browser.Get("/app/ToolbarSettings.aspx?Toolbar1=WebMenuToolbar&Toolbar2=WebNavigatorToolbar").Body);
+
+            browser.Ajax("Allabex.Core.WebForms.ToolbarSettings", "ChangeItemVisibility", "{\"Key\":\"TB_ABOUT30\",\"value\":true,\"toolbarId\":1}");
+            browser.Ajax("Allabex.Core.WebForms.ToolbarSettings", "SaveToolbarSettings", "{\"UseLargeIcons\":false,\"toolbarId\":3}");
+
+            Assert.Contains("tb_about.png", LoggedIn("sidorov", "sidorov1").Get("/app/Navigator.aspx").Body);
+        }
+
+        [Fact]
         public void WebResourceHelperServesAnEmbeddedScript()
         {
             var query = Convert.ToBase64String(System.Text.Encoding.ASCII.GetBytes(
