@@ -28,3 +28,11 @@ function Logout() {
     Allabex.Core.WebForms.Navigator.Disconnect();
     window.location.href = 'login.aspx';
 }
+
+// The pages of the main menu open in the content frame.
+$(function () {
+    $('#MainMenu a').each(function () {
+        if (!/^javascript:/i.test(this.getAttribute('href') || ''))
+            this.target = 'CONTENT';
+    });
+});
