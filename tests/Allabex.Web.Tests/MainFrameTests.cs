@@ -15,8 +15,8 @@ namespace Allabex.Web.Tests
     }
 
     /// <summary>
-    /// Jobs 2, 3 and 5: the main frame after login and the logout; password change and about box;
-    /// the embedded scripts and the grid profile.
+    /// Jobs 2, 3, 4 and 5: the main frame after login and the logout; password change, about box and
+    /// toolbar settings; the working-days calendar; the embedded scripts and the grid profile.
     /// </summary>
     public class MainFrameTests : IClassFixture<SiteWithLicence>
     {
@@ -92,6 +92,21 @@ namespace Allabex.Web.Tests
             browser.Ajax("Allabex.Core.WebForms.ToolbarSettings", "SaveToolbarSettings", "{\"UseLargeIcons\":false,\"toolbarId\":3}");
 
             Assert.Contains("tb_about.png", LoggedIn("sidorov", "sidorov1").Get("/app/Navigator.aspx").Body);
+        }
+
+        [Fact]
+        public void CalendarDayChangedByTheAdministratorStaysChanged()
+        {
+            var browser = LoggedIn("admin", "admin");
+            Assert.Contains("data-date=\"2026-12-15\"", browser.Get("/app/Calendar.aspx").Body);
+            const string day = "{\"day\":15,\"month\":12,\"year\":2026}";
+            Assert.Equal("{\"value\":0}", browser.Ajax("Allabex.Core.WebForms.Calendar", "GetDayType", day).Body);
+
+            browser.Ajax("Allabex.Core.WebForms.Calendar", "ChangeDayType", day);
+
+            var again = LoggedIn("admin", "admin");
+            again.Get("/app/Calendar.aspx");
+            Assert.Equal("{\"value\":2}", again.Ajax("Allabex.Core.WebForms.Calendar", "GetDayType", day).Body);
         }
 
         [Fact]

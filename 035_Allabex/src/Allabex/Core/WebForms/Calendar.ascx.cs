@@ -13,7 +13,7 @@ namespace Allabex.Core.WebForms
     using Allabex.Core.Logging;
     using Infragistics.WebUI.Shared;
     using Allabex.Core.DomainControllers.UI;
-    using Allabex.Core.DomainObjects.Year;
+    using static Allabex.Core.DomainObjects.Year;
     using Allabex.Core.Data;
     using Allabex.Core.ResourcesHelper;
 
