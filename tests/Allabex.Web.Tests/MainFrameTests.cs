@@ -110,6 +110,25 @@ namespace Allabex.Web.Tests
         }
 
         [Fact]
+        public void ObjectSettingSavedIsShownAgainAfterANewLogin()
+        {
+            var browser = LoggedIn("admin", "admin");
+            Assert.Contains("Справочники", browser.Get("/app/Settings.aspx").Body);
+            const string organisations = "{\"ObjCode\":\"5\",\"NodeText\":\"Организации\"}";
+            var grid = browser.Ajax("Allabex.Core.WebForms.Settings", "ObjectPropertyRequest", organisations).Body;
+            Assert.Contains("Строк на странице", grid);
+            const string id = "pg1_Строк на странице";   // the field of the property PAGE_SIZE (value 50)
+            Assert.Contains("id=\\\"" + id + "\\\"", grid);
+
+            browser.Ajax("Allabex.Core.WebForms.Settings", "SetPropertyValue", "{\"ElementID\":\"" + id + "\",\"value\":\"120\"}");
+            Assert.Equal("{\"value\":true}", browser.Ajax("Allabex.Core.WebForms.Settings", "SaveProperties", "{\"ObjCode\":\"5\"}").Body);
+
+            var again = LoggedIn("admin", "admin");
+            again.Get("/app/Settings.aspx");
+            Assert.Contains("value=\\\"120\\\"", again.Ajax("Allabex.Core.WebForms.Settings", "ObjectPropertyRequest", organisations).Body);
+        }
+
+        [Fact]
         public void WebResourceHelperServesAnEmbeddedScript()
         {
             var query = Convert.ToBase64String(System.Text.Encoding.ASCII.GetBytes(

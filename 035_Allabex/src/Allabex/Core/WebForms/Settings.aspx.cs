@@ -12,7 +12,6 @@ using Allabex.Core.DomainControllers.Settings;
 using Allabex.Core.WebControls;
 using Allabex.Core.WebViews;
 using Allabex.Core.WebResources;
-using Allabex.Core.WebViews.Nodes;
 using Allabex.Core.Exceptions;
 
 namespace Allabex.Core.WebForms
@@ -150,8 +149,7 @@ namespace Allabex.Core.WebForms
         private IAsyncResult BeginExecute(object sender, EventArgs e, AsyncCallback cb, Object state)
         {
             _func = new AsyncTaskDelegate(DoTheAsyncTask);
-            state = HttpContext.Current;
-            IAsyncResult ar = _func.BeginInvoke(state, cb, state);
+            IAsyncResult ar = _func.BeginInvoke(HttpContext.Current, cb, state);
             return ar;
         }
 
