@@ -26,6 +26,9 @@ function ObjectTreeNodeClick(treeId, path) {
 
 // The object pages of the tree are not opened from the settings: the click shows the properties.
 function OpenSpecifiedPage(url) {
+    var link = /[?&]LINK=(\d+)/.exec(url), title = /[?&]TITLE=([^&]*)/.exec(url);
+    if (link)
+        ShowObjectProperties(link[1], title ? decodeURIComponent(title[1]) : '');
 }
 
 function SetPropertyValue(elementId, value) {

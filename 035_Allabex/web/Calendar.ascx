@@ -7,5 +7,5 @@
 </igmisc:WebAsyncRefreshPanel>
 <div>
     <asp:Label ID="Label1" runat="server" />
-    <asp:Button ID="Button1" runat="server" Text="Заполнить по умолчанию" OnClientClick="return false;" />
+    <asp:Button ID="Button1" runat="server" Text="Заполнить по умолчанию" />
 </div>

@@ -8,7 +8,7 @@
     <style type="text/css">body { font-family: Arial, sans-serif; font-size: 9pt; }</style>
 </head>
 <body>
-    <form id="form1" runat="server">
+    <form id="form1" runat="server" onsubmit="return false;">
         <ks:Calendar ID="kscalendar" runat="server" />
     </form>
 </body>

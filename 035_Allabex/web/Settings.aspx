@@ -13,13 +13,13 @@
     </style>
 </head>
 <body>
-    <form id="form1" runat="server">
+    <form id="form1" runat="server" onsubmit="return false;">
         <div>Пользователь: <asp:DropDownList ID="cmbUserList" runat="server" /></div>
         <div id="objects"><ignav:UltraWebTree ID="trObjectTree" runat="server" /></div>
         <div id="properties">
             <h4 id="propertiesTitle"></h4>
             <div id="propertyGrid"><kscore:PropertyGrid ID="pg1" runat="server" /></div>
-            <asp:Button ID="OkButton" runat="server" Text="Сохранить" OnClientClick="return false;" />
+            <asp:Button ID="OkButton" runat="server" Text="Сохранить" />
             <span id="saveResult"></span>
         </div>
     </form>
