@@ -33,6 +33,80 @@ namespace Infragistics.Tests
 			string edited = app.PostBack("grid.axd", clicked, new Dictionary<string, string> { { "grid$r1$NAME", "Дельта" } });
 			Assert.Contains("UpdateCell 1 NAME=Дельта", edited);
 			Assert.DoesNotContain("Selected", edited);
+
+			// A row selected in the browser comes back in the grid's hidden field.
+			string selected = app.PostBack("grid.axd", edited, new Dictionary<string, string> { { "grid", "0" } });
+			Assert.Contains("Selected 1 2", selected);
+		}
+	}
+}
+
+namespace Infragistics.Tests
+{
+	using System.IO;
+	using System.Web.UI;
+	using Infragistics.WebUI.UltraWebGrid;
+
+	public class GridPagingAndFilterTests
+	{
+		private static string Render(Control control)
+		{
+			StringWriter html = new StringWriter();
+			control.RenderControl(new HtmlTextWriter(html));
+			return html.ToString();
+		}
+
+		[Fact]
+		public void PagerShowsOnePageAndFiltersHideRows()
+		{
+			UltraWebGrid grid = new UltraWebGrid { ID = "g" };
+			grid.DataSource = GridPage.Data();
+			grid.DataBind();
+			grid.DisplayLayout.Pager.AllowPaging = true;
+			grid.DisplayLayout.Pager.PageSize = 2;
+			string first = Render(grid);
+			Assert.Contains(">Бета<", first);
+			Assert.DoesNotContain(">Гамма<", first);
+			Assert.Contains("page:2", first);
+
+			((IPostBackEventHandler)grid).RaisePostBackEvent("page:2");
+			string second = Render(grid);
+			Assert.Contains(">Гамма<", second);
+			Assert.DoesNotContain(">Бета<", second);
+
+			grid.DisplayLayout.Pager.AllowPaging = false;
+			grid.Rows.ColumnFilters.Add(grid.Columns.FromKey("SUMMA")).FilterConditions.Add(FilterComparisionOperator.GreaterThan, 15m);
+			string filtered = Render(grid);
+			Assert.Contains(">Бета<", filtered);
+			Assert.DoesNotContain(">Альфа<", filtered);
+		}
+	
+		[Fact]
+		public void DropDownCellPostsTheDataValueOfTheChosenItem()
+		{
+			UltraWebGrid grid = new UltraWebGrid { ID = "g" };
+			grid.DataSource = GridPage.Data();
+			grid.DataBind();
+			UltraGridColumn column = grid.Columns.FromKey("ID");
+			column.Type = ColumnType.DropDownList;
+			column.AllowUpdate = AllowUpdate.Yes;
+			column.ValueList = new ValueList();
+			column.ValueList.ValueListItems.Add(1, "Первый");
+			column.ValueList.ValueListItems.Add(3, "Третий");
+			Assert.Matches("<option value=\"3\">\\s*Третий", Render(grid));
+			Assert.Equal("Третий", grid.Rows[2].Cells.FromKey("ID").Text);
+
+			UltraGridCell updated = null;
+			grid.UpdateCell += (s, e) => updated = e.Cell;
+			System.Collections.Specialized.NameValueCollection form = new System.Collections.Specialized.NameValueCollection();
+			form["g$r0$ID"] = "3";
+			form["g$r1$ID"] = "5";
+			IPostBackDataHandler handler = grid;
+			Assert.True(handler.LoadPostData("g", form));
+			handler.RaisePostDataChangedEvent();
+			Assert.Same(grid.Rows[0].Cells.FromKey("ID"), updated);
+			Assert.Equal(3, updated.Value);
+			Assert.Equal(2, grid.Rows[1].Cells.FromKey("ID").Value);
 		}
 	}
 }

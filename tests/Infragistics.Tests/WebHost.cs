@@ -41,7 +41,9 @@ namespace Infragistics.Tests
     </httpHandlers>
   </system.web>
 </configuration>");
+			File.WriteAllText(Path.Combine(root, "markup.aspx"), MarkupPage.Markup);
 			host = (Host)ApplicationHost.CreateApplicationHost(typeof(Host), "/", root);
+			AppDomain.CurrentDomain.DomainUnload += (s, e) => Dispose();
 		}
 
 		public static WebApp Instance
@@ -87,6 +89,16 @@ namespace Infragistics.Tests
 
 		public void Dispose()
 		{
+			try
+			{
+				Directory.Delete(root, true);
+			}
+			catch (IOException)
+			{
+			}
+			catch (UnauthorizedAccessException)
+			{
+			}
 		}
 
 		public class Host : MarshalByRefObject

@@ -67,11 +67,7 @@ namespace Infragistics.WebUI.UltraWebToolbar
 		{
 		}
 
-		public TBarButton(string text) : this(text, text)
-		{
-		}
-
-		public TBarButton(string text, string key)
+		internal TBarButton(string text, string key)
 		{
 			Text = text;
 			Key = key;
@@ -129,7 +125,7 @@ namespace Infragistics.WebUI.UltraWebToolbar
 		{
 		}
 
-		public TBLabel(string text)
+		internal TBLabel(string text)
 		{
 			Text = text;
 		}
@@ -208,7 +204,7 @@ namespace Infragistics.WebUI.UltraWebToolbar
 		}
 	}
 
-	public class TBItemCollection : IEnumerable
+	public class TBItemCollection : IList
 	{
 		private readonly List<TBObject> list = new List<TBObject>();
 		private readonly UltraWebToolbar owner;
@@ -241,6 +237,22 @@ namespace Infragistics.WebUI.UltraWebToolbar
 			return Add(custom);
 		}
 
+
+		// IList, so that ASP.NET markup can list the items of a control.
+		bool IList.IsFixedSize { get { return false; } }
+		bool IList.IsReadOnly { get { return false; } }
+		object IList.this[int index] { get { return list[index]; } set { throw new NotSupportedException(); } }
+		int IList.Add(object value) { Add((TBObject)value); return list.Count - 1; }
+		bool IList.Contains(object value) { return list.Contains(value as TBObject); }
+		int IList.IndexOf(object value) { return list.IndexOf(value as TBObject); }
+		void IList.Insert(int index, object value) { list.Insert(index, (TBObject)value); }
+		void IList.Remove(object value) { Remove(value as TBObject); }
+		void IList.RemoveAt(int index) { Remove(list[index]); }
+		void IList.Clear() { Clear(); }
+		bool ICollection.IsSynchronized { get { return false; } }
+		object ICollection.SyncRoot { get { return this; } }
+		void ICollection.CopyTo(Array array, int index) { ((ICollection)list).CopyTo(array, index); }
+
 		public TBSeparator AddSeparator()
 		{
 			TBSeparator separator = new TBSeparator();
@@ -269,11 +281,6 @@ namespace Infragistics.WebUI.UltraWebToolbar
 							return b;
 			}
 			return null;
-		}
-
-		public TBarButton FromKeyButton(string key)
-		{
-			return FromKey(key) as TBarButton;
 		}
 
 		public TBButtonGroup FromKeyButtonGroup(string key)
@@ -311,7 +318,8 @@ namespace Infragistics.WebUI.UltraWebToolbar
 
 	public delegate void ButtonClickedEventHandler(object sender, ButtonEvent e);
 
-	public class UltraWebToolbar : WebControl, INamingContainer, IPostBackEventHandler
+	[ParseChildren(true), PersistChildren(false)]
+	public partial class UltraWebToolbar : WebControl, INamingContainer, IPostBackEventHandler
 	{
 		private readonly TBItemCollection items;
 		private readonly ClientSideEvents clientSideEvents = new ClientSideEvents();
@@ -326,6 +334,7 @@ namespace Infragistics.WebUI.UltraWebToolbar
 
 		public event ButtonClickedEventHandler ButtonClicked;
 
+		[PersistenceMode(PersistenceMode.InnerProperty)]
 		public TBItemCollection Items { get { return items; } }
 		public ClientSideEvents ClientSideEvents { get { return clientSideEvents; } }
 		public ButtonStyle ButtonStyle { get { return buttonStyle; } }

@@ -22,9 +22,9 @@ namespace Infragistics.WebUI.UltraWebGrid
 		public VerticalAlign VerticalAlign { get; set; }
 		public bool Wrap { get; set; } = true;
 
-		public override bool IsEmpty
+		public override bool IsEmpty()
 		{
-			get { return base.IsEmpty && HorizontalAlign == HorizontalAlign.NotSet && VerticalAlign == VerticalAlign.NotSet && Wrap; }
+			return base.IsEmpty() && HorizontalAlign == HorizontalAlign.NotSet && VerticalAlign == VerticalAlign.NotSet && Wrap;
 		}
 
 		protected override void AddExtras(CssStyleCollection css)
@@ -64,15 +64,20 @@ namespace Infragistics.WebUI.UltraWebGrid
 	/// <summary>
 	/// Paging of the grid's rows.
 	/// </summary>
-	public class Pager
+	public partial class Pager
 	{
 		public Pager()
 		{
 			PageSize = 20;
+			CurrentPageIndex = 1;
 		}
 
 		public bool AllowPaging { get; set; }
 		public int PageSize { get; set; }
+
+		/// <summary>
+		/// The page shown, counted from 1 (the pages show it as the page number).
+		/// </summary>
 		public int CurrentPageIndex { get; set; }
 
 		public int PageCount(int rowCount)
@@ -139,7 +144,7 @@ namespace Infragistics.WebUI.UltraWebGrid
 	/// <summary>
 	/// The grid's display settings: bands, defaults of every band, styles, paging, selection.
 	/// </summary>
-	public class UltraGridLayout
+	public partial class UltraGridLayout
 	{
 		private readonly UltraWebGrid grid;
 		private readonly BandsCollection bands;
@@ -217,7 +222,7 @@ namespace Infragistics.WebUI.UltraWebGrid
 		public ImageUrlsEx Images { get; set; }
 	}
 
-	public class BandsCollection : IEnumerable
+	public class BandsCollection : IList
 	{
 		private readonly List<UltraGridBand> list = new List<UltraGridBand>();
 		private readonly UltraGridLayout layout;
@@ -253,6 +258,22 @@ namespace Infragistics.WebUI.UltraWebGrid
 			return list.Find(b => string.Equals(b.Key, key, StringComparison.OrdinalIgnoreCase));
 		}
 
+		// IList, so that ASP.NET markup can list the bands of a control.
+		bool IList.IsFixedSize { get { return false; } }
+		bool IList.IsReadOnly { get { return false; } }
+		object IList.this[int index] { get { return list[index]; } set { throw new NotSupportedException(); } }
+		int IList.Add(object value) { Add((UltraGridBand)value); return list.Count - 1; }
+		bool IList.Contains(object value) { return list.Contains(value as UltraGridBand); }
+		int IList.IndexOf(object value) { return list.IndexOf(value as UltraGridBand); }
+		void IList.Insert(int index, object value) { if (index != list.Count) throw new NotSupportedException(); Add((UltraGridBand)value); }
+		void IList.Remove(object value) { throw new NotSupportedException(); }
+		void IList.RemoveAt(int index) { throw new NotSupportedException(); }
+		void IList.Clear() { Clear(); }
+		bool ICollection.IsSynchronized { get { return false; } }
+		object ICollection.SyncRoot { get { return this; } }
+		void ICollection.CopyTo(Array array, int index) { ((ICollection)list).CopyTo(array, index); }
+
+
 		public bool Exists(string key)
 		{
 			return FromKey(key) != null;
@@ -272,7 +293,7 @@ namespace Infragistics.WebUI.UltraWebGrid
 	/// <summary>
 	/// One level of the grid's hierarchy: its columns and the settings of its rows.
 	/// </summary>
-	public class UltraGridBand
+	public partial class UltraGridBand
 	{
 		private readonly ColumnsCollection columns;
 		private readonly HeadersCollection headerLayout = new HeadersCollection();
@@ -349,7 +370,7 @@ namespace Infragistics.WebUI.UltraWebGrid
 		}
 	}
 
-	public class ColumnsCollection : IEnumerable
+	public class ColumnsCollection : IList
 	{
 		private readonly List<UltraGridColumn> list = new List<UltraGridColumn>();
 		private readonly UltraGridBand band;
@@ -384,6 +405,22 @@ namespace Infragistics.WebUI.UltraWebGrid
 			return list.Contains(column);
 		}
 
+		// IList, so that ASP.NET markup can list the columns of a control.
+		bool IList.IsFixedSize { get { return false; } }
+		bool IList.IsReadOnly { get { return false; } }
+		object IList.this[int index] { get { return list[index]; } set { throw new NotSupportedException(); } }
+		int IList.Add(object value) { Add((UltraGridColumn)value); return list.Count - 1; }
+		bool IList.Contains(object value) { return list.Contains(value as UltraGridColumn); }
+		int IList.IndexOf(object value) { return list.IndexOf(value as UltraGridColumn); }
+		void IList.Insert(int index, object value) { Insert(index, (UltraGridColumn)value); }
+		void IList.Remove(object value) { Remove(value as UltraGridColumn); }
+		void IList.RemoveAt(int index) { RemoveAt(index); }
+		void IList.Clear() { Clear(); }
+		bool ICollection.IsSynchronized { get { return false; } }
+		object ICollection.SyncRoot { get { return this; } }
+		void ICollection.CopyTo(Array array, int index) { ((ICollection)list).CopyTo(array, index); }
+
+
 		public int IndexOf(UltraGridColumn column)
 		{
 			return list.IndexOf(column);
@@ -394,18 +431,6 @@ namespace Infragistics.WebUI.UltraWebGrid
 			Attach(column);
 			list.Add(column);
 			return list.Count - 1;
-		}
-
-		public UltraGridColumn Add(string key)
-		{
-			return Add(key, key);
-		}
-
-		public UltraGridColumn Add(string key, string caption)
-		{
-			UltraGridColumn column = new UltraGridColumn(key, caption);
-			Add(column);
-			return column;
 		}
 
 		public void Insert(int index, UltraGridColumn column)
@@ -571,7 +596,7 @@ namespace Infragistics.WebUI.UltraWebGrid
 	/// <summary>
 	/// A column of a band: key, caption, data type, format, edit and sort settings.
 	/// </summary>
-	public class UltraGridColumn
+	public partial class UltraGridColumn
 	{
 		private readonly ColumnHeader header = new ColumnHeader();
 		private readonly ColumnFooter footer = new ColumnFooter();
@@ -841,11 +866,6 @@ namespace Infragistics.WebUI.UltraWebGrid
 			string s = Convert.ToString(dataValue, System.Globalization.CultureInfo.InvariantCulture);
 			return list.Find(i => Equals(i.DataValue, dataValue)
 				|| Convert.ToString(i.DataValue, System.Globalization.CultureInfo.InvariantCulture) == s);
-		}
-
-		public ValueListItem FindByText(string text)
-		{
-			return list.Find(i => i.DisplayText == text);
 		}
 
 		public IEnumerator GetEnumerator() { return list.GetEnumerator(); }

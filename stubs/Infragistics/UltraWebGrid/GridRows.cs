@@ -13,7 +13,7 @@ namespace Infragistics.WebUI.UltraWebGrid
 	/// <summary>
 	/// A row of the grid: its cells by column, its child rows and its display state.
 	/// </summary>
-	public class UltraGridRow
+	public partial class UltraGridRow
 	{
 		private readonly CellsCollection cells;
 		private readonly GridItemStyle style = new GridItemStyle();
@@ -26,12 +26,6 @@ namespace Infragistics.WebUI.UltraWebGrid
 
 		public UltraGridRow(bool tracking) : this()
 		{
-		}
-
-		public UltraGridRow(object[] values) : this()
-		{
-			foreach (object v in values)
-				cells.Add(v);
 		}
 
 		public CellsCollection Cells { get { return cells; } }

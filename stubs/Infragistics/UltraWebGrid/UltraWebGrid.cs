@@ -4,7 +4,7 @@
 // sorting and page across a postback (view state), and raises the server events the pages handle.
 // Postback protocol of this stand-in: the hidden field named after the grid holds the indexes of
 // the selected rows ("1,3"); an editable cell posts an input named "<grid>$r<row>$<column key>";
-// links post back "sort:<band>:<column>", "click:<row>:<column>" and "page:<index>".
+// links post back "sort:<band>:<column>", "click:<row>:<column>" and "page:<page number from 1>".
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -21,7 +21,7 @@ using System.Xml;
 namespace Infragistics.WebUI.UltraWebGrid
 {
 	[ParseChildren(true), PersistChildren(false)]
-	public class UltraWebGrid : BaseDataList, INamingContainer, IPostBackDataHandler, IPostBackEventHandler
+	public partial class UltraWebGrid : BaseDataList, INamingContainer, IPostBackDataHandler, IPostBackEventHandler
 	{
 		private readonly UltraGridLayout layout;
 		private readonly RowsCollection rows;
@@ -127,6 +127,7 @@ namespace Infragistics.WebUI.UltraWebGrid
 			if (DataSource != null)
 			{
 				rows.Clear();
+				ClearTemplates();
 				if (view != null)
 					MakeColumns(Bands[0], view.Table);
 				else
@@ -147,7 +148,10 @@ namespace Infragistics.WebUI.UltraWebGrid
 				if (i < rows.Count)
 					layout.SelectedRows.Add(rows[i]);
 			layout.ActiveRow = active >= 0 && active < rows.Count ? rows[active] : null;
-			InstantiateTemplates();
+			if (DataSource != null)
+				ReorderTemplates();
+			else
+				InstantiateTemplates();
 		}
 
 		private void MakeColumns(UltraGridBand band, DataTable table)
@@ -247,6 +251,9 @@ namespace Infragistics.WebUI.UltraWebGrid
 					row.DataKey = key;
 				}
 			}
+			if (band.Index == 0)
+				for (int c = 0; c < band.Columns.Count; c++)
+					AddCellItem(band.Columns[c] as TemplatedColumn, row, c);
 			OnInitializeRow(new RowEventArgs(row, item));
 			return row;
 		}
@@ -280,24 +287,57 @@ namespace Infragistics.WebUI.UltraWebGrid
 					SortRows(r.Rows);
 		}
 
-		private void InstantiateTemplates()
+		private void ClearTemplates()
 		{
 			Controls.Clear();
+			foreach (UltraGridColumn column in Columns)
+			{
+				TemplatedColumn tc = column as TemplatedColumn;
+				if (tc != null)
+					tc.CellItems.Clear();
+			}
+		}
+
+		/// <summary>
+		/// Makes the template cell of a row (its CellItem, CellItems[row index]), so the page
+		/// finds it when the row is initialized.
+		/// </summary>
+		private void AddCellItem(TemplatedColumn tc, UltraGridRow row, int c)
+		{
+			if (tc == null || tc.CellTemplate == null)
+				return;
+			CellItem item = new CellItem(row.Cells.FromKey(tc.Key));
+			item.ID = "ci" + row.Index.ToString(CultureInfo.InvariantCulture) + "_" + c.ToString(CultureInfo.InvariantCulture);
+			tc.CellTemplate.InstantiateIn(item);
+			tc.CellItems.Add(item);
+			Controls.Add(item);
+		}
+
+		private void InstantiateTemplates()
+		{
+			ClearTemplates();
+			foreach (UltraGridRow row in rows)
+				for (int c = 0; c < Columns.Count; c++)
+					AddCellItem(Columns[c] as TemplatedColumn, row, c);
+		}
+
+		/// <summary>
+		/// After sorting: the template cells follow their rows (CellItems by row index again).
+		/// </summary>
+		private void ReorderTemplates()
+		{
 			for (int c = 0; c < Columns.Count; c++)
 			{
 				TemplatedColumn tc = Columns[c] as TemplatedColumn;
-				if (tc == null)
+				if (tc == null || tc.CellItems.Count == 0)
 					continue;
+				ArrayList items = new ArrayList(tc.CellItems);
+				items.Sort(Comparer<object>.Create((a, b) => ((CellItem)a).Cell.Row.Index.CompareTo(((CellItem)b).Cell.Row.Index)));
 				tc.CellItems.Clear();
-				if (tc.CellTemplate == null)
-					continue;
-				for (int r = 0; r < rows.Count; r++)
+				foreach (CellItem item in items)
 				{
-					CellItem item = new CellItem(rows[r].Cells.FromKey(tc.Key));
-					item.ID = "ci" + r.ToString(CultureInfo.InvariantCulture) + "_" + c.ToString(CultureInfo.InvariantCulture);
-					tc.CellTemplate.InstantiateIn(item);
+					item.ID = "ci" + item.Cell.Row.Index.ToString(CultureInfo.InvariantCulture) + "_" + c.ToString(CultureInfo.InvariantCulture);
 					tc.CellItems.Add(item);
-					Controls.Add(item);
 				}
 			}
 		}
@@ -394,6 +434,16 @@ namespace Infragistics.WebUI.UltraWebGrid
 							updatedCells.Add(cell);
 						}
 					}
+					else if (text != null && column.Type == ColumnType.DropDownList && column.ValueList != null)
+					{
+						// A drop-down posts the data value of the chosen item.
+						ValueListItem item = column.ValueList.ValueListItems.FindByDataValue(text);
+						if (item != null && text != Convert.ToString(cell.Value, CultureInfo.InvariantCulture))
+						{
+							cell.Value = item.DataValue;
+							updatedCells.Add(cell);
+						}
+					}
 					else if (text != null && text != column.FormatValue(cell.Value))
 					{
 						cell.Value = column.ParseValue(text);
@@ -435,7 +485,7 @@ namespace Infragistics.WebUI.UltraWebGrid
 					column.SortIndicator = column.SortIndicator == SortIndicator.Ascending ? SortIndicator.Descending : SortIndicator.Ascending;
 					Bands[a].SortedColumns.Add(column, false);
 					SortRows(rows);
-					InstantiateTemplates();
+					ReorderTemplates();
 					break;
 				case "click":
 					UltraGridRow row = rows[a];
@@ -551,7 +601,7 @@ namespace Infragistics.WebUI.UltraWebGrid
 			int first = 0, last = rows.Count;
 			if (pager.AllowPaging && pager.PageSize > 0)
 			{
-				first = Math.Min(pager.CurrentPageIndex * pager.PageSize, rows.Count);
+				first = Math.Min(Math.Max(0, pager.CurrentPageIndex - 1) * pager.PageSize, rows.Count);
 				last = Math.Min(first + pager.PageSize, rows.Count);
 			}
 			for (int i = first; i < last; i++)
@@ -593,7 +643,7 @@ namespace Infragistics.WebUI.UltraWebGrid
 		{
 			if (ID == null)
 				writer.AddAttribute(HtmlTextWriterAttribute.Id, ClientID);
-			if (!layout.FrameStyle.IsEmpty)
+			if (!layout.FrameStyle.IsEmpty())
 				ControlStyle.MergeWith(layout.FrameStyle);
 			base.AddAttributesToRender(writer);
 			foreach (KeyValuePair<string, string> h in layout.ClientSideEvents.Handlers())
@@ -632,50 +682,108 @@ namespace Infragistics.WebUI.UltraWebGrid
 			RenderPager(writer);
 		}
 
+		/// <summary>
+		/// The header rows: one row of column captions, or, when the band's header layout holds
+		/// group headers or places headers below the first row, the rows of that layout (each
+		/// header at its OriginY, spanning SpanY rows and the visible columns of its SpanX).
+		/// </summary>
 		private void RenderHeader(HtmlTextWriter writer, UltraGridBand band)
 		{
-			writer.RenderBeginTag(HtmlTextWriterTag.Thead);
-			writer.RenderBeginTag(HtmlTextWriterTag.Tr);
-			bool sortable = band.AllowSortingResolved == AllowSorting.Yes;
-			for (int c = 0; c < band.Columns.Count; c++)
+			bool layoutMode = false;
+			int rowCount = 1;
+			foreach (HeaderBase h in band.HeaderLayout)
 			{
-				UltraGridColumn column = band.Columns[c];
-				if (column.Hidden)
-					continue;
-				ApplyStyle(writer, layout.HeaderStyleDefault, column.HeaderStyle);
-				if (!column.WidthResolved.IsEmpty)
-					writer.AddStyleAttribute(HtmlTextWriterStyle.Width, column.WidthResolved.ToString());
-				if (!string.IsNullOrEmpty(column.Header.Title))
-					writer.AddAttribute(HtmlTextWriterAttribute.Title, column.Header.Title);
-				writer.RenderBeginTag(HtmlTextWriterTag.Th);
-				string caption = HttpUtility.HtmlEncode(column.Header.Caption ?? column.Key);
-				if (sortable && column.SortIndicator != SortIndicator.Disabled)
-				{
-					writer.AddAttribute(HtmlTextWriterAttribute.Href, PostBackLink("sort:" + band.Index.ToString(CultureInfo.InvariantCulture) + ":" + c.ToString(CultureInfo.InvariantCulture)));
-					writer.RenderBeginTag(HtmlTextWriterTag.A);
-					writer.Write(caption);
-					writer.RenderEndTag();
-				}
-				else
-					writer.Write(caption);
-				if (column.SortIndicator == SortIndicator.Ascending)
-					writer.Write(" &#9650;");
-				else if (column.SortIndicator == SortIndicator.Descending)
-					writer.Write(" &#9660;");
+				RowLayoutColumnInfo info = h.RowLayoutColumnInfo;
+				if (h.Column == null || info.OriginY > 0 || info.SpanY > 1)
+					layoutMode = true;
+				rowCount = Math.Max(rowCount, info.OriginY + Math.Max(1, info.SpanY));
+			}
+			writer.RenderBeginTag(HtmlTextWriterTag.Thead);
+			if (!layoutMode)
+			{
+				writer.RenderBeginTag(HtmlTextWriterTag.Tr);
+				for (int c = 0; c < band.Columns.Count; c++)
+					if (!band.Columns[c].Hidden)
+						RenderHeaderCell(writer, band, band.Columns[c].Header, 1, 1);
 				writer.RenderEndTag();
 			}
+			else
+			{
+				List<HeaderBase> headers = new List<HeaderBase>();
+				foreach (HeaderBase h in band.HeaderLayout)
+					headers.Add(h);
+				for (int y = 0; y < rowCount; y++)
+				{
+					List<HeaderBase> row = headers.FindAll(h => h.RowLayoutColumnInfo.OriginY == y);
+					row.Sort((a, b) => a.RowLayoutColumnInfo.OriginX.CompareTo(b.RowLayoutColumnInfo.OriginX));
+					writer.RenderBeginTag(HtmlTextWriterTag.Tr);
+					foreach (HeaderBase h in row)
+					{
+						int span = 1;
+						if (h.Column != null)
+						{
+							if (h.Column.Hidden)
+								continue;
+						}
+						else
+						{
+							span = 0;
+							RowLayoutColumnInfo info = h.RowLayoutColumnInfo;
+							foreach (UltraGridColumn column in band.Columns)
+								if (!column.Hidden && column.Index >= info.OriginX && column.Index < info.OriginX + Math.Max(1, info.SpanX))
+									span++;
+							if (span == 0)
+								continue;
+						}
+						RenderHeaderCell(writer, band, h, span, Math.Max(1, h.RowLayoutColumnInfo.SpanY));
+					}
+					writer.RenderEndTag();
+				}
+			}
 			writer.RenderEndTag();
+		}
+
+		private void RenderHeaderCell(HtmlTextWriter writer, UltraGridBand band, HeaderBase header, int colSpan, int rowSpan)
+		{
+			UltraGridColumn column = header.Column;
+			ApplyStyle(writer, layout.HeaderStyleDefault, header.Style);
+			if (colSpan > 1)
+				writer.AddAttribute(HtmlTextWriterAttribute.Colspan, colSpan.ToString(CultureInfo.InvariantCulture));
+			if (rowSpan > 1)
+				writer.AddAttribute(HtmlTextWriterAttribute.Rowspan, rowSpan.ToString(CultureInfo.InvariantCulture));
+			if (column != null && !column.WidthResolved.IsEmpty)
+				writer.AddStyleAttribute(HtmlTextWriterStyle.Width, column.WidthResolved.ToString());
+			if (!string.IsNullOrEmpty(header.Title))
+				writer.AddAttribute(HtmlTextWriterAttribute.Title, header.Title);
+			writer.RenderBeginTag(HtmlTextWriterTag.Th);
+			string caption = HttpUtility.HtmlEncode(header.Caption ?? (column != null ? column.Key : header.Key) ?? string.Empty);
+			if (column != null && band.AllowSortingResolved == AllowSorting.Yes && column.SortIndicator != SortIndicator.Disabled)
+			{
+				writer.AddAttribute(HtmlTextWriterAttribute.Href, PostBackLink("sort:" + band.Index.ToString(CultureInfo.InvariantCulture) + ":" + column.Index.ToString(CultureInfo.InvariantCulture)));
+				writer.RenderBeginTag(HtmlTextWriterTag.A);
+				writer.Write(caption);
+				writer.RenderEndTag();
+			}
+			else
+				writer.Write(caption);
+			if (column != null && column.SortIndicator == SortIndicator.Ascending)
+				writer.Write(" &#9650;");
+			else if (column != null && column.SortIndicator == SortIndicator.Descending)
+				writer.Write(" &#9660;");
 			writer.RenderEndTag();
 		}
 
 		private void RenderRow(HtmlTextWriter writer, UltraGridBand band, UltraGridRow row, int r, bool alternate)
 		{
 			writer.AddAttribute(HtmlTextWriterAttribute.Id, ClientID + "_r_" + r.ToString(CultureInfo.InvariantCulture));
-			GridItemStyle rowStyle = alternate && layout.RowAlternateStylingDefault != Shared.DefaultableBoolean.False && !layout.RowAlternateStyleDefault.IsEmpty
+			GridItemStyle rowStyle = alternate && layout.RowAlternateStylingDefault != Shared.DefaultableBoolean.False && !layout.RowAlternateStyleDefault.IsEmpty()
 				? layout.RowAlternateStyleDefault : layout.RowStyleDefault;
 			ApplyStyle(writer, rowStyle, row.Selected ? layout.SelectedRowStyleDefault : null, row.Style);
 			if (row.Selected)
 				writer.AddAttribute("aria-selected", "true");
+			// A click selects the row in the browser: the hidden field of the grid carries it to
+			// the server with the next postback.
+			writer.AddAttribute(HtmlTextWriterAttribute.Onclick, "document.getElementById('" + ClientID + "_sel').value='" + r.ToString(CultureInfo.InvariantCulture) + "';");
 			writer.RenderBeginTag(HtmlTextWriterTag.Tr);
 			for (int c = 0; c < band.Columns.Count; c++)
 			{
@@ -746,11 +854,12 @@ namespace Infragistics.WebUI.UltraWebGrid
 				{
 					writer.AddAttribute(HtmlTextWriterAttribute.Name, CellInputName(r, column));
 					writer.RenderBeginTag(HtmlTextWriterTag.Select);
-					string current = column.FormatValue(cell.Value);
+					string current = Convert.ToString(cell.Value, CultureInfo.InvariantCulture);
 					foreach (ValueListItem item in column.ValueList.ValueListItems)
 					{
-						writer.AddAttribute(HtmlTextWriterAttribute.Value, item.DisplayText);
-						if (item.DisplayText == current)
+						string value = Convert.ToString(item.DataValue, CultureInfo.InvariantCulture);
+						writer.AddAttribute(HtmlTextWriterAttribute.Value, value);
+						if (value == current)
 							writer.AddAttribute(HtmlTextWriterAttribute.Selected, "selected");
 						writer.RenderBeginTag(HtmlTextWriterTag.Option);
 						writer.Write(HttpUtility.HtmlEncode(item.DisplayText));
@@ -766,6 +875,12 @@ namespace Infragistics.WebUI.UltraWebGrid
 				writer.RenderEndTag();
 				return;
 			}
+			if (Click == null && SelectedRowsChange == null && ActiveRowChange == null)
+			{
+				writer.Write(HttpUtility.HtmlEncode(CellText(column, cell)));
+				return;
+			}
+			// The server handles clicks: the cell posts back.
 			writer.AddAttribute(HtmlTextWriterAttribute.Href, PostBackLink("click:" + r.ToString(CultureInfo.InvariantCulture) + ":" + c.ToString(CultureInfo.InvariantCulture)));
 			writer.RenderBeginTag(HtmlTextWriterTag.A);
 			writer.Write(HttpUtility.HtmlEncode(CellText(column, cell)));
@@ -846,9 +961,9 @@ namespace Infragistics.WebUI.UltraWebGrid
 				return;
 			writer.AddAttribute(HtmlTextWriterAttribute.Id, ClientID + "_pager");
 			writer.RenderBeginTag(HtmlTextWriterTag.Div);
-			for (int i = 0; i < count; i++)
+			for (int i = 1; i <= count; i++)
 			{
-				string text = (i + 1).ToString(CultureInfo.InvariantCulture);
+				string text = i.ToString(CultureInfo.InvariantCulture);
 				if (i == pager.CurrentPageIndex)
 				{
 					writer.RenderBeginTag(HtmlTextWriterTag.B);
@@ -877,7 +992,7 @@ namespace Infragistics.WebUI.UltraWebGrid
 			string cssClass = null;
 			foreach (System.Web.UI.WebControls.Style style in styles)
 			{
-				if (style == null || style.IsEmpty)
+				if (!Shared.Style.HasData(style))
 					continue;
 				CssStyleCollection attributes = style.GetStyleAttributes(null);
 				foreach (string key in attributes.Keys)
