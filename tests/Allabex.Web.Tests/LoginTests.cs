@@ -49,6 +49,18 @@ namespace Allabex.Web.Tests
         }
 
         [Fact]
+        public void SecureRequestIsSentOnceToThePlainAddress()
+        {
+            var browser = new Browser(m_site);
+
+            var secure = browser.GetSecure("/app/login.aspx");
+
+            Assert.Equal(302, secure.Status);
+            Assert.StartsWith("http://", secure.Location);
+            Assert.Equal(200, browser.Get(new Uri(secure.Location).PathAndQuery).Status);
+        }
+
+        [Fact]
         public void LoginPageShowsItsForm()
         {
             var response = new Browser(m_site).Get("/app/login.aspx");

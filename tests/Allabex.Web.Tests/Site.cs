@@ -110,6 +110,14 @@ namespace Allabex.Web.Tests
             return Send("GET", path, new string[0], null);
         }
 
+        /// <summary>
+        /// A GET over HTTPS (the request says it is secure).
+        /// </summary>
+        public Response GetSecure(string path)
+        {
+            return Send("GET", path, new[] { "X-Test-Https", "1" }, null);
+        }
+
         public Response Post(string path, string[] headers, string form)
         {
             var all = new string[headers.Length + 2];

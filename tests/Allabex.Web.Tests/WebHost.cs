@@ -64,6 +64,7 @@ namespace Allabex.Web.Tests
             }
 
             public override string GetHttpVerbName() { return verb; }
+            public override bool IsSecure() { return headers.ContainsKey("X-Test-Https"); }
             public override string GetUriPath() { return path; }
             public override string GetRawUrl() { return string.IsNullOrEmpty(GetQueryString()) ? path : path + "?" + GetQueryString(); }
             public override string GetFilePath() { return path; }
