@@ -1,7 +1,6 @@
 using System;
 using System.ComponentModel;
 using System.Globalization;
-using System.Web;
 using System.Web.UI;
 using System.Web.UI.WebControls;
 
