@@ -1,7 +1,6 @@
 using System;
 using Allabex.Core.Configuration;
 using Allabex.Core.DomainObjects.Nodes;
-using Allabex.Core.Events;
 using Allabex.Core.Nodes;
 using Allabex.Core.Views;
 using Allabex.Core.Views.EventHandlers;

@@ -56,7 +56,7 @@ namespace Allabex.Core.WebForms
 
 			if (!Page.ClientScript.IsClientScriptBlockRegistered("IDRequester"))
 			{
-				fileVersion = GetFileVersion(string.Format("{0}\\ActiveX\\IDRequester.cab", Server.MapPath("")));
+				fileVersion = GetFileVersion(string.Format("{0}\\ActiveX\\IDRequester.cab".Replace('\\', System.IO.Path.DirectorySeparatorChar), Server.MapPath("")));
 				Page.ClientScript.RegisterClientScriptBlock(t, "IDRequester",
 					string.Format(@"<object id=""IDRequester"" 
                                                                             classid='CLSID:51446219-AEED-4E58-B4AB-D64D35A3FE2A' 
@@ -240,7 +240,7 @@ namespace Allabex.Core.WebForms
 		public void SetComplex(Complex complex, string complexName)
 		{
 			var ctrl = new RegController(HttpContext.Current.Session["UserSession"] as ConnectionSettings);
-			ctrl.SetComplex(1 << complex[complex.ComplexName], complexName, "web");
+			ctrl.SetComplex(1 << complex[complexName], complexName, "web");
 		}
 
         [AjaxMethod(HttpSessionStateRequirement.Read)]
