@@ -6,6 +6,7 @@ using System.Net.Sockets;
 using System.Reflection;
 using System.ServiceModel;
 using System.Threading;
+using System.Threading.Tasks;
 using System.Windows.Forms;
 using Allabex.WCF.Common;
 using Allabex.WCF.ServiceManager.Forms;
@@ -66,9 +67,19 @@ namespace Allabex.WCF.Tests
             get { return string.Format("http://127.0.0.1:{0}/Allabex/UpdateService", Port); }
         }
 
-        public IUpdateClient Client()
+        private IUpdateClient Client()
         {
             return new ChannelFactory<IUpdateClient>(new BasicHttpBinding(), Address).CreateChannel();
+        }
+
+        /// <summary>
+        /// Calls the service from a thread of its own, as a client program does. Not from the test
+        /// thread: it runs the manager's window loop, and Mono's HTTP client may post the rest of a
+        /// call to that loop, which the waiting call blocks until it times out.
+        /// </summary>
+        public void AsClient(Action<IUpdateClient> calls)
+        {
+            Task.Run(() => calls(Client())).GetAwaiter().GetResult();
         }
 
         public void Dispose()

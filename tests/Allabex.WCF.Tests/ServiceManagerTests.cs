@@ -62,10 +62,12 @@ namespace Allabex.WCF.Tests
                 Assert.Equal(ServiceState.Started, domain.State);
 
                 domain.Service.ShowForm();
-                var client = folder.Client();
                 ClientInfo me = ClientInfo.FromCurrentProcess();
-                client.BeginUpdate(me, "Revizor", "1.2.0.0");
-                client.EndUpdate(me, "Revizor", "1.2.0.0");
+                folder.AsClient(client =>
+                {
+                    client.BeginUpdate(me, "Revizor", "1.2.0.0");
+                    client.EndUpdate(me, "Revizor", "1.2.0.0");
+                });
 
                 WindowProbe probe = WindowProbe.In(domain.Domain);
                 Assert.Equal(1, probe.SessionCount());
@@ -79,7 +81,7 @@ namespace Allabex.WCF.Tests
                 ServiceFolder.Call(form, "ServiceStartStop_Click", null, EventArgs.Empty);
                 Assert.Equal(ServiceState.Stopped, domain.State);
                 Assert.Equal(0, probe.SessionCount());
-                Assert.ThrowsAny<Exception>(() => folder.Client().GetLastVersion(me, "Revizor"));
+                Assert.ThrowsAny<Exception>(() => folder.AsClient(client => client.GetLastVersion(me, "Revizor")));
 
                 ServiceFolder.Call(form, "ServiceStartStop_Click", null, EventArgs.Empty);
                 Assert.Equal(ServiceState.Started, domain.State);
