@@ -206,3 +206,216 @@ CREATE TABLE plan_reviz (
     UNIQUE (plan, org)
 );
 -- ===== end of plans and the auto-plan =====
+
+-- ===== Audits, violations, financing, information, documents (Allabex.Revizor.DomainControllers: Reviz*, FactNar*, Financ*, Info*, Documents*, Kurs*) =====
+-- S_* columns hold LINKs of the dictionaries (SORG, SPERSON, SPLAN, SWORK, SNAR, SVBUDJ, ...).
+-- Audits (RevizListController / RevizUpdController). STATUS: RevizStatus.
+CREATE TABLE reviz (
+    link serial PRIMARY KEY,
+    number text,
+    dt date,
+    dt1 date,
+    dt2 date,
+    dtmoney1 date,
+    dtmoney2 date,
+    s_org integer,                 -- organisation that performs the audit (the user's)
+    s_plan integer,
+    s_work integer,
+    s_rtema integer,
+    s_rosnov integer,
+    s_person_closed integer,
+    status integer NOT NULL DEFAULT 0,
+    cost numeric(18,2),
+    reviz_obj_type integer NOT NULL DEFAULT 0
+);
+-- Audited organisations of an audit.
+CREATE TABLE t_reviz_sorg (
+    link serial PRIMARY KEY,
+    reviz integer NOT NULL REFERENCES reviz(link) ON DELETE CASCADE,
+    s_orgp integer NOT NULL,
+    s_orgc integer                 -- the organisation as an object of control (indicators, violations)
+);
+-- Auditors of an audit.
+CREATE TABLE t_reviz_sperson (
+    link serial PRIMARY KEY,
+    reviz integer NOT NULL REFERENCES reviz(link) ON DELETE CASCADE,
+    s_person integer NOT NULL
+);
+-- Participation periods of the auditors.
+CREATE TABLE person_part (
+    link serial PRIMARY KEY,
+    reviz integer NOT NULL REFERENCES reviz(link) ON DELETE CASCADE,
+    s_person integer NOT NULL,
+    dt1 date NOT NULL,
+    dt2 date NOT NULL
+);
+-- Programme questions of an audit and the auditors who answer them.
+CREATE TABLE t_reviz_srprog (
+    link serial PRIMARY KEY,
+    reviz integer NOT NULL REFERENCES reviz(link) ON DELETE CASCADE,
+    s_rprog integer NOT NULL
+);
+CREATE TABLE progperson (
+    link serial PRIMARY KEY,
+    reviz integer NOT NULL REFERENCES reviz(link) ON DELETE CASCADE,
+    s_rprog integer NOT NULL,
+    s_person integer NOT NULL
+);
+-- Costs of an audit by norm and kind of work.
+CREATE TABLE revizcost (
+    link serial PRIMARY KEY,
+    reviz integer NOT NULL REFERENCES reviz(link) ON DELETE CASCADE,
+    s_rnorm integer,
+    s_work integer,
+    summa numeric(18,2)
+);
+-- Calculated indicators of the performed work: definitions (FORMULA: an expression over
+-- [CODE] of other indicators), values per audit and audited organisation, check rules
+-- (EXPR: a condition over [CODE] that must hold).
+CREATE TABLE revizcalc_def (
+    link serial PRIMARY KEY,
+    code text NOT NULL UNIQUE,
+    name text NOT NULL,
+    type smallint NOT NULL DEFAULT 2,
+    formula text,
+    ord integer NOT NULL DEFAULT 0
+);
+CREATE TABLE revizcalc (
+    link serial PRIMARY KEY,
+    reviz integer NOT NULL REFERENCES reviz(link) ON DELETE CASCADE,
+    s_orgc integer NOT NULL DEFAULT 0,
+    s_calc integer NOT NULL REFERENCES revizcalc_def(link) ON DELETE CASCADE,
+    val text,
+    UNIQUE (reviz, s_orgc, s_calc)
+);
+CREATE TABLE revizcheck (
+    link serial PRIMARY KEY,
+    name text NOT NULL,
+    expr text NOT NULL
+);
+-- Responses of the audited organisations.
+CREATE TABLE respons (
+    link serial PRIMARY KEY,
+    reviz integer NOT NULL REFERENCES reviz(link) ON DELETE CASCADE,
+    s_orgp integer,
+    dt date,
+    number text,
+    content text
+);
+-- Violations found (sums, budget, type) and their removal.
+CREATE TABLE factnar (
+    link serial PRIMARY KEY,
+    reviz integer NOT NULL REFERENCES reviz(link) ON DELETE CASCADE,
+    s_orgp integer,
+    s_nar integer,
+    s_vbudj integer,
+    dt date,
+    summa numeric(18,2),
+    summa_nar numeric(18,2),
+    content text
+);
+CREATE TABLE factnarrem (
+    link serial PRIMARY KEY,
+    factnar integer NOT NULL REFERENCES factnar(link) ON DELETE CASCADE,
+    dt date,
+    summa numeric(18,2),
+    content text
+);
+-- Violations removed by a document.
+CREATE TABLE narremove (
+    link serial PRIMARY KEY,
+    revizdoc integer NOT NULL,
+    factnar integer NOT NULL REFERENCES factnar(link) ON DELETE CASCADE,
+    summa numeric(18,2)
+);
+-- Financing of damages by period (month or quarter) and status (FinancStatus).
+CREATE TABLE financ (
+    link serial PRIMARY KEY,
+    reviz integer REFERENCES reviz(link) ON DELETE CASCADE,
+    factnar integer REFERENCES factnar(link) ON DELETE CASCADE,
+    s_vbudj integer,
+    dt1 date NOT NULL,
+    dt2 date NOT NULL,
+    summa numeric(18,2),
+    status integer NOT NULL DEFAULT 1
+);
+-- Information records of an audit.
+CREATE TABLE info (
+    link serial PRIMARY KEY,
+    reviz integer REFERENCES reviz(link) ON DELETE CASCADE,
+    s_info integer,
+    s_orgc integer,
+    dt date,
+    summa numeric(18,2),
+    content text
+);
+-- Documents (of an audit, or examined in it when TESTED): type, number, dates, the term
+-- and the execution date (overdue: term passed and not executed), file.
+CREATE TABLE revizdoc (
+    link serial PRIMARY KEY,
+    reviz integer REFERENCES reviz(link) ON DELETE CASCADE,
+    s_docvid integer,
+    type integer NOT NULL DEFAULT 1,
+    number text,
+    dt date,
+    dt_term date,
+    dt_exec date,
+    tested boolean NOT NULL DEFAULT false,
+    content text,
+    file_name text,
+    file_data bytea
+);
+-- Persons of a document, its properties.
+CREATE TABLE revizdocperson (
+    link serial PRIMARY KEY,
+    revizdoc integer NOT NULL REFERENCES revizdoc(link) ON DELETE CASCADE,
+    s_person integer NOT NULL
+);
+CREATE TABLE docprop (
+    link serial PRIMARY KEY,
+    revizdoc integer NOT NULL REFERENCES revizdoc(link) ON DELETE CASCADE,
+    s_prop integer,
+    val text
+);
+-- Certificate (act) rows of an audit with their persons and organisations.
+CREATE TABLE certif (
+    link serial PRIMARY KEY,
+    reviz integer NOT NULL REFERENCES reviz(link) ON DELETE CASCADE,
+    number text,
+    dt date,
+    content text
+);
+CREATE TABLE t_certif_sperson (
+    link serial PRIMARY KEY,
+    certif integer NOT NULL REFERENCES certif(link) ON DELETE CASCADE,
+    s_person integer NOT NULL
+);
+CREATE TABLE t_certif_sorg (
+    link serial PRIMARY KEY,
+    certif integer NOT NULL REFERENCES certif(link) ON DELETE CASCADE,
+    s_org integer NOT NULL
+);
+-- Tasks of an audit (documents to prepare) and their order.
+CREATE TABLE taskdoc (
+    link serial PRIMARY KEY,
+    reviz integer REFERENCES reviz(link) ON DELETE CASCADE,
+    s_task integer,
+    s_docvid integer,
+    name text,
+    dt_plan date,
+    dt_fact date
+);
+CREATE TABLE taskdocsequence (
+    link serial PRIMARY KEY,
+    prev integer NOT NULL REFERENCES taskdoc(link) ON DELETE CASCADE,
+    next integer NOT NULL REFERENCES taskdoc(link) ON DELETE CASCADE
+);
+-- Currency rates (KursListController): rate of a currency code from a date.
+CREATE TABLE kurs (
+    link serial PRIMARY KEY,
+    val_code text NOT NULL,
+    dt date NOT NULL,
+    kurs numeric(18,6) NOT NULL,
+    UNIQUE (val_code, dt)
+);
+-- ===== end of audits, violations, financing, information, documents =====

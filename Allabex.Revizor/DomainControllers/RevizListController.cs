@@ -1,0 +1,161 @@
+using System;
+using System.Collections.Generic;
+using System.Data;
+using Allabex.Core.Data;
+
+namespace Allabex.Revizor.DomainControllers
+{
+    /// <summary>
+    /// Список ревизий: фильтр по периоду проведения, периоду проверяемых средств и плану;
+    /// редактирование - RevizUpdController.
+    /// </summary>
+    [Serializable]
+    public partial class RevizListController : RevizorDataController
+    {
+        /// <summary>
+        /// Столбец списка с числом просроченных задач ревизии (есть только у ревизий с просрочкой)
+        /// </summary>
+        public static string TaskOverdueColumnName = "TASK_OVERDUE";
+
+        private readonly RevizUpdController m_updController = new RevizUpdController();
+
+        public RevizListController()
+        {
+            Code = "REVIZ_LIST";
+            var year = DateTime.Today.Year;
+            DBegin = DBeginMoney = new DateTime(year, 1, 1);
+            DEnd = DEndMoney = new DateTime(year, 12, 31);
+            WhereArgs = new Dictionary<string, object>();
+        }
+
+        /// <summary>
+        /// Контроллер редактирования ревизии
+        /// </summary>
+        public RevizUpdController UpdController
+        {
+            get { return m_updController; }
+        }
+
+        public DateTime DBegin { get; set; }
+        public DateTime DEnd { get; set; }
+        public DateTime DBeginMoney { get; set; }
+        public DateTime DEndMoney { get; set; }
+
+        /// <summary>
+        /// Планы, ревизии которых показываются (null - все)
+        /// </summary>
+        public List<int> RazdelPlan { get; set; }
+
+        /// <summary>
+        /// Аргументы запроса списка
+        /// </summary>
+        public Dictionary<string, object> WhereArgs { get; private set; }
+
+        public void PrepareArgs(DateTime dBegin, DateTime dEnd, DateTime dBeginMoney, DateTime dEndMoney, List<int> plans)
+        {
+            DBegin = dBegin;
+            DEnd = dEnd;
+            DBeginMoney = dBeginMoney;
+            DEndMoney = dEndMoney;
+            RazdelPlan = plans;
+            WhereArgs["DT1"] = dBegin;
+            WhereArgs["DT2"] = dEnd;
+            WhereArgs["DTM1"] = dBeginMoney;
+            WhereArgs["DTM2"] = dEndMoney;
+            WhereArgs["PLAN"] = LinksArg(plans);
+            WhereArgs["OrgP"] = Misc.User.Org;
+        }
+
+        public void LoadProfile(string user)
+        {
+            var values = LoadFilter(user);
+            if (values == null)
+            {
+                return;
+            }
+            DBegin = ToDate(values, 0, DBegin);
+            DEnd = ToDate(values, 1, DEnd);
+            DBeginMoney = ToDate(values, 2, DBeginMoney);
+            DEndMoney = ToDate(values, 3, DEndMoney);
+            RazdelPlan = ToLinks(values, 4);
+        }
+
+        public void SaveProfile(string user)
+        {
+            SaveFilter(user, FromDate(DBegin), FromDate(DEnd), FromDate(DBeginMoney), FromDate(DEndMoney), FromLinks(RazdelPlan));
+        }
+
+        /// <summary>
+        /// Данные списка: прочитанные ранее или, если их нет, из базы данных
+        /// </summary>
+        public void Get()
+        {
+            if (Data == null)
+            {
+                GetData();
+            }
+        }
+
+        public void GetData(bool refresh)
+        {
+            if (refresh || Data == null)
+            {
+                GetData();
+            }
+        }
+
+        /// <summary>
+        /// Ревизии, период которых пересекается с заданными периодами, из выбранных планов;
+        /// при заданной организации пользователя - только ее ревизии. Столбец TASK_OVERDUE -
+        /// число задач с истекшим плановым сроком без факта.
+        /// </summary>
+        public override void GetData()
+        {
+            if (!WhereArgs.ContainsKey("DT1"))
+            {
+                PrepareArgs(DBegin, DEnd, DBeginMoney, DEndMoney, RazdelPlan);
+            }
+            var table = RevizorStore.Query("REVIZ",
+                "SELECT r.*, (SELECT string_agg(o.s_orgp::text, ',') FROM t_reviz_sorg o WHERE o.reviz = r.link) AS orgs, " +
+                "(SELECT NULLIF(count(*), 0) FROM taskdoc t WHERE t.reviz = r.link AND t.dt_fact IS NULL AND t.dt_plan < current_date) AS task_overdue " +
+                "FROM reviz r WHERE (r.dt1 IS NULL OR r.dt1 <= @dt2) AND (r.dt2 IS NULL OR r.dt2 >= @dt1) " +
+                "AND (r.dtmoney1 IS NULL OR r.dtmoney1 <= @dtm2) AND (r.dtmoney2 IS NULL OR r.dtmoney2 >= @dtm1) " +
+                "AND (@plans::integer[] IS NULL OR r.s_plan = ANY(@plans)) AND (@orgp = 0 OR r.s_org = @orgp) ORDER BY r.dt1, r.link",
+                DataAccess.Param("dt1", WhereArgs["DT1"]), DataAccess.Param("dt2", WhereArgs["DT2"]),
+                DataAccess.Param("dtm1", WhereArgs["DTM1"]), DataAccess.Param("dtm2", WhereArgs["DTM2"]),
+                DataAccess.Param("plans", WhereArgs["PLAN"]), DataAccess.Param("orgp", WhereArgs["OrgP"]));
+            if (table.Columns.Contains(TaskOverdueColumnName))
+            {
+                // The column is dropped when no audit has overdue tasks, so the row colouring
+                // (which looks for the column) applies only where there is something overdue.
+                bool any = false;
+                foreach (DataRow row in table.Rows)
+                {
+                    any |= !row.IsNull(TaskOverdueColumnName);
+                }
+                if (!any)
+                {
+                    table.Columns.Remove(TaskOverdueColumnName);
+                }
+            }
+            new DataSet().Tables.Add(table);
+            Data = table;
+        }
+
+        /// <summary>
+        /// Удаляет ревизию и ее строку из списка
+        /// </summary>
+        public void Delete(int link)
+        {
+            RevizorStore.Delete("REVIZ", link);
+            if (Data != null)
+            {
+                var row = Data.Rows.Find(link);
+                if (row != null)
+                {
+                    Data.Rows.Remove(row);
+                }
+            }
+        }
+    }
+}

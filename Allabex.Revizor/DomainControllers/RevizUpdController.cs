@@ -1,0 +1,430 @@
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.Globalization;
+using System.Linq;
+using System.Text.RegularExpressions;
+using Allabex.Core.Data;
+
+namespace Allabex.Revizor.DomainControllers
+{
+    /// <summary>
+    /// Редактирование ревизии: общие данные (REVIZ), проверяемые организации, ревизоры и периоды
+    /// их участия, вопросы программы, затраты, нарушения и их устранение, ответы;
+    /// выполненная работа - расчетные показатели (DSCalc), их пересчет и проверка.
+    /// </summary>
+    [Serializable]
+    public partial class RevizUpdController : RevizorDataController
+    {
+        /// <summary>
+        /// Подчиненные таблицы ревизии (ключ REVIZ) в порядке сохранения
+        /// </summary>
+        private static readonly string[] s_children =
+        {
+            "T_REVIZ_SORG", "T_REVIZ_SPERSON", "PERSON_PART", "T_REVIZ_SRPROG", "PROGPERSON",
+            "REVIZCOST", "RESPONS", "FACTNAR", "CERTIF"
+        };
+
+        /// <summary>
+        /// Скрывать период проверяемых средств
+        /// </summary>
+        public static bool HideMoneyPeriod { get; set; }
+
+        /// <summary>
+        /// Чем раскрашиваются строки списка ревизий
+        /// </summary>
+        public static RowColor RowColorType { get; set; }
+
+        static RevizUpdController()
+        {
+            RowColorType = RowColor.Status | RowColor.Closed | RowColor.OverdueTasks;
+        }
+
+        public RevizUpdController()
+        {
+            Code = "REVIZ";
+        }
+
+        /// <summary>
+        /// Редактируется новая ревизия
+        /// </summary>
+        public bool Added
+        {
+            get { return Row != null && Row.RowState == DataRowState.Added; }
+        }
+
+        /// <summary>
+        /// Расчетные показатели выполненной работы (по организации FillDSCalcWEB)
+        /// </summary>
+        public DataSet DSCalc { get; private set; }
+
+        /// <summary>
+        /// Правила проверки расчетных показателей
+        /// </summary>
+        public RevizorDataController SCkLC { get; private set; }
+
+        /// <summary>
+        /// У ревизии есть финансирование ущерба / информация / проверенные документы
+        /// </summary>
+        public bool IsFinanc
+        {
+            get { return Exists("financ"); }
+        }
+
+        public bool IsInfo
+        {
+            get { return Exists("info"); }
+        }
+
+        public bool IsRDoc
+        {
+            get { return Exists("revizdoc"); }
+        }
+
+        /// <summary>
+        /// Открывает ревизию link (0 - новую) для редактирования
+        /// </summary>
+        public bool AddOrEdit(int link, int parent)
+        {
+            return AddOrEdit(link, parent, 0);
+        }
+
+        /// <summary>
+        /// Открывает ревизию; новая (link 0) при same не 0 - копия ревизии same
+        /// </summary>
+        public bool AddOrEdit(int link, int parent, int same)
+        {
+            ErrorMessage = null;
+            int source = link != 0 ? link : same;
+            var data = new DataSet("REVIZ");
+            var main = RevizorStore.Select("REVIZ", "link = @link", DataAccess.Param("link", source));
+            data.Tables.Add(main);
+            foreach (var name in s_children)
+            {
+                var child = RevizorStore.Select(name, "reviz = @link", DataAccess.Param("link", source));
+                data.Tables.Add(child);
+                data.Relations.Add(name, main.Columns["LINK"], child.Columns["REVIZ"]);
+            }
+            var rem = RevizorStore.Query("FACTNARREM", "SELECT m.* FROM factnarrem m JOIN factnar f ON f.link = m.factnar WHERE f.reviz = @link ORDER BY m.link",
+                DataAccess.Param("link", source));
+            data.Tables.Add(rem);
+            data.Relations.Add("FACTNARREM", data.Tables["FACTNAR"].Columns["LINK"], rem.Columns["FACTNAR"]);
+            foreach (DataRelation relation in data.Relations)
+            {
+                relation.ChildKeyConstraint.DeleteRule = Rule.Cascade;
+                relation.ChildKeyConstraint.UpdateRule = Rule.Cascade;
+            }
+
+            if (link == 0)
+            {
+                var copy = data.Clone();
+                foreach (DataRelation relation in copy.Relations)
+                {
+                    relation.ChildKeyConstraint.DeleteRule = Rule.Cascade;
+                    relation.ChildKeyConstraint.UpdateRule = Rule.Cascade;
+                }
+                var row = copy.Tables["REVIZ"].NewRow();
+                row["STATUS"] = (int)RevizStatus.Process;
+                row["S_ORG"] = Misc.User.Org;
+                row["REVIZ_OBJ_TYPE"] = 0;
+                if (same != 0 && main.Rows.Count > 0)
+                {
+                    foreach (DataColumn column in main.Columns)
+                    {
+                        if (column.ColumnName != "LINK")
+                        {
+                            row[column.ColumnName] = main.Rows[0][column];
+                        }
+                    }
+                }
+                copy.Tables["REVIZ"].Rows.Add(row);
+                if (same != 0 && main.Rows.Count > 0)
+                {
+                    // A copy takes the organisations and auditors of its source.
+                    foreach (var name in new[] { "T_REVIZ_SORG", "T_REVIZ_SPERSON" })
+                    {
+                        foreach (DataRow source_row in data.Tables[name].Rows)
+                        {
+                            var added = copy.Tables[name].NewRow();
+                            foreach (DataColumn column in data.Tables[name].Columns)
+                            {
+                                if (column.ColumnName != "LINK" && column.ColumnName != "REVIZ")
+                                {
+                                    added[column.ColumnName] = source_row[column];
+                                }
+                            }
+                            added["REVIZ"] = row["LINK"];
+                            copy.Tables[name].Rows.Add(added);
+                        }
+                    }
+                }
+                data = copy;
+            }
+            else if (main.Rows.Count == 0)
+            {
+                ErrorMessage = "Ревизия не найдена.";
+                return false;
+            }
+            DSEdit = data;
+            Row = data.Tables["REVIZ"].Rows[0];
+            SCkLC = new RevizorDataController { Data = RevizorStore.Select("REVIZCHECK", null) };
+            DSCalc = null;
+            return true;
+        }
+
+        /// <summary>
+        /// Проверяемые организации ревизии
+        /// </summary>
+        public DataRow[] GetRevizOrgRows()
+        {
+            return Row == null ? new DataRow[0] : Row.GetChildRows("T_REVIZ_SORG");
+        }
+
+        /// <summary>
+        /// Строка устранения нарушения (создается, если ее нет)
+        /// </summary>
+        public DataRow GetFactNarRemRow(DataRow factNarRow)
+        {
+            var rows = factNarRow.GetChildRows("FACTNARREM");
+            if (rows.Length > 0)
+            {
+                return rows[0];
+            }
+            var table = DSEdit.Tables["FACTNARREM"];
+            var row = table.NewRow();
+            row["FACTNAR"] = factNarRow["LINK"];
+            table.Rows.Add(row);
+            return row;
+        }
+
+        /// <summary>
+        /// Заменяет в подчиненной таблице ревизии значения column: oldLinks, которых нет в newLinks,
+        /// удаляются, новые добавляются
+        /// </summary>
+        public void DeleteAdd(List<int> oldLinks, List<int> newLinks, string tableName, string column)
+        {
+            DeleteAdd(oldLinks, newLinks, tableName, column, null);
+        }
+
+        /// <summary>
+        /// То же; extra - вид работ новых строк (число) или организации-объекты контроля (список)
+        /// </summary>
+        public void DeleteAdd(List<int> oldLinks, List<int> newLinks, string tableName, string column, object extra)
+        {
+            var table = DSEdit.Tables[tableName];
+            oldLinks = oldLinks ?? new List<int>();
+            newLinks = newLinks ?? new List<int>();
+            foreach (DataRow row in Row.GetChildRows(tableName))
+            {
+                if (!row.IsNull(column) && oldLinks.Contains(Convert.ToInt32(row[column])) && !newLinks.Contains(Convert.ToInt32(row[column])))
+                {
+                    row.Delete();
+                }
+            }
+            var existing = Row.GetChildRows(tableName).Where(r => !r.IsNull(column)).Select(r => Convert.ToInt32(r[column])).ToList();
+            foreach (var link in newLinks.Where(l => !existing.Contains(l)))
+            {
+                var row = table.NewRow();
+                row["REVIZ"] = Row["LINK"];
+                row[column] = link;
+                if (table.Columns.Contains("S_ORGC") && column == "S_ORGP")
+                {
+                    row["S_ORGC"] = link;
+                }
+                if (extra is int && table.Columns.Contains("S_WORK"))
+                {
+                    row["S_WORK"] = extra;
+                }
+                table.Rows.Add(row);
+            }
+        }
+
+        /// <summary>
+        /// Сохраняет ревизию; ревизия без проверяемой организации не сохраняется (ErrorMessage)
+        /// </summary>
+        public bool Apply()
+        {
+            ErrorMessage = null;
+            if (GetRevizOrgRows().Length == 0)
+            {
+                ErrorMessage = "Не указана проверяемая организация.";
+                return false;
+            }
+            if (!Row.IsNull("DT1") && !Row.IsNull("DT2") && (DateTime)Row["DT1"] > (DateTime)Row["DT2"])
+            {
+                ErrorMessage = "Дата начала ревизии позже даты окончания.";
+                return false;
+            }
+            var order = new List<string> { "REVIZ" };
+            order.AddRange(s_children);
+            order.Add("FACTNARREM");
+            RevizorStore.Save(DSEdit, order.ToArray());
+            SaveDSCalc();
+            return true;
+        }
+
+        /// <summary>
+        /// Сохраняет ревизию и заканчивает редактирование
+        /// </summary>
+        public bool Save()
+        {
+            if (!Apply())
+            {
+                return false;
+            }
+            Cancel();
+            return true;
+        }
+
+        /// <summary>
+        /// Заканчивает редактирование без сохранения
+        /// </summary>
+        public void Cancel()
+        {
+            DSEdit = null;
+            Row = null;
+            DSCalc = null;
+        }
+
+        /// <summary>
+        /// Удаляет ревизию
+        /// </summary>
+        public void Delete(int link)
+        {
+            RevizorStore.Delete("REVIZ", link);
+        }
+
+        /// <summary>
+        /// Читает расчетные показатели ревизии по организации orgc (0 - по ревизии в целом)
+        /// </summary>
+        public void FillDSCalcWEB(int orgc)
+        {
+            var link = Row.RowState == DataRowState.Added ? 0 : Convert.ToInt32(Row["LINK"]);
+            var table = RevizorStore.Query("REVIZCALC",
+                "SELECT d.link, d.code, d.name, d.type, d.formula, c.val, @orgc AS s_orgc FROM revizcalc_def d " +
+                "LEFT JOIN revizcalc c ON c.s_calc = d.link AND c.reviz = @reviz AND c.s_orgc = @orgc ORDER BY d.ord, d.link",
+                DataAccess.Param("reviz", link), DataAccess.Param("orgc", orgc));
+            // TYPE is a CalcType (byte); VAL holds any type of value.
+            var typed = table.Clone();
+            typed.Columns["TYPE"].DataType = typeof(byte);
+            typed.Columns["VAL"].DataType = typeof(object);
+            foreach (DataRow row in table.Rows)
+            {
+                typed.ImportRow(row);
+            }
+            typed.AcceptChanges();
+            DSCalc = new DataSet("DSCALC");
+            DSCalc.Tables.Add(typed);
+        }
+
+        /// <summary>
+        /// Пересчитывает показатели с формулой по значениям других показателей
+        /// </summary>
+        public void RecalcDSCalc()
+        {
+            if (DSCalc == null)
+            {
+                return;
+            }
+            var table = DSCalc.Tables[0];
+            // Formulas may refer to other formulas: repeat as many times as there are rows.
+            for (int pass = 0; pass < table.Rows.Count; pass++)
+            {
+                bool changed = false;
+                foreach (DataRow row in table.Rows)
+                {
+                    if (row.IsNull("FORMULA") || row["FORMULA"].ToString().Trim().Length == 0)
+                    {
+                        continue;
+                    }
+                    var value = Evaluate(row["FORMULA"].ToString());
+                    if (!Equals(row["VAL"], value))
+                    {
+                        row["VAL"] = value;
+                        changed = true;
+                    }
+                }
+                if (!changed)
+                {
+                    break;
+                }
+            }
+        }
+
+        /// <summary>
+        /// Проверяет показатели по правилам SCkLC; возвращает названия нарушенных правил
+        /// (и ErrorMessage с их перечнем)
+        /// </summary>
+        public List<string> CheckDSCalc()
+        {
+            var errors = new List<string>();
+            if (DSCalc == null)
+            {
+                FillDSCalcWEB(0);
+            }
+            foreach (DataRow rule in SCkLC.Table.Rows)
+            {
+                if (!Convert.ToBoolean(Evaluate(rule["EXPR"].ToString())))
+                {
+                    errors.Add(rule["NAME"].ToString());
+                }
+            }
+            ErrorMessage = errors.Count == 0 ? null
+                : "Не выполнены условия проверки расчета: " + string.Join("; ", errors);
+            return errors;
+        }
+
+        /// <summary>
+        /// Значение выражения, где [CODE] - значение показателя (пустое - 0)
+        /// </summary>
+        private object Evaluate(string expression)
+        {
+            var table = DSCalc.Tables[0];
+            var text = Regex.Replace(expression, @"\[([^\]]+)\]", m =>
+            {
+                var row = table.Select().FirstOrDefault(r => string.Equals(r["CODE"].ToString(), m.Groups[1].Value, StringComparison.OrdinalIgnoreCase));
+                if (row == null)
+                {
+                    throw new ArgumentException(string.Format("Неизвестный показатель {0} в выражении {1}", m.Groups[1].Value, expression));
+                }
+                decimal number;
+                var value = row["VAL"];
+                if (value == DBNull.Value || value == null || !decimal.TryParse(Convert.ToString(value, CultureInfo.InvariantCulture),
+                        NumberStyles.Any, CultureInfo.InvariantCulture, out number))
+                {
+                    number = value is bool && (bool)value ? 1 : 0;
+                }
+                return number.ToString(CultureInfo.InvariantCulture);
+            });
+            return new DataTable().Compute(text, null);
+        }
+
+        private void SaveDSCalc()
+        {
+            if (DSCalc == null)
+            {
+                return;
+            }
+            foreach (DataRow row in DSCalc.Tables[0].Rows)
+            {
+                DataAccess.ExecuteNonQuery(
+                    "INSERT INTO revizcalc (reviz, s_orgc, s_calc, val) VALUES (@reviz, @orgc, @calc, @val) " +
+                    "ON CONFLICT (reviz, s_orgc, s_calc) DO UPDATE SET val = EXCLUDED.val",
+                    DataAccess.Param("reviz", Row["LINK"]), DataAccess.Param("orgc", row["S_ORGC"]),
+                    DataAccess.Param("calc", row["LINK"]),
+                    DataAccess.Param("val", row.IsNull("VAL") ? null : Convert.ToString(row["VAL"], CultureInfo.InvariantCulture)));
+            }
+            DSCalc.AcceptChanges();
+        }
+
+        private bool Exists(string table)
+        {
+            if (Row == null || Row.RowState == DataRowState.Added)
+            {
+                return false;
+            }
+            return DataAccess.ExecuteScalar(string.Format("SELECT 1 FROM {0} WHERE reviz = @reviz LIMIT 1", table),
+                DataAccess.Param("reviz", Row["LINK"])) != null;
+        }
+    }
+}
