@@ -5,7 +5,7 @@ namespace Allabex.Revizor.DomainControllers
     /// <summary>
     /// Редактирование планов ревизий; признак скрытия плана в списке ревизий
     /// </summary>
-    public static partial class PlanUpdController
+    public partial class PlanUpdController
     {
         /// <summary>
         /// Не показывать выбор плана в списке ревизий

@@ -1,0 +1,220 @@
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.Linq;
+using Allabex.Core.Data;
+using Allabex.Core.Tests;
+using Allabex.Revizor.DomainControllers;
+using Xunit;
+
+namespace Allabex.Revizor.Tests
+{
+    /// <summary>
+    /// Issue 13, jobs 1-3: the audit list, a new audit with its common tab, preparation,
+    /// performed work (recalculation, calculation check) and responses.
+    /// </summary>
+    public class AuditControllerTests : IDisposable
+    {
+        private readonly TestDatabase m_db = new TestDatabase();
+
+        public void Dispose()
+        {
+            m_db.Dispose();
+        }
+
+        /// <summary>
+        /// A new audit through the list's edit controller, as Edit.aspx and Common.aspx do it.
+        /// </summary>
+        private int NewAudit(RevizListController list, DateTime dt1, DateTime dt2, int plan, params int[] orgs)
+        {
+            var upd = list.UpdController;
+            Assert.True(upd.AddOrEdit(0, 0));
+            Assert.True(upd.Added);
+            upd.Row["NUMBER"] = "Р-" + plan;
+            upd.Row["DT1"] = dt1;
+            upd.Row["DT2"] = dt2;
+            upd.Row["DTMONEY1"] = new DateTime(dt1.Year - 1, 1, 1);
+            upd.Row["DTMONEY2"] = new DateTime(dt1.Year - 1, 12, 31);
+            upd.Row["S_PLAN"] = plan;
+            upd.DeleteAdd(new List<int>(), orgs.ToList(), "T_REVIZ_SORG", "S_ORGP");
+            Assert.True(upd.Apply(), upd.ErrorMessage);
+            var link = (int)upd.Row["LINK"];
+            upd.Cancel();
+            return link;
+        }
+
+        [Fact]
+        public void List_FiltersByPeriodAndPlan_AndDeletes()
+        {
+            var list = new RevizListController();
+            var a = NewAudit(list, new DateTime(2024, 3, 1), new DateTime(2024, 3, 20), 1, 10);
+            var b = NewAudit(list, new DateTime(2024, 6, 1), new DateTime(2024, 6, 30), 2, 11);
+            NewAudit(list, new DateTime(2023, 6, 1), new DateTime(2023, 6, 30), 1, 12);
+
+            list.PrepareArgs(new DateTime(2024, 1, 1), new DateTime(2024, 12, 31), new DateTime(2023, 1, 1), new DateTime(2023, 12, 31), null);
+            list.GetData(true);
+            Assert.Equal(new[] { a, b }, list.Data.Rows.Cast<DataRow>().Select(r => (int)r["LINK"]));
+
+            list.PrepareArgs(new DateTime(2024, 1, 1), new DateTime(2024, 12, 31), new DateTime(2023, 1, 1), new DateTime(2023, 12, 31), new List<int> { 2 });
+            list.GetData(true);
+            Assert.Equal(new[] { b }, list.Data.Rows.Cast<DataRow>().Select(r => (int)r["LINK"]));
+
+            list.Delete(b);
+            Assert.Equal(0, list.Data.Rows.Count);
+            Assert.Null(m_db.Scalar("SELECT 1 FROM reviz WHERE link = @l", DataAccess.Param("l", b)));
+        }
+
+        [Fact]
+        public void List_KeepsFilterInProfile()
+        {
+            var list = new RevizListController();
+            list.PrepareArgs(new DateTime(2022, 2, 1), new DateTime(2022, 5, 31), new DateTime(2021, 1, 1), new DateTime(2021, 12, 31), new List<int> { 3, 4 });
+            list.SaveProfile("admin");
+
+            var other = new RevizListController();
+            other.LoadProfile("admin");
+            Assert.Equal(new DateTime(2022, 2, 1), other.DBegin);
+            Assert.Equal(new DateTime(2021, 12, 31), other.DEndMoney);
+            Assert.Equal(new List<int> { 3, 4 }, other.RazdelPlan);
+        }
+
+        [Fact]
+        public void List_MarksAuditsWithOverdueTasks()
+        {
+            var list = new RevizListController();
+            var a = NewAudit(list, DateTime.Today.AddDays(-30), DateTime.Today, 1, 10);
+            list.PrepareArgs(DateTime.Today.AddYears(-1), DateTime.Today.AddYears(1), DateTime.Today.AddYears(-3), DateTime.Today.AddYears(1), null);
+            list.GetData(true);
+            Assert.False(list.Data.Columns.Contains(RevizListController.TaskOverdueColumnName));
+
+            m_db.Execute("INSERT INTO taskdoc (reviz, name, dt_plan) VALUES (@r, 'Акт', @d)",
+                DataAccess.Param("r", a), DataAccess.Param("d", DateTime.Today.AddDays(-1)));
+            list.GetData(true);
+            Assert.Equal(1L, list.Data.Rows[0][RevizListController.TaskOverdueColumnName]);
+        }
+
+        [Fact]
+        public void NewAudit_CommonTab_SavesOrganisationsAuditorsPeriodsAndCosts()
+        {
+            var list = new RevizListController();
+            var upd = list.UpdController;
+            upd.AddOrEdit(0, 0);
+            upd.Row["DT1"] = new DateTime(2024, 4, 1);
+            upd.Row["DT2"] = new DateTime(2024, 4, 30);
+            upd.DeleteAdd(null, new List<int> { 5, 6 }, "T_REVIZ_SORG", "S_ORGP");
+            upd.DeleteAdd(null, new List<int> { 21, 22 }, "T_REVIZ_SPERSON", "S_PERSON");
+            var part = upd.DSEdit.Tables["PERSON_PART"].NewRow();
+            part["REVIZ"] = upd.Row["LINK"];
+            part["S_PERSON"] = 21;
+            part["DT1"] = new DateTime(2024, 4, 1);
+            part["DT2"] = new DateTime(2024, 4, 10);
+            upd.DSEdit.Tables["PERSON_PART"].Rows.Add(part);
+            upd.DeleteAdd(null, new List<int> { 7 }, "REVIZCOST", "S_RNORM", 3);
+            upd.Row.GetChildRows("REVIZCOST")[0]["SUMMA"] = 1500m;
+            Assert.True(upd.Save(), upd.ErrorMessage);
+
+            var link = (int)m_db.Scalar("SELECT max(link) FROM reviz");
+            upd.AddOrEdit(link, 0);
+            Assert.Equal(new[] { 5, 6 }, upd.GetRevizOrgRows().Select(r => (int)r["S_ORGP"]).OrderBy(x => x));
+            Assert.Equal(6, upd.GetRevizOrgRows().Max(r => (int)r["S_ORGC"]));
+            Assert.Equal(2, upd.Row.GetChildRows("T_REVIZ_SPERSON").Length);
+            Assert.Equal(new DateTime(2024, 4, 10), upd.Row.GetChildRows("PERSON_PART")[0]["DT2"]);
+            var cost = upd.Row.GetChildRows("REVIZCOST")[0];
+            Assert.Equal(3, cost["S_WORK"]);
+            Assert.Equal(1500m, cost["SUMMA"]);
+
+            // An organisation taken off the list is deleted, the other one stays.
+            upd.DeleteAdd(new List<int> { 5, 6 }, new List<int> { 6 }, "T_REVIZ_SORG", "S_ORGP");
+            Assert.True(upd.Apply(), upd.ErrorMessage);
+            Assert.Equal(1L, m_db.Scalar("SELECT count(*) FROM t_reviz_sorg WHERE reviz = @r", DataAccess.Param("r", link)));
+        }
+
+        [Fact]
+        public void AuditWithoutOrganisation_IsRefused()
+        {
+            var upd = new RevizUpdController();
+            upd.AddOrEdit(0, 0);
+            upd.Row["DT1"] = new DateTime(2024, 4, 1);
+            Assert.False(upd.Save());
+            Assert.Equal("Не указана проверяемая организация.", upd.ErrorMessage);
+            Assert.Equal(0L, m_db.Scalar("SELECT count(*) FROM reviz"));
+
+            upd.DeleteAdd(null, new List<int> { 5 }, "T_REVIZ_SORG", "S_ORGP");
+            upd.Row["DT2"] = new DateTime(2024, 3, 1);
+            Assert.False(upd.Apply());
+            Assert.Equal("Дата начала ревизии позже даты окончания.", upd.ErrorMessage);
+        }
+
+        [Fact]
+        public void Copy_TakesOrganisationsAndAuditorsOfItsSource()
+        {
+            var list = new RevizListController();
+            var a = NewAudit(list, new DateTime(2024, 3, 1), new DateTime(2024, 3, 20), 1, 10, 11);
+            var upd = list.UpdController;
+            Assert.True(upd.AddOrEdit(0, 0, a));
+            Assert.True(upd.Added);
+            Assert.Equal(2, upd.GetRevizOrgRows().Length);
+            Assert.True(upd.Apply(), upd.ErrorMessage);
+            Assert.NotEqual(a, (int)upd.Row["LINK"]);
+            Assert.Equal(4L, m_db.Scalar("SELECT count(*) FROM t_reviz_sorg"));
+        }
+
+        [Fact]
+        public void Preparation_ProgrammeQuestionsPerAuditor_AndResponses()
+        {
+            var list = new RevizListController();
+            var a = NewAudit(list, new DateTime(2024, 3, 1), new DateTime(2024, 3, 20), 1, 10);
+            var upd = list.UpdController;
+            upd.AddOrEdit(a, 0);
+            upd.DeleteAdd(null, new List<int> { 31, 32 }, "T_REVIZ_SRPROG", "S_RPROG");
+            var question = upd.DSEdit.Tables["PROGPERSON"].NewRow();
+            question["REVIZ"] = a;
+            question["S_RPROG"] = 31;
+            question["S_PERSON"] = 21;
+            upd.DSEdit.Tables["PROGPERSON"].Rows.Add(question);
+            var response = upd.DSEdit.Tables["RESPONS"].NewRow();
+            response["REVIZ"] = a;
+            response["S_ORGP"] = 10;
+            response["CONTENT"] = "Нарушения устранены";
+            upd.DSEdit.Tables["RESPONS"].Rows.Add(response);
+            Assert.True(upd.Save(), upd.ErrorMessage);
+
+            upd.AddOrEdit(a, 0);
+            Assert.Equal(2, upd.Row.GetChildRows("T_REVIZ_SRPROG").Length);
+            Assert.Equal(21, upd.Row.GetChildRows("PROGPERSON")[0]["S_PERSON"]);
+            Assert.Equal("Нарушения устранены", upd.Row.GetChildRows("RESPONS")[0]["CONTENT"]);
+        }
+
+        [Fact]
+        public void PerformedWork_RecalculationAndCalculationCheck()
+        {
+            m_db.Execute("INSERT INTO revizcalc_def (code, name, type, formula, ord) VALUES " +
+                         "('A', 'Проверено', 2, NULL, 1), ('B', 'Нарушено', 2, NULL, 2), ('C', 'Без нарушений', 2, '[A] - [B]', 3)");
+            m_db.Execute("INSERT INTO revizcheck (name, expr) VALUES ('Нарушено не больше проверенного', '[B] <= [A]')");
+            var list = new RevizListController();
+            var a = NewAudit(list, new DateTime(2024, 3, 1), new DateTime(2024, 3, 20), 1, 10);
+            var upd = list.UpdController;
+            upd.AddOrEdit(a, 0);
+            Assert.Equal(1, upd.SCkLC.Table.Rows.Count);
+            upd.FillDSCalcWEB(10);
+            var rows = upd.DSCalc.Tables[0].Rows;
+            Assert.Equal(CalcType.Decimal, (CalcType)(byte)rows[0]["TYPE"]);
+            rows[0]["VAL"] = 100m;
+            rows[1]["VAL"] = 30m;
+            upd.RecalcDSCalc();
+            Assert.Equal(70m, Convert.ToDecimal(rows[2]["VAL"]));
+            Assert.Empty(upd.CheckDSCalc());
+
+            rows[1]["VAL"] = 130m;
+            Assert.Equal(new[] { "Нарушено не больше проверенного" }, upd.CheckDSCalc());
+            Assert.Contains("Нарушено не больше проверенного", upd.ErrorMessage);
+
+            rows[1]["VAL"] = 40m;
+            upd.RecalcDSCalc();
+            Assert.True(upd.Save(), upd.ErrorMessage);
+            upd.AddOrEdit(a, 0);
+            upd.FillDSCalcWEB(10);
+            Assert.Equal("60", upd.DSCalc.Tables[0].Rows[2]["VAL"]);
+        }
+    }
+}
