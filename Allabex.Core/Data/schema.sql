@@ -218,7 +218,6 @@ CREATE TABLE reviz (
     dt2 date,
     dtmoney1 date,
     dtmoney2 date,
-    s_org integer,                 -- organisation that performs the audit (the user's)
     s_plan integer,
     s_work integer,
     s_rtema integer,
@@ -232,8 +231,8 @@ CREATE TABLE reviz (
 CREATE TABLE t_reviz_sorg (
     link serial PRIMARY KEY,
     reviz integer NOT NULL REFERENCES reviz(link) ON DELETE CASCADE,
-    s_orgp integer NOT NULL,
-    s_orgc integer                 -- the organisation as an object of control (indicators, violations)
+    s_orgp integer,                -- organisation that performs the audit (combined audits: several)
+    s_orgc integer                 -- organisation audited
 );
 -- Auditors of an audit.
 CREATE TABLE t_reviz_sperson (
@@ -293,25 +292,21 @@ CREATE TABLE revizcheck (
     name text NOT NULL,
     expr text NOT NULL
 );
--- Responses of the audited organisations.
-CREATE TABLE respons (
-    link serial PRIMARY KEY,
-    reviz integer NOT NULL REFERENCES reviz(link) ON DELETE CASCADE,
-    s_orgp integer,
-    dt date,
-    number text,
-    content text
-);
 -- Violations found (sums, budget, type) and their removal.
 CREATE TABLE factnar (
     link serial PRIMARY KEY,
     reviz integer NOT NULL REFERENCES reviz(link) ON DELETE CASCADE,
-    s_orgp integer,
+    s_orgc integer,
+    s_rprog integer,
     s_nar integer,
     s_vbudj integer,
-    dt date,
+    dtnar date,
+    dtdetect date,
+    s_personp integer,
+    s_personc integer,
     summa numeric(18,2),
-    summa_nar numeric(18,2),
+    repayment boolean NOT NULL DEFAULT false,
+    ord integer,
     content text
 );
 CREATE TABLE factnarrem (
@@ -320,13 +315,6 @@ CREATE TABLE factnarrem (
     dt date,
     summa numeric(18,2),
     content text
-);
--- Violations removed by a document.
-CREATE TABLE narremove (
-    link serial PRIMARY KEY,
-    revizdoc integer NOT NULL,
-    factnar integer NOT NULL REFERENCES factnar(link) ON DELETE CASCADE,
-    summa numeric(18,2)
 );
 -- Financing of damages by period (month or quarter) and status (FinancStatus).
 CREATE TABLE financ (
@@ -365,15 +353,30 @@ CREATE TABLE revizdoc (
     file_name text,
     file_data bytea
 );
--- Persons of a document, its properties.
+-- Persons of a document, violations it removes, people responsible for violations (fines
+-- within the limits of the violation and the post), its properties (DOCUMENTS: the document).
 CREATE TABLE revizdocperson (
     link serial PRIMARY KEY,
-    revizdoc integer NOT NULL REFERENCES revizdoc(link) ON DELETE CASCADE,
+    documents integer NOT NULL REFERENCES revizdoc(link) ON DELETE CASCADE,
     s_person integer NOT NULL
+);
+CREATE TABLE narremove (
+    link serial PRIMARY KEY,
+    documents integer NOT NULL REFERENCES revizdoc(link) ON DELETE CASCADE,
+    factnar integer REFERENCES factnar(link) ON DELETE CASCADE,
+    summa numeric(18,2)
+);
+CREATE TABLE respons (
+    link serial PRIMARY KEY,
+    documents integer NOT NULL REFERENCES revizdoc(link) ON DELETE CASCADE,
+    s_person integer,
+    s_nar integer,
+    s_respons integer,
+    summa numeric(18,2)
 );
 CREATE TABLE docprop (
     link serial PRIMARY KEY,
-    revizdoc integer NOT NULL REFERENCES revizdoc(link) ON DELETE CASCADE,
+    documents integer NOT NULL REFERENCES revizdoc(link) ON DELETE CASCADE,
     s_prop integer,
     val text
 );

@@ -86,27 +86,8 @@ namespace Allabex.Revizor.DomainControllers
         }
 
         /// <summary>
-        /// Данные списка: прочитанные ранее или, если их нет, из базы данных
-        /// </summary>
-        public void Get()
-        {
-            if (Data == null)
-            {
-                GetData();
-            }
-        }
-
-        public void GetData(bool refresh)
-        {
-            if (refresh || Data == null)
-            {
-                GetData();
-            }
-        }
-
-        /// <summary>
         /// Ревизии, период которых пересекается с заданными периодами, из выбранных планов;
-        /// при заданной организации пользователя - только ее ревизии. Столбец TASK_OVERDUE -
+        /// при заданной организации пользователя - только ревизии с ее участием. Столбец TASK_OVERDUE -
         /// число задач с истекшим плановым сроком без факта.
         /// </summary>
         public override void GetData()
@@ -116,11 +97,11 @@ namespace Allabex.Revizor.DomainControllers
                 PrepareArgs(DBegin, DEnd, DBeginMoney, DEndMoney, RazdelPlan);
             }
             var table = RevizorStore.Query("REVIZ",
-                "SELECT r.*, (SELECT string_agg(o.s_orgp::text, ',') FROM t_reviz_sorg o WHERE o.reviz = r.link) AS orgs, " +
+                "SELECT r.*, (SELECT string_agg(o.s_orgc::text, ',') FROM t_reviz_sorg o WHERE o.reviz = r.link) AS orgs, " +
                 "(SELECT NULLIF(count(*), 0) FROM taskdoc t WHERE t.reviz = r.link AND t.dt_fact IS NULL AND t.dt_plan < current_date) AS task_overdue " +
                 "FROM reviz r WHERE (r.dt1 IS NULL OR r.dt1 <= @dt2) AND (r.dt2 IS NULL OR r.dt2 >= @dt1) " +
                 "AND (r.dtmoney1 IS NULL OR r.dtmoney1 <= @dtm2) AND (r.dtmoney2 IS NULL OR r.dtmoney2 >= @dtm1) " +
-                "AND (@plans::integer[] IS NULL OR r.s_plan = ANY(@plans)) AND (@orgp = 0 OR r.s_org = @orgp) ORDER BY r.dt1, r.link",
+                "AND (@plans::integer[] IS NULL OR r.s_plan = ANY(@plans)) AND (@orgp = 0 OR EXISTS (SELECT 1 FROM t_reviz_sorg p WHERE p.reviz = r.link AND p.s_orgp = @orgp)) ORDER BY r.dt1, r.link",
                 DataAccess.Param("dt1", WhereArgs["DT1"]), DataAccess.Param("dt2", WhereArgs["DT2"]),
                 DataAccess.Param("dtm1", WhereArgs["DTM1"]), DataAccess.Param("dtm2", WhereArgs["DTM2"]),
                 DataAccess.Param("plans", WhereArgs["PLAN"]), DataAccess.Param("orgp", WhereArgs["OrgP"]));

@@ -22,7 +22,7 @@ namespace Allabex.Revizor.DomainControllers
         private static readonly string[] s_children =
         {
             "T_REVIZ_SORG", "T_REVIZ_SPERSON", "PERSON_PART", "T_REVIZ_SRPROG", "PROGPERSON",
-            "REVIZCOST", "RESPONS", "FACTNAR", "CERTIF"
+            "REVIZCOST", "REVIZDOC", "FACTNAR", "CERTIF"
         };
 
         /// <summary>
@@ -84,6 +84,11 @@ namespace Allabex.Revizor.DomainControllers
         /// <summary>
         /// Открывает ревизию link (0 - новую) для редактирования
         /// </summary>
+        public bool AddOrEdit(int link)
+        {
+            return AddOrEdit(link, 0, 0);
+        }
+
         public bool AddOrEdit(int link, int parent)
         {
             return AddOrEdit(link, parent, 0);
@@ -125,7 +130,6 @@ namespace Allabex.Revizor.DomainControllers
                 }
                 var row = copy.Tables["REVIZ"].NewRow();
                 row["STATUS"] = (int)RevizStatus.Process;
-                row["S_ORG"] = Misc.User.Org;
                 row["REVIZ_OBJ_TYPE"] = 0;
                 if (same != 0 && main.Rows.Count > 0)
                 {
@@ -173,7 +177,7 @@ namespace Allabex.Revizor.DomainControllers
         }
 
         /// <summary>
-        /// Проверяемые организации ревизии
+        /// Организации ревизии: S_ORGC - проверяемая, S_ORGP - проводящая ревизию
         /// </summary>
         public DataRow[] GetRevizOrgRows()
         {
@@ -227,13 +231,23 @@ namespace Allabex.Revizor.DomainControllers
                 var row = table.NewRow();
                 row["REVIZ"] = Row["LINK"];
                 row[column] = link;
-                if (table.Columns.Contains("S_ORGC") && column == "S_ORGP")
-                {
-                    row["S_ORGC"] = link;
-                }
                 if (extra is int && table.Columns.Contains("S_WORK"))
                 {
                     row["S_WORK"] = extra;
+                }
+                var orgs = extra as List<int>;
+                if (orgs != null && orgs.Count > 0 && table.Columns.Contains("S_ORGC") && column != "S_ORGC")
+                {
+                    // One row for each audited organisation.
+                    for (int i = 1; i < orgs.Count; i++)
+                    {
+                        var copy = table.NewRow();
+                        copy.ItemArray = row.ItemArray;
+                        copy["LINK"] = DBNull.Value;
+                        copy["S_ORGC"] = orgs[i];
+                        table.Rows.Add(copy);
+                    }
+                    row["S_ORGC"] = orgs[0];
                 }
                 table.Rows.Add(row);
             }
@@ -245,7 +259,7 @@ namespace Allabex.Revizor.DomainControllers
         public bool Apply()
         {
             ErrorMessage = null;
-            if (GetRevizOrgRows().Length == 0)
+            if (!GetRevizOrgRows().Any(r => !r.IsNull("S_ORGC")))
             {
                 ErrorMessage = "Не указана проверяемая организация.";
                 return false;

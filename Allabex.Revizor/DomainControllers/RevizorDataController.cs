@@ -68,6 +68,93 @@ namespace Allabex.Revizor.DomainControllers
         }
 
         /// <summary>
+        /// Данные списка: прочитанные ранее или, если их нет, из базы данных
+        /// </summary>
+        public void Get()
+        {
+            if (Data == null)
+            {
+                GetData();
+            }
+        }
+
+        /// <summary>
+        /// Данные списка; refresh - прочитать заново
+        /// </summary>
+        public void GetData(bool refresh)
+        {
+            if (refresh || Data == null)
+            {
+                GetData();
+            }
+        }
+
+        /// <summary>
+        /// Открывает для редактирования запись link таблицы table (0 - новую, при same не 0 -
+        /// копию записи same) с подчиненными таблицами children (ключ fk); Row - новая или
+        /// найденная запись.
+        /// </summary>
+        protected bool OpenEdit(string table, int link, int same, string fk, params string[] children)
+        {
+            ErrorMessage = null;
+            int source = link != 0 ? link : same;
+            var data = new DataSet(table);
+            var main = RevizorStore.Select(table, "link = @link", DataAccess.Param("link", source));
+            data.Tables.Add(main);
+            foreach (var name in children)
+            {
+                var child = RevizorStore.Select(name, fk.ToLowerInvariant() + " = @link", DataAccess.Param("link", link));
+                data.Tables.Add(child);
+                var relation = data.Relations.Add(name, main.Columns["LINK"], child.Columns[fk]);
+                relation.ChildKeyConstraint.DeleteRule = Rule.Cascade;
+                relation.ChildKeyConstraint.UpdateRule = Rule.Cascade;
+            }
+            DataRow row;
+            if (link == 0)
+            {
+                row = main.NewRow();
+                if (main.Rows.Count > 0)
+                {
+                    foreach (DataColumn column in main.Columns)
+                    {
+                        if (column.ColumnName != "LINK")
+                        {
+                            row[column] = main.Rows[0][column];
+                        }
+                    }
+                    main.Rows.Clear();
+                    main.AcceptChanges();
+                }
+                main.Rows.Add(row);
+            }
+            else if (main.Rows.Count == 0)
+            {
+                ErrorMessage = "Запись не найдена.";
+                return false;
+            }
+            else
+            {
+                row = main.Rows[0];
+            }
+            DSEdit = data;
+            Row = row;
+            return true;
+        }
+
+        /// <summary>
+        /// Сохраняет редактируемый набор (главная таблица - первая)
+        /// </summary>
+        protected void StoreEdit()
+        {
+            var order = new List<string>();
+            foreach (DataTable table in DSEdit.Tables)
+            {
+                order.Add(table.TableName);
+            }
+            RevizorStore.Save(DSEdit, order.ToArray());
+        }
+
+        /// <summary>
         /// Доступ текущего пользователя к объекту; объекта нет - нет доступа
         /// </summary>
         public static ObjAccessMask GetAccess(string code)

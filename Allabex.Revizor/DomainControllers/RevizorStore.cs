@@ -62,13 +62,15 @@ namespace Allabex.Revizor.DomainControllers
                 switch (row.RowState)
                 {
                     case DataRowState.Added:
+                        // Empty values are left out so that the defaults of the table apply.
+                        var given = columns.Where(c => !row.IsNull(c)).ToList();
                         using (var command = new NpgsqlCommand(string.Format("INSERT INTO {0} ({1}) VALUES ({2}) RETURNING link",
                             dbName,
-                            string.Join(", ", columns.Select(c => c.ColumnName.ToLowerInvariant())),
-                            string.Join(", ", columns.Select((c, i) => "@p" + i))), connection, transaction))
+                            string.Join(", ", given.Select(c => c.ColumnName.ToLowerInvariant())),
+                            string.Join(", ", given.Select((c, i) => "@p" + i))), connection, transaction))
                         {
-                            AddValues(command, columns, row);
-                            if (columns.Count == 0)
+                            AddValues(command, given, row);
+                            if (given.Count == 0)
                             {
                                 command.CommandText = string.Format("INSERT INTO {0} DEFAULT VALUES RETURNING link", dbName);
                             }

@@ -36,7 +36,7 @@ namespace Allabex.Revizor.Tests
             upd.Row["DTMONEY1"] = new DateTime(dt1.Year - 1, 1, 1);
             upd.Row["DTMONEY2"] = new DateTime(dt1.Year - 1, 12, 31);
             upd.Row["S_PLAN"] = plan;
-            upd.DeleteAdd(new List<int>(), orgs.ToList(), "T_REVIZ_SORG", "S_ORGP");
+            upd.DeleteAdd(new List<int>(), orgs.ToList(), "T_REVIZ_SORG", "S_ORGC");
             Assert.True(upd.Apply(), upd.ErrorMessage);
             var link = (int)upd.Row["LINK"];
             upd.Cancel();
@@ -101,7 +101,8 @@ namespace Allabex.Revizor.Tests
             upd.AddOrEdit(0, 0);
             upd.Row["DT1"] = new DateTime(2024, 4, 1);
             upd.Row["DT2"] = new DateTime(2024, 4, 30);
-            upd.DeleteAdd(null, new List<int> { 5, 6 }, "T_REVIZ_SORG", "S_ORGP");
+            upd.DeleteAdd(null, new List<int> { 5, 6 }, "T_REVIZ_SORG", "S_ORGC");
+            upd.DeleteAdd(null, new List<int> { 1 }, "T_REVIZ_SORG", "S_ORGP");
             upd.DeleteAdd(null, new List<int> { 21, 22 }, "T_REVIZ_SPERSON", "S_PERSON");
             var part = upd.DSEdit.Tables["PERSON_PART"].NewRow();
             part["REVIZ"] = upd.Row["LINK"];
@@ -115,8 +116,8 @@ namespace Allabex.Revizor.Tests
 
             var link = (int)m_db.Scalar("SELECT max(link) FROM reviz");
             upd.AddOrEdit(link, 0);
-            Assert.Equal(new[] { 5, 6 }, upd.GetRevizOrgRows().Select(r => (int)r["S_ORGP"]).OrderBy(x => x));
-            Assert.Equal(6, upd.GetRevizOrgRows().Max(r => (int)r["S_ORGC"]));
+            Assert.Equal(new[] { 5, 6 }, upd.GetRevizOrgRows().Where(r => !r.IsNull("S_ORGC")).Select(r => (int)r["S_ORGC"]).OrderBy(x => x));
+            Assert.Equal(1, upd.GetRevizOrgRows().Single(r => !r.IsNull("S_ORGP"))["S_ORGP"]);
             Assert.Equal(2, upd.Row.GetChildRows("T_REVIZ_SPERSON").Length);
             Assert.Equal(new DateTime(2024, 4, 10), upd.Row.GetChildRows("PERSON_PART")[0]["DT2"]);
             var cost = upd.Row.GetChildRows("REVIZCOST")[0];
@@ -124,9 +125,9 @@ namespace Allabex.Revizor.Tests
             Assert.Equal(1500m, cost["SUMMA"]);
 
             // An organisation taken off the list is deleted, the other one stays.
-            upd.DeleteAdd(new List<int> { 5, 6 }, new List<int> { 6 }, "T_REVIZ_SORG", "S_ORGP");
+            upd.DeleteAdd(new List<int> { 5, 6 }, new List<int> { 6 }, "T_REVIZ_SORG", "S_ORGC");
             Assert.True(upd.Apply(), upd.ErrorMessage);
-            Assert.Equal(1L, m_db.Scalar("SELECT count(*) FROM t_reviz_sorg WHERE reviz = @r", DataAccess.Param("r", link)));
+            Assert.Equal(2L, m_db.Scalar("SELECT count(*) FROM t_reviz_sorg WHERE reviz = @r", DataAccess.Param("r", link)));
         }
 
         [Fact]
@@ -139,7 +140,10 @@ namespace Allabex.Revizor.Tests
             Assert.Equal("Не указана проверяемая организация.", upd.ErrorMessage);
             Assert.Equal(0L, m_db.Scalar("SELECT count(*) FROM reviz"));
 
-            upd.DeleteAdd(null, new List<int> { 5 }, "T_REVIZ_SORG", "S_ORGP");
+            // A performing organisation alone is not an audited one.
+            upd.DeleteAdd(null, new List<int> { 1 }, "T_REVIZ_SORG", "S_ORGP");
+            Assert.False(upd.Apply());
+            upd.DeleteAdd(null, new List<int> { 5 }, "T_REVIZ_SORG", "S_ORGC");
             upd.Row["DT2"] = new DateTime(2024, 3, 1);
             Assert.False(upd.Apply());
             Assert.Equal("Дата начала ревизии позже даты окончания.", upd.ErrorMessage);
@@ -172,17 +176,18 @@ namespace Allabex.Revizor.Tests
             question["S_RPROG"] = 31;
             question["S_PERSON"] = 21;
             upd.DSEdit.Tables["PROGPERSON"].Rows.Add(question);
-            var response = upd.DSEdit.Tables["RESPONS"].NewRow();
+            // A response is a letter-response document of the audit.
+            var response = upd.DSEdit.Tables["REVIZDOC"].NewRow();
             response["REVIZ"] = a;
-            response["S_ORGP"] = 10;
+            response["TYPE"] = (int)Misc.DocType.LetterResp;
             response["CONTENT"] = "Нарушения устранены";
-            upd.DSEdit.Tables["RESPONS"].Rows.Add(response);
+            upd.DSEdit.Tables["REVIZDOC"].Rows.Add(response);
             Assert.True(upd.Save(), upd.ErrorMessage);
 
             upd.AddOrEdit(a, 0);
             Assert.Equal(2, upd.Row.GetChildRows("T_REVIZ_SRPROG").Length);
             Assert.Equal(21, upd.Row.GetChildRows("PROGPERSON")[0]["S_PERSON"]);
-            Assert.Equal("Нарушения устранены", upd.Row.GetChildRows("RESPONS")[0]["CONTENT"]);
+            Assert.Equal("Нарушения устранены", upd.Row.GetChildRows("REVIZDOC")[0]["CONTENT"]);
         }
 
         [Fact]

@@ -1,0 +1,170 @@
+using System;
+using System.Collections.Generic;
+using System.Data;
+using Allabex.Core.Data;
+
+namespace Allabex.Revizor.DomainControllers
+{
+    /// <summary>
+    /// Список выявленных нарушений: фильтр по периоду ревизий, периоду проверяемых средств,
+    /// бюджетам и видам нарушений; сумма устраненного по каждому нарушению.
+    /// </summary>
+    [Serializable]
+    public partial class FactNarListController : RevizorDataController
+    {
+        private readonly FactNarUpdController m_updController = new FactNarUpdController();
+
+        public FactNarListController()
+        {
+            Code = "FACTNAR_LIST";
+            var year = DateTime.Today.Year;
+            DBegin = DBeginMoney = new DateTime(year, 1, 1);
+            DEnd = DEndMoney = new DateTime(year, 12, 31);
+        }
+
+        public FactNarUpdController UpdController
+        {
+            get { return m_updController; }
+        }
+
+        public DateTime DBegin { get; set; }
+        public DateTime DEnd { get; set; }
+        public DateTime DBeginMoney { get; set; }
+        public DateTime DEndMoney { get; set; }
+
+        /// <summary>
+        /// Бюджеты (null - все)
+        /// </summary>
+        public List<int> SVBudjs { get; set; }
+
+        /// <summary>
+        /// Виды нарушений (null - все)
+        /// </summary>
+        public List<int> SNars { get; set; }
+
+        public void PrepareArgs(DateTime dBegin, DateTime dEnd, DateTime dBeginMoney, DateTime dEndMoney, List<int> sVBudjs, List<int> sNars)
+        {
+            DBegin = dBegin;
+            DEnd = dEnd;
+            DBeginMoney = dBeginMoney;
+            DEndMoney = dEndMoney;
+            SVBudjs = sVBudjs;
+            SNars = sNars;
+        }
+
+        public void LoadProfile(string user)
+        {
+            var values = LoadFilter(user);
+            if (values == null)
+            {
+                return;
+            }
+            DBegin = ToDate(values, 0, DBegin);
+            DEnd = ToDate(values, 1, DEnd);
+            DBeginMoney = ToDate(values, 2, DBeginMoney);
+            DEndMoney = ToDate(values, 3, DEndMoney);
+            SVBudjs = ToLinks(values, 4);
+            SNars = ToLinks(values, 5);
+        }
+
+        public void SaveProfile(string user)
+        {
+            SaveFilter(user, FromDate(DBegin), FromDate(DEnd), FromDate(DBeginMoney), FromDate(DEndMoney), FromLinks(SVBudjs), FromLinks(SNars));
+        }
+
+        /// <summary>
+        /// Нарушения ревизий периода; SUMMA_REM - устранено (строки устранения и документы),
+        /// SUMMA_REST - остаток
+        /// </summary>
+        public override void GetData()
+        {
+            var table = RevizorStore.Query("FACTNAR",
+                "SELECT f.*, r.number AS reviz_number, r.dt1 AS reviz_dt1, r.dt2 AS reviz_dt2, " +
+                "COALESCE((SELECT sum(m.summa) FROM factnarrem m WHERE m.factnar = f.link), 0) + " +
+                "COALESCE((SELECT sum(n.summa) FROM narremove n WHERE n.factnar = f.link), 0) AS summa_rem " +
+                "FROM factnar f JOIN reviz r ON r.link = f.reviz " +
+                "WHERE (r.dt1 IS NULL OR r.dt1 <= @dt2) AND (r.dt2 IS NULL OR r.dt2 >= @dt1) " +
+                "AND (r.dtmoney1 IS NULL OR r.dtmoney1 <= @dtm2) AND (r.dtmoney2 IS NULL OR r.dtmoney2 >= @dtm1) " +
+                "AND (@budj::integer[] IS NULL OR f.s_vbudj = ANY(@budj)) AND (@nar::integer[] IS NULL OR f.s_nar = ANY(@nar)) " +
+                "ORDER BY r.dt1, f.ord, f.link",
+                DataAccess.Param("dt1", DBegin), DataAccess.Param("dt2", DEnd),
+                DataAccess.Param("dtm1", DBeginMoney), DataAccess.Param("dtm2", DEndMoney),
+                DataAccess.Param("budj", LinksArg(SVBudjs)), DataAccess.Param("nar", LinksArg(SNars)));
+            table.Columns.Add("SUMMA_REST", typeof(decimal), "ISNULL(SUMMA, 0) - SUMMA_REM");
+            new DataSet().Tables.Add(table);
+            Data = table;
+        }
+    }
+
+    /// <summary>
+    /// Редактирование нарушения (FACTNAR) с его устранением (FACTNARREM)
+    /// </summary>
+    [Serializable]
+    public partial class FactNarUpdController : RevizorDataController
+    {
+        public FactNarUpdController()
+        {
+            Code = "FACTNAR";
+        }
+
+        /// <summary>
+        /// Есть ошибки последнего действия
+        /// </summary>
+        public bool HasErrors
+        {
+            get { return !string.IsNullOrEmpty(ErrorMessage); }
+        }
+
+        /// <summary>
+        /// Открывает нарушение link для редактирования
+        /// </summary>
+        public bool AddOrEdit(int link)
+        {
+            return OpenEdit("FACTNAR", link, 0, "FACTNAR", "FACTNARREM");
+        }
+
+        /// <summary>
+        /// Сохраняет нарушение и его устранение
+        /// </summary>
+        public bool Apply()
+        {
+            ErrorMessage = null;
+            if (Row != null)
+            {
+                StoreEdit();
+            }
+            return true;
+        }
+
+        public bool Save()
+        {
+            if (!Apply())
+            {
+                return false;
+            }
+            Cancel();
+            return true;
+        }
+
+        public void Cancel()
+        {
+            DSEdit = null;
+            Row = null;
+        }
+
+        /// <summary>
+        /// Удаляет нарушение; false и ErrorMessage, если его устранение записано документом
+        /// </summary>
+        public bool Delete(int link)
+        {
+            ErrorMessage = null;
+            if (DataAccess.ExecuteScalar("SELECT 1 FROM narremove WHERE factnar = @link LIMIT 1", DataAccess.Param("link", link)) != null)
+            {
+                ErrorMessage = "Устранение нарушения записано в документе: нарушение не удалено.";
+                return false;
+            }
+            RevizorStore.Delete("FACTNAR", link);
+            return true;
+        }
+    }
+}
