@@ -321,6 +321,7 @@ CREATE TABLE financ (
     link serial PRIMARY KEY,
     reviz integer REFERENCES reviz(link) ON DELETE CASCADE,
     factnar integer REFERENCES factnar(link) ON DELETE CASCADE,
+    sorgc integer,
     s_vbudj integer,
     dt1 date NOT NULL,
     dt2 date NOT NULL,
@@ -332,10 +333,23 @@ CREATE TABLE info (
     link serial PRIMARY KEY,
     reviz integer REFERENCES reviz(link) ON DELETE CASCADE,
     s_info integer,
-    s_orgc integer,
+    s_nar integer,
+    s_orgc integer,                -- organisation the information is about
+    s_orgp integer,                -- organisation that gives it
+    s_orgr integer,                -- organisation it is sent to
+    s_person integer,
+    s_val integer,                 -- currency of SUMMAVAL
     dt date,
     summa numeric(18,2),
+    summaval numeric(18,2),
     content text
+);
+-- Property values of an information record.
+CREATE TABLE t_sinfo_sprop (
+    link serial PRIMARY KEY,
+    info integer NOT NULL REFERENCES info(link) ON DELETE CASCADE,
+    s_prop integer,
+    val text
 );
 -- Documents (of an audit, or examined in it when TESTED): type, number, dates, the term
 -- and the execution date (overdue: term passed and not executed), file.
@@ -350,8 +364,7 @@ CREATE TABLE revizdoc (
     dt_exec date,
     tested boolean NOT NULL DEFAULT false,
     content text,
-    file_name text,
-    file_data bytea
+    files integer                  -- the attached files (FilesUpdController)
 );
 -- Persons of a document, violations it removes, people responsible for violations (fines
 -- within the limits of the violation and the post), its properties (DOCUMENTS: the document).
@@ -413,12 +426,12 @@ CREATE TABLE taskdocsequence (
     prev integer NOT NULL REFERENCES taskdoc(link) ON DELETE CASCADE,
     next integer NOT NULL REFERENCES taskdoc(link) ON DELETE CASCADE
 );
--- Currency rates (KursListController): rate of a currency code from a date.
+-- Currency rates (KursListController): the rate of a currency from a date on.
 CREATE TABLE kurs (
     link serial PRIMARY KEY,
-    val_code text NOT NULL,
+    s_val integer NOT NULL,        -- the currency (dictionary SVAL)
     dt date NOT NULL,
-    kurs numeric(18,6) NOT NULL,
-    UNIQUE (val_code, dt)
+    kurs numeric(18,6) NOT NULL CHECK (kurs > 0),
+    UNIQUE (s_val, dt)
 );
 -- ===== end of audits, violations, financing, information, documents =====

@@ -25,6 +25,8 @@ namespace Allabex.Revizor.DomainControllers
             "REVIZCOST", "REVIZDOC", "FACTNAR", "CERTIF"
         };
 
+        private static readonly string[] s_certifChildren = { "T_CERTIF_SPERSON", "T_CERTIF_SORG" };
+
         /// <summary>
         /// Скрывать период проверяемых средств
         /// </summary>
@@ -114,6 +116,15 @@ namespace Allabex.Revizor.DomainControllers
                 DataAccess.Param("link", source));
             data.Tables.Add(rem);
             data.Relations.Add("FACTNARREM", data.Tables["FACTNAR"].Columns["LINK"], rem.Columns["FACTNAR"]);
+            foreach (var name in s_certifChildren)
+            {
+                // Persons and organisations of the certificate rows.
+                var child = RevizorStore.Query(name, string.Format(
+                    "SELECT t.* FROM {0} t JOIN certif c ON c.link = t.certif WHERE c.reviz = @link ORDER BY t.link", name.ToLowerInvariant()),
+                    DataAccess.Param("link", source));
+                data.Tables.Add(child);
+                data.Relations.Add(name, data.Tables["CERTIF"].Columns["LINK"], child.Columns["CERTIF"]);
+            }
             foreach (DataRelation relation in data.Relations)
             {
                 relation.ChildKeyConstraint.DeleteRule = Rule.Cascade;
@@ -173,7 +184,49 @@ namespace Allabex.Revizor.DomainControllers
             Row = data.Tables["REVIZ"].Rows[0];
             SCkLC = new RevizorDataController { Data = RevizorStore.Select("REVIZCHECK", null) };
             DSCalc = null;
+            FLC = new FinancListController();
+            ILC = new InfoListController();
+            DLC = new DocumentsListController();
+            RefreshFinancListController();
+            RefreshInfoListController();
+            DLC.Reviz = link != 0 ? link : -1;
+            DLC.PrepareArgs(Misc.Constants.DateMin, Misc.Constants.DateMax, Misc.Constants.DateMin, Misc.Constants.DateMax, null, null, false);
+            DLC.GetData();
             return true;
+        }
+
+        /// <summary>
+        /// Финансирование ущерба ревизии
+        /// </summary>
+        public FinancListController FLC { get; private set; }
+
+        /// <summary>
+        /// Информация ревизии
+        /// </summary>
+        public InfoListController ILC { get; private set; }
+
+        /// <summary>
+        /// Документы ревизии
+        /// </summary>
+        public DocumentsListController DLC { get; private set; }
+
+        /// <summary>
+        /// Перечитывает финансирование ревизии
+        /// </summary>
+        public void RefreshFinancListController()
+        {
+            var link = Row == null || Row.RowState == DataRowState.Added ? 0 : Convert.ToInt32(Row["LINK"]);
+            FLC.PrepareArgs(new List<int> { link }, Misc.Constants.DateMin, Misc.Constants.DateMax, false, Misc.FinancStatus.All);
+            FLC.GetData();
+        }
+
+        /// <summary>
+        /// Перечитывает информацию ревизии
+        /// </summary>
+        public void RefreshInfoListController()
+        {
+            ILC.Reviz = Row == null || Row.RowState == DataRowState.Added ? -1 : Convert.ToInt32(Row["LINK"]);
+            ILC.GetData();
         }
 
         /// <summary>
@@ -272,6 +325,7 @@ namespace Allabex.Revizor.DomainControllers
             var order = new List<string> { "REVIZ" };
             order.AddRange(s_children);
             order.Add("FACTNARREM");
+            order.AddRange(s_certifChildren);
             RevizorStore.Save(DSEdit, order.ToArray());
             SaveDSCalc();
             return true;

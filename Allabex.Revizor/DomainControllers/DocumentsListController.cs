@@ -1,0 +1,210 @@
+using System;
+using System.Collections.Generic;
+using System.Data;
+using Allabex.Core.Data;
+using Allabex.Core.DomainObjects.Nodes;
+using Allabex.Revizor.Misc;
+
+namespace Allabex.Revizor.DomainControllers
+{
+    /// <summary>
+    /// Список документов: период документов, период проверяемых средств ревизий, виды
+    /// документов, задачи, ревизия (Reviz, 0 - все) и только просроченные (срок исполнения
+    /// прошел, дата исполнения не указана).
+    /// </summary>
+    [Serializable]
+    public partial class DocumentsListController : RevizorDataController
+    {
+        private readonly DocumentsUpdController m_updController = new DocumentsUpdController();
+
+        public DocumentsListController()
+        {
+            Code = "DOCUMENTS_LIST";
+            var year = DateTime.Today.Year;
+            DRBegin = DBeginMoney = new DateTime(year, 1, 1);
+            DREnd = DEndMoney = new DateTime(year, 12, 31);
+        }
+
+        public DocumentsUpdController UpdController
+        {
+            get { return m_updController; }
+        }
+
+        public DateTime DRBegin { get; set; }
+        public DateTime DREnd { get; set; }
+        public DateTime DBeginMoney { get; set; }
+        public DateTime DEndMoney { get; set; }
+        public List<int> DocVid { get; set; }
+        public List<int> STask { get; set; }
+        public bool Overdue { get; set; }
+        public int Reviz { get; set; }
+
+        public void PrepareArgs(DateTime drBegin, DateTime drEnd, DateTime dBeginMoney, DateTime dEndMoney, List<int> docVid, List<int> sTask, bool overdue)
+        {
+            DRBegin = drBegin;
+            DREnd = drEnd;
+            DBeginMoney = dBeginMoney;
+            DEndMoney = dEndMoney;
+            DocVid = docVid;
+            STask = sTask;
+            Overdue = overdue;
+        }
+
+        public void LoadProfile(string user)
+        {
+            var values = LoadFilter(user);
+            if (values == null)
+            {
+                return;
+            }
+            DRBegin = ToDate(values, 0, DRBegin);
+            DREnd = ToDate(values, 1, DREnd);
+            DBeginMoney = ToDate(values, 2, DBeginMoney);
+            DEndMoney = ToDate(values, 3, DEndMoney);
+            DocVid = ToLinks(values, 4);
+            STask = ToLinks(values, 5);
+            Overdue = values.Length > 6 && values[6] == "1";
+        }
+
+        public void SaveProfile(string user)
+        {
+            SaveFilter(user, FromDate(DRBegin), FromDate(DREnd), FromDate(DBeginMoney), FromDate(DEndMoney),
+                FromLinks(DocVid), FromLinks(STask), Overdue ? "1" : "0");
+        }
+
+        /// <summary>
+        /// Документы по фильтру; OVERDUE - срок исполнения прошел, а дата исполнения не указана
+        /// </summary>
+        public override void GetData()
+        {
+            var table = RevizorStore.Query("REVIZDOC",
+                "SELECT d.link, d.reviz, d.s_docvid, d.type, d.number, d.dt, d.dt_term, d.dt_exec, d.tested, d.content, d.files, " +
+                "r.number AS reviz_number, (d.dt_term < current_date AND d.dt_exec IS NULL) AS overdue " +
+                "FROM revizdoc d LEFT JOIN reviz r ON r.link = d.reviz " +
+                "WHERE (d.dt IS NULL OR d.dt BETWEEN @dr1 AND @dr2) " +
+                "AND (r.link IS NULL OR ((r.dtmoney1 IS NULL OR r.dtmoney1 <= @dm2) AND (r.dtmoney2 IS NULL OR r.dtmoney2 >= @dm1))) " +
+                "AND (@reviz = 0 OR d.reviz = @reviz) AND (@docvid::integer[] IS NULL OR d.s_docvid = ANY(@docvid)) " +
+                "AND (@stask::integer[] IS NULL OR EXISTS (SELECT 1 FROM taskdoc t WHERE t.reviz = d.reviz AND t.s_docvid = d.s_docvid AND t.s_task = ANY(@stask))) " +
+                "AND (NOT @overdue OR (d.dt_term < current_date AND d.dt_exec IS NULL)) ORDER BY d.dt, d.link",
+                DataAccess.Param("dr1", DRBegin), DataAccess.Param("dr2", DREnd),
+                DataAccess.Param("dm1", DBeginMoney), DataAccess.Param("dm2", DEndMoney),
+                DataAccess.Param("reviz", Reviz), DataAccess.Param("docvid", LinksArg(DocVid)),
+                DataAccess.Param("stask", LinksArg(STask)), DataAccess.Param("overdue", Overdue));
+            new DataSet().Tables.Add(table);
+            Data = table;
+        }
+    }
+
+    /// <summary>
+    /// Редактирование документа: вид, номер, даты, лица (REVIZDOCPERSON), устраненные нарушения
+    /// (NARREMOVE), ответственные (RESPONS), свойства (DOCPROP)
+    /// </summary>
+    [Serializable]
+    public partial class DocumentsUpdController : RevizorDataController
+    {
+        public DocumentsUpdController()
+        {
+            Code = "DOCUMENTS";
+        }
+
+        /// <summary>
+        /// Ключ последнего открытого или сохраненного документа
+        /// </summary>
+        public int SavedLink { get; set; }
+
+        /// <summary>
+        /// Последний сохраненный документ
+        /// </summary>
+        public DataRow SavedRow { get; private set; }
+
+        /// <summary>
+        /// Тип (входящий, исходящий, ...) редактируемого документа
+        /// </summary>
+        public DocType Type
+        {
+            get { return Row == null || Row.IsNull("TYPE") ? DocType.Undefined : (DocType)Convert.ToInt32(Row["TYPE"]); }
+        }
+
+        /// <summary>
+        /// Вид редактируемого документа (0 - не задан)
+        /// </summary>
+        public int DocVid
+        {
+            get { return Row == null || Row.IsNull("S_DOCVID") ? 0 : Convert.ToInt32(Row["S_DOCVID"]); }
+        }
+
+        public bool AddOrEdit(int link)
+        {
+            return AddOrEdit(link, 0);
+        }
+
+        /// <summary>
+        /// Открывает документ link (0 - новый; reviz - ревизия нового документа)
+        /// </summary>
+        public bool AddOrEdit(int link, int reviz)
+        {
+            if (!OpenEdit("REVIZDOC", link, 0, "DOCUMENTS", "REVIZDOCPERSON", "NARREMOVE", "RESPONS", "DOCPROP"))
+            {
+                return false;
+            }
+            if (link == 0)
+            {
+                if (reviz != 0)
+                {
+                    Row["REVIZ"] = reviz;
+                }
+                Row["TYPE"] = (int)DocType.Internal;
+                Row["DT"] = DateTime.Today;
+            }
+            SavedLink = link;
+            return true;
+        }
+
+        /// <summary>
+        /// Документ только для чтения: у пользователя нет права изменять документы
+        /// </summary>
+        public bool IsReadOnly()
+        {
+            return (GetAccess(Code, true) & (ObjAccessMask.Update | ObjAccessMask.MayUpdate)) == 0;
+        }
+
+        public bool Apply()
+        {
+            ErrorMessage = null;
+            if (Row == null)
+            {
+                return true;
+            }
+            StoreEdit();
+            SavedLink = Convert.ToInt32(Row["LINK"]);
+            SavedRow = Row;
+            return true;
+        }
+
+        public bool Save()
+        {
+            if (!Apply())
+            {
+                return false;
+            }
+            Cancel();
+            return true;
+        }
+
+        public void Cancel()
+        {
+            DSEdit = null;
+            Row = null;
+        }
+
+        /// <summary>
+        /// Удаляет документ
+        /// </summary>
+        public bool Delete(int link)
+        {
+            ErrorMessage = null;
+            RevizorStore.Delete("REVIZDOC", link);
+            return true;
+        }
+    }
+}

@@ -1,0 +1,88 @@
+using System;
+using System.Data;
+using Allabex.Core.Data;
+
+namespace Allabex.Revizor.DomainControllers
+{
+    /// <summary>
+    /// Курсы валют: курс валюты действует с его даты до даты следующего курса
+    /// </summary>
+    [Serializable]
+    public partial class KursListController : RevizorDataController
+    {
+        public KursListController()
+        {
+            Code = "KURS_LIST";
+            DCheck = DateTime.Today;
+        }
+
+        /// <summary>
+        /// Дата, на которую показываются курсы
+        /// </summary>
+        public DateTime DCheck { get; set; }
+
+        public void PrepareArgs(DateTime dCheck)
+        {
+            DCheck = dCheck;
+        }
+
+        public void LoadProfile(string user)
+        {
+            DCheck = ToDate(LoadFilter(user), 0, DCheck);
+        }
+
+        public void SaveProfile(string user)
+        {
+            SaveFilter(user, FromDate(DCheck));
+        }
+
+        /// <summary>
+        /// Действующие на дату DCheck курсы всех валют
+        /// </summary>
+        public override void GetData()
+        {
+            var table = RevizorStore.Query("KURS",
+                "SELECT DISTINCT ON (s_val) * FROM kurs WHERE dt <= @dt ORDER BY s_val, dt DESC",
+                DataAccess.Param("dt", DCheck));
+            new DataSet().Tables.Add(table);
+            Data = table;
+        }
+
+        /// <summary>
+        /// Есть ли курс валюты на дату
+        /// </summary>
+        public static bool KursExist(int val, DateTime date)
+        {
+            return Kurs(val, date) != null;
+        }
+
+        /// <summary>
+        /// Курс валюты на дату
+        /// </summary>
+        public static decimal GetValKurs(int val, DateTime date)
+        {
+            var kurs = Kurs(val, date);
+            if (kurs == null)
+            {
+                throw new ArgumentException(string.Format("Нет курса валюты на {0:d}.", date));
+            }
+            return kurs.Value;
+        }
+
+        /// <summary>
+        /// Пересчет суммы по курсу на дату: toVal - из рублей в валюту, иначе из валюты в рубли
+        /// </summary>
+        public static decimal CalcSummaEx(int val, DateTime date, decimal summa, bool toVal)
+        {
+            var kurs = GetValKurs(val, date);
+            return Math.Round(toVal ? summa / kurs : summa * kurs, 2);
+        }
+
+        private static decimal? Kurs(int val, DateTime date)
+        {
+            var value = DataAccess.ExecuteScalar("SELECT kurs FROM kurs WHERE s_val = @val AND dt <= @dt ORDER BY dt DESC LIMIT 1",
+                DataAccess.Param("val", val), DataAccess.Param("dt", date.Date));
+            return value == null ? (decimal?)null : Convert.ToDecimal(value);
+        }
+    }
+}
