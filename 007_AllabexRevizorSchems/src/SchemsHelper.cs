@@ -2,7 +2,7 @@ using System;
 using System.Data;
 using System.IO;
 using System.Reflection;
-using Allabex.Core.Resources;
+using Allabex.Core.ResourcesHelper;
 
 namespace Allabex.Revizor.Schems
 {

@@ -206,3 +206,572 @@ CREATE TABLE plan_reviz (
     UNIQUE (plan, org)
 );
 -- ===== end of plans and the auto-plan =====
+
+-- ===== Dictionaries and generic lists (Allabex.Revizor.DomainControllers: ListController, UpdController, S*List/UpdController) =====
+-- One table per DICTIONARY_S* schema (007_AllabexRevizorSchems/Schems/*.xml): the DataSet table S_X is the table s_x here,
+-- its columns the same names in lower case; LINK is the key, S_* columns refer to other dictionaries. Sub-tables (history,
+-- links to other dictionaries) refer to their owner and go with it. A little seed data follows each table.
+
+-- DICTIONARY_SREGION: Регионы
+CREATE TABLE s_region (
+    link serial PRIMARY KEY,
+    code text,
+    name text,
+    okato text,
+    link_self integer REFERENCES s_region(link)
+);
+INSERT INTO s_region (code, name, okato, link_self) VALUES
+    ('01', 'Центральный регион', '45000000000', NULL),
+    ('02', 'Северный регион', '11000000000', NULL),
+    ('0101', 'Центральный район', '45286000000', 1);
+
+-- DICTIONARY_STYPEORG: Типы организаций
+CREATE TABLE s_typeorg (
+    link serial PRIMARY KEY,
+    code text,
+    name text
+);
+INSERT INTO s_typeorg (code, name) VALUES
+    ('1', 'Ревизующая организация'),
+    ('2', 'Министерство финансов'),
+    ('3', 'Финансовый орган'),
+    ('4', 'Контролируемая организация');
+
+-- DICTIONARY_SWORK: Виды работ
+CREATE TABLE s_work (
+    link serial PRIMARY KEY,
+    code text,
+    name text
+);
+INSERT INTO s_work (code, name) VALUES
+    ('01', 'Ревизия'),
+    ('02', 'Проверка');
+
+-- DICTIONARY_SVBUDJ: Виды бюджета
+CREATE TABLE s_vbudj (
+    link serial PRIMARY KEY,
+    code text,
+    name text
+);
+INSERT INTO s_vbudj (code, name) VALUES
+    ('1', 'Федеральный бюджет'),
+    ('2', 'Бюджет субъекта');
+
+-- DICTIONARY_SRNORM: Нормативы
+CREATE TABLE s_rnorm (
+    link serial PRIMARY KEY,
+    code text,
+    name text
+);
+INSERT INTO s_rnorm (code, name) VALUES
+    ('1', 'Норматив времени на ревизию');
+
+-- DICTIONARY_SRPROG: Программы ревизий
+CREATE TABLE s_rprog (
+    link serial PRIMARY KEY,
+    code text,
+    name text,
+    content text
+);
+INSERT INTO s_rprog (code, name, content) VALUES
+    ('1', 'Программа комплексной ревизии', 'Проверка финансово-хозяйственной деятельности');
+
+-- DICTIONARY_SRTEMA: Темы ревизий
+CREATE TABLE s_rtema (
+    link serial PRIMARY KEY,
+    code text,
+    name text
+);
+INSERT INTO s_rtema (code, name) VALUES
+    ('1', 'Использование бюджетных средств');
+
+-- DICTIONARY_SROSNOV: Основания ревизий
+CREATE TABLE s_rosnov (
+    link serial PRIMARY KEY,
+    code text,
+    name text,
+    plan boolean
+);
+INSERT INTO s_rosnov (code, name, plan) VALUES
+    ('1', 'План ревизий', true),
+    ('2', 'Поручение', false);
+
+-- DICTIONARY_SPLAN: Планы
+CREATE TABLE s_plan (
+    link serial PRIMARY KEY,
+    code text,
+    name text
+);
+INSERT INTO s_plan (code, name) VALUES
+    ('2026', 'План на 2026 год');
+
+-- DICTIONARY_SST: Статьи
+CREATE TABLE s_st (
+    link serial PRIMARY KEY,
+    code text,
+    name text
+);
+INSERT INTO s_st (code, name) VALUES
+    ('1', 'Статьи 1');
+
+-- DICTIONARY_SRASH: Виды расходов
+CREATE TABLE s_rash (
+    link serial PRIMARY KEY,
+    code text,
+    name text
+);
+INSERT INTO s_rash (code, name) VALUES
+    ('1', 'Виды 1');
+
+-- DICTIONARY_SPODRAZDEL: Подразделы
+CREATE TABLE s_podrazdel (
+    link serial PRIMARY KEY,
+    code text,
+    name text
+);
+INSERT INTO s_podrazdel (code, name) VALUES
+    ('1', 'Подразделы 1');
+
+-- DICTIONARY_SNACPROJ: Национальные проекты
+CREATE TABLE s_nacproj (
+    link serial PRIMARY KEY,
+    code text,
+    name text
+);
+INSERT INTO s_nacproj (code, name) VALUES
+    ('1', 'Национальные 1');
+
+-- DICTIONARY_SMINVO: Виды ведомств
+CREATE TABLE s_minvo (
+    link serial PRIMARY KEY,
+    code text,
+    name text
+);
+INSERT INTO s_minvo (code, name) VALUES
+    ('1', 'Виды 1');
+
+-- DICTIONARY_SCST: Целевые статьи
+CREATE TABLE s_cst (
+    link serial PRIMARY KEY,
+    code text,
+    name text
+);
+INSERT INTO s_cst (code, name) VALUES
+    ('1', 'Целевые 1');
+
+-- DICTIONARY_SADDBK: Дополнительные коды БК
+CREATE TABLE s_addbk (
+    link serial PRIMARY KEY,
+    code text,
+    name text
+);
+INSERT INTO s_addbk (code, name) VALUES
+    ('1', 'Дополнительные 1');
+
+-- DICTIONARY_SRDOC: Виды документов ревизии
+CREATE TABLE s_rdoc (
+    link serial PRIMARY KEY,
+    code text,
+    name text
+);
+INSERT INTO s_rdoc (code, name) VALUES
+    ('1', 'Виды 1');
+
+-- DICTIONARY_SRANG: Классные чины
+CREATE TABLE s_rang (
+    link serial PRIMARY KEY,
+    code text,
+    name text
+);
+INSERT INTO s_rang (code, name) VALUES
+    ('1', 'Советник 1 класса');
+
+-- DICTIONARY_SCITY: Города
+CREATE TABLE s_city (
+    link serial PRIMARY KEY,
+    code text,
+    name text
+);
+INSERT INTO s_city (code, name) VALUES
+    ('1', 'Города 1');
+
+-- DICTIONARY_SDOLG: Должности
+CREATE TABLE s_dolg (
+    link serial PRIMARY KEY,
+    code text,
+    name text
+);
+INSERT INTO s_dolg (code, name) VALUES
+    ('1', 'Руководитель'),
+    ('2', 'Главный бухгалтер'),
+    ('3', 'Ревизор');
+
+-- DICTIONARY_SOKSM: Страны
+CREATE TABLE s_oksm (
+    link serial PRIMARY KEY,
+    code text,
+    name text
+);
+INSERT INTO s_oksm (code, name) VALUES
+    ('643', 'Россия');
+
+-- DICTIONARY_SVAL: Валюты
+CREATE TABLE s_val (
+    link serial PRIMARY KEY,
+    code text,
+    name text
+);
+INSERT INTO s_val (code, name) VALUES
+    ('643', 'Российский рубль'),
+    ('840', 'Доллар США');
+
+-- DICTIONARY_SDICT: Справочники
+CREATE TABLE s_dict (
+    link serial PRIMARY KEY,
+    code text,
+    name text,
+    dictcode text
+);
+INSERT INTO s_dict (code, name, dictcode) VALUES
+    ('1', 'Организации', 'DICTIONARY_SORG'),
+    ('2', 'Сотрудники', 'DICTIONARY_SPERSON'),
+    ('3', 'Должности', 'DICTIONARY_SDOLG'),
+    ('4', 'Виды работ', 'DICTIONARY_SWORK');
+
+-- DICTIONARY_SOTDEL: Отделы
+CREATE TABLE s_otdel (
+    link serial PRIMARY KEY,
+    code text,
+    name text
+);
+INSERT INTO s_otdel (code, name) VALUES
+    ('1', 'Отдел контроля'),
+    ('2', 'Бухгалтерия');
+
+-- DICTIONARY_SKLADR: Классификатор адресов (КЛАДР)
+CREATE TABLE s_kladr (
+    link serial PRIMARY KEY,
+    code text,
+    name text,
+    socr text,
+    level smallint,
+    link_self integer REFERENCES s_kladr(link),
+    p_index text,
+    gninmb text,
+    uno text,
+    okato text,
+    user_added boolean
+);
+INSERT INTO s_kladr (code, name, socr, level, link_self, p_index, gninmb, uno, okato, user_added) VALUES
+    ('7700000000000', 'Москва', 'г', 1, NULL, '101000', '7700', NULL, '45000000000', false),
+    ('7700000000000 0001', 'Тверская', 'ул', 5, 1, '125009', '7710', NULL, '45286585000', false);
+
+-- DICTIONARY_SRESPONS: Меры ответственности
+CREATE TABLE s_respons (
+    link serial PRIMARY KEY,
+    code text,
+    name text
+);
+INSERT INTO s_respons (code, name) VALUES
+    ('1', 'Штраф');
+
+-- DICTIONARY_SNPA: Нормативные акты
+CREATE TABLE s_npa (
+    link serial PRIMARY KEY,
+    code text,
+    name text
+);
+INSERT INTO s_npa (code, name) VALUES
+    ('1', 'Бюджетный кодекс');
+
+-- DICTIONARY_SADR: Адреса
+CREATE TABLE s_adr (
+    link serial PRIMARY KEY,
+    code text,
+    name text,
+    s_oksm integer REFERENCES s_oksm(link),
+    s_region integer REFERENCES s_kladr(link),
+    s_rayon integer REFERENCES s_kladr(link),
+    s_city integer REFERENCES s_kladr(link),
+    s_npunkt integer REFERENCES s_kladr(link),
+    s_street integer REFERENCES s_kladr(link),
+    house text,
+    corp text,
+    flat text
+);
+INSERT INTO s_adr (code, name, s_oksm, s_region, s_rayon, s_city, s_npunkt, s_street, house, corp, flat) VALUES
+    ('125009', 'Москва, ул. Тверская, д. 1', 1, 1, NULL, NULL, NULL, 2, '1', NULL, NULL);
+
+-- DICTIONARY_SORG: Организации
+CREATE TABLE s_org (
+    link serial PRIMARY KEY,
+    code text,
+    name text,
+    sname text,
+    abbr text,
+    inn text,
+    kpp text,
+    okpo text,
+    ogrn text,
+    phone text,
+    fax text,
+    email text,
+    cntperson text,
+    s_adru integer REFERENCES s_adr(link),
+    s_adrf integer REFERENCES s_adr(link),
+    s_region integer REFERENCES s_region(link),
+    s_finorg integer REFERENCES s_org(link),
+    s_orgpred integer REFERENCES s_org(link),
+    periodicity integer,
+    last_reviz date
+);
+CREATE TABLE org_hist (
+    link serial PRIMARY KEY,
+    s_org integer NOT NULL REFERENCES s_org(link) ON DELETE CASCADE,
+    dh1 date NOT NULL,
+    dh2 date,
+    name text,
+    sname text,
+    s_region integer REFERENCES s_region(link)
+);
+CREATE TABLE t_sotdel_sorg (
+    link serial PRIMARY KEY,
+    s_org integer NOT NULL REFERENCES s_org(link) ON DELETE CASCADE,
+    s_otdel integer REFERENCES s_otdel(link) NOT NULL
+);
+CREATE TABLE t_stypeorg_sorg (
+    link serial PRIMARY KEY,
+    s_org integer NOT NULL REFERENCES s_org(link) ON DELETE CASCADE,
+    s_typeorg integer REFERENCES s_typeorg(link) NOT NULL
+);
+CREATE TABLE t_sorg_sdolg (
+    link serial PRIMARY KEY,
+    s_org integer NOT NULL REFERENCES s_org(link) ON DELETE CASCADE,
+    s_dolg integer REFERENCES s_dolg(link) NOT NULL
+);
+INSERT INTO s_org (code, name, sname, abbr, inn, kpp, okpo, ogrn, phone, fax, email, cntperson, s_adru, s_adrf, s_region, s_finorg, s_orgpred, periodicity, last_reviz) VALUES
+    ('001', 'Контрольно-ревизионное управление', 'КРУ', NULL, '7701000001', NULL, NULL, NULL, NULL, NULL, NULL, NULL, 1, NULL, 1, NULL, NULL, 1, NULL),
+    ('002', 'Министерство финансов', 'Минфин', NULL, '7701000002', NULL, NULL, NULL, NULL, NULL, NULL, NULL, NULL, NULL, 1, NULL, NULL, 1, NULL),
+    ('003', 'Школа N 1', 'Школа 1', NULL, '7701000003', NULL, NULL, NULL, NULL, NULL, NULL, NULL, NULL, NULL, 3, 2, NULL, 2, '2024-03-01'),
+    ('004', 'Больница N 2', 'Больница 2', NULL, '7701000004', NULL, NULL, NULL, NULL, NULL, NULL, NULL, NULL, NULL, 1, 2, NULL, 3, NULL);
+INSERT INTO t_stypeorg_sorg (s_org, s_typeorg) VALUES (1, 1), (2, 2), (3, 4), (4, 4);
+INSERT INTO t_sotdel_sorg (s_org, s_otdel) VALUES (1, 1), (1, 2);
+INSERT INTO org_hist (s_org, dh1, dh2, name, sname, s_region) VALUES (3, '2010-01-01', '2019-12-31', 'Средняя школа N 1', 'СШ 1', 3);
+
+-- DICTIONARY_SPERSON: Сотрудники
+CREATE TABLE s_person (
+    link serial PRIMARY KEY,
+    code text,
+    name text,
+    lastname text,
+    firstname text,
+    patronymic text,
+    sex smallint,
+    birthday date,
+    inn text,
+    insurnumber text,
+    passport text,
+    phone text,
+    s_adr integer REFERENCES s_adr(link),
+    userid text,
+    s_org integer REFERENCES s_org(link),
+    s_otdel integer REFERENCES s_otdel(link),
+    s_dolg integer REFERENCES s_dolg(link),
+    s_rang integer REFERENCES s_rang(link)
+);
+CREATE TABLE person_hist (
+    link serial PRIMARY KEY,
+    s_person integer NOT NULL REFERENCES s_person(link) ON DELETE CASCADE,
+    dh1 date NOT NULL,
+    dh2 date,
+    s_org integer REFERENCES s_org(link) NOT NULL,
+    s_otdel integer REFERENCES s_otdel(link),
+    s_dolg integer REFERENCES s_dolg(link),
+    s_rang integer REFERENCES s_rang(link)
+);
+CREATE TABLE person_out (
+    link serial PRIMARY KEY,
+    s_person integer NOT NULL REFERENCES s_person(link) ON DELETE CASCADE,
+    dh1 date NOT NULL,
+    dh2 date,
+    name text
+);
+INSERT INTO s_person (code, name, lastname, firstname, patronymic, sex, birthday, inn, insurnumber, passport, phone, s_adr, userid, s_org, s_otdel, s_dolg, s_rang) VALUES
+    ('1', 'Иванов Иван Иванович', 'Иванов', 'Иван', 'Иванович', 0, NULL, NULL, NULL, NULL, NULL, NULL, NULL, 1, 1, 1, NULL),
+    ('2', 'Петрова Анна Сергеевна', 'Петрова', 'Анна', 'Сергеевна', 1, NULL, NULL, NULL, NULL, NULL, NULL, NULL, 1, 1, 3, 1),
+    ('3', 'Сидоров Петр Петрович', 'Сидоров', 'Петр', 'Петрович', 0, NULL, NULL, NULL, NULL, NULL, NULL, NULL, 3, NULL, 1, NULL);
+INSERT INTO person_hist (s_person, dh1, dh2, s_org, s_otdel, s_dolg) VALUES (1, '2015-01-01', NULL, 1, 1, 1), (2, '2018-05-01', NULL, 1, 1, 3), (3, '2012-09-01', NULL, 3, NULL, 1);
+
+-- DICTIONARY_SPROP: Свойства документов
+CREATE TABLE s_prop (
+    link serial PRIMARY KEY,
+    code text,
+    name text,
+    type smallint NOT NULL,
+    dict_code text,
+    list text
+);
+INSERT INTO s_prop (code, name, type, dict_code, list) VALUES
+    ('1', 'Номер', 4, NULL, NULL),
+    ('2', 'Дата', 5, NULL, NULL),
+    ('3', 'Сумма', 2, NULL, NULL),
+    ('4', 'Организация', 7, 'DICTIONARY_SORG', NULL);
+
+-- DICTIONARY_SDOCVID: Виды документов
+CREATE TABLE s_docvid (
+    link serial PRIMARY KEY,
+    code text,
+    name text,
+    type smallint,
+    okud text,
+    nummask text,
+    numdocvid integer,
+    files boolean,
+    autosign boolean,
+    autosignformula text
+);
+CREATE TABLE t_sdocvid_sprop (
+    link serial PRIMARY KEY,
+    s_docvid integer NOT NULL REFERENCES s_docvid(link) ON DELETE CASCADE,
+    s_prop integer REFERENCES s_prop(link) NOT NULL,
+    ord integer,
+    val text
+);
+INSERT INTO s_docvid (code, name, type, okud, nummask, numdocvid, files, autosign, autosignformula) VALUES
+    ('1', 'Акт ревизии', 2, NULL, 'А-{N}', 0, true, false, NULL),
+    ('2', 'Справка', 2, NULL, NULL, 0, false, false, NULL);
+INSERT INTO t_sdocvid_sprop (s_docvid, s_prop, ord) VALUES (1, 1, 1), (1, 2, 2);
+
+-- DICTIONARY_SINFO: Виды информации
+CREATE TABLE s_info (
+    link serial PRIMARY KEY,
+    code text,
+    name text
+);
+CREATE TABLE t_sinfo_sprop (
+    link serial PRIMARY KEY,
+    s_info integer NOT NULL REFERENCES s_info(link) ON DELETE CASCADE,
+    s_prop integer REFERENCES s_prop(link) NOT NULL,
+    ord integer,
+    val text
+);
+INSERT INTO s_info (code, name) VALUES
+    ('1', 'Сведения о финансировании');
+INSERT INTO t_sinfo_sprop (s_info, s_prop, ord) VALUES (1, 3, 1);
+
+-- DICTIONARY_SNAR: Виды нарушений
+CREATE TABLE s_nar (
+    link serial PRIMARY KEY,
+    code text,
+    name text,
+    link_self integer REFERENCES s_nar(link),
+    ord integer
+);
+CREATE TABLE t_snar_srespons (
+    link serial PRIMARY KEY,
+    s_nar integer NOT NULL REFERENCES s_nar(link) ON DELETE CASCADE,
+    s_respons integer REFERENCES s_respons(link) NOT NULL
+);
+CREATE TABLE t_snar_snpa_nar (
+    link serial PRIMARY KEY,
+    s_nar integer NOT NULL REFERENCES s_nar(link) ON DELETE CASCADE,
+    s_npa integer REFERENCES s_npa(link) NOT NULL
+);
+CREATE TABLE t_snar_snpa_otv (
+    link serial PRIMARY KEY,
+    s_nar integer NOT NULL REFERENCES s_nar(link) ON DELETE CASCADE,
+    s_npa integer REFERENCES s_npa(link) NOT NULL
+);
+INSERT INTO s_nar (code, name, link_self, ord) VALUES
+    ('1', 'Нецелевое использование средств', NULL, 1),
+    ('1.1', 'Оплата работ, не предусмотренных сметой', 1, 1),
+    ('2', 'Нарушения учета', NULL, 2);
+
+-- DICTIONARY_SCALC: Расчетные показатели
+CREATE TABLE s_calc (
+    link serial PRIMARY KEY,
+    code text,
+    name text,
+    type smallint NOT NULL,
+    formula text,
+    recalc boolean,
+    later boolean,
+    autoperson boolean,
+    dh1 date,
+    dh2 date,
+    s_work integer REFERENCES s_work(link)
+);
+INSERT INTO s_calc (code, name, type, formula, recalc, later, autoperson, dh1, dh2, s_work) VALUES
+    ('SUMMA', 'Сумма нарушений', 2, '[SUMMA]', true, false, false, NULL, NULL, 1);
+
+-- DICTIONARY_SVARPARAM: Варианты параметров
+CREATE TABLE s_varparam (
+    link serial PRIMARY KEY,
+    code text,
+    name text,
+    formname text,
+    params text
+);
+
+-- DICTIONARY_STASK: Шаблоны задач
+CREATE TABLE s_task (
+    link serial PRIMARY KEY,
+    code text,
+    name text,
+    s_work integer REFERENCES s_work(link),
+    dh1 date,
+    dh2 date
+);
+CREATE TABLE taskdoc (
+    link serial PRIMARY KEY,
+    s_task integer NOT NULL REFERENCES s_task(link) ON DELETE CASCADE,
+    s_docvid integer REFERENCES s_docvid(link) NOT NULL,
+    type smallint,
+    duration integer,
+    ndays integer,
+    optional boolean,
+    initial boolean,
+    dvlc boolean,
+    dtmodel smallint,
+    beginformula text,
+    endformula text,
+    beginwarn integer,
+    endwarn integer,
+    personformula text,
+    autosign boolean,
+    autonar boolean,
+    autodo boolean,
+    autocorr boolean,
+    s_orgc integer REFERENCES s_org(link),
+    s_otdelc integer REFERENCES s_otdel(link),
+    s_personc integer REFERENCES s_person(link),
+    directorc boolean
+);
+CREATE TABLE taskdocsequence (
+    link serial PRIMARY KEY,
+    s_task integer NOT NULL REFERENCES s_task(link) ON DELETE CASCADE,
+    s_taskdoc integer REFERENCES taskdoc(link) ON DELETE CASCADE NOT NULL,
+    s_taskdocp integer REFERENCES taskdoc(link) ON DELETE CASCADE NOT NULL,
+    type smallint,
+    level integer,
+    xor boolean,
+    cond text,
+    pmustbedone boolean
+);
+INSERT INTO s_task (code, name, s_work, dh1, dh2) VALUES
+    ('1', 'Плановая ревизия', 1, NULL, NULL);
+INSERT INTO taskdoc (s_task, s_docvid, type, duration, initial) VALUES (1, 2, 0, 5, true), (1, 1, 0, 10, false);
+INSERT INTO taskdocsequence (s_task, s_taskdoc, s_taskdocp, type, level) VALUES (1, 2, 1, 0, 1);
+
+-- DICTIONARY_SKURS: Курсы валют
+CREATE TABLE kurs (
+    link serial PRIMARY KEY,
+    s_val integer REFERENCES s_val(link) NOT NULL,
+    dt date NOT NULL,
+    summa numeric(18,4) NOT NULL
+);
+INSERT INTO kurs (s_val, dt, summa) VALUES
+    (2, '2026-01-01', 92.5000),
+    (2, '2026-06-01', 88.1000);
+
+-- ===== end of dictionaries =====

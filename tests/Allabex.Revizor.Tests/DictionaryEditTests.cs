@@ -1,0 +1,86 @@
+using System;
+using System.Data;
+using System.Linq;
+using Allabex.Core.Tests;
+using Allabex.Revizor.DomainControllers;
+using Xunit;
+
+namespace Allabex.Revizor.Tests
+{
+    /// <summary>
+    /// Job 1: a dictionary lists its rows; a row is added, edited, saved and deleted; an empty required field is refused.
+    /// </summary>
+    public class DictionaryEditTests : IDisposable
+    {
+        private readonly TestDatabase m_db = new TestDatabase();
+
+        public void Dispose()
+        {
+            m_db.Dispose();
+        }
+
+        [Fact]
+        public void DictionaryListsItsRowsWithCaptions()
+        {
+            var list = (DictionaryListController)ListManager.Create("DICTIONARY_SWORK");
+            list.GetData();
+
+            var table = list.Data.DataSet.Tables[0];
+            Assert.Equal("S_WORK", table.TableName);
+            Assert.Equal(new[] { "Ревизия", "Проверка" }, table.Rows.Cast<DataRow>().Select(r => (string)r["NAME"]).ToArray());
+            Assert.Equal("Виды работ", list.GetFormText(string.Empty));
+            Assert.Equal("true", table.Columns["NAME"].ExtendedProperties["Visible"]);
+            Assert.NotNull(table.Rows.Find(1));
+        }
+
+        [Fact]
+        public void RowIsAddedEditedSavedAndDeleted()
+        {
+            var list = (DictionaryListController)ListManager.Create("DICTIONARY_SWORK");
+            list.GetData();
+            var upd = list.UpdController;
+
+            Assert.True(upd.Add(0));
+            upd.Row["CODE"] = "03";
+            upd.Row["NAME"] = "Обследование";
+            Assert.True(upd.Save(), upd.ErrorMessage);
+            var link = (int)upd.Row["LINK"];
+            Assert.True(link > 0);
+            Assert.Equal("Обследование", list.Find(link)["NAME"]);
+
+            Assert.True(upd.Edit(link));
+            upd.Row["NAME"] = "Тематическое обследование";
+            Assert.True(upd.Save(), upd.ErrorMessage);
+            Assert.Equal("Тематическое обследование", m_db.Scalar("SELECT name FROM s_work WHERE link = @l", Core.Data.DataAccess.Param("l", link)));
+            Assert.Equal("Тематическое обследование", list.Data.DataSet.Tables[0].Rows.Find(link)["NAME"]);
+
+            Assert.True(upd.Delete(link));
+            Assert.Null(list.Data.DataSet.Tables[0].Rows.Find(link));
+            Assert.Equal(0L, m_db.Scalar("SELECT count(*) FROM s_work WHERE link = @l", Core.Data.DataAccess.Param("l", link)));
+        }
+
+        [Fact]
+        public void EmptyRequiredFieldIsRefused()
+        {
+            var upd = ListManager.Create("DICTIONARY_SWORK").UpdController;
+            Assert.True(upd.Add(0));
+            upd.Row["CODE"] = "04";
+            upd.Row["NAME"] = "  ";
+
+            Assert.False(upd.Save());
+            Assert.True(upd.HasErrors);
+            Assert.Equal("Не заполнено обязательное поле \"Наименование\"", upd.ErrorMessage);
+            Assert.Equal(0L, m_db.Scalar("SELECT count(*) FROM s_work WHERE code = '04'"));
+        }
+
+        [Fact]
+        public void RowInUseIsNotDeleted()
+        {
+            // the post "Руководитель" is held by seeded persons
+            var upd = ListManager.Create("DICTIONARY_SDOLG").UpdController;
+
+            Assert.False(upd.Delete(1));
+            Assert.Equal("Запись используется в других данных", upd.ErrorMessage);
+        }
+    }
+}
