@@ -13,21 +13,24 @@ namespace Allabex.Revizor.DomainControllers
     /// прошел, дата исполнения не указана).
     /// </summary>
     [Serializable]
-    public partial class DocumentsListController : RevizorDataController
+    public partial class DocumentsListController : ListController
     {
-        private readonly DocumentsUpdController m_updController = new DocumentsUpdController();
-
         public DocumentsListController()
+            : base("DOCUMENTS_LIST")
         {
-            Code = "DOCUMENTS_LIST";
             var year = DateTime.Today.Year;
             DRBegin = DBeginMoney = new DateTime(year, 1, 1);
             DREnd = DEndMoney = new DateTime(year, 12, 31);
         }
 
-        public DocumentsUpdController UpdController
+        public new DocumentsUpdController UpdController
         {
-            get { return m_updController; }
+            get { return (DocumentsUpdController)base.UpdController; }
+        }
+
+        protected override UpdController CreateUpdController()
+        {
+            return new DocumentsUpdController();
         }
 
         public DateTime DRBegin { get; set; }
@@ -50,31 +53,42 @@ namespace Allabex.Revizor.DomainControllers
             Overdue = overdue;
         }
 
-        public void LoadProfile(string user)
+        public new void LoadProfile(string user)
         {
-            var values = LoadFilter(user);
+            var values = RevizorStore.LoadFilter(user, Code);
             if (values == null)
             {
                 return;
             }
-            DRBegin = ToDate(values, 0, DRBegin);
-            DREnd = ToDate(values, 1, DREnd);
-            DBeginMoney = ToDate(values, 2, DBeginMoney);
-            DEndMoney = ToDate(values, 3, DEndMoney);
-            DocVid = ToLinks(values, 4);
-            STask = ToLinks(values, 5);
+            DRBegin = RevizorStore.ToDate(values, 0, DRBegin);
+            DREnd = RevizorStore.ToDate(values, 1, DREnd);
+            DBeginMoney = RevizorStore.ToDate(values, 2, DBeginMoney);
+            DEndMoney = RevizorStore.ToDate(values, 3, DEndMoney);
+            DocVid = RevizorStore.ToLinks(values, 4);
+            STask = RevizorStore.ToLinks(values, 5);
             Overdue = values.Length > 6 && values[6] == "1";
         }
 
-        public void SaveProfile(string user)
+        public new void SaveProfile(string user)
         {
-            SaveFilter(user, FromDate(DRBegin), FromDate(DREnd), FromDate(DBeginMoney), FromDate(DEndMoney),
-                FromLinks(DocVid), FromLinks(STask), Overdue ? "1" : "0");
+            RevizorStore.SaveFilter(user, Code, RevizorStore.FromDate(DRBegin), RevizorStore.FromDate(DREnd), RevizorStore.FromDate(DBeginMoney), RevizorStore.FromDate(DEndMoney),
+                RevizorStore.FromLinks(DocVid), RevizorStore.FromLinks(STask), Overdue ? "1" : "0");
         }
 
         /// <summary>
         /// Документы по фильтру; OVERDUE - срок исполнения прошел, а дата исполнения не указана
         /// </summary>
+        /// <summary>
+        /// Данные списка; refresh - прочитать заново, иначе только если их нет
+        /// </summary>
+        public void GetData(bool refresh)
+        {
+            if (refresh || Data == null)
+            {
+                GetData();
+            }
+        }
+
         public override void GetData()
         {
             var table = RevizorStore.Query("REVIZDOC",
@@ -84,14 +98,13 @@ namespace Allabex.Revizor.DomainControllers
                 "WHERE (d.dt IS NULL OR d.dt BETWEEN @dr1 AND @dr2) " +
                 "AND (r.link IS NULL OR ((r.dtmoney1 IS NULL OR r.dtmoney1 <= @dm2) AND (r.dtmoney2 IS NULL OR r.dtmoney2 >= @dm1))) " +
                 "AND (@reviz = 0 OR d.reviz = @reviz) AND (@docvid::integer[] IS NULL OR d.s_docvid = ANY(@docvid)) " +
-                "AND (@stask::integer[] IS NULL OR EXISTS (SELECT 1 FROM taskdoc t WHERE t.reviz = d.reviz AND t.s_docvid = d.s_docvid AND t.s_task = ANY(@stask))) " +
+                "AND (@stask::integer[] IS NULL OR EXISTS (SELECT 1 FROM taskdoc t WHERE t.s_docvid = d.s_docvid AND t.s_task = ANY(@stask))) " +
                 "AND (NOT @overdue OR (d.dt_term < current_date AND d.dt_exec IS NULL)) ORDER BY d.dt, d.link",
                 DataAccess.Param("dr1", DRBegin), DataAccess.Param("dr2", DREnd),
                 DataAccess.Param("dm1", DBeginMoney), DataAccess.Param("dm2", DEndMoney),
-                DataAccess.Param("reviz", Reviz), DataAccess.Param("docvid", LinksArg(DocVid)),
-                DataAccess.Param("stask", LinksArg(STask)), DataAccess.Param("overdue", Overdue));
-            new DataSet().Tables.Add(table);
-            Data = table;
+                DataAccess.Param("reviz", Reviz), DataAccess.Param("docvid", RevizorStore.LinksArg(DocVid)),
+                DataAccess.Param("stask", RevizorStore.LinksArg(STask)), DataAccess.Param("overdue", Overdue));
+            Data = RevizorStore.ToListData(table);
         }
     }
 
@@ -100,12 +113,28 @@ namespace Allabex.Revizor.DomainControllers
     /// (NARREMOVE), ответственные (RESPONS), свойства (DOCPROP)
     /// </summary>
     [Serializable]
-    public partial class DocumentsUpdController : RevizorDataController
+    public partial class DocumentsUpdController : UpdController
     {
         public DocumentsUpdController()
+            : base("DOCUMENTS")
         {
-            Code = "DOCUMENTS";
         }
+
+        private bool OpenEdit(string table, int link, int same, string fk, params string[] children)
+        {
+            ErrorMessage = null;
+            DataRow row;
+            var data = RevizorStore.OpenEdit(table, link, same, fk, out row, children);
+            if (data == null)
+            {
+                ErrorMessage = "Запись не найдена.";
+                return false;
+            }
+            DSEdit = data;
+            Row = row;
+            return true;
+        }
+
 
         /// <summary>
         /// Ключ последнего открытого или сохраненного документа
@@ -138,25 +167,31 @@ namespace Allabex.Revizor.DomainControllers
             return AddOrEdit(link, 0);
         }
 
-        /// <summary>
-        /// Открывает документ link (0 - новый; reviz - ревизия нового документа)
-        /// </summary>
-        public bool AddOrEdit(int link, int reviz)
+        public override bool Edit(int link)
         {
             if (!OpenEdit("REVIZDOC", link, 0, "DOCUMENTS", "REVIZDOCPERSON", "NARREMOVE", "RESPONS", "DOCPROP"))
             {
                 return false;
             }
-            if (link == 0)
-            {
-                if (reviz != 0)
-                {
-                    Row["REVIZ"] = reviz;
-                }
-                Row["TYPE"] = (int)DocType.Internal;
-                Row["DT"] = DateTime.Today;
-            }
             SavedLink = link;
+            return true;
+        }
+
+        /// <summary>
+        /// Новый внутренний документ ревизии linkSelf от сегодняшнего дня
+        /// </summary>
+        public override bool Add(int linkSelf)
+        {
+            if (!OpenEdit("REVIZDOC", 0, 0, "DOCUMENTS", "REVIZDOCPERSON", "NARREMOVE", "RESPONS", "DOCPROP"))
+            {
+                return false;
+            }
+            if (linkSelf != 0)
+            {
+                Row["REVIZ"] = linkSelf;
+            }
+            Row["TYPE"] = (int)DocType.Internal;
+            Row["DT"] = DateTime.Today;
             return true;
         }
 
@@ -165,42 +200,26 @@ namespace Allabex.Revizor.DomainControllers
         /// </summary>
         public bool IsReadOnly()
         {
-            return (GetAccess(Code, true) & (ObjAccessMask.Update | ObjAccessMask.MayUpdate)) == 0;
+            return (RevizorDataController.GetAccess(Code, true) & (ObjAccessMask.Update | ObjAccessMask.MayUpdate)) == 0;
         }
 
-        public bool Apply()
+        public override bool Apply()
         {
             ErrorMessage = null;
             if (Row == null)
             {
                 return true;
             }
-            StoreEdit();
+            RevizorStore.SaveAll(DSEdit);
             SavedLink = Convert.ToInt32(Row["LINK"]);
             SavedRow = Row;
             return true;
         }
 
-        public bool Save()
-        {
-            if (!Apply())
-            {
-                return false;
-            }
-            Cancel();
-            return true;
-        }
-
-        public void Cancel()
-        {
-            DSEdit = null;
-            Row = null;
-        }
-
         /// <summary>
         /// Удаляет документ
         /// </summary>
-        public bool Delete(int link)
+        public override bool Delete(int link)
         {
             ErrorMessage = null;
             RevizorStore.Delete("REVIZDOC", link);

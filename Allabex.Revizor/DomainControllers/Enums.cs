@@ -61,22 +61,4 @@ namespace Allabex.Revizor.DomainControllers
         /// <summary>Другое имя Real</summary>
         Dobule = Real
     }
-
-    /// <summary>
-    /// Условие сравнения параметра фильтра
-    /// </summary>
-    public enum Conditions
-    {
-        eUndefined = 0,
-        Equals,
-        NotEquals,
-        GreaterThan,
-        LessThan,
-        GreaterThanOrEqualTo,
-        LessThanOrEqualTo,
-        Contains,
-        DoesNotContain,
-        StartsWith,
-        EndsWith
-    }
 }

@@ -10,21 +10,24 @@ namespace Allabex.Revizor.DomainControllers
     /// бюджетам и видам нарушений; сумма устраненного по каждому нарушению.
     /// </summary>
     [Serializable]
-    public partial class FactNarListController : RevizorDataController
+    public partial class FactNarListController : ListController
     {
-        private readonly FactNarUpdController m_updController = new FactNarUpdController();
-
         public FactNarListController()
+            : base("FACTNAR_LIST")
         {
-            Code = "FACTNAR_LIST";
             var year = DateTime.Today.Year;
             DBegin = DBeginMoney = new DateTime(year, 1, 1);
             DEnd = DEndMoney = new DateTime(year, 12, 31);
         }
 
-        public FactNarUpdController UpdController
+        public new FactNarUpdController UpdController
         {
-            get { return m_updController; }
+            get { return (FactNarUpdController)base.UpdController; }
+        }
+
+        protected override UpdController CreateUpdController()
+        {
+            return new FactNarUpdController();
         }
 
         public DateTime DBegin { get; set; }
@@ -52,30 +55,41 @@ namespace Allabex.Revizor.DomainControllers
             SNars = sNars;
         }
 
-        public void LoadProfile(string user)
+        public new void LoadProfile(string user)
         {
-            var values = LoadFilter(user);
+            var values = RevizorStore.LoadFilter(user, Code);
             if (values == null)
             {
                 return;
             }
-            DBegin = ToDate(values, 0, DBegin);
-            DEnd = ToDate(values, 1, DEnd);
-            DBeginMoney = ToDate(values, 2, DBeginMoney);
-            DEndMoney = ToDate(values, 3, DEndMoney);
-            SVBudjs = ToLinks(values, 4);
-            SNars = ToLinks(values, 5);
+            DBegin = RevizorStore.ToDate(values, 0, DBegin);
+            DEnd = RevizorStore.ToDate(values, 1, DEnd);
+            DBeginMoney = RevizorStore.ToDate(values, 2, DBeginMoney);
+            DEndMoney = RevizorStore.ToDate(values, 3, DEndMoney);
+            SVBudjs = RevizorStore.ToLinks(values, 4);
+            SNars = RevizorStore.ToLinks(values, 5);
         }
 
-        public void SaveProfile(string user)
+        public new void SaveProfile(string user)
         {
-            SaveFilter(user, FromDate(DBegin), FromDate(DEnd), FromDate(DBeginMoney), FromDate(DEndMoney), FromLinks(SVBudjs), FromLinks(SNars));
+            RevizorStore.SaveFilter(user, Code, RevizorStore.FromDate(DBegin), RevizorStore.FromDate(DEnd), RevizorStore.FromDate(DBeginMoney), RevizorStore.FromDate(DEndMoney), RevizorStore.FromLinks(SVBudjs), RevizorStore.FromLinks(SNars));
         }
 
         /// <summary>
         /// Нарушения ревизий периода; SUMMA_REM - устранено (строки устранения и документы),
         /// SUMMA_REST - остаток
         /// </summary>
+        /// <summary>
+        /// Данные списка; refresh - прочитать заново, иначе только если их нет
+        /// </summary>
+        public void GetData(bool refresh)
+        {
+            if (refresh || Data == null)
+            {
+                GetData();
+            }
+        }
+
         public override void GetData()
         {
             var table = RevizorStore.Query("FACTNAR",
@@ -89,10 +103,9 @@ namespace Allabex.Revizor.DomainControllers
                 "ORDER BY r.dt1, f.ord, f.link",
                 DataAccess.Param("dt1", DBegin), DataAccess.Param("dt2", DEnd),
                 DataAccess.Param("dtm1", DBeginMoney), DataAccess.Param("dtm2", DEndMoney),
-                DataAccess.Param("budj", LinksArg(SVBudjs)), DataAccess.Param("nar", LinksArg(SNars)));
+                DataAccess.Param("budj", RevizorStore.LinksArg(SVBudjs)), DataAccess.Param("nar", RevizorStore.LinksArg(SNars)));
             table.Columns.Add("SUMMA_REST", typeof(decimal), "ISNULL(SUMMA, 0) - SUMMA_REM");
-            new DataSet().Tables.Add(table);
-            Data = table;
+            Data = RevizorStore.ToListData(table);
         }
     }
 
@@ -100,62 +113,76 @@ namespace Allabex.Revizor.DomainControllers
     /// Редактирование нарушения (FACTNAR) с его устранением (FACTNARREM)
     /// </summary>
     [Serializable]
-    public partial class FactNarUpdController : RevizorDataController
+    public partial class FactNarUpdController : UpdController
     {
         public FactNarUpdController()
+            : base("FACTNAR")
         {
-            Code = "FACTNAR";
         }
 
-        /// <summary>
-        /// Есть ошибки последнего действия
-        /// </summary>
-        public bool HasErrors
+        private bool OpenEdit(string table, int link, int same, string fk, params string[] children)
         {
-            get { return !string.IsNullOrEmpty(ErrorMessage); }
+            ErrorMessage = null;
+            DataRow row;
+            var data = RevizorStore.OpenEdit(table, link, same, fk, out row, children);
+            if (data == null)
+            {
+                ErrorMessage = "Запись не найдена.";
+                return false;
+            }
+            DSEdit = data;
+            Row = row;
+            return true;
         }
+
 
         /// <summary>
         /// Открывает нарушение link для редактирования
         /// </summary>
         public bool AddOrEdit(int link)
         {
+            return AddOrEdit(link, 0);
+        }
+
+        public override bool Edit(int link)
+        {
             return OpenEdit("FACTNAR", link, 0, "FACTNAR", "FACTNARREM");
+        }
+
+        /// <summary>
+        /// Новое нарушение ревизии linkSelf
+        /// </summary>
+        public override bool Add(int linkSelf)
+        {
+            if (!OpenEdit("FACTNAR", 0, 0, "FACTNAR", "FACTNARREM"))
+            {
+                return false;
+            }
+            if (linkSelf != 0)
+            {
+                Row["REVIZ"] = linkSelf;
+            }
+            return true;
         }
 
         /// <summary>
         /// Сохраняет нарушение и его устранение
         /// </summary>
-        public bool Apply()
+        public override bool Apply()
         {
             ErrorMessage = null;
             if (Row != null)
             {
-                StoreEdit();
+                RevizorStore.SaveAll(DSEdit);
             }
             return true;
         }
 
-        public bool Save()
-        {
-            if (!Apply())
-            {
-                return false;
-            }
-            Cancel();
-            return true;
-        }
-
-        public void Cancel()
-        {
-            DSEdit = null;
-            Row = null;
-        }
 
         /// <summary>
         /// Удаляет нарушение; false и ErrorMessage, если его устранение записано документом
         /// </summary>
-        public bool Delete(int link)
+        public override bool Delete(int link)
         {
             ErrorMessage = null;
             if (DataAccess.ExecuteScalar("SELECT 1 FROM narremove WHERE factnar = @link LIMIT 1", DataAccess.Param("link", link)) != null)

@@ -11,22 +11,25 @@ namespace Allabex.Revizor.DomainControllers
     /// "только с суммой финансирования"; ревизии - Revizs (пусто - все).
     /// </summary>
     [Serializable]
-    public partial class FinancListController : RevizorDataController
+    public partial class FinancListController : ListController
     {
-        private readonly FinancUpdController m_updController = new FinancUpdController();
-
         public FinancListController()
+            : base("FINANC_LIST")
         {
-            Code = "FINANC_LIST";
             var year = DateTime.Today.Year;
             DBegin = new DateTime(year, 1, 1);
             DEnd = new DateTime(year, 12, 31);
             Status = FinancStatus.All;
         }
 
-        public FinancUpdController UpdController
+        public new FinancUpdController UpdController
         {
-            get { return m_updController; }
+            get { return (FinancUpdController)base.UpdController; }
+        }
+
+        protected override UpdController CreateUpdController()
+        {
+            return new FinancUpdController();
         }
 
         public DateTime DBegin { get; set; }
@@ -44,23 +47,23 @@ namespace Allabex.Revizor.DomainControllers
             Status = status;
         }
 
-        public void LoadProfile(string user)
+        public new void LoadProfile(string user)
         {
-            var values = LoadFilter(user);
+            var values = RevizorStore.LoadFilter(user, Code);
             if (values == null)
             {
                 return;
             }
-            DBegin = ToDate(values, 0, DBegin);
-            DEnd = ToDate(values, 1, DEnd);
+            DBegin = RevizorStore.ToDate(values, 0, DBegin);
+            DEnd = RevizorStore.ToDate(values, 1, DEnd);
             FinOnly = values.Length > 2 && values[2] == "1";
             int status;
             Status = values.Length > 3 && int.TryParse(values[3], out status) ? (FinancStatus)status : FinancStatus.All;
         }
 
-        public void SaveProfile(string user)
+        public new void SaveProfile(string user)
         {
-            SaveFilter(user, FromDate(DBegin), FromDate(DEnd), FinOnly ? "1" : "0", ((int)Status).ToString());
+            RevizorStore.SaveFilter(user, Code, RevizorStore.FromDate(DBegin), RevizorStore.FromDate(DEnd), FinOnly ? "1" : "0", ((int)Status).ToString());
         }
 
         /// <summary>
@@ -74,9 +77,8 @@ namespace Allabex.Revizor.DomainControllers
                 "AND (NOT @finonly OR COALESCE(f.summa, 0) <> 0) AND (@revizs::integer[] IS NULL OR f.reviz = ANY(@revizs)) " +
                 "ORDER BY f.dt1, f.link",
                 DataAccess.Param("dt1", DBegin), DataAccess.Param("dt2", DEnd), DataAccess.Param("status", (int)Status),
-                DataAccess.Param("finonly", FinOnly), DataAccess.Param("revizs", LinksArg(Revizs)));
-            new DataSet().Tables.Add(table);
-            Data = table;
+                DataAccess.Param("finonly", FinOnly), DataAccess.Param("revizs", RevizorStore.LinksArg(Revizs)));
+            Data = RevizorStore.ToListData(table);
         }
     }
 
@@ -84,73 +86,72 @@ namespace Allabex.Revizor.DomainControllers
     /// Редактирование записи финансирования: период (месяц или квартал), сумма, статус
     /// </summary>
     [Serializable]
-    public partial class FinancUpdController : RevizorDataController
+    public partial class FinancUpdController : UpdController
     {
         public FinancUpdController()
+            : base("FINANC")
         {
-            Code = "FINANC";
         }
 
-        /// <summary>
-        /// Открывает запись link (0 - новую в ревизии parent)
-        /// </summary>
-        public bool AddOrEdit(int link, int parent)
+        private bool OpenEdit(string table, int link, int same, string fk, params string[] children)
         {
-            return AddOrEdit(link, parent, 0);
-        }
-
-        /// <summary>
-        /// То же; новая запись при same не 0 - копия записи same. Новая запись - текущий
-        /// квартал, статус "Планируется".
-        /// </summary>
-        public bool AddOrEdit(int link, int parent, int same)
-        {
-            if (!OpenEdit("FINANC", link, same, "FINANC"))
+            ErrorMessage = null;
+            DataRow row;
+            var data = RevizorStore.OpenEdit(table, link, same, fk, out row, children);
+            if (data == null)
             {
+                ErrorMessage = "Запись не найдена.";
                 return false;
             }
-            if (link == 0)
-            {
-                if (parent != 0)
-                {
-                    Row["REVIZ"] = parent;
-                }
-                if (same == 0)
-                {
-                    var today = DateTime.Today;
-                    var kvartal = DateManager.GetKvartal(today.Month);
-                    Row["DT1"] = DateManager.GetKvartalFirstDay(kvartal, today.Year);
-                    Row["DT2"] = DateManager.GetKvartalLastDay(kvartal, today.Year);
-                    Row["STATUS"] = (int)FinancStatus.Planned;
-                }
-            }
+            DSEdit = data;
+            Row = row;
             return true;
         }
 
-        public bool Apply()
+
+        public override bool Edit(int link)
+        {
+            return OpenEdit("FINANC", link, 0, "FINANC");
+        }
+
+        /// <summary>
+        /// Новая запись ревизии linkSelf: текущий квартал, статус "Планируется"
+        /// </summary>
+        public override bool Add(int linkSelf)
+        {
+            if (!OpenEdit("FINANC", 0, 0, "FINANC"))
+            {
+                return false;
+            }
+            if (linkSelf != 0)
+            {
+                Row["REVIZ"] = linkSelf;
+            }
+            var today = DateTime.Today;
+            var kvartal = DateManager.GetKvartal(today.Month);
+            Row["DT1"] = DateManager.GetKvartalFirstDay(kvartal, today.Year);
+            Row["DT2"] = DateManager.GetKvartalLastDay(kvartal, today.Year);
+            Row["STATUS"] = (int)FinancStatus.Planned;
+            return true;
+        }
+
+        /// <summary>
+        /// Новая запись - копия записи same
+        /// </summary>
+        public override bool AddSame(int same)
+        {
+            return OpenEdit("FINANC", 0, same, "FINANC");
+        }
+
+        public override bool Apply()
         {
             ErrorMessage = null;
             if (Row != null)
             {
-                StoreEdit();
+                RevizorStore.SaveAll(DSEdit);
             }
             return true;
         }
 
-        public bool Save()
-        {
-            if (!Apply())
-            {
-                return false;
-            }
-            Cancel();
-            return true;
-        }
-
-        public void Cancel()
-        {
-            DSEdit = null;
-            Row = null;
-        }
     }
 }

@@ -9,21 +9,24 @@ namespace Allabex.Revizor.DomainControllers
     /// Список информации ревизии (Reviz) или всех ревизий за период
     /// </summary>
     [Serializable]
-    public partial class InfoListController : RevizorDataController
+    public partial class InfoListController : ListController
     {
-        private readonly InfoUpdController m_updController = new InfoUpdController();
-
         public InfoListController()
+            : base("INFO_LIST")
         {
-            Code = "INFO_LIST";
             var year = DateTime.Today.Year;
             DBegin = new DateTime(year, 1, 1);
             DEnd = new DateTime(year, 12, 31);
         }
 
-        public InfoUpdController UpdController
+        public new InfoUpdController UpdController
         {
-            get { return m_updController; }
+            get { return (InfoUpdController)base.UpdController; }
+        }
+
+        protected override UpdController CreateUpdController()
+        {
+            return new InfoUpdController();
         }
 
         public DateTime DBegin { get; set; }
@@ -39,8 +42,7 @@ namespace Allabex.Revizor.DomainControllers
             var table = RevizorStore.Query("INFO",
                 "SELECT * FROM info WHERE (@reviz = 0 AND (dt IS NULL OR dt BETWEEN @dt1 AND @dt2)) OR reviz = @reviz ORDER BY dt, link",
                 DataAccess.Param("reviz", Reviz), DataAccess.Param("dt1", DBegin), DataAccess.Param("dt2", DEnd));
-            new DataSet().Tables.Add(table);
-            Data = table;
+            Data = RevizorStore.ToListData(table);
         }
     }
 
@@ -48,65 +50,68 @@ namespace Allabex.Revizor.DomainControllers
     /// Редактирование информации (INFO) с ее свойствами (T_SINFO_SPROP)
     /// </summary>
     [Serializable]
-    public partial class InfoUpdController : RevizorDataController
+    public partial class InfoUpdController : UpdController
     {
         public InfoUpdController()
+            : base("INFO")
         {
-            Code = "INFO";
         }
 
-        public bool AddOrEdit(int link, int parent)
+        private bool OpenEdit(string table, int link, int same, string fk, params string[] children)
         {
-            return AddOrEdit(link, parent, 0);
-        }
-
-        /// <summary>
-        /// Открывает запись link (0 - новую в ревизии parent, при same не 0 - копию same)
-        /// </summary>
-        public bool AddOrEdit(int link, int parent, int same)
-        {
-            if (!OpenEdit("INFO", link, same, "INFO", "T_SINFO_SPROP"))
+            ErrorMessage = null;
+            DataRow row;
+            var data = RevizorStore.OpenEdit(table, link, same, fk, out row, children);
+            if (data == null)
             {
+                ErrorMessage = "Запись не найдена.";
                 return false;
             }
-            if (link == 0)
-            {
-                if (parent != 0)
-                {
-                    Row["REVIZ"] = parent;
-                }
-                if (Row.IsNull("DT"))
-                {
-                    Row["DT"] = DateTime.Today;
-                }
-            }
+            DSEdit = data;
+            Row = row;
             return true;
         }
 
-        public bool Apply()
+
+        public override bool Edit(int link)
+        {
+            return OpenEdit("INFO", link, 0, "INFO", "T_SINFO_SPROP=INFOPROP");
+        }
+
+        /// <summary>
+        /// Новая запись ревизии linkSelf от сегодняшнего дня
+        /// </summary>
+        public override bool Add(int linkSelf)
+        {
+            if (!OpenEdit("INFO", 0, 0, "INFO", "T_SINFO_SPROP=INFOPROP"))
+            {
+                return false;
+            }
+            if (linkSelf != 0)
+            {
+                Row["REVIZ"] = linkSelf;
+            }
+            Row["DT"] = DateTime.Today;
+            return true;
+        }
+
+        /// <summary>
+        /// Новая запись - копия записи same
+        /// </summary>
+        public override bool AddSame(int same)
+        {
+            return OpenEdit("INFO", 0, same, "INFO", "T_SINFO_SPROP=INFOPROP");
+        }
+
+        public override bool Apply()
         {
             ErrorMessage = null;
             if (Row != null)
             {
-                StoreEdit();
+                RevizorStore.SaveAll(DSEdit);
             }
             return true;
         }
 
-        public bool Save()
-        {
-            if (!Apply())
-            {
-                return false;
-            }
-            Cancel();
-            return true;
-        }
-
-        public void Cancel()
-        {
-            DSEdit = null;
-            Row = null;
-        }
     }
 }

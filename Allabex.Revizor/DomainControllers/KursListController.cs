@@ -5,14 +5,15 @@ using Allabex.Core.Data;
 namespace Allabex.Revizor.DomainControllers
 {
     /// <summary>
-    /// Курсы валют: курс валюты действует с его даты до даты следующего курса
+    /// Курсы валют (справочник DICTIONARY_SKURS): курс валюты действует с его даты до даты
+    /// следующего курса
     /// </summary>
     [Serializable]
-    public partial class KursListController : RevizorDataController
+    public partial class KursListController : ListController
     {
         public KursListController()
+            : base("DICTIONARY_SKURS")
         {
-            Code = "KURS_LIST";
             DCheck = DateTime.Today;
         }
 
@@ -26,14 +27,14 @@ namespace Allabex.Revizor.DomainControllers
             DCheck = dCheck;
         }
 
-        public void LoadProfile(string user)
+        public new void LoadProfile(string user)
         {
-            DCheck = ToDate(LoadFilter(user), 0, DCheck);
+            DCheck = RevizorStore.ToDate(RevizorStore.LoadFilter(user, Code), 0, DCheck);
         }
 
-        public void SaveProfile(string user)
+        public new void SaveProfile(string user)
         {
-            SaveFilter(user, FromDate(DCheck));
+            RevizorStore.SaveFilter(user, Code, RevizorStore.FromDate(DCheck));
         }
 
         /// <summary>
@@ -41,11 +42,12 @@ namespace Allabex.Revizor.DomainControllers
         /// </summary>
         public override void GetData()
         {
-            var table = RevizorStore.Query("KURS",
-                "SELECT DISTINCT ON (s_val) * FROM kurs WHERE dt <= @dt ORDER BY s_val, dt DESC",
-                DataAccess.Param("dt", DCheck));
-            new DataSet().Tables.Add(table);
-            Data = table;
+            var data = CreateDataSet(Code);
+            DictionaryStore.Load(data.Tables[0],
+                "link IN (SELECT DISTINCT ON (s_val) link FROM kurs WHERE dt <= @dt ORDER BY s_val, dt DESC)",
+                DataAccess.Param("dt", DCheck.Date));
+            data.AcceptChanges();
+            Data = new ListData(data);
         }
 
         /// <summary>
@@ -80,7 +82,7 @@ namespace Allabex.Revizor.DomainControllers
 
         private static decimal? Kurs(int val, DateTime date)
         {
-            var value = DataAccess.ExecuteScalar("SELECT kurs FROM kurs WHERE s_val = @val AND dt <= @dt ORDER BY dt DESC LIMIT 1",
+            var value = DataAccess.ExecuteScalar("SELECT summa FROM kurs WHERE s_val = @val AND dt <= @dt ORDER BY dt DESC LIMIT 1",
                 DataAccess.Param("val", val), DataAccess.Param("dt", date.Date));
             return value == null ? (decimal?)null : Convert.ToDecimal(value);
         }

@@ -10,30 +10,32 @@ namespace Allabex.Revizor.DomainControllers
     /// редактирование - RevizUpdController.
     /// </summary>
     [Serializable]
-    public partial class RevizListController : RevizorDataController
+    public partial class RevizListController : ListController
     {
         /// <summary>
         /// Столбец списка с числом просроченных задач ревизии (есть только у ревизий с просрочкой)
         /// </summary>
         public static string TaskOverdueColumnName = "TASK_OVERDUE";
 
-        private readonly RevizUpdController m_updController = new RevizUpdController();
-
         public RevizListController()
+            : base("REVIZ_LIST")
         {
-            Code = "REVIZ_LIST";
             var year = DateTime.Today.Year;
             DBegin = DBeginMoney = new DateTime(year, 1, 1);
             DEnd = DEndMoney = new DateTime(year, 12, 31);
-            WhereArgs = new Dictionary<string, object>();
         }
 
         /// <summary>
         /// Контроллер редактирования ревизии
         /// </summary>
-        public RevizUpdController UpdController
+        public new RevizUpdController UpdController
         {
-            get { return m_updController; }
+            get { return (RevizUpdController)base.UpdController; }
+        }
+
+        protected override UpdController CreateUpdController()
+        {
+            return new RevizUpdController();
         }
 
         public DateTime DBegin { get; set; }
@@ -46,11 +48,6 @@ namespace Allabex.Revizor.DomainControllers
         /// </summary>
         public List<int> RazdelPlan { get; set; }
 
-        /// <summary>
-        /// Аргументы запроса списка
-        /// </summary>
-        public Dictionary<string, object> WhereArgs { get; private set; }
-
         public void PrepareArgs(DateTime dBegin, DateTime dEnd, DateTime dBeginMoney, DateTime dEndMoney, List<int> plans)
         {
             DBegin = dBegin;
@@ -62,33 +59,45 @@ namespace Allabex.Revizor.DomainControllers
             WhereArgs["DT2"] = dEnd;
             WhereArgs["DTM1"] = dBeginMoney;
             WhereArgs["DTM2"] = dEndMoney;
-            WhereArgs["PLAN"] = LinksArg(plans);
+            WhereArgs["PLAN"] = RevizorStore.LinksArg(plans);
             WhereArgs["OrgP"] = Misc.User.Org;
         }
 
-        public void LoadProfile(string user)
+        public new void LoadProfile(string user)
         {
-            var values = LoadFilter(user);
+            var values = RevizorStore.LoadFilter(user, Code);
             if (values == null)
             {
                 return;
             }
-            DBegin = ToDate(values, 0, DBegin);
-            DEnd = ToDate(values, 1, DEnd);
-            DBeginMoney = ToDate(values, 2, DBeginMoney);
-            DEndMoney = ToDate(values, 3, DEndMoney);
-            RazdelPlan = ToLinks(values, 4);
+            DBegin = RevizorStore.ToDate(values, 0, DBegin);
+            DEnd = RevizorStore.ToDate(values, 1, DEnd);
+            DBeginMoney = RevizorStore.ToDate(values, 2, DBeginMoney);
+            DEndMoney = RevizorStore.ToDate(values, 3, DEndMoney);
+            RazdelPlan = RevizorStore.ToLinks(values, 4);
         }
 
-        public void SaveProfile(string user)
+        public new void SaveProfile(string user)
         {
-            SaveFilter(user, FromDate(DBegin), FromDate(DEnd), FromDate(DBeginMoney), FromDate(DEndMoney), FromLinks(RazdelPlan));
+            RevizorStore.SaveFilter(user, Code, RevizorStore.FromDate(DBegin), RevizorStore.FromDate(DEnd),
+                RevizorStore.FromDate(DBeginMoney), RevizorStore.FromDate(DEndMoney), RevizorStore.FromLinks(RazdelPlan));
+        }
+
+        /// <summary>
+        /// Данные списка; refresh - прочитать заново, иначе только если их нет
+        /// </summary>
+        public void GetData(bool refresh)
+        {
+            if (refresh || Data == null)
+            {
+                GetData();
+            }
         }
 
         /// <summary>
         /// Ревизии, период которых пересекается с заданными периодами, из выбранных планов;
         /// при заданной организации пользователя - только ревизии с ее участием. Столбец TASK_OVERDUE -
-        /// число задач с истекшим плановым сроком без факта.
+        /// число задач (документов ревизии) с истекшим сроком исполнения без даты исполнения.
         /// </summary>
         public override void GetData()
         {
@@ -98,7 +107,7 @@ namespace Allabex.Revizor.DomainControllers
             }
             var table = RevizorStore.Query("REVIZ",
                 "SELECT r.*, (SELECT string_agg(o.s_orgc::text, ',') FROM t_reviz_sorg o WHERE o.reviz = r.link) AS orgs, " +
-                "(SELECT NULLIF(count(*), 0) FROM taskdoc t WHERE t.reviz = r.link AND t.dt_fact IS NULL AND t.dt_plan < current_date) AS task_overdue " +
+                "(SELECT NULLIF(count(*), 0) FROM revizdoc t WHERE t.reviz = r.link AND t.dt_exec IS NULL AND t.dt_term < current_date) AS task_overdue " +
                 "FROM reviz r WHERE (r.dt1 IS NULL OR r.dt1 <= @dt2) AND (r.dt2 IS NULL OR r.dt2 >= @dt1) " +
                 "AND (r.dtmoney1 IS NULL OR r.dtmoney1 <= @dtm2) AND (r.dtmoney2 IS NULL OR r.dtmoney2 >= @dtm1) " +
                 "AND (@plans::integer[] IS NULL OR r.s_plan = ANY(@plans)) AND (@orgp = 0 OR EXISTS (SELECT 1 FROM t_reviz_sorg p WHERE p.reviz = r.link AND p.s_orgp = @orgp)) ORDER BY r.dt1, r.link",
@@ -119,24 +128,7 @@ namespace Allabex.Revizor.DomainControllers
                     table.Columns.Remove(TaskOverdueColumnName);
                 }
             }
-            new DataSet().Tables.Add(table);
-            Data = table;
-        }
-
-        /// <summary>
-        /// Удаляет ревизию и ее строку из списка
-        /// </summary>
-        public void Delete(int link)
-        {
-            RevizorStore.Delete("REVIZ", link);
-            if (Data != null)
-            {
-                var row = Data.Rows.Find(link);
-                if (row != null)
-                {
-                    Data.Rows.Remove(row);
-                }
-            }
+            Data = RevizorStore.ToListData(table);
         }
     }
 }

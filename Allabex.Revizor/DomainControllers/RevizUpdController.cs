@@ -14,7 +14,7 @@ namespace Allabex.Revizor.DomainControllers
     /// выполненная работа - расчетные показатели (DSCalc), их пересчет и проверка.
     /// </summary>
     [Serializable]
-    public partial class RevizUpdController : RevizorDataController
+    public partial class RevizUpdController : UpdController
     {
         /// <summary>
         /// Подчиненные таблицы ревизии (ключ REVIZ) в порядке сохранения
@@ -35,16 +35,16 @@ namespace Allabex.Revizor.DomainControllers
         /// <summary>
         /// Чем раскрашиваются строки списка ревизий
         /// </summary>
-        public static RowColor RowColorType { get; set; }
+        public static RevizorDataController.RowColor RowColorType { get; set; }
 
         static RevizUpdController()
         {
-            RowColorType = RowColor.Status | RowColor.Closed | RowColor.OverdueTasks;
+            RowColorType = RevizorDataController.RowColor.Status | RevizorDataController.RowColor.Closed | RevizorDataController.RowColor.OverdueTasks;
         }
 
         public RevizUpdController()
+            : base("REVIZ")
         {
-            Code = "REVIZ";
         }
 
         /// <summary>
@@ -91,15 +91,25 @@ namespace Allabex.Revizor.DomainControllers
             return AddOrEdit(link, 0, 0);
         }
 
-        public bool AddOrEdit(int link, int parent)
+        public override bool Add(int linkSelf)
         {
-            return AddOrEdit(link, parent, 0);
+            return Open(0, 0);
+        }
+
+        public override bool Edit(int link)
+        {
+            return Open(link, 0);
         }
 
         /// <summary>
-        /// Открывает ревизию; новая (link 0) при same не 0 - копия ревизии same
+        /// Новая ревизия - копия ревизии same с ее организациями и ревизорами
         /// </summary>
-        public bool AddOrEdit(int link, int parent, int same)
+        public override bool AddSame(int same)
+        {
+            return Open(0, same);
+        }
+
+        private bool Open(int link, int same)
         {
             ErrorMessage = null;
             int source = link != 0 ? link : same;
@@ -182,7 +192,7 @@ namespace Allabex.Revizor.DomainControllers
             }
             DSEdit = data;
             Row = data.Tables["REVIZ"].Rows[0];
-            SCkLC = new RevizorDataController { Data = RevizorStore.Select("REVIZCHECK", null) };
+            SCkLC = new RevizorDataController { Data = RevizorStore.ToListData(RevizorStore.Select("REVIZCHECK", null)) };
             DSCalc = null;
             FLC = new FinancListController();
             ILC = new InfoListController();
@@ -309,7 +319,7 @@ namespace Allabex.Revizor.DomainControllers
         /// <summary>
         /// Сохраняет ревизию; ревизия без проверяемой организации не сохраняется (ErrorMessage)
         /// </summary>
-        public bool Apply()
+        public override bool Apply()
         {
             ErrorMessage = null;
             if (!GetRevizOrgRows().Any(r => !r.IsNull("S_ORGC")))
@@ -332,34 +342,30 @@ namespace Allabex.Revizor.DomainControllers
         }
 
         /// <summary>
-        /// Сохраняет ревизию и заканчивает редактирование
-        /// </summary>
-        public bool Save()
-        {
-            if (!Apply())
-            {
-                return false;
-            }
-            Cancel();
-            return true;
-        }
-
-        /// <summary>
         /// Заканчивает редактирование без сохранения
         /// </summary>
-        public void Cancel()
+        public override void Cancel()
         {
-            DSEdit = null;
-            Row = null;
+            base.Cancel();
             DSCalc = null;
         }
 
         /// <summary>
         /// Удаляет ревизию
         /// </summary>
-        public void Delete(int link)
+        public override bool Delete(int link)
         {
+            ErrorMessage = null;
             RevizorStore.Delete("REVIZ", link);
+            if (Data != null)
+            {
+                var row = Data.DataSet.Tables[0].Rows.Find(link);
+                if (row != null)
+                {
+                    Data.DataSet.Tables[0].Rows.Remove(row);
+                }
+            }
+            return true;
         }
 
         /// <summary>

@@ -2,7 +2,9 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Linq;
+using System.Globalization;
 using Allabex.Core.Data;
+using Allabex.Core.Personalization;
 using Npgsql;
 
 namespace Allabex.Revizor.DomainControllers
@@ -52,7 +54,7 @@ namespace Allabex.Revizor.DomainControllers
         /// </summary>
         public static void Save(DataTable table, NpgsqlConnection connection, NpgsqlTransaction transaction)
         {
-            var dbName = table.TableName.ToLowerInvariant();
+            var dbName = DbName(table);
             var dbColumns = Columns(dbName, connection);
             var columns = table.Columns.Cast<DataColumn>()
                 .Where(c => c.ColumnName != "LINK" && dbColumns.Contains(c.ColumnName.ToLowerInvariant()))
@@ -131,6 +133,136 @@ namespace Allabex.Revizor.DomainControllers
                 transaction.Commit();
             }
             data.AcceptChanges();
+        }
+
+        /// <summary>
+        /// Таблица базы данных таблицы набора (свойство DbTable, иначе ее имя)
+        /// </summary>
+        private static string DbName(DataTable table)
+        {
+            var name = table.ExtendedProperties["DbTable"] as string;
+            return (name ?? table.TableName).ToLowerInvariant();
+        }
+
+        /// <summary>
+        /// Открывает для редактирования запись link таблицы table (0 - новую, при same не 0 -
+        /// копию записи same) с подчиненными таблицами children (ключ fk; "ИМЯ=таблица" - таблица
+        /// набора ИМЯ из таблицы базы данных); связи называются по подчиненным таблицам.
+        /// null - записи link нет.
+        /// </summary>
+        public static DataSet OpenEdit(string table, int link, int same, string fk, out DataRow row, params string[] children)
+        {
+            int source = link != 0 ? link : same;
+            var data = new DataSet(table);
+            var main = Select(table, "link = @link", DataAccess.Param("link", source));
+            data.Tables.Add(main);
+            foreach (var item in children)
+            {
+                var parts = item.Split('=');
+                var child = Select(parts[parts.Length - 1], fk.ToLowerInvariant() + " = @link", DataAccess.Param("link", link));
+                child.TableName = parts[0];
+                child.ExtendedProperties["DbTable"] = parts[parts.Length - 1];
+                data.Tables.Add(child);
+                var relation = data.Relations.Add(parts[0], main.Columns["LINK"], child.Columns[fk]);
+                relation.ChildKeyConstraint.DeleteRule = Rule.Cascade;
+                relation.ChildKeyConstraint.UpdateRule = Rule.Cascade;
+            }
+            row = null;
+            if (link == 0)
+            {
+                row = main.NewRow();
+                if (main.Rows.Count > 0)
+                {
+                    foreach (DataColumn column in main.Columns)
+                    {
+                        if (column.ColumnName != "LINK")
+                        {
+                            row[column] = main.Rows[0][column];
+                        }
+                    }
+                    main.Rows.Clear();
+                    main.AcceptChanges();
+                }
+                main.Rows.Add(row);
+            }
+            else if (main.Rows.Count == 0)
+            {
+                return null;
+            }
+            else
+            {
+                row = main.Rows[0];
+            }
+            return data;
+        }
+
+        /// <summary>
+        /// Сохраняет все таблицы набора (главная - первая)
+        /// </summary>
+        public static void SaveAll(DataSet data)
+        {
+            Save(data, data.Tables.Cast<DataTable>().Select(t => t.TableName).ToArray());
+        }
+
+        /// <summary>
+        /// Сохраненные значения фильтра списка code (профиль пользователя); null - нет
+        /// </summary>
+        public static string[] LoadFilter(string user, string code)
+        {
+            return string.IsNullOrEmpty(user) ? null : new Profile<string[]>(user).Get("FILTER_" + code);
+        }
+
+        public static void SaveFilter(string user, string code, params string[] values)
+        {
+            if (!string.IsNullOrEmpty(user))
+            {
+                new Profile<string[]>(user).Add("FILTER_" + code, values);
+            }
+        }
+
+        public static string FromDate(DateTime value)
+        {
+            return value.ToString("yyyy-MM-dd", CultureInfo.InvariantCulture);
+        }
+
+        public static DateTime ToDate(string[] values, int index, DateTime defaultValue)
+        {
+            DateTime result;
+            return values != null && values.Length > index &&
+                   DateTime.TryParseExact(values[index], "yyyy-MM-dd", CultureInfo.InvariantCulture, DateTimeStyles.None, out result)
+                       ? result : defaultValue;
+        }
+
+        public static string FromLinks(List<int> links)
+        {
+            return links == null ? null : string.Join(",", links);
+        }
+
+        public static List<int> ToLinks(string[] values, int index)
+        {
+            if (values == null || values.Length <= index || values[index] == null)
+            {
+                return null;
+            }
+            return values[index].Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries)
+                .Select(item => int.Parse(item, CultureInfo.InvariantCulture)).ToList();
+        }
+
+        /// <summary>
+        /// Массив ключей для параметра запроса (null - без ограничения)
+        /// </summary>
+        public static int[] LinksArg(List<int> links)
+        {
+            return links == null || links.Count == 0 ? null : links.ToArray();
+        }
+
+        /// <summary>
+        /// Данные списка из таблицы
+        /// </summary>
+        public static ListData ToListData(DataTable table)
+        {
+            new DataSet().Tables.Add(table);
+            return new ListData(table.DataSet);
         }
 
         /// <summary>

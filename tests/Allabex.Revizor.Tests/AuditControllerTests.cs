@@ -53,14 +53,14 @@ namespace Allabex.Revizor.Tests
 
             list.PrepareArgs(new DateTime(2024, 1, 1), new DateTime(2024, 12, 31), new DateTime(2023, 1, 1), new DateTime(2023, 12, 31), null);
             list.GetData(true);
-            Assert.Equal(new[] { a, b }, list.Data.Rows.Cast<DataRow>().Select(r => (int)r["LINK"]));
+            Assert.Equal(new[] { a, b }, list.Data.DataSet.Tables[0].Rows.Cast<DataRow>().Select(r => (int)r["LINK"]));
 
             list.PrepareArgs(new DateTime(2024, 1, 1), new DateTime(2024, 12, 31), new DateTime(2023, 1, 1), new DateTime(2023, 12, 31), new List<int> { 2 });
             list.GetData(true);
-            Assert.Equal(new[] { b }, list.Data.Rows.Cast<DataRow>().Select(r => (int)r["LINK"]));
+            Assert.Equal(new[] { b }, list.Data.DataSet.Tables[0].Rows.Cast<DataRow>().Select(r => (int)r["LINK"]));
 
-            list.Delete(b);
-            Assert.Equal(0, list.Data.Rows.Count);
+            Assert.True(list.UpdController.Delete(b));
+            Assert.Equal(0, list.Data.DataSet.Tables[0].Rows.Count);
             Assert.Null(m_db.Scalar("SELECT 1 FROM reviz WHERE link = @l", DataAccess.Param("l", b)));
         }
 
@@ -85,12 +85,12 @@ namespace Allabex.Revizor.Tests
             var a = NewAudit(list, DateTime.Today.AddDays(-30), DateTime.Today, 1, 10);
             list.PrepareArgs(DateTime.Today.AddYears(-1), DateTime.Today.AddYears(1), DateTime.Today.AddYears(-3), DateTime.Today.AddYears(1), null);
             list.GetData(true);
-            Assert.False(list.Data.Columns.Contains(RevizListController.TaskOverdueColumnName));
+            Assert.False(list.Data.DataSet.Tables[0].Columns.Contains(RevizListController.TaskOverdueColumnName));
 
-            m_db.Execute("INSERT INTO taskdoc (reviz, name, dt_plan) VALUES (@r, 'Акт', @d)",
+            m_db.Execute("INSERT INTO revizdoc (reviz, number, dt_term) VALUES (@r, 'Акт', @d)",
                 DataAccess.Param("r", a), DataAccess.Param("d", DateTime.Today.AddDays(-1)));
             list.GetData(true);
-            Assert.Equal(1L, list.Data.Rows[0][RevizListController.TaskOverdueColumnName]);
+            Assert.Equal(1L, list.Data.DataSet.Tables[0].Rows[0][RevizListController.TaskOverdueColumnName]);
         }
 
         [Fact]

@@ -70,17 +70,17 @@ namespace Allabex.Revizor.Tests
             list.PrepareArgs(new DateTime(2024, 1, 1), new DateTime(2024, 12, 31), new DateTime(2023, 1, 1), new DateTime(2023, 12, 31),
                 new List<int> { 1 }, new List<int> { 100 });
             list.GetData(true);
-            var row = list.Data.Rows.Cast<DataRow>().Single();
+            var row = list.Data.DataSet.Tables[0].Rows.Cast<DataRow>().Single();
             Assert.Equal(a, row["LINK"]);
             Assert.Equal(1200m, row["SUMMA_REM"]);
             Assert.Equal(3800m, row["SUMMA_REST"]);
 
             list.PrepareArgs(list.DBegin, list.DEnd, list.DBeginMoney, list.DEndMoney, null, new List<int> { 100 });
             list.GetData(true);
-            Assert.Equal(2, list.Data.Rows.Count);
+            Assert.Equal(2, list.Data.DataSet.Tables[0].Rows.Count);
             list.PrepareArgs(new DateTime(2025, 1, 1), new DateTime(2025, 12, 31), list.DBeginMoney, list.DEndMoney, null, null);
             list.GetData(true);
-            Assert.Equal(0, list.Data.Rows.Count);
+            Assert.Equal(0, list.Data.DataSet.Tables[0].Rows.Count);
         }
 
         [Fact]
@@ -134,23 +134,23 @@ namespace Allabex.Revizor.Tests
 
             list.PrepareArgs(new List<int>(), new DateTime(2024, 4, 1), new DateTime(2024, 6, 30), false, FinancStatus.All);
             list.GetData();
-            var row = list.Data.Rows.Cast<DataRow>().Single();
+            var row = list.Data.DataSet.Tables[0].Rows.Cast<DataRow>().Single();
             Assert.Equal(new DateTime(2024, 6, 30), row["DT2"]);
             Assert.Equal(2500.50m, row["SUMMA"]);
 
             list.PrepareArgs(new List<int>(), new DateTime(2024, 1, 1), new DateTime(2024, 12, 31), false, FinancStatus.Planned);
             list.GetData();
-            Assert.Equal(new DateTime(2024, 11, 30), list.Data.Rows.Cast<DataRow>().Single()["DT2"]);
+            Assert.Equal(new DateTime(2024, 11, 30), list.Data.DataSet.Tables[0].Rows.Cast<DataRow>().Single()["DT2"]);
             // Only the records with a sum.
             list.PrepareArgs(new List<int>(), new DateTime(2024, 1, 1), new DateTime(2024, 12, 31), true, FinancStatus.All);
             list.GetData();
-            Assert.Equal(1, list.Data.Rows.Count);
+            Assert.Equal(1, list.Data.DataSet.Tables[0].Rows.Count);
 
             // The audit's damages tab sees them through its own financing list.
             var reviz = new RevizUpdController();
             reviz.AddOrEdit(m_reviz);
             Assert.True(reviz.IsFinanc);
-            Assert.Equal(2, reviz.FLC.Data.Rows.Count);
+            Assert.Equal(2, reviz.FLC.Data.DataSet.Tables[0].Rows.Count);
         }
 
         [Fact]
@@ -179,11 +179,11 @@ namespace Allabex.Revizor.Tests
             reviz.AddOrEdit(m_reviz);
             Assert.True(reviz.IsInfo);
             Assert.True(reviz.IsRDoc);
-            var infoRow = reviz.ILC.Data.Rows.Cast<DataRow>().Single();
+            var infoRow = reviz.ILC.Data.DataSet.Tables[0].Rows.Cast<DataRow>().Single();
             Assert.Equal("Представление", infoRow["CONTENT"]);
             Assert.True(info.UpdController.AddOrEdit((int)infoRow["LINK"], 0));
             Assert.Equal("да", info.UpdController.Row.GetChildRows("T_SINFO_SPROP")[0]["VAL"]);
-            Assert.Equal("15", reviz.DLC.Data.Rows.Cast<DataRow>().Single()["NUMBER"]);
+            Assert.Equal("15", reviz.DLC.Data.DataSet.Tables[0].Rows.Cast<DataRow>().Single()["NUMBER"]);
         }
 
         [Fact]
@@ -229,10 +229,10 @@ namespace Allabex.Revizor.Tests
 
             docs.PrepareArgs(new DateTime(2024, 1, 1), new DateTime(2024, 12, 31), new DateTime(2023, 1, 1), new DateTime(2023, 12, 31), null, null, false);
             docs.GetData(true);
-            Assert.Equal(2, docs.Data.Rows.Count);
+            Assert.Equal(2, docs.Data.DataSet.Tables[0].Rows.Count);
             docs.PrepareArgs(docs.DRBegin, docs.DREnd, docs.DBeginMoney, docs.DEndMoney, new List<int> { 7 }, null, true);
             docs.GetData(true);
-            var row1 = docs.Data.Rows.Cast<DataRow>().Single();
+            var row1 = docs.Data.DataSet.Tables[0].Rows.Cast<DataRow>().Single();
             Assert.Equal(overdue, row1["LINK"]);
             Assert.Equal(true, row1["OVERDUE"]);
         }
@@ -265,12 +265,18 @@ namespace Allabex.Revizor.Tests
         [Fact]
         public void CurrencyRate_OnADate_AndSumRecalculation()
         {
-            m_db.Execute("INSERT INTO kurs (s_val, dt, kurs) VALUES (1, '2024-01-01', 90), (1, '2024-03-01', 100)");
-            Assert.False(KursListController.KursExist(1, new DateTime(2023, 12, 31)));
-            Assert.Equal(90m, KursListController.GetValKurs(1, new DateTime(2024, 2, 29)));
-            Assert.Equal(1000m, KursListController.CalcSummaEx(1, new DateTime(2024, 3, 1), 10m, false));
-            Assert.Equal(0.5m, KursListController.CalcSummaEx(1, new DateTime(2024, 3, 1), 50m, true));
-            Assert.Throws<ArgumentException>(() => KursListController.GetValKurs(2, new DateTime(2024, 3, 1)));
+            m_db.Execute("INSERT INTO kurs (s_val, dt, summa) VALUES (2, '2024-01-01', 90), (2, '2024-03-01', 100), (1, '2024-01-01', 1)");
+            Assert.False(KursListController.KursExist(2, new DateTime(2023, 12, 31)));
+            Assert.Equal(90m, KursListController.GetValKurs(2, new DateTime(2024, 2, 29)));
+            Assert.Equal(1000m, KursListController.CalcSummaEx(2, new DateTime(2024, 3, 1), 10m, false));
+            Assert.Equal(0.5m, KursListController.CalcSummaEx(2, new DateTime(2024, 3, 1), 50m, true));
+            Assert.Throws<ArgumentException>(() => KursListController.GetValKurs(1, new DateTime(2023, 3, 1)));
+
+            // The list shows the rates in force on its date, one per currency.
+            var list = new KursListController();
+            list.PrepareArgs(new DateTime(2024, 2, 1));
+            list.GetData();
+            Assert.Equal(new[] { 1m, 90m }, list.Data.DataSet.Tables[0].Rows.Cast<DataRow>().Select(r => (decimal)r["SUMMA"]).OrderBy(x => x));
         }
     }
 }
