@@ -982,3 +982,34 @@ CREATE TABLE t_certif_sorg (
     s_org integer NOT NULL
 );
 -- ===== end of audits, violations, financing, information, documents =====
+
+-- ===== Reports (Allabex.Revizor.DomainControllers.ReportsController) =====
+-- A report: its query (values of the parameters are passed as parameters @name) and its
+-- parameters (the form: control type, dictionary, the dictionary's condition "FIELD=@param;...").
+CREATE TABLE report (
+    link serial PRIMARY KEY,
+    var_code text NOT NULL UNIQUE,
+    name text NOT NULL,
+    query text NOT NULL
+);
+CREATE TABLE report_param (
+    link serial PRIMARY KEY,
+    report integer NOT NULL REFERENCES report(link) ON DELETE CASCADE,
+    name text NOT NULL,
+    caption text,
+    control_type text NOT NULL DEFAULT 'EditBox',
+    dict_code text,
+    where_cond text,
+    ord integer NOT NULL DEFAULT 0
+);
+-- The audit certificate the audit editor prints (Edit.aspx).
+INSERT INTO report (var_code, name, query) VALUES ('422A_9761_32C5EA3B6454', 'Справка о ревизии',
+    'SELECT r.number AS "Номер", r.dt AS "Дата", r.dt1 AS "Начало", r.dt2 AS "Окончание", ' ||
+    '(SELECT count(*) FROM factnar f WHERE f.reviz = r.link) AS "Нарушений", ' ||
+    '(SELECT sum(f.summa) FROM factnar f WHERE f.reviz = r.link) AS "Сумма нарушений" ' ||
+    'FROM reviz r WHERE r.link = @_nReviz AND (NOT @iNotNull OR EXISTS (SELECT 1 FROM factnar f WHERE f.reviz = r.link))');
+INSERT INTO report_param (report, name, caption, control_type, ord)
+SELECT link, '@_nReviz', 'Ревизия', 'NumericBox', 1 FROM report WHERE var_code = '422A_9761_32C5EA3B6454'
+UNION ALL
+SELECT link, '@iNotNull', 'Только с нарушениями', 'CheckBox', 2 FROM report WHERE var_code = '422A_9761_32C5EA3B6454';
+-- ===== end of reports =====
