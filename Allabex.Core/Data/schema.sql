@@ -838,22 +838,14 @@ CREATE TABLE revizcost (
     s_work integer,
     summa numeric(18,2)
 );
--- Calculated indicators of the performed work: definitions (FORMULA: an expression over
--- [CODE] of other indicators), values per audit and audited organisation, check rules
+-- Calculated indicators of the performed work (defined in s_calc; FORMULA: an expression over
+-- [CODE] of other indicators): values per audit and audited organisation; check rules
 -- (EXPR: a condition over [CODE] that must hold).
-CREATE TABLE revizcalc_def (
-    link serial PRIMARY KEY,
-    code text NOT NULL UNIQUE,
-    name text NOT NULL,
-    type smallint NOT NULL DEFAULT 2,
-    formula text,
-    ord integer NOT NULL DEFAULT 0
-);
 CREATE TABLE revizcalc (
     link serial PRIMARY KEY,
     reviz integer NOT NULL REFERENCES reviz(link) ON DELETE CASCADE,
     s_orgc integer NOT NULL DEFAULT 0,
-    s_calc integer NOT NULL REFERENCES revizcalc_def(link) ON DELETE CASCADE,
+    s_calc integer NOT NULL REFERENCES s_calc(link) ON DELETE CASCADE,
     val text,
     UNIQUE (reviz, s_orgc, s_calc)
 );

@@ -375,8 +375,8 @@ namespace Allabex.Revizor.DomainControllers
         {
             var link = Row.RowState == DataRowState.Added ? 0 : Convert.ToInt32(Row["LINK"]);
             var table = RevizorStore.Query("REVIZCALC",
-                "SELECT d.link, d.code, d.name, d.type, d.formula, c.val, @orgc AS s_orgc FROM revizcalc_def d " +
-                "LEFT JOIN revizcalc c ON c.s_calc = d.link AND c.reviz = @reviz AND c.s_orgc = @orgc ORDER BY d.ord, d.link",
+                "SELECT d.link, d.code, d.name, d.type, d.formula, c.val, @orgc AS s_orgc FROM s_calc d " +
+                "LEFT JOIN revizcalc c ON c.s_calc = d.link AND c.reviz = @reviz AND c.s_orgc = @orgc ORDER BY d.code, d.link",
                 DataAccess.Param("reviz", link), DataAccess.Param("orgc", orgc));
             // TYPE is a CalcType (byte); VAL holds any type of value.
             var typed = table.Clone();

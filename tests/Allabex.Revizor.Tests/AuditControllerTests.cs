@@ -193,8 +193,8 @@ namespace Allabex.Revizor.Tests
         [Fact]
         public void PerformedWork_RecalculationAndCalculationCheck()
         {
-            m_db.Execute("INSERT INTO revizcalc_def (code, name, type, formula, ord) VALUES " +
-                         "('A', 'Проверено', 2, NULL, 1), ('B', 'Нарушено', 2, NULL, 2), ('C', 'Без нарушений', 2, '[A] - [B]', 3)");
+            m_db.Execute("INSERT INTO s_calc (code, name, type, formula) VALUES " +
+                         "('A', 'Проверено', 2, NULL), ('B', 'Нарушено', 2, NULL), ('C', 'Без нарушений', 2, '[A] - [B]')");
             m_db.Execute("INSERT INTO revizcheck (name, expr) VALUES ('Нарушено не больше проверенного', '[B] <= [A]')");
             var list = new RevizListController();
             var a = NewAudit(list, new DateTime(2024, 3, 1), new DateTime(2024, 3, 20), 1, 10);
