@@ -973,6 +973,14 @@ CREATE TABLE t_certif_sorg (
     certif integer NOT NULL REFERENCES certif(link) ON DELETE CASCADE,
     s_org integer NOT NULL
 );
+-- Values entered earlier into a field (PreviousListController): the drop-down of previous values.
+CREATE TABLE previous_value (
+    link serial PRIMARY KEY,
+    tbl text NOT NULL,
+    col text NOT NULL,
+    val text NOT NULL,
+    dt timestamp NOT NULL DEFAULT clock_timestamp()
+);
 -- ===== end of audits, violations, financing, information, documents =====
 
 -- ===== Reports (Allabex.Revizor.DomainControllers.ReportsController) =====

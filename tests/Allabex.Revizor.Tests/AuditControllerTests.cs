@@ -221,5 +221,44 @@ namespace Allabex.Revizor.Tests
             upd.FillDSCalcWEB(10);
             Assert.Equal("60", upd.DSCalc.Tables[0].Rows[2]["VAL"]);
         }
+
+        [Fact]
+        public void Tasks_ForGanttScheduleAndCalendar()
+        {
+            var list = new RevizListController();
+            var a = NewAudit(list, new DateTime(2024, 3, 1), new DateTime(2024, 3, 20), 1, 10);
+            var docs = new DocumentsListController();
+            docs.UpdController.AddOrEdit(0, a);
+            docs.UpdController.Row["CONTENT"] = "Программа ревизии";
+            docs.UpdController.Row["DT"] = new DateTime(2024, 2, 20);
+            docs.UpdController.Row["DT_TERM"] = new DateTime(2024, 2, 28);
+            docs.UpdController.Row["DT_EXEC"] = new DateTime(2024, 2, 27);
+            Assert.True(docs.UpdController.Save());
+            docs.UpdController.AddOrEdit(0, a);
+            docs.UpdController.Row["CONTENT"] = "Акт";
+            docs.UpdController.Row["DT"] = DBNull.Value;
+            docs.UpdController.Row["DT_TERM"] = new DateTime(2024, 3, 25);
+            Assert.True(docs.UpdController.Save());
+
+            var tasks = new TaskListController { Reviz = a };
+            tasks.GetData();
+            var rows = tasks.Data.DataSet.Tables[0].Rows;
+            Assert.Equal(2, rows.Count);
+            Assert.Equal(true, rows[0]["DONE"]);
+            // A task without its own date starts with the audit.
+            Assert.Equal(new DateTime(2024, 3, 1), rows[1]["DT_BEGIN"]);
+            Assert.Equal(true, rows[1]["OVERDUE"]);
+        }
+
+        [Fact]
+        public void PreviousValues_OfAField()
+        {
+            var previous = new PreviousListController { Table = "FACTNAR", Column = "CONTENT", MaxTop = 2 };
+            previous.Add("Первое");
+            previous.Add("Второе");
+            previous.Add("Третье");
+            previous.Add("Второе");
+            Assert.Equal(new[] { "Второе", "Третье" }, previous.DataTable.Rows.Cast<DataRow>().Select(r => (string)r["CONTENT"]));
+        }
     }
 }
