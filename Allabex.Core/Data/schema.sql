@@ -539,6 +539,12 @@ CREATE TABLE t_sotdel_sorg (
     s_org integer NOT NULL REFERENCES s_org(link) ON DELETE CASCADE,
     s_otdel integer REFERENCES s_otdel(link) NOT NULL
 );
+CREATE TABLE t_sotdel_sregion (
+    link serial PRIMARY KEY,
+    s_otdelorg integer NOT NULL REFERENCES t_sotdel_sorg(link) ON DELETE CASCADE,
+    s_region integer REFERENCES s_region(link) NOT NULL,
+    s_rnorm integer REFERENCES s_rnorm(link)
+);
 CREATE TABLE t_stypeorg_sorg (
     link serial PRIMARY KEY,
     s_org integer NOT NULL REFERENCES s_org(link) ON DELETE CASCADE,
@@ -628,7 +634,12 @@ CREATE TABLE s_docvid (
     numdocvid integer,
     files boolean,
     autosign boolean,
-    autosignformula text
+    autosignformula text,
+    autocorr boolean,
+    directorc boolean,
+    s_orgc integer REFERENCES s_org(link),
+    s_otdelc integer REFERENCES s_otdel(link),
+    s_personc integer REFERENCES s_person(link)
 );
 CREATE TABLE t_sdocvid_sprop (
     link serial PRIMARY KEY,
@@ -637,9 +648,9 @@ CREATE TABLE t_sdocvid_sprop (
     ord integer,
     val text
 );
-INSERT INTO s_docvid (code, name, type, okud, nummask, numdocvid, files, autosign, autosignformula) VALUES
-    ('1', 'Акт ревизии', 2, NULL, 'А-{N}', 0, true, false, NULL),
-    ('2', 'Справка', 2, NULL, NULL, 0, false, false, NULL);
+INSERT INTO s_docvid (code, name, type, okud, nummask, numdocvid, files, autosign, autosignformula, autocorr, directorc, s_orgc, s_otdelc, s_personc) VALUES
+    ('1', 'Акт ревизии', 2, NULL, 'А-{N}', 0, true, false, NULL, false, false, NULL, NULL, NULL),
+    ('2', 'Справка', 2, NULL, NULL, 0, false, false, NULL, true, true, 2, NULL, NULL);
 INSERT INTO t_sdocvid_sprop (s_docvid, s_prop, ord) VALUES (1, 1, 1), (1, 2, 2);
 
 -- DICTIONARY_SINFO: Виды информации
@@ -699,10 +710,12 @@ CREATE TABLE s_calc (
     autoperson boolean,
     dh1 date,
     dh2 date,
-    s_work integer REFERENCES s_work(link)
+    s_work integer REFERENCES s_work(link),
+    link_self integer REFERENCES s_calc(link)
 );
-INSERT INTO s_calc (code, name, type, formula, recalc, later, autoperson, dh1, dh2, s_work) VALUES
-    ('SUMMA', 'Сумма нарушений', 2, '[SUMMA]', true, false, false, NULL, NULL, 1);
+INSERT INTO s_calc (code, name, type, formula, recalc, later, autoperson, dh1, dh2, s_work, link_self) VALUES
+    ('SUMMA', 'Сумма нарушений', 2, '[SUMMA]', true, false, false, NULL, NULL, 1, NULL),
+    ('SUMMA1', 'Сумма нецелевого использования', 2, '[SUMMA1]', true, false, false, NULL, NULL, 1, 1);
 
 -- DICTIONARY_SVARPARAM: Варианты параметров
 CREATE TABLE s_varparam (
@@ -721,6 +734,11 @@ CREATE TABLE s_task (
     s_work integer REFERENCES s_work(link),
     dh1 date,
     dh2 date
+);
+CREATE TABLE t_stask_prev (
+    link serial PRIMARY KEY,
+    s_task integer NOT NULL REFERENCES s_task(link) ON DELETE CASCADE,
+    s_taskp integer REFERENCES s_task(link) NOT NULL
 );
 CREATE TABLE taskdoc (
     link serial PRIMARY KEY,
@@ -759,9 +777,14 @@ CREATE TABLE taskdocsequence (
     pmustbedone boolean
 );
 INSERT INTO s_task (code, name, s_work, dh1, dh2) VALUES
-    ('1', 'Плановая ревизия', 1, NULL, NULL);
-INSERT INTO taskdoc (s_task, s_docvid, type, duration, initial) VALUES (1, 2, 0, 5, true), (1, 1, 0, 10, false);
-INSERT INTO taskdocsequence (s_task, s_taskdoc, s_taskdocp, type, level) VALUES (1, 2, 1, 0, 1);
+    ('PREPARE', 'Подготовка ревизии', 1, NULL, NULL),
+    ('PASS', 'Проведение ревизии', 1, NULL, NULL),
+    ('FORMALIZE', 'Оформление результатов', 1, NULL, NULL),
+    ('RESP', 'Меры ответственности', 1, NULL, NULL),
+    ('5', 'Плановая ревизия', 1, NULL, NULL);
+INSERT INTO taskdoc (s_task, s_docvid, type, duration, initial) VALUES (5, 2, 0, 5, true), (5, 1, 0, 10, false);
+INSERT INTO taskdocsequence (s_task, s_taskdoc, s_taskdocp, type, level) VALUES (5, 2, 1, 0, 1);
+INSERT INTO t_stask_prev (s_task, s_taskp) VALUES (5, 1);
 
 -- DICTIONARY_SKURS: Курсы валют
 CREATE TABLE kurs (

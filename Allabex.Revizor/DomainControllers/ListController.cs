@@ -315,7 +315,7 @@ namespace Allabex.Revizor.DomainControllers
         {
             var table = CreateDataSet(Code).Tables[0];
             DictionaryStore.Load(table, BaseWhere(), BaseWhereParameters());
-            var filter = BuildArgsFilter(table, whereArgs ?? new Dictionary<string, object>());
+            var filter = whereArgs == null ? ArgsFilter(table) : BuildArgsFilter(table, whereArgs);
             if (!string.IsNullOrEmpty(filter))
             {
                 foreach (var row in table.Select("NOT (" + filter + ")"))
@@ -448,7 +448,15 @@ namespace Allabex.Revizor.DomainControllers
         /// </summary>
         protected string BuildFilter(DataTable table)
         {
-            return Combine(Combine(BuildArgsFilter(table, WhereArgs), BuildParametersFilter(table, FilterParameters)), Where);
+            return Combine(Combine(ArgsFilter(table), BuildParametersFilter(table, FilterParameters)), Where);
+        }
+
+        /// <summary>
+        /// Выражение по условиям WhereArgs (наследники исключают условия, учтенные в BaseWhere)
+        /// </summary>
+        protected virtual string ArgsFilter(DataTable table)
+        {
+            return BuildArgsFilter(table, WhereArgs);
         }
 
         /// <summary>

@@ -159,14 +159,27 @@ namespace Allabex.Revizor.DomainControllers
                 ErrorMessage = string.Format("Запись с кодом {0} не найдена", link);
                 return false;
             }
-            foreach (DataRelation relation in ds.Tables[0].ChildRelations)
-            {
-                DictionaryStore.Load(relation.ChildTable, DictionaryStore.DbName(relation.ChildColumns[0].ColumnName) + " = @link",
-                                     DictionaryStore.Parameter("link", link));
-            }
+            LoadChildren(ds.Tables[0], new[] { link });
             DSEdit = ds;
             Row = row;
             return true;
+        }
+
+        /// <summary>
+        /// Загружает записи подчиненных таблиц (по связям схемы, на любую глубину) для записей links таблицы table
+        /// </summary>
+        private static void LoadChildren(DataTable table, int[] links)
+        {
+            if (links.Length == 0)
+            {
+                return;
+            }
+            foreach (DataRelation relation in table.ChildRelations)
+            {
+                DictionaryStore.Load(relation.ChildTable, DictionaryStore.DbName(relation.ChildColumns[0].ColumnName) + " = ANY(@links)",
+                                     DictionaryStore.Parameter("links", links));
+                LoadChildren(relation.ChildTable, DataUtils.GetLinks(relation.ChildTable.Select()).ToArray());
+            }
         }
 
         /// <summary>
@@ -214,6 +227,64 @@ namespace Allabex.Revizor.DomainControllers
         {
             var caption = DataUtils.GetTableCaption(ListController.CreateDataSet(Code).Tables[0]);
             return string.IsNullOrEmpty(action) ? caption : string.Format("{0} - {1}", caption, action);
+        }
+
+        /// <summary>
+        /// Меняет значение поля открытой записи и записывает ее в базу
+        /// </summary>
+        public bool ChangeValue(string column, object value)
+        {
+            Row[column] = value ?? DBNull.Value;
+            return Apply();
+        }
+
+        /// <summary>
+        /// Проверяет периоды истории записи (подчиненная таблица *_HIST, поля DH1-DH2): начало не позже окончания,
+        /// периоды идут без перекрытий и без разрывов. Пустые границы - открытый период.
+        /// </summary>
+        public bool CheckPeriodsInHist(DataRow row)
+        {
+            ErrorMessage = null;
+            var relation = row.Table.ChildRelations.Cast<DataRelation>().FirstOrDefault(r => r.ChildTable.TableName.EndsWith("_HIST", StringComparison.Ordinal));
+            if (relation == null)
+            {
+                return true;
+            }
+            var periods = row.GetChildRows(relation)
+                .Select(r => new { Begin = r.IsNull("DH1") ? DateTime.MinValue : ((DateTime)r["DH1"]).Date, End = r.IsNull("DH2") ? DateTime.MaxValue : ((DateTime)r["DH2"]).Date })
+                .OrderBy(p => p.Begin).ToList();
+            for (var i = 0; i < periods.Count; i++)
+            {
+                if (periods[i].Begin > periods[i].End)
+                {
+                    ErrorMessage = string.Format("Начало периода {0:d} позже его окончания {1:d}", periods[i].Begin, periods[i].End);
+                    return false;
+                }
+                if (i == 0)
+                {
+                    continue;
+                }
+                var previous = periods[i - 1];
+                if (previous.End >= periods[i].Begin)
+                {
+                    ErrorMessage = string.Format("Периоды истории перекрываются: период с {0:d} начинается до окончания предыдущего", periods[i].Begin);
+                    return false;
+                }
+                if (previous.End.AddDays(1) != periods[i].Begin)
+                {
+                    ErrorMessage = string.Format("Периоды истории идут с разрывом: с {0:d} по {1:d}", previous.End.AddDays(1), periods[i].Begin.AddDays(-1));
+                    return false;
+                }
+            }
+            return true;
+        }
+
+        /// <summary>
+        /// Сбрасывает текст ошибки
+        /// </summary>
+        public void ClearErrorMessages()
+        {
+            ErrorMessage = null;
         }
 
         /// <summary>
@@ -277,35 +348,40 @@ namespace Allabex.Revizor.DomainControllers
         /// </summary>
         protected virtual void WriteRow(NpgsqlConnection connection, NpgsqlTransaction transaction)
         {
-            if (Row.RowState == DataRowState.Added)
+            foreach (DataTable table in DSEdit.Tables)
             {
-                var link = DictionaryStore.Insert(connection, transaction, Row);
-                SetLink(Row, link);
-            }
-            else if (Row.RowState == DataRowState.Modified)
-            {
-                DictionaryStore.Update(connection, transaction, Row);
-            }
-            foreach (DataRelation relation in MainTable.ChildRelations)
-            {
-                var table = relation.ChildTable;
+                if (table == MainTable)
+                {
+                    continue;
+                }
                 var deleted = table.Rows.Cast<DataRow>().Where(r => r.RowState == DataRowState.Deleted)
                     .Select(r => Convert.ToInt32(r["LINK", DataRowVersion.Original])).Where(l => l > 0).ToList();
                 if (deleted.Count > 0)
                 {
                     DictionaryStore.Delete(connection, transaction, table.TableName, deleted);
                 }
-                foreach (var child in table.Rows.Cast<DataRow>().ToList())
+            }
+            WriteTree(connection, transaction, Row);
+        }
+
+        /// <summary>
+        /// Записывает запись и ее подчиненные записи (ссылка на владельца - код, полученный им в базе)
+        /// </summary>
+        private static void WriteTree(NpgsqlConnection connection, NpgsqlTransaction transaction, DataRow row)
+        {
+            if (row.RowState == DataRowState.Added)
+            {
+                SetLink(row, DictionaryStore.Insert(connection, transaction, row));
+            }
+            else if (row.RowState == DataRowState.Modified)
+            {
+                DictionaryStore.Update(connection, transaction, row);
+            }
+            foreach (DataRelation relation in row.Table.ChildRelations)
+            {
+                foreach (var child in row.GetChildRows(relation))
                 {
-                    if (child.RowState == DataRowState.Added)
-                    {
-                        child[relation.ChildColumns[0]] = Row["LINK"];
-                        SetLink(child, DictionaryStore.Insert(connection, transaction, child));
-                    }
-                    else if (child.RowState == DataRowState.Modified)
-                    {
-                        DictionaryStore.Update(connection, transaction, child);
-                    }
+                    WriteTree(connection, transaction, child);
                 }
             }
         }

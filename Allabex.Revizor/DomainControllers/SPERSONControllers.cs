@@ -1,0 +1,221 @@
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.Linq;
+using Allabex.Core.Data;
+using Npgsql;
+
+namespace Allabex.Revizor.DomainControllers
+{
+    /// <summary>
+    /// Список сотрудников: отбор по организации (SOrg), отделу (SOtdel) и дате работы (Date, по истории PERSON_HIST)
+    /// </summary>
+    public class SPERSONListController : DictionaryListController
+    {
+        public SPERSONListController()
+            : base("DICTIONARY_SPERSON")
+        {
+        }
+
+        /// <summary>
+        /// Организация сотрудников (0 - любая)
+        /// </summary>
+        public int SOrg
+        {
+            get { return GetArg<int>("SOrg"); }
+            set { WhereArgs["SOrg"] = value; }
+        }
+
+        /// <summary>
+        /// Отдел сотрудников (0 - любой)
+        /// </summary>
+        public int SOtdel
+        {
+            get { return GetArg<int>("SOtdel"); }
+            set { WhereArgs["SOtdel"] = value; }
+        }
+
+        /// <summary>
+        /// Условие: сотрудники, работающие в организации org на дату date
+        /// </summary>
+        public static Dictionary<string, object> GetOrgPersonWhereArgs(int org, DateTime date)
+        {
+            return new Dictionary<string, object> { { "SOrg", org }, { "Date", date.Date } };
+        }
+
+        /// <summary>
+        /// Условие: руководители организаций (должность "Руководитель" - код 1 справочника должностей)
+        /// </summary>
+        public static Dictionary<string, object> RukWhereArgs
+        {
+            get { return new Dictionary<string, object> { { "SDolg", 1 } }; }
+        }
+
+        /// <summary>
+        /// Описание сотрудника для сообщений: Ф.И.О. и табельный номер
+        /// </summary>
+        public string GetMainRowInfo(DataRow row)
+        {
+            if (row == null)
+            {
+                return string.Empty;
+            }
+            var code = row.IsNull("CODE") ? string.Empty : string.Format(" (таб. N {0})", row["CODE"]);
+            return GetVisibleValue(row) + code;
+        }
+
+        protected override string BaseWhere()
+        {
+            object date;
+            if (SOrg > 0 && WhereArgs.TryGetValue("Date", out date) && date is DateTime)
+            {
+                return "link IN (SELECT s_person FROM person_hist WHERE s_org = @org AND (dh1 IS NULL OR dh1 <= @date) AND (dh2 IS NULL OR dh2 >= @date))";
+            }
+            return null;
+        }
+
+        protected override NpgsqlParameter[] BaseWhereParameters()
+        {
+            object date;
+            WhereArgs.TryGetValue("Date", out date);
+            return new[] { DataAccess.Param("org", SOrg), DataAccess.Param("date", date as DateTime?) };
+        }
+
+        protected override string ArgsFilter(DataTable table)
+        {
+            // with a date the organisation is chosen through the work history, not the current organisation
+            if (BaseWhere() == null)
+            {
+                return base.ArgsFilter(table);
+            }
+            var args = new Dictionary<string, object>(WhereArgs);
+            args.Remove("SOrg");
+            return BuildArgsFilter(table, args);
+        }
+    }
+
+    /// <summary>
+    /// Запись сотрудника: история работы (PERSON_HIST), отсутствия (PERSON_OUT)
+    /// </summary>
+    public class SPERSONUpdController : DictionaryUpdController
+    {
+        public SPERSONUpdController()
+            : base("DICTIONARY_SPERSON")
+        {
+        }
+
+        /// <summary>
+        /// Запись организации, из которой открыт сотрудник: организация сотрудника задана ею
+        /// </summary>
+        public SORGUpdController SOUC { get; set; }
+
+        /// <summary>
+        /// Можно ли менять организацию сотрудника
+        /// </summary>
+        public bool EnabledOrgEdit
+        {
+            get { return SOUC == null; }
+        }
+
+        protected override void OnAdded()
+        {
+            base.OnAdded();
+            if (SOUC != null && SOUC.Row != null)
+            {
+                Row["S_ORG"] = SOUC.Row["LINK"];
+            }
+        }
+
+        public override bool Apply()
+        {
+            if (!base.Apply())
+            {
+                return false;
+            }
+            if (SOUC != null)
+            {
+                var link = Convert.ToInt32(Row["LINK"]);
+                if (!SOUC.AddedPersons.Contains(link))
+                {
+                    SOUC.AddedPersons.Add(link);
+                }
+            }
+            return true;
+        }
+
+        /// <summary>
+        /// Ставит в строке истории работы организацию и отдел; строка истории, действующая сейчас, меняет их и у сотрудника
+        /// </summary>
+        public void FindAndUpdateOrgOtdelRow(DataRow histRow, int org, int otdel)
+        {
+            histRow["S_ORG"] = org;
+            histRow["S_OTDEL"] = otdel > 0 ? (object)otdel : DBNull.Value;
+            var today = DateTime.Today;
+            if ((histRow.IsNull("DH1") || (DateTime)histRow["DH1"] <= today) && (histRow.IsNull("DH2") || (DateTime)histRow["DH2"] >= today))
+            {
+                Row["S_ORG"] = histRow["S_ORG"];
+                Row["S_OTDEL"] = histRow["S_OTDEL"];
+            }
+        }
+    }
+
+    /// <summary>
+    /// Список отделов: отделы организации SOrg (T_SOTDEL_SORG)
+    /// </summary>
+    public class SOTDELListController : DictionaryListController
+    {
+        public SOTDELListController()
+            : base("DICTIONARY_SOTDEL")
+        {
+        }
+
+        /// <summary>
+        /// Организация отделов (0 - любая)
+        /// </summary>
+        public int SOrg
+        {
+            get { return GetArg<int>("SOrg"); }
+            set { WhereArgs["SOrg"] = value; }
+        }
+
+        protected override string BaseWhere()
+        {
+            return SOrg > 0 ? "link IN (SELECT s_otdel FROM t_sotdel_sorg WHERE s_org = @org)" : null;
+        }
+
+        protected override NpgsqlParameter[] BaseWhereParameters()
+        {
+            return new[] { DataAccess.Param("org", SOrg) };
+        }
+    }
+
+    /// <summary>
+    /// Список должностей: должности организации SOrg (T_SORG_SDOLG)
+    /// </summary>
+    public class SDOLGListController : DictionaryListController
+    {
+        public SDOLGListController()
+            : base("DICTIONARY_SDOLG")
+        {
+        }
+
+        /// <summary>
+        /// Организация (0 - любая)
+        /// </summary>
+        public int SOrg
+        {
+            get { return GetArg<int>("SOrg"); }
+            set { WhereArgs["SOrg"] = value; }
+        }
+
+        protected override string BaseWhere()
+        {
+            return SOrg > 0 ? "link IN (SELECT s_dolg FROM t_sorg_sdolg WHERE s_org = @org)" : null;
+        }
+
+        protected override NpgsqlParameter[] BaseWhereParameters()
+        {
+            return new[] { DataAccess.Param("org", SOrg) };
+        }
+    }
+}

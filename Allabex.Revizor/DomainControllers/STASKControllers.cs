@@ -1,0 +1,174 @@
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.Linq;
+
+namespace Allabex.Revizor.DomainControllers
+{
+    /// <summary>
+    /// Запись шаблона задачи: документы задачи (TASKDOC), последовательность документов (TASKDOCSEQUENCE),
+    /// предшествующие задачи (T_STASK_PREV). Служебные шаблоны (коды 1-4) - этапы ревизии.
+    /// </summary>
+    public class STASKUpdController : DictionaryUpdController
+    {
+        /// <summary>Шаблон задачи "Подготовка ревизии"</summary>
+        public const int STaskPrepare = 1;
+
+        /// <summary>Шаблон задачи "Проведение ревизии"</summary>
+        public const int STaskPass = 2;
+
+        /// <summary>Шаблон задачи "Оформление результатов"</summary>
+        public const int STaskFormalize = 3;
+
+        /// <summary>Шаблон задачи "Меры ответственности"</summary>
+        private const int STASK_RESP = 4;
+
+        public STASKUpdController()
+            : base("DICTIONARY_STASK")
+        {
+        }
+
+        /// <summary>
+        /// Шаблоны задач по мерам ответственности
+        /// </summary>
+        public static List<int> STasksResp
+        {
+            get { return new List<int> { STASK_RESP }; }
+        }
+
+        /// <summary>
+        /// Предшествующие задачи редактируемой задачи
+        /// </summary>
+        public List<int> GetPrev()
+        {
+            return Misc.DataUtils.GetLinks(Row.GetChildRows("T_STASK_PREV"), "S_TASKP");
+        }
+
+        /// <summary>
+        /// Задает предшествующие задачи
+        /// </summary>
+        public void SetPrev(List<int> links)
+        {
+            DeleteAddLinks(MainTable.ChildRelations["T_STASK_PREV"], "S_TASKP", GetPrev(), links);
+        }
+
+        /// <summary>
+        /// Значения по умолчанию нового документа задачи
+        /// </summary>
+        public static void AfterAddTaskDocSequence(DataRow row)
+        {
+            SetDefault(row, "TYPE", (byte)0);
+            SetDefault(row, "DURATION", 1);
+            SetDefault(row, "NDAYS", 0);
+            foreach (var column in new[] { "OPTIONAL", "INITIAL", "DVLC", "AUTOSIGN", "AUTONAR", "AUTODO", "AUTOCORR", "DIRECTORC" })
+            {
+                SetDefault(row, column, false);
+            }
+        }
+
+        /// <summary>
+        /// Копия документа задачи (row - копия oldRow) получает ту же последовательность: предшествующие документы oldRow
+        /// </summary>
+        public static void AfterAddSameTaskDoc(DataRow oldRow, DataRow row)
+        {
+            var source = oldRow.Table.DataSet != null ? oldRow.Table.DataSet.Tables["TASKDOCSEQUENCE"] : null;
+            var target = row.Table.DataSet != null ? row.Table.DataSet.Tables["TASKDOCSEQUENCE"] : null;
+            if (source == null || target == null)
+            {
+                return;
+            }
+            foreach (var sequence in source.Select(string.Format("S_TASKDOC = {0}", Convert.ToInt32(oldRow["LINK"]))))
+            {
+                var copy = Misc.DataUtils.AddSameRow(target, sequence);
+                copy["S_TASKDOC"] = row["LINK"];
+            }
+        }
+
+        /// <summary>
+        /// Значения по умолчанию новой записи последовательности документов
+        /// </summary>
+        public static void FillTaskDocSequenceRow(DataRow row)
+        {
+            SetDefault(row, "TYPE", (byte)0);
+            SetDefault(row, "LEVEL", 1);
+            SetDefault(row, "XOR", false);
+            SetDefault(row, "PMUSTBEDONE", true);
+        }
+
+        /// <summary>
+        /// Значения поля field документов задачи, предшествующих документу row ([0]) и следующих за ним ([1])
+        /// </summary>
+        public static List<int>[] GetNexPrevDocs(DataRow row, string field)
+        {
+            var result = new[] { new List<int>(), new List<int>() };
+            var ds = row.Table.DataSet;
+            if (ds == null || !ds.Tables.Contains("TASKDOCSEQUENCE") || row.IsNull("LINK"))
+            {
+                return result;
+            }
+            var link = Convert.ToInt32(row["LINK"]);
+            foreach (var sequence in ds.Tables["TASKDOCSEQUENCE"].Select())
+            {
+                if (Convert.ToInt32(sequence["S_TASKDOC"]) == link)
+                {
+                    AddField(result[0], row.Table.Rows.Find(sequence["S_TASKDOCP"]), field);
+                }
+                else if (Convert.ToInt32(sequence["S_TASKDOCP"]) == link)
+                {
+                    AddField(result[1], row.Table.Rows.Find(sequence["S_TASKDOC"]), field);
+                }
+            }
+            return result;
+        }
+
+        /// <summary>
+        /// Условие: виды документов других документов той же задачи (кандидаты в предшествующие и следующие)
+        /// </summary>
+        public static Dictionary<string, object> GetAllowDocVidForPrevAndNextWhereArgs(DataRow row)
+        {
+            var others = row.Table.Select(string.Format("S_TASK = {0}", Convert.ToInt32(row["S_TASK"])))
+                .Where(r => r != row && !r.IsNull("S_DOCVID")).Select(r => Convert.ToInt32(r["S_DOCVID"])).Distinct().ToList();
+            return new Dictionary<string, object> { { "InLinks", others } };
+        }
+
+        private static void AddField(List<int> list, DataRow row, string field)
+        {
+            if (row != null && !row.IsNull(field) && !list.Contains(Convert.ToInt32(row[field])))
+            {
+                list.Add(Convert.ToInt32(row[field]));
+            }
+        }
+
+        private static void SetDefault(DataRow row, string column, object value)
+        {
+            if (row.Table.Columns.Contains(column) && row.IsNull(column))
+            {
+                row[column] = value;
+            }
+        }
+    }
+
+    /// <summary>
+    /// Выбор из справочника со связанной таблицей: строки таблицы Table, где поле MainField равно MainLink,
+    /// ссылаются полем RelationField на выбранные записи
+    /// </summary>
+    [Serializable]
+    public class ExtendedSelectForDictionary
+    {
+        public ExtendedSelectForDictionary(DataTable table, string relationField, int mainLink, string mainField)
+        {
+            Table = table;
+            RelationField = relationField;
+            MainLink = mainLink;
+            MainField = mainField;
+        }
+
+        public DataTable Table { get; set; }
+
+        public string RelationField { get; set; }
+
+        public int MainLink { get; set; }
+
+        public string MainField { get; set; }
+    }
+}
