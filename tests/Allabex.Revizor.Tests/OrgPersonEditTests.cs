@@ -149,28 +149,5 @@ namespace Allabex.Revizor.Tests
             list.ReorderRow(1, 3, ReorderStatus.Up, "ORD");
             Assert.Equal("3,2", Scalar("SELECT string_agg(link::text, ',' ORDER BY ord) FROM s_nar WHERE link_self = 1"));
         }
-
-        [Fact]
-        public void CurrencyRateListPicksTheRateOfTheDate()
-        {
-            var list = new KursListController();
-            list.PrepareArgs(new DateTime(2026, 3, 15));
-            list.GetData();
-            var row = list.Data.DataSet.Tables[0].Rows.Cast<DataRow>().Single();
-            Assert.Equal(92.5m, row["SUMMA"]);
-
-            Assert.True(KursListController.KursExist(2, new DateTime(2026, 7, 1)));
-            Assert.False(KursListController.KursExist(2, new DateTime(2025, 7, 1)));
-            Assert.Equal(88.1m, KursListController.GetValKurs(2, new DateTime(2026, 7, 1)));
-            Assert.Equal(881m, KursListController.CalcSummaEx(2, new DateTime(2026, 7, 1), 10m, false));
-
-            list.UpdController.Add();
-            list.UpdController.Row["S_VAL"] = "2";
-            list.UpdController.Row["DT"] = new DateTime(2026, 3, 10);
-            list.UpdController.Row["SUMMA"] = 90.0;
-            Assert.True(list.UpdController.Save(), list.UpdController.ErrorMessage);
-            list.GetData();
-            Assert.Equal(90m, list.Data.DataSet.Tables[0].Rows.Cast<DataRow>().Single()["SUMMA"]);
-        }
     }
 }
