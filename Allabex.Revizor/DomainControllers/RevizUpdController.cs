@@ -192,6 +192,7 @@ namespace Allabex.Revizor.DomainControllers
             }
             DSEdit = data;
             Row = data.Tables["REVIZ"].Rows[0];
+            m_splc = null;
             SCkLC = new RevizorDataController { Data = RevizorStore.ToListData(RevizorStore.Select("REVIZCHECK", null)) };
             DSCalc = null;
             FLC = new FinancListController();

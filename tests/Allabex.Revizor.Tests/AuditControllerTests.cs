@@ -104,12 +104,14 @@ namespace Allabex.Revizor.Tests
             upd.DeleteAdd(null, new List<int> { 5, 6 }, "T_REVIZ_SORG", "S_ORGC");
             upd.DeleteAdd(null, new List<int> { 1 }, "T_REVIZ_SORG", "S_ORGP");
             upd.DeleteAdd(null, new List<int> { 21, 22 }, "T_REVIZ_SPERSON", "S_PERSON");
-            var part = upd.DSEdit.Tables["PERSON_PART"].NewRow();
-            part["REVIZ"] = upd.Row["LINK"];
-            part["S_PERSON"] = 21;
-            part["DT1"] = new DateTime(2024, 4, 1);
-            part["DT2"] = new DateTime(2024, 4, 10);
-            upd.DSEdit.Tables["PERSON_PART"].Rows.Add(part);
+            upd.RefreshPersonLinks();
+            Assert.Equal(new List<int> { 21, 22 }, upd.SPLC.Links);
+            // Participation periods (ASP/RevizCommon): one that overlaps another period of the
+            // auditor or leaves the audit's dates is not created.
+            var auditor = upd.Row.GetChildRows("T_REVIZ_SPERSON").First(r => (int)r["S_PERSON"] == 21);
+            Assert.Single(upd.AddPersonPart(auditor, upd.SPLC, new DateTime(2024, 4, 1), new DateTime(2024, 4, 10), Misc.KSBoolean.True));
+            Assert.Null(upd.AddPersonPart(auditor, upd.SPLC, new DateTime(2024, 4, 10), new DateTime(2024, 4, 12), Misc.KSBoolean.True));
+            Assert.Null(upd.AddPersonPart(auditor, upd.SPLC, new DateTime(2024, 4, 20), new DateTime(2024, 5, 2), Misc.KSBoolean.True));
             upd.DeleteAdd(null, new List<int> { 7 }, "REVIZCOST", "S_RNORM", 3);
             upd.Row.GetChildRows("REVIZCOST")[0]["SUMMA"] = 1500m;
             Assert.True(upd.Save(), upd.ErrorMessage);

@@ -258,6 +258,11 @@ namespace Allabex.Revizor.Tests
 
             upd.AddOrEdit(m_reviz);
             var row = upd.Row.GetChildRows("CERTIF").Single();
+            // The certificate's dictionaries: the auditors of the audit, the persons of the audited organisation.
+            upd.DeleteAdd(null, new List<int> { 21 }, "T_REVIZ_SPERSON", "S_PERSON");
+            var orgRow = upd.GetRevizOrgRow(10);
+            Assert.Equal(new List<int> { 21 }, RevizUpdController.GetCertifPersonPArgs(orgRow)["InLinks"]);
+            Assert.Equal(10, RevizUpdController.GetCertifPersonCArgs(orgRow)["SOrg"]);
             Assert.Equal(21, row.GetChildRows("T_CERTIF_SPERSON").Single()["S_PERSON"]);
             Assert.Equal(10, row.GetChildRows("T_CERTIF_SORG").Single()["S_ORG"]);
         }
