@@ -949,6 +949,9 @@ CREATE TABLE revizdoc (
     dt_exec date,
     tested boolean NOT NULL DEFAULT false,
     content text,
+    s_orgcorr integer,             -- correspondent: organisation, department, person
+    s_otdelcorr integer,
+    s_personcorr integer,
     files integer                  -- the attached files (FilesUpdController)
 );
 -- Persons of a document, violations it removes, people responsible for violations (fines

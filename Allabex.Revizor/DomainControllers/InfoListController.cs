@@ -37,6 +37,14 @@ namespace Allabex.Revizor.DomainControllers
         /// </summary>
         public int Reviz { get; set; }
 
+        /// <summary>
+        /// Условие справочника организаций-получателей: организации регионов организации пользователя
+        /// </summary>
+        public Dictionary<string, object> OrgRWhereArgs
+        {
+            get { return SORGListController.GetRegionOrgWhereArgs(SORGUpdController.Instance.GetAllOrgRegions(Misc.User.Org), 0); }
+        }
+
         public override void GetData()
         {
             var table = RevizorStore.Query("INFO",
@@ -76,6 +84,35 @@ namespace Allabex.Revizor.DomainControllers
         public override bool Edit(int link)
         {
             return OpenEdit("INFO", link, 0, "INFO", "T_SINFO_SPROP=INFOPROP");
+        }
+
+        /// <summary>
+        /// Регионы организации пользователя
+        /// </summary>
+        public List<int> RRegions
+        {
+            get { return SORGUpdController.Instance.GetAllOrgRegions(Misc.User.Org); }
+        }
+
+        /// <summary>
+        /// Условие справочника организаций информации: организации регионов пользователя
+        /// </summary>
+        public Dictionary<string, object> OrgCWhereArgs
+        {
+            get { return SORGListController.GetRegionOrgWhereArgs(RRegions, 0); }
+        }
+
+        /// <summary>
+        /// Условие справочника лиц: сотрудники организации, давшей информацию, на ее дату
+        /// </summary>
+        public Dictionary<string, object> PersonWhereArgs
+        {
+            get
+            {
+                var org = Row == null || Row.IsNull("S_ORGP") ? Misc.User.Org : Convert.ToInt32(Row["S_ORGP"]);
+                var date = Row == null || Row.IsNull("DT") ? DateTime.Today : (DateTime)Row["DT"];
+                return SPERSONListController.GetOrgPersonWhereArgs(org, date);
+            }
         }
 
         /// <summary>

@@ -107,6 +107,22 @@ namespace Allabex.Revizor.DomainControllers
         }
 
         /// <summary>
+        /// Виды нарушений ревизии
+        /// </summary>
+        public List<int> NarLinks
+        {
+            get { return ChildLinks("FACTNAR", "S_NAR"); }
+        }
+
+        /// <summary>
+        /// Условие справочника ревизоров: сотрудники организации пользователя на сегодня
+        /// </summary>
+        public Dictionary<string, object> PersonWhereArgs
+        {
+            get { return SPERSONListController.GetOrgPersonWhereArgs(User.Org, DateTime.Today); }
+        }
+
+        /// <summary>
         /// Ревизоры ревизии - в SPLC.Links
         /// </summary>
         public void RefreshPersonLinks()

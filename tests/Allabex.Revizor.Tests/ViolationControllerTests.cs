@@ -58,6 +58,7 @@ namespace Allabex.Revizor.Tests
             var a = AddViolation(upd, 1, 100, 5000m);
             AddViolation(upd, 2, 100, 700m);
             AddViolation(upd, 1, 200, 300m);
+            Assert.Equal(new List<int> { 100, 200 }, upd.NarLinks);
 
             // The removal row of the damages tab, as Reviz_Damages and FormRowFactNarRem use it.
             var rem = upd.GetFactNarRemRow(upd.DSEdit.Tables["FACTNAR"].Rows.Find(a));
@@ -193,9 +194,10 @@ namespace Allabex.Revizor.Tests
             var upd = docs.UpdController;
             Assert.True(upd.AddOrEdit(0, m_reviz));
             upd.Row["TYPE"] = (int)DocType.Outgoing;
-            upd.Row["S_DOCVID"] = 7;
-            upd.Row["NUMBER"] = "П-1";
+            upd.Row["S_DOCVID"] = 1;
             upd.Row["DT"] = new DateTime(2024, 4, 1);
+            upd.SetAutoNumeric();
+            Assert.Equal("1", upd.Row["NUMBER"]);
             upd.Row["DT_TERM"] = DateTime.Today.AddDays(-1);
             foreach (var table in new[] { "REVIZDOCPERSON", "NARREMOVE", "RESPONS", "DOCPROP" })
             {
@@ -206,17 +208,25 @@ namespace Allabex.Revizor.Tests
             upd.DSEdit.Tables["REVIZDOCPERSON"].Rows[0]["S_PERSON"] = 21;
             upd.DSEdit.Tables["RESPONS"].Rows[0]["S_PERSON"] = 22;
             upd.DSEdit.Tables["RESPONS"].Rows[0]["SUMMA"] = 3000m;
-            upd.DSEdit.Tables["DOCPROP"].Rows[0]["S_PROP"] = 5;
+            upd.DSEdit.Tables["DOCPROP"].Rows[0]["S_PROP"] = 1;
             upd.DSEdit.Tables["DOCPROP"].Rows[0]["VAL"] = "срочно";
             upd.DSEdit.Tables["NARREMOVE"].Rows[0]["SUMMA"] = 100m;
             Assert.Equal(DocType.Outgoing, upd.Type);
-            Assert.Equal(7, upd.DocVid);
+            Assert.Equal(1, upd.DocVid);
+            Assert.True(upd.Respons);
+            Assert.Equal(m_reviz, upd.RUC.Row["LINK"]);
+            // The properties of the document's kind, with this document's values.
+            var props = upd.GetDocPropTable(1);
+            Assert.Equal(2, props.Rows.Count);
+            Assert.Equal("срочно", props.Select("S_PROP = 1")[0]["VAL"]);
             Assert.True(upd.Save());
             var overdue = upd.SavedLink;
 
             upd.AddOrEdit(0, m_reviz);
-            upd.Row["NUMBER"] = "П-2";
+            upd.Row["S_DOCVID"] = 1;
             upd.Row["DT"] = new DateTime(2024, 4, 2);
+            upd.SetAutoNumeric();
+            Assert.Equal("2", upd.Row["NUMBER"]);
             upd.Row["DT_TERM"] = DateTime.Today.AddDays(-1);
             upd.Row["DT_EXEC"] = DateTime.Today.AddDays(-2);
             Assert.True(upd.Save());
@@ -230,7 +240,7 @@ namespace Allabex.Revizor.Tests
             docs.PrepareArgs(new DateTime(2024, 1, 1), new DateTime(2024, 12, 31), new DateTime(2023, 1, 1), new DateTime(2023, 12, 31), null, null, false);
             docs.GetData(true);
             Assert.Equal(2, docs.Data.DataSet.Tables[0].Rows.Count);
-            docs.PrepareArgs(docs.DRBegin, docs.DREnd, docs.DBeginMoney, docs.DEndMoney, new List<int> { 7 }, null, true);
+            docs.PrepareArgs(docs.DRBegin, docs.DREnd, docs.DBeginMoney, docs.DEndMoney, new List<int> { 1 }, null, true);
             docs.GetData(true);
             var row1 = docs.Data.DataSet.Tables[0].Rows.Cast<DataRow>().Single();
             Assert.Equal(overdue, row1["LINK"]);
