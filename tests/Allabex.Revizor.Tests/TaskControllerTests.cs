@@ -1,0 +1,84 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Allabex.Core.Tests;
+using Allabex.Revizor.DomainControllers;
+using Allabex.Revizor.Misc;
+using Xunit;
+
+namespace Allabex.Revizor.Tests
+{
+    /// <summary>
+    /// Issue 13, job 4 (the task grid's rules): which documents of the seeded task template 5
+    /// (document kind 2, then kind 1) can be created next, and the order of its documents.
+    /// </summary>
+    public class TaskControllerTests : IDisposable
+    {
+        private readonly TestDatabase m_db = new TestDatabase();
+
+        public void Dispose()
+        {
+            m_db.Dispose();
+        }
+
+        [Fact]
+        public void NewTaskDocuments_FollowTheTemplateSequence()
+        {
+            var upd = new RevizUpdController();
+            upd.AddOrEdit(0, 0);
+            upd.DeleteAdd(null, new List<int> { 3 }, "T_REVIZ_SORG", "S_ORGC");
+            Assert.True(upd.Apply(), upd.ErrorMessage);
+            var reviz = (int)upd.Row["LINK"];
+            var dlc = new DocumentsListController { Reviz = reviz };
+            dlc.PrepareArgs(Constants.DateMin, Constants.DateMax, Constants.DateMin, Constants.DateMax, null, null, false);
+            dlc.GetData();
+
+            var independent = KSBoolean.True;
+            var hasmany = false;
+            var docs = TaskManager.GetNewTaskDocs(dlc, new[] { 5, 0 }, 0, ref independent, ref hasmany);
+            Assert.Equal(new[] { 2 }, docs.Select(d => d.DocVid));
+            Assert.True(docs.Get(5).Initial);
+            Assert.Equal(KSBoolean.True, independent);
+            Assert.False(hasmany);
+
+            dlc.UpdController.AddOrEdit(0, reviz);
+            dlc.UpdController.Row["S_DOCVID"] = 2;
+            Assert.True(dlc.UpdController.Save());
+            dlc.GetData();
+            var first = (int)dlc.Data.DataSet.Tables[0].Rows[0]["LINK"];
+            Assert.Equal(new[] { 1 }, TaskManager.GetNewTaskDocs(dlc, 5, 0, 0, ref independent, ref hasmany).Select(d => d.DocVid));
+            Assert.Equal(new[] { 1 }, TaskManager.GetNewTaskDocs(dlc, 5, first, 0, ref independent, ref hasmany).Select(d => d.DocVid));
+
+            // Both documents made: nothing follows the sequence; the second call ignores it.
+            dlc.UpdController.AddOrEdit(0, reviz);
+            dlc.UpdController.Row["S_DOCVID"] = 1;
+            dlc.UpdController.Save();
+            m_db.Execute("UPDATE taskdoc SET initial = true");
+            dlc.GetData();
+            Assert.Null(TaskManager.GetNewTaskDocs(dlc, 5, 0, 0, ref independent, ref hasmany));
+            Assert.Equal(KSBoolean.Exception, independent);
+            Assert.Equal(2, TaskManager.GetNewTaskDocs(dlc, 5, 0, 0, ref independent, ref hasmany).Count);
+            Assert.True(hasmany);
+
+            Assert.Equal(15, TaskManager.FindSTask(5)["DURATION"]);
+        }
+
+        [Fact]
+        public void TemplateSequence_IsSetAndMayNotCloseOnItself()
+        {
+            var task = UpdManager.Get("DICTIONARY_STASK");
+            Assert.True(task.Edit(5));
+            var links = task.DSEdit.Tables["TASKDOC"].Select().Select(r => (int)r["LINK"]).OrderBy(l => l).ToList();
+            // The seed: the second document follows the first; the first may not follow the second.
+            Assert.Throws<ArgumentException>(() => TaskManager.CheckConstraints(links[0], new List<int> { links[1] }, new List<int> { links[1] }, task.DSEdit));
+            TaskManager.CheckConstraints(links[1], new List<int>(), null, task.DSEdit);
+            TaskManager.CheckConstraints(links[0], new List<int> { links[1] }, null, task.DSEdit);
+            var sequence = task.DSEdit.Tables["TASKDOCSEQUENCE"].Select("", "", System.Data.DataViewRowState.CurrentRows).Single();
+            Assert.Equal(links[1], sequence["S_TASKDOCP"]);
+
+            TaskManager.DeleteFromTaskDoc(links[1], task.DSEdit);
+            Assert.Empty(task.DSEdit.Tables["TASKDOCSEQUENCE"].Select("", "", System.Data.DataViewRowState.CurrentRows));
+            Assert.Single(task.DSEdit.Tables["TASKDOC"].Select("", "", System.Data.DataViewRowState.CurrentRows));
+        }
+    }
+}
