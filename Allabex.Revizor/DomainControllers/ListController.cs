@@ -14,7 +14,7 @@ namespace Allabex.Revizor.DomainControllers
     /// Контроллер списка: записи таблицы, описанной схемой (XSD) с кодом контроллера, отобранные по
     /// условиям (WhereArgs), параметрам фильтра (FilterParameters) и условию Where.
     /// </summary>
-    public class ListController : IDisposable
+    public class ListController : RevizorDataController
     {
         private static readonly Dictionary<string, DataSet> m_schemas = new Dictionary<string, DataSet>();
 
@@ -39,11 +39,6 @@ namespace Allabex.Revizor.DomainControllers
         /// Режим, в котором открыт список
         /// </summary>
         public SelectListAction Action { get; set; }
-
-        /// <summary>
-        /// Данные списка (после GetData)
-        /// </summary>
-        public ListData Data { get; protected set; }
 
         /// <summary>
         /// Условия отбора: имя свойства (SOrg, SRegion, InLinks, NotInLinks, LinkSelf, ...) - значение
@@ -200,7 +195,7 @@ namespace Allabex.Revizor.DomainControllers
         /// <summary>
         /// Загружает записи списка
         /// </summary>
-        public virtual void GetData()
+        public override void GetData()
         {
             var ds = CreateDataSet(Code);
             var main = ds.Tables[0];
@@ -768,7 +763,7 @@ namespace Allabex.Revizor.DomainControllers
 
         #endregion
 
-        public virtual void Dispose()
+        public override void Dispose()
         {
             Data = null;
         }

@@ -14,7 +14,7 @@ namespace Allabex.Revizor.DomainControllers
     /// Контроллер записи списка: редактируемая запись (Row) основной таблицы набора DSEdit вместе с
     /// записями подчиненных таблиц (связи схемы, названные по подчиненной таблице), проверка и запись в базу.
     /// </summary>
-    public class UpdController : IDisposable
+    public class UpdController : RevizorDataController
     {
         public UpdController(string code)
         {
@@ -36,25 +36,14 @@ namespace Allabex.Revizor.DomainControllers
         /// <summary>
         /// Данные списка
         /// </summary>
-        public ListData Data
+        public override ListData Data
         {
-            get { return List != null ? List.Data : null; }
+            get { return List != null ? List.Data : base.Data; }
+            protected internal set { base.Data = value; }
         }
 
-        /// <summary>
-        /// Набор редактируемой записи
-        /// </summary>
-        public DataSet DSEdit { get; protected set; }
 
-        /// <summary>
-        /// Редактируемая запись
-        /// </summary>
-        public DataRow Row { get; protected set; }
 
-        /// <summary>
-        /// Текст последней ошибки
-        /// </summary>
-        public string ErrorMessage { get; protected set; }
 
         public bool HasErrors
         {
@@ -586,7 +575,7 @@ namespace Allabex.Revizor.DomainControllers
             return value == null ? 1 : Convert.ToInt32(value) + 1;
         }
 
-        public virtual void Dispose()
+        public override void Dispose()
         {
             Cancel();
         }
