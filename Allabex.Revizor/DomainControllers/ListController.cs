@@ -4,6 +4,7 @@ using System.Data;
 using System.Globalization;
 using System.Linq;
 using System.Text;
+using Allabex.Core.DomainObjects.Nodes;
 using Allabex.Core.Personalization;
 using Allabex.Revizor.Misc;
 using Allabex.Revizor.Schems;
@@ -21,6 +22,7 @@ namespace Allabex.Revizor.DomainControllers
         private Dictionary<string, object> m_whereArgs = new Dictionary<string, object>();
         private List<int> m_links = new List<int>();
         private UpdController m_updController;
+        private ObjAccessMask m_access = ObjAccessMask.All;
 
         public ListController(string code)
         {
@@ -109,6 +111,15 @@ namespace Allabex.Revizor.DomainControllers
         /// Панель инструментов списка; у справочников своей нет
         /// </summary>
         public ListToolbar ToolbarController { get; protected set; }
+
+        /// <summary>
+        /// Доступ к списку, заданный вызывающей формой (по умолчанию полный)
+        /// </summary>
+        public ObjAccessMask Access
+        {
+            get { return m_access; }
+            set { m_access = value; }
+        }
 
         /// <summary>
         /// Список доступен для выбора в элементах форм

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Linq;
+using Allabex.Core.DomainObjects.Nodes;
 using Allabex.Revizor.DomainControllers;
 
 namespace Allabex.Revizor.Misc
@@ -108,6 +109,19 @@ namespace Allabex.Revizor.Misc
             return table.ExtendedProperties.Contains("MS_Description")
                        ? table.ExtendedProperties["MS_Description"].ToString()
                        : table.TableName;
+        }
+
+        /// <summary>
+        /// Доступ к полю таблицы: свойство Access столбца в схеме (имя значения ObjAccessMask), иначе полный
+        /// </summary>
+        public static ObjAccessMask GetAccess(DataTable table, string field)
+        {
+            var column = table.Columns[field];
+            if (column == null || !column.ExtendedProperties.Contains("Access"))
+            {
+                return ObjAccessMask.All;
+            }
+            return (ObjAccessMask)Enum.Parse(typeof(ObjAccessMask), column.ExtendedProperties["Access"].ToString());
         }
 
         /// <summary>

@@ -82,5 +82,21 @@ namespace Allabex.Revizor.Tests
             Assert.False(upd.Delete(1));
             Assert.Equal("Запись используется в других данных", upd.ErrorMessage);
         }
+
+        [Fact]
+        public void ServiceRowIsNotDeleted()
+        {
+            // the organisation types 1-4 are the schema's RestrictedLinks
+            var list = ListManager.Create("DICTIONARY_STYPEORG");
+            Assert.Equal(new[] { 1, 4 }, list.RestrictedLinks);
+            var upd = list.UpdController;
+            Assert.True(upd.Add(0));
+            upd.Row["NAME"] = "Прочие";
+            Assert.True(upd.Save(), upd.ErrorMessage);
+
+            Assert.False(upd.Delete(4));
+            Assert.Equal("Служебная запись не может быть удалена", upd.ErrorMessage);
+            Assert.True(upd.Delete((int)upd.Row["LINK"]), upd.ErrorMessage);
+        }
     }
 }
