@@ -4,6 +4,7 @@ using System.Data;
 using System.Globalization;
 using System.Linq;
 using System.Text;
+using Allabex.Core.DomainObjects.Nodes;
 using Allabex.Core.Personalization;
 using Allabex.Revizor.Misc;
 using Allabex.Revizor.Schems;
@@ -14,13 +15,14 @@ namespace Allabex.Revizor.DomainControllers
     /// Контроллер списка: записи таблицы, описанной схемой (XSD) с кодом контроллера, отобранные по
     /// условиям (WhereArgs), параметрам фильтра (FilterParameters) и условию Where.
     /// </summary>
-    public class ListController : IDisposable
+    public class ListController : RevizorDataController
     {
         private static readonly Dictionary<string, DataSet> m_schemas = new Dictionary<string, DataSet>();
 
         private Dictionary<string, object> m_whereArgs = new Dictionary<string, object>();
         private List<int> m_links = new List<int>();
         private UpdController m_updController;
+        private ObjAccessMask m_access = ObjAccessMask.All;
 
         public ListController(string code)
         {
@@ -39,11 +41,6 @@ namespace Allabex.Revizor.DomainControllers
         /// Режим, в котором открыт список
         /// </summary>
         public SelectListAction Action { get; set; }
-
-        /// <summary>
-        /// Данные списка (после GetData)
-        /// </summary>
-        public ListData Data { get; protected set; }
 
         /// <summary>
         /// Условия отбора: имя свойства (SOrg, SRegion, InLinks, NotInLinks, LinkSelf, ...) - значение
@@ -114,6 +111,15 @@ namespace Allabex.Revizor.DomainControllers
         /// Панель инструментов списка; у справочников своей нет
         /// </summary>
         public ListToolbar ToolbarController { get; protected set; }
+
+        /// <summary>
+        /// Доступ к списку, заданный вызывающей формой (по умолчанию полный)
+        /// </summary>
+        public ObjAccessMask Access
+        {
+            get { return m_access; }
+            set { m_access = value; }
+        }
 
         /// <summary>
         /// Список доступен для выбора в элементах форм
@@ -200,7 +206,7 @@ namespace Allabex.Revizor.DomainControllers
         /// <summary>
         /// Загружает записи списка
         /// </summary>
-        public virtual void GetData()
+        public override void GetData()
         {
             var ds = CreateDataSet(Code);
             var main = ds.Tables[0];
@@ -768,7 +774,7 @@ namespace Allabex.Revizor.DomainControllers
 
         #endregion
 
-        public virtual void Dispose()
+        public override void Dispose()
         {
             Data = null;
         }
