@@ -6,12 +6,11 @@ using Allabex.Core.DomainObjects.Nodes;
 namespace Allabex.Revizor.DomainControllers
 {
     /// <summary>
-    /// Общая основа контроллеров данных Ревизора (страницы приводят к ней и списки, и контроллеры
-    /// записи): данные списка (Data, Table), редактируемый набор (DSEdit) и его строка (Row),
-    /// сообщение об ошибке; права доступа к объектам; раскраска строк списка ревизий.
+    /// Общая основа контроллеров данных Ревизора: первая таблица данных списка, права доступа к
+    /// объектам, раскраска строк списка ревизий (данные - в RevizorDataController.Data.cs).
     /// </summary>
     [Serializable]
-    public partial class RevizorDataController : IDisposable
+    public partial class RevizorDataController
     {
         /// <summary>
         /// Чем раскрашиваются строки списка ревизий
@@ -26,38 +25,11 @@ namespace Allabex.Revizor.DomainControllers
         }
 
         /// <summary>
-        /// Данные списка
-        /// </summary>
-        public ListData Data { get; protected internal set; }
-
-        /// <summary>
         /// Первая таблица данных списка
         /// </summary>
         public DataTable Table
         {
             get { return Data != null ? Data.DataSet.Tables[0] : null; }
-        }
-
-        /// <summary>
-        /// Редактируемый набор данных
-        /// </summary>
-        public DataSet DSEdit { get; protected set; }
-
-        /// <summary>
-        /// Редактируемая строка
-        /// </summary>
-        public DataRow Row { get; protected set; }
-
-        /// <summary>
-        /// Текст последней ошибки
-        /// </summary>
-        public string ErrorMessage { get; protected set; }
-
-        /// <summary>
-        /// Читает данные
-        /// </summary>
-        public virtual void GetData()
-        {
         }
 
         /// <summary>
@@ -83,10 +55,6 @@ namespace Allabex.Revizor.DomainControllers
                 return allowUndefined ? ObjAccessMask.All : ObjAccessMask.None;
             }
             return (ObjAccessMask)Convert.ToInt32(value);
-        }
-
-        public virtual void Dispose()
-        {
         }
     }
 }
