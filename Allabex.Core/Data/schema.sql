@@ -825,7 +825,8 @@ CREATE TABLE t_reviz_sorg (
     link serial PRIMARY KEY,
     reviz integer NOT NULL REFERENCES reviz(link) ON DELETE CASCADE,
     s_orgp integer,                -- organisation that performs the audit (combined audits: several)
-    s_orgc integer                 -- organisation audited
+    s_orgc integer,                -- organisation audited
+    s_person integer               -- person audited (an audit of a person)
 );
 -- Auditors of an audit.
 CREATE TABLE t_reviz_sperson (
@@ -941,6 +942,8 @@ CREATE TABLE infoprop (
 CREATE TABLE revizdoc (
     link serial PRIMARY KEY,
     reviz integer REFERENCES reviz(link) ON DELETE CASCADE,
+    s_plan integer,                -- a document of a plan of audits
+    s_personorg integer,           -- the person of the audited organisation
     s_docvid integer,
     type integer NOT NULL DEFAULT 1,
     number text,
@@ -960,6 +963,11 @@ CREATE TABLE revizdocperson (
     link serial PRIMARY KEY,
     documents integer NOT NULL REFERENCES revizdoc(link) ON DELETE CASCADE,
     s_person integer NOT NULL
+);
+CREATE TABLE revizdocorg (
+    link serial PRIMARY KEY,
+    documents integer NOT NULL REFERENCES revizdoc(link) ON DELETE CASCADE,
+    s_org integer NOT NULL
 );
 CREATE TABLE narremove (
     link serial PRIMARY KEY,

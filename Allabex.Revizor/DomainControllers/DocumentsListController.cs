@@ -169,7 +169,7 @@ namespace Allabex.Revizor.DomainControllers
 
         public override bool Edit(int link)
         {
-            if (!OpenEdit("REVIZDOC", link, 0, "DOCUMENTS", "REVIZDOCPERSON", "NARREMOVE", "RESPONS", "DOCPROP"))
+            if (!OpenEdit("REVIZDOC", link, 0, "DOCUMENTS", "REVIZDOCPERSON", "REVIZDOCORG", "NARREMOVE", "RESPONS", "DOCPROP"))
             {
                 return false;
             }
@@ -182,7 +182,7 @@ namespace Allabex.Revizor.DomainControllers
         /// </summary>
         public override bool Add(int linkSelf)
         {
-            if (!OpenEdit("REVIZDOC", 0, 0, "DOCUMENTS", "REVIZDOCPERSON", "NARREMOVE", "RESPONS", "DOCPROP"))
+            if (!OpenEdit("REVIZDOC", 0, 0, "DOCUMENTS", "REVIZDOCPERSON", "REVIZDOCORG", "NARREMOVE", "RESPONS", "DOCPROP"))
             {
                 return false;
             }

@@ -23,7 +23,10 @@ namespace Allabex.Revizor.DomainControllers
             get
             {
                 var reviz = Row == null || Row.IsNull("REVIZ") ? 0 : Convert.ToInt32(Row["REVIZ"]);
-                if (reviz != 0 && (m_ruc == null || m_ruc.Row == null || Convert.ToInt32(m_ruc.Row["LINK"]) != reviz))
+                // Reopened for another audit, or when the audit was read before this document was saved.
+                var link = Row == null ? 0 : Convert.ToInt32(Row["LINK"]);
+                if (reviz != 0 && (m_ruc == null || m_ruc.Row == null || Convert.ToInt32(m_ruc.Row["LINK"]) != reviz ||
+                                   (link > 0 && m_ruc.GetRevizDocRow(link) == null)))
                 {
                     m_ruc = new RevizUpdController();
                     m_ruc.AddOrEdit(reviz);
@@ -31,6 +34,60 @@ namespace Allabex.Revizor.DomainControllers
                 return m_ruc;
             }
             set { m_ruc = value; }
+        }
+
+        /// <summary>
+        /// Документ плана ревизий
+        /// </summary>
+        public bool Plan
+        {
+            get { return Link("S_PLAN") != 0; }
+        }
+
+        /// <summary>
+        /// Проверяемые организации ревизий плана документа
+        /// </summary>
+        public List<int> GetOrgs()
+        {
+            return DataAccess.Fill("SELECT DISTINCT o.s_orgc FROM t_reviz_sorg o JOIN reviz r ON r.link = o.reviz " +
+                                   "WHERE r.s_plan = @plan AND o.s_orgc IS NOT NULL ORDER BY 1", DataAccess.Param("plan", Link("S_PLAN")))
+                .Rows.Cast<DataRow>().Select(r => Convert.ToInt32(r[0])).ToList();
+        }
+
+        /// <summary>
+        /// Организации документа (без ревизии)
+        /// </summary>
+        public List<int> SelectedOrgs
+        {
+            get { return Row == null ? new List<int>() : Row.GetChildRows("REVIZDOCORG").Select(r => Convert.ToInt32(r["S_ORG"])).ToList(); }
+        }
+
+        /// <summary>
+        /// Сотрудник проверяемой организации документа (0 - нет)
+        /// </summary>
+        public int SelectedOrgPerson
+        {
+            get { return Link("S_PERSONORG"); }
+        }
+
+        /// <summary>
+        /// Условие справочника организаций документа: проверяемые организации ревизии
+        /// </summary>
+        public Dictionary<string, object> OrgWhereArgs
+        {
+            get
+            {
+                var orgs = RUC == null ? new List<int>() : RUC.GetRevizOrgRows().Where(r => !r.IsNull("S_ORGC")).Select(r => Convert.ToInt32(r["S_ORGC"])).ToList();
+                return new Dictionary<string, object> { { "InLinks", orgs } };
+            }
+        }
+
+        /// <summary>
+        /// Организация документа не выбирается: у ревизии одна проверяемая организация
+        /// </summary>
+        public bool OrgReadOnly
+        {
+            get { return RUC != null && RUC.GetRevizOrgRows().Count(r => !r.IsNull("S_ORGC")) <= 1; }
         }
 
         /// <summary>

@@ -164,6 +164,68 @@ namespace Allabex.Revizor.DomainControllers
         }
 
         /// <summary>
+        /// Заполняет новое нарушение ревизии: проверяемая организация (и лицо) строки организации
+        /// ревизии, сумма из финансирования или информации (sumRev), если она есть
+        /// </summary>
+        public void AfterNewFactNarRow(DataRow factNarRow, DataRow revizOrgRow, DataRow revizMoneyRow, decimal sumRev, List<int> links)
+        {
+            factNarRow["REVIZ"] = Row["LINK"];
+            if (revizOrgRow != null)
+            {
+                factNarRow["S_ORGC"] = revizOrgRow["S_ORGC"];
+                factNarRow["S_PERSONC"] = revizOrgRow["S_PERSON"];
+            }
+            if (sumRev != 0)
+            {
+                factNarRow["SUMMA"] = sumRev;
+            }
+        }
+
+        /// <summary>
+        /// Строка документа link ревизии (REVIZDOC); null - нет
+        /// </summary>
+        public DataRow GetRevizDocRow(int link)
+        {
+            return Row == null ? null : Row.GetChildRows("REVIZDOC").FirstOrDefault(r => Convert.ToInt32(r["LINK"]) == link);
+        }
+
+        /// <summary>
+        /// Задает организации (REVIZDOCORG), сотрудника проверяемой организации и лиц (REVIZDOCPERSON)
+        /// документа link ревизии; orgs/persons - заменяют прежние, если replaceOrgs/replacePersons
+        /// </summary>
+        public void FillRevizDoc(int link, List<int> orgs, int orgPerson, List<int> persons, bool replaceOrgs, bool replacePersons)
+        {
+            var doc = GetRevizDocRow(link);
+            if (doc == null)
+            {
+                return;
+            }
+            doc["S_PERSONORG"] = orgPerson != 0 ? (object)orgPerson : DBNull.Value;
+            FillDocLinks(doc, "REVIZDOCORG", "S_ORG", orgs, replaceOrgs);
+            FillDocLinks(doc, "REVIZDOCPERSON", "S_PERSON", persons, replacePersons);
+        }
+
+        private void FillDocLinks(DataRow doc, string table, string column, List<int> links, bool replace)
+        {
+            links = links ?? new List<int>();
+            var rows = doc.GetChildRows(table);
+            if (replace)
+            {
+                foreach (var row in rows.Where(r => !links.Contains(Convert.ToInt32(r[column]))))
+                {
+                    row.Delete();
+                }
+            }
+            foreach (var link in links.Where(l => !rows.Any(r => r.RowState != DataRowState.Deleted && Convert.ToInt32(r[column]) == l)))
+            {
+                var row = DSEdit.Tables[table].NewRow();
+                row["DOCUMENTS"] = doc["LINK"];
+                row[column] = link;
+                DSEdit.Tables[table].Rows.Add(row);
+            }
+        }
+
+        /// <summary>
         /// Строка проверяемой организации orgc ревизии; null - нет
         /// </summary>
         public DataRow GetRevizOrgRow(int orgc)

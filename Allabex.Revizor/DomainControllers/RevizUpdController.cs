@@ -26,6 +26,7 @@ namespace Allabex.Revizor.DomainControllers
         };
 
         private static readonly string[] s_certifChildren = { "T_CERTIF_SPERSON", "T_CERTIF_SORG" };
+        private static readonly string[] s_docChildren = { "REVIZDOCORG", "REVIZDOCPERSON" };
 
         /// <summary>
         /// Скрывать период проверяемых средств
@@ -126,6 +127,15 @@ namespace Allabex.Revizor.DomainControllers
                 DataAccess.Param("link", source));
             data.Tables.Add(rem);
             data.Relations.Add("FACTNARREM", data.Tables["FACTNAR"].Columns["LINK"], rem.Columns["FACTNAR"]);
+            foreach (var name in s_docChildren)
+            {
+                // Organisations and persons of the audit's documents.
+                var child = RevizorStore.Query(name, string.Format(
+                    "SELECT t.* FROM {0} t JOIN revizdoc d ON d.link = t.documents WHERE d.reviz = @link ORDER BY t.link", name.ToLowerInvariant()),
+                    DataAccess.Param("link", source));
+                data.Tables.Add(child);
+                data.Relations.Add(name, data.Tables["REVIZDOC"].Columns["LINK"], child.Columns["DOCUMENTS"]);
+            }
             foreach (var name in s_certifChildren)
             {
                 // Persons and organisations of the certificate rows.
@@ -337,6 +347,7 @@ namespace Allabex.Revizor.DomainControllers
             order.AddRange(s_children);
             order.Add("FACTNARREM");
             order.AddRange(s_certifChildren);
+            order.AddRange(s_docChildren);
             RevizorStore.Save(DSEdit, order.ToArray());
             SaveDSCalc();
             return true;

@@ -85,6 +85,20 @@ namespace Allabex.Revizor.Tests
         }
 
         [Fact]
+        public void Violation_NewRowOfTheDamagesEditor_TakesOrganisationAndFinancedSum()
+        {
+            var upd = new RevizUpdController();
+            upd.AddOrEdit(m_reviz);
+            // FactDamage.2: a new violation of the audited organisation, with the sum of a financing.
+            var row = upd.DSEdit.Tables["FACTNAR"].NewRow();
+            upd.AfterNewFactNarRow(row, upd.GetRevizOrgRow(10), null, 250m, new List<int>());
+            upd.DSEdit.Tables["FACTNAR"].Rows.Add(row);
+            Assert.True(upd.Apply(), upd.ErrorMessage);
+            Assert.Equal(10, m_db.Scalar("SELECT s_orgc FROM factnar WHERE reviz = @r", DataAccess.Param("r", m_reviz)));
+            Assert.Equal(250m, m_db.Scalar("SELECT summa FROM factnar WHERE reviz = @r", DataAccess.Param("r", m_reviz)));
+        }
+
+        [Fact]
         public void Violation_EditedThroughItsOwnController_AndDeleteRefusedWhenRemovedByDocument()
         {
             var upd = new RevizUpdController();
@@ -231,10 +245,18 @@ namespace Allabex.Revizor.Tests
             upd.Row["DT_EXEC"] = DateTime.Today.AddDays(-2);
             Assert.True(upd.Save());
 
+            // The document's organisations and persons as the audit keeps them (FormUpdDocuments.CheckSave).
+            var reviz = upd.RUC;
+            reviz.FillRevizDoc(overdue, new List<int> { 10 }, 31, new List<int> { 21, 23 }, true, true);
+            Assert.True(reviz.Apply(), reviz.ErrorMessage);
+
             upd.AddOrEdit(overdue);
+            Assert.Equal(new List<int> { 10 }, upd.SelectedOrgs);
+            Assert.Equal(31, upd.SelectedOrgPerson);
+            Assert.Equal(2, upd.Row.GetChildRows("REVIZDOCPERSON").Length);
+            Assert.True(upd.OrgReadOnly);
             Assert.Equal(22, upd.DSEdit.Tables["RESPONS"].Rows[0]["S_PERSON"]);
             Assert.Equal("срочно", upd.Row.GetChildRows("DOCPROP")[0]["VAL"]);
-            Assert.Single(upd.Row.GetChildRows("REVIZDOCPERSON"));
             upd.Cancel();
 
             docs.PrepareArgs(new DateTime(2024, 1, 1), new DateTime(2024, 12, 31), new DateTime(2023, 1, 1), new DateTime(2023, 12, 31), null, null, false);
