@@ -133,6 +133,16 @@ namespace Allabex.Revizor.Tests
         }
 
         [Fact]
+        public void CombinedAudit_OffersOnlyAuditingOrganisations()
+        {
+            // Common.aspx (BtnCombineOnBefore): the organisations that may join the audit.
+            var slc = ListManager.Create(RevizorDictionaryCodes.SORG);
+            slc.Where = RevizorDictionaryConditions.ORG_REVIZ;
+            slc.GetData();
+            Assert.Equal(new[] { 1 }, slc.Data.DataSet.Tables[0].Rows.Cast<DataRow>().Select(r => (int)r["LINK"]));
+        }
+
+        [Fact]
         public void AuditWithoutOrganisation_IsRefused()
         {
             var upd = new RevizUpdController();
