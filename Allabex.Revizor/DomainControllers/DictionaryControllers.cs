@@ -74,19 +74,8 @@ namespace Allabex.Revizor.DomainControllers
         /// </summary>
         public Dictionary<int, string> List
         {
-            get { return Row.IsNull("LIST") ? new Dictionary<int, string>() : ParseList(Row["LIST"].ToString()); }
+            get { return Row.IsNull("LIST") ? new Dictionary<int, string>() : DataUtils.ParseList(Row["LIST"].ToString()); }
             set { Row["LIST"] = value == null || value.Count == 0 ? (object)DBNull.Value : string.Join(";", value.OrderBy(p => p.Key).Select(p => p.Value).ToArray()); }
-        }
-
-        private static Dictionary<int, string> ParseList(string text)
-        {
-            var list = new Dictionary<int, string>();
-            var values = text.Split(';');
-            for (var i = 0; i < values.Length; i++)
-            {
-                list.Add(i, values[i]);
-            }
-            return list;
         }
     }
 

@@ -743,6 +743,13 @@ namespace Allabex.Revizor.DomainControllers
                     schema = SchemsHelper.GetControllerSchema(code);
                     foreach (DataTable table in schema.Tables)
                     {
+                        foreach (DataColumn column in table.Columns)
+                        {
+                            if (column.ExtendedProperties["List"] is string)
+                            {
+                                column.ExtendedProperties["List"] = DataUtils.ParseList((string)column.ExtendedProperties["List"]);
+                            }
+                        }
                         if (table.Columns.Contains("LINK"))
                         {
                             var link = table.Columns["LINK"];

@@ -166,7 +166,7 @@ namespace Allabex.Revizor.Misc
         }
 
         /// <summary>
-        /// Список значений столбца (свойство List схемы: "значение0;значение1;..."), индекс - хранимое значение
+        /// Список значений столбца (свойство List: номер - текст; в схеме - "значение0;значение1;...")
         /// </summary>
         public static Dictionary<int, string> GetExtList(this DataColumn column)
         {
@@ -174,8 +174,16 @@ namespace Allabex.Revizor.Misc
             {
                 return null;
             }
+            return column.ExtendedProperties["List"] as Dictionary<int, string> ?? ParseList(column.ExtendedProperties["List"].ToString());
+        }
+
+        /// <summary>
+        /// Список значений из текста "значение0;значение1;..."
+        /// </summary>
+        internal static Dictionary<int, string> ParseList(string text)
+        {
             var list = new Dictionary<int, string>();
-            var values = column.ExtendedProperties["List"].ToString().Split(';');
+            var values = text.Split(';');
             for (var i = 0; i < values.Length; i++)
             {
                 list.Add(i, values[i]);
