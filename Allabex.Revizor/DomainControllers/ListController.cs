@@ -468,7 +468,7 @@ namespace Allabex.Revizor.DomainControllers
         /// <summary>
         /// Выражение по условиям: имя - поле (SOrg - S_ORG, FormName - FORMNAME), InLinks/NotInLinks - коды,
         /// LinkMaster - поле MasterField схемы, Date - период DH1-DH2, CodeValue/Context - поиск по коду и видимым полям.
-        /// Пустые значения и 0 не ограничивают.
+        /// null, пустые значения и 0 не ограничивают; пустой список InLinks - ни одной записи.
         /// </summary>
         internal static string BuildArgsFilter(DataTable table, Dictionary<string, object> args)
         {
@@ -476,7 +476,7 @@ namespace Allabex.Revizor.DomainControllers
             foreach (var pair in args)
             {
                 var value = pair.Value;
-                if (DataUtils.IsEmptyValue(value) && pair.Key != "InLinks" || value is int && (int)value == 0 || value is bool)
+                if (value == null || DataUtils.IsEmptyValue(value) && pair.Key != "InLinks" || value is int && (int)value == 0 || value is bool)
                 {
                     continue;
                 }

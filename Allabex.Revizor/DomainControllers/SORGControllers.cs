@@ -109,11 +109,23 @@ namespace Allabex.Revizor.DomainControllers
                 {
                     m_splc = new SPERSONListController();
                     m_splc.SOrg = Row != null && !Row.IsNull("LINK") ? Convert.ToInt32(Row["LINK"]) : 0;
-                    m_splc.InLinks = m_splc.SOrg > 0 ? null : new List<int>();
+                    if (m_splc.SOrg == 0)
+                    {
+                        // a new organisation has no persons yet
+                        m_splc.InLinks = new List<int>();
+                    }
                     m_splc.GetData();
                 }
                 return m_splc;
             }
+        }
+
+        /// <summary>
+        /// Сотрудники организации перечитываются при следующем обращении к SPLC
+        /// </summary>
+        internal void ResetPersons()
+        {
+            m_splc = null;
         }
 
         public override bool Add(int linkSelf)

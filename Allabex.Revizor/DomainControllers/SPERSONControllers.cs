@@ -139,6 +139,7 @@ namespace Allabex.Revizor.DomainControllers
                 {
                     SOUC.AddedPersons.Add(link);
                 }
+                SOUC.ResetPersons();
             }
             return true;
         }

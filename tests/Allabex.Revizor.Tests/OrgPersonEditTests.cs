@@ -97,6 +97,7 @@ namespace Allabex.Revizor.Tests
         {
             var org = (SORGUpdController)ListManager.Create("DICTIONARY_SORG").UpdController;
             Assert.True(org.Edit(3));
+            Assert.Equal(new List<int> { 3 }, DataUtils.GetLinks(org.SPLC.Data.DataSet.Tables["S_PERSON"].Select()));
             var person = (SPERSONUpdController)ListManager.Create("DICTIONARY_SPERSON").UpdController;
             person.SOUC = org;
             Assert.False(person.EnabledOrgEdit);
@@ -108,6 +109,7 @@ namespace Allabex.Revizor.Tests
             person.Row["NAME"] = "Кузнецов Олег";
             Assert.True(person.Save(), person.ErrorMessage);
             Assert.Equal(new List<int> { (int)person.Row["LINK"] }, org.AddedPersons);
+            Assert.Equal(new List<int> { 3, (int)person.Row["LINK"] }, DataUtils.GetLinks(org.SPLC.Data.DataSet.Tables["S_PERSON"].Select()));
         }
 
         [Fact]
