@@ -768,8 +768,8 @@ CREATE TABLE taskdoc (
 CREATE TABLE taskdocsequence (
     link serial PRIMARY KEY,
     s_task integer NOT NULL REFERENCES s_task(link) ON DELETE CASCADE,
-    s_taskdoc integer REFERENCES taskdoc(link) ON DELETE CASCADE NOT NULL,
-    s_taskdocp integer REFERENCES taskdoc(link) ON DELETE CASCADE NOT NULL,
+    taskdocc integer REFERENCES taskdoc(link) ON DELETE CASCADE NOT NULL,
+    taskdocp integer REFERENCES taskdoc(link) ON DELETE CASCADE NOT NULL,
     type smallint,
     level integer,
     xor boolean,
@@ -783,7 +783,7 @@ INSERT INTO s_task (code, name, s_work, dh1, dh2) VALUES
     ('RESP', 'Меры ответственности', 1, NULL, NULL),
     ('5', 'Плановая ревизия', 1, NULL, NULL);
 INSERT INTO taskdoc (s_task, s_docvid, type, duration, initial) VALUES (5, 2, 0, 5, true), (5, 1, 0, 10, false);
-INSERT INTO taskdocsequence (s_task, s_taskdoc, s_taskdocp, type, level) VALUES (5, 2, 1, 0, 1);
+INSERT INTO taskdocsequence (s_task, taskdocc, taskdocp, type, level) VALUES (5, 2, 1, 0, 1);
 INSERT INTO t_stask_prev (s_task, s_taskp) VALUES (5, 1);
 
 -- DICTIONARY_SKURS: Курсы валют

@@ -77,10 +77,10 @@ namespace Allabex.Revizor.DomainControllers
             {
                 return;
             }
-            foreach (var sequence in source.Select(string.Format("S_TASKDOC = {0}", Convert.ToInt32(oldRow["LINK"]))))
+            foreach (var sequence in source.Select(string.Format("TASKDOCC = {0}", Convert.ToInt32(oldRow["LINK"]))))
             {
                 var copy = Misc.DataUtils.AddSameRow(target, sequence);
-                copy["S_TASKDOC"] = row["LINK"];
+                copy["TASKDOCC"] = row["LINK"];
             }
         }
 
@@ -109,13 +109,13 @@ namespace Allabex.Revizor.DomainControllers
             var link = Convert.ToInt32(row["LINK"]);
             foreach (var sequence in ds.Tables["TASKDOCSEQUENCE"].Select())
             {
-                if (Convert.ToInt32(sequence["S_TASKDOC"]) == link)
+                if (Convert.ToInt32(sequence["TASKDOCC"]) == link)
                 {
-                    AddField(result[0], row.Table.Rows.Find(sequence["S_TASKDOCP"]), field);
+                    AddField(result[0], row.Table.Rows.Find(sequence["TASKDOCP"]), field);
                 }
-                else if (Convert.ToInt32(sequence["S_TASKDOCP"]) == link)
+                else if (Convert.ToInt32(sequence["TASKDOCP"]) == link)
                 {
-                    AddField(result[1], row.Table.Rows.Find(sequence["S_TASKDOC"]), field);
+                    AddField(result[1], row.Table.Rows.Find(sequence["TASKDOCC"]), field);
                 }
             }
             return result;

@@ -376,7 +376,7 @@ namespace Allabex.Revizor.DomainControllers
         }
 
         /// <summary>
-        /// Ставит записи код из базы (ссылки подчиненных записей меняются вместе с ним)
+        /// Ставит записи код из базы (ссылки подчиненных записей и полей RefTable меняются вместе с ним)
         /// </summary>
         private static void SetLink(DataRow row, int link)
         {
@@ -390,6 +390,20 @@ namespace Allabex.Revizor.DomainControllers
                     string.Format("[{0}] = {1}", relation.ChildColumns[0].ColumnName, ListController.Literal(old))))
                 {
                     child[relation.ChildColumns[0]] = link;
+                }
+            }
+            // other rows of the set that refer to the row by a column marked RefTable
+            foreach (DataTable table in row.Table.DataSet.Tables)
+            {
+                foreach (DataColumn reference in table.Columns)
+                {
+                    if (Equals(reference.ExtendedProperties["RefTable"], row.Table.TableName))
+                    {
+                        foreach (var other in table.Select(string.Format("[{0}] = {1}", reference.ColumnName, ListController.Literal(old))))
+                        {
+                            other[reference] = link;
+                        }
+                    }
                 }
             }
             row["LINK"] = link;

@@ -151,5 +151,40 @@ namespace Allabex.Revizor.Tests
             list.ReorderRow(1, 3, ReorderStatus.Up, "ORD");
             Assert.Equal("3,2", Scalar("SELECT string_agg(link::text, ',' ORDER BY ord) FROM s_nar WHERE link_self = 1"));
         }
+
+        [Fact]
+        public void TaskTemplateIsSavedWithItsDocumentsTheirSequenceAndPreviousTasks()
+        {
+            var upd = (STASKUpdController)ListManager.Create("DICTIONARY_STASK").UpdController;
+            Assert.True(upd.Add(0));
+            upd.Row["NAME"] = "Внеплановая проверка";
+            upd.SetPrev(new List<int> { STASKUpdController.STaskPrepare });
+            var docs = upd.DSEdit.Tables["TASKDOC"];
+            var first = docs.NewRow();
+            first["S_TASK"] = upd.Row["LINK"];
+            first["S_DOCVID"] = 2;
+            STASKUpdController.AfterAddTaskDocSequence(first);
+            docs.Rows.Add(first);
+            var second = docs.NewRow();
+            second["S_TASK"] = upd.Row["LINK"];
+            second["S_DOCVID"] = 1;
+            STASKUpdController.AfterAddTaskDocSequence(second);
+            docs.Rows.Add(second);
+            var sequence = upd.DSEdit.Tables["TASKDOCSEQUENCE"].NewRow();
+            sequence["S_TASK"] = upd.Row["LINK"];
+            sequence["TASKDOCP"] = first["LINK"];
+            sequence["TASKDOCC"] = second["LINK"];
+            STASKUpdController.FillTaskDocSequenceRow(sequence);
+            upd.DSEdit.Tables["TASKDOCSEQUENCE"].Rows.Add(sequence);
+            Assert.Equal(new List<int> { 2 }, STASKUpdController.GetNexPrevDocs(second, "S_DOCVID")[0]);
+            Assert.Equal(new List<int> { 2 }, STASKUpdController.GetAllowDocVidForPrevAndNextWhereArgs(second)["InLinks"]);
+
+            Assert.True(upd.Save(), upd.ErrorMessage);
+            var link = (int)upd.Row["LINK"];
+            Assert.True(upd.Edit(link));
+            Assert.Equal(new List<int> { STASKUpdController.STaskPrepare }, upd.GetPrev());
+            var saved = upd.Row.GetChildRows("TASKDOC").Single(r => (int)r["S_DOCVID"] == 1);
+            Assert.Equal(new List<int> { 2 }, STASKUpdController.GetNexPrevDocs(saved, "S_DOCVID")[0]);
+        }
     }
 }
