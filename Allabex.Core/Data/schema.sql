@@ -457,14 +457,15 @@ CREATE TABLE s_kladr (
     level smallint,
     link_self integer REFERENCES s_kladr(link),
     p_index text,
+    s_oksm integer REFERENCES s_oksm(link),
     gninmb text,
     uno text,
     okato text,
     user_added boolean
 );
-INSERT INTO s_kladr (code, name, socr, level, link_self, p_index, gninmb, uno, okato, user_added) VALUES
-    ('7700000000000', 'Москва', 'г', 1, NULL, '101000', '7700', NULL, '45000000000', false),
-    ('7700000000000 0001', 'Тверская', 'ул', 5, 1, '125009', '7710', NULL, '45286585000', false);
+INSERT INTO s_kladr (code, name, socr, level, link_self, p_index, s_oksm, gninmb, uno, okato, user_added) VALUES
+    ('7700000000000', 'Москва', 'г', 1, NULL, '101000', 1, '7700', NULL, '45000000000', false),
+    ('7700000000000 0001', 'Тверская', 'ул', 5, 1, '125009', 1, '7710', NULL, '45286585000', false);
 
 -- DICTIONARY_SRESPONS: Меры ответственности
 CREATE TABLE s_respons (
@@ -489,7 +490,7 @@ CREATE TABLE s_adr (
     link serial PRIMARY KEY,
     code text,
     name text,
-    s_oksm integer REFERENCES s_oksm(link),
+    link_oksm integer REFERENCES s_oksm(link),
     s_region integer REFERENCES s_kladr(link),
     s_rayon integer REFERENCES s_kladr(link),
     s_city integer REFERENCES s_kladr(link),
@@ -499,7 +500,7 @@ CREATE TABLE s_adr (
     corp text,
     flat text
 );
-INSERT INTO s_adr (code, name, s_oksm, s_region, s_rayon, s_city, s_npunkt, s_street, house, corp, flat) VALUES
+INSERT INTO s_adr (code, name, link_oksm, s_region, s_rayon, s_city, s_npunkt, s_street, house, corp, flat) VALUES
     ('125009', 'Москва, ул. Тверская, д. 1', 1, 1, NULL, NULL, NULL, 2, '1', NULL, NULL);
 
 -- DICTIONARY_SORG: Организации
@@ -550,6 +551,11 @@ CREATE TABLE t_stypeorg_sorg (
     s_org integer NOT NULL REFERENCES s_org(link) ON DELETE CASCADE,
     s_typeorg integer REFERENCES s_typeorg(link) NOT NULL
 );
+CREATE TABLE t_sorg_sorgpred (
+    link serial PRIMARY KEY,
+    s_org integer NOT NULL REFERENCES s_org(link) ON DELETE CASCADE,
+    s_orgpred integer REFERENCES s_org(link) NOT NULL
+);
 CREATE TABLE t_sorg_sdolg (
     link serial PRIMARY KEY,
     s_org integer NOT NULL REFERENCES s_org(link) ON DELETE CASCADE,
@@ -594,6 +600,11 @@ CREATE TABLE person_hist (
     s_otdel integer REFERENCES s_otdel(link),
     s_dolg integer REFERENCES s_dolg(link),
     s_rang integer REFERENCES s_rang(link)
+);
+CREATE TABLE t_personhist_swork (
+    link serial PRIMARY KEY,
+    s_personhist integer NOT NULL REFERENCES person_hist(link) ON DELETE CASCADE,
+    s_work integer REFERENCES s_work(link) NOT NULL
 );
 CREATE TABLE person_out (
     link serial PRIMARY KEY,
@@ -733,12 +744,25 @@ CREATE TABLE s_task (
     name text,
     s_work integer REFERENCES s_work(link),
     dh1 date,
-    dh2 date
+    dh2 date,
+    duration integer,
+    ndays integer,
+    s_person integer REFERENCES s_person(link),
+    personformula text,
+    beginformula text,
+    beginwarn integer,
+    endformula text,
+    endwarn integer
 );
-CREATE TABLE t_stask_prev (
+CREATE TABLE t_stask_swork (
     link serial PRIMARY KEY,
     s_task integer NOT NULL REFERENCES s_task(link) ON DELETE CASCADE,
-    s_taskp integer REFERENCES s_task(link) NOT NULL
+    s_work integer REFERENCES s_work(link) NOT NULL
+);
+CREATE TABLE tasksequence (
+    link serial PRIMARY KEY,
+    s_task integer NOT NULL REFERENCES s_task(link) ON DELETE CASCADE,
+    s_taskc integer REFERENCES s_task(link) NOT NULL
 );
 CREATE TABLE taskdoc (
     link serial PRIMARY KEY,
@@ -765,6 +789,11 @@ CREATE TABLE taskdoc (
     s_personc integer REFERENCES s_person(link),
     directorc boolean
 );
+CREATE TABLE t_taskdoc_swork (
+    link serial PRIMARY KEY,
+    s_taskdoc integer NOT NULL REFERENCES taskdoc(link) ON DELETE CASCADE,
+    s_work integer REFERENCES s_work(link) NOT NULL
+);
 CREATE TABLE taskdocsequence (
     link serial PRIMARY KEY,
     s_task integer NOT NULL REFERENCES s_task(link) ON DELETE CASCADE,
@@ -776,15 +805,15 @@ CREATE TABLE taskdocsequence (
     cond text,
     pmustbedone boolean
 );
-INSERT INTO s_task (code, name, s_work, dh1, dh2) VALUES
-    ('PREPARE', 'Подготовка ревизии', 1, NULL, NULL),
-    ('PASS', 'Проведение ревизии', 1, NULL, NULL),
-    ('FORMALIZE', 'Оформление результатов', 1, NULL, NULL),
-    ('RESP', 'Меры ответственности', 1, NULL, NULL),
-    ('5', 'Плановая ревизия', 1, NULL, NULL);
+INSERT INTO s_task (code, name, s_work, dh1, dh2, duration, ndays, s_person, personformula, beginformula, beginwarn, endformula, endwarn) VALUES
+    ('PREPARE', 'Подготовка ревизии', 1, NULL, NULL, NULL, NULL, NULL, NULL, NULL, NULL, NULL, NULL),
+    ('PASS', 'Проведение ревизии', 1, NULL, NULL, NULL, NULL, NULL, NULL, NULL, NULL, NULL, NULL),
+    ('FORMALIZE', 'Оформление результатов', 1, NULL, NULL, NULL, NULL, NULL, NULL, NULL, NULL, NULL, NULL),
+    ('RESP', 'Меры ответственности', 1, NULL, NULL, NULL, NULL, NULL, NULL, NULL, NULL, NULL, NULL),
+    ('5', 'Плановая ревизия', 1, NULL, NULL, 30, 0, NULL, NULL, NULL, NULL, NULL, NULL);
 INSERT INTO taskdoc (s_task, s_docvid, type, duration, initial) VALUES (5, 2, 0, 5, true), (5, 1, 0, 10, false);
 INSERT INTO taskdocsequence (s_task, taskdocc, taskdocp, type, level) VALUES (5, 2, 1, 0, 1);
-INSERT INTO t_stask_prev (s_task, s_taskp) VALUES (5, 1);
+INSERT INTO tasksequence (s_task, s_taskc) VALUES (1, 5);
 
 -- DICTIONARY_SKURS: Курсы валют
 CREATE TABLE kurs (

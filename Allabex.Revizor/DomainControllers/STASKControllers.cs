@@ -2,12 +2,14 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Linq;
+using Allabex.Core.Data;
+using Npgsql;
 
 namespace Allabex.Revizor.DomainControllers
 {
     /// <summary>
     /// Запись шаблона задачи: документы задачи (TASKDOC), последовательность документов (TASKDOCSEQUENCE),
-    /// предшествующие задачи (T_STASK_PREV). Служебные шаблоны (коды 1-4) - этапы ревизии.
+    /// виды работ (T_STASK_SWORK), следующие задачи (TASKSEQUENCE). Служебные шаблоны (коды 1-4) - этапы ревизии.
     /// </summary>
     public class STASKUpdController : DictionaryUpdController
     {
@@ -23,6 +25,9 @@ namespace Allabex.Revizor.DomainControllers
         /// <summary>Шаблон задачи "Меры ответственности"</summary>
         private const int STASK_RESP = 4;
 
+        private List<int> m_prev;
+        private bool m_prevChanged;
+
         public STASKUpdController()
             : base("DICTIONARY_STASK")
         {
@@ -37,19 +42,60 @@ namespace Allabex.Revizor.DomainControllers
         }
 
         /// <summary>
-        /// Предшествующие задачи редактируемой задачи
+        /// Предшествующие задачи редактируемой задачи: задачи, у которых она следующая (TASKSEQUENCE других задач)
         /// </summary>
         public List<int> GetPrev()
         {
-            return Misc.DataUtils.GetLinks(Row.GetChildRows("T_STASK_PREV"), "S_TASKP");
+            if (m_prev == null)
+            {
+                m_prev = Row.RowState == DataRowState.Added
+                             ? new List<int>()
+                             : DataAccess.Fill("SELECT s_task FROM tasksequence WHERE s_taskc = @link ORDER BY s_task", DataAccess.Param("link", Row["LINK"]))
+                                   .Rows.Cast<DataRow>().Select(r => Convert.ToInt32(r[0])).ToList();
+            }
+            return new List<int>(m_prev);
         }
 
         /// <summary>
-        /// Задает предшествующие задачи
+        /// Задает предшествующие задачи (записываются вместе с задачей)
         /// </summary>
         public void SetPrev(List<int> links)
         {
-            DeleteAddLinks(MainTable.ChildRelations["T_STASK_PREV"], "S_TASKP", GetPrev(), links);
+            m_prev = new List<int>(links);
+            m_prevChanged = true;
+        }
+
+        public override bool Add(int linkSelf)
+        {
+            m_prev = null;
+            m_prevChanged = false;
+            return base.Add(linkSelf);
+        }
+
+        public override bool Edit(int link)
+        {
+            m_prev = null;
+            m_prevChanged = false;
+            return base.Edit(link);
+        }
+
+        protected override void WriteRow(NpgsqlConnection connection, NpgsqlTransaction transaction)
+        {
+            base.WriteRow(connection, transaction);
+            if (!m_prevChanged)
+            {
+                return;
+            }
+            using (var command = new NpgsqlCommand("DELETE FROM tasksequence WHERE s_taskc = @link AND NOT (s_task = ANY(@prev));" +
+                                                   " INSERT INTO tasksequence (s_task, s_taskc) SELECT p, @link FROM unnest(@prev) AS p" +
+                                                   " WHERE NOT EXISTS (SELECT 1 FROM tasksequence WHERE s_task = p AND s_taskc = @link)",
+                                                   connection, transaction))
+            {
+                command.Parameters.Add(DataAccess.Param("link", Row["LINK"]));
+                command.Parameters.Add(DataAccess.Param("prev", m_prev.ToArray()));
+                command.ExecuteNonQuery();
+            }
+            m_prevChanged = false;
         }
 
         /// <summary>
