@@ -94,5 +94,34 @@ namespace Allabex.Revizor.Tests
             regions.GetData();
             Assert.Equal(new List<string> { "Центральный район" }, Names(regions));
         }
+
+        [Fact]
+        public void ParameterVariantIsSavedAndAWrongPeriodRefused()
+        {
+            var upd = ListManager.Create("DICTIONARY_SVARPARAM").UpdController;
+            Assert.True(upd.Add(0));
+            upd.Row["NAME"] = "Первый квартал";
+            upd.Row["FORMNAME"] = "FactNarList";
+            Assert.True(upd.Save(), upd.ErrorMessage);
+            var link = (int)upd.Row["LINK"];
+
+            var values = new Parameters();
+            var period = values.Add("@Period");
+            period.Caption = "Период";
+            period.Value = new[] { new DateTime(2026, 1, 1), new DateTime(2026, 3, 31) };
+            values.Add("@SVbudj").Value = new List<int> { 1, 2 };
+            string message, key;
+            Assert.True(SVARPARAMUpdController.CheckParameters(values, out message, out key));
+            SVARPARAMUpdController.Instance.SaveValues(values, link);
+
+            var read = SVARPARAMUpdController.Instance.GetValues(link);
+            Assert.Equal(new[] { new DateTime(2026, 1, 1), new DateTime(2026, 3, 31) }, read.GetParameterByName("@Period").Value);
+            Assert.Equal(new List<int> { 1, 2 }, read.GetParameterByName("@SVbudj").Value);
+
+            period.Value = new[] { new DateTime(2026, 3, 31), new DateTime(2026, 1, 1) };
+            Assert.False(SVARPARAMUpdController.CheckParameters(values, out message, out key));
+            Assert.Equal("@Period", key);
+            Assert.Equal("Дата начала периода \"Период\" больше даты окончания", message);
+        }
     }
 }
