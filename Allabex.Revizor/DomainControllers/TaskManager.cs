@@ -63,13 +63,11 @@ namespace Allabex.Revizor.DomainControllers
     public static class TaskManager
     {
         /// <summary>
-        /// Шаблон задачи; DURATION - сумма длительностей ее документов
+        /// Шаблон задачи (с его длительностью DURATION); null - нет
         /// </summary>
         public static DataRow FindSTask(int stask)
         {
-            var table = RevizorStore.Query("S_TASK",
-                "SELECT t.*, (SELECT COALESCE(sum(d.duration), 0)::integer FROM taskdoc d WHERE d.s_task = t.link) AS duration " +
-                "FROM s_task t WHERE t.link = @link", DataAccess.Param("link", stask));
+            var table = RevizorStore.Select("S_TASK", "link = @link", DataAccess.Param("link", stask));
             return table.Rows.Count > 0 ? table.Rows[0] : null;
         }
 
@@ -102,8 +100,8 @@ namespace Allabex.Revizor.DomainControllers
                 "WHERE (@stask = 0 AND (@work = 0 OR t.s_work = @work)) OR d.s_task = @stask ORDER BY d.s_task, d.link",
                 DataAccess.Param("stask", stask), DataAccess.Param("work", work)).Rows.Cast<DataRow>().ToList();
             var sequence = DataAccess.Fill(
-                "SELECT s.s_taskdoc, p.s_docvid, COALESCE(s.pmustbedone, false) AS mustbedone FROM taskdocsequence s " +
-                "JOIN taskdoc p ON p.link = s.s_taskdocp").Rows.Cast<DataRow>().ToList();
+                "SELECT s.taskdocc, p.s_docvid, COALESCE(s.pmustbedone, false) AS mustbedone FROM taskdocsequence s " +
+                "JOIN taskdoc p ON p.link = s.taskdocp").Rows.Cast<DataRow>().ToList();
 
             if (link != 0)
             {
@@ -112,7 +110,7 @@ namespace Allabex.Revizor.DomainControllers
                 if (document != null && !document.IsNull("S_DOCVID"))
                 {
                     var docvid = Convert.ToInt32(document["S_DOCVID"]);
-                    candidates = candidates.Where(c => sequence.Any(s => Convert.ToInt32(s["s_taskdoc"]) == Convert.ToInt32(c["link"]) &&
+                    candidates = candidates.Where(c => sequence.Any(s => Convert.ToInt32(s["taskdocc"]) == Convert.ToInt32(c["link"]) &&
                                                                          Convert.ToInt32(s["s_docvid"]) == docvid)).ToList();
                 }
             }
@@ -122,7 +120,7 @@ namespace Allabex.Revizor.DomainControllers
             foreach (var candidate in candidates)
             {
                 var docvid = Convert.ToInt32(candidate["s_docvid"]);
-                var previous = sequence.Where(s => Convert.ToInt32(s["s_taskdoc"]) == Convert.ToInt32(candidate["link"])).ToList();
+                var previous = sequence.Where(s => Convert.ToInt32(s["taskdocc"]) == Convert.ToInt32(candidate["link"])).ToList();
                 bool allowed = (!(bool)candidate["initial"] || !present.Contains(docvid)) &&
                     previous.All(p => (bool)p["mustbedone"] ? done.Contains(Convert.ToInt32(p["s_docvid"])) : present.Contains(Convert.ToInt32(p["s_docvid"])));
                 if (allowed || ignoreSequence)
@@ -158,8 +156,8 @@ namespace Allabex.Revizor.DomainControllers
             next = next ?? new List<int>();
             var table = ds.Tables["TASKDOCSEQUENCE"];
             var pairs = table.Select().Where(r => r.RowState != DataRowState.Deleted)
-                .Where(r => Convert.ToInt32(r["S_TASKDOC"]) != link && Convert.ToInt32(r["S_TASKDOCP"]) != link)
-                .Select(r => Tuple.Create(Convert.ToInt32(r["S_TASKDOCP"]), Convert.ToInt32(r["S_TASKDOC"]))).ToList();
+                .Where(r => Convert.ToInt32(r["TASKDOCC"]) != link && Convert.ToInt32(r["TASKDOCP"]) != link)
+                .Select(r => Tuple.Create(Convert.ToInt32(r["TASKDOCP"]), Convert.ToInt32(r["TASKDOCC"]))).ToList();
             pairs.AddRange(prev.Select(p => Tuple.Create(p, link)));
             pairs.AddRange(next.Select(n => Tuple.Create(link, n)));
             if (HasCycle(pairs))
@@ -169,8 +167,8 @@ namespace Allabex.Revizor.DomainControllers
 
             foreach (var row in table.Select().Where(r => r.RowState != DataRowState.Deleted).ToList())
             {
-                var doc = Convert.ToInt32(row["S_TASKDOC"]);
-                var before = Convert.ToInt32(row["S_TASKDOCP"]);
+                var doc = Convert.ToInt32(row["TASKDOCC"]);
+                var before = Convert.ToInt32(row["TASKDOCP"]);
                 if ((doc == link && !prev.Contains(before)) || (before == link && !next.Contains(doc)))
                 {
                     row.Delete();
@@ -179,15 +177,15 @@ namespace Allabex.Revizor.DomainControllers
             var task = ds.Tables["TASKDOC"].Rows.Find(link);
             foreach (var pair in prev.Select(p => Tuple.Create(p, link)).Concat(next.Select(n => Tuple.Create(link, n))))
             {
-                if (table.Select().Any(r => r.RowState != DataRowState.Deleted && Convert.ToInt32(r["S_TASKDOCP"]) == pair.Item1 &&
-                                            Convert.ToInt32(r["S_TASKDOC"]) == pair.Item2))
+                if (table.Select().Any(r => r.RowState != DataRowState.Deleted && Convert.ToInt32(r["TASKDOCP"]) == pair.Item1 &&
+                                            Convert.ToInt32(r["TASKDOCC"]) == pair.Item2))
                 {
                     continue;
                 }
                 var row = table.NewRow();
                 row["S_TASK"] = task != null ? task["S_TASK"] : ds.Tables[0].Rows[0]["LINK"];
-                row["S_TASKDOCP"] = pair.Item1;
-                row["S_TASKDOC"] = pair.Item2;
+                row["TASKDOCP"] = pair.Item1;
+                row["TASKDOCC"] = pair.Item2;
                 table.Rows.Add(row);
             }
         }
@@ -198,7 +196,7 @@ namespace Allabex.Revizor.DomainControllers
         public static void DeleteFromTaskDoc(int link, DataSet ds)
         {
             foreach (var row in ds.Tables["TASKDOCSEQUENCE"].Select().Where(r => r.RowState != DataRowState.Deleted &&
-                (Convert.ToInt32(r["S_TASKDOC"]) == link || Convert.ToInt32(r["S_TASKDOCP"]) == link)).ToList())
+                (Convert.ToInt32(r["TASKDOCC"]) == link || Convert.ToInt32(r["TASKDOCP"]) == link)).ToList())
             {
                 row.Delete();
             }

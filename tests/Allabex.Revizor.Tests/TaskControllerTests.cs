@@ -60,7 +60,7 @@ namespace Allabex.Revizor.Tests
             Assert.Equal(2, TaskManager.GetNewTaskDocs(dlc, 5, 0, 0, ref independent, ref hasmany).Count);
             Assert.True(hasmany);
 
-            Assert.Equal(15, TaskManager.FindSTask(5)["DURATION"]);
+            Assert.Equal(30, TaskManager.FindSTask(5)["DURATION"]);
         }
 
         [Fact]
@@ -74,7 +74,7 @@ namespace Allabex.Revizor.Tests
             TaskManager.CheckConstraints(links[1], new List<int>(), null, task.DSEdit);
             TaskManager.CheckConstraints(links[0], new List<int> { links[1] }, null, task.DSEdit);
             var sequence = task.DSEdit.Tables["TASKDOCSEQUENCE"].Select("", "", System.Data.DataViewRowState.CurrentRows).Single();
-            Assert.Equal(links[1], sequence["S_TASKDOCP"]);
+            Assert.Equal(links[1], sequence["TASKDOCP"]);
 
             TaskManager.DeleteFromTaskDoc(links[1], task.DSEdit);
             Assert.Empty(task.DSEdit.Tables["TASKDOCSEQUENCE"].Select("", "", System.Data.DataViewRowState.CurrentRows));
