@@ -74,8 +74,8 @@ namespace Allabex.Revizor.DomainControllers
                 if (m_srnlc == null)
                 {
                     m_srnlc = ListManager.Create("DICTIONARY_SRNORM");
+                    RefreshNormLinks();
                 }
-                m_srnlc.Links = ChildLinks("REVIZCOST", "S_RNORM");
                 return m_srnlc;
             }
         }
@@ -120,6 +120,25 @@ namespace Allabex.Revizor.DomainControllers
         public Dictionary<string, object> PersonWhereArgs
         {
             get { return SPERSONListController.GetOrgPersonWhereArgs(User.Org, DateTime.Today); }
+        }
+
+        /// <summary>
+        /// Нормы затрат ревизии - в SRNLC.Links
+        /// </summary>
+        public void RefreshNormLinks()
+        {
+            SRNLC.Links = ChildLinks("REVIZCOST", "S_RNORM");
+        }
+
+        /// <summary>
+        /// Стоимость ревизии (COST) - сумма затрат по нормам links
+        /// </summary>
+        public void RecalcCost(List<int> links)
+        {
+            links = links ?? new List<int>();
+            Row["COST"] = Row.GetChildRows("REVIZCOST")
+                .Where(r => !r.IsNull("S_RNORM") && links.Contains(Convert.ToInt32(r["S_RNORM"])) && !r.IsNull("SUMMA"))
+                .Sum(r => Convert.ToDecimal(r["SUMMA"]));
         }
 
         /// <summary>

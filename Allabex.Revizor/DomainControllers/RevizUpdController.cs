@@ -285,7 +285,8 @@ namespace Allabex.Revizor.DomainControllers
         }
 
         /// <summary>
-        /// То же; extra - вид работ новых строк (число) или организации-объекты контроля (список)
+        /// То же; extra - вид работ новых строк (число) или список: по строке на каждую
+        /// проверяемую организацию (таблица с S_ORGC) или на каждый вид работ (с S_WORK)
         /// </summary>
         public void DeleteAdd(List<int> oldLinks, List<int> newLinks, string tableName, string column, object extra)
         {
@@ -309,19 +310,25 @@ namespace Allabex.Revizor.DomainControllers
                 {
                     row["S_WORK"] = extra;
                 }
-                var orgs = extra as List<int>;
-                if (orgs != null && orgs.Count > 0 && table.Columns.Contains("S_ORGC") && column != "S_ORGC")
+                var list = extra as List<int>;
+                var listColumn = table.Columns.Contains("S_ORGC") && column != "S_ORGC" ? "S_ORGC"
+                               : table.Columns.Contains("S_WORK") && column != "S_WORK" ? "S_WORK" : null;
+                if (list != null && list.Count > 0 && listColumn != null)
                 {
-                    // One row for each audited organisation.
-                    for (int i = 1; i < orgs.Count; i++)
+                    for (int i = 1; i < list.Count; i++)
                     {
                         var copy = table.NewRow();
-                        copy.ItemArray = row.ItemArray;
-                        copy["LINK"] = DBNull.Value;
-                        copy["S_ORGC"] = orgs[i];
+                        foreach (DataColumn dataColumn in table.Columns)
+                        {
+                            if (dataColumn.ColumnName != "LINK")
+                            {
+                                copy[dataColumn] = row[dataColumn];
+                            }
+                        }
+                        copy[listColumn] = list[i];
                         table.Rows.Add(copy);
                     }
-                    row["S_ORGC"] = orgs[0];
+                    row[listColumn] = list[0];
                 }
                 table.Rows.Add(row);
             }

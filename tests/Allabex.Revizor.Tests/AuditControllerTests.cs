@@ -114,6 +114,16 @@ namespace Allabex.Revizor.Tests
             Assert.Null(upd.AddPersonPart(auditor, upd.SPLC, new DateTime(2024, 4, 20), new DateTime(2024, 5, 2), Misc.KSBoolean.True));
             upd.DeleteAdd(null, new List<int> { 7 }, "REVIZCOST", "S_RNORM", 3);
             upd.Row.GetChildRows("REVIZCOST")[0]["SUMMA"] = 1500m;
+            // Common.aspx: a norm for two kinds of work, then the cost of the audit.
+            upd.DeleteAdd(upd.SRNLC.Links, new List<int> { 7, 8 }, "REVIZCOST", "S_RNORM", new List<int> { 1, 2 });
+            upd.RefreshNormLinks();
+            Assert.Equal(new List<int> { 7, 8 }, upd.SRNLC.Links);
+            foreach (var row in upd.Row.GetChildRows("REVIZCOST").Where(r => (int)r["S_RNORM"] == 8))
+            {
+                row["SUMMA"] = 100m;
+            }
+            upd.RecalcCost(upd.SRNLC.Links);
+            Assert.Equal(1700m, upd.Row["COST"]);
             Assert.True(upd.Save(), upd.ErrorMessage);
 
             var link = (int)m_db.Scalar("SELECT max(link) FROM reviz");
@@ -122,7 +132,8 @@ namespace Allabex.Revizor.Tests
             Assert.Equal(1, upd.GetRevizOrgRows().Single(r => !r.IsNull("S_ORGP"))["S_ORGP"]);
             Assert.Equal(2, upd.Row.GetChildRows("T_REVIZ_SPERSON").Length);
             Assert.Equal(new DateTime(2024, 4, 10), upd.Row.GetChildRows("PERSON_PART")[0]["DT2"]);
-            var cost = upd.Row.GetChildRows("REVIZCOST")[0];
+            Assert.Equal(new[] { 1, 2 }, upd.Row.GetChildRows("REVIZCOST").Where(r => (int)r["S_RNORM"] == 8).Select(r => (int)r["S_WORK"]).OrderBy(w => w));
+            var cost = upd.Row.GetChildRows("REVIZCOST").First(r => (int)r["S_RNORM"] == 7);
             Assert.Equal(3, cost["S_WORK"]);
             Assert.Equal(1500m, cost["SUMMA"]);
 
