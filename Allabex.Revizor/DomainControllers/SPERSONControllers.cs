@@ -126,12 +126,23 @@ namespace Allabex.Revizor.DomainControllers
             }
         }
 
+        public override bool Edit(int link)
+        {
+            if (!base.Edit(link))
+            {
+                return false;
+            }
+            FillOrgOtdelRows();
+            return true;
+        }
+
         public override bool Apply()
         {
             if (!base.Apply())
             {
                 return false;
             }
+            FillOrgOtdelRows();
             if (SOUC != null)
             {
                 var link = Convert.ToInt32(Row["LINK"]);
@@ -145,18 +156,45 @@ namespace Allabex.Revizor.DomainControllers
         }
 
         /// <summary>
-        /// Ставит в строке истории работы организацию и отдел; строка истории, действующая сейчас, меняет их и у сотрудника
+        /// Ставит в строке истории работы организацию и отдел (и в ее строке TEMP_T_SOTDEL_SORG); строка истории,
+        /// действующая сейчас, меняет их и у сотрудника
         /// </summary>
         public void FindAndUpdateOrgOtdelRow(DataRow histRow, int org, int otdel)
         {
             histRow["S_ORG"] = org;
             histRow["S_OTDEL"] = otdel > 0 ? (object)otdel : DBNull.Value;
+            var orgRow = histRow.GetParentRow("TEMP_T_SOTDEL_SORG");
+            if (orgRow == null)
+            {
+                orgRow = DSEdit.Tables["TEMP_T_SOTDEL_SORG"].NewRow();
+                orgRow["LINK"] = histRow["LINK"];
+                DSEdit.Tables["TEMP_T_SOTDEL_SORG"].Rows.Add(orgRow);
+            }
+            orgRow["S_ORG"] = histRow["S_ORG"];
+            orgRow["S_OTDEL"] = histRow["S_OTDEL"];
             var today = DateTime.Today;
             if ((histRow.IsNull("DH1") || (DateTime)histRow["DH1"] <= today) && (histRow.IsNull("DH2") || (DateTime)histRow["DH2"] >= today))
             {
                 Row["S_ORG"] = histRow["S_ORG"];
                 Row["S_OTDEL"] = histRow["S_OTDEL"];
             }
+        }
+
+        /// <summary>
+        /// Организация и отдел каждой строки истории работы - строка TEMP_T_SOTDEL_SORG с тем же кодом
+        /// </summary>
+        private void FillOrgOtdelRows()
+        {
+            var table = DSEdit.Tables["TEMP_T_SOTDEL_SORG"];
+            table.Clear();
+            foreach (DataRow hist in DSEdit.Tables["PERSON_HIST"].Rows)
+            {
+                if (hist.RowState != DataRowState.Deleted)
+                {
+                    table.Rows.Add(hist["LINK"], hist["S_ORG"], hist["S_OTDEL"]);
+                }
+            }
+            table.AcceptChanges();
         }
     }
 

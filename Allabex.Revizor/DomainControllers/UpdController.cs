@@ -339,7 +339,7 @@ namespace Allabex.Revizor.DomainControllers
         {
             foreach (DataTable table in DSEdit.Tables)
             {
-                if (table == MainTable)
+                if (table == MainTable || IsNotStored(table))
                 {
                     continue;
                 }
@@ -417,6 +417,10 @@ namespace Allabex.Revizor.DomainControllers
         {
             foreach (DataTable table in DSEdit.Tables)
             {
+                if (IsNotStored(table))
+                {
+                    continue;
+                }
                 var relationColumns = table.ParentRelations.Cast<DataRelation>().Select(r => r.ChildColumns[0].ColumnName).ToList();
                 foreach (DataRow row in table.Rows)
                 {
@@ -439,6 +443,14 @@ namespace Allabex.Revizor.DomainControllers
                 }
             }
             return true;
+        }
+
+        /// <summary>
+        /// Вспомогательная таблица набора, которая не хранится в базе (свойство NotStored схемы)
+        /// </summary>
+        protected static bool IsNotStored(DataTable table)
+        {
+            return table.ExtendedProperties.Contains("NotStored");
         }
 
         /// <summary>

@@ -69,6 +69,7 @@ namespace Allabex.Revizor.Tests
             var upd = ListManager.Create("DICTIONARY_SPERSON").UpdController;
             Assert.True(upd.Edit(1));
             var table = upd.DSEdit.Tables["PERSON_HIST"];
+            Assert.Equal(1, table.Rows[0].GetParentRow("TEMP_T_SOTDEL_SORG")["S_ORG"]);
             table.Rows[0]["DH2"] = new DateTime(2019, 12, 31);
             Assert.True(upd.CheckPeriodsInHist(upd.Row), upd.ErrorMessage);
 
@@ -87,7 +88,9 @@ namespace Allabex.Revizor.Tests
             next["DH1"] = new DateTime(2020, 1, 1);
             Assert.True(upd.CheckPeriodsInHist(upd.Row));
             ((SPERSONUpdController)upd).FindAndUpdateOrgOtdelRow(next, 3, 0);
+            Assert.Equal(3, next.GetParentRow("TEMP_T_SOTDEL_SORG")["S_ORG"]);
             Assert.True(upd.Save(), upd.ErrorMessage);
+            Assert.Equal(3, next.GetParentRow("TEMP_T_SOTDEL_SORG")["S_ORG"]);
             Assert.Equal(3, Scalar("SELECT s_org FROM s_person WHERE link = 1"));
             Assert.Equal(2L, Scalar("SELECT count(*) FROM person_hist WHERE s_person = 1"));
         }
