@@ -880,7 +880,7 @@ CREATE TABLE t_reviz_srprog (
 CREATE TABLE progperson (
     link serial PRIMARY KEY,
     reviz integer NOT NULL REFERENCES reviz(link) ON DELETE CASCADE,
-    s_rprog integer NOT NULL,
+    t_reviz_srprog integer NOT NULL REFERENCES t_reviz_srprog(link) ON DELETE CASCADE,
     s_person integer NOT NULL
 );
 -- Costs of an audit by norm and kind of work.

@@ -123,6 +123,30 @@ namespace Allabex.Revizor.DomainControllers
         }
 
         /// <summary>
+        /// Назначает (check) или снимает ревизора person с вопроса программы (строка T_REVIZ_SRPROG question)
+        /// </summary>
+        public void CheckRevizorForProg(int person, int question, bool check)
+        {
+            var table = DSEdit.Tables["PROGPERSON"];
+            var rows = table.Select(string.Format("T_REVIZ_SRPROG = {0} AND S_PERSON = {1}", question, person));
+            if (check && rows.Length == 0)
+            {
+                var row = table.NewRow();
+                row["REVIZ"] = Row["LINK"];
+                row["T_REVIZ_SRPROG"] = question;
+                row["S_PERSON"] = person;
+                table.Rows.Add(row);
+            }
+            else if (!check)
+            {
+                foreach (var row in rows)
+                {
+                    row.Delete();
+                }
+            }
+        }
+
+        /// <summary>
         /// Нормы затрат ревизии - в SRNLC.Links
         /// </summary>
         public void RefreshNormLinks()

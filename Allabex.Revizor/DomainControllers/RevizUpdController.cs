@@ -123,6 +123,9 @@ namespace Allabex.Revizor.DomainControllers
                 data.Tables.Add(child);
                 data.Relations.Add(name, main.Columns["LINK"], child.Columns["REVIZ"]);
             }
+            // The auditors of a programme question follow its row (a new question gets its key on saving).
+            data.Relations.Add("T_REVIZ_SRPROG_PROGPERSON", data.Tables["T_REVIZ_SRPROG"].Columns["LINK"],
+                               data.Tables["PROGPERSON"].Columns["T_REVIZ_SRPROG"]);
             var rem = RevizorStore.Query("FACTNARREM", "SELECT m.* FROM factnarrem m JOIN factnar f ON f.link = m.factnar WHERE f.reviz = @link ORDER BY m.link",
                 DataAccess.Param("link", source));
             data.Tables.Add(rem);

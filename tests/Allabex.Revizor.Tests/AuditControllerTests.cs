@@ -193,12 +193,12 @@ namespace Allabex.Revizor.Tests
             var a = NewAudit(list, new DateTime(2024, 3, 1), new DateTime(2024, 3, 20), 1, 10);
             var upd = list.UpdController;
             upd.AddOrEdit(a, 0);
-            upd.DeleteAdd(null, new List<int> { 31, 32 }, "T_REVIZ_SRPROG", "S_RPROG");
-            var question = upd.DSEdit.Tables["PROGPERSON"].NewRow();
-            question["REVIZ"] = a;
-            question["S_RPROG"] = 31;
-            question["S_PERSON"] = 21;
-            upd.DSEdit.Tables["PROGPERSON"].Rows.Add(question);
+            upd.DeleteAdd(null, new List<int> { 31, 32 }, UpdControllerBase.T_REVIZ_SRPROG, "S_RPROG");
+            // Preparation.aspx (SaveCheckedInfo): auditors ticked for a question of the programme.
+            var question = (int)upd.Row.GetChildRows("T_REVIZ_SRPROG").First(r => (int)r["S_RPROG"] == 31)["LINK"];
+            upd.CheckRevizorForProg(21, question, true);
+            upd.CheckRevizorForProg(22, question, true);
+            upd.CheckRevizorForProg(22, question, false);
             // A response is a letter-response document of the audit.
             var response = upd.DSEdit.Tables["REVIZDOC"].NewRow();
             response["REVIZ"] = a;
@@ -209,7 +209,9 @@ namespace Allabex.Revizor.Tests
 
             upd.AddOrEdit(a, 0);
             Assert.Equal(2, upd.Row.GetChildRows("T_REVIZ_SRPROG").Length);
-            Assert.Equal(21, upd.Row.GetChildRows("PROGPERSON")[0]["S_PERSON"]);
+            var auditors = upd.Row.GetChildRows("PROGPERSON");
+            Assert.Equal(21, auditors.Single()["S_PERSON"]);
+            Assert.Equal(31, auditors[0].GetParentRow("T_REVIZ_SRPROG_PROGPERSON")["S_RPROG"]);
             Assert.Equal("Нарушения устранены", upd.Row.GetChildRows("REVIZDOC")[0]["CONTENT"]);
         }
 
