@@ -269,6 +269,33 @@ namespace Allabex.Revizor.DomainControllers
         }
 
         /// <summary>
+        /// Периоды участия ревизоров: rebuild - у всех ревизоров один период, сроки ревизии (после
+        /// изменения сроков); иначе периоды снятых ревизоров удаляются, новые ревизоры получают
+        /// период в сроки ревизии (после изменения состава; persons - справочник сотрудников)
+        /// </summary>
+        public void FillPersonsPart(bool rebuild, SPERSONListController persons)
+        {
+            var auditors = ChildLinks("T_REVIZ_SPERSON", "S_PERSON");
+            foreach (var part in Row.GetChildRows("PERSON_PART"))
+            {
+                if (rebuild || !auditors.Contains(Convert.ToInt32(part["S_PERSON"])))
+                {
+                    part.Delete();
+                }
+            }
+            var withPeriod = ChildLinks("PERSON_PART", "S_PERSON");
+            foreach (var person in auditors.Where(p => !withPeriod.Contains(p)))
+            {
+                var row = DSEdit.Tables["PERSON_PART"].NewRow();
+                row["REVIZ"] = Row["LINK"];
+                row["S_PERSON"] = person;
+                row["DT1"] = DT1;
+                row["DT2"] = DT2;
+                DSEdit.Tables["PERSON_PART"].Rows.Add(row);
+            }
+        }
+
+        /// <summary>
         /// Строка проверяемой организации orgc ревизии; null - нет
         /// </summary>
         public DataRow GetRevizOrgRow(int orgc)

@@ -112,6 +112,9 @@ namespace Allabex.Revizor.Tests
             Assert.Single(upd.AddPersonPart(auditor, upd.SPLC, new DateTime(2024, 4, 1), new DateTime(2024, 4, 10), Misc.KSBoolean.True));
             Assert.Null(upd.AddPersonPart(auditor, upd.SPLC, new DateTime(2024, 4, 10), new DateTime(2024, 4, 12), Misc.KSBoolean.True));
             Assert.Null(upd.AddPersonPart(auditor, upd.SPLC, new DateTime(2024, 4, 20), new DateTime(2024, 5, 2), Misc.KSBoolean.True));
+            // ASP/RevizCommon: a new auditor gets the audit's dates; the first keeps his period.
+            upd.FillPersonsPart(false, upd.SPLC);
+            Assert.Equal(new DateTime(2024, 4, 30), upd.Row.GetChildRows("PERSON_PART").Single(r => (int)r["S_PERSON"] == 22)["DT2"]);
             upd.DeleteAdd(null, new List<int> { 7 }, "REVIZCOST", "S_RNORM", 3);
             upd.Row.GetChildRows("REVIZCOST")[0]["SUMMA"] = 1500m;
             // Common.aspx: a norm for two kinds of work, then the cost of the audit.
