@@ -1,0 +1,154 @@
+using System;
+using System.Collections.Generic;
+using System.Data;
+using Allabex.Core.Data;
+
+namespace Allabex.Revizor.DomainControllers
+{
+    /// <summary>
+    /// Список информации ревизии (Reviz) или всех ревизий за период
+    /// </summary>
+    [Serializable]
+    public partial class InfoListController : ListController
+    {
+        public InfoListController()
+            : base("INFO_LIST")
+        {
+            var year = DateTime.Today.Year;
+            DBegin = new DateTime(year, 1, 1);
+            DEnd = new DateTime(year, 12, 31);
+        }
+
+        public new InfoUpdController UpdController
+        {
+            get { return (InfoUpdController)base.UpdController; }
+        }
+
+        protected override UpdController CreateUpdController()
+        {
+            return new InfoUpdController();
+        }
+
+        public DateTime DBegin { get; set; }
+        public DateTime DEnd { get; set; }
+
+        /// <summary>
+        /// Ревизия (0 - все ревизии периода)
+        /// </summary>
+        public int Reviz { get; set; }
+
+        /// <summary>
+        /// Условие справочника организаций-получателей: организации регионов организации пользователя
+        /// </summary>
+        public Dictionary<string, object> OrgRWhereArgs
+        {
+            get { return SORGListController.GetRegionOrgWhereArgs(SORGUpdController.Instance.GetAllOrgRegions(Misc.User.Org), 0); }
+        }
+
+        public override void GetData()
+        {
+            var table = RevizorStore.Query("INFO",
+                "SELECT * FROM info WHERE (@reviz = 0 AND (dt IS NULL OR dt BETWEEN @dt1 AND @dt2)) OR reviz = @reviz ORDER BY dt, link",
+                DataAccess.Param("reviz", Reviz), DataAccess.Param("dt1", DBegin), DataAccess.Param("dt2", DEnd));
+            Data = RevizorStore.ToListData(table);
+        }
+    }
+
+    /// <summary>
+    /// Редактирование информации (INFO) с ее свойствами (T_SINFO_SPROP)
+    /// </summary>
+    [Serializable]
+    public partial class InfoUpdController : UpdController
+    {
+        public InfoUpdController()
+            : base("INFO")
+        {
+        }
+
+        private bool OpenEdit(string table, int link, int same, string fk, params string[] children)
+        {
+            ErrorMessage = null;
+            DataRow row;
+            var data = RevizorStore.OpenEdit(table, link, same, fk, out row, children);
+            if (data == null)
+            {
+                ErrorMessage = "Запись не найдена.";
+                return false;
+            }
+            DSEdit = data;
+            Row = row;
+            return true;
+        }
+
+
+        public override bool Edit(int link)
+        {
+            return OpenEdit("INFO", link, 0, "INFO", "T_SINFO_SPROP=INFOPROP");
+        }
+
+        /// <summary>
+        /// Регионы организации пользователя
+        /// </summary>
+        public List<int> RRegions
+        {
+            get { return SORGUpdController.Instance.GetAllOrgRegions(Misc.User.Org); }
+        }
+
+        /// <summary>
+        /// Условие справочника организаций информации: организации регионов пользователя
+        /// </summary>
+        public Dictionary<string, object> OrgCWhereArgs
+        {
+            get { return SORGListController.GetRegionOrgWhereArgs(RRegions, 0); }
+        }
+
+        /// <summary>
+        /// Условие справочника лиц: сотрудники организации, давшей информацию, на ее дату
+        /// </summary>
+        public Dictionary<string, object> PersonWhereArgs
+        {
+            get
+            {
+                var org = Row == null || Row.IsNull("S_ORGP") ? Misc.User.Org : Convert.ToInt32(Row["S_ORGP"]);
+                var date = Row == null || Row.IsNull("DT") ? DateTime.Today : (DateTime)Row["DT"];
+                return SPERSONListController.GetOrgPersonWhereArgs(org, date);
+            }
+        }
+
+        /// <summary>
+        /// Новая запись ревизии linkSelf от сегодняшнего дня
+        /// </summary>
+        public override bool Add(int linkSelf)
+        {
+            if (!OpenEdit("INFO", 0, 0, "INFO", "T_SINFO_SPROP=INFOPROP"))
+            {
+                return false;
+            }
+            if (linkSelf != 0)
+            {
+                Row["REVIZ"] = linkSelf;
+            }
+            Row["DT"] = DateTime.Today;
+            return true;
+        }
+
+        /// <summary>
+        /// Новая запись - копия записи same
+        /// </summary>
+        public override bool AddSame(int same)
+        {
+            return OpenEdit("INFO", 0, same, "INFO", "T_SINFO_SPROP=INFOPROP");
+        }
+
+        public override bool Apply()
+        {
+            ErrorMessage = null;
+            if (Row != null)
+            {
+                RevizorStore.SaveAll(DSEdit);
+            }
+            return true;
+        }
+
+    }
+}
