@@ -180,33 +180,6 @@ INSERT INTO obj_properties (obj_code, code, category, name, data_type, ext_value
     ('DICTIONARY_SORG', 'SHOW_DELETED', 'Вид', 'Показывать удаленные', 'BIT', NULL, '0', 2),
     ('DICTIONARY_SORG', 'SORT', 'Вид', 'Сортировка', 'CASE', 'CODE=По коду;NAME=По наименованию', 'NAME', 3);
 
--- ===== Plans of audits and the auto-plan (Allabex.Revizor.DomainControllers.Plan / .AutoCalc, 012_AutoCalcWin) =====
--- Plans of audits, one per year (PlanListController).
-CREATE TABLE plan_list (
-    link serial PRIMARY KEY,
-    name text NOT NULL,
-    plan_year integer NOT NULL
-);
-
--- Organisations the auto-plan chooses from: an audit is due every `periodicity` years
--- after the year of the last one (last_reviz NULL: never audited, always due).
-CREATE TABLE plan_org (
-    link serial PRIMARY KEY,
-    name text NOT NULL,
-    periodicity integer NOT NULL DEFAULT 1 CHECK (periodicity > 0),
-    last_reviz date
-);
-
--- Audits of a plan: one per organisation; auto = added by the auto-plan (AutoPlanController.Get).
-CREATE TABLE plan_reviz (
-    link serial PRIMARY KEY,
-    plan integer NOT NULL REFERENCES plan_list(link) ON DELETE CASCADE,
-    org integer NOT NULL REFERENCES plan_org(link),
-    auto boolean NOT NULL DEFAULT false,
-    UNIQUE (plan, org)
-);
--- ===== end of plans and the auto-plan =====
-
 -- ===== Dictionaries and generic lists (Allabex.Revizor.DomainControllers: ListController, UpdController, S*List/UpdController) =====
 -- One table per DICTIONARY_S* schema (007_AllabexRevizorSchems/Schems/*.xml): the DataSet table S_X is the table s_x here,
 -- its columns the same names in lower case; LINK is the key, S_* columns refer to other dictionaries. Sub-tables (history,
@@ -827,6 +800,24 @@ INSERT INTO kurs (s_val, dt, summa) VALUES
     (2, '2026-06-01', 88.1000);
 
 -- ===== end of dictionaries =====
+-- ===== Plans of audits and the auto-plan (Allabex.Revizor.DomainControllers.Plan / .AutoCalc, 012_AutoCalcWin) =====
+-- Plans of audits, one per year (PlanListController).
+CREATE TABLE plan_list (
+    link serial PRIMARY KEY,
+    name text NOT NULL,
+    plan_year integer NOT NULL
+);
+
+-- Audits of a plan: one per organisation (s_org: the auto-plan takes those due every `periodicity` years
+-- after the year of last_reviz, or never audited); auto = added by the auto-plan (AutoPlanController.Get).
+CREATE TABLE plan_reviz (
+    link serial PRIMARY KEY,
+    plan integer NOT NULL REFERENCES plan_list(link) ON DELETE CASCADE,
+    org integer NOT NULL REFERENCES s_org(link),
+    auto boolean NOT NULL DEFAULT false,
+    UNIQUE (plan, org)
+);
+-- ===== end of plans and the auto-plan =====
 -- ===== Audits, violations, financing, information, documents (Allabex.Revizor.DomainControllers: Reviz*, FactNar*, Financ*, Info*, Documents*) =====
 -- Tasks of an audit are its documents (REVIZDOC) with a term: overdue when the term has passed
 -- and the document is not executed.

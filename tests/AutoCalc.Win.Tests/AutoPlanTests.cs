@@ -19,6 +19,12 @@ namespace AutoCalc.Win.Tests
     {
         private readonly TestDatabase m_db = new TestDatabase();
 
+        public AutoPlanTests()
+        {
+            // The seed organisations of schema.sql were audited in the plan year: none is due.
+            m_db.Execute("UPDATE s_org SET last_reviz = '2027-01-01'");
+        }
+
         public void Dispose()
         {
             m_db.Dispose();
@@ -29,9 +35,9 @@ namespace AutoCalc.Win.Tests
             return Convert.ToInt32(m_db.Scalar("INSERT INTO plan_list (name, plan_year) VALUES ('План', @year) RETURNING link", DataAccess.Param("year", year)));
         }
 
-        private int AddOrg(string name, int periodicity, DateTime? lastReviz)
+        private int AddOrg(string name, int? periodicity, DateTime? lastReviz)
         {
-            return Convert.ToInt32(m_db.Scalar("INSERT INTO plan_org (name, periodicity, last_reviz) VALUES (@name, @periodicity, @last) RETURNING link",
+            return Convert.ToInt32(m_db.Scalar("INSERT INTO s_org (name, periodicity, last_reviz) VALUES (@name, @periodicity, @last) RETURNING link",
                 DataAccess.Param("name", name), DataAccess.Param("periodicity", periodicity), DataAccess.Param("last", lastReviz)));
         }
 
@@ -72,6 +78,7 @@ namespace AutoCalc.Win.Tests
             var plan = AddPlan(2027);
             AddOrg("Срок в год плана", 2, new DateTime(2025, 12, 31));
             AddOrg("Срок через год", 3, new DateTime(2025, 1, 1));
+            AddOrg("Без периодичности", null, new DateTime(2020, 1, 1));
             var inPlan = AddOrg("Уже в плане", 1, null);
             m_db.Execute("INSERT INTO plan_reviz (plan, org) VALUES (@plan, @org)", DataAccess.Param("plan", plan), DataAccess.Param("org", inPlan));
 

@@ -36,7 +36,7 @@ namespace Allabex.Revizor.DomainControllers.AutoCalc
 
             var orgs = DataAccess.Fill(
                 "WITH due AS (" +
-                " SELECT o.link, o.name, o.periodicity, o.last_reviz FROM plan_org o" +
+                " SELECT o.link, o.name, o.periodicity, o.last_reviz FROM s_org o" +
                 " WHERE (o.last_reviz IS NULL OR CAST(extract(year FROM o.last_reviz) AS integer) + o.periodicity <= @year)" +
                 " AND NOT EXISTS (SELECT 1 FROM plan_reviz r WHERE r.plan = @plan AND r.org = o.link))," +
                 " added AS (INSERT INTO plan_reviz (plan, org, auto) SELECT @plan, link, true FROM due)" +

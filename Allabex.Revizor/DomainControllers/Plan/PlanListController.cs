@@ -51,7 +51,7 @@ namespace Allabex.Revizor.DomainControllers.Plan
         {
             return DataAccess.Fill(
                 "SELECT r.link AS \"LINK\", o.name AS \"NAME\", o.periodicity AS \"PERIODICITY\", o.last_reviz AS \"LAST_REVIZ\", r.auto AS \"AUTO\"" +
-                " FROM plan_reviz r JOIN plan_org o ON o.link = r.org WHERE r.plan = @plan ORDER BY o.name",
+                " FROM plan_reviz r JOIN s_org o ON o.link = r.org WHERE r.plan = @plan ORDER BY o.name",
                 DataAccess.Param("plan", Link));
         }
 
