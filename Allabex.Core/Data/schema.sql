@@ -800,24 +800,6 @@ INSERT INTO kurs (s_val, dt, summa) VALUES
     (2, '2026-06-01', 88.1000);
 
 -- ===== end of dictionaries =====
--- ===== Plans of audits and the auto-plan (Allabex.Revizor.DomainControllers.Plan / .AutoCalc, 012_AutoCalcWin) =====
--- Plans of audits, one per year (PlanListController).
-CREATE TABLE plan_list (
-    link serial PRIMARY KEY,
-    name text NOT NULL,
-    plan_year integer NOT NULL
-);
-
--- Audits of a plan: one per organisation (s_org: the auto-plan takes those due every `periodicity` years
--- after the year of last_reviz, or never audited); auto = added by the auto-plan (AutoPlanController.Get).
-CREATE TABLE plan_reviz (
-    link serial PRIMARY KEY,
-    plan integer NOT NULL REFERENCES plan_list(link) ON DELETE CASCADE,
-    org integer NOT NULL REFERENCES s_org(link),
-    auto boolean NOT NULL DEFAULT false,
-    UNIQUE (plan, org)
-);
--- ===== end of plans and the auto-plan =====
 -- ===== Audits, violations, financing, information, documents (Allabex.Revizor.DomainControllers: Reviz*, FactNar*, Financ*, Info*, Documents*) =====
 -- Tasks of an audit are its documents (REVIZDOC) with a term: overdue when the term has passed
 -- and the document is not executed.
@@ -838,7 +820,8 @@ CREATE TABLE reviz (
     s_person_closed integer,
     status integer NOT NULL DEFAULT 0,
     cost numeric(18,2),
-    reviz_obj_type integer NOT NULL DEFAULT 0
+    reviz_obj_type integer NOT NULL DEFAULT 0,
+    auto boolean                   -- added to its plan by the auto-plan (AutoCalc.AutoPlanController.Get)
 );
 -- Audited organisations of an audit.
 CREATE TABLE t_reviz_sorg (

@@ -1,9 +1,11 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Forms;
 using Allabex.Core.Data;
 using Allabex.Core.Plugins;
 using Allabex.Core.Tests;
+using Allabex.Revizor.DomainControllers;
 using Allabex.Revizor.DomainControllers.AutoCalc;
 using Allabex.Revizor.DomainControllers.Plan;
 using Allabex.Revizor.Misc;
@@ -32,7 +34,7 @@ namespace AutoCalc.Win.Tests
 
         private int AddPlan(int year)
         {
-            return Convert.ToInt32(m_db.Scalar("INSERT INTO plan_list (name, plan_year) VALUES ('План', @year) RETURNING link", DataAccess.Param("year", year)));
+            return Convert.ToInt32(m_db.Scalar("INSERT INTO s_plan (code, name) VALUES (@year, 'План') RETURNING link", DataAccess.Param("year", year.ToString())));
         }
 
         private int AddOrg(string name, int? periodicity, DateTime? lastReviz)
@@ -80,14 +82,31 @@ namespace AutoCalc.Win.Tests
             AddOrg("Срок через год", 3, new DateTime(2025, 1, 1));
             AddOrg("Без периодичности", null, new DateTime(2020, 1, 1));
             var inPlan = AddOrg("Уже в плане", 1, null);
-            m_db.Execute("INSERT INTO plan_reviz (plan, org) VALUES (@plan, @org)", DataAccess.Param("plan", plan), DataAccess.Param("org", inPlan));
+            m_db.Execute("WITH r AS (INSERT INTO reviz (s_plan) VALUES (@plan) RETURNING link) INSERT INTO t_reviz_sorg (reviz, s_orgc) SELECT link, @org FROM r",
+                DataAccess.Param("plan", plan), DataAccess.Param("org", inPlan));
 
             var first = AutoPlanController.Get(PlanParameters(plan));
             var second = AutoPlanController.Get(PlanParameters(plan));
 
             Assert.Equal(new[] { "Срок в год плана" }, first.Orgs.Rows.Cast<System.Data.DataRow>().Select(r => (string)r["NAME"]));
             Assert.Equal(0, second.Orgs.Rows.Count);
-            Assert.Equal(2L, m_db.Scalar("SELECT count(*) FROM plan_reviz WHERE plan = @plan", DataAccess.Param("plan", plan)));
+            Assert.Equal(2L, m_db.Scalar("SELECT count(*) FROM reviz WHERE s_plan = @plan", DataAccess.Param("plan", plan)));
+        }
+
+        [Fact]
+        public void AuditsOfAutoPlanShowInAuditListOfPlan()
+        {
+            var plan = AddPlan(2027);
+            var org = AddOrg("Школа", 3, null);
+
+            AutoPlanController.Get(PlanParameters(plan));
+
+            var list = new RevizListController();
+            list.PrepareArgs(new DateTime(2027, 1, 1), new DateTime(2027, 12, 31), new DateTime(2026, 1, 1), new DateTime(2026, 12, 31), new List<int> { plan });
+            list.GetData(true);
+            var row = list.Data.DataSet.Tables[0].Rows.Cast<System.Data.DataRow>().Single();
+            Assert.Equal(org.ToString(), row["ORGS"]);
+            Assert.Equal(true, row["AUTO"]);
         }
 
         [Fact]
@@ -97,7 +116,7 @@ namespace AutoCalc.Win.Tests
             AddOrg("Школа", 3, null);
 
             Assert.Null(WinAutoPlan.Run(PlanParameters(plc.Link + 1), plc));
-            Assert.Equal(0L, m_db.Scalar("SELECT count(*) FROM plan_reviz"));
+            Assert.Equal(0L, m_db.Scalar("SELECT count(*) FROM reviz"));
         }
 
         [Fact]

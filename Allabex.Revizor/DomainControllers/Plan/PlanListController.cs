@@ -1,3 +1,4 @@
+using System;
 using System.Data;
 using System.Drawing;
 using System.Drawing.Imaging;
@@ -7,7 +8,7 @@ using Allabex.Core.Exceptions;
 namespace Allabex.Revizor.DomainControllers.Plan
 {
     /// <summary>
-    /// Контроллер плана ревизий: план (год, наименование) и ревизии, включенные в него.
+    /// Контроллер плана ревизий: план (справочник S_PLAN, год - его код) и ревизии, включенные в него.
     /// </summary>
     public class PlanListController
     {
@@ -19,14 +20,14 @@ namespace Allabex.Revizor.DomainControllers.Plan
         /// </summary>
         public PlanListController(int link)
         {
-            var table = DataAccess.Fill("SELECT name, plan_year FROM plan_list WHERE link = @link", DataAccess.Param("link", link));
+            var table = DataAccess.Fill("SELECT name, code FROM s_plan WHERE link = @link", DataAccess.Param("link", link));
             if (table.Rows.Count == 0)
             {
                 throw new IncorrectSqlResultException(string.Format("План {0} не найден", link));
             }
             Link = link;
             Name = (string)table.Rows[0]["name"];
-            Year = (int)table.Rows[0]["plan_year"];
+            Year = Convert.ToInt32(table.Rows[0]["code"]);
         }
 
         /// <summary>
@@ -50,8 +51,8 @@ namespace Allabex.Revizor.DomainControllers.Plan
         public DataTable GetData()
         {
             return DataAccess.Fill(
-                "SELECT r.link AS \"LINK\", o.name AS \"NAME\", o.periodicity AS \"PERIODICITY\", o.last_reviz AS \"LAST_REVIZ\", r.auto AS \"AUTO\"" +
-                " FROM plan_reviz r JOIN s_org o ON o.link = r.org WHERE r.plan = @plan ORDER BY o.name",
+                "SELECT r.link AS \"LINK\", o.name AS \"NAME\", o.periodicity AS \"PERIODICITY\", o.last_reviz AS \"LAST_REVIZ\", r.auto IS TRUE AS \"AUTO\"" +
+                " FROM reviz r JOIN t_reviz_sorg t ON t.reviz = r.link JOIN s_org o ON o.link = t.s_orgc WHERE r.s_plan = @plan ORDER BY o.name",
                 DataAccess.Param("plan", Link));
         }
 
