@@ -153,7 +153,7 @@ public class Module_FormDataColumnsSettings : System.Web.UI.Page, System.Web.Ses
     /// </summary>
     /// <param name="sender">Источник события</param>
     /// <param name="e">Аргументы события</param>
-    [JavaScriptLoadAttribute(ScriptsAllKey.UltraGridColumnSettings)]
+    [JavaScriptLoad(ScriptsAllKey.UltraGridColumnSettings)]
     protected void Page_Load(object sender, System.EventArgs e)
     {
         Allabex.Revizor.Web.UI.Utils.Scripts.RegisterAllScripts(this);

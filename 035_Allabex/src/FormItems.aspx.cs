@@ -98,7 +98,7 @@ public class Plugins_Misc_FormItems : System.Web.UI.Page, System.Web.SessionStat
     }
     #endregion
 
-    [Allabex.Revizor.Web.UI.Scipts.JavaScriptLoadAttribute(Allabex.Revizor.Web.UI.Scipts.ScriptsAllKey.KeyUtils)]
+    [Allabex.Revizor.Web.UI.Scipts.JavaScriptLoad(Allabex.Revizor.Web.UI.Scipts.ScriptsAllKey.KeyUtils)]
     protected void Page_Load(object sender, System.EventArgs e)
     {
         Title = Allabex.Revizor.Web.UI.Utils.Misc.PadString(Title);

@@ -7,12 +7,15 @@ namespace Allabex.Revizor.Web.UI.Scipts
   /// используется при регистрации аттрибута <typeparamref name="JavaScriptLoad" />
   /// Ключи определены в DictionaryScripts
   /// </summary>
+  // Second copy of ScriptsAllKey: the generated Scipts/ScriptsAllKey.cs is the copy that builds.
+#if false
   public enum ScriptsAllKey
   {
     QTip, JQuery, DocumentControl, 
     WKSEditor, WFiles2, WDocument2, WValuesNormative2, WMain
     
   }
+#endif
 
 
   /// <summary>
