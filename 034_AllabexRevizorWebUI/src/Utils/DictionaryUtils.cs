@@ -2,7 +2,6 @@ using System;
 using AjaxPro;
 using System.Web;
 using Allabex.Revizor.DomainControllers;
-using CorpData = Allabex.Revizor.Web.UI.Cache.CorpData;
 using SafeCache = Allabex.Revizor.Web.UI.Cache.SafeCache<Allabex.Revizor.DomainControllers.DictionaryListController>;
 using Allabex.Revizor.Web.UI.Controls;
 

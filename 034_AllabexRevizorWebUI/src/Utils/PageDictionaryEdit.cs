@@ -1,0 +1,184 @@
+using System;
+using System.Data;
+using System.Web;
+using System.Web.UI;
+using AjaxPro;
+using Allabex.Core.DomainObjects.Settings;
+using Allabex.Core.WebViews.Utils;
+using Allabex.Revizor.DomainControllers;
+
+namespace Allabex.Revizor.Web.UI.Utils
+{
+    /// <summary>
+    /// Base of the pages that edit one dictionary row. The row's controller is the one the list put in
+    /// session under "DUC_" + PageId (ListUtilsHandler, DictionaryUtils); the page's [AjaxMethod]s run on
+    /// a new instance with no request, so PageId and ProfileKey are kept in session too.
+    /// </summary>
+    public class PageDictionaryEdit : Page
+    {
+        private const string PageIdKey = "PageId_PageDictionaryEdit";
+
+        private string m_pageId;
+
+        /// <summary>
+        /// Registers the [AjaxMethod]s of this base (ColumnValueChanged) for the page's client script.
+        /// </summary>
+        public static void RegisterAjax()
+        {
+            Utility.RegisterTypeForAjax(typeof(PageDictionaryEdit));
+        }
+
+        /// <summary>
+        /// Identifier of the calling list's page; the last one set in this session when none is given.
+        /// </summary>
+        public string PageId
+        {
+            get { return m_pageId ?? HttpContext.Current.Session[PageIdKey] as string; }
+            set
+            {
+                m_pageId = value;
+                HttpContext.Current.Session[PageIdKey] = value;
+            }
+        }
+
+        /// <summary>
+        /// Controller of the row being edited.
+        /// </summary>
+        public UpdController Controller
+        {
+            get { return HttpContext.Current.Session[string.Format("DUC_{0}", PageId)] as UpdController; }
+        }
+
+        /// <summary>
+        /// Key of the page's grid profiles (a format with {0} for the grid where the page has several).
+        /// </summary>
+        public string ProfileKey
+        {
+            get { return HttpContext.Current.Session[string.Format("ProfileKey_{0}", PageId)] as string; }
+            set { HttpContext.Current.Session[string.Format("ProfileKey_{0}", PageId)] = value; }
+        }
+
+        /// <summary>
+        /// Loading of the page: the row to edit must be there.
+        /// </summary>
+        protected void OnLoad(object sender, EventArgs e)
+        {
+            if (string.IsNullOrEmpty(m_pageId) && !string.IsNullOrEmpty(Request.QueryString["PageId"]))
+                PageId = Request.QueryString["PageId"];
+            if (Controller == null || Controller.Row == null)
+                throw new Exception("Нет данных!");
+        }
+
+        /// <summary>
+        /// Window title: the dictionary's form text for the row's state.
+        /// </summary>
+        public string GetTitle()
+        {
+            string action = Controller.Row.RowState == DataRowState.Added ? "New" : "Edit";
+            return Misc.PadString(Controller.GetFormText(action));
+        }
+
+        /// <summary>
+        /// Arguments of the client DictionaryDialog: the page id and the client object of the page's
+        /// [AjaxMethod]s.
+        /// </summary>
+        public string GetBaseArgs()
+        {
+            Type type = GetType();
+            if (type.Namespace == "ASP" && type.BaseType != null)
+                type = type.BaseType;
+            var attributes = (AjaxNamespaceAttribute[])type.GetCustomAttributes(typeof(AjaxNamespaceAttribute), true);
+            string client = attributes.Length > 0 ? attributes[0].ClientNamespace : type.FullName;
+            return string.Format("'{0}', {1}", HttpUtility.JavaScriptStringEncode(PageId), client);
+        }
+
+        /// <summary>
+        /// Writes a value the user changed into the edited row ("" or null clears it).
+        /// </summary>
+        [AjaxMethod(HttpSessionStateRequirement.ReadWrite)]
+        public string ColumnValueChanged(string pageId, string column, object value)
+        {
+            PageId = pageId;
+            if (Controller == null)
+                return "#Нет данных!";
+            if (value is string && (string)value == string.Empty)
+                value = null;
+            if (!Controller.ChangeValue(column, value ?? DBNull.Value))
+                return "#" + Controller.ErrorMessage;
+            return string.Empty;
+        }
+
+        /// <summary>
+        /// Saves the grid settings sent by the client under the page's profile key.
+        /// </summary>
+        public void SaveGridSettings(string strGridSettings)
+        {
+            if (!string.IsNullOrEmpty(strGridSettings) && !string.IsNullOrEmpty(ProfileKey))
+                GridUtils.SaveProfile(strGridSettings, string.Format("GRID_{0}", ProfileKey), GridSettingsMask.None);
+        }
+
+        /// <summary>
+        /// The page's own check before saving: "" when the row may be saved, else "#" and the message.
+        /// </summary>
+        protected virtual string CheckSave()
+        {
+            return string.Empty;
+        }
+
+        /// <summary>
+        /// Message of the required fields left empty, "" when there are none.
+        /// </summary>
+        protected string CheckForDBNull()
+        {
+            var empty = new System.Collections.Generic.List<string>();
+            foreach (DataColumn column in Controller.Row.Table.Columns)
+                if (!column.AllowDBNull && !column.AutoIncrement && column.ColumnName != "LINK" && Controller.Row.IsNull(column))
+                    empty.Add(column.Caption);
+            return empty.Count == 0 ? string.Empty : "Не заполнены обязательные поля: " + string.Join(", ", empty.ToArray());
+        }
+
+        /// <summary>
+        /// Saves the row and ends its editing: "" on success, else "#" and the message.
+        /// </summary>
+        public string Save(string pageId)
+        {
+            PageId = pageId;
+            string result = Check();
+            if (!string.IsNullOrEmpty(result))
+                return result;
+            return Controller.Save() ? string.Empty : "#" + Controller.ErrorMessage;
+        }
+
+        /// <summary>
+        /// Saves the row and keeps it open for editing: "" on success, else "#" and the message.
+        /// </summary>
+        public string Apply(string pageId)
+        {
+            PageId = pageId;
+            string result = Check();
+            if (!string.IsNullOrEmpty(result))
+                return result;
+            return Controller.Apply() ? string.Empty : "#" + Controller.ErrorMessage;
+        }
+
+        /// <summary>
+        /// Drops the changes of the row.
+        /// </summary>
+        public void Cancel(string pageId)
+        {
+            PageId = pageId;
+            if (Controller != null)
+                Controller.Cancel();
+        }
+
+        private string Check()
+        {
+            if (Controller == null)
+                return "#Нет данных!";
+            string message = CheckForDBNull();
+            if (!string.IsNullOrEmpty(message))
+                return "#" + message;
+            return CheckSave();
+        }
+    }
+}
