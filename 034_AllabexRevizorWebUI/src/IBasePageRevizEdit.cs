@@ -3,23 +3,16 @@ using System.Collections.Generic;
 using System.Web;
 using System.Web.UI;
 using System.Data;
-using Allabex.Core.Web;
 using Allabex.Revizor.Web.UI;
 using Allabex.Revizor.Web.UI.Cache;
-using Allabex.Revizor.Web.UI.UpdScheme;
 using System.Web.UI.WebControls;
 using Allabex.Revizor.DomainControllers;
 using Allabex.Core.DomainObjects;
 using Allabex.Core.Logging;
-using Allabex.Office;
-using Allabex.Revizor.Web.UI.AddScheme;
 using Allabex.Core.WebResources;
 using System.Web.UI.HtmlControls;
-using Allabex.Core.DomainObjects.Types;
 using Allabex.Core.WebViews;
-using Allabex.Core.Controller;
 using AjaxPro;
-using Allabex.Revizor.Web;
 
 /// <summary>
 /// базовая для страниц редактирования

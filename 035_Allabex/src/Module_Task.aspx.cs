@@ -1,4 +1,6 @@
 using System;
+using System.Collections.Generic;
+using System.Data;
 using System.Web;
 using System.Web.SessionState;
 using System.Web.UI;
@@ -6,12 +8,12 @@ using System.Web.UI.HtmlControls;
 using System.Web.UI.WebControls;
 using QUAVANIA.Views;
 using QUAVANIA.Views.Gantt;
+using QUAVANIA.Views.Gantt.Data;
 using Allabex.Core.Logging;
 using Allabex.Core.Utils;
 using Allabex.Core.WebViews.Utils;
 using Allabex.Revizor.DomainControllers;
 
-using Allabex.Revizor.DomainObjects;
 using Allabex.Core.DomainObjects;
 using Allabex.Revizor.Misc;
 using Allabex.Revizor.Web.UI.Cache;
@@ -70,5 +72,39 @@ public class Module_Task : System.Web.UI.Page, System.Web.SessionState.IRequires
         {
             throw new ArgumentException("Не присвоен идентификатор страницы");
         }
+        // The tasks of the audit in Link (all audits without it) go to the three views as one
+        // model: an activity per task, a resource (a schedule row) per audit.
+        m_controller = SafeCache<TaskListController>.GetObject(pageId);
+        int reviz;
+        int.TryParse(Request.QueryString["Link"], out reviz);
+        m_controller.Reviz = reviz;
+        m_controller.GetData();
+        var model = new SimpleGanttModel();
+        var resources = new Dictionary<int, IResource>();
+        foreach (DataRow row in m_controller.Data.DataSet.Tables[0].Rows)
+        {
+            IActivity activity = model.NewActivity();
+            activity.Name = row["NAME"].ToString();
+            activity.TimeInterval = new DateTimeInterval((DateTime)row["DT_BEGIN"], ((DateTime)row["DT_END"]).AddDays(1));
+            model.Activities.Add(activity);
+            IResource resource;
+            int key = row["REVIZ"] as int? ?? 0;
+            if (!resources.TryGetValue(key, out resource))
+            {
+                resource = model.NewResource();
+                resource.Name = "Ревизия " + key;
+                model.Resources.Add(resource);
+                resources.Add(key, resource);
+            }
+            model.Reservations.Add(model.NewReservation(activity, resource));
+        }
+        ganttChart.GanttModel = scheduleChart.GanttModel = calendarView.GanttModel = model;
+        ganttChart.ZoomToFit();
+        scheduleChart.ZoomToFit();
+        if (model.Activities.Count > 0)
+            calendarView.FirstVisibleDate = ganttChart.FirstVisibleTime;
+        int view;
+        int.TryParse(Request.QueryString["View"], out view);
+        mvGantt.ActiveViewIndex = view;
     }
 }
