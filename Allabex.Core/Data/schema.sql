@@ -798,3 +798,244 @@ INSERT INTO kurs (s_val, dt, summa) VALUES
     (2, '2026-06-01', 88.1000);
 
 -- ===== end of dictionaries =====
+-- ===== Audits, violations, financing, information, documents (Allabex.Revizor.DomainControllers: Reviz*, FactNar*, Financ*, Info*, Documents*) =====
+-- Tasks of an audit are its documents (REVIZDOC) with a term: overdue when the term has passed
+-- and the document is not executed.
+-- S_* columns hold LINKs of the dictionaries (SORG, SPERSON, SPLAN, SWORK, SNAR, SVBUDJ, ...).
+-- Audits (RevizListController / RevizUpdController). STATUS: RevizStatus.
+CREATE TABLE reviz (
+    link serial PRIMARY KEY,
+    number text,
+    dt date,
+    dt1 date,
+    dt2 date,
+    dtmoney1 date,
+    dtmoney2 date,
+    s_plan integer,
+    s_work integer,
+    s_rtema integer,
+    s_rosnov integer,
+    s_person_closed integer,
+    status integer NOT NULL DEFAULT 0,
+    cost numeric(18,2),
+    reviz_obj_type integer NOT NULL DEFAULT 0
+);
+-- Audited organisations of an audit.
+CREATE TABLE t_reviz_sorg (
+    link serial PRIMARY KEY,
+    reviz integer NOT NULL REFERENCES reviz(link) ON DELETE CASCADE,
+    s_orgp integer,                -- organisation that performs the audit (combined audits: several)
+    s_orgc integer                 -- organisation audited
+);
+-- Auditors of an audit.
+CREATE TABLE t_reviz_sperson (
+    link serial PRIMARY KEY,
+    reviz integer NOT NULL REFERENCES reviz(link) ON DELETE CASCADE,
+    s_person integer NOT NULL
+);
+-- Participation periods of the auditors.
+CREATE TABLE person_part (
+    link serial PRIMARY KEY,
+    reviz integer NOT NULL REFERENCES reviz(link) ON DELETE CASCADE,
+    s_person integer NOT NULL,
+    dt1 date NOT NULL,
+    dt2 date NOT NULL
+);
+-- Programme questions of an audit and the auditors who answer them.
+CREATE TABLE t_reviz_srprog (
+    link serial PRIMARY KEY,
+    reviz integer NOT NULL REFERENCES reviz(link) ON DELETE CASCADE,
+    s_rprog integer NOT NULL
+);
+CREATE TABLE progperson (
+    link serial PRIMARY KEY,
+    reviz integer NOT NULL REFERENCES reviz(link) ON DELETE CASCADE,
+    s_rprog integer NOT NULL,
+    s_person integer NOT NULL
+);
+-- Costs of an audit by norm and kind of work.
+CREATE TABLE revizcost (
+    link serial PRIMARY KEY,
+    reviz integer NOT NULL REFERENCES reviz(link) ON DELETE CASCADE,
+    s_rnorm integer,
+    s_work integer,
+    summa numeric(18,2)
+);
+-- Calculated indicators of the performed work (defined in s_calc; FORMULA: an expression over
+-- [CODE] of other indicators): values per audit and audited organisation; check rules
+-- (EXPR: a condition over [CODE] that must hold).
+CREATE TABLE revizcalc (
+    link serial PRIMARY KEY,
+    reviz integer NOT NULL REFERENCES reviz(link) ON DELETE CASCADE,
+    s_orgc integer NOT NULL DEFAULT 0,
+    s_calc integer NOT NULL REFERENCES s_calc(link) ON DELETE CASCADE,
+    val text,
+    UNIQUE (reviz, s_orgc, s_calc)
+);
+CREATE TABLE revizcheck (
+    link serial PRIMARY KEY,
+    name text NOT NULL,
+    expr text NOT NULL
+);
+-- Violations found (sums, budget, type) and their removal.
+CREATE TABLE factnar (
+    link serial PRIMARY KEY,
+    reviz integer NOT NULL REFERENCES reviz(link) ON DELETE CASCADE,
+    s_orgc integer,
+    s_rprog integer,
+    s_nar integer,
+    s_vbudj integer,
+    dtnar date,
+    dtdetect date,
+    s_personp integer,
+    s_personc integer,
+    summa numeric(18,2),
+    repayment boolean NOT NULL DEFAULT false,
+    ord integer,
+    content text
+);
+CREATE TABLE factnarrem (
+    link serial PRIMARY KEY,
+    factnar integer NOT NULL REFERENCES factnar(link) ON DELETE CASCADE,
+    dt date,
+    summa numeric(18,2),
+    content text
+);
+-- Financing of damages by period (month or quarter) and status (FinancStatus).
+CREATE TABLE financ (
+    link serial PRIMARY KEY,
+    reviz integer REFERENCES reviz(link) ON DELETE CASCADE,
+    factnar integer REFERENCES factnar(link) ON DELETE CASCADE,
+    sorgc integer,
+    s_vbudj integer,
+    dt1 date NOT NULL,
+    dt2 date NOT NULL,
+    summa numeric(18,2),
+    status integer NOT NULL DEFAULT 1
+);
+-- Information records of an audit.
+CREATE TABLE info (
+    link serial PRIMARY KEY,
+    reviz integer REFERENCES reviz(link) ON DELETE CASCADE,
+    s_info integer,
+    s_nar integer,
+    s_orgc integer,                -- organisation the information is about
+    s_orgp integer,                -- organisation that gives it
+    s_orgr integer,                -- organisation it is sent to
+    s_person integer,
+    s_val integer,                 -- currency of SUMMAVAL
+    dt date,
+    summa numeric(18,2),
+    summaval numeric(18,2),
+    content text
+);
+-- Property values of an information record (T_SINFO_SPROP of the edited record).
+CREATE TABLE infoprop (
+    link serial PRIMARY KEY,
+    info integer NOT NULL REFERENCES info(link) ON DELETE CASCADE,
+    s_prop integer,
+    val text
+);
+-- Documents (of an audit, or examined in it when TESTED): type, number, dates, the term
+-- and the execution date (overdue: term passed and not executed), file.
+CREATE TABLE revizdoc (
+    link serial PRIMARY KEY,
+    reviz integer REFERENCES reviz(link) ON DELETE CASCADE,
+    s_docvid integer,
+    type integer NOT NULL DEFAULT 1,
+    number text,
+    dt date,
+    dt_term date,
+    dt_exec date,
+    tested boolean NOT NULL DEFAULT false,
+    content text,
+    s_orgcorr integer,             -- correspondent: organisation, department, person
+    s_otdelcorr integer,
+    s_personcorr integer,
+    files integer                  -- the attached files (FilesUpdController)
+);
+-- Persons of a document, violations it removes, people responsible for violations (fines
+-- within the limits of the violation and the post), its properties (DOCUMENTS: the document).
+CREATE TABLE revizdocperson (
+    link serial PRIMARY KEY,
+    documents integer NOT NULL REFERENCES revizdoc(link) ON DELETE CASCADE,
+    s_person integer NOT NULL
+);
+CREATE TABLE narremove (
+    link serial PRIMARY KEY,
+    documents integer NOT NULL REFERENCES revizdoc(link) ON DELETE CASCADE,
+    factnar integer REFERENCES factnar(link) ON DELETE CASCADE,
+    summa numeric(18,2)
+);
+CREATE TABLE respons (
+    link serial PRIMARY KEY,
+    documents integer NOT NULL REFERENCES revizdoc(link) ON DELETE CASCADE,
+    s_person integer,
+    s_nar integer,
+    s_respons integer,
+    summa numeric(18,2)
+);
+CREATE TABLE docprop (
+    link serial PRIMARY KEY,
+    documents integer NOT NULL REFERENCES revizdoc(link) ON DELETE CASCADE,
+    s_prop integer,
+    val text
+);
+-- Certificate (act) rows of an audit with their persons and organisations.
+CREATE TABLE certif (
+    link serial PRIMARY KEY,
+    reviz integer NOT NULL REFERENCES reviz(link) ON DELETE CASCADE,
+    number text,
+    dt date,
+    content text
+);
+CREATE TABLE t_certif_sperson (
+    link serial PRIMARY KEY,
+    certif integer NOT NULL REFERENCES certif(link) ON DELETE CASCADE,
+    s_person integer NOT NULL
+);
+CREATE TABLE t_certif_sorg (
+    link serial PRIMARY KEY,
+    certif integer NOT NULL REFERENCES certif(link) ON DELETE CASCADE,
+    s_org integer NOT NULL
+);
+-- Values entered earlier into a field (PreviousListController): the drop-down of previous values.
+CREATE TABLE previous_value (
+    link serial PRIMARY KEY,
+    tbl text NOT NULL,
+    col text NOT NULL,
+    val text NOT NULL,
+    dt timestamp NOT NULL DEFAULT clock_timestamp()
+);
+-- ===== end of audits, violations, financing, information, documents =====
+
+-- ===== Reports (Allabex.Revizor.DomainControllers.ReportsController) =====
+-- A report: its query (values of the parameters are passed as parameters @name) and its
+-- parameters (the form: control type, dictionary, the dictionary's condition "FIELD=@param;...").
+CREATE TABLE report (
+    link serial PRIMARY KEY,
+    var_code text NOT NULL UNIQUE,
+    name text NOT NULL,
+    query text NOT NULL
+);
+CREATE TABLE report_param (
+    link serial PRIMARY KEY,
+    report integer NOT NULL REFERENCES report(link) ON DELETE CASCADE,
+    name text NOT NULL,
+    caption text,
+    control_type text NOT NULL DEFAULT 'EditBox',
+    dict_code text,
+    where_cond text,
+    ord integer NOT NULL DEFAULT 0
+);
+-- The audit certificate the audit editor prints (Edit.aspx).
+INSERT INTO report (var_code, name, query) VALUES ('422A_9761_32C5EA3B6454', 'Справка о ревизии',
+    'SELECT r.number AS "Номер", r.dt AS "Дата", r.dt1 AS "Начало", r.dt2 AS "Окончание", ' ||
+    '(SELECT count(*) FROM factnar f WHERE f.reviz = r.link) AS "Нарушений", ' ||
+    '(SELECT sum(f.summa) FROM factnar f WHERE f.reviz = r.link) AS "Сумма нарушений" ' ||
+    'FROM reviz r WHERE r.link = @_nReviz AND (NOT @iNotNull OR EXISTS (SELECT 1 FROM factnar f WHERE f.reviz = r.link))');
+INSERT INTO report_param (report, name, caption, control_type, ord)
+SELECT link, '@_nReviz', 'Ревизия', 'NumericBox', 1 FROM report WHERE var_code = '422A_9761_32C5EA3B6454'
+UNION ALL
+SELECT link, '@iNotNull', 'Только с нарушениями', 'CheckBox', 2 FROM report WHERE var_code = '422A_9761_32C5EA3B6454';
+-- ===== end of reports =====

@@ -1,0 +1,266 @@
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.Linq;
+using Allabex.Core.Data;
+using Allabex.Core.Tests;
+using Allabex.Revizor.DomainControllers;
+using Xunit;
+
+namespace Allabex.Revizor.Tests
+{
+    /// <summary>
+    /// Issue 13, jobs 1-3: the audit list, a new audit with its common tab, preparation,
+    /// performed work (recalculation, calculation check) and responses.
+    /// </summary>
+    public class AuditControllerTests : IDisposable
+    {
+        private readonly TestDatabase m_db = new TestDatabase();
+
+        public void Dispose()
+        {
+            m_db.Dispose();
+        }
+
+        /// <summary>
+        /// A new audit through the list's edit controller, as Edit.aspx and Common.aspx do it.
+        /// </summary>
+        private int NewAudit(RevizListController list, DateTime dt1, DateTime dt2, int plan, params int[] orgs)
+        {
+            var upd = list.UpdController;
+            Assert.True(upd.AddOrEdit(0, 0));
+            Assert.True(upd.Added);
+            upd.Row["NUMBER"] = "Р-" + plan;
+            upd.Row["DT1"] = dt1;
+            upd.Row["DT2"] = dt2;
+            upd.Row["DTMONEY1"] = new DateTime(dt1.Year - 1, 1, 1);
+            upd.Row["DTMONEY2"] = new DateTime(dt1.Year - 1, 12, 31);
+            upd.Row["S_PLAN"] = plan;
+            upd.DeleteAdd(new List<int>(), orgs.ToList(), "T_REVIZ_SORG", "S_ORGC");
+            Assert.True(upd.Apply(), upd.ErrorMessage);
+            var link = (int)upd.Row["LINK"];
+            upd.Cancel();
+            return link;
+        }
+
+        [Fact]
+        public void List_FiltersByPeriodAndPlan_AndDeletes()
+        {
+            var list = new RevizListController();
+            var a = NewAudit(list, new DateTime(2024, 3, 1), new DateTime(2024, 3, 20), 1, 10);
+            var b = NewAudit(list, new DateTime(2024, 6, 1), new DateTime(2024, 6, 30), 2, 11);
+            NewAudit(list, new DateTime(2023, 6, 1), new DateTime(2023, 6, 30), 1, 12);
+
+            list.PrepareArgs(new DateTime(2024, 1, 1), new DateTime(2024, 12, 31), new DateTime(2023, 1, 1), new DateTime(2023, 12, 31), null);
+            list.GetData(true);
+            Assert.Equal(new[] { a, b }, list.Data.DataSet.Tables[0].Rows.Cast<DataRow>().Select(r => (int)r["LINK"]));
+
+            list.PrepareArgs(new DateTime(2024, 1, 1), new DateTime(2024, 12, 31), new DateTime(2023, 1, 1), new DateTime(2023, 12, 31), new List<int> { 2 });
+            list.GetData(true);
+            Assert.Equal(new[] { b }, list.Data.DataSet.Tables[0].Rows.Cast<DataRow>().Select(r => (int)r["LINK"]));
+
+            Assert.True(list.UpdController.Delete(b));
+            Assert.Equal(0, list.Data.DataSet.Tables[0].Rows.Count);
+            Assert.Null(m_db.Scalar("SELECT 1 FROM reviz WHERE link = @l", DataAccess.Param("l", b)));
+        }
+
+        [Fact]
+        public void List_KeepsFilterInProfile()
+        {
+            var list = new RevizListController();
+            list.PrepareArgs(new DateTime(2022, 2, 1), new DateTime(2022, 5, 31), new DateTime(2021, 1, 1), new DateTime(2021, 12, 31), new List<int> { 3, 4 });
+            list.SaveProfile("admin");
+
+            var other = new RevizListController();
+            other.LoadProfile("admin");
+            Assert.Equal(new DateTime(2022, 2, 1), other.DBegin);
+            Assert.Equal(new DateTime(2021, 12, 31), other.DEndMoney);
+            Assert.Equal(new List<int> { 3, 4 }, other.RazdelPlan);
+        }
+
+        [Fact]
+        public void List_MarksAuditsWithOverdueTasks()
+        {
+            var list = new RevizListController();
+            var a = NewAudit(list, DateTime.Today.AddDays(-30), DateTime.Today, 1, 10);
+            list.PrepareArgs(DateTime.Today.AddYears(-1), DateTime.Today.AddYears(1), DateTime.Today.AddYears(-3), DateTime.Today.AddYears(1), null);
+            list.GetData(true);
+            Assert.False(list.Data.DataSet.Tables[0].Columns.Contains(RevizListController.TaskOverdueColumnName));
+
+            m_db.Execute("INSERT INTO revizdoc (reviz, number, dt_term) VALUES (@r, 'Акт', @d)",
+                DataAccess.Param("r", a), DataAccess.Param("d", DateTime.Today.AddDays(-1)));
+            list.GetData(true);
+            Assert.Equal(1L, list.Data.DataSet.Tables[0].Rows[0][RevizListController.TaskOverdueColumnName]);
+        }
+
+        [Fact]
+        public void NewAudit_CommonTab_SavesOrganisationsAuditorsPeriodsAndCosts()
+        {
+            var list = new RevizListController();
+            var upd = list.UpdController;
+            upd.AddOrEdit(0, 0);
+            upd.Row["DT1"] = new DateTime(2024, 4, 1);
+            upd.Row["DT2"] = new DateTime(2024, 4, 30);
+            upd.DeleteAdd(null, new List<int> { 5, 6 }, "T_REVIZ_SORG", "S_ORGC");
+            upd.DeleteAdd(null, new List<int> { 1 }, "T_REVIZ_SORG", "S_ORGP");
+            upd.DeleteAdd(null, new List<int> { 21, 22 }, "T_REVIZ_SPERSON", "S_PERSON");
+            upd.RefreshPersonLinks();
+            Assert.Equal(new List<int> { 21, 22 }, upd.SPLC.Links);
+            // Participation periods (ASP/RevizCommon): one that overlaps another period of the
+            // auditor or leaves the audit's dates is not created.
+            var auditor = upd.Row.GetChildRows("T_REVIZ_SPERSON").First(r => (int)r["S_PERSON"] == 21);
+            Assert.Single(upd.AddPersonPart(auditor, upd.SPLC, new DateTime(2024, 4, 1), new DateTime(2024, 4, 10), Misc.KSBoolean.True));
+            Assert.Null(upd.AddPersonPart(auditor, upd.SPLC, new DateTime(2024, 4, 10), new DateTime(2024, 4, 12), Misc.KSBoolean.True));
+            Assert.Null(upd.AddPersonPart(auditor, upd.SPLC, new DateTime(2024, 4, 20), new DateTime(2024, 5, 2), Misc.KSBoolean.True));
+            upd.DeleteAdd(null, new List<int> { 7 }, "REVIZCOST", "S_RNORM", 3);
+            upd.Row.GetChildRows("REVIZCOST")[0]["SUMMA"] = 1500m;
+            Assert.True(upd.Save(), upd.ErrorMessage);
+
+            var link = (int)m_db.Scalar("SELECT max(link) FROM reviz");
+            upd.AddOrEdit(link, 0);
+            Assert.Equal(new[] { 5, 6 }, upd.GetRevizOrgRows().Where(r => !r.IsNull("S_ORGC")).Select(r => (int)r["S_ORGC"]).OrderBy(x => x));
+            Assert.Equal(1, upd.GetRevizOrgRows().Single(r => !r.IsNull("S_ORGP"))["S_ORGP"]);
+            Assert.Equal(2, upd.Row.GetChildRows("T_REVIZ_SPERSON").Length);
+            Assert.Equal(new DateTime(2024, 4, 10), upd.Row.GetChildRows("PERSON_PART")[0]["DT2"]);
+            var cost = upd.Row.GetChildRows("REVIZCOST")[0];
+            Assert.Equal(3, cost["S_WORK"]);
+            Assert.Equal(1500m, cost["SUMMA"]);
+
+            // An organisation taken off the list is deleted, the other one stays.
+            upd.DeleteAdd(new List<int> { 5, 6 }, new List<int> { 6 }, "T_REVIZ_SORG", "S_ORGC");
+            Assert.True(upd.Apply(), upd.ErrorMessage);
+            Assert.Equal(2L, m_db.Scalar("SELECT count(*) FROM t_reviz_sorg WHERE reviz = @r", DataAccess.Param("r", link)));
+        }
+
+        [Fact]
+        public void AuditWithoutOrganisation_IsRefused()
+        {
+            var upd = new RevizUpdController();
+            upd.AddOrEdit(0, 0);
+            upd.Row["DT1"] = new DateTime(2024, 4, 1);
+            Assert.False(upd.Save());
+            Assert.Equal("Не указана проверяемая организация.", upd.ErrorMessage);
+            Assert.Equal(0L, m_db.Scalar("SELECT count(*) FROM reviz"));
+
+            // A performing organisation alone is not an audited one.
+            upd.DeleteAdd(null, new List<int> { 1 }, "T_REVIZ_SORG", "S_ORGP");
+            Assert.False(upd.Apply());
+            upd.DeleteAdd(null, new List<int> { 5 }, "T_REVIZ_SORG", "S_ORGC");
+            upd.Row["DT2"] = new DateTime(2024, 3, 1);
+            Assert.False(upd.Apply());
+            Assert.Equal("Дата начала ревизии позже даты окончания.", upd.ErrorMessage);
+        }
+
+        [Fact]
+        public void Copy_TakesOrganisationsAndAuditorsOfItsSource()
+        {
+            var list = new RevizListController();
+            var a = NewAudit(list, new DateTime(2024, 3, 1), new DateTime(2024, 3, 20), 1, 10, 11);
+            var upd = list.UpdController;
+            Assert.True(upd.AddOrEdit(0, 0, a));
+            Assert.True(upd.Added);
+            Assert.Equal(2, upd.GetRevizOrgRows().Length);
+            Assert.True(upd.Apply(), upd.ErrorMessage);
+            Assert.NotEqual(a, (int)upd.Row["LINK"]);
+            Assert.Equal(4L, m_db.Scalar("SELECT count(*) FROM t_reviz_sorg"));
+        }
+
+        [Fact]
+        public void Preparation_ProgrammeQuestionsPerAuditor_AndResponses()
+        {
+            var list = new RevizListController();
+            var a = NewAudit(list, new DateTime(2024, 3, 1), new DateTime(2024, 3, 20), 1, 10);
+            var upd = list.UpdController;
+            upd.AddOrEdit(a, 0);
+            upd.DeleteAdd(null, new List<int> { 31, 32 }, "T_REVIZ_SRPROG", "S_RPROG");
+            var question = upd.DSEdit.Tables["PROGPERSON"].NewRow();
+            question["REVIZ"] = a;
+            question["S_RPROG"] = 31;
+            question["S_PERSON"] = 21;
+            upd.DSEdit.Tables["PROGPERSON"].Rows.Add(question);
+            // A response is a letter-response document of the audit.
+            var response = upd.DSEdit.Tables["REVIZDOC"].NewRow();
+            response["REVIZ"] = a;
+            response["TYPE"] = (int)Misc.DocType.LetterResp;
+            response["CONTENT"] = "Нарушения устранены";
+            upd.DSEdit.Tables["REVIZDOC"].Rows.Add(response);
+            Assert.True(upd.Save(), upd.ErrorMessage);
+
+            upd.AddOrEdit(a, 0);
+            Assert.Equal(2, upd.Row.GetChildRows("T_REVIZ_SRPROG").Length);
+            Assert.Equal(21, upd.Row.GetChildRows("PROGPERSON")[0]["S_PERSON"]);
+            Assert.Equal("Нарушения устранены", upd.Row.GetChildRows("REVIZDOC")[0]["CONTENT"]);
+        }
+
+        [Fact]
+        public void PerformedWork_RecalculationAndCalculationCheck()
+        {
+            m_db.Execute("INSERT INTO s_calc (code, name, type, formula) VALUES " +
+                         "('A', 'Проверено', 2, NULL), ('B', 'Нарушено', 2, NULL), ('C', 'Без нарушений', 2, '[A] - [B]')");
+            m_db.Execute("INSERT INTO revizcheck (name, expr) VALUES ('Нарушено не больше проверенного', '[B] <= [A]')");
+            var list = new RevizListController();
+            var a = NewAudit(list, new DateTime(2024, 3, 1), new DateTime(2024, 3, 20), 1, 10);
+            var upd = list.UpdController;
+            upd.AddOrEdit(a, 0);
+            Assert.Equal(1, upd.SCkLC.Table.Rows.Count);
+            upd.FillDSCalcWEB(10);
+            var rows = upd.DSCalc.Tables[0].Rows;
+            Assert.Equal(CalcType.Decimal, (CalcType)(byte)rows[0]["TYPE"]);
+            rows[0]["VAL"] = 100m;
+            rows[1]["VAL"] = 30m;
+            upd.RecalcDSCalc();
+            Assert.Equal(70m, Convert.ToDecimal(rows[2]["VAL"]));
+            Assert.Empty(upd.CheckDSCalc());
+
+            rows[1]["VAL"] = 130m;
+            Assert.Equal(new[] { "Нарушено не больше проверенного" }, upd.CheckDSCalc());
+            Assert.Contains("Нарушено не больше проверенного", upd.ErrorMessage);
+
+            rows[1]["VAL"] = 40m;
+            upd.RecalcDSCalc();
+            Assert.True(upd.Save(), upd.ErrorMessage);
+            upd.AddOrEdit(a, 0);
+            upd.FillDSCalcWEB(10);
+            Assert.Equal("60", upd.DSCalc.Tables[0].Rows[2]["VAL"]);
+        }
+
+        [Fact]
+        public void Tasks_ForGanttScheduleAndCalendar()
+        {
+            var list = new RevizListController();
+            var a = NewAudit(list, new DateTime(2024, 3, 1), new DateTime(2024, 3, 20), 1, 10);
+            var docs = new DocumentsListController();
+            docs.UpdController.AddOrEdit(0, a);
+            docs.UpdController.Row["CONTENT"] = "Программа ревизии";
+            docs.UpdController.Row["DT"] = new DateTime(2024, 2, 20);
+            docs.UpdController.Row["DT_TERM"] = new DateTime(2024, 2, 28);
+            docs.UpdController.Row["DT_EXEC"] = new DateTime(2024, 2, 27);
+            Assert.True(docs.UpdController.Save());
+            docs.UpdController.AddOrEdit(0, a);
+            docs.UpdController.Row["CONTENT"] = "Акт";
+            docs.UpdController.Row["DT"] = DBNull.Value;
+            docs.UpdController.Row["DT_TERM"] = new DateTime(2024, 3, 25);
+            Assert.True(docs.UpdController.Save());
+
+            var tasks = new TaskListController { Reviz = a };
+            tasks.GetData();
+            var rows = tasks.Data.DataSet.Tables[0].Rows;
+            Assert.Equal(2, rows.Count);
+            Assert.Equal(true, rows[0]["DONE"]);
+            // A task without its own date starts with the audit.
+            Assert.Equal(new DateTime(2024, 3, 1), rows[1]["DT_BEGIN"]);
+            Assert.Equal(true, rows[1]["OVERDUE"]);
+        }
+
+        [Fact]
+        public void PreviousValues_OfAField()
+        {
+            var previous = new PreviousListController { Table = "FACTNAR", Column = "CONTENT", MaxTop = 2 };
+            previous.Add("Первое");
+            previous.Add("Второе");
+            previous.Add("Третье");
+            previous.Add("Второе");
+            Assert.Equal(new[] { "Второе", "Третье" }, previous.DataTable.Rows.Cast<DataRow>().Select(r => (string)r["CONTENT"]));
+        }
+    }
+}
