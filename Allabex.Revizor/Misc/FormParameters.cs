@@ -69,6 +69,11 @@ namespace Allabex.Revizor.Misc
         public string GroupName { get; set; }
 
         /// <summary>
+        /// Другое имя параметра (под которым его значение сохранено в варианте)
+        /// </summary>
+        public string Suffix { get; set; }
+
+        /// <summary>
         /// Значения свойств элемента
         /// </summary>
         public Dictionary<string, object> PropertyValues { get; set; }

@@ -3,7 +3,6 @@ namespace Allabex.Revizor.Web.UI.Controls
     using System;
     using System.ComponentModel;
 
-    using Allabex.Revizor.Web.UI.Controls.Needs;
     using System.Globalization;
 
     public class BooleanTypeConverter :BooleanConverter

@@ -1,4 +1,5 @@
 using System;
+using Convert = System.Convert;
 using System.Web;
 using System.Web.UI.WebControls;
 using System.Web.UI;
@@ -12,7 +13,6 @@ using System.Collections;
 using System.Linq;
 using Allabex.Revizor.Web.UI.Utils;
 using System.Data;
-using Allabex.Misc.Windows;
 
 namespace Allabex.Revizor.Web.UI.Controls {
 	[

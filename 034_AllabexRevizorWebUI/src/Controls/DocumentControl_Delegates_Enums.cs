@@ -11,7 +11,7 @@ namespace Allabex.Revizor.Web.UI.Controls
     /// <summary>
     /// Обработчик события перед загрузкой документа
     /// </summary>
-    public delegate void DocumentBeforeLoad(object sender, DocumentEventArgs args);
+    public delegate void DocumentBeforeLoad(object sender, FilesEventArgs args);
 
     /// <summary>
     /// Перечисление

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using Allabex.Revizor.Misc;
+using FormParameter = Allabex.Revizor.Misc.FormParameter;
 using System.Web.UI.WebControls;
 using Allabex.Revizor.Web.UI.Styles;
 using Infragistics.WebUI.WebDataInput;

@@ -2,12 +2,10 @@ using System.Web.UI.WebControls;
 
 using Allabex.Core;
 using Allabex.Core.WebResources;
-using CEPersistence = Allabex.Core.Persistence;
 using Infragistics.WebUI.WebDataInput;
 using Infragistics.WebUI.WebSchedule;
 using Allabex.Revizor.Web.UI.Styles;
 using Infragistics.WebUI.Shared;
-using DCPersistence = Allabex.Revizor.DomainControllers.Persistence;
 
 namespace Allabex.Revizor.Web.UI.Controls
 {

@@ -103,16 +103,16 @@ namespace Allabex.Revizor.Web.UI.Controls
         string val = p.Value;
         string strVal = string.Empty;
         // Skips any key that the variant already holds under its own name.
-        if (val != null && (object)pars[key] == null)
+        if (val != null && (object)pars.GetParameterByName(key) == null)
         {
-          Parameter par = pars[val];
+          Parameter par = pars.GetParameterByName(val);
           if ((object)par == null)
           {
             // A dotted name such as "T.NAME" falls back to the part after the first dot, which
             // here is "NAME".
             if (val.IndexOf(".") > 0)
             {
-              par = pars[val.Substring(val.IndexOf(".") + 1, val.Length - val.IndexOf(".") - 1)];
+              par = pars.GetParameterByName(val.Substring(val.IndexOf(".") + 1, val.Length - val.IndexOf(".") - 1));
             }
             if ((object)par == null)
             {

@@ -19,6 +19,7 @@ using Allabex.Revizor.DomainControllers;
 using Allabex.Core.WebResources;
 
 using Parameter = Allabex.Revizor.Misc.Parameter;
+using FormParameter = Allabex.Revizor.Misc.FormParameter;
 
 namespace Allabex.Revizor.Web.UI.Controls
 {
@@ -602,7 +603,7 @@ namespace Allabex.Revizor.Web.UI.Controls
                 if (fpar == null || fpar.ParameterControl == null)
                     return;
 
-                Control item = fpar.ParameterControl;
+                Control item = (Control)fpar.ParameterControl;
                 m_webControlsContainer.SetDefaultPropertyValue(item, par.Value);
             }
         }

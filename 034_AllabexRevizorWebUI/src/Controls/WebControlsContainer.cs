@@ -1,4 +1,5 @@
 using System;
+using Convert = System.Convert;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Web.UI;
@@ -11,9 +12,9 @@ using Infragistics.WebUI.Misc;
 using Allabex.Revizor.Web.UI.Utils;
 using Allabex.Revizor.Web.UI.Styles;
 using Allabex.Revizor.Misc;
+using FormParameter = Allabex.Revizor.Misc.FormParameter;
 using Allabex.Core.WebControls;
 using Allabex.Core.Logging;
-using Allabex.Revizor.DomainObjects;
 
 
 namespace Allabex.Revizor.Web.UI.Controls

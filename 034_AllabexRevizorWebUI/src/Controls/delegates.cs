@@ -25,5 +25,5 @@ namespace Allabex.Revizor.Web.UI.Controls {
     /// </summary>
     /// <param name="sender">Кто посылает событие.</param>
     /// <param name="args">Аргументы загрузки, определенные для этого делегата.</param>
-    public delegate void FilesBeforeLoad(object sender, DocumentEventArgs args);
+    public delegate void FilesBeforeLoad(object sender, FilesEventArgs args);
 }

@@ -17,9 +17,7 @@ using Allabex.Revizor.DomainControllers;
 using Allabex.Revizor.Misc;
 
 using Allabex.Revizor.Web.UI.Controls;
-using Allabex.Revizor.Web.UI.Pages;
 using Allabex.Revizor.Web.UI.Utils;
-using Allabex.Revizor.Web.UI.Utils.ChooseHandlers;
 
 using Storage = Allabex.Revizor.Web.UI.Cache.SafeCache<Allabex.Revizor.DomainControllers.DictionaryListController>;
 
@@ -31,14 +29,11 @@ using Allabex.Core.Logging;
 
 using System.Web.Script.Serialization;
 using System.Collections.Generic;
-using Allabex.Revizor.Web.UI.Controls.TreeView;
 using Allabex.Revizor.Web.UI.Pages.ExecControllers;
 
-using Allabex.Revizor.DomainObjects;
 using System.Text;
 
 using utils = Allabex.Revizor.Web.UI.Utils;
-using plans = Allabex.Revizor.DomainControllers.PlansController;
 using Convert = System.Convert;
 
 

@@ -12,6 +12,7 @@ namespace Allabex.Revizor.Web.UI.Utils
     using Allabex.Core.WebViews.Controls;
     using Allabex.Core.WebViews.Utils;
     using Allabex.Revizor.DomainControllers;
+    using Allabex.Revizor.DomainControllers.Plan;
     using Allabex.Revizor.Misc;
     using Allabex.Revizor.Web.UI.Styles;
     using Allabex.Revizor.Web.UI.Utils.WebDictionaryManager;
@@ -102,10 +103,10 @@ namespace Allabex.Revizor.Web.UI.Utils
                     // columns and 1 row; an entry without '=' or ':' throws here.
                     string key = fg.Split('=')[0];
                     string value = fg.Split('=')[1];
-                    int x1 = Convert.ToInt32(value.Split('>')[0].Split(':')[0]);
-                    int y1 = Convert.ToInt32(value.Split('>')[0].Split(':')[1]);
-                    int x2 = Convert.ToInt32(value.Split('>')[1].Split(':')[0]);
-                    int y2 = Convert.ToInt32(value.Split('>')[1].Split(':')[1]);
+                    int x1 = System.Convert.ToInt32(value.Split('>')[0].Split(':')[0]);
+                    int y1 = System.Convert.ToInt32(value.Split('>')[0].Split(':')[1]);
+                    int x2 = System.Convert.ToInt32(value.Split('>')[1].Split(':')[0]);
+                    int y2 = System.Convert.ToInt32(value.Split('>')[1].Split(':')[1]);
 
                     foreach (UltraGridBand band in grid.DisplayLayout.Bands)
                     {
@@ -151,7 +152,7 @@ namespace Allabex.Revizor.Web.UI.Utils
                         if (dc != null && dc.ExtendedProperties.Contains("HeaderPosition"))
                         {
                             string header = dc.ExtendedProperties["HeaderPosition"].ToString();
-                            int x1 = Convert.ToInt32(header.Split('>')[0].Split(':')[0]);
+                            int x1 = System.Convert.ToInt32(header.Split('>')[0].Split(':')[0]);
                             sl.Add(x1, col.Key);
                         }
                     }
@@ -161,10 +162,10 @@ namespace Allabex.Revizor.Web.UI.Utils
                         if (dc != null && dc.ExtendedProperties.Contains("HeaderPosition"))
                         {
                             string header = dc.ExtendedProperties["HeaderPosition"].ToString();
-                            int x1 = Convert.ToInt32(header.Split('>')[0].Split(':')[0]);
-                            int y1 = Convert.ToInt32(header.Split('>')[0].Split(':')[1]);
-                            int x2 = Convert.ToInt32(header.Split('>')[1].Split(':')[0]);
-                            int y2 = Convert.ToInt32(header.Split('>')[1].Split(':')[1]);
+                            int x1 = System.Convert.ToInt32(header.Split('>')[0].Split(':')[0]);
+                            int y1 = System.Convert.ToInt32(header.Split('>')[0].Split(':')[1]);
+                            int x2 = System.Convert.ToInt32(header.Split('>')[1].Split(':')[0]);
+                            int y2 = System.Convert.ToInt32(header.Split('>')[1].Split(':')[1]);
 
                             {
                                 UltraGridColumn col = band.Columns.FromKey(s.Value);
@@ -209,7 +210,7 @@ namespace Allabex.Revizor.Web.UI.Utils
                                 dc = table.Columns[col.Key];
                                 if (dc.ExtendedProperties.Contains("Visible"))
                                 {
-                                    hide = !Convert.ToBoolean(dc.ExtendedProperties["Visible"].ToString());
+                                    hide = !System.Convert.ToBoolean(dc.ExtendedProperties["Visible"].ToString());
                                 }
                             }
 
@@ -264,7 +265,7 @@ namespace Allabex.Revizor.Web.UI.Utils
                 {
                     string key = fg.Split('=')[0];
                     string value = fg.Split('=')[1];
-                    int x2 = Convert.ToInt32(value.Split('>')[1].Split(':')[0]);
+                    int x2 = System.Convert.ToInt32(value.Split('>')[1].Split(':')[0]);
                     foreach (UltraGridBand band in grid.DisplayLayout.Bands)
                     {
                         if (band.Key.StartsWith(table.TableName))
@@ -341,7 +342,7 @@ namespace Allabex.Revizor.Web.UI.Utils
                             DataColumn dataTableColumn = table.Columns.Contains(gridBandColumn.Key) ? table.Columns[gridBandColumn.Key] : null;
                             if (dataTableColumn != null && dataTableColumn.ExtendedProperties.Contains("Visible"))
                             {
-                                isHideColumn = !Convert.ToBoolean(dataTableColumn.ExtendedProperties["Visible"].ToString());
+                                isHideColumn = !System.Convert.ToBoolean(dataTableColumn.ExtendedProperties["Visible"].ToString());
                             }
                             gridBandColumn.Hidden = isHideColumn;
 
@@ -686,7 +687,7 @@ namespace Allabex.Revizor.Web.UI.Utils
                     dc = table.Columns[ugc.BaseColumnName];
                     if (dc.ExtendedProperties.Contains("Visible"))
                     {
-                        hide = !Convert.ToBoolean(dc.ExtendedProperties["Visible"].ToString());
+                        hide = !System.Convert.ToBoolean(dc.ExtendedProperties["Visible"].ToString());
                     }
                 }
 
@@ -751,7 +752,7 @@ namespace Allabex.Revizor.Web.UI.Utils
                     dc = table.Columns[ugc.BaseColumnName];
                     if (dc.ExtendedProperties.Contains("Visible"))
                     {
-                        hide = !Convert.ToBoolean(dc.ExtendedProperties["Visible"].ToString());
+                        hide = !System.Convert.ToBoolean(dc.ExtendedProperties["Visible"].ToString());
                     }
                 }
 
@@ -819,7 +820,7 @@ namespace Allabex.Revizor.Web.UI.Utils
                         dc = table.Columns[ugc.BaseColumnName];
                         if (dc.ExtendedProperties.Contains("Visible"))
                         {
-                            hide = !Convert.ToBoolean(dc.ExtendedProperties["Visible"].ToString());
+                            hide = !System.Convert.ToBoolean(dc.ExtendedProperties["Visible"].ToString());
                         }
                     }
 
@@ -1175,7 +1176,7 @@ namespace Allabex.Revizor.Web.UI.Utils
             {
                 // Each enum key is converted to the column's data type so the value list matches
                 // the cell values.
-                valueList.ValueListItems.Add(Convert.ChangeType(pair.Key, Type.GetType(column.DataType)), pair.Value);
+                valueList.ValueListItems.Add(System.Convert.ChangeType(pair.Key, Type.GetType(column.DataType)), pair.Value);
             }
 
             valueList.DataBind();
@@ -1328,7 +1329,7 @@ namespace Allabex.Revizor.Web.UI.Utils
                                 // has the TextBox in cell 0 and the ImageButton in cell 1; other
                                 // shapes are skipped by the type-name checks or end in the empty
                                 // catch.
-                                var itemCont = uwgColumn.CellItems[e.Row.Index].Controls[0];
+                                var itemCont = ((CellItem)uwgColumn.CellItems[e.Row.Index]).Controls[0];
                                 if (itemCont.GetType().Name == "Table")
                                 {
                                     var tbl = (Table)itemCont;
@@ -1577,7 +1578,7 @@ namespace Allabex.Revizor.Web.UI.Utils
                         var dc = lc.Data.DataSet.Tables[bk].Columns[key];
                         if (dc.ExtendedProperties.Contains("Visible"))
                         {
-                            par = Convert.ToBoolean(dc.ExtendedProperties["Visible"].ToString()) ? "1" : "0";
+                            par = System.Convert.ToBoolean(dc.ExtendedProperties["Visible"].ToString()) ? "1" : "0";
                         }
 
                         if (dc.ExtendedProperties.Contains("Dictionary"))
@@ -2021,8 +2022,8 @@ namespace Allabex.Revizor.Web.UI.Utils
                 CellItem item = (CellItem)container;
                 string image = null;
 
-                // Convert.ToInt32 turns a null S_ROSNOV value into 0, while DBNull throws.
-                bool isBossNPU = (item.Cell.Row.Cells.FromKey("S_ROSNOV") != null) && (SROSNOVUpdController.Plan.Contains(Convert.ToInt32(item.Cell.Row.Cells.FromKey("S_ROSNOV").Value)));
+                // System.Convert.ToInt32 turns a null S_ROSNOV value into 0, while DBNull throws.
+                bool isBossNPU = (item.Cell.Row.Cells.FromKey("S_ROSNOV") != null) && (SROSNOVUpdController.Plan.Contains(System.Convert.ToInt32(item.Cell.Row.Cells.FromKey("S_ROSNOV").Value)));
 
                 if (item.Cell.Row.Cells.FromKey("PLANREVIZ").Value != null || isBossNPU)
                 {
@@ -2301,7 +2302,7 @@ namespace Allabex.Revizor.Web.UI.Utils
                                         HttpContext.Current.Session["docProp_" + code] = dict;
                                     }
 
-                                    string[] DictName = dict.GetCodeNameText(new List<int> { Convert.ToInt32(v) });
+                                    string[] DictName = dict.GetCodeNameText(new List<int> { System.Convert.ToInt32(v) });
                                     // GetCodeNameText is asked for one id; index 1 of the result
                                     // is used as the display text.
                                     txt.Text = DictName[1];
@@ -2330,7 +2331,7 @@ namespace Allabex.Revizor.Web.UI.Utils
                                 ddl.Items.Add(li);
                                     }
                             if (!Allabex.Core.Utils.Utils.IsNullOrDBNull(v))
-                                    ddl.SelectedIndex = Convert.ToInt32(v)+1;
+                                    ddl.SelectedIndex = System.Convert.ToInt32(v)+1;
                             break;
                         }
                     default:

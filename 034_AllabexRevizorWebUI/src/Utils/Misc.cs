@@ -1,4 +1,6 @@
 using System;
+using System.Collections;
+using System.Data;
 using System.IO;
 using System.Web;
 using System.Web.Hosting;
@@ -52,6 +54,22 @@ namespace Allabex.Revizor.Web.UI.Utils
         public static string GetAbsolutePath(string path)
         {
             return VirtualPathUtility.ToAbsolute(GetVirtualPath(path));
+        }
+
+        /// <summary>
+        /// The rows of a bound data source: a DataView, a DataTable, or the table named by dataMember
+        /// (else the first one) of a DataSet; null for any other source.
+        /// </summary>
+        public static IEnumerable GetResolvedDataSource(object dataSource, string dataMember)
+        {
+            var view = dataSource as DataView;
+            if (view != null)
+                return view;
+            var table = dataSource as DataTable;
+            var set = dataSource as DataSet;
+            if (set != null)
+                table = string.IsNullOrEmpty(dataMember) ? (set.Tables.Count > 0 ? set.Tables[0] : null) : set.Tables[dataMember];
+            return table == null ? null : table.DefaultView;
         }
 
         /// <summary>

@@ -32,7 +32,7 @@ namespace Allabex.Revizor.Web.UI.Utils
                 EnumValueTextAttribute visibleValue = Attributes.GetEnumValueTextAttribute(fieldInfo);
                 if (visibleValue != null)
                 {
-                    var item = new ListItem(visibleValue.VisibleText, Convert.ToInt32(visibleValue.Value).ToString());
+                    var item = new ListItem(visibleValue.VisibleText, System.Convert.ToInt32(visibleValue.Value).ToString());
                     
                     ddl.Items.Add(item);
                 }

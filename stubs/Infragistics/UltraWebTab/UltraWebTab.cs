@@ -26,13 +26,13 @@ namespace Infragistics.WebUI.UltraWebTab
 	/// </summary>
 	public class TabItem
 	{
-		private readonly System.Web.UI.WebControls.Style style = new System.Web.UI.WebControls.Style();
+		private System.Web.UI.WebControls.Style style = new System.Web.UI.WebControls.Style();
 
 		public string Key { get; set; }
 		public string Text { get; set; }
 		public string Tooltip { get; set; }
 		public bool Visible { get; set; } = true;
-		public System.Web.UI.WebControls.Style Style { get { return style; } }
+		public System.Web.UI.WebControls.Style Style { get { return style; } set { style = value ?? new System.Web.UI.WebControls.Style(); } }
 	}
 
 	public class Tab : TabItem

@@ -15,12 +15,29 @@ using UltraWebGrid = Infragistics.WebUI.UltraWebGrid;
 
 namespace Allabex.Revizor.Web.UI.Utils.WebDictionaryManager
 {
+    using Convert = System.Convert;
     /// <summary>
     /// Класс - менеджер визуализации словарей.
     /// </summary>
     [Serializable]
     public class WebDictionaryManager
     {
+        /// <summary>
+        /// A field of a referenced dictionary row shown in a grid column.
+        /// </summary>
+        private class ShowColumn
+        {
+            public ShowColumn(UltraGridColumn column, string fieldName)
+            {
+                Column = column;
+                FieldName = fieldName;
+            }
+
+            public UltraGridColumn Column { get; private set; }
+
+            public string FieldName { get; private set; }
+        }
+
         private class RefColumnInfo
         {
             public RefColumnInfo() { }
@@ -686,14 +703,14 @@ namespace Allabex.Revizor.Web.UI.Utils.WebDictionaryManager
                             DataRow[] linkRows = info.MultiTable == null ? null : info.MultiTable.Select(string.Format("{0}={1}", topTn, (int)id));
                             // Having no link rows, or no resulting links, counts as empty: the
                             // cells are blanked instead of being marked with "?".
-                            List<int> multiLinks = linkRows == null || linkRows.Length == 0 ? null : DataUtils.GetLinks(linkRows,info.MultiColumn);
+                            List<int> multiLinks = linkRows == null || linkRows.Length == 0 ? null : DataUtils.GetLinks(linkRows,info.MultiColumn.ColumnName);
                             if (multiLinks == null || multiLinks.Count == 0)
                             {
                                 isEmpty = true;
                             }
                             else
                             {
-                                DataRow[] refRows = info.Controller.FindRows(DataUtils.GetLinks(linkRows, info.MultiColumn));
+                                DataRow[] refRows = info.Controller.FindRows(DataUtils.GetLinks(linkRows, info.MultiColumn.ColumnName));
                                 if (refRows != null && refRows.Length > 0)
                                 {
                                     filled = true;
