@@ -28,7 +28,7 @@ public partial class Module_Reviz_Perfect : IBasePageRevizEdit
     /// </summary>
     protected override System.Web.UI.PageStatePersister PageStatePersister
     {
-        get { return new System.Web.UI.SessionPageStatePersister(this); }
+        get { return new SessionPageStatePersister(this); }
     }
 
     protected override void OnInit(EventArgs e)

@@ -43,7 +43,7 @@ public partial class Module_Reviz_preparation : IBasePageRevizEdit, System.Web.S
     {
         get
         {
-            return new System.Web.UI.SessionPageStatePersister(this);
+            return new SessionPageStatePersister(this);
         }
     }
 

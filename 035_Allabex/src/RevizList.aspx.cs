@@ -179,7 +179,7 @@ public partial class RevizList : System.Web.UI.Page, IRequiresSessionState
     {
         get
         {
-            return new System.Web.UI.SessionPageStatePersister(this);
+            return new SessionPageStatePersister(this);
         }
     }
 

@@ -36,6 +36,33 @@ namespace Allabex.Web.Tests
         }
 
         [Fact]
+        public void AuditListFiltersByPeriodAndPlanDeletesAndPrints()
+        {
+            var plan = m_site.Scalar("INSERT INTO s_plan (code, name) VALUES ('2023', 'План на 2023 год') RETURNING link");
+            var first = m_site.Scalar(string.Format("INSERT INTO reviz (number, dt1, dt2, s_plan) VALUES ('РЛ-1', '2023-03-01', '2023-03-20', {0}) RETURNING link", plan));
+            var second = m_site.Scalar("INSERT INTO reviz (number, dt1, dt2, s_plan) VALUES ('РЛ-2', '2023-05-10', '2023-06-05', 1) RETURNING link");
+            m_site.Scalar(string.Format("INSERT INTO t_reviz_sorg (reviz, s_orgp, s_orgc) VALUES ({0}, 1, 3), ({1}, 1, 4)", first, second));
+            var browser = LoggedIn();
+            Assert.DoesNotContain("РЛ-1", browser.Get("/app/RevizList.aspx?PageID=revizlist").Body);   // this year's audits
+
+            browser.Ajax("RevizList", "SetFilter", "{\"dt1\":\"01.01.2023\",\"dt2\":\"31.12.2023\",\"dtm1\":\"01.01.2023\",\"dtm2\":\"31.12.2023\",\"plain\":\"L" + plan + "\"}");
+            var list = browser.Get("/app/RevizList.aspx?PageID=revizlist").Body;
+            Assert.Contains("РЛ-1", list);
+            Assert.DoesNotContain("РЛ-2", list);
+            browser.Ajax("RevizList", "SetFilter", "{\"dt1\":\"01.04.2023\",\"dt2\":\"30.06.2023\",\"dtm1\":null,\"dtm2\":null,\"plain\":\"L1,L" + plan + "\"}");
+            list = browser.Get("/app/RevizList.aspx?PageID=revizlist").Body;
+            Assert.DoesNotContain("РЛ-1", list);
+            Assert.Contains("РЛ-2", list);
+
+            var print = browser.Ajax("RevizList", "PrintList", "{\"pageId\":\"revizlist\",\"gridSettings\":\"\"}").Body;
+            var file = System.Text.RegularExpressions.Regex.Match(print, "~/Temp/([0-9a-f]+\\.xls)").Groups[1].Value;
+            Assert.Contains("РЛ-2", System.IO.File.ReadAllText(System.IO.Path.Combine(m_site.Dir, "Temp", file)));
+
+            Assert.Equal("{\"value\":\"\"}", browser.Ajax("RevizList", "Delete", "{\"links\":\"" + second + "\"}").Body);
+            Assert.Equal(0L, m_site.Scalar("SELECT count(*) FROM reviz WHERE link = " + second));
+        }
+
+        [Fact]
         public void TasksShowAsGanttScheduleAndCalendar()
         {
             var reviz = m_site.Scalar("INSERT INTO reviz (number, dt1, dt2) VALUES ('Т-1', '2024-03-01', '2024-03-20') RETURNING link");

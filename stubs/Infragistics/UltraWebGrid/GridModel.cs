@@ -499,7 +499,8 @@ namespace Infragistics.WebUI.UltraWebGrid
 
 		public IEnumerator GetEnumerator()
 		{
-			return list.GetEnumerator();
+			// Over a copy: callers move columns while they walk them (GridUtilits.FormatHeaders).
+			return list.ToArray().GetEnumerator();
 		}
 	}
 
