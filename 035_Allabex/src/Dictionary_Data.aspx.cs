@@ -14,7 +14,6 @@ using Allabex.Revizor.DomainControllers;
 using Allabex.Revizor.Web.UI.Cache;
 using Allabex.Revizor.Web.UI.Controls;
 using Allabex.Revizor.Web.UI.Utils;
-using Allabex.Revizor.Web.UI.Utils.Grid;
 using Allabex.Core.WebViews;
 using Allabex.Core.WebViews.Utils;
 using Allabex.Core.WebResources;
@@ -24,7 +23,6 @@ using Allabex.Revizor.Functions;
 using Allabex.Revizor.Web.UI.Styles;
 using Infragistics.WebUI.WebDataInput;
 using Json = Allabex.Revizor.Web.UI.Utils.Json;
-using Allabex.Revizor.Web.UI.Misc;
 using Allabex.Revizor.Web.UI.Scipts;
 using Allabex.Core.DomainControllers.Settings;
 

@@ -83,7 +83,7 @@ public class Module_FormReplace : Page, System.Web.SessionState.IRequiresSession
     {
         Utility.RegisterTypeForAjax(typeof(Module_FormReplace));    // Регистрируем класс формы
 
-        Utils.Scripts.RegisterAllScripts(this);                     // Регистрируем все скрипты для страницы
+        Scripts.RegisterAllScripts(this);                           // Регистрируем все скрипты для страницы
         btnOK.ApplyStyle(StyleProject.GetStyle);                    // Стиль кнопки "Ок"
         btnCancel.ApplyStyle(StyleProject.GetStyle);                // Стиль кнопки "Отмена"    
 

@@ -17,7 +17,6 @@ using Allabex.Revizor.Web.UI.Utils;
 using Allabex.Revizor.Web.UI.Utils.WebDictionaryManager;
 using Allabex.Revizor.Web.UI.Styles;
 using Allabex.Revizor.Web.UI;
-using Allabex.Revizor.DomainObjects;
 using Allabex.Revizor.DomainControllers;
 using Allabex.Revizor.Web.UI.Cache;
 using Allabex.Revizor.Web.UI.Scipts;

@@ -1,7 +1,7 @@
 namespace Allabex.Revizor.Web.UI.Dictionaries
 {
     using System;
-    using Allabex.Core.Web;
+    using Convert = System.Convert;
     using Allabex.Revizor.Misc;
     using Allabex.Revizor.Web.UI.Controls;
     using Allabex.Core.WebControls;
