@@ -497,9 +497,10 @@ namespace Infragistics.WebUI.UltraWebGrid
 			}
 		}
 
+		// Over a copy: callers move columns (Move) while they go through them.
 		public IEnumerator GetEnumerator()
 		{
-			return list.GetEnumerator();
+			return list.ToArray().GetEnumerator();
 		}
 	}
 

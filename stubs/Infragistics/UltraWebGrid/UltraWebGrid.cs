@@ -787,6 +787,9 @@ namespace Infragistics.WebUI.UltraWebGrid
 			ApplyStyle(writer, rowStyle, row.Selected ? layout.SelectedRowStyleDefault : null, row.Style);
 			if (row.Selected)
 				writer.AddAttribute("aria-selected", "true");
+			// The row's key (its LINK cell) for the page scripts that act on the chosen row.
+			if (band.Columns.Exists("LINK") && row.Cells.FromKey("LINK").Value != null)
+				writer.AddAttribute("data-link", Convert.ToString(row.Cells.FromKey("LINK").Value, CultureInfo.InvariantCulture));
 			// A click selects the row in the browser: the hidden field of the grid carries it to
 			// the server with the next postback.
 			writer.AddAttribute(HtmlTextWriterAttribute.Onclick, "document.getElementById('" + ClientID + "_sel').value='" + r.ToString(CultureInfo.InvariantCulture) + "';");
