@@ -1,11 +1,13 @@
 using System;
 using System.Data;
+using System.Globalization;
 using System.Web;
 using System.Web.UI;
 using AjaxPro;
 using Allabex.Core.DomainObjects.Settings;
 using Allabex.Core.WebViews.Utils;
 using Allabex.Revizor.DomainControllers;
+using Allabex.Revizor.Misc;
 
 namespace Allabex.Revizor.Web.UI.Utils
 {
@@ -93,18 +95,31 @@ namespace Allabex.Revizor.Web.UI.Utils
         }
 
         /// <summary>
-        /// Writes a value the user changed into the edited row ("" or null clears it).
+        /// Writes a value the user changed into the edited row ("" or null clears it); the row is
+        /// written to the database on Save or Apply.
         /// </summary>
         [AjaxMethod(HttpSessionStateRequirement.ReadWrite)]
         public string ColumnValueChanged(string pageId, string column, object value)
         {
             PageId = pageId;
-            if (Controller == null)
+            if (Controller == null || Controller.Row == null)
                 return "#Нет данных!";
-            if (value is string && (string)value == string.Empty)
-                value = null;
-            if (!Controller.ChangeValue(column, value ?? DBNull.Value))
-                return "#" + Controller.ErrorMessage;
+            DataColumn dataColumn = Controller.Row.Table.Columns[column];
+            if (dataColumn == null)
+                return string.Empty;
+            try
+            {
+                if (value == null || value is string && ((string)value).Trim().Length == 0)
+                    Controller.Row[dataColumn] = DBNull.Value;
+                else if (value is string && dataColumn.DataType != typeof(string))
+                    Controller.Row[dataColumn] = System.Convert.ChangeType(((string)value).Replace(" ", string.Empty), dataColumn.DataType, new CultureInfo("ru-RU"));
+                else
+                    Controller.Row[dataColumn] = System.Convert.ChangeType(value, dataColumn.DataType, new CultureInfo("ru-RU"));
+            }
+            catch (FormatException)
+            {
+                return string.Format("#Неверное значение поля \"{0}\": {1}", dataColumn.Caption, value);
+            }
             return string.Empty;
         }
 
@@ -132,7 +147,7 @@ namespace Allabex.Revizor.Web.UI.Utils
         {
             var empty = new System.Collections.Generic.List<string>();
             foreach (DataColumn column in Controller.Row.Table.Columns)
-                if (!column.AllowDBNull && !column.AutoIncrement && column.ColumnName != "LINK" && Controller.Row.IsNull(column))
+                if (!column.GetAllowDBNull() && !column.AutoIncrement && column.ColumnName != "LINK" && Controller.Row.IsNull(column))
                     empty.Add(column.Caption);
             return empty.Count == 0 ? string.Empty : "Не заполнены обязательные поля: " + string.Join(", ", empty.ToArray());
         }
@@ -140,6 +155,7 @@ namespace Allabex.Revizor.Web.UI.Utils
         /// <summary>
         /// Saves the row and ends its editing: "" on success, else "#" and the message.
         /// </summary>
+        [AjaxMethod(HttpSessionStateRequirement.ReadWrite)]
         public string Save(string pageId)
         {
             PageId = pageId;
@@ -152,6 +168,7 @@ namespace Allabex.Revizor.Web.UI.Utils
         /// <summary>
         /// Saves the row and keeps it open for editing: "" on success, else "#" and the message.
         /// </summary>
+        [AjaxMethod(HttpSessionStateRequirement.ReadWrite)]
         public string Apply(string pageId)
         {
             PageId = pageId;
@@ -164,6 +181,7 @@ namespace Allabex.Revizor.Web.UI.Utils
         /// <summary>
         /// Drops the changes of the row.
         /// </summary>
+        [AjaxMethod(HttpSessionStateRequirement.ReadWrite)]
         public void Cancel(string pageId)
         {
             PageId = pageId;
@@ -173,11 +191,8 @@ namespace Allabex.Revizor.Web.UI.Utils
 
         private string Check()
         {
-            if (Controller == null)
+            if (Controller == null || Controller.Row == null)
                 return "#Нет данных!";
-            string message = CheckForDBNull();
-            if (!string.IsNullOrEmpty(message))
-                return "#" + message;
             return CheckSave();
         }
     }
