@@ -155,3 +155,9 @@ function PagePrev(grid) { }
 function PageNext(grid) { }
 function PageLast(grid) { }
 function PageNumber_onKeypress(toolbar, grid) { return true; }
+
+// The page's footer bar (paging of the grid); its buttons call the Page* functions above.
+function NavigatorFooterToolBar(id, uniqueId) {
+    this.id = id;
+    this.uniqueId = uniqueId;
+}

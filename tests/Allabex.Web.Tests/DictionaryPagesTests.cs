@@ -1,0 +1,74 @@
+using Xunit;
+
+namespace Allabex.Web.Tests
+{
+    /// <summary>
+    /// Issue 12: the dictionary list (Dictionary_Data), its row editor (Editing) and the list utilities
+    /// (ListUtilsHandler), driven as their client scripts drive them.
+    /// </summary>
+    public class DictionaryPagesTests : IClassFixture<SiteWithLicence>
+    {
+        const string Editing = "Allabex.Revizor.Web.UI.Dictionaries.Module_Dictionary_Editing";
+
+        readonly Site m_site;
+
+        public DictionaryPagesTests(SiteWithLicence site)
+        {
+            m_site = site;
+        }
+
+        Browser LoggedIn()
+        {
+            var browser = new Browser(m_site);
+            Assert.Equal("{\"value\":\"\"}", LoginTests.Connect(browser, "admin", "admin").Body);
+            return browser;
+        }
+
+        static Response ListUtils(Browser browser, string pageId, string action, string args)
+        {
+            return browser.Post("/app/ListUtilsHandler.axd?pageid=" + pageId + "&action=" + action + "&" + args,
+                new[] { "ListUtilsHandler", "1" }, "");
+        }
+
+        static string SetValue(Browser browser, string pageId, string column, string value)
+        {
+            return browser.Ajax(Editing, "ColumnValueChanged",
+                "{\"pageId\":\"" + pageId + "\",\"column\":\"" + column + "\",\"value\":\"" + value + "\"}").Body;
+        }
+
+        /// <summary>
+        /// Job 1: the list shows its rows; a new row with an empty required field is refused with the
+        /// page's message, then saved; an existing row is edited; the row is deleted.
+        /// </summary>
+        [Fact]
+        public void RowIsAddedEditedAndDeleted()
+        {
+            var browser = LoggedIn();
+            var list = browser.Get("/app/Dictionary_Data.aspx?CODE=DICTIONARY_SDOLG&PageId=1");
+            Assert.Equal(200, list.Status);
+            Assert.Contains("Главный бухгалтер", list.Body);
+            Assert.Contains("data-link=\"1\"", list.Body);
+
+            Assert.Equal("{\"page\":\"Editing.aspx\",\"height\":\"98\"}", ListUtils(browser, "1", "New", "link=0&linkSelf=0").Body);
+            var editor = browser.Get("/app/Editing.aspx?PageId=1");
+            Assert.Contains("id=\"NAME\"", editor.Body);
+            Assert.Equal("{\"value\":\"\"}", SetValue(browser, "1", "CODE", "9"));
+            Assert.Contains("Не заполнено обязательное поле \\\"Наименование\\\"",
+                browser.Ajax(Editing, "Save", "{\"pageId\":\"1\"}").Body);
+            SetValue(browser, "1", "NAME", "Инспектор");
+            Assert.Equal("{\"value\":\"\"}", browser.Ajax(Editing, "Save", "{\"pageId\":\"1\"}").Body);
+            var link = m_site.Scalar("SELECT link FROM s_dolg WHERE code = '9' AND name = 'Инспектор'");
+            Assert.NotNull(link);
+
+            ListUtils(browser, "1", "Edit", "link=" + link + "&linkSelf=0");
+            Assert.Contains("value=\"Инспектор\"", browser.Get("/app/Editing.aspx?PageId=1").Body);
+            SetValue(browser, "1", "NAME", "Старший инспектор");
+            Assert.Equal("{\"value\":\"\"}", browser.Ajax(Editing, "Save", "{\"pageId\":\"1\"}").Body);
+            Assert.Equal("Старший инспектор", m_site.Scalar("SELECT name FROM s_dolg WHERE link = " + link));
+            Assert.Contains("Старший инспектор", browser.Get("/app/Dictionary_Data.aspx?CODE=DICTIONARY_SDOLG&PageId=1").Body);
+
+            Assert.DoesNotContain("error", ListUtils(browser, "1", "delete", "link=" + link).Body);
+            Assert.Equal(0L, m_site.Scalar("SELECT count(*) FROM s_dolg WHERE link = " + link));
+        }
+    }
+}
