@@ -35,7 +35,21 @@ namespace Allabex.Core.Data
             return Load(userName, code, true);
         }
 
+        /// <summary>
+        /// Дерево под объектом с кодом rootCode вместе с самим объектом, включая объекты без доступа
+        /// (для назначения прав доступа пользователю).
+        /// </summary>
+        public static ITreeStruct<ILeaf> LoadForAccess(string userName, string rootCode)
+        {
+            return Load(userName, rootCode, false, true);
+        }
+
         private static ITreeStruct<ILeaf> Load(string userName, string rootCode, bool contextMenu)
+        {
+            return Load(userName, rootCode, contextMenu, false);
+        }
+
+        private static ITreeStruct<ILeaf> Load(string userName, string rootCode, bool contextMenu, bool forAccess)
         {
             var table = DataAccess.Fill(SQL, DataAccess.Param("login", userName ?? string.Empty));
             var children = new Dictionary<int, List<DataRow>>();
@@ -68,6 +82,16 @@ namespace Allabex.Core.Data
             {
                 return tree;
             }
+            if (forAccess)
+            {
+                var rootLeaf = CreateLeaf(root);
+                foreach (var leaf in Build(rootLeaf.Id, children, false, true))
+                {
+                    rootLeaf.Items.Add(leaf);
+                }
+                tree.Items.Add(rootLeaf);
+                return tree;
+            }
             foreach (var leaf in Build(Convert.ToInt32(root["link"]), children, contextMenu))
             {
                 tree.Items.Add(leaf);
@@ -77,6 +101,11 @@ namespace Allabex.Core.Data
 
         private static IEnumerable<ILeaf> Build(int parent, Dictionary<int, List<DataRow>> children, bool contextMenu)
         {
+            return Build(parent, children, contextMenu, false);
+        }
+
+        private static IEnumerable<ILeaf> Build(int parent, Dictionary<int, List<DataRow>> children, bool contextMenu, bool forAccess)
+        {
             List<DataRow> rows;
             if (!children.TryGetValue(parent, out rows))
             {
@@ -85,13 +114,13 @@ namespace Allabex.Core.Data
             foreach (var row in rows)
             {
                 var leaf = CreateLeaf(row);
-                if (leaf.Access == 0 || (leaf.NodeType == NodeType.ContextMenuItem) != contextMenu)
+                if ((leaf.Access == 0 && !forAccess) || (leaf.NodeType == NodeType.ContextMenuItem) != contextMenu)
                 {
                     continue;
                 }
                 if (!contextMenu)
                 {
-                    foreach (var child in Build(leaf.Id, children, false))
+                    foreach (var child in Build(leaf.Id, children, false, forAccess))
                     {
                         leaf.Items.Add(child);
                     }

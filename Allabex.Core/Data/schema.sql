@@ -1039,3 +1039,25 @@ SELECT link, '@_nReviz', 'Ревизия', 'NumericBox', 1 FROM report WHERE var
 UNION ALL
 SELECT link, '@iNotNull', 'Только с нарушениями', 'CheckBox', 2 FROM report WHERE var_code = '422A_9761_32C5EA3B6454';
 -- ===== end of reports =====
+
+-- ===== Administration (web-admin: AdminComplex, AccessSelection, AccessToolBar; UsersController, AccessObjController, AccessToolbarController) =====
+-- Note shown beside a user in the users list.
+ALTER TABLE users ADD COLUMN note text;
+
+-- Groups of users, listed beside the users.
+CREATE TABLE user_groups (
+    id serial PRIMARY KEY,
+    name text NOT NULL UNIQUE,
+    note text
+);
+INSERT INTO user_groups (name, note) VALUES ('Администраторы', 'Администрирование комплекса');
+UPDATE users SET note = 'Администратор' WHERE login = 'admin';
+
+-- The administration menu: no access by default (access_base 0), given to the administrator.
+INSERT INTO objects (link, parent_link, code, name, image, plugin_name, plugin_name_web, node_type, node_style, access_base, ord) VALUES
+    (100, 10, 'MENU_ADMIN', 'Администрирование', 'admin', NULL, NULL, 0, 1, 0, 3),
+    (101, 100, 'MENU_USERS', 'Пользователи и права доступа', 'users', 'AdminComplex', 'AdminComplex.aspx', 2, 1, 0, 1),
+    (102, 100, 'MENU_CALENDAR', 'Календарь рабочих дней', 'calendar', 'Calendar', 'Calendar.aspx', 2, 1, 0, 2);
+SELECT setval('objects_link_seq', (SELECT max(link) FROM objects));
+INSERT INTO user_access (login, link, access) VALUES ('admin', 100, 1), ('admin', 101, 1), ('admin', 102, 1);
+-- ===== end of administration =====

@@ -8,5 +8,13 @@ namespace Allabex.Core.DomainObjects
     [Serializable]
     public class UserInfo
     {
+        /// <summary>Номер пользователя (группы)</summary>
+        public int UserId { get; set; }
+
+        /// <summary>Имя</summary>
+        public string Name { get; set; }
+
+        /// <summary>Примечание</summary>
+        public string Note { get; set; }
     }
 }

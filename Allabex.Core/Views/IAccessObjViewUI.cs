@@ -1,3 +1,7 @@
+using Allabex.Core.DomainObjects;
+using Allabex.Core.DomainObjects.Nodes;
+using Allabex.Core.Nodes;
+
 namespace Allabex.Core.Views
 {
     /// <summary>
@@ -5,5 +9,7 @@ namespace Allabex.Core.Views
     /// </summary>
     public interface IAccessObjViewUI
     {
+        void Configure(AccessOptions options);
+        void Draw(ITreeStruct<ILeaf> treeModel, int userID, string userName);
     }
 }

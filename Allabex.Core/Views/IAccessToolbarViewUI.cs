@@ -1,3 +1,6 @@
+using Allabex.Core.DomainObjects.Nodes;
+using Allabex.Core.Nodes;
+
 namespace Allabex.Core.Views
 {
     /// <summary>
@@ -5,5 +8,6 @@ namespace Allabex.Core.Views
     /// </summary>
     public interface IAccessToolbarViewUI
     {
+        void Draw(ITreeStruct<ILeaf> treeModel, int userID, string userName, string objCode, string objName);
     }
 }

@@ -1,3 +1,6 @@
+using System.Collections.Generic;
+using Allabex.Core.DomainObjects;
+
 namespace Allabex.Core.Views
 {
     /// <summary>
@@ -5,5 +8,6 @@ namespace Allabex.Core.Views
     /// </summary>
     public interface IUsersViewUI
     {
+        void Draw(List<UserInfo> usersList, List<UserInfo> groupsList);
     }
 }
