@@ -8,7 +8,7 @@ using System.Web.UI.WebControls.WebParts;
 using System.Web.UI.HtmlControls;
 using Allabex.Revizor.Web.UI;
 using Allabex.Revizor.Web.UI.Scipts;
-using Allabex.Core.Collections;
+using Utils = Allabex.Revizor.Web.UI.Utils;
 using AjaxPro;
 using Allabex.Core.DomainControllers.Access;
 using Allabex.Core.WebViews;

@@ -7,6 +7,7 @@ using System.Web.UI.WebControls.WebParts;
 using System.Web.UI.HtmlControls;
 using Allabex.Revizor.Web.UI;
 using Allabex.Revizor.Web.UI.Scipts;
+using Utils = Allabex.Revizor.Web.UI.Utils;
 using Allabex.Core.WebResources;
 using Infragistics.WebUI.UltraWebGrid;
 using Allabex.Core.DomainControllers.Access;

@@ -1,0 +1,76 @@
+using Xunit;
+
+namespace Allabex.Web.Tests
+{
+    /// <summary>
+    /// Job 4, administration: the users list, access of a user to objects and to toolbar items.
+    /// </summary>
+    public class AdminPagesTests : IClassFixture<SiteWithLicence>
+    {
+        readonly Site m_site;
+
+        public AdminPagesTests(SiteWithLicence site)
+        {
+            m_site = site;
+            m_site.Scalar("INSERT INTO users (login, password_hash, user_type, complex_mask, note) " +
+                "SELECT 'sidorov', encode(sha256(convert_to('sidorov1', 'UTF8')), 'hex'), 0, 1, 'Ревизор' " +
+                "WHERE NOT EXISTS (SELECT 1 FROM users WHERE login = 'sidorov')");
+        }
+
+        Browser LoggedIn(string login, string password)
+        {
+            var browser = new Browser(m_site);
+            Assert.Equal("{\"value\":\"\"}", LoginTests.Connect(browser, login, password).Body);
+            return browser;
+        }
+
+        int UserId(string login)
+        {
+            return (int)m_site.Scalar("SELECT id FROM users WHERE login = '" + login + "'");
+        }
+
+        [Fact]
+        public void UsersListShowsUsersAndGroups()
+        {
+            var page = LoggedIn("admin", "admin").Get("/app/AdminComplex.aspx");
+
+            Assert.Equal(200, page.Status);
+            Assert.Contains(">sidorov<", page.Body);
+            Assert.Contains(">Ревизор<", page.Body);
+            Assert.Contains(">Администраторы<", page.Body);
+        }
+
+        [Fact]
+        public void AccessSelectionOffersTheAccessBits()
+        {
+            var page = LoggedIn("admin", "admin").Get("/app/AccessSelection.aspx?userid=" + UserId("sidorov") +
+                "&username=sidorov&permissions=child&permissionsaccess=true");
+
+            Assert.Equal(200, page.Status);
+            Assert.Contains("Назначить доступ на дочерние объекты", page.Body);
+            Assert.Contains("somevalue=\"16^False^0\"", page.Body);   // Удаление записей
+        }
+
+        [Fact]
+        public void ToolbarItemTakenAwayLeavesTheUsersMenu()
+        {
+            Assert.Contains("Свойства объектов", LoggedIn("sidorov", "sidorov1").Get("/app/Navigator.aspx").Body);
+            var admin = LoggedIn("admin", "admin");
+            var tree = admin.Get("/app/AccessToolBar.aspx?userid=" + UserId("sidorov") + "&username=sidorov&objcode=MAINMENU&objname=menu");
+            Assert.Contains("Свойства объектов", tree.Body);
+
+            Assert.Equal("{\"value\":\"\"}", admin.Ajax("AccessToolBar", "SetAccess", "{\"val\":\"MENU_SETTINGS=0^1;\"}").Body);
+
+            var menu = LoggedIn("sidorov", "sidorov1").Get("/app/Navigator.aspx").Body;
+            Assert.DoesNotContain("Свойства объектов", menu);
+            Assert.Contains("Сменить пароль", menu);
+        }
+
+        [Fact]
+        public void AdministrationMenuIsTheAdministratorsOnly()
+        {
+            Assert.Contains("Пользователи и права доступа", LoggedIn("admin", "admin").Get("/app/Navigator.aspx").Body);
+            Assert.DoesNotContain("Администрирование", LoggedIn("sidorov", "sidorov1").Get("/app/Navigator.aspx").Body);
+        }
+    }
+}
