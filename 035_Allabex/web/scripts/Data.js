@@ -141,6 +141,13 @@ function uwgDictionary_DblClickHandler() {
 
 function uwgDictionary_DblClickOneSelectHandler() { CopyLinksToParent(); }
 
+// Close of a pick dialog without a choice.
+function ClosePick() {
+    var caller = window.parent != window ? window.parent : null;
+    if (caller && caller.DictionaryPickClose) caller.DictionaryPickClose(); else window.close();
+    return false;
+}
+
 // Pick dialog: gives the chosen rows to the field that opened it (its window's dictionaryPick).
 function CopyLinksToParent() {
     var links = dictionaryList.SelectedLinks();
@@ -161,3 +168,6 @@ function NavigatorFooterToolBar(id, uniqueId) {
     this.id = id;
     this.uniqueId = uniqueId;
 }
+
+// A pick dialog shown in a frame closes the frame where a window would close.
+if (window.parent != window) window.close = ClosePick;

@@ -1,0 +1,53 @@
+// Client of the parameter form (FormParams.aspx): reads the value and the condition of each
+// parameter field, hands them to PageFormParams.UpdateParameters and tells the list that opened the
+// form.
+function ParamsMessage(text) { var m = document.getElementById('paramsMessage'); if (m) m.textContent = text || ''; }
+
+function ParamsPageId() { var m = /[?&]PageId=([^&]*)/i.exec(location.search); return m ? decodeURIComponent(m[1]) : ''; }
+
+function ParamsUpdate() {
+    var names = document.getElementById('hfParamNames').value.split(';');
+    var types = document.getElementById('hfParamTypes').value.split(';');
+    var ids = document.getElementById('hfParamClientIDs').value.split(';');
+    var keys = [], values = [], conditions = [], ptypes = [], texts = [];
+    for (var i = 0; i < ids.length; i++) {
+        if (!ids[i]) continue;
+        var e = document.getElementById(ids[i]);
+        var value = null, text = '';
+        if (e && e.hasAttribute('SelectedState')) {
+            value = (e.getAttribute('links') || '').replace(/^L:/i, '') || null;
+            var nameBox = document.getElementById(ids[i] + '_DictName');
+            text = nameBox ? nameBox.value : '';
+        } else if (e) {
+            var input = /^(INPUT|SELECT|TEXTAREA)$/.test(e.tagName) ? e : e.querySelector('input, select, textarea');
+            if (input) {
+                value = input.type == 'checkbox' ? (input.checked ? 1 : null) : (input.value === '' ? null : input.value);
+                text = input.tagName == 'SELECT' && input.selectedIndex >= 0 ? input.options[input.selectedIndex].text : (value == null ? '' : String(value));
+            }
+        }
+        var condition = document.getElementById(ids[i] + '_condition') || document.querySelector('select[id$="' + names[i] + '_condition"]');
+        keys.push(names[i]); values.push(value); ptypes.push(types[i] || ''); texts.push(text);
+        conditions.push(condition ? condition.value : '');
+    }
+    var r = PageFormParams.UpdateParameters(keys, values, conditions, ptypes, texts, ParamsPageId());
+    if (r.error) { ParamsMessage(r.error.Message); return false; }
+    if (r.value && r.value.charAt(0) == '#') { ParamsMessage(r.value.substring(1)); return false; }
+    return true;
+}
+
+function ParamsClose(ok) {
+    if (window.parent != window && window.parent.dictionaryList) window.parent.dictionaryList.EditClosed(ok);
+    else window.close();
+}
+
+function BtnOK_OnClick() { if (ParamsUpdate()) ParamsClose(true); }
+function BtnApply_OnClick() { if (ParamsUpdate()) ParamsMessage('Параметры записаны'); }
+function BtnCancel_OnClick() { ParamsClose(false); }
+function BtnClear_OnClick() {
+    var all = document.querySelectorAll('#MainTab input[type=text], #MainTab textarea');
+    for (var i = 0; i < all.length; i++) all[i].value = '';
+}
+function Param_OnValueChange(id) { ParamsMessage(''); }
+function Condition_OnValueChange() { ParamsMessage(''); }
+function WTE_TextChanged() { ParamsMessage(''); }
+function DictVarParam_AfterClick() { }
