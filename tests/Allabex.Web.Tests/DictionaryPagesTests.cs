@@ -70,5 +70,35 @@ namespace Allabex.Web.Tests
             Assert.DoesNotContain("error", ListUtils(browser, "1", "delete", "link=" + link).Body);
             Assert.Equal(0L, m_site.Scalar("SELECT count(*) FROM s_dolg WHERE link = " + link));
         }
+
+        /// <summary>
+        /// Job 4: the filter form of a list is prepared from the list, its values go to the session's
+        /// parameters, the list applies them and shows them again in the form; clearing brings all rows back.
+        /// </summary>
+        [Fact]
+        public void FilterIsSetKeptAndApplied()
+        {
+            var browser = LoggedIn();
+            browser.Get("/app/Dictionary_Data.aspx?CODE=DICTIONARY_SORG&PageId=4");
+            Assert.Contains("\"value\"", FilterList(browser, "4", "prepare"));
+            var form = browser.Get("/app/FormParams.aspx?PageId=4");
+            Assert.Contains("id=\"NAME1\"", form.Body);
+
+            Assert.Equal("{\"value\":\"\"}", browser.Ajax("Module_FormParams", "UpdateParameters",
+                "{\"keys\":[\"NAME1\"],\"values\":[\"Школа\"],\"conditions\":[\"Contains\"],\"types\":[\"EditBox\"],\"texts\":[\"Школа\"],\"pageID\":\"4\"}").Body);
+            Assert.Equal("{\"value\":\"1\"}", FilterList(browser, "4", "set"));
+
+            var list = browser.Get("/app/Dictionary_Data.aspx?CODE=DICTIONARY_SORG&PageId=4");
+            Assert.Contains("Школа N 1", list.Body);
+            Assert.DoesNotContain("Министерство финансов", list.Body);
+            Assert.Contains("value=\"Школа\"", browser.Get("/app/FormParams.aspx?PageId=4").Body);
+
+            Assert.Equal("{\"value\":\"4\"}", FilterList(browser, "4", "clear"));
+        }
+
+        static string FilterList(Browser browser, string pageId, string action)
+        {
+            return browser.Post("/app/FilterListHandler.axd", new[] { "FilterListHandler", "1" }, "pageid=" + pageId + "&action=" + action).Body;
+        }
     }
 }
