@@ -96,6 +96,30 @@ namespace Allabex.Web.Tests
             Assert.Equal("{\"value\":\"4\"}", FilterList(browser, "4", "clear"));
         }
 
+        /// <summary>
+        /// Job 2: the pick dialog of a dictionary field lists the field's dictionary; the rows chosen
+        /// in it come back to the field (its SetValue) as codes, names and links.
+        /// </summary>
+        [Fact]
+        public void PickDialogReturnsChosenRowsToTheField()
+        {
+            var browser = LoggedIn();
+            browser.Get("/app/Dictionary_Data.aspx?CODE=DICTIONARY_SORG&PageId=5");
+            FilterList(browser, "5", "prepare");
+            Assert.Contains("id=\"S_REGION3\"", browser.Get("/app/FormParams.aspx?PageId=5").Body);
+
+            var pick = browser.Get("/app/Dictionary_Data.aspx?Ctl=S_REGION35&PageId=S_REGION35&Modal=1&Action=MultiSelect");
+            Assert.Contains("Северный регион", pick.Body);
+            Assert.Contains("id=\"BtnSelect\"", pick.Body);
+
+            var one = browser.Post("/app/FormParams.aspx?PageId=5", new string[0],
+                "__CONTROLCALLBACK=S_REGION3&__CONTROLMETHOD=SetValue&__CONTROLARGS=" + System.Uri.EscapeDataString("[\"l:2\"]"));
+            Assert.Equal("{\"value\":[\"02\",\"Северный регион\",\"L:2\",\"0\"]}", one.Body);
+            var several = browser.Post("/app/FormParams.aspx?PageId=5", new string[0],
+                "__CONTROLCALLBACK=S_REGION3&__CONTROLMETHOD=SetValue&__CONTROLARGS=" + System.Uri.EscapeDataString("[\"l:1;2\"]"));
+            Assert.Contains("\"Центральный регион; Северный регион\",\"L:1;2\"", several.Body);
+        }
+
         static string FilterList(Browser browser, string pageId, string action)
         {
             return browser.Post("/app/FilterListHandler.axd", new[] { "FilterListHandler", "1" }, "pageid=" + pageId + "&action=" + action).Body;

@@ -42,7 +42,7 @@ DictionaryControl.prototype.Links = function () {
 };
 
 DictionaryControl.prototype.SetLinks = function (links) {
-    var r = this.Call('SetValue', [links ? 'L:' + links : ' ']);
+    var r = this.Call('SetValue', [links ? 'l:' + links : ' ']);
     if (r.error) { alert(r.error); return; }
     this.Show(r.value);
 };
