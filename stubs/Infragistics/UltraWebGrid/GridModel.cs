@@ -497,9 +497,9 @@ namespace Infragistics.WebUI.UltraWebGrid
 			}
 		}
 
+		// Over a copy: callers move columns (Move) while they go through them.
 		public IEnumerator GetEnumerator()
 		{
-			// Over a copy: callers move columns while they walk them (GridUtilits.FormatHeaders).
 			return list.ToArray().GetEnumerator();
 		}
 	}

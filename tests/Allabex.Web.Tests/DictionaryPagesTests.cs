@@ -1,0 +1,128 @@
+using Xunit;
+
+namespace Allabex.Web.Tests
+{
+    /// <summary>
+    /// Issue 12: the dictionary list (Dictionary_Data), its row editor (Editing) and the list utilities
+    /// (ListUtilsHandler), driven as their client scripts drive them.
+    /// </summary>
+    public class DictionaryPagesTests : IClassFixture<SiteWithLicence>
+    {
+        const string Editing = "Allabex.Revizor.Web.UI.Dictionaries.Module_Dictionary_Editing";
+
+        readonly Site m_site;
+
+        public DictionaryPagesTests(SiteWithLicence site)
+        {
+            m_site = site;
+        }
+
+        Browser LoggedIn()
+        {
+            var browser = new Browser(m_site);
+            Assert.Equal("{\"value\":\"\"}", LoginTests.Connect(browser, "admin", "admin").Body);
+            return browser;
+        }
+
+        static Response ListUtils(Browser browser, string pageId, string action, string args)
+        {
+            return browser.Post("/app/ListUtilsHandler.axd?pageid=" + pageId + "&action=" + action + "&" + args,
+                new[] { "ListUtilsHandler", "1" }, "");
+        }
+
+        static string SetValue(Browser browser, string pageId, string column, string value)
+        {
+            return browser.Ajax(Editing, "ColumnValueChanged",
+                "{\"pageId\":\"" + pageId + "\",\"column\":\"" + column + "\",\"value\":\"" + value + "\"}").Body;
+        }
+
+        /// <summary>
+        /// Job 1: the list shows its rows; a new row with an empty required field is refused with the
+        /// page's message, then saved; an existing row is edited; the row is deleted.
+        /// </summary>
+        [Fact]
+        public void RowIsAddedEditedAndDeleted()
+        {
+            var browser = LoggedIn();
+            var list = browser.Get("/app/Dictionary_Data.aspx?CODE=DICTIONARY_SDOLG&PageId=1");
+            Assert.Equal(200, list.Status);
+            Assert.Contains("Главный бухгалтер", list.Body);
+            Assert.Contains("data-link=\"1\"", list.Body);
+
+            Assert.Equal("{\"page\":\"Editing.aspx\",\"height\":\"98\"}", ListUtils(browser, "1", "New", "link=0&linkSelf=0").Body);
+            var editor = browser.Get("/app/Editing.aspx?PageId=1");
+            Assert.Contains("id=\"NAME\"", editor.Body);
+            Assert.Equal("{\"value\":\"\"}", SetValue(browser, "1", "CODE", "9"));
+            Assert.Contains("Не заполнено обязательное поле \\\"Наименование\\\"",
+                browser.Ajax(Editing, "Save", "{\"pageId\":\"1\"}").Body);
+            SetValue(browser, "1", "NAME", "Инспектор");
+            Assert.Equal("{\"value\":\"\"}", browser.Ajax(Editing, "Save", "{\"pageId\":\"1\"}").Body);
+            var link = m_site.Scalar("SELECT link FROM s_dolg WHERE code = '9' AND name = 'Инспектор'");
+            Assert.NotNull(link);
+
+            ListUtils(browser, "1", "Edit", "link=" + link + "&linkSelf=0");
+            Assert.Contains("value=\"Инспектор\"", browser.Get("/app/Editing.aspx?PageId=1").Body);
+            SetValue(browser, "1", "NAME", "Старший инспектор");
+            Assert.Equal("{\"value\":\"\"}", browser.Ajax(Editing, "Save", "{\"pageId\":\"1\"}").Body);
+            Assert.Equal("Старший инспектор", m_site.Scalar("SELECT name FROM s_dolg WHERE link = " + link));
+            Assert.Contains("Старший инспектор", browser.Get("/app/Dictionary_Data.aspx?CODE=DICTIONARY_SDOLG&PageId=1").Body);
+
+            Assert.DoesNotContain("error", ListUtils(browser, "1", "delete", "link=" + link).Body);
+            Assert.Equal(0L, m_site.Scalar("SELECT count(*) FROM s_dolg WHERE link = " + link));
+        }
+
+        /// <summary>
+        /// Job 4: the filter form of a list is prepared from the list, its values go to the session's
+        /// parameters, the list applies them and shows them again in the form; clearing brings all rows back.
+        /// </summary>
+        [Fact]
+        public void FilterIsSetKeptAndApplied()
+        {
+            var browser = LoggedIn();
+            browser.Get("/app/Dictionary_Data.aspx?CODE=DICTIONARY_SORG&PageId=4");
+            Assert.Contains("\"value\"", FilterList(browser, "4", "prepare"));
+            var form = browser.Get("/app/FormParams.aspx?PageId=4");
+            Assert.Contains("id=\"NAME1\"", form.Body);
+
+            Assert.Equal("{\"value\":\"\"}", browser.Ajax("Module_FormParams", "UpdateParameters",
+                "{\"keys\":[\"NAME1\"],\"values\":[\"Школа\"],\"conditions\":[\"Contains\"],\"types\":[\"EditBox\"],\"texts\":[\"Школа\"],\"pageID\":\"4\"}").Body);
+            Assert.Equal("{\"value\":\"1\"}", FilterList(browser, "4", "set"));
+
+            var list = browser.Get("/app/Dictionary_Data.aspx?CODE=DICTIONARY_SORG&PageId=4");
+            Assert.Contains("Школа N 1", list.Body);
+            Assert.DoesNotContain("Министерство финансов", list.Body);
+            Assert.Contains("value=\"Школа\"", browser.Get("/app/FormParams.aspx?PageId=4").Body);
+
+            Assert.Equal("{\"value\":\"4\"}", FilterList(browser, "4", "clear"));
+        }
+
+        /// <summary>
+        /// Job 2: the pick dialog of a dictionary field lists the field's dictionary; the rows chosen
+        /// in it come back to the field (its SetValue) as codes, names and links.
+        /// </summary>
+        [Fact]
+        public void PickDialogReturnsChosenRowsToTheField()
+        {
+            var browser = LoggedIn();
+            browser.Get("/app/Dictionary_Data.aspx?CODE=DICTIONARY_SORG&PageId=5");
+            FilterList(browser, "5", "prepare");
+            Assert.Contains("id=\"S_REGION3\"", browser.Get("/app/FormParams.aspx?PageId=5").Body);
+
+            var pick = browser.Get("/app/Dictionary_Data.aspx?Ctl=S_REGION35&PageId=S_REGION35&Modal=1&Action=MultiSelect");
+            Assert.Contains("Северный регион", pick.Body);
+            Assert.Contains("id=\"BtnSelect\"", pick.Body);
+
+            var one = browser.Post("/app/FormParams.aspx?PageId=5", new string[0],
+                "__CONTROLCALLBACK=S_REGION3&__CONTROLMETHOD=SetValue&__CONTROLARGS=" + System.Uri.EscapeDataString("[\"l:2\"]"));
+            Assert.Equal("{\"value\":[\"02\",\"Северный регион\",\"L:2\",\"0\"]}", one.Body);
+            var several = browser.Post("/app/FormParams.aspx?PageId=5", new string[0],
+                "__CONTROLCALLBACK=S_REGION3&__CONTROLMETHOD=SetValue&__CONTROLARGS=" + System.Uri.EscapeDataString("[\"l:1;2\"]"));
+            Assert.Contains("\"Центральный регион; Северный регион\",\"L:1;2\"", several.Body);
+        }
+
+        static string FilterList(Browser browser, string pageId, string action)
+        {
+            return browser.Post("/app/FilterListHandler.axd", new[] { "FilterListHandler", "1" }, "pageid=" + pageId + "&action=" + action).Body;
+        }
+    }
+}
