@@ -1,30 +1,21 @@
 using Allabex.Core.WebResources;
 using Allabex.Revizor.Web.UI.Controls;
-using Allabex.Revizor.Web.UI.Plugins;
 using Allabex.Revizor.Web.UI.Styles;
 using System;
 using System.Data;
 using Allabex.Revizor.DomainControllers;
 using Allabex.Revizor.Misc;
-using Allabex.Revizor.Reports.Data;
-using Allabex.Revizor.Web.UI.Globalization;
-using Allabex.Revizor.Web.UI.Reports;
-using Allabex.Revizor.Web.UI.Settings;
 using Allabex.Revizor.Web.UI.Utils;
 using System.Web.UI;
 using System.Web.UI.WebControls;
 using Allabex.Core.DomainObjects;
-using Allabex.Revizor.Web.UI.Utils.PlaningResult;
 using Infragistics.WebUI.UltraWebChart;
 using Infragistics.WebUI.UltraWebGrid;
 using Infragistics.WebUI.UltraWebToolbar;
 using Infragistics.WebUI.WebSchedule;
-using Allabex.Revizor.Web.UI.Utils.PlaningResult.PlaningData;
-using Allabex.Revizor.Web.UI.Utils.PlaningResult.ResultsData;
 using Infragistics.WebUI.WebDataInput;
 using Allabex.Revizor.Web.UI.Scipts;
 using Scripts = Allabex.Revizor.Web.UI.Utils.Scripts;
-using ScriptManager = Allabex.Revizor.Web.UI.Scipts.ScriptManager;
 
 /// <summary>
 /// Edits the VAL of one calculated indicator row in the session's DSCalc, found by its "Link"
