@@ -12,7 +12,7 @@ using Infragistics.WebUI.WebCombo;
 using Infragistics.WebUI.WebDataInput;
 using Allabex.Revizor.Web.UI;
 using Allabex.Revizor.Web.UI.Scipts;
-using Allabex.Core.Collections;
+using Utils = Allabex.Revizor.Web.UI.Utils;
 using AjaxPro;
 using Allabex.Core.DomainControllers.Settings;
 using Allabex.Core.WebViews;

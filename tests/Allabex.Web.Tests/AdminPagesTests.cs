@@ -72,5 +72,24 @@ namespace Allabex.Web.Tests
             Assert.Contains("Пользователи и права доступа", LoggedIn("admin", "admin").Get("/app/Navigator.aspx").Body);
             Assert.DoesNotContain("Администрирование", LoggedIn("sidorov", "sidorov1").Get("/app/Navigator.aspx").Body);
         }
+
+        [Fact]
+        public void SettingsEditShowsTheObjectProperties()
+        {
+            var browser = LoggedIn("admin", "admin");
+            Assert.Contains("Справочники", browser.Get("/app/SettingsEdit.aspx?CODE=DICTIONARY_SORG&PageId=5").Body);
+
+            var properties = browser.Ajax("Settings", "GetObjProperties", "{\"tag\":\"DICTIONARY_SORG\",\"prop\":\"\",\"user\":0}").Body;
+
+            Assert.Contains("Строк на странице", properties);
+        }
+
+        [Fact]
+        public void UserWithoutOrganisationIsToldSo()
+        {
+            var page = LoggedIn("sidorov", "sidorov1").Get("/app/NotFoundUserSettings.aspx");
+
+            Assert.Contains("Не заполнены пользовательские данные!", page.Body);
+        }
     }
 }

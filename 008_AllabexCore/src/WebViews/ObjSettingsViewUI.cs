@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using Allabex.Core.DomainObjects.Nodes;
-using Allabex.Core.DomainObjects.Fields;
 using Allabex.Core.Views.EventHandlers;
 using Allabex.Core.Nodes;
 using Allabex.Core.Views;
@@ -12,7 +11,6 @@ using Allabex.Core.WebViews.UIBuilders;
 using Infragistics.WebUI.WebCombo;
 using System.Data;
 using Infragistics.WebUI.UltraWebGrid;
-using WedProps = Infragistics.WebUI.UltraWebGrid.WebProps;
 using Allabex.Core.DomainObjects.Settings;
 
 namespace Allabex.Core.WebViews

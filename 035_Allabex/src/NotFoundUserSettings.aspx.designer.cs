@@ -1,0 +1,4 @@
+public partial class NotFoundUserSettings
+{
+    protected global::System.Web.UI.HtmlControls.HtmlInputHidden txtShow;
+}

@@ -1,0 +1,41 @@
+<%@ Page Language="C#" Inherits="Settings" %>
+<%@ Register Assembly="Infragistics" Namespace="Infragistics.WebUI.UltraWebNavigator" TagPrefix="ignav" %>
+<%@ Register Assembly="Infragistics" Namespace="Infragistics.WebUI.WebCombo" TagPrefix="igcmbo" %>
+<!DOCTYPE html>
+<html>
+<head runat="server">
+    <meta http-equiv="Content-Type" content="text/html; charset=utf-8" />
+    <title>Свойства объекта</title>
+    <style type="text/css">body { font-family: Arial, sans-serif; font-size: 9pt; } ul { list-style: none; padding-left: 14px; }</style>
+</head>
+<body>
+    <form id="SettingsEdit" runat="server" onsubmit="return false;">
+        <div>Пользователь: <igcmbo:WebCombo ID="userlist" runat="server" /></div>
+        <ignav:UltraWebTree ID="MainTree" runat="server" />
+        <table id="properties"></table>
+        <asp:Button ID="BtnAccept" runat="server" Text="Показать свойства" />
+        <asp:Button ID="BtnAgree" runat="server" Text="Закрыть" OnClientClick="window.close(); return false;" />
+        <asp:Button ID="BtnCancel" runat="server" Text="Отмена" OnClientClick="window.close(); return false;" />
+    </form>
+    <script type="text/javascript">
+        // Object code from the query (CODE) and the user chosen in the list.
+        var SettingsObjCode = (/[?&]CODE=([^&]*)/i.exec(window.location.search) || [])[1];
+
+        function AccessObj() {
+            document.getElementById('BtnAccept').disabled = false;
+        }
+
+        // Shows the properties of the object for the user (GetObjProperties).
+        function Accept() {
+            var combo = document.getElementById('userlist');
+            var user = combo && combo.value ? parseInt(combo.value, 10) || 0 : 0;
+            var res = Settings.GetObjProperties(decodeURIComponent(SettingsObjCode || ''), '', user);
+            var table = document.getElementById('properties'), html = '';
+            var items = res.value || {};
+            for (var key in items)
+                html += '<tr><td>' + items[key].Name + '</td><td>' + (items[key].Value == null ? '' : items[key].Value) + '</td></tr>';
+            table.innerHTML = html || '<tr><td>Свойств нет</td></tr>';
+        }
+    </script>
+</body>
+</html>
