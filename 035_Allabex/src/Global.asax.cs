@@ -147,9 +147,9 @@ public class Global : System.Web.HttpApplication
     {
         // Вызвать функцию, чтобы удалить данные из таблицы reg
         // и прервать соединение с БД.
-        Session_OnEnd(sender, e);
+        SessionOnEnd(sender, e);
     }
-    protected void Session_OnEnd(object sender, EventArgs e)
+    protected void SessionOnEnd(object sender, EventArgs e)
     {        
         ConnectionSettings connectionSettings = null;
         if ((HttpContext.Current == null)

@@ -1061,3 +1061,28 @@ INSERT INTO objects (link, parent_link, code, name, image, plugin_name, plugin_n
 SELECT setval('objects_link_seq', (SELECT max(link) FROM objects));
 INSERT INTO user_access (login, link, access) VALUES ('admin', 100, 1), ('admin', 101, 1), ('admin', 102, 1);
 -- ===== end of administration =====
+
+-- ===== Maps (web-admin: the Map control, Allabex.Core.DomainObjects.FeatureSerializers.MapLayerModel) =====
+-- A map by its code (the OKATO of the region it shows) and its shapes: points "x y,x y,..." in map
+-- units (y grows downwards), type RegionTypes: 0 region, 1 capital, 2 city, 3 town.
+CREATE TABLE maps (
+    map_id text PRIMARY KEY,
+    title text NOT NULL
+);
+CREATE TABLE map_shapes (
+    id serial PRIMARY KEY,
+    map_id text NOT NULL REFERENCES maps(map_id) ON DELETE CASCADE,
+    name text NOT NULL,
+    okato text,
+    type integer NOT NULL DEFAULT 0,
+    points text NOT NULL,
+    title_x integer NOT NULL DEFAULT 0,
+    title_y integer NOT NULL DEFAULT 0,
+    ord integer NOT NULL DEFAULT 0
+);
+INSERT INTO maps (map_id, title) VALUES ('00', 'Регионы');
+INSERT INTO map_shapes (map_id, name, okato, type, points, title_x, title_y, ord) VALUES
+    ('00', 'Северный район', '01', 0, '0 0,400 0,400 180,220 260,0 200', 0, 0, 1),
+    ('00', 'Южный район', '02', 0, '0 200,220 260,400 180,400 400,0 400', 0, 0, 2),
+    ('00', 'Центр', '03', 1, '190 190,250 190,250 240,190 240', 200, 250, 3);
+-- ===== end of maps =====

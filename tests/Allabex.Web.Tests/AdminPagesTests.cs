@@ -1,3 +1,6 @@
+using System.Diagnostics;
+using System.IO;
+using System.Threading;
 using Xunit;
 
 namespace Allabex.Web.Tests
@@ -90,6 +93,67 @@ namespace Allabex.Web.Tests
             var page = LoggedIn("sidorov", "sidorov1").Get("/app/NotFoundUserSettings.aspx");
 
             Assert.Contains("Не заполнены пользовательские данные!", page.Body);
+        }
+
+        [Fact]
+        public void MapControlDrawsTheMapOfItsCode()
+        {
+            File.WriteAllText(Path.Combine(m_site.Dir, "MapHost.aspx"),
+                "<%@ Page Language=\"C#\" %><%@ Register Src=\"~/Map.ascx\" TagName=\"Map\" TagPrefix=\"ks\" %>" +
+                "<html><body><form id=\"form1\" runat=\"server\"><ks:Map ID=\"Mymap\" runat=\"server\" MapID=\"00\" /></form></body></html>");
+
+            var page = LoggedIn("admin", "admin").Get("/app/MapHost.aspx");
+
+            Assert.Equal(200, page.Status);
+            Assert.Contains("src=\"data:image/png;base64,", page.Body);
+            Assert.Contains("Северный район", page.Body);   // tooltip of a region
+        }
+
+        [Fact]
+        public void DocumentServerHandlerIsRegistered()
+        {
+            var answer = LoggedIn("admin", "admin").Get("/app/DocumentServer.ashx?docID=none");
+
+            Assert.Contains("guid=(none) not found in session", answer.Body);
+        }
+    }
+
+    /// <summary>
+    /// The site with sessions that end after a minute (Mono's session timeout is in whole minutes).
+    /// </summary>
+    public class SiteWithShortSessions : SiteWithLicence
+    {
+        protected override string Configure(string config)
+        {
+            return config.Replace("timeout=\"20\"", "timeout=\"1\"");
+        }
+    }
+
+    /// <summary>
+    /// Job 2, the end of a session: Global.Session_End removes the user's reg row.
+    /// </summary>
+    public class SessionEndTests : IClassFixture<SiteWithShortSessions>
+    {
+        readonly Site m_site;
+
+        public SessionEndTests(SiteWithShortSessions site)
+        {
+            m_site = site;
+        }
+
+        [Fact]
+        public void SessionTimeoutRemovesTheRegRow()
+        {
+            var browser = new Browser(m_site);
+            Assert.Equal("{\"value\":\"\"}", LoginTests.Connect(browser, "admin", "admin").Body);
+            browser.Get("/app/Navigator.aspx");
+            Assert.Equal(1L, m_site.Scalar("SELECT count(*) FROM reg"));
+
+            var watch = Stopwatch.StartNew();
+            while ((long)m_site.Scalar("SELECT count(*) FROM reg") != 0 && watch.Elapsed.TotalSeconds < 150)
+                Thread.Sleep(2000);
+
+            Assert.Equal(0L, m_site.Scalar("SELECT count(*) FROM reg"));
         }
     }
 }

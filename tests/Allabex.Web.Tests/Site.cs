@@ -30,9 +30,17 @@ namespace Allabex.Web.Tests
 
             Copy(Path.Combine(root, "035_Allabex", "web"), Dir);
             var config = Path.Combine(Dir, "web.config");
-            File.WriteAllText(config, Regex.Replace(File.ReadAllText(config), "name=\"Allabex\" connectionString=\"[^\"]*\"",
-                "name=\"Allabex\" connectionString=\"" + ConnectionString + "\""));
+            File.WriteAllText(config, Configure(Regex.Replace(File.ReadAllText(config), "name=\"Allabex\" connectionString=\"[^\"]*\"",
+                "name=\"Allabex\" connectionString=\"" + ConnectionString + "\"")));
             Host = WebHost.Create(Dir);
+        }
+
+        /// <summary>
+        /// The site's web.config as a derived site needs it (called before the site starts).
+        /// </summary>
+        protected virtual string Configure(string config)
+        {
+            return config;
         }
 
         /// <summary>

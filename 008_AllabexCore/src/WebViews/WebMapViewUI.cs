@@ -3,7 +3,6 @@ using System.Drawing;
 using Infragistics.UltraChart.Resources.Appearance;
 using Infragistics.WebUI.UltraWebChart;
 using Allabex.Core.DomainObjects;
-using Allabex.Core.Messaging;
 using Allabex.Core.Views;
 using Allabex.Core.Views.EventHandlers;
 using System;

@@ -1,0 +1,7 @@
+namespace Allabex.Core.WebForms
+{
+    public partial class Map
+    {
+        protected global::Infragistics.WebUI.UltraWebChart.UltraChart UltraChart1;
+    }
+}

@@ -1,0 +1,9 @@
+namespace Allabex.Core.Views
+{
+    /// <summary>
+    /// Представление карты.
+    /// </summary>
+    public interface IMapViewUI
+    {
+    }
+}
