@@ -46,7 +46,7 @@ namespace Allabex.Web.Tests
             var browser = LoggedIn();
             var list = browser.Get("/app/Dictionary_Data.aspx?CODE=DICTIONARY_SDOLG&PageId=1");
             Assert.Equal(200, list.Status);
-            Assert.Contains("Главный бухгалтер", list.Body);
+            Assert.Contains("Руководитель", list.Body);
             Assert.Contains("data-link=\"1\"", list.Body);
 
             Assert.Equal("{\"page\":\"Editing.aspx\",\"height\":\"98\"}", ListUtils(browser, "1", "New", "link=0&linkSelf=0").Body);
@@ -118,6 +118,26 @@ namespace Allabex.Web.Tests
             var several = browser.Post("/app/FormParams.aspx?PageId=5", new string[0],
                 "__CONTROLCALLBACK=S_REGION3&__CONTROLMETHOD=SetValue&__CONTROLARGS=" + System.Uri.EscapeDataString("[\"l:1;2\"]"));
             Assert.Contains("\"Центральный регион; Северный регион\",\"L:1;2\"", several.Body);
+        }
+
+        /// <summary>
+        /// Job 3: one entry of a dictionary is replaced by another in every reference, first keeping the
+        /// old entry, then deleting it.
+        /// </summary>
+        [Fact]
+        public void EntryIsReplacedWithAndWithoutDeletingTheOldOne()
+        {
+            var browser = LoggedIn();
+            Assert.Contains("id=\"dictReplaceFrom\"", browser.Get("/app/FormReplace.aspx?PageId=6").Body);
+            Assert.Equal("{\"value\":null}", browser.Ajax("Module_FormReplace", "dictChooseDict_AfterClick", "{\"linkDict\":3,\"pageID\":\"6\"}").Body);
+
+            Assert.Equal("{}", ListUtils(browser, "6", "replace", "dict=3&from=3&to=2&delete=false").Body);
+            Assert.Equal(2, m_site.Scalar("SELECT s_dolg FROM person_hist WHERE s_person = 2"));
+            Assert.Equal(1L, m_site.Scalar("SELECT count(*) FROM s_dolg WHERE link = 3"));
+
+            Assert.Equal("{}", ListUtils(browser, "6", "replace", "dict=3&from=2&to=1&delete=true").Body);
+            Assert.Equal(1, m_site.Scalar("SELECT s_dolg FROM person_hist WHERE s_person = 2"));
+            Assert.Equal(0L, m_site.Scalar("SELECT count(*) FROM s_dolg WHERE link = 2"));
         }
 
         static string FilterList(Browser browser, string pageId, string action)

@@ -49,10 +49,12 @@ DictionaryControl.prototype.SetLinks = function (links) {
 
 DictionaryControl.prototype.BtnShow = function (button) {
     var e = this.Element();
+    var before = e ? e.getAttribute('ClientOnBeforeClick') : null;
+    if (before && (new Function(before))() === false) return false;
     var state = e ? e.getAttribute('SelectedState') || '' : '';
     var key = this.id + this.PageId();
     var url = 'Dictionary_Data.aspx?Ctl=' + encodeURIComponent(key) + '&PageId=' + encodeURIComponent(key) + '&Modal=1&Action=' +
-        (/multi|picker/i.test(state) ? 'MultiSelect' : 'SingleSelect');
+        (/multi|picker|afterall/i.test(state) ? 'MultiSelect' : 'SingleSelect');
     DictionaryPickOpen(url);
     return false;
 };
