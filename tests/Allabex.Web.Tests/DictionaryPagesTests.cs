@@ -140,6 +140,29 @@ namespace Allabex.Web.Tests
             Assert.Equal(0L, m_site.Scalar("SELECT count(*) FROM s_dolg WHERE link = 2"));
         }
 
+        /// <summary>
+        /// Job 6: the currency-rate list shows the rate of each currency on the date; a rate is written
+        /// for the chosen currency, and a document picks the rate of its currency and date.
+        /// </summary>
+        [Fact]
+        public void CurrencyRateListPicksARate()
+        {
+            m_site.Scalar("UPDATE users SET org = 1, region = 1 WHERE login = 'admin'");
+            var browser = LoggedIn();
+            browser.Get("/app/Navigator.aspx");
+            var list = browser.Get("/app/KursList.aspx?PageId=7");
+            Assert.Contains("Доллар США", list.Body);
+            Assert.Contains("88,10", list.Body);
+
+            browser.Ajax("KursList", "SaveParams", "{\"kurslink\":\"2\",\"dt1\":\"01.06.2026\",\"val\":\"\",\"summa\":\"90.5\"}");
+            Assert.Equal(90.5m, m_site.Scalar("SELECT summa FROM kurs WHERE link = 2"));
+
+            var rate = ListUtils(browser, "7", "kursexists", "val=2&date=02.06.2026").Body;
+            Assert.Contains("\"exists\":true", rate);
+            Assert.Contains("\"valKurs\":\"90.5", rate);
+            Assert.Contains("\"exists\":false", ListUtils(browser, "7", "kursexists", "val=2&date=01.01.2020").Body);
+        }
+
         static string FilterList(Browser browser, string pageId, string action)
         {
             return browser.Post("/app/FilterListHandler.axd", new[] { "FilterListHandler", "1" }, "pageid=" + pageId + "&action=" + action).Body;
