@@ -1,4 +1,5 @@
 using System;
+using Convert = System.Convert;
 using System.Web.UI;
 using System.Web.UI.WebControls;
 using AjaxPro;

@@ -18,6 +18,7 @@ using Infragistics.WebUI.UltraWebNavigator;
 using System.Drawing;
 
 using System.Windows.Forms;
+using LayoutEventArgs = Infragistics.WebUI.UltraWebGrid.LayoutEventArgs;
 
 using Allabex.Revizor.DomainControllers;
 using QUAVANIA.Views.Gantt;

@@ -1,9 +1,9 @@
 using System;
+using Convert = System.Convert;
 using System.Data;
 using System.Collections.Generic;
 using System.Web.UI;
 using Allabex.Revizor.Web.UI.Utils;
-using Allabex.Revizor.DomainObjects;
 using Allabex.Revizor.Misc;
 using Allabex.Revizor.DomainControllers;
 using Allabex.Revizor.Web.UI.Scipts;

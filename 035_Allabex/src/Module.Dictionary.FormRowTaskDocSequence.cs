@@ -4,7 +4,6 @@ using System.Web.UI;
 
 using Allabex.Revizor.DomainControllers;
 using Allabex.Revizor.Misc;
-using Allabex.Revizor.DomainObjects;
 using Allabex.Revizor.Web.UI.Scipts;
 using Allabex.Revizor.Web.UI;
 using Allabex.Revizor.Web.UI.Utils;

@@ -82,13 +82,14 @@ namespace Allabex.Revizor.Web.UI.Utils
 
         /// <summary>
         /// Arguments of the client DictionaryDialog: the page id and the client object of the page's
-        /// [AjaxMethod]s.
+        /// [AjaxMethod]s (registered here for pages that register only this base).
         /// </summary>
         public string GetBaseArgs()
         {
             Type type = GetType();
             if (type.Namespace == "ASP" && type.BaseType != null)
                 type = type.BaseType;
+            Utility.RegisterTypeForAjax(type, this);
             var attributes = (AjaxNamespaceAttribute[])type.GetCustomAttributes(typeof(AjaxNamespaceAttribute), true);
             string client = attributes.Length > 0 ? attributes[0].ClientNamespace : type.FullName;
             return string.Format("'{0}', {1}", HttpUtility.JavaScriptStringEncode(PageId), client);
@@ -121,6 +122,15 @@ namespace Allabex.Revizor.Web.UI.Utils
                 return string.Format("#Неверное значение поля \"{0}\": {1}", dataColumn.Caption, value);
             }
             return string.Empty;
+        }
+
+        /// <summary>
+        /// Makes the page's fields read-only (a row the user may only look at).
+        /// </summary>
+        public void SetReadOnly(bool readOnly)
+        {
+            if (readOnly && Form != null)
+                WebUtils.SetReadOnly(Form);
         }
 
         /// <summary>

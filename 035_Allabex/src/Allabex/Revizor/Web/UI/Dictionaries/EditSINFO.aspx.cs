@@ -8,7 +8,6 @@ namespace Allabex.Revizor.Web.UI.Dictionaries
     using Infragistics.WebUI.UltraWebGrid;
     using Infragistics.WebUI.UltraWebTab;
     using Infragistics.WebUI.WebDataInput;
-    using Allabex.Core.Web;
     using Allabex.Core.WebControls;
     using Allabex.Core.WebResources;
     using Allabex.Core.WebViews.Utils;
