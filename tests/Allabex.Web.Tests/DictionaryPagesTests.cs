@@ -163,6 +163,28 @@ namespace Allabex.Web.Tests
             Assert.Contains("\"exists\":false", ListUtils(browser, "7", "kursexists", "val=2&date=01.01.2020").Body);
         }
 
+        /// <summary>
+        /// Job 5: the violation-type editor edits its row and its sub-table of normative acts (the act
+        /// picked in its dictionary field is saved with the row).
+        /// </summary>
+        [Fact]
+        public void ViolationTypeEditorSavesRowAndSubTable()
+        {
+            var browser = LoggedIn();
+            browser.Get("/app/Dictionary_Data.aspx?CODE=DICTIONARY_SNAR&PageId=8");
+            Assert.Equal("{\"page\":\"EditSNar.aspx\",\"height\":\"230\"}", ListUtils(browser, "8", "Edit", "link=2&linkSelf=0").Body);
+            Assert.Contains("id=\"dictNPA_Nar\"", browser.Get("/app/EditSNar.aspx?PageId=8").Body);
+
+            var picked = browser.Post("/app/EditSNar.aspx?PageId=8", new string[0],
+                "__CONTROLCALLBACK=dictNPA_Nar&__CONTROLMETHOD=SetValue&__CONTROLARGS=" + System.Uri.EscapeDataString("[\"l:1\"]"));
+            Assert.Contains("Бюджетный кодекс", picked.Body);
+            browser.Ajax("EditSNar", "ColumnValueChanged", "{\"pageId\":\"8\",\"column\":\"NAME\",\"value\":\"Оплата работ вне сметы\"}");
+            Assert.Equal("{\"value\":\"\"}", browser.Ajax("EditSNar", "SaveCommit", "{\"args\":[\"8\"]}").Body);
+
+            Assert.Equal("Оплата работ вне сметы", m_site.Scalar("SELECT name FROM s_nar WHERE link = 2"));
+            Assert.Equal(1L, m_site.Scalar("SELECT count(*) FROM t_snar_snpa_nar WHERE s_nar = 2 AND s_npa = 1"));
+        }
+
         static string FilterList(Browser browser, string pageId, string action)
         {
             return browser.Post("/app/FilterListHandler.axd", new[] { "FilterListHandler", "1" }, "pageid=" + pageId + "&action=" + action).Body;
