@@ -88,7 +88,7 @@ namespace Allabex.Core.Tests
             ctrl.PrepareModel(ProjectClassController.ProjectClass.MainMenuQuery);
             ctrl.BuildDataModel(null, out result);
 
-            Assert.Equal(new[] { "MENU_SERVICE", "MENU_HELP" }, ctrl.Model.Items.Select(l => l.Code));
+            Assert.Equal(new[] { "MENU_SERVICE", "MENU_HELP", "MENU_ADMIN" }, ctrl.Model.Items.Select(l => l.Code));
             Assert.Equal(3, ctrl.Model.Items[0].Items.Count);
             Assert.Equal(UINodeStyle.DROPDOWN, ctrl.Model.Items[0].NodeStyle);
         }

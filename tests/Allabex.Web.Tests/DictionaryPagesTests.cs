@@ -46,7 +46,7 @@ namespace Allabex.Web.Tests
             var browser = LoggedIn();
             var list = browser.Get("/app/Dictionary_Data.aspx?CODE=DICTIONARY_SDOLG&PageId=1");
             Assert.Equal(200, list.Status);
-            Assert.Contains("Главный бухгалтер", list.Body);
+            Assert.Contains("Руководитель", list.Body);
             Assert.Contains("data-link=\"1\"", list.Body);
 
             Assert.Equal("{\"page\":\"Editing.aspx\",\"height\":\"98\"}", ListUtils(browser, "1", "New", "link=0&linkSelf=0").Body);
@@ -118,6 +118,71 @@ namespace Allabex.Web.Tests
             var several = browser.Post("/app/FormParams.aspx?PageId=5", new string[0],
                 "__CONTROLCALLBACK=S_REGION3&__CONTROLMETHOD=SetValue&__CONTROLARGS=" + System.Uri.EscapeDataString("[\"l:1;2\"]"));
             Assert.Contains("\"Центральный регион; Северный регион\",\"L:1;2\"", several.Body);
+        }
+
+        /// <summary>
+        /// Job 3: one entry of a dictionary is replaced by another in every reference, first keeping the
+        /// old entry, then deleting it.
+        /// </summary>
+        [Fact]
+        public void EntryIsReplacedWithAndWithoutDeletingTheOldOne()
+        {
+            var browser = LoggedIn();
+            Assert.Contains("id=\"dictReplaceFrom\"", browser.Get("/app/FormReplace.aspx?PageId=6").Body);
+            Assert.Equal("{\"value\":null}", browser.Ajax("Module_FormReplace", "dictChooseDict_AfterClick", "{\"linkDict\":3,\"pageID\":\"6\"}").Body);
+
+            Assert.Equal("{}", ListUtils(browser, "6", "replace", "dict=3&from=3&to=2&delete=false").Body);
+            Assert.Equal(2, m_site.Scalar("SELECT s_dolg FROM person_hist WHERE s_person = 2"));
+            Assert.Equal(1L, m_site.Scalar("SELECT count(*) FROM s_dolg WHERE link = 3"));
+
+            Assert.Equal("{}", ListUtils(browser, "6", "replace", "dict=3&from=2&to=1&delete=true").Body);
+            Assert.Equal(1, m_site.Scalar("SELECT s_dolg FROM person_hist WHERE s_person = 2"));
+            Assert.Equal(0L, m_site.Scalar("SELECT count(*) FROM s_dolg WHERE link = 2"));
+        }
+
+        /// <summary>
+        /// Job 6: the currency-rate list shows the rate of each currency on the date; a rate is written
+        /// for the chosen currency, and a document picks the rate of its currency and date.
+        /// </summary>
+        [Fact]
+        public void CurrencyRateListPicksARate()
+        {
+            m_site.Scalar("UPDATE users SET org = 1, region = 1 WHERE login = 'admin'");
+            var browser = LoggedIn();
+            browser.Get("/app/Navigator.aspx");
+            var list = browser.Get("/app/KursList.aspx?PageId=7");
+            Assert.Contains("Доллар США", list.Body);
+            Assert.Contains("88,10", list.Body);
+
+            browser.Ajax("KursList", "SaveParams", "{\"kurslink\":\"2\",\"dt1\":\"01.06.2026\",\"val\":\"\",\"summa\":\"90.5\"}");
+            Assert.Equal(90.5m, m_site.Scalar("SELECT summa FROM kurs WHERE link = 2"));
+
+            var rate = ListUtils(browser, "7", "kursexists", "val=2&date=02.06.2026").Body;
+            Assert.Contains("\"exists\":true", rate);
+            Assert.Contains("\"valKurs\":\"90.5", rate);
+            Assert.Contains("\"exists\":false", ListUtils(browser, "7", "kursexists", "val=2&date=01.01.2020").Body);
+        }
+
+        /// <summary>
+        /// Job 5: the violation-type editor edits its row and its sub-table of normative acts (the act
+        /// picked in its dictionary field is saved with the row).
+        /// </summary>
+        [Fact]
+        public void ViolationTypeEditorSavesRowAndSubTable()
+        {
+            var browser = LoggedIn();
+            browser.Get("/app/Dictionary_Data.aspx?CODE=DICTIONARY_SNAR&PageId=8");
+            Assert.Equal("{\"page\":\"EditSNar.aspx\",\"height\":\"230\"}", ListUtils(browser, "8", "Edit", "link=2&linkSelf=0").Body);
+            Assert.Contains("id=\"dictNPA_Nar\"", browser.Get("/app/EditSNar.aspx?PageId=8").Body);
+
+            var picked = browser.Post("/app/EditSNar.aspx?PageId=8", new string[0],
+                "__CONTROLCALLBACK=dictNPA_Nar&__CONTROLMETHOD=SetValue&__CONTROLARGS=" + System.Uri.EscapeDataString("[\"l:1\"]"));
+            Assert.Contains("Бюджетный кодекс", picked.Body);
+            browser.Ajax("EditSNar", "ColumnValueChanged", "{\"pageId\":\"8\",\"column\":\"NAME\",\"value\":\"Оплата работ вне сметы\"}");
+            Assert.Equal("{\"value\":\"\"}", browser.Ajax("EditSNar", "SaveCommit", "{\"args\":[\"8\"]}").Body);
+
+            Assert.Equal("Оплата работ вне сметы", m_site.Scalar("SELECT name FROM s_nar WHERE link = 2"));
+            Assert.Equal(1L, m_site.Scalar("SELECT count(*) FROM t_snar_snpa_nar WHERE s_nar = 2 AND s_npa = 1"));
         }
 
         static string FilterList(Browser browser, string pageId, string action)
