@@ -1,0 +1,83 @@
+using System;
+using Xunit;
+
+namespace Allabex.Web.Tests
+{
+    /// <summary>
+    /// The licensed site whose admin has the user data the audit pages ask for (organisation, region).
+    /// </summary>
+    public class AuditSite : SiteWithLicence
+    {
+        public AuditSite()
+        {
+            Scalar("UPDATE users SET org = 1, region = 1 WHERE login = 'admin'");
+        }
+    }
+
+    /// <summary>
+    /// Issue 13, jobs 1-4: the audit list, a new audit and its common tab, preparation, performed work
+    /// and responses, the tasks as a Gantt chart, a schedule and a calendar.
+    /// </summary>
+    public class AuditPagesTests : IClassFixture<AuditSite>
+    {
+        readonly Site m_site;
+
+        public AuditPagesTests(AuditSite site)
+        {
+            m_site = site;
+        }
+
+        Browser LoggedIn()
+        {
+            var browser = new Browser(m_site);
+            Assert.Equal("{\"value\":\"\"}", LoginTests.Connect(browser, "admin", "admin").Body);
+            browser.Get("/app/Navigator.aspx");   // the start-up plug-in stores the user data
+            return browser;
+        }
+
+        [Fact]
+        public void AuditListFiltersByPeriodAndPlanDeletesAndPrints()
+        {
+            var plan = m_site.Scalar("INSERT INTO s_plan (code, name) VALUES ('2023', 'План на 2023 год') RETURNING link");
+            var first = m_site.Scalar(string.Format("INSERT INTO reviz (number, dt1, dt2, s_plan) VALUES ('РЛ-1', '2023-03-01', '2023-03-20', {0}) RETURNING link", plan));
+            var second = m_site.Scalar("INSERT INTO reviz (number, dt1, dt2, s_plan) VALUES ('РЛ-2', '2023-05-10', '2023-06-05', 1) RETURNING link");
+            m_site.Scalar(string.Format("INSERT INTO t_reviz_sorg (reviz, s_orgp, s_orgc) VALUES ({0}, 1, 3), ({1}, 1, 4)", first, second));
+            var browser = LoggedIn();
+            Assert.DoesNotContain("РЛ-1", browser.Get("/app/RevizList.aspx?PageID=revizlist").Body);   // this year's audits
+
+            browser.Ajax("RevizList", "SetFilter", "{\"dt1\":\"01.01.2023\",\"dt2\":\"31.12.2023\",\"dtm1\":\"01.01.2023\",\"dtm2\":\"31.12.2023\",\"plain\":\"L" + plan + "\"}");
+            var list = browser.Get("/app/RevizList.aspx?PageID=revizlist").Body;
+            Assert.Contains("РЛ-1", list);
+            Assert.DoesNotContain("РЛ-2", list);
+            browser.Ajax("RevizList", "SetFilter", "{\"dt1\":\"01.04.2023\",\"dt2\":\"30.06.2023\",\"dtm1\":null,\"dtm2\":null,\"plain\":\"L1,L" + plan + "\"}");
+            list = browser.Get("/app/RevizList.aspx?PageID=revizlist").Body;
+            Assert.DoesNotContain("РЛ-1", list);
+            Assert.Contains("РЛ-2", list);
+
+            var print = browser.Ajax("RevizList", "PrintList", "{\"pageId\":\"revizlist\",\"gridSettings\":\"\"}").Body;
+            var file = System.Text.RegularExpressions.Regex.Match(print, "~/Temp/([0-9a-f]+\\.xls)").Groups[1].Value;
+            Assert.Contains("РЛ-2", System.IO.File.ReadAllText(System.IO.Path.Combine(m_site.Dir, "Temp", file)));
+
+            Assert.Equal("{\"value\":\"\"}", browser.Ajax("RevizList", "Delete", "{\"links\":\"" + second + "\"}").Body);
+            Assert.Equal(0L, m_site.Scalar("SELECT count(*) FROM reviz WHERE link = " + second));
+        }
+
+        [Fact]
+        public void TasksShowAsGanttScheduleAndCalendar()
+        {
+            var reviz = m_site.Scalar("INSERT INTO reviz (number, dt1, dt2) VALUES ('Т-1', '2024-03-01', '2024-03-20') RETURNING link");
+            m_site.Scalar(string.Format("INSERT INTO revizdoc (reviz, content, dt, dt_term) VALUES ({0}, 'Программа', '2024-02-20', '2024-02-28'), ({0}, 'Акт', NULL, '2024-03-25')", reviz));
+            var browser = LoggedIn();
+
+            var gantt = browser.Get("/app/Module_Task.aspx?PageID=tasks&Link=" + reviz);
+            var schedule = browser.Get("/app/Module_Task.aspx?PageID=tasks&View=1&Link=" + reviz);
+            var calendar = browser.Get("/app/Module_Task.aspx?PageID=tasks&View=2&Link=" + reviz);
+
+            Assert.Contains("id=\"ganttChart\" src=\"DocumentServer.ashx?docID=", gantt.Body);
+            Assert.Contains("id=\"scheduleChart\" src=\"DocumentServer.ashx?docID=", schedule.Body);
+            Assert.Contains("id=\"calendarView\" src=\"DocumentServer.ashx?docID=", calendar.Body);
+            var image = calendar.Body.Substring(calendar.Body.IndexOf("DocumentServer.ashx?docID="));
+            Assert.Equal(200, browser.Get("/app/" + image.Substring(0, image.IndexOf('"'))).Status);
+        }
+    }
+}
