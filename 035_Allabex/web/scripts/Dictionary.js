@@ -107,3 +107,9 @@ DialogSAdr.prototype.dict_Changed = function () { this.Message(''); };
 DialogSAdr.prototype.ADDTEXT_OnAfterChange = function () { };
 DialogSAdr.prototype.dictRegion_OnClick = DialogSAdr.prototype.dictRayon_OnClick = DialogSAdr.prototype.dictCity_OnClick =
     DialogSAdr.prototype.dictNPunkt_OnClick = DialogSAdr.prototype.dictStreet_OnClick = DialogSAdr.prototype.dictIndex_OnClick = function () { };
+
+// Client object of a DropDownEditor field (a text with a list of earlier values); its text box is the
+// field's value.
+function DropDownEditor(id) {
+    this.id = id;
+}
