@@ -40,15 +40,18 @@ DictionaryDialog.prototype.Result = function (r) {
     return true;
 };
 
+// Arguments of the page's SaveCommit/ApplyCommit: the page id (pages that take more add theirs).
+DictionaryDialog.prototype.CommitArgs = function () { return [this.pageId]; };
+
 DictionaryDialog.prototype.Save = function () {
     if (!this.WriteFields()) return;
-    var r = this.ajax.SaveCommit ? this.ajax.SaveCommit([this.pageId]) : this.ajax.Save(this.pageId);
+    var r = this.ajax.SaveCommit ? this.ajax.SaveCommit(this.CommitArgs()) : this.ajax.Save(this.pageId);
     if (this.Result(r)) this.Close(true);
 };
 
 DictionaryDialog.prototype.Apply = function () {
     if (!this.WriteFields()) return;
-    var r = this.ajax.ApplyCommit ? this.ajax.ApplyCommit([this.pageId]) : this.ajax.Apply(this.pageId);
+    var r = this.ajax.ApplyCommit ? this.ajax.ApplyCommit(this.CommitArgs()) : this.ajax.Apply(this.pageId);
     if (this.Result(r)) this.Message('Изменения записаны');
 };
 
@@ -113,3 +116,15 @@ DialogSAdr.prototype.dictRegion_OnClick = DialogSAdr.prototype.dictRayon_OnClick
 function DropDownEditor(id) {
     this.id = id;
 }
+
+// The document-property editor (EditSDocprop): SaveCommit also takes the dictionary chosen for a
+// property of the "dictionary" type.
+function DialogDocprop(pageId, ajax, type) {
+    DictionaryDialog.call(this, pageId, ajax);
+    this.type = type;
+}
+DialogDocprop.prototype = Object.create(DictionaryDialog.prototype);
+DialogDocprop.prototype.CommitArgs = function () {
+    var links = window.dictChooseDict ? dictChooseDict.Links() : '';
+    return [this.pageId, links ? links.split(';')[0] : '0'];
+};
