@@ -4,6 +4,7 @@ using System.Globalization;
 using System.Web;
 using System.Web.UI;
 using AjaxPro;
+using Allabex.Core.DomainObjects.Nodes;
 using Allabex.Core.DomainObjects.Settings;
 using Allabex.Core.WebViews.Utils;
 using Allabex.Revizor.DomainControllers;
@@ -122,6 +123,15 @@ namespace Allabex.Revizor.Web.UI.Utils
                 return string.Format("#Неверное значение поля \"{0}\": {1}", dataColumn.Caption, value);
             }
             return string.Empty;
+        }
+
+        /// <summary>
+        /// Makes the page's fields read-only when the user may not change rows of the list.
+        /// </summary>
+        public void SetReadOnly()
+        {
+            ListController list = Controller == null ? null : Controller.List;
+            SetReadOnly(list != null && (list.Access & ObjAccessMask.MayUpdate) == 0);
         }
 
         /// <summary>

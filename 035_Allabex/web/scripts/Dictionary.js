@@ -11,15 +11,17 @@ DictionaryDialog.prototype.Message = function (text) {
     if (m) m.textContent = text || ''; else if (text) alert(text);
 };
 
-// Fields named after the row's columns (upper-case ids).
+// Fields named after the row's columns (upper-case ids), that the user may change.
 DictionaryDialog.prototype.Fields = function () {
     var fields = [], all = document.querySelectorAll('input, select, textarea');
     for (var i = 0; i < all.length; i++) {
         var e = all[i];
-        if (!/^[A-Z][A-Z0-9_]*$/.test(e.id) || e.type == 'button' || e.type == 'submit' || e.type == 'hidden') continue;
+        // The column is the field's own id, the last part of its name inside containers.
+        var column = (e.name || e.id || '').split('$').pop();
+        if (!/^[A-Z][A-Z0-9_]*$/.test(column) || e.readOnly || e.disabled || e.type == 'button' || e.type == 'submit' || e.type == 'hidden') continue;
         var value = e.type == 'checkbox' ? (e.checked ? '1' : '') : e.value;
         if (e.tagName == 'SELECT' && value == '-1') value = '';
-        fields.push([e.id, value]);
+        fields.push([column, value]);
     }
     return fields;
 };
@@ -40,8 +42,9 @@ DictionaryDialog.prototype.Result = function (r) {
     return true;
 };
 
-// Arguments of the page's SaveCommit/ApplyCommit: the page id (pages that take more add theirs).
-DictionaryDialog.prototype.CommitArgs = function () { return [this.pageId]; };
+// Arguments of the page's SaveCommit/ApplyCommit: the page id, then the settings of the page's grids
+// (none sent: the pages keep their saved settings).
+DictionaryDialog.prototype.CommitArgs = function () { return [this.pageId, '', '', '', '']; };
 
 DictionaryDialog.prototype.Save = function () {
     if (!this.WriteFields()) return;
@@ -56,7 +59,7 @@ DictionaryDialog.prototype.Apply = function () {
 };
 
 DictionaryDialog.prototype.Cancel = function () {
-    if (this.ajax.CancelCommit) this.ajax.CancelCommit([this.pageId]); else this.ajax.Cancel(this.pageId);
+    if (this.ajax.CancelCommit) this.ajax.CancelCommit(this.CommitArgs()); else this.ajax.Cancel(this.pageId);
     this.Close(false);
 };
 
@@ -128,3 +131,9 @@ DialogDocprop.prototype.CommitArgs = function () {
     var links = window.dictChooseDict ? dictChooseDict.Links() : '';
     return [this.pageId, links ? links.split(';')[0] : '0'];
 };
+
+// The information-type editor (EditSInfo.aspx) and its grid of properties.
+function DialogSInfo(pageId, ajax) {
+    DictionaryDialog.call(this, pageId, ajax);
+}
+DialogSInfo.prototype = Object.create(DictionaryDialog.prototype);

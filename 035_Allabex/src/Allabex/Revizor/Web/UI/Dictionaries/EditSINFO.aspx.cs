@@ -1,6 +1,7 @@
 namespace Allabex.Revizor.Web.UI.Dictionaries
 {
     using System;
+    using Convert = System.Convert;
     using System.Collections.Generic;
     using System.Data;
     using System.Web.UI;
