@@ -1,4 +1,5 @@
 using System;
+using Convert = System.Convert;
 using System.Data;
 using System.Web;
 using System.Web.UI;
@@ -7,6 +8,7 @@ using Infragistics.WebUI.UltraWebGrid;
 using Infragistics.WebUI.WebDataInput;
 using Allabex.Core.DomainControllers;
 using Allabex.Core.DomainObjects;
+using Allabex.Core.Views;
 using Allabex.Core.WebViews.Utils;
 using Allabex.Core.WebControls;
 using Allabex.Core.Data;
@@ -142,7 +144,7 @@ public partial class Module_Dictionary_EditSPerson : Allabex.Revizor.Web.UI.Util
             ConnectionSettings connSettings = HttpContext.Current.Session["UserSession"] as ConnectionSettings;
             if (connSettings != null)
             {
-                if (connSettings.UserType == UserTypes.ADMINISTRATOR)
+                if (connSettings.UserType == UserTypes.Administrator)
                 {
                     Label user = (Label)uwtSPerson.FindControl("lblUser");
                     DropDownList userid = (DropDownList)uwtSPerson.FindControl("USERID");
@@ -150,7 +152,7 @@ public partial class Module_Dictionary_EditSPerson : Allabex.Revizor.Web.UI.Util
                     userid.Visible = true;
 
                     userid.Items.Clear();
-                    UserList userList = Settings.ObjSettingsManager.GetUsers();
+                    UserList userList = ObjSettingsManager.GetUsers();
                     if (userList != null)
                     {
                         foreach (int key in userList.Items.Keys)

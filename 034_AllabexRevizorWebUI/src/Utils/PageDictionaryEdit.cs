@@ -53,6 +53,15 @@ namespace Allabex.Revizor.Web.UI.Utils
         }
 
         /// <summary>
+        /// The object the calling page gave the list for this editor (ListUtilsHandler keeps it under
+        /// "Tag_" + PageId).
+        /// </summary>
+        public object Tag
+        {
+            get { return HttpContext.Current.Session["Tag_" + PageId]; }
+        }
+
+        /// <summary>
         /// Key of the page's grid profiles (a format with {0} for the grid where the page has several).
         /// </summary>
         public string ProfileKey

@@ -137,3 +137,13 @@ function DialogSInfo(pageId, ajax) {
     DictionaryDialog.call(this, pageId, ajax);
 }
 DialogSInfo.prototype = Object.create(DictionaryDialog.prototype);
+
+// The employee editor (EditSPerson.aspx): the person, the periods of work (history) and the absences.
+function DialogSPerson(userId, sex, orgEnabled, pageId, ajax) {
+    DictionaryDialog.call(this, pageId, ajax);
+    this.userId = userId;
+    this.sex = sex;
+    this.orgEnabled = orgEnabled;
+}
+DialogSPerson.prototype = Object.create(DictionaryDialog.prototype);
+DialogSPerson.prototype.toolbarOut_OnClick = function () { };

@@ -20,7 +20,7 @@ namespace Allabex.Revizor.Web.UI.Utils.WebDictionaryManager
     /// Класс - менеджер визуализации словарей.
     /// </summary>
     [Serializable]
-    public class WebDictionaryManager
+    public static class WebDictionaryManager
     {
         /// <summary>
         /// A field of a referenced dictionary row shown in a grid column.
@@ -202,7 +202,7 @@ namespace Allabex.Revizor.Web.UI.Utils.WebDictionaryManager
         /// <param name="showFields"></param>
         /// <param name="whereArgs"></param>
         /// <param name="readOnly"></param>
-        public static void SetDictionaryColumn(UltraWebGrid.UltraWebGrid grid, UltraWebGrid.UltraGridColumn column, string[] showFields, Dictionary<string, object> whereArgs, bool readOnly)
+        public static void SetDictionaryColumn(this UltraWebGrid.UltraWebGrid grid, UltraWebGrid.UltraGridColumn column, string[] showFields, Dictionary<string, object> whereArgs, bool readOnly)
         {
             var col = column;
             if (col == null)
@@ -986,7 +986,7 @@ namespace Allabex.Revizor.Web.UI.Utils.WebDictionaryManager
             return (RefColumnInfo)refColumn.Tag;
         }
 
-        public static void SetPreviousColumn(UltraWebGrid.UltraGridColumn column, DropDownEditor editor)
+        public static void SetPreviousColumn(this UltraWebGrid.UltraGridColumn column, DropDownEditor editor)
         {
             // A fresh PreviousListController is loaded on every call, keyed by band key and column
             // key, and the column switches to a custom string editor bound to the given editor.
