@@ -854,7 +854,8 @@ CREATE TABLE t_reviz_sorg (
     link serial PRIMARY KEY,
     reviz integer NOT NULL REFERENCES reviz(link) ON DELETE CASCADE,
     s_orgp integer,                -- organisation that performs the audit (combined audits: several)
-    s_orgc integer                 -- organisation audited
+    s_orgc integer,                -- organisation audited
+    s_person integer               -- person audited (an audit of a person)
 );
 -- Auditors of an audit.
 CREATE TABLE t_reviz_sperson (
@@ -879,7 +880,7 @@ CREATE TABLE t_reviz_srprog (
 CREATE TABLE progperson (
     link serial PRIMARY KEY,
     reviz integer NOT NULL REFERENCES reviz(link) ON DELETE CASCADE,
-    s_rprog integer NOT NULL,
+    t_reviz_srprog integer NOT NULL REFERENCES t_reviz_srprog(link) ON DELETE CASCADE,
     s_person integer NOT NULL
 );
 -- Costs of an audit by norm and kind of work.
@@ -970,6 +971,8 @@ CREATE TABLE infoprop (
 CREATE TABLE revizdoc (
     link serial PRIMARY KEY,
     reviz integer REFERENCES reviz(link) ON DELETE CASCADE,
+    s_plan integer,                -- a document of a plan of audits
+    s_personorg integer,           -- the person of the audited organisation
     s_docvid integer,
     type integer NOT NULL DEFAULT 1,
     number text,
@@ -989,6 +992,11 @@ CREATE TABLE revizdocperson (
     link serial PRIMARY KEY,
     documents integer NOT NULL REFERENCES revizdoc(link) ON DELETE CASCADE,
     s_person integer NOT NULL
+);
+CREATE TABLE revizdocorg (
+    link serial PRIMARY KEY,
+    documents integer NOT NULL REFERENCES revizdoc(link) ON DELETE CASCADE,
+    s_org integer NOT NULL
 );
 CREATE TABLE narremove (
     link serial PRIMARY KEY,
