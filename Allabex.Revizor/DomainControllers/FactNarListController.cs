@@ -1,0 +1,197 @@
+using System;
+using System.Collections.Generic;
+using System.Data;
+using Allabex.Core.Data;
+
+namespace Allabex.Revizor.DomainControllers
+{
+    /// <summary>
+    /// Список выявленных нарушений: фильтр по периоду ревизий, периоду проверяемых средств,
+    /// бюджетам и видам нарушений; сумма устраненного по каждому нарушению.
+    /// </summary>
+    [Serializable]
+    public partial class FactNarListController : ListController
+    {
+        public FactNarListController()
+            : base("FACTNAR_LIST")
+        {
+            var year = DateTime.Today.Year;
+            DBegin = DBeginMoney = new DateTime(year, 1, 1);
+            DEnd = DEndMoney = new DateTime(year, 12, 31);
+        }
+
+        public new FactNarUpdController UpdController
+        {
+            get { return (FactNarUpdController)base.UpdController; }
+        }
+
+        protected override UpdController CreateUpdController()
+        {
+            return new FactNarUpdController();
+        }
+
+        public DateTime DBegin { get; set; }
+        public DateTime DEnd { get; set; }
+        public DateTime DBeginMoney { get; set; }
+        public DateTime DEndMoney { get; set; }
+
+        /// <summary>
+        /// Бюджеты (null - все)
+        /// </summary>
+        public List<int> SVBudjs { get; set; }
+
+        /// <summary>
+        /// Виды нарушений (null - все)
+        /// </summary>
+        public List<int> SNars { get; set; }
+
+        public void PrepareArgs(DateTime dBegin, DateTime dEnd, DateTime dBeginMoney, DateTime dEndMoney, List<int> sVBudjs, List<int> sNars)
+        {
+            DBegin = dBegin;
+            DEnd = dEnd;
+            DBeginMoney = dBeginMoney;
+            DEndMoney = dEndMoney;
+            SVBudjs = sVBudjs;
+            SNars = sNars;
+        }
+
+        public new void LoadProfile(string user)
+        {
+            var values = RevizorStore.LoadFilter(user, Code);
+            if (values == null)
+            {
+                return;
+            }
+            DBegin = RevizorStore.ToDate(values, 0, DBegin);
+            DEnd = RevizorStore.ToDate(values, 1, DEnd);
+            DBeginMoney = RevizorStore.ToDate(values, 2, DBeginMoney);
+            DEndMoney = RevizorStore.ToDate(values, 3, DEndMoney);
+            SVBudjs = RevizorStore.ToLinks(values, 4);
+            SNars = RevizorStore.ToLinks(values, 5);
+        }
+
+        public new void SaveProfile(string user)
+        {
+            RevizorStore.SaveFilter(user, Code, RevizorStore.FromDate(DBegin), RevizorStore.FromDate(DEnd), RevizorStore.FromDate(DBeginMoney), RevizorStore.FromDate(DEndMoney), RevizorStore.FromLinks(SVBudjs), RevizorStore.FromLinks(SNars));
+        }
+
+        /// <summary>
+        /// Нарушения ревизий периода; SUMMA_REM - устранено (строки устранения и документы),
+        /// SUMMA_REST - остаток
+        /// </summary>
+        /// <summary>
+        /// Данные списка; refresh - прочитать заново, иначе только если их нет
+        /// </summary>
+        public void GetData(bool refresh)
+        {
+            if (refresh || Data == null)
+            {
+                GetData();
+            }
+        }
+
+        public override void GetData()
+        {
+            var table = RevizorStore.Query("FACTNAR",
+                "SELECT f.*, r.number AS reviz_number, r.dt1 AS reviz_dt1, r.dt2 AS reviz_dt2, " +
+                "COALESCE((SELECT sum(m.summa) FROM factnarrem m WHERE m.factnar = f.link), 0) + " +
+                "COALESCE((SELECT sum(n.summa) FROM narremove n WHERE n.factnar = f.link), 0) AS summa_rem " +
+                "FROM factnar f JOIN reviz r ON r.link = f.reviz " +
+                "WHERE (r.dt1 IS NULL OR r.dt1 <= @dt2) AND (r.dt2 IS NULL OR r.dt2 >= @dt1) " +
+                "AND (r.dtmoney1 IS NULL OR r.dtmoney1 <= @dtm2) AND (r.dtmoney2 IS NULL OR r.dtmoney2 >= @dtm1) " +
+                "AND (@budj::integer[] IS NULL OR f.s_vbudj = ANY(@budj)) AND (@nar::integer[] IS NULL OR f.s_nar = ANY(@nar)) " +
+                "ORDER BY r.dt1, f.ord, f.link",
+                DataAccess.Param("dt1", DBegin), DataAccess.Param("dt2", DEnd),
+                DataAccess.Param("dtm1", DBeginMoney), DataAccess.Param("dtm2", DEndMoney),
+                DataAccess.Param("budj", RevizorStore.LinksArg(SVBudjs)), DataAccess.Param("nar", RevizorStore.LinksArg(SNars)));
+            table.Columns.Add("SUMMA_REST", typeof(decimal), "ISNULL(SUMMA, 0) - SUMMA_REM");
+            Data = RevizorStore.ToListData(table);
+        }
+    }
+
+    /// <summary>
+    /// Редактирование нарушения (FACTNAR) с его устранением (FACTNARREM)
+    /// </summary>
+    [Serializable]
+    public partial class FactNarUpdController : UpdController
+    {
+        public FactNarUpdController()
+            : base("FACTNAR")
+        {
+        }
+
+        private bool OpenEdit(string table, int link, int same, string fk, params string[] children)
+        {
+            ErrorMessage = null;
+            DataRow row;
+            var data = RevizorStore.OpenEdit(table, link, same, fk, out row, children);
+            if (data == null)
+            {
+                ErrorMessage = "Запись не найдена.";
+                return false;
+            }
+            DSEdit = data;
+            Row = row;
+            return true;
+        }
+
+
+        /// <summary>
+        /// Открывает нарушение link для редактирования
+        /// </summary>
+        public bool AddOrEdit(int link)
+        {
+            return AddOrEdit(link, 0);
+        }
+
+        public override bool Edit(int link)
+        {
+            return OpenEdit("FACTNAR", link, 0, "FACTNAR", "FACTNARREM");
+        }
+
+        /// <summary>
+        /// Новое нарушение ревизии linkSelf
+        /// </summary>
+        public override bool Add(int linkSelf)
+        {
+            if (!OpenEdit("FACTNAR", 0, 0, "FACTNAR", "FACTNARREM"))
+            {
+                return false;
+            }
+            if (linkSelf != 0)
+            {
+                Row["REVIZ"] = linkSelf;
+            }
+            return true;
+        }
+
+        /// <summary>
+        /// Сохраняет нарушение и его устранение
+        /// </summary>
+        public override bool Apply()
+        {
+            ErrorMessage = null;
+            if (Row != null)
+            {
+                RevizorStore.SaveAll(DSEdit);
+            }
+            return true;
+        }
+
+
+        /// <summary>
+        /// Удаляет нарушение; false и ErrorMessage, если его устранение записано документом
+        /// </summary>
+        public override bool Delete(int link)
+        {
+            ErrorMessage = null;
+            if (DataAccess.ExecuteScalar("SELECT 1 FROM narremove WHERE factnar = @link LIMIT 1", DataAccess.Param("link", link)) != null)
+            {
+                ErrorMessage = "Устранение нарушения записано в документе: нарушение не удалено.";
+                return false;
+            }
+            RevizorStore.Delete("FACTNAR", link);
+            return true;
+        }
+    }
+}
