@@ -7,7 +7,6 @@ using System.Web.UI.WebControls;
 using System.Web.UI.WebControls.WebParts;
 using System.Web.UI.HtmlControls;
 using Infragistics.WebUI.UltraWebGrid;
-using Infragistics.WebUI.WebSurface;
 using Allabex.Revizor.DomainControllers;
 using Allabex.Core.WebViews;
 using Infragistics.WebUI.UltraWebChart;
@@ -55,7 +54,7 @@ public partial class Plugins_Tests_TestUltraWebGrid : System.Web.UI.Page
     /// </summary>
     private DataSet GetData() {
         DataSet dsGrid = new DataSet();
-        dsGrid.ReadXml(HttpContext.Current.Server.MapPath("~\\Plugins\\tests\\grids.xml"));
+        dsGrid.ReadXml(HttpContext.Current.Server.MapPath("~/Plugins/Tests/grids.xml"));
 
         return dsGrid;
     }

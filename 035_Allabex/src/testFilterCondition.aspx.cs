@@ -8,7 +8,6 @@ using System.Web.UI.WebControls.WebParts;
 using Infragistics.WebUI.UltraWebGrid;
 
 using Infragistics.WebUI.UltraWebToolbar;
-using Infragistics.WebUI.WebSurface;
 
 
 public partial class Plugins_Tests_testFilterCondition : System.Web.UI.Page

@@ -443,6 +443,13 @@ namespace Infragistics.WebUI.UltraWebGrid
 			return list.Count - 1;
 		}
 
+		public UltraGridColumn Add(string key)
+		{
+			var column = new UltraGridColumn { Key = key, HeaderText = key };
+			Add(column);
+			return column;
+		}
+
 		public void Insert(int index, UltraGridColumn column)
 		{
 			Attach(column);

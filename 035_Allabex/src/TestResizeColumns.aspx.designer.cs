@@ -1,0 +1,4 @@
+public partial class Plugins_Tests_TestResizeColumns
+{
+    protected global::Infragistics.WebUI.UltraWebGrid.UltraWebGrid UltraWebGrid1;
+}

@@ -1,0 +1,4 @@
+public partial class testFilterAsc
+{
+    protected global::Infragistics.WebUI.UltraWebGrid.UltraWebGrid UltraWebGrid1;
+}

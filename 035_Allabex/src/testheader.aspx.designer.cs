@@ -1,0 +1,4 @@
+public partial class Plugins_testheader
+{
+    protected global::Infragistics.WebUI.UltraWebGrid.UltraWebGrid uwgDictionary;
+}

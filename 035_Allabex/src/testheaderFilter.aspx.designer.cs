@@ -1,0 +1,4 @@
+public partial class TestheaderFilter
+{
+    protected global::Infragistics.WebUI.UltraWebGrid.UltraWebGrid uwgDictionary;
+}
