@@ -67,19 +67,19 @@ namespace Allabex.Revizor.Web.UI.Handlers {
                         if (node == null) {
                             throw new ArgumentException("Не получен контент файла");
                         }
-                        buff = Convert.FromBase64CharArray(node.InnerText.ToCharArray(), 0, node.InnerText.Length);
+                        buff = System.Convert.FromBase64CharArray(node.InnerText.ToCharArray(), 0, node.InnerText.Length);
 
                         node = xml.SelectSingleNode("/a:UploadData/a:fileSize", mgr);
                         if (node == null) {
                             throw new ArgumentException("Не получен размер файла");
                         }
-                        fileSize = Convert.ToInt64(node.InnerText);
+                        fileSize = System.Convert.ToInt64(node.InnerText);
 
                         node = xml.SelectSingleNode("/a:UploadData/a:offset", mgr);
                         if (node == null) {
                             throw new ArgumentException("Не получена точка отсчета");
                         }
-                        offset = Convert.ToInt64(node.InnerText);
+                        offset = System.Convert.ToInt64(node.InnerText);
 
                         node = xml.SelectSingleNode("/a:UploadData/a:fileName", mgr);
                         if (node == null) {

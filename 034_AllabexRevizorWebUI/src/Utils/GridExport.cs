@@ -182,7 +182,7 @@ namespace Allabex.Revizor.Web.UI.Utils
 					excelCell.CellFormat.LeftBorderColor = blockBorderColor;
 					excelCell.CellFormat.RightBorderColor = blockBorderColor;
 					excelCell.CellFormat.Font.Name = fontName;
-					excelCell.CellFormat.Font.Height = Convert.ToInt32(fontSize * 20);
+					excelCell.CellFormat.Font.Height = System.Convert.ToInt32(fontSize * 20);
 					excelCell.CellFormat.VerticalAlignment = Infragistics.Excel.VerticalCellAlignment.Center;
 					excelCell.CellFormat.WrapText = Infragistics.Excel.ExcelDefaultableBoolean.True;
 
@@ -203,7 +203,7 @@ namespace Allabex.Revizor.Web.UI.Utils
 							excelMergedReg.CellFormat.RightBorderColor = blockBorderColor;
 							excelMergedReg.CellFormat.Alignment = Infragistics.Excel.HorizontalCellAlignment.Center;
 					        excelMergedReg.CellFormat.Font.Name = fontName;
-							excelMergedReg.CellFormat.Font.Height = Convert.ToInt32(fontSize * 20);
+							excelMergedReg.CellFormat.Font.Height = System.Convert.ToInt32(fontSize * 20);
 							excelMergedReg.CellFormat.VerticalAlignment = Infragistics.Excel.VerticalCellAlignment.Center; 
 							excelMergedReg.CellFormat.WrapText = Infragistics.Excel.ExcelDefaultableBoolean.True;
 						}
@@ -259,7 +259,7 @@ namespace Allabex.Revizor.Web.UI.Utils
 
 			foreach (KeyValuePair< int, double> column in columnWidths)
 			{
-				e.CurrentWorksheet.Columns[column.Key].Width = Convert.ToInt32(column.Value * 30);
+				e.CurrentWorksheet.Columns[column.Key].Width = System.Convert.ToInt32(column.Value * 30);
 			}
 		}
 
