@@ -6,12 +6,10 @@ using System.Web.UI;
 using System.Web.UI.WebControls;
 using Infragistics.WebUI.UltraWebGrid;
 using Allabex.Core.Logging;
-using Allabex.Revizor.Web.UI.Miscellaneous;
 using System.Data;
 using Allabex.Core.Utils;
 using Allabex.Core.WebViews.Utils;
 using Allabex.Revizor.DomainControllers;
-using Allabex.Revizor.Web.UI.Controls.Dictionary.Builders;
 using Allabex.Revizor.Web.UI.Cache;
 using Allabex.Core.WebResources;
 using Allabex.Revizor.Web.UI.Utils;
@@ -19,16 +17,11 @@ using AjaxPro;
 using Allabex.Revizor.Functions;
 using Allabex.Revizor.Web.UI.Scipts;
 using Allabex.Revizor.Web.UI.Controls;
-using Allabex.Revizor.DomainObjects;
 using Allabex.Revizor.Misc;
-using Allabex.Core.DomainObjects.Data;
 using Allabex.Core.DomainObjects.Settings;
 using System.Data.OleDb;
 using Allabex.Core.Data;
 using System.Web;
-using Allabex.Revizor.Web.Common;
-using Allabex.Revizor.Web.UI.UI.HelpUtils;
-using Allabex.Core.EventInfo;
 using Allabex.Core.ResourcesHelper;
 
 public partial class FactNarList : System.Web.UI.Page, System.Web.SessionState.IRequiresSessionState
@@ -342,7 +335,7 @@ public partial class FactNarList : System.Web.UI.Page, System.Web.SessionState.I
       // GetData logged an error this throws.
       GridUtilits.SetColumnProperties(m_dataset.Tables[0], this.uwgDictionary);
     }
-    WebDictionaryManager.WebDictionaryManager.ShowDictionaryColumns(uwgDictionary);
+    Allabex.Revizor.Web.UI.Utils.WebDictionaryManager.WebDictionaryManager.ShowDictionaryColumns(uwgDictionary);
     uwgDictionary.DisplayLayout.AllowUpdateDefault = AllowUpdate.No;
 
     // The saved layout is applied on first load and on async refreshes, but not on full postbacks,

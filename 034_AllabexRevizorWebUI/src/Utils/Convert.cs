@@ -65,7 +65,7 @@ namespace Allabex.Revizor.Web.UI.Utils
 		/// </summary>
 		/// <param name="date">Строковое представиление данных</param>
 		/// <returns>Дата</returns>
-		public static DateTime ConvertStringToDate(string date)
+		public static DateTime ConvertStringToDate(this string date)
 		{
 			if (string.IsNullOrEmpty(date))
 			{
