@@ -528,7 +528,7 @@ public partial class FactNarList : System.Web.UI.Page, System.Web.SessionState.I
   {
     // The export reads the RevizListController cache for the given page id, not the
     // FactNarListController this page fills.
-    var factFinansController = SafeCache<RevizListController>.GetObject(pageId);
+    var factFinansController = SafeCache<FactNarListController>.GetObject(pageId);
     if (factFinansController == null || factFinansController.Data == null)
     {
       throw new ArgumentException("Нет данных!");

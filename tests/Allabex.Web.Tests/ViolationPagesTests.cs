@@ -18,9 +18,35 @@ namespace Allabex.Web.Tests
 
         Browser LoggedIn()
         {
+            m_site.Scalar("UPDATE users SET org = 1, region = 1, is_financ = true WHERE login = 'admin'");
             var browser = new Browser(m_site);
             Assert.Equal("{\"value\":\"\"}", LoginTests.Connect(browser, "admin", "admin").Body);
+            browser.Get("/app/Navigator.aspx");   // its start-up plug-in stores the user's data
             return browser;
+        }
+
+        /// <summary>
+        /// Job 1: violations of an audit with their sums and budgets, one partly removed, listed
+        /// by FactNarList filtered by budget and kind of violation (the filter SetFilter stores).
+        /// </summary>
+        [Fact]
+        public void ViolationsListedByBudgetAndTypeWithTheirRemoval()
+        {
+            var reviz = m_site.Scalar("INSERT INTO reviz (number, dt1, dt2, dtmoney1, dtmoney2) VALUES ('7-Н', date '2026-02-01', date '2026-02-20', date '2025-01-01', date '2025-12-31') RETURNING link");
+            var nar = m_site.Scalar(string.Format("INSERT INTO factnar (reviz, s_orgc, s_nar, s_vbudj, summa, content) VALUES ({0}, 3, 1, 1, 5000, 'Оплата без договора') RETURNING link", reviz));
+            m_site.Scalar(string.Format("INSERT INTO factnar (reviz, s_orgc, s_nar, s_vbudj, summa, content) VALUES ({0}, 3, 1, 2, 700, 'Перерасход по смете'), ({0}, 3, 3, 1, 300, 'Ошибки учета')", reviz));
+            m_site.Scalar(string.Format("INSERT INTO factnarrem (factnar, dt, summa) VALUES ({0}, date '2026-03-01', 1200)", nar));
+            var browser = LoggedIn();
+            Assert.Equal(200, browser.Get("/app/FactNarList.aspx?PageID=nar1").Status);
+
+            browser.Ajax("FactNarList", "SetFilter", "{\"dt1\":\"01.01.2026\",\"dt2\":\"31.12.2026\",\"dtm1\":\"01.01.2025\",\"dtm2\":\"31.12.2025\",\"svbudj\":\"1\",\"snar\":\"1\"}");
+            Assert.Equal("{\"value\":\"Оплата без договора\"}", browser.Ajax("FactNarList", "GetInSubInfo", "{\"link\":\"" + nar + "\"}").Body);
+            var page = browser.Get("/app/FactNarList.aspx?PageID=nar1").Body;
+
+            Assert.Contains("Оплата без договора", page);
+            Assert.Contains("3 800,00", page);                 // 5000 less the 1200 removed
+            Assert.DoesNotContain("Перерасход по смете", page);  // another budget
+            Assert.DoesNotContain("Ошибки учета", page);         // another kind of violation
         }
 
         /// <summary>
