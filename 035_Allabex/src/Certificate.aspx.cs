@@ -15,10 +15,8 @@ using Allabex.Revizor.Web.UI.Utils;
 using Allabex.Revizor.Web.UI.Utils.WebDictionaryManager;
 using AjaxPro;
 using Allabex.Revizor.Web.UI.Scipts;
-using ViewState = Allabex.Revizor.Web.UI.Utils.ViewState;
 using System.Data;
 using Allabex.Revizor.Misc;
-using Allabex.Revizor.DomainObjects;
 using Allabex.Core.DomainObjects;
 using DateTime = System.DateTime;
 

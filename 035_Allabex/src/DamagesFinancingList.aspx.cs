@@ -11,17 +11,13 @@ using Allabex.Core.DomainObjects;
 using Allabex.Core.DomainObjects.Settings;
 using Allabex.Core.Logging;
 using Allabex.Core.Data;
-using Allabex.Core.Web.UI.WebControls;
 using Allabex.Core.Utils;
 using Allabex.Core.WebControls;
 using Allabex.Core.WebViews.Utils;
 using Allabex.Core.WebResources;
 
-using Allabex.Revizor.DomainObjects;
-using Allabex.Revizor.DomainObjects.Attributes;  
 using Allabex.Revizor.DomainControllers;
 using Allabex.Revizor.Misc;
-using Allabex.Revizor.View;
 using Allabex.Core.Views;
 using Allabex.Revizor.Web.UI.Utils;
 using Allabex.Revizor.Web.UI.Cache;
@@ -485,7 +481,7 @@ public partial class FinanceList : System.Web.UI.Page, System.Web.SessionState.I
         {
             // Settings sent from the client are saved first, so the export uses the layout
             // currently shown.
-            GridUtils.SaveProfile(gridSettings, string.Format("GRID_{0}", ProfileKey));
+            GridUtils.SaveProfile(gridSettings, string.Format("GRID_{0}", ProfileKey), GridSettingsMask.None);
         }
         FinancUI.SetColumnProperties(controller.Data.DataSet,grid);
         FinancUI.SetDictionaryColumns(controller.Data.DataSet, grid);
@@ -518,7 +514,7 @@ public partial class FinanceList : System.Web.UI.Page, System.Web.SessionState.I
     public void SaveGridSettings(string strGridSettings)
     {
         string pk = ProfileKey;
-        GridUtils.SaveProfile(strGridSettings, string.Format("GRID_{0}", pk));
+        GridUtils.SaveProfile(strGridSettings, string.Format("GRID_{0}", pk), GridSettingsMask.None);
     }
     #endregion
 }

@@ -11,28 +11,17 @@ using System.Data;
 using Allabex.Revizor.Misc;
 using Allabex.Revizor.Web.UI.Controls;
 using Allabex.Revizor.DomainControllers;
-using Allabex.Revizor.DomainObjects;
 using Infragistics.WebUI.WebDataInput;
-using Allabex.Core.ExceptionManager;
-using Allabex.Core.ExceptionManager.UserMessageManager;
 using Allabex.Revizor.Web.UI.Utils;
-using Allabex.Core.DomainControllers.Enums;
 
-using Allabex.Revizor.Web.UI.AjaxMasters;
 using AjaxPro;
 
 using Allabex.Core.WebViews;
-using Allabex.Core.WebViews.Container;
-using Allabex.Revizor.Web.UI.Misc;
-using Allabex.Core.Misc;
 using Allabex.Core.DomainObjects;
 using Allabex.Core.WebResources;
 using Infragistics.WebUI.WebSchedule;
 using QUAVANIA.Views;
 using QUAVANIA.Views.Gantt;
-using QUAVANIA.Views.Gantt.Table;
-using Allabex.Core.ServiceHelper.Proxy;
-using Allabex.Core.ServiceHelper.Utils;
 using Allabex.Revizor.Web.UI.Scipts;
 using Allabex.Revizor.Web.UI.Cache;
 using Allabex.Revizor.Web.UI.Styles;
@@ -162,7 +151,7 @@ public partial class FormUpdFinanc : System.Web.UI.Page, IRequiresSessionState
                     {
                         Page.Title += "- добавление";
                     }
-                    Controller.AddOrEdit(Int32.Parse(FinancLink), 0, Convert.ToInt32(Same));
+                    Controller.AddOrEdit(Int32.Parse(FinancLink), 0, System.Convert.ToInt32(Same));
                 }
             }
 
@@ -172,9 +161,9 @@ public partial class FormUpdFinanc : System.Web.UI.Page, IRequiresSessionState
 
 
             // Org
-            if (Controller.Row.IsNull("SORGC") && (Convert.ToInt32(orglink) != 0))
+            if (Controller.Row.IsNull("SORGC") && (System.Convert.ToInt32(orglink) != 0))
             {
-                Controller.Row["SORGC"] = Convert.ToInt32(orglink);
+                Controller.Row["SORGC"] = System.Convert.ToInt32(orglink);
             }
             dictFinOrg.Code = "DICTIONARY_SORG";
             // Unlike the other dictionaries, this one binds to the first table of the edit

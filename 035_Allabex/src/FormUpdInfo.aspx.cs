@@ -6,28 +6,24 @@ using System.Web.SessionState;
 using System.Web.UI;
 using System.Web.UI.WebControls;
 using System.Web.UI.HtmlControls;
-using Allabex.Revizor.DomainObjects;
 using AjaxPro;
 using Allabex.Revizor.Misc;
 using Allabex.Revizor.Web.UI.Controls;
 using Allabex.Core.DomainObjects;
 using Allabex.Revizor.DomainControllers;
 using Allabex.Core.WebResources;
-using ActionLog = Allabex.Revizor.Misc.ActionLog;
 using Allabex.Revizor.Web.UI.Cache;
 using Allabex.Revizor.Web.UI.Utils;
 using Allabex.Revizor.Web.UI.Utils.WebDictionaryManager;
 using Allabex.Core.Logging;
 using Allabex.Core.WebControls;
 using System.Web.Caching;
-using Allabex.Core.Resources;
 using Allabex.Revizor.Web.UI.Scipts;
 using Convert = Allabex.Revizor.Web.UI.Utils.Convert;
 using DateTime = System.DateTime;
 using Allabex.Revizor.Web.UI.Styles;
 using Infragistics.WebUI.UltraWebGrid;
 using DataTable = System.Data.DataTable;
-using Allabex.Revizor.Web.UI.Revizor.Forms.Org;
 using Allabex.Core;
 
 public partial class FormUpdInfo : System.Web.UI.Page, IRequiresSessionState

@@ -1,8 +1,6 @@
 using System.Collections.Generic;
 using Infragistics.WebUI.UltraWebGrid;
 using System.Data;
-using Allabex.Revizor.DomainControllers.ReferenceFund;
-using Allabex.Revizor.DomainObjects;
 using Allabex.Core.DomainObjects;
 using Allabex.Revizor.DomainControllers;
 using Allabex.Revizor.Web.UI.Utils.WebDictionaryManager;
@@ -36,7 +34,7 @@ namespace Allabex.Revizor.Web.UI.Utils
 
             // The organisation lookup is limited by where-arguments built from every region of the
             // current user's organisation.
-            IDictionary<string, object> argsS =
+            Dictionary<string, object> argsS =
                            SORGListController.GetRegionOrgWhereArgs(SORGUpdController.Instance.GetAllOrgRegions(User.Org), 0);
 
             // Only the S_ORG lookup gets explicit display fields and filter arguments; the band-1
