@@ -475,7 +475,7 @@ public partial class FinanceList : System.Web.UI.Page, System.Web.SessionState.I
 
         // The preset loads first and the column setup comes after it, so the column properties and
         // the saved profile override the preset.
-        grid.LoadPreset(HttpContext.Current.Server.MapPath("~/presets/grid.xml"), false);
+        grid.LoadPreset(HttpContext.Current.Server.MapPath("~/Presets/grid.xml"), false);
         grid.DataBind();
         if (!string.IsNullOrEmpty(gridSettings))
         {

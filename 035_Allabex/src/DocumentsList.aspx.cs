@@ -554,7 +554,7 @@ public partial class DocumentsList : System.Web.UI.Page, System.Web.SessionState
         }
 
         var grid = new UltraWebGrid { DataSource = controller.Data.DataSet };
-        grid.LoadPreset(System.Web.HttpContext.Current.Server.MapPath("~/presets/grid.xml"), false);
+        grid.LoadPreset(System.Web.HttpContext.Current.Server.MapPath("~/Presets/grid.xml"), false);
         grid.DataBind();
 
         if (!string.IsNullOrEmpty(gridSettings))

@@ -528,7 +528,7 @@ public partial class FactNarList : System.Web.UI.Page, System.Web.SessionState.I
   {
     // The export reads the RevizListController cache for the given page id, not the
     // FactNarListController this page fills.
-    var factFinansController = SafeCache<FactNarListController>.GetObject(pageId);
+    var factFinansController = SafeCache<RevizListController>.GetObject(pageId);
     if (factFinansController == null || factFinansController.Data == null)
     {
       throw new ArgumentException("Нет данных!");
@@ -537,7 +537,7 @@ public partial class FactNarList : System.Web.UI.Page, System.Web.SessionState.I
     var UltraWebGrid1 = new UltraWebGrid();
     UltraWebGrid1.DataSource = factFinansController.Data.DataSet;
 
-    UltraWebGrid1.LoadPreset(HttpContext.Current.Server.MapPath(@"~/presets/grid.xml"), false);
+    UltraWebGrid1.LoadPreset(HttpContext.Current.Server.MapPath(@"~/Presets/grid.xml"), false);
     UltraWebGrid1.DataBind();
 
     // Client grid settings are saved first so that LoadProfile below applies the layout the user

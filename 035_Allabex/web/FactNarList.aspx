@@ -33,11 +33,6 @@
             return false;
         }
         function evReviz_ChangeDate() { return Reviz_ChangeDate(); }
-        function ExportList() {
-            var r = FactNarList.PrintList('<%= Request.QueryString["PageID"] %>', '');
-            if (r.error) { document.getElementById('listMessage').innerHTML = r.error.Message; return; }
-            window.location.href = r.value;
-        }
     </script>
 </head>
 <body>
@@ -54,7 +49,6 @@
                 <td>номера (через ;)</td><td><input type="text" id="fltSNars" /></td></tr>
             <tr><td></td><td colspan="3">
                 <input type="button" id="btnFilter" value="Применить фильтр" onclick="Reviz_ChangeDate();" />
-                <input type="button" id="btnExport" value="Экспорт в Excel" onclick="ExportList();" />
                 <span id="listMessage"></span></td></tr>
         </table>
         <igmisc:WebAsyncRefreshPanel ID="WebAsyncRefreshPanel1" runat="server">

@@ -27,16 +27,14 @@ namespace Allabex.Revizor.Web.UI.Styles
     {
         static System.Globalization.NumberFormatInfo numfrm;
         /// <summary>
-        /// The culture comes from GetCultureInfo, which may be cached and read-only. If so, the
-        /// first assignment throws and the catch runs. The catch repeats the same kind of
-        /// assignments, so the type initializer itself may then fail.
+        /// A writable copy of the ru-RU number format (GetCultureInfo gives a read-only one).
         /// </summary>
         static CurrencyFormat()
         {
             System.Globalization.CultureInfo culture = 
                 System.Globalization.CultureInfo.GetCultureInfo("ru-RU");
 
-            numfrm = culture.NumberFormat;
+            numfrm = (System.Globalization.NumberFormatInfo)culture.NumberFormat.Clone();
             try
             {
                 // Decimal places and symbols come from application settings, read once per

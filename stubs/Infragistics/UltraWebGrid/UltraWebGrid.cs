@@ -399,6 +399,10 @@ namespace Infragistics.WebUI.UltraWebGrid
 
 		bool IPostBackDataHandler.LoadPostData(string postDataKey, NameValueCollection postCollection)
 		{
+			// On a postback the grid asks for its data here, before the page's Load: the pages set
+			// their filters in the data source request and read them back in Page_Load.
+			if (!bound)
+				Bind();
 			string posted = postCollection[postDataKey];
 			if (posted != null)
 			{
