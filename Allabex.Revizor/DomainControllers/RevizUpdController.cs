@@ -26,6 +26,7 @@ namespace Allabex.Revizor.DomainControllers
         };
 
         private static readonly string[] s_certifChildren = { "T_CERTIF_SPERSON", "T_CERTIF_SORG" };
+        private static readonly string[] s_docChildren = { "REVIZDOCORG", "REVIZDOCPERSON" };
 
         /// <summary>
         /// Скрывать период проверяемых средств
@@ -122,10 +123,22 @@ namespace Allabex.Revizor.DomainControllers
                 data.Tables.Add(child);
                 data.Relations.Add(name, main.Columns["LINK"], child.Columns["REVIZ"]);
             }
+            // The auditors of a programme question follow its row (a new question gets its key on saving).
+            data.Relations.Add("T_REVIZ_SRPROG_PROGPERSON", data.Tables["T_REVIZ_SRPROG"].Columns["LINK"],
+                               data.Tables["PROGPERSON"].Columns["T_REVIZ_SRPROG"]);
             var rem = RevizorStore.Query("FACTNARREM", "SELECT m.* FROM factnarrem m JOIN factnar f ON f.link = m.factnar WHERE f.reviz = @link ORDER BY m.link",
                 DataAccess.Param("link", source));
             data.Tables.Add(rem);
             data.Relations.Add("FACTNARREM", data.Tables["FACTNAR"].Columns["LINK"], rem.Columns["FACTNAR"]);
+            foreach (var name in s_docChildren)
+            {
+                // Organisations and persons of the audit's documents.
+                var child = RevizorStore.Query(name, string.Format(
+                    "SELECT t.* FROM {0} t JOIN revizdoc d ON d.link = t.documents WHERE d.reviz = @link ORDER BY t.link", name.ToLowerInvariant()),
+                    DataAccess.Param("link", source));
+                data.Tables.Add(child);
+                data.Relations.Add(name, data.Tables["REVIZDOC"].Columns["LINK"], child.Columns["DOCUMENTS"]);
+            }
             foreach (var name in s_certifChildren)
             {
                 // Persons and organisations of the certificate rows.
@@ -275,7 +288,8 @@ namespace Allabex.Revizor.DomainControllers
         }
 
         /// <summary>
-        /// То же; extra - вид работ новых строк (число) или организации-объекты контроля (список)
+        /// То же; extra - вид работ новых строк (число) или список: по строке на каждую
+        /// проверяемую организацию (таблица с S_ORGC) или на каждый вид работ (с S_WORK)
         /// </summary>
         public void DeleteAdd(List<int> oldLinks, List<int> newLinks, string tableName, string column, object extra)
         {
@@ -299,19 +313,25 @@ namespace Allabex.Revizor.DomainControllers
                 {
                     row["S_WORK"] = extra;
                 }
-                var orgs = extra as List<int>;
-                if (orgs != null && orgs.Count > 0 && table.Columns.Contains("S_ORGC") && column != "S_ORGC")
+                var list = extra as List<int>;
+                var listColumn = table.Columns.Contains("S_ORGC") && column != "S_ORGC" ? "S_ORGC"
+                               : table.Columns.Contains("S_WORK") && column != "S_WORK" ? "S_WORK" : null;
+                if (list != null && list.Count > 0 && listColumn != null)
                 {
-                    // One row for each audited organisation.
-                    for (int i = 1; i < orgs.Count; i++)
+                    for (int i = 1; i < list.Count; i++)
                     {
                         var copy = table.NewRow();
-                        copy.ItemArray = row.ItemArray;
-                        copy["LINK"] = DBNull.Value;
-                        copy["S_ORGC"] = orgs[i];
+                        foreach (DataColumn dataColumn in table.Columns)
+                        {
+                            if (dataColumn.ColumnName != "LINK")
+                            {
+                                copy[dataColumn] = row[dataColumn];
+                            }
+                        }
+                        copy[listColumn] = list[i];
                         table.Rows.Add(copy);
                     }
-                    row["S_ORGC"] = orgs[0];
+                    row[listColumn] = list[0];
                 }
                 table.Rows.Add(row);
             }
@@ -337,6 +357,7 @@ namespace Allabex.Revizor.DomainControllers
             order.AddRange(s_children);
             order.Add("FACTNARREM");
             order.AddRange(s_certifChildren);
+            order.AddRange(s_docChildren);
             RevizorStore.Save(DSEdit, order.ToArray());
             SaveDSCalc();
             return true;

@@ -339,7 +339,7 @@ namespace Allabex.Revizor.DomainControllers
         {
             foreach (DataTable table in DSEdit.Tables)
             {
-                if (table == MainTable)
+                if (table == MainTable || IsNotStored(table))
                 {
                     continue;
                 }
@@ -376,7 +376,7 @@ namespace Allabex.Revizor.DomainControllers
         }
 
         /// <summary>
-        /// Ставит записи код из базы (ссылки подчиненных записей меняются вместе с ним)
+        /// Ставит записи код из базы (ссылки подчиненных записей и полей RefTable меняются вместе с ним)
         /// </summary>
         private static void SetLink(DataRow row, int link)
         {
@@ -392,6 +392,20 @@ namespace Allabex.Revizor.DomainControllers
                     child[relation.ChildColumns[0]] = link;
                 }
             }
+            // other rows of the set that refer to the row by a column marked RefTable
+            foreach (DataTable table in row.Table.DataSet.Tables)
+            {
+                foreach (DataColumn reference in table.Columns)
+                {
+                    if (Equals(reference.ExtendedProperties["RefTable"], row.Table.TableName))
+                    {
+                        foreach (var other in table.Select(string.Format("[{0}] = {1}", reference.ColumnName, ListController.Literal(old))))
+                        {
+                            other[reference] = link;
+                        }
+                    }
+                }
+            }
             row["LINK"] = link;
             column.ReadOnly = readOnly;
         }
@@ -403,6 +417,10 @@ namespace Allabex.Revizor.DomainControllers
         {
             foreach (DataTable table in DSEdit.Tables)
             {
+                if (IsNotStored(table))
+                {
+                    continue;
+                }
                 var relationColumns = table.ParentRelations.Cast<DataRelation>().Select(r => r.ChildColumns[0].ColumnName).ToList();
                 foreach (DataRow row in table.Rows)
                 {
@@ -425,6 +443,14 @@ namespace Allabex.Revizor.DomainControllers
                 }
             }
             return true;
+        }
+
+        /// <summary>
+        /// Вспомогательная таблица набора, которая не хранится в базе (свойство NotStored схемы)
+        /// </summary>
+        protected static bool IsNotStored(DataTable table)
+        {
+            return table.ExtendedProperties.Contains("NotStored");
         }
 
         /// <summary>

@@ -112,8 +112,21 @@ namespace Allabex.Revizor.Tests
             Assert.Single(upd.AddPersonPart(auditor, upd.SPLC, new DateTime(2024, 4, 1), new DateTime(2024, 4, 10), Misc.KSBoolean.True));
             Assert.Null(upd.AddPersonPart(auditor, upd.SPLC, new DateTime(2024, 4, 10), new DateTime(2024, 4, 12), Misc.KSBoolean.True));
             Assert.Null(upd.AddPersonPart(auditor, upd.SPLC, new DateTime(2024, 4, 20), new DateTime(2024, 5, 2), Misc.KSBoolean.True));
+            // ASP/RevizCommon: a new auditor gets the audit's dates; the first keeps his period.
+            upd.FillPersonsPart(false, upd.SPLC);
+            Assert.Equal(new DateTime(2024, 4, 30), upd.Row.GetChildRows("PERSON_PART").Single(r => (int)r["S_PERSON"] == 22)["DT2"]);
             upd.DeleteAdd(null, new List<int> { 7 }, "REVIZCOST", "S_RNORM", 3);
             upd.Row.GetChildRows("REVIZCOST")[0]["SUMMA"] = 1500m;
+            // Common.aspx: a norm for two kinds of work, then the cost of the audit.
+            upd.DeleteAdd(upd.SRNLC.Links, new List<int> { 7, 8 }, "REVIZCOST", "S_RNORM", new List<int> { 1, 2 });
+            upd.RefreshNormLinks();
+            Assert.Equal(new List<int> { 7, 8 }, upd.SRNLC.Links);
+            foreach (var row in upd.Row.GetChildRows("REVIZCOST").Where(r => (int)r["S_RNORM"] == 8))
+            {
+                row["SUMMA"] = 100m;
+            }
+            upd.RecalcCost(upd.SRNLC.Links);
+            Assert.Equal(1700m, upd.Row["COST"]);
             Assert.True(upd.Save(), upd.ErrorMessage);
 
             var link = (int)m_db.Scalar("SELECT max(link) FROM reviz");
@@ -122,7 +135,8 @@ namespace Allabex.Revizor.Tests
             Assert.Equal(1, upd.GetRevizOrgRows().Single(r => !r.IsNull("S_ORGP"))["S_ORGP"]);
             Assert.Equal(2, upd.Row.GetChildRows("T_REVIZ_SPERSON").Length);
             Assert.Equal(new DateTime(2024, 4, 10), upd.Row.GetChildRows("PERSON_PART")[0]["DT2"]);
-            var cost = upd.Row.GetChildRows("REVIZCOST")[0];
+            Assert.Equal(new[] { 1, 2 }, upd.Row.GetChildRows("REVIZCOST").Where(r => (int)r["S_RNORM"] == 8).Select(r => (int)r["S_WORK"]).OrderBy(w => w));
+            var cost = upd.Row.GetChildRows("REVIZCOST").First(r => (int)r["S_RNORM"] == 7);
             Assert.Equal(3, cost["S_WORK"]);
             Assert.Equal(1500m, cost["SUMMA"]);
 
@@ -130,6 +144,16 @@ namespace Allabex.Revizor.Tests
             upd.DeleteAdd(new List<int> { 5, 6 }, new List<int> { 6 }, "T_REVIZ_SORG", "S_ORGC");
             Assert.True(upd.Apply(), upd.ErrorMessage);
             Assert.Equal(2L, m_db.Scalar("SELECT count(*) FROM t_reviz_sorg WHERE reviz = @r", DataAccess.Param("r", link)));
+        }
+
+        [Fact]
+        public void CombinedAudit_OffersOnlyAuditingOrganisations()
+        {
+            // Common.aspx (BtnCombineOnBefore): the organisations that may join the audit.
+            var slc = ListManager.Create(RevizorDictionaryCodes.SORG);
+            slc.Where = RevizorDictionaryConditions.ORG_REVIZ;
+            slc.GetData();
+            Assert.Equal(new[] { 1 }, slc.Data.DataSet.Tables[0].Rows.Cast<DataRow>().Select(r => (int)r["LINK"]));
         }
 
         [Fact]
@@ -172,12 +196,12 @@ namespace Allabex.Revizor.Tests
             var a = NewAudit(list, new DateTime(2024, 3, 1), new DateTime(2024, 3, 20), 1, 10);
             var upd = list.UpdController;
             upd.AddOrEdit(a, 0);
-            upd.DeleteAdd(null, new List<int> { 31, 32 }, "T_REVIZ_SRPROG", "S_RPROG");
-            var question = upd.DSEdit.Tables["PROGPERSON"].NewRow();
-            question["REVIZ"] = a;
-            question["S_RPROG"] = 31;
-            question["S_PERSON"] = 21;
-            upd.DSEdit.Tables["PROGPERSON"].Rows.Add(question);
+            upd.DeleteAdd(null, new List<int> { 31, 32 }, UpdControllerBase.T_REVIZ_SRPROG, "S_RPROG");
+            // Preparation.aspx (SaveCheckedInfo): auditors ticked for a question of the programme.
+            var question = (int)upd.Row.GetChildRows("T_REVIZ_SRPROG").First(r => (int)r["S_RPROG"] == 31)["LINK"];
+            upd.CheckRevizorForProg(21, question, true);
+            upd.CheckRevizorForProg(22, question, true);
+            upd.CheckRevizorForProg(22, question, false);
             // A response is a letter-response document of the audit.
             var response = upd.DSEdit.Tables["REVIZDOC"].NewRow();
             response["REVIZ"] = a;
@@ -188,7 +212,9 @@ namespace Allabex.Revizor.Tests
 
             upd.AddOrEdit(a, 0);
             Assert.Equal(2, upd.Row.GetChildRows("T_REVIZ_SRPROG").Length);
-            Assert.Equal(21, upd.Row.GetChildRows("PROGPERSON")[0]["S_PERSON"]);
+            var auditors = upd.Row.GetChildRows("PROGPERSON");
+            Assert.Equal(21, auditors.Single()["S_PERSON"]);
+            Assert.Equal(31, auditors[0].GetParentRow("T_REVIZ_SRPROG_PROGPERSON")["S_RPROG"]);
             Assert.Equal("Нарушения устранены", upd.Row.GetChildRows("REVIZDOC")[0]["CONTENT"]);
         }
 
