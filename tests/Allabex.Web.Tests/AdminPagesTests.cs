@@ -1,0 +1,159 @@
+using System.Diagnostics;
+using System.IO;
+using System.Threading;
+using Xunit;
+
+namespace Allabex.Web.Tests
+{
+    /// <summary>
+    /// Job 4, administration: the users list, access of a user to objects and to toolbar items.
+    /// </summary>
+    public class AdminPagesTests : IClassFixture<SiteWithLicence>
+    {
+        readonly Site m_site;
+
+        public AdminPagesTests(SiteWithLicence site)
+        {
+            m_site = site;
+            m_site.Scalar("INSERT INTO users (login, password_hash, user_type, complex_mask, note) " +
+                "SELECT 'sidorov', encode(sha256(convert_to('sidorov1', 'UTF8')), 'hex'), 0, 1, 'Ревизор' " +
+                "WHERE NOT EXISTS (SELECT 1 FROM users WHERE login = 'sidorov')");
+        }
+
+        Browser LoggedIn(string login, string password)
+        {
+            var browser = new Browser(m_site);
+            Assert.Equal("{\"value\":\"\"}", LoginTests.Connect(browser, login, password).Body);
+            return browser;
+        }
+
+        int UserId(string login)
+        {
+            return (int)m_site.Scalar("SELECT id FROM users WHERE login = '" + login + "'");
+        }
+
+        [Fact]
+        public void UsersListShowsUsersAndGroups()
+        {
+            var page = LoggedIn("admin", "admin").Get("/app/AdminComplex.aspx");
+
+            Assert.Equal(200, page.Status);
+            Assert.Contains(">sidorov<", page.Body);
+            Assert.Contains(">Ревизор<", page.Body);
+            Assert.Contains(">Администраторы<", page.Body);
+        }
+
+        [Fact]
+        public void AccessSelectionOffersTheAccessBits()
+        {
+            var page = LoggedIn("admin", "admin").Get("/app/AccessSelection.aspx?userid=" + UserId("sidorov") +
+                "&username=sidorov&permissions=child&permissionsaccess=true");
+
+            Assert.Equal(200, page.Status);
+            Assert.Contains("Назначить доступ на дочерние объекты", page.Body);
+            Assert.Contains("somevalue=\"16^False^0\"", page.Body);   // Удаление записей
+        }
+
+        [Fact]
+        public void ToolbarItemTakenAwayLeavesTheUsersMenu()
+        {
+            Assert.Contains("Свойства объектов", LoggedIn("sidorov", "sidorov1").Get("/app/Navigator.aspx").Body);
+            var admin = LoggedIn("admin", "admin");
+            var tree = admin.Get("/app/AccessToolBar.aspx?userid=" + UserId("sidorov") + "&username=sidorov&objcode=MAINMENU&objname=menu");
+            Assert.Contains("Свойства объектов", tree.Body);
+
+            Assert.Equal("{\"value\":\"\"}", admin.Ajax("AccessToolBar", "SetAccess", "{\"val\":\"MENU_SETTINGS=0^1;\"}").Body);
+
+            var menu = LoggedIn("sidorov", "sidorov1").Get("/app/Navigator.aspx").Body;
+            Assert.DoesNotContain("Свойства объектов", menu);
+            Assert.Contains("Сменить пароль", menu);
+        }
+
+        [Fact]
+        public void AdministrationMenuIsTheAdministratorsOnly()
+        {
+            Assert.Contains("Пользователи и права доступа", LoggedIn("admin", "admin").Get("/app/Navigator.aspx").Body);
+            Assert.DoesNotContain("Администрирование", LoggedIn("sidorov", "sidorov1").Get("/app/Navigator.aspx").Body);
+        }
+
+        [Fact]
+        public void SettingsEditShowsTheObjectProperties()
+        {
+            var browser = LoggedIn("admin", "admin");
+            Assert.Contains("Справочники", browser.Get("/app/SettingsEdit.aspx?CODE=DICTIONARY_SORG&PageId=5").Body);
+
+            var properties = browser.Ajax("Settings", "GetObjProperties", "{\"tag\":\"DICTIONARY_SORG\",\"prop\":\"\",\"user\":0}").Body;
+
+            Assert.Contains("Строк на странице", properties);
+        }
+
+        [Fact]
+        public void UserWithoutOrganisationIsToldSo()
+        {
+            var page = LoggedIn("sidorov", "sidorov1").Get("/app/NotFoundUserSettings.aspx");
+
+            Assert.Contains("Не заполнены пользовательские данные!", page.Body);
+        }
+
+        [Fact]
+        public void MapControlDrawsTheMapOfItsCode()
+        {
+            File.WriteAllText(Path.Combine(m_site.Dir, "MapHost.aspx"),
+                "<%@ Page Language=\"C#\" %><%@ Register Src=\"~/Map.ascx\" TagName=\"Map\" TagPrefix=\"ks\" %>" +
+                "<html><body><form id=\"form1\" runat=\"server\"><ks:Map ID=\"Mymap\" runat=\"server\" MapID=\"00\" /></form></body></html>");
+
+            var page = LoggedIn("admin", "admin").Get("/app/MapHost.aspx");
+
+            Assert.Equal(200, page.Status);
+            Assert.Contains("src=\"data:image/png;base64,", page.Body);
+            Assert.Contains("Северный район", page.Body);   // tooltip of a region
+        }
+
+        [Fact]
+        public void DocumentServerHandlerIsRegistered()
+        {
+            var answer = LoggedIn("admin", "admin").Get("/app/DocumentServer.ashx?docID=none");
+
+            Assert.Contains("guid=(none) not found in session", answer.Body);
+        }
+    }
+
+    /// <summary>
+    /// The site with sessions that end after a minute (Mono's session timeout is in whole minutes).
+    /// </summary>
+    public class SiteWithShortSessions : SiteWithLicence
+    {
+        protected override string Configure(string config)
+        {
+            return config.Replace("timeout=\"20\"", "timeout=\"1\"");
+        }
+    }
+
+    /// <summary>
+    /// Job 2, the end of a session: Global.Session_End removes the user's reg row.
+    /// </summary>
+    public class SessionEndTests : IClassFixture<SiteWithShortSessions>
+    {
+        readonly Site m_site;
+
+        public SessionEndTests(SiteWithShortSessions site)
+        {
+            m_site = site;
+        }
+
+        [Fact]
+        public void SessionTimeoutRemovesTheRegRow()
+        {
+            var browser = new Browser(m_site);
+            Assert.Equal("{\"value\":\"\"}", LoginTests.Connect(browser, "admin", "admin").Body);
+            browser.Get("/app/Navigator.aspx");
+            Assert.Equal(1L, m_site.Scalar("SELECT count(*) FROM reg"));
+
+            var watch = Stopwatch.StartNew();
+            while ((long)m_site.Scalar("SELECT count(*) FROM reg") != 0 && watch.Elapsed.TotalSeconds < 150)
+                Thread.Sleep(2000);
+
+            Assert.Equal(0L, m_site.Scalar("SELECT count(*) FROM reg"));
+        }
+    }
+}
