@@ -27,7 +27,8 @@ namespace Allabex.Revizor.Web.UI.Styles
     {
         static System.Globalization.NumberFormatInfo numfrm;
         /// <summary>
-        /// A writable copy of the ru-RU number format (GetCultureInfo gives a read-only one).
+        /// A writable copy of the ru-RU number format (GetCultureInfo gives a read-only one) with the
+        /// application's decimals and symbols.
         /// </summary>
         static CurrencyFormat()
         {
