@@ -102,7 +102,7 @@ public class Module_Maps : MapBase, System.Web.SessionState.IRequiresSessionStat
     {
         get
         {
-            return new System.Web.UI.SessionPageStatePersister(this);
+            return new SessionPageStatePersister(this);
         }
     }
 

@@ -66,6 +66,20 @@ namespace Allabex.Web.Tests
         }
 
         /// <summary>
+        /// Job 6: the map of regions with the indicators chosen to be shown.
+        /// </summary>
+        [Fact]
+        public void MapOfRegionsWithItsIndicators()
+        {
+            var page = LoggedIn().Get("/app/Module_Maps.aspx?PageID=map1");
+
+            Assert.Equal(200, page.Status);
+            Assert.Contains("Центральный регион", page.Body);
+            Assert.Contains("Сумма устраненных нарушений", page.Body);
+            Assert.Contains("<img", page.Body);                  // the chart of the map
+        }
+
+        /// <summary>
         /// Job 8: each test page opens and shows what its code makes (rows, group headers, columns
         /// computed per row).
         /// </summary>
