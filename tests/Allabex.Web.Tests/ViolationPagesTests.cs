@@ -80,6 +80,30 @@ namespace Allabex.Web.Tests
         }
 
         /// <summary>
+        /// Job 7: a report built from its parameter form (FormReport hands the form to FormParams)
+        /// by ReportFactoryWeb and downloaded.
+        /// </summary>
+        [Fact]
+        public void ReportBuiltFromItsParameterFormAndDownloaded()
+        {
+            var reviz = m_site.Scalar("INSERT INTO reviz (number, dt, dt1, dt2) VALUES ('9-О', date '2026-03-02', date '2026-02-01', date '2026-02-20') RETURNING link");
+            m_site.Scalar(string.Format("INSERT INTO factnar (reviz, s_nar, summa) VALUES ({0}, 1, 4200)", reviz));
+            var browser = LoggedIn();
+            var form = browser.Get("/app/Plugins/Reports/FormReport.aspx?LINK=" + m_site.Scalar("SELECT link FROM report WHERE var_code = '422A_9761_32C5EA3B6454'") + "&PageID=rep1");
+            Assert.Equal(302, form.Status);
+            Assert.Contains("/Misc/FormParams.aspx?PageId=rep1", form.Location);
+            Assert.Equal(200, browser.Get("/app/FormParams.aspx?PageId=rep1").Status);
+
+            browser.Ajax("Plugins_Reports_FormReport", "UpdateParameters", "{\"keys\":[\"_nReviz0\"],\"values\":[" + reviz + "],\"conditions\":[\"\"],\"types\":[\"NumericBox\"],\"texts\":[\"\"],\"pageID\":\"rep1\"}");
+            var made = browser.Post("/app/ReportFactoryWeb.axd?pageid=rep1", new[] { "ReportFactoryWeb", "1" }, "").Body;
+            Assert.StartsWith("{\"value\":\"", made);
+            var file = browser.Get(made.Substring(10, made.Length - 12)).Body;
+
+            Assert.Contains("\"9-О\"", file);
+            Assert.Contains("\"4200,00\"", file);
+        }
+
+        /// <summary>
         /// Job 8: each test page opens and shows what its code makes (rows, group headers, columns
         /// computed per row).
         /// </summary>
