@@ -2,16 +2,9 @@ using System;
 using System.Data;
 using System.Collections.Generic;
 using Allabex.Core.Logging;
-using Allabex.Using;
 using Allabex.Revizor.DomainControllers;
 using Allabex.Revizor.Misc;
-using Allabex.Revizor.Misc.Reports;
-using Allabex.Revizor.Reports.Data;
 using Allabex.Revizor.Web.UI.Controls;
-using Allabex.Revizor.Web.UI.Globalization;
-using Allabex.Revizor.Web.UI.Plugins;
-using Allabex.Revizor.Web.UI.Reports;
-using Allabex.Revizor.Web.UI.Settings;
 using Allabex.Revizor.Web.UI.Utils;
 using System.Web.UI;
 using System.Web.UI.WebControls;
@@ -20,18 +13,13 @@ using Allabex.Core.WebResources;
 using Allabex.Revizor.Functions;
 using Allabex.Core.DomainObjects;
 using Allabex.Core.WebControls;
-using Allabex.Revizor.DomainObjects;
-using Allabex.Revizor.Web.UI.Utils.PlaningResult;
 using Infragistics.WebUI.UltraWebChart;
 using Infragistics.WebUI.UltraWebGrid;
 using Infragistics.WebUI.UltraWebToolbar;
 using Infragistics.WebUI.WebSchedule;
 using Allabex.Revizor.Web.UI.Utils;
-using Allabex.Revizor.Web.UI.Utils.PlaningResult.PlaningData;
-using Allabex.Revizor.Web.UI.Utils.PlaningResult.ResultsData;
 using Allabex.Revizor.Web.UI.Scipts;
 using Scripts = Allabex.Revizor.Web.UI.Utils.Scripts;
-using ScriptManager = Allabex.Revizor.Web.UI.Scipts.ScriptManager;
 
 /// <summary>
 /// Code-behind for editing one FACTNAR row. The row being edited lives in the session under a key

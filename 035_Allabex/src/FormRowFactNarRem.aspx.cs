@@ -30,7 +30,7 @@ public partial class FormRowFactNarRem : IBasePageRevizEdit, System.Web.SessionS
             object value = Page.Session["FormRowFactNarRem_IsNeedAddRow"];
             if (value == null)
                 return false;
-            return Convert.ToBoolean(value);
+            return System.Convert.ToBoolean(value);
         }
         set
         {

@@ -24,7 +24,6 @@ using Allabex.Revizor.Web.UI.Cache;
 
 using Allabex.Core.WebResources;
 using Allabex.Revizor.Web.UI.Utils;
-using Allabex.Revizor.DomainObjects;
 
 
 

@@ -5,7 +5,6 @@ using Allabex.Core.WebViews;
 using System.Data;
 
 using Allabex.Revizor.DomainControllers;
-using Allabex.Revizor.DomainObjects;
 using Allabex.Core.WebResources;
 
 using AjaxPro;
@@ -13,8 +12,6 @@ using AjaxPro;
 using Infragistics.WebUI.UltraWebGrid;
 
 using System.Collections.Generic;
-using Allabex.Revizor.Web.UI.Controls.WebDictionaryControl;
-using Allabex.Revizor.Web.UI.WebRevizDialsViews;
 
 using Allabex.Revizor.Misc;
 using Allabex.Revizor.Web.UI.Controls;

@@ -7,7 +7,6 @@ using Allabex.Core.Logging;
 using Allabex.Core.WebResources;
 using Allabex.Core.WebViews.Utils;
 using Allabex.Revizor.DomainControllers;
-using Allabex.Revizor.DomainObjects;
 using Allabex.Revizor.Web.UI;
 using Allabex.Revizor.Web.UI.Scipts;
 using Allabex.Revizor.Web.UI.Utils;

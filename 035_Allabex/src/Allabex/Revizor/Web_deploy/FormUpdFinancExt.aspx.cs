@@ -19,28 +19,17 @@ namespace Allabex.Revizor.Web_deploy
     using Infragistics.WebUI.WebCombo;
     using Infragistics.WebUI.UltraWebChart;
     using Infragistics.WebUI.UltraWebNavigator;
-    using Infragistics.WebUI.UltraWebTab.v5_3;
     using Infragistics.WebUI.UltraWebToolbar;
     using Infragistics.WebUI.Misc;
     using Allabex.Core.DomainObjects;
     using Allabex.Core.DomainControllers;
     using Allabex.Revizor.Misc;
-    using Allabex.Revizor.DomainObjects;
     using Allabex.Revizor.DomainControllers;
     using Allabex.Revizor.Web.UI;
     using Allabex.Revizor.Web.UI.Cache;
     using Allabex.Revizor.Web.UI.Controls;
     using Allabex.Revizor.Web.UI.Scipts;
-    using Allabex.Revizor.Web.UI.Rows;
     using Allabex.Revizor.Web.UI.Utils;
-    using Allabex.Revizor.Web.UI.Controls.Docs;
-    using Allabex.Revizor.Web.UI.Controls.Research;
-    using Allabex.Revizor.Web.UI.Controls.Inspect;
-    using Allabex.Revizor.Web.UI.Controls.Syntax;
-    using Allabex.Revizor.Web.UI.Import;
-    using Allabex.Revizor.Web.UI.Tree;
-    using Allabex.Revizor.Web.UI.ExtendedControls;
-    using Allabex.Revizor.Web.UI.Editors;
     using Allabex.Revizor.Reports.Web;
     using Allabex.Core.Logging;
 
