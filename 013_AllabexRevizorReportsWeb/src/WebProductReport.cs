@@ -64,7 +64,7 @@ namespace Allabex.Revizor.Reports.Web
 		/// <param name="pars">Параметры</param>
 		public void AfterGenerateFormParameters(FormParameters fpars, Parameters pars)
 		{
-			foreach (FormParameter fpar in fpars)
+			foreach (Misc.FormParameter fpar in fpars)
 			{
 				// Для словаря добавляем клиентское событие, которое перед его открытием вызывает определенный запрос
 				if (fpar.ControlType == "Dictionary")

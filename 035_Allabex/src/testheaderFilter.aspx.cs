@@ -25,7 +25,7 @@ public partial class TestheaderFilter : System.Web.UI.Page
         this.uwgDictionary.SortColumn += new Infragistics.WebUI.UltraWebGrid.SortColumnEventHandler(this.uwgDictionary_SortColumn);
     }
 
-    void uwgDictionary_SortColumn(object sender, QUAVANIA.SortColumnEventArgs e)
+    void uwgDictionary_SortColumn(object sender, QUAVANIA::SortColumnEventArgs e)
     {
         
     }
@@ -79,7 +79,7 @@ public partial class TestheaderFilter : System.Web.UI.Page
 
     private void uwgDictionary_InitializeLayout(object sender, Infragistics.WebUI.UltraWebGrid.LayoutEventArgs e)
     {
-        var c1 = new QUAVANIA.ColumnHeader(true);
+        var c1 = new QUAVANIA::ColumnHeader(true);
         c1.Caption = "Test1";
         c1.Key = "Test1";
         c1.RowLayoutColumnInfo.OriginX = 0;
@@ -95,8 +95,8 @@ public partial class TestheaderFilter : System.Web.UI.Page
         }
         else
         {
-            QUAVANIA.ColumnHeader _column = null;
-            foreach (QUAVANIA.ColumnHeader column in e.Layout.Bands[0].HeaderLayout)
+            QUAVANIA::ColumnHeader _column = null;
+            foreach (QUAVANIA::ColumnHeader column in e.Layout.Bands[0].HeaderLayout)
             {
                 if (column.Key.Equals("Test1"))
                 {
