@@ -1123,3 +1123,10 @@ INSERT INTO map_shapes (map_id, name, okato, type, points, title_x, title_y, ord
     ('00', 'Южный район', '02', 0, '0 200,220 260,400 180,400 400,0 400', 0, 0, 2),
     ('00', 'Центр', '03', 1, '190 190,250 190,250 240,190 240', 200, 250, 3);
 -- ===== end of maps =====
+-- ===== task documents (web-audit2: the task grid) =====
+-- The task of a document, the document it follows (LINK_SELF), its end and approval dates.
+ALTER TABLE revizdoc ADD COLUMN s_task integer REFERENCES s_task(link);
+ALTER TABLE revizdoc ADD COLUMN link_self integer REFERENCES revizdoc(link) ON DELETE SET NULL;
+ALTER TABLE revizdoc ADD COLUMN dtend date;
+ALTER TABLE revizdoc ADD COLUMN dtutv date;
+-- ===== end of task documents =====

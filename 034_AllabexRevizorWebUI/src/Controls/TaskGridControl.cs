@@ -342,7 +342,7 @@ namespace Allabex.Revizor.Web.UI.Controls
                     }
                 }
 
-                Grid.SetDictionaryColumn(band.Columns.FromKey("S_DOCVID"), new[] { "NAME" }, null, true);
+                WebDictionaryManager.SetDictionaryColumn(Grid, band.Columns.FromKey("S_DOCVID"), new[] { "NAME" }, null, true);
                 band.SetColumnToFile(band.Columns.FromKey(TaskGridControl.m_fileColumn), COLUMN_TEMP_EXT);
                 if (band.Columns.Exists("S_PERSON"))
                 {
@@ -551,7 +551,7 @@ namespace Allabex.Revizor.Web.UI.Controls
                         {
                             continue;
                         }
-                        sum += Convert.ToDecimal(moneydoc["SUMMA"]);
+                        sum += System.Convert.ToDecimal(moneydoc["SUMMA"]);
                     }
                 }
                 e.Row.Cells.FromKey(m_sumColumn).Value = sum;

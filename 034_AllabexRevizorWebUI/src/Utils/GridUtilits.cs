@@ -1377,7 +1377,7 @@ namespace Allabex.Revizor.Web.UI.Utils
         /// <param name="band">Банда.</param>
         /// <param name="column">Исходная колонка.</param>
         /// <param name="columnName">Имя колонки файла.</param>
-        public static void SetColumnToFile(UltraGridBand band, UltraGridColumn column, string columnName)
+        public static void SetColumnToFile(this UltraGridBand band, UltraGridColumn column, string columnName)
         {
             if (column == null)
             {
