@@ -68,7 +68,7 @@ public partial class Module_Reviz_Perfect : IBasePageRevizEdit
                                     ((RevizUpdController)UpdController).DLC,
                                     ((RevizUpdController)UpdController).FormalizeTaskGridAccess,
                                     ((RevizUpdController)UpdController).SWork);
-            ((RevizUpdController)UpdController).FillDSCalcWEB(string.IsNullOrEmpty(cmbOrgc.SelectedValue) ? 0 : Convert.ToInt32(cmbOrgc.SelectedValue));
+            ((RevizUpdController)UpdController).FillDSCalcWEB(string.IsNullOrEmpty(cmbOrgc.SelectedValue) ? 0 : System.Convert.ToInt32(cmbOrgc.SelectedValue));
         }
         if (!Page.IsPostBack) {
             gridCalc.DataBind();

@@ -9,7 +9,6 @@ using System.Data;
 using System.Text;
 using System.IO;
 using Allabex.Revizor.Misc;
-using Allabex.Revizor.DomainObjects;
 using Allabex.Revizor.Web.UI.Utils;
 using Allabex.Revizor.Web.UI.Utils.WebDictionaryManager;
 using Allabex.Revizor.Web.UI;

@@ -47,6 +47,6 @@ public partial class Plugins_Revisions_Response : IBasePageRevizEdit, System.Web
         {
            throw new ArgumentException("DataSet is NULL");
         }
-        gridResp.Configure(STASKUpdController.STasksResp, UpdController.DLC, ((RevizUpdController)UpdController). ResponsTaskGridAccess, null, null, null, true, true, UpdController.SWork);
+        gridResp.Configure(STASKUpdController.STasksResp, ((RevizUpdController)UpdController).DLC, ((RevizUpdController)UpdController). ResponsTaskGridAccess, null, null, null, true, true, ((RevizUpdController)UpdController).SWork);
     }
 }

@@ -9,7 +9,6 @@ using System.Web.UI.WebControls;
 using System.Web.UI.WebControls.WebParts;
 
 using Allabex.Core.DomainObjects.Nodes;
-using Allabex.Revizor.DomainObjects;
 using Allabex.Revizor.DomainControllers;
 using Allabex.Revizor.Web.UI.Controls;
 using Infragistics.WebUI.UltraWebGrid;

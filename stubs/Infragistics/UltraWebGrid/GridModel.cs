@@ -326,6 +326,7 @@ namespace Infragistics.WebUI.UltraWebGrid
 		public string SelectWhere { get; set; }
 		public string DataKeyField { get; set; }
 		public bool Hidden { get; set; }
+		public AllowSizing AllowColSizing { get; set; }
 		public ColumnsCollection Columns { get { return columns; } }
 		public HeadersCollection HeaderLayout { get { return headerLayout; } }
 		public SortedColumnsCollection SortedColumns { get { return sortedColumns; } }
