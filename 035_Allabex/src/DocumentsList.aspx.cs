@@ -10,7 +10,6 @@ using Allabex.Core.Logging;
 using Allabex.Core.WebViews.Utils;
 using Allabex.Revizor.DomainControllers;
 using Allabex.Revizor.Functions;
-using Allabex.Revizor.Functions.Misc;
 using Allabex.Revizor.Misc;
 using Allabex.Revizor.Web.UI.Cache;
 using Allabex.Revizor.Web.UI.Controls;
@@ -21,11 +20,9 @@ using Allabex.Core.DomainObjects.Settings;
 using Allabex.Core.WebResources;
 using Allabex.Revizor.Web.UI.Utils.WebDictionaryManager;
 using Allabex.Core.ResourcesHelper;
-using Allabex.Core.Comparers;
 using Allabex.Core.Utils;
 using Convert = System.Convert;
 using Allabex.Revizor.Web.UI.Styles;
-using Allabex.Revizor.DomainObjects;
 using Allabex.Revizor.Web.UI;
 using Allabex.Core.WebControls;
 using Infragistics.WebUI.WebSchedule;
@@ -557,7 +554,7 @@ public partial class DocumentsList : System.Web.UI.Page, System.Web.SessionState
         }
 
         var grid = new UltraWebGrid { DataSource = controller.Data.DataSet };
-        grid.LoadPreset(System.Web.HttpContext.Current.Server.MapPath("~/presets/grid.xml"), false);
+        grid.LoadPreset(System.Web.HttpContext.Current.Server.MapPath("~/Presets/grid.xml"), false);
         grid.DataBind();
 
         if (!string.IsNullOrEmpty(gridSettings))
