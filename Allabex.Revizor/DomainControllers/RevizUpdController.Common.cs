@@ -74,8 +74,8 @@ namespace Allabex.Revizor.DomainControllers
                 if (m_srnlc == null)
                 {
                     m_srnlc = ListManager.Create("DICTIONARY_SRNORM");
+                    RefreshNormLinks();
                 }
-                m_srnlc.Links = ChildLinks("REVIZCOST", "S_RNORM");
                 return m_srnlc;
             }
         }
@@ -123,6 +123,49 @@ namespace Allabex.Revizor.DomainControllers
         }
 
         /// <summary>
+        /// Назначает (check) или снимает ревизора person с вопроса программы (строка T_REVIZ_SRPROG question)
+        /// </summary>
+        public void CheckRevizorForProg(int person, int question, bool check)
+        {
+            var table = DSEdit.Tables["PROGPERSON"];
+            var rows = table.Select(string.Format("T_REVIZ_SRPROG = {0} AND S_PERSON = {1}", question, person));
+            if (check && rows.Length == 0)
+            {
+                var row = table.NewRow();
+                row["REVIZ"] = Row["LINK"];
+                row["T_REVIZ_SRPROG"] = question;
+                row["S_PERSON"] = person;
+                table.Rows.Add(row);
+            }
+            else if (!check)
+            {
+                foreach (var row in rows)
+                {
+                    row.Delete();
+                }
+            }
+        }
+
+        /// <summary>
+        /// Нормы затрат ревизии - в SRNLC.Links
+        /// </summary>
+        public void RefreshNormLinks()
+        {
+            SRNLC.Links = ChildLinks("REVIZCOST", "S_RNORM");
+        }
+
+        /// <summary>
+        /// Стоимость ревизии (COST) - сумма затрат по нормам links
+        /// </summary>
+        public void RecalcCost(List<int> links)
+        {
+            links = links ?? new List<int>();
+            Row["COST"] = Row.GetChildRows("REVIZCOST")
+                .Where(r => !r.IsNull("S_RNORM") && links.Contains(Convert.ToInt32(r["S_RNORM"])) && !r.IsNull("SUMMA"))
+                .Sum(r => Convert.ToDecimal(r["SUMMA"]));
+        }
+
+        /// <summary>
         /// Ревизоры ревизии - в SPLC.Links
         /// </summary>
         public void RefreshPersonLinks()
@@ -161,6 +204,95 @@ namespace Allabex.Revizor.DomainControllers
             row["DT2"] = dt2;
             table.Rows.Add(row);
             return Row.GetChildRows("PERSON_PART").Where(r => Convert.ToInt32(r["S_PERSON"]) == person).ToArray();
+        }
+
+        /// <summary>
+        /// Заполняет новое нарушение ревизии: проверяемая организация (и лицо) строки организации
+        /// ревизии, сумма из финансирования или информации (sumRev), если она есть
+        /// </summary>
+        public void AfterNewFactNarRow(DataRow factNarRow, DataRow revizOrgRow, DataRow revizMoneyRow, decimal sumRev, List<int> links)
+        {
+            factNarRow["REVIZ"] = Row["LINK"];
+            if (revizOrgRow != null)
+            {
+                factNarRow["S_ORGC"] = revizOrgRow["S_ORGC"];
+                factNarRow["S_PERSONC"] = revizOrgRow["S_PERSON"];
+            }
+            if (sumRev != 0)
+            {
+                factNarRow["SUMMA"] = sumRev;
+            }
+        }
+
+        /// <summary>
+        /// Строка документа link ревизии (REVIZDOC); null - нет
+        /// </summary>
+        public DataRow GetRevizDocRow(int link)
+        {
+            return Row == null ? null : Row.GetChildRows("REVIZDOC").FirstOrDefault(r => Convert.ToInt32(r["LINK"]) == link);
+        }
+
+        /// <summary>
+        /// Задает организации (REVIZDOCORG), сотрудника проверяемой организации и лиц (REVIZDOCPERSON)
+        /// документа link ревизии; orgs/persons - заменяют прежние, если replaceOrgs/replacePersons
+        /// </summary>
+        public void FillRevizDoc(int link, List<int> orgs, int orgPerson, List<int> persons, bool replaceOrgs, bool replacePersons)
+        {
+            var doc = GetRevizDocRow(link);
+            if (doc == null)
+            {
+                return;
+            }
+            doc["S_PERSONORG"] = orgPerson != 0 ? (object)orgPerson : DBNull.Value;
+            FillDocLinks(doc, "REVIZDOCORG", "S_ORG", orgs, replaceOrgs);
+            FillDocLinks(doc, "REVIZDOCPERSON", "S_PERSON", persons, replacePersons);
+        }
+
+        private void FillDocLinks(DataRow doc, string table, string column, List<int> links, bool replace)
+        {
+            links = links ?? new List<int>();
+            var rows = doc.GetChildRows(table);
+            if (replace)
+            {
+                foreach (var row in rows.Where(r => !links.Contains(Convert.ToInt32(r[column]))))
+                {
+                    row.Delete();
+                }
+            }
+            foreach (var link in links.Where(l => !rows.Any(r => r.RowState != DataRowState.Deleted && Convert.ToInt32(r[column]) == l)))
+            {
+                var row = DSEdit.Tables[table].NewRow();
+                row["DOCUMENTS"] = doc["LINK"];
+                row[column] = link;
+                DSEdit.Tables[table].Rows.Add(row);
+            }
+        }
+
+        /// <summary>
+        /// Периоды участия ревизоров: rebuild - у всех ревизоров один период, сроки ревизии (после
+        /// изменения сроков); иначе периоды снятых ревизоров удаляются, новые ревизоры получают
+        /// период в сроки ревизии (после изменения состава; persons - справочник сотрудников)
+        /// </summary>
+        public void FillPersonsPart(bool rebuild, SPERSONListController persons)
+        {
+            var auditors = ChildLinks("T_REVIZ_SPERSON", "S_PERSON");
+            foreach (var part in Row.GetChildRows("PERSON_PART"))
+            {
+                if (rebuild || !auditors.Contains(Convert.ToInt32(part["S_PERSON"])))
+                {
+                    part.Delete();
+                }
+            }
+            var withPeriod = ChildLinks("PERSON_PART", "S_PERSON");
+            foreach (var person in auditors.Where(p => !withPeriod.Contains(p)))
+            {
+                var row = DSEdit.Tables["PERSON_PART"].NewRow();
+                row["REVIZ"] = Row["LINK"];
+                row["S_PERSON"] = person;
+                row["DT1"] = DT1;
+                row["DT2"] = DT2;
+                DSEdit.Tables["PERSON_PART"].Rows.Add(row);
+            }
         }
 
         /// <summary>
