@@ -1,4 +1,3 @@
-using System;
 using System.Diagnostics;
 using System.IO;
 using System.Threading;
@@ -126,9 +125,6 @@ namespace Allabex.Web.Tests
     {
         protected override string Configure(string config)
         {
-            // Mono restarts a site on the change notices of its files (the copy just made), and a
-            // restart drops the sessions without Session_End: the site of this test is not watched.
-            Environment.SetEnvironmentVariable("MONO_MANAGED_WATCHER", "disabled");
             return config.Replace("timeout=\"20\"", "timeout=\"1\"");
         }
     }

@@ -20,6 +20,9 @@ namespace Allabex.Web.Tests
 
         public Site()
         {
+            // Mono restarts a site on the late change notices of its freshly copied files, and a
+            // restart drops the sessions (without Session_End): the sites of the tests are not watched.
+            Environment.SetEnvironmentVariable("MONO_MANAGED_WATCHER", "disabled");
             m_admin = Environment.GetEnvironmentVariable("ALLABEX_TEST_PG");
             if (string.IsNullOrEmpty(m_admin))
                 throw new InvalidOperationException("ALLABEX_TEST_PG is not set: start PostgreSQL as test.sh does");
