@@ -434,7 +434,7 @@ CREATE TABLE s_kladr (
     gninmb text,
     uno text,
     okato text,
-    user_added boolean
+    user_added boolean DEFAULT true
 );
 INSERT INTO s_kladr (code, name, socr, level, link_self, p_index, s_oksm, gninmb, uno, okato, user_added) VALUES
     ('7700000000000', 'Москва', 'г', 1, NULL, '101000', 1, '7700', NULL, '45000000000', false),
@@ -471,7 +471,8 @@ CREATE TABLE s_adr (
     s_street integer REFERENCES s_kladr(link),
     house text,
     corp text,
-    flat text
+    flat text,
+    addtext text
 );
 INSERT INTO s_adr (code, name, link_oksm, s_region, s_rayon, s_city, s_npunkt, s_street, house, corp, flat) VALUES
     ('125009', 'Москва, ул. Тверская, д. 1', 1, 1, NULL, NULL, NULL, 2, '1', NULL, NULL);
@@ -572,7 +573,9 @@ CREATE TABLE person_hist (
     s_org integer REFERENCES s_org(link) NOT NULL,
     s_otdel integer REFERENCES s_otdel(link),
     s_dolg integer REFERENCES s_dolg(link),
-    s_rang integer REFERENCES s_rang(link)
+    s_rang integer REFERENCES s_rang(link),
+    s_adr integer REFERENCES s_adr(link),
+    phone text
 );
 CREATE TABLE t_personhist_swork (
     link serial PRIMARY KEY,
@@ -584,7 +587,7 @@ CREATE TABLE person_out (
     s_person integer NOT NULL REFERENCES s_person(link) ON DELETE CASCADE,
     dh1 date NOT NULL,
     dh2 date,
-    name text
+    reason text
 );
 INSERT INTO s_person (code, name, lastname, firstname, patronymic, sex, birthday, inn, insurnumber, passport, phone, s_adr, userid, s_org, s_otdel, s_dolg, s_rang) VALUES
     ('1', 'Иванов Иван Иванович', 'Иванов', 'Иван', 'Иванович', 0, NULL, NULL, NULL, NULL, NULL, NULL, NULL, 1, 1, 1, NULL),

@@ -1,0 +1,88 @@
+using Xunit;
+
+namespace Allabex.Web.Tests
+{
+    /// <summary>
+    /// Issue 12, job 5: the address, employee and KLADR editors save the columns their pages bind.
+    /// </summary>
+    public class DictionaryPages2Tests : IClassFixture<SiteWithLicence>
+    {
+        readonly Site m_site;
+
+        public DictionaryPages2Tests(SiteWithLicence site)
+        {
+            m_site = site;
+        }
+
+        Browser LoggedIn()
+        {
+            var browser = new Browser(m_site);
+            Assert.Equal("{\"value\":\"\"}", LoginTests.Connect(browser, "admin", "admin").Body);
+            return browser;
+        }
+
+        static Response ListUtils(Browser browser, string pageId, string action, string args)
+        {
+            return browser.Post("/app/ListUtilsHandler.axd?pageid=" + pageId + "&action=" + action + "&" + args,
+                new[] { "ListUtilsHandler", "1" }, "");
+        }
+
+        /// <summary>
+        /// The address editor keeps its additional text (ADDTEXT) with the row.
+        /// </summary>
+        [Fact]
+        public void AddressEditorSavesAdditionalText()
+        {
+            var browser = LoggedIn();
+            browser.Get("/app/Dictionary_Data.aspx?CODE=DICTIONARY_SADR&PageId=21");
+            Assert.Equal("{\"page\":\"EditSAdr.aspx\",\"height\":\"313\"}", ListUtils(browser, "21", "Edit", "link=1&linkSelf=0").Body);
+            Assert.Contains("id=\"ADDTEXT\"", browser.Get("/app/EditSAdr.aspx?PageId=21").Body);
+            browser.Ajax("Module_Dictionary_EditSAdr", "ColumnValueChanged", "{\"pageId\":\"21\",\"column\":\"ADDTEXT\",\"value\":\"вход со двора\"}");
+            Assert.Equal("{\"value\":\"\"}", browser.Ajax("Module_Dictionary_EditSAdr", "Save", "{\"pageId\":\"21\"}").Body);
+            Assert.Equal("вход со двора", m_site.Scalar("SELECT addtext FROM s_adr WHERE link = 1"));
+        }
+
+        /// <summary>
+        /// The employee editor writes the phone of a work period into its history row.
+        /// </summary>
+        [Fact]
+        public void EmployeeEditorSavesPhoneOfHistoryRow()
+        {
+            var browser = LoggedIn();
+            browser.Get("/app/Dictionary_Data.aspx?CODE=DICTIONARY_SPERSON&PageId=22");
+            Assert.Equal("{\"page\":\"EditSPerson.aspx\",\"height\":\"492\"}", ListUtils(browser, "22", "Edit", "link=2&linkSelf=0").Body);
+            Assert.Contains("id=\"uwtSPerson", browser.Get("/app/EditSPerson.aspx?PageId=22").Body);
+            var hist = m_site.Scalar("SELECT link FROM person_hist WHERE s_person = 2");
+            browser.Ajax("Module_Dictionary_EditSPerson", "GetHistInfo", "{\"link\":" + hist + ",\"pageID\":\"22\"}");
+            browser.Ajax("Module_Dictionary_EditSPerson", "UpdateHist", "{\"link\":" + hist + ",\"column\":\"PHONE\",\"value\":\"123-45-67\"}");
+            Assert.Equal("{\"value\":\"\"}", browser.Ajax("Module_Dictionary_EditSPerson", "SaveCommit", "{\"args\":[\"22\",\"\",\"\"]}").Body);
+            Assert.Equal("123-45-67", m_site.Scalar("SELECT phone FROM person_hist WHERE link = " + hist));
+        }
+
+        /// <summary>
+        /// A KLADR entry added by the user stays editable; a classifier entry is read-only.
+        /// </summary>
+        [Fact]
+        public void KladrEntryAddedByUserIsEditable()
+        {
+            var browser = LoggedIn();
+            browser.Get("/app/Dictionary_Data.aspx?CODE=DICTIONARY_SKLADR&PageId=23");
+            Assert.Equal("{\"page\":\"EditSKladr.aspx\",\"height\":\"300\"}", ListUtils(browser, "23", "New", "link=0&linkSelf=0").Body);
+            var added = browser.Get("/app/EditSKladr.aspx?PageId=23").Body;
+            Assert.Contains("id=\"NAME\"", added);
+            browser.Ajax("EditSKladr", "ColumnValueChanged", "{\"pageId\":\"23\",\"column\":\"NAME\",\"value\":\"Новая\"}");
+            browser.Ajax("EditSKladr", "ColumnValueChanged", "{\"pageId\":\"23\",\"column\":\"CODE\",\"value\":\"7700000000000 0002\"}");
+            Assert.Equal("{\"value\":\"\"}", browser.Ajax("EditSKladr", "Save", "{\"pageId\":\"23\"}").Body);
+            Assert.Equal(true, m_site.Scalar("SELECT user_added FROM s_kladr WHERE name = 'Новая'"));
+
+            ListUtils(browser, "23", "Edit", "link=1&linkSelf=0");
+            var classifier = browser.Get("/app/EditSKladr.aspx?PageId=23").Body;
+            Assert.NotEqual(ReadOnlyCount(added), ReadOnlyCount(classifier));
+        }
+
+        static int ReadOnlyCount(string body)
+        {
+            return System.Text.RegularExpressions.Regex.Matches(body, "(?i)readonly|disabled").Count;
+        }
+    }
+}
