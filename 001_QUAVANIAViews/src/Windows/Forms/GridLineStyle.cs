@@ -11,7 +11,9 @@ namespace QUAVANIA.Views.Windows.Forms
 		DashDot,
 		DashDotDot,
 		None,
-		// The web files spell Dot this way.
-		Dotted = Dot
+		// The web files spell Dot, None and DashDot these ways.
+		Dotted = Dot,
+		NONE = None,
+		DotDash = DashDot
 	}
 }

@@ -13,6 +13,6 @@ namespace QUAVANIA.Views.Gantt.Windows.Forms
         Direct,
         Horizontal,
         // Other names the files use for the default style.
-        FinishToStart = Direct, RightToLeft = Direct,
+        FinishToStart = Direct, RightToLeft = Direct, AdjustableLine = Direct,
     }
 }

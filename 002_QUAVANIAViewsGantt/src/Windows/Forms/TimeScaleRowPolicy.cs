@@ -14,6 +14,6 @@ namespace QUAVANIA.Views.Gantt.Windows.Forms
         ThreeRows,
         // Other names the files use for the default policy.
         Bounded = TwoRows, Invariant = TwoRows,
-        Distribute = TwoRows, FormatDependent = TwoRows, Computed = TwoRows,
+        Distribute = TwoRows, FormatDependent = TwoRows, Computed = TwoRows, Merge = TwoRows,
     }
 }
