@@ -14,7 +14,7 @@ namespace Allabex.Revizor.DomainControllers
     /// Контроллер записи списка: редактируемая запись (Row) основной таблицы набора DSEdit вместе с
     /// записями подчиненных таблиц (связи схемы, названные по подчиненной таблице), проверка и запись в базу.
     /// </summary>
-    public class UpdController : RevizorDataController
+    public partial class UpdController : RevizorDataController
     {
         public UpdController(string code)
         {
