@@ -80,6 +80,24 @@ namespace Allabex.Web.Tests
             Assert.NotEqual(ReadOnlyCount(added), ReadOnlyCount(classifier));
         }
 
+        /// <summary>
+        /// The value list of a document property goes from its editor to the item dialog (FormItems).
+        /// </summary>
+        [Fact]
+        public void PropertyValueListIsShownInItemDialog()
+        {
+            var browser = LoggedIn();
+            browser.Get("/app/Dictionary_Data.aspx?CODE=DICTIONARY_SPROP&PageId=24");
+            Assert.Equal("{\"page\":\"EditSDocprop.aspx\",\"height\":\"135\"}", ListUtils(browser, "24", "New", "link=0&linkSelf=0").Body);
+            browser.Get("/app/EditSDocprop.aspx?PageId=24");
+            browser.Ajax("EditSDocprop", "UpdateItems", "{\"items\":\"красный##зеленый#\",\"pageID\":\"24\"}");
+            browser.Ajax("EditSDocprop", "PrepareItems", "{\"pageID\":\"24\"}");
+            var items = browser.Get("/app/FormItems.aspx?PageId=24").Body;
+            Assert.Contains("красный", items);
+            Assert.Contains("зеленый", items);
+            Assert.Contains("id=\"btnOK\"", items);
+        }
+
         static int ReadOnlyCount(string body)
         {
             return System.Text.RegularExpressions.Regex.Matches(body, "(?i)readonly|disabled").Count;
