@@ -1097,3 +1097,10 @@ INSERT INTO map_shapes (map_id, name, okato, type, points, title_x, title_y, ord
     ('00', 'Южный район', '02', 0, '0 200,220 260,400 180,400 400,0 400', 0, 0, 2),
     ('00', 'Центр', '03', 1, '190 190,250 190,250 240,190 240', 200, 250, 3);
 -- ===== end of maps =====
+-- ===== files (docs2): files attached to documents and document kinds (FilesUpdController) =====
+CREATE TABLE files (
+    link serial PRIMARY KEY,
+    name text NOT NULL,
+    body bytea NOT NULL
+);
+-- ===== end of files =====

@@ -8,14 +8,11 @@ using System.Web.SessionState;
 using System.Web.UI;
 using System.Web.UI.WebControls;
 using Allabex.Revizor.DomainControllers;
-using Allabex.Revizor.Essence;
 using Allabex.Revizor.Misc;
-using Allabex.Revizor.Web.UI.Permissions;
 using Allabex.Revizor.Web.UI.Styles;
 using Allabex.Revizor.Web.UI.Utils;
 using Allabex.Core.Logging;
 
-using Allabex.Core.Misc;
 using Allabex.Core.WebResources;
 using Allabex.Core.WebControls;
 
@@ -280,7 +277,7 @@ namespace Allabex.Revizor.Web.UI.Controls
     private void BeforeLoadingDocument(string path)
     {
       if (this.OnLoadDocument != null)
-        this.OnLoadDocument(this, new DocumentEventArgs(path));
+        this.OnLoadDocument(this, new FilesEventArgs(path));
     }
     #endregion
 
