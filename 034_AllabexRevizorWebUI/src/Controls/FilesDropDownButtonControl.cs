@@ -17,7 +17,7 @@ namespace Allabex.Revizor.Web.UI.Controls
     DefaultProperty("Visible"),
     ToolboxData("<{0}:FilesDropDownButtonControl runat=server></{0}:FilesDropDownButtonControl>")
     ]
-    public class FilesDropDownButtonControl : WebControl
+    public class FilesDropDownButtonControl : WebControl, INamingContainer
     {
         /// <summary>
         /// Действие пользователя над файлом
