@@ -43,7 +43,7 @@ namespace Allabex.Web.Tests
 
         /// <summary>
         /// Job 4: a file uploaded through UploadFile.axd and chosen in the document control is stored
-        /// with a new document; the document's file is written back out when it is opened.
+        /// with a new document, which then takes its number; the document's file is written back out when it is opened.
         /// </summary>
         [Fact]
         public void FileUploadedToADocument()
@@ -61,6 +61,9 @@ namespace Allabex.Web.Tests
             Assert.NotNull(document);
             Assert.Contains("DocumentSavedLink=" + document, answer);
             Assert.Equal("Акт проверки № 5", Encoding.UTF8.GetString((byte[])m_site.Scalar("SELECT body FROM files WHERE name = 'akt.txt'")));
+
+            Call(browser, "/app/test.aspx", "DocumentControl1", "ItemClicked", "N:15-к");
+            Assert.Equal("15-к", m_site.Scalar("SELECT number FROM revizdoc WHERE link = " + document));
 
             answer = Call(browser, "/app/test.aspx", "DocumentControl1", "ItemClicked", "open:" + document);
             Assert.Contains("akt.txt", answer);

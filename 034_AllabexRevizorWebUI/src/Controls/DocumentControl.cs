@@ -35,6 +35,13 @@ namespace Allabex.Revizor.Web.UI.Controls
     private int m_linkSelf = -1;
     private int m_task = -1;
 
+    public DocumentControl()
+    {
+      // The number and date handlers are the server side of the N: and D: calls of ItemClicked.
+      m_onClientChangeNumber += DocumentControl_onClientChangeNumber;
+      m_onClientChangeDate += DocumentControl_onClientChangeDate;
+    }
+
     /// <summary>
     /// Only stored here. Nothing in this class reads STask.
     /// </summary>
