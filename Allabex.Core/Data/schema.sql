@@ -1107,3 +1107,10 @@ ALTER TABLE revizdoc ADD COLUMN link_self integer REFERENCES revizdoc(link) ON D
 ALTER TABLE revizdoc ADD COLUMN dtend date;
 ALTER TABLE revizdoc ADD COLUMN dtutv date;
 -- ===== end of task documents =====
+-- ===== files (docs2): files attached to documents and document kinds (FilesUpdController) =====
+CREATE TABLE files (
+    link serial PRIMARY KEY,
+    name text NOT NULL,
+    body bytea NOT NULL
+);
+-- ===== end of files =====

@@ -8,14 +8,11 @@ using System.Web.SessionState;
 using System.Web.UI;
 using System.Web.UI.WebControls;
 using Allabex.Revizor.DomainControllers;
-using Allabex.Revizor.Essence;
 using Allabex.Revizor.Misc;
-using Allabex.Revizor.Web.UI.Permissions;
 using Allabex.Revizor.Web.UI.Styles;
 using Allabex.Revizor.Web.UI.Utils;
 using Allabex.Core.Logging;
 
-using Allabex.Core.Misc;
 using Allabex.Core.WebResources;
 using Allabex.Core.WebControls;
 
@@ -37,6 +34,13 @@ namespace Allabex.Revizor.Web.UI.Controls
     /// </summary>
     private int m_linkSelf = -1;
     private int m_task = -1;
+
+    public DocumentControl()
+    {
+      // The number and date handlers are the server side of the N: and D: calls of ItemClicked.
+      m_onClientChangeNumber += DocumentControl_onClientChangeNumber;
+      m_onClientChangeDate += DocumentControl_onClientChangeDate;
+    }
 
     /// <summary>
     /// Only stored here. Nothing in this class reads STask.
@@ -280,7 +284,7 @@ namespace Allabex.Revizor.Web.UI.Controls
     private void BeforeLoadingDocument(string path)
     {
       if (this.OnLoadDocument != null)
-        this.OnLoadDocument(this, new DocumentEventArgs(path));
+        this.OnLoadDocument(this, new FilesEventArgs(path));
     }
     #endregion
 
