@@ -67,18 +67,29 @@ namespace Allabex.Revizor.DomainControllers
         }
 
         /// <summary>
-        /// Финансирование, период которого пересекается с заданным
+        /// Организации (S_ORG) и их финансирование (FINANC, по SORGC), период которого пересекается с заданным
         /// </summary>
         public override void GetData()
         {
+            const string filter = "WHERE f.dt1 <= @dt2 AND f.dt2 >= @dt1 AND (@status = 0 OR f.status = @status) " +
+                "AND (NOT @finonly OR COALESCE(f.summa, 0) <> 0) AND (@revizs::integer[] IS NULL OR f.reviz = ANY(@revizs)) ";
             var table = RevizorStore.Query("FINANC",
-                "SELECT f.*, r.number AS reviz_number FROM financ f LEFT JOIN reviz r ON r.link = f.reviz " +
-                "WHERE f.dt1 <= @dt2 AND f.dt2 >= @dt1 AND (@status = 0 OR f.status = @status) " +
-                "AND (NOT @finonly OR COALESCE(f.summa, 0) <> 0) AND (@revizs::integer[] IS NULL OR f.reviz = ANY(@revizs)) " +
-                "ORDER BY f.dt1, f.link",
-                DataAccess.Param("dt1", DBegin), DataAccess.Param("dt2", DEnd), DataAccess.Param("status", (int)Status),
-                DataAccess.Param("finonly", FinOnly), DataAccess.Param("revizs", RevizorStore.LinksArg(Revizs)));
-            Data = RevizorStore.ToListData(table);
+                "SELECT f.*, r.number AS reviz_number FROM financ f LEFT JOIN reviz r ON r.link = f.reviz " + filter +
+                "ORDER BY f.dt1, f.link", Args());
+            var orgs = RevizorStore.Query("S_ORG",
+                "SELECT o.link AS s_org, o.code, o.inn, o.name FROM s_org o " +
+                "WHERE o.link IN (SELECT f.sorgc FROM financ f " + filter + ") ORDER BY o.name", Args());
+            var data = new DataSet();
+            data.Tables.Add(orgs);
+            data.Tables.Add(table);
+            data.Relations.Add("S_ORG_FINANC", orgs.Columns["S_ORG"], table.Columns["SORGC"], false);
+            Data = new ListData(data);
+        }
+
+        private Npgsql.NpgsqlParameter[] Args()
+        {
+            return new[] { DataAccess.Param("dt1", DBegin), DataAccess.Param("dt2", DEnd), DataAccess.Param("status", (int)Status),
+                DataAccess.Param("finonly", FinOnly), DataAccess.Param("revizs", RevizorStore.LinksArg(Revizs)) };
         }
     }
 
