@@ -65,7 +65,7 @@ namespace Allabex.Revizor.Web.UI.Utils
 		{
 			GridExport obj = new GridExport();
 			string excelFile = obj.ExportToExcel(grid);
-			excelFile = Misc.GetVirtualPath(excelFile);
+			excelFile = Misc.GetAbsolutePath(excelFile);
 			return excelFile;
 		}
 
@@ -271,7 +271,7 @@ namespace Allabex.Revizor.Web.UI.Utils
 			GridExport obj = new GridExport();
 			string excelFile = obj.ExportToExcel(grid);
 			string officeFile = OpenOfficeParser.CreateFromExcelFile(excelFile);
-			officeFile = Misc.GetVirtualPath(officeFile); 
+			officeFile = Misc.GetAbsolutePath(officeFile); 
 			return officeFile; 
 		}
 
