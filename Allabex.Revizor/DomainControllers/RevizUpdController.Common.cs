@@ -111,7 +111,7 @@ namespace Allabex.Revizor.DomainControllers
         /// </summary>
         public List<int> NarLinks
         {
-            get { return ChildLinks("FACTNAR", "S_NAR"); }
+            get { return ChildLinks("REVIZ_FACTNAR", "S_NAR"); }
         }
 
         /// <summary>

@@ -121,7 +121,7 @@ namespace Allabex.Revizor.DomainControllers
             {
                 var child = RevizorStore.Select(name, "reviz = @link", DataAccess.Param("link", source));
                 data.Tables.Add(child);
-                data.Relations.Add(name, main.Columns["LINK"], child.Columns["REVIZ"]);
+                data.Relations.Add(name == "FACTNAR" ? "REVIZ_FACTNAR" : name, main.Columns["LINK"], child.Columns["REVIZ"]);
             }
             // The auditors of a programme question follow its row (a new question gets its key on saving).
             data.Relations.Add("T_REVIZ_SRPROG_PROGPERSON", data.Tables["T_REVIZ_SRPROG"].Columns["LINK"],
@@ -203,6 +203,10 @@ namespace Allabex.Revizor.DomainControllers
                 ErrorMessage = "Ревизия не найдена.";
                 return false;
             }
+            // A violation's audited organisation (its row of T_REVIZ_SORG), as the violation editor reads it.
+            var orgs = data.Tables["T_REVIZ_SORG"];
+            var nars = data.Tables["FACTNAR"];
+            data.Relations.Add("FACTNAR", new[] { orgs.Columns["REVIZ"], orgs.Columns["S_ORGC"] }, new[] { nars.Columns["REVIZ"], nars.Columns["S_ORGC"] }, false);
             DSEdit = data;
             Row = data.Tables["REVIZ"].Rows[0];
             m_splc = null;

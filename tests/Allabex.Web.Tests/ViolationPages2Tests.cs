@@ -43,5 +43,26 @@ namespace Allabex.Web.Tests
             Assert.Contains(">Школа N 1<", file.Body);
             Assert.Contains(">2500.00<", file.Body);
         }
+
+        /// <summary>
+        /// Job 1: the violation editor FactDamage opens a violation of an audit (the audit's
+        /// organisation row it reads through the relation FACTNAR) and records its new sum.
+        /// </summary>
+        [Fact]
+        public void ViolationEditedWithItsSum()
+        {
+            var reviz = m_site.Scalar("INSERT INTO reviz (number, dt1, dt2, dtmoney1, dtmoney2) VALUES ('8-Н', date '2026-02-01', date '2026-02-20', date '2025-01-01', date '2025-12-31') RETURNING link");
+            m_site.Scalar(string.Format("INSERT INTO t_reviz_sorg (reviz, s_orgc) VALUES ({0}, 3)", reviz));
+            var nar = m_site.Scalar(string.Format("INSERT INTO factnar (reviz, s_orgc, s_nar, s_vbudj, summa, content) VALUES ({0}, 3, 1, 1, 5000, 'Оплата без договора') RETURNING link", reviz));
+            var browser = LoggedIn();
+            browser.Get("/app/FactNarList.aspx?PageID=nar2");
+
+            var page = browser.Get("/app/FactDamage.aspx?PageID=nar2&reviz=" + reviz + "&editdamages=" + nar);
+
+            Assert.Contains("Оплата без договора", page.Body);
+            Assert.Contains("01.01.2025", page.Body);            // the audit's money period
+            Assert.Equal("{\"value\":\"\"}", browser.Ajax("FactDamage", "SaveData", "{\"_dictProg\":\"\",\"_dictnar\":\"L:1\",\"_cbSumma\":\"6000,00\",\"_ebContent\":\"Оплата без договора\",\"_dbNar\":\"\",\"_dbDetect\":\"\",\"_dictPersonP\":\"\",\"_dictPersonC\":\"\",\"_chbRepayment\":false,\"_nbOrd\":\"\"}").Body);
+            Assert.Equal("6000.00 1", m_site.Scalar("SELECT summa || ' ' || s_vbudj FROM factnar WHERE link = " + nar));
+        }
     }
 }
