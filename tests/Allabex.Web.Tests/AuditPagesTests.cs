@@ -55,7 +55,7 @@ namespace Allabex.Web.Tests
             Assert.Contains("РЛ-2", list);
 
             var print = browser.Ajax("RevizList", "PrintList", "{\"pageId\":\"revizlist\",\"gridSettings\":\"\"}").Body;
-            var file = System.Text.RegularExpressions.Regex.Match(print, "~/Temp/([0-9a-f]+\\.xls)").Groups[1].Value;
+            var file = System.Text.RegularExpressions.Regex.Match(print, "/Temp/([0-9a-f]+\\.xls)").Groups[1].Value;
             Assert.Contains("РЛ-2", System.IO.File.ReadAllText(System.IO.Path.Combine(m_site.Dir, "Temp", file)));
 
             Assert.Equal("{\"value\":\"\"}", browser.Ajax("RevizList", "Delete", "{\"links\":\"" + second + "\"}").Body);
