@@ -73,31 +73,4 @@ namespace Allabex.Revizor.DomainControllers
         }
     }
 
-    /// <summary>
-    /// Файлы документов
-    /// </summary>
-    public static class FilesUpdController
-    {
-        /// <summary>
-        /// Документ link в текстовом файле для печати (путь файла во временной папке)
-        /// </summary>
-        public static string ToFile(int link)
-        {
-            var table = DataAccess.Fill(
-                "SELECT d.number, d.dt, v.name AS docvid, r.number AS reviz, d.content FROM revizdoc d " +
-                "LEFT JOIN s_docvid v ON v.link = d.s_docvid LEFT JOIN reviz r ON r.link = d.reviz WHERE d.link = @link",
-                DataAccess.Param("link", link));
-            var text = new StringBuilder();
-            if (table.Rows.Count > 0)
-            {
-                var row = table.Rows[0];
-                text.AppendLine(string.Format("{0} № {1} от {2:dd.MM.yyyy}", row["docvid"], row["number"], row["dt"]));
-                text.AppendLine(string.Format("Ревизия № {0}", row["reviz"]));
-                text.AppendLine(Convert.ToString(row["content"]));
-            }
-            var path = PathHelper.GetTempFileName("txt");
-            File.WriteAllText(path, text.ToString(), Encoding.UTF8);
-            return path;
-        }
-    }
 }
