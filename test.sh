@@ -31,7 +31,9 @@ rc=0
 for dll in tests/*.Tests/bin/Debug/net48/*.Tests.dll; do
   [ -f "$dll" ] || continue
   name=$(basename "$dll" .dll)
-  mono "$runner" "$dll" -noshadow -parallel none -xml "tests/results/$name.xml" || rc=1
+  # The web tests copy a site per test class: Mono's file watcher would restart it and drop its sessions.
+  w=""; [ "$name" = Allabex.Web.Tests ] && w="MONO_MANAGED_WATCHER=disabled"
+  env $w mono "$runner" "$dll" -noshadow -parallel none -xml "tests/results/$name.xml" || rc=1
 done
 python3 - <<'PY'
 import glob, xml.etree.ElementTree as ET
