@@ -149,23 +149,23 @@ namespace Allabex.Revizor.Tests
 
             list.PrepareArgs(new List<int>(), new DateTime(2024, 4, 1), new DateTime(2024, 6, 30), false, FinancStatus.All);
             list.GetData();
-            var row = list.Data.DataSet.Tables[0].Rows.Cast<DataRow>().Single();
+            var row = list.Data.DataSet.Tables["FINANC"].Rows.Cast<DataRow>().Single();
             Assert.Equal(new DateTime(2024, 6, 30), row["DT2"]);
             Assert.Equal(2500.50m, row["SUMMA"]);
 
             list.PrepareArgs(new List<int>(), new DateTime(2024, 1, 1), new DateTime(2024, 12, 31), false, FinancStatus.Planned);
             list.GetData();
-            Assert.Equal(new DateTime(2024, 11, 30), list.Data.DataSet.Tables[0].Rows.Cast<DataRow>().Single()["DT2"]);
+            Assert.Equal(new DateTime(2024, 11, 30), list.Data.DataSet.Tables["FINANC"].Rows.Cast<DataRow>().Single()["DT2"]);
             // Only the records with a sum.
             list.PrepareArgs(new List<int>(), new DateTime(2024, 1, 1), new DateTime(2024, 12, 31), true, FinancStatus.All);
             list.GetData();
-            Assert.Equal(1, list.Data.DataSet.Tables[0].Rows.Count);
+            Assert.Equal(1, list.Data.DataSet.Tables["FINANC"].Rows.Count);
 
             // The audit's damages tab sees them through its own financing list.
             var reviz = new RevizUpdController();
             reviz.AddOrEdit(m_reviz);
             Assert.True(reviz.IsFinanc);
-            Assert.Equal(2, reviz.FLC.Data.DataSet.Tables[0].Rows.Count);
+            Assert.Equal(2, reviz.FLC.Data.DataSet.Tables["FINANC"].Rows.Count);
         }
 
         [Fact]
