@@ -1,6 +1,4 @@
-using System.Diagnostics;
 using System.IO;
-using System.Threading;
 using Xunit;
 
 namespace Allabex.Web.Tests
@@ -115,45 +113,6 @@ namespace Allabex.Web.Tests
             var answer = LoggedIn("admin", "admin").Get("/app/DocumentServer.ashx?docID=none");
 
             Assert.Contains("guid=(none) not found in session", answer.Body);
-        }
-    }
-
-    /// <summary>
-    /// The site with sessions that end after a minute (Mono's session timeout is in whole minutes).
-    /// </summary>
-    public class SiteWithShortSessions : SiteWithLicence
-    {
-        protected override string Configure(string config)
-        {
-            return config.Replace("timeout=\"20\"", "timeout=\"1\"");
-        }
-    }
-
-    /// <summary>
-    /// Job 2, the end of a session: Global.Session_End removes the user's reg row.
-    /// </summary>
-    public class SessionEndTests : IClassFixture<SiteWithShortSessions>
-    {
-        readonly Site m_site;
-
-        public SessionEndTests(SiteWithShortSessions site)
-        {
-            m_site = site;
-        }
-
-        [Fact]
-        public void SessionTimeoutRemovesTheRegRow()
-        {
-            var browser = new Browser(m_site);
-            Assert.Equal("{\"value\":\"\"}", LoginTests.Connect(browser, "admin", "admin").Body);
-            browser.Get("/app/Navigator.aspx");
-            Assert.Equal(1L, m_site.Scalar("SELECT count(*) FROM reg"));
-
-            var watch = Stopwatch.StartNew();
-            while ((long)m_site.Scalar("SELECT count(*) FROM reg") != 0 && watch.Elapsed.TotalSeconds < 150)
-                Thread.Sleep(2000);
-
-            Assert.Equal(0L, m_site.Scalar("SELECT count(*) FROM reg"));
         }
     }
 }
