@@ -1,17 +1,37 @@
 using System;
 using System.IO;
+using System.Text;
 using System.Text.RegularExpressions;
+using Allabex.Web.Tests;
 using Xunit;
 
 namespace AjaxPro.Tests
 {
     public class WebHostFixture : IDisposable
     {
+        const string WebConfig = @"<?xml version=""1.0""?>
+<configuration>
+  <system.web>
+    <compilation debug=""false"" />
+    <sessionState mode=""InProc"" cookieless=""false"" />
+    <httpHandlers>
+      <add verb=""GET,POST"" path=""ajaxpro/*.ashx"" type=""AjaxPro.AjaxHandlerFactory, AjaxPro.2"" />
+    </httpHandlers>
+  </system.web>
+</configuration>
+";
         public readonly string Dir = Path.Combine(Path.GetTempPath(), "ajaxpro-tests-" + Guid.NewGuid().ToString("N"));
         public readonly WebHost Host;
 
+        /// <summary>A web folder with web.config, bin (this output's dlls) and Login.aspx over TestLoginPage.</summary>
         public WebHostFixture()
         {
+            Directory.CreateDirectory(Path.Combine(Dir, "bin"));
+            foreach (var file in Directory.GetFiles(Path.GetDirectoryName(typeof(WebHost).Assembly.Location), "*.dll"))
+                File.Copy(file, Path.Combine(Dir, "bin", Path.GetFileName(file)), true);
+            File.WriteAllText(Path.Combine(Dir, "web.config"), WebConfig);
+            File.WriteAllText(Path.Combine(Dir, "Login.aspx"),
+                "<%@ Page Language=\"C#\" Inherits=\"AjaxPro.Tests.TestLoginPage\" %>\n<html><head runat=\"server\"><title>t</title></head><body><form id=\"form1\" runat=\"server\"></form></body></html>\n");
             Host = WebHost.Create(Dir);
         }
 
@@ -33,7 +53,7 @@ namespace AjaxPro.Tests
 
         string[] Call(string method, string json, string cookie = null)
         {
-            return host.Process("POST", Url, new[] { "Content-Type", "application/json; charset=utf-8", "X-AjaxPro-Method", method, "Cookie", cookie }, json);
+            return host.Process("POST", Url, new[] { "Content-Type", "application/json; charset=utf-8", "X-AjaxPro-Method", method, "Cookie", cookie }, Encoding.UTF8.GetBytes(json));
         }
 
         [Fact]
@@ -42,7 +62,7 @@ namespace AjaxPro.Tests
             var answer = Call("GetUserName", "{\"useNtlm\":true,\"login\":\"ivanov\"}");
 
             Assert.Equal("200", answer[0]);
-            Assert.Equal("{\"value\":\"DOMAIN\\\\ivanov\"}", answer[2]);
+            Assert.Equal("{\"value\":\"DOMAIN\\\\ivanov\"}", answer[3]);
         }
 
         [Fact]
@@ -50,7 +70,7 @@ namespace AjaxPro.Tests
         {
             var answer = Call("CheckPsw", "{}");
 
-            Assert.Equal("{\"error\":{\"Message\":\"Срок действия пароля истёк\",\"Type\":\"System.InvalidOperationException\"}}", answer[2]);
+            Assert.Equal("{\"error\":{\"Message\":\"Срок действия пароля истёк\",\"Type\":\"System.InvalidOperationException\"}}", answer[3]);
         }
 
         [Fact]
@@ -60,8 +80,8 @@ namespace AjaxPro.Tests
             var cookie = first[1].Split(';')[0];
             var second = Call("AddVisit", "{\"step\":3}", cookie);
 
-            Assert.Equal("{\"value\":2}", first[2]);
-            Assert.Equal("{\"value\":5}", second[2]);
+            Assert.Equal("{\"value\":2}", first[3]);
+            Assert.Equal("{\"value\":5}", second[3]);
         }
 
         [Fact]
@@ -71,7 +91,7 @@ namespace AjaxPro.Tests
 
             Call("SetUser", "{\"login\":\"ivanov\"}", cookie);
 
-            Assert.Equal("{\"value\":\"ivanov\"}", Call("GetUser", "{}", cookie)[2]);
+            Assert.Equal("{\"value\":\"ivanov\"}", Call("GetUser", "{}", cookie)[3]);
         }
 
         [Fact]
@@ -79,22 +99,22 @@ namespace AjaxPro.Tests
         {
             var answer = Call("UpdateDate", "{\"link\":7,\"column\":\"DTBEG\",\"value\":\"2026-12-14T10:00:00.000Z\"}");
 
-            Assert.Equal("{\"value\":\"7.DTBEG=2026-12-14\"}", answer[2]);
+            Assert.Equal("{\"value\":\"7.DTBEG=2026-12-14\"}", answer[3]);
         }
 
         [Fact]
         public void PageGetsProxyScriptThatNamesTypeUnderItsAjaxNamespace()
         {
             var page = host.Process("GET", "/app/Login.aspx", new string[0], null);
-            Assert.Contains("src=\"/app/ajaxpro/core.ashx\"", page[2]);
-            var src = Regex.Match(page[2], "src=\"(/app/ajaxpro/AjaxPro[^\"]*)\"").Groups[1].Value;
+            Assert.Contains("src=\"/app/ajaxpro/core.ashx\"", page[3]);
+            var src = Regex.Match(page[3], "src=\"(/app/ajaxpro/AjaxPro[^\"]*)\"").Groups[1].Value;
             Assert.Equal(Url, src);
 
-            var proxy = host.Process("GET", src, new string[0], null)[2];
+            var proxy = host.Process("GET", src, new string[0], null)[3];
 
             Assert.Contains("AjaxPro.ns(\"TestLogin\")", proxy);
             Assert.Contains("ns[\"GetUserName\"] = function () { return AjaxPro.invoke(url, \"GetUserName\", [\"useNtlm\",\"login\"], arguments); };", proxy);
-            Assert.Contains("AjaxPro.invoke = function", host.Process("GET", "/app/ajaxpro/core.ashx", new string[0], null)[2]);
+            Assert.Contains("AjaxPro.invoke = function", host.Process("GET", "/app/ajaxpro/core.ashx", new string[0], null)[3]);
         }
     }
 }
