@@ -8,7 +8,6 @@ using System.Globalization;
 using System.Text;
 using System.Web.UI;
 using Infragistics.Web.UI.Framework;
-using Infragistics.Web.Shared;
 using System.ComponentModel.Design;
 using System.Collections;
 using Infragistics.Web.UI.Framework.Data;

@@ -9,29 +9,9 @@ using Infragistics.Web.UI.Shared;
 
 namespace Infragistics.Web.UI.GridControls
 {
-	// A behavior of a grid (editing, summaries, ...).
-	public abstract class GridBehavior
+	// A behavior of a grid (editing, summaries, ...); its members are in GridBehaviors.cs.
+	public abstract partial class GridBehavior
 	{
-	}
-
-	// The behaviors switched on for a grid.
-	public class GridBehaviorCollection : List<GridBehavior>
-	{
-		public T GetBehavior<T>() where T : GridBehavior
-		{
-			foreach (GridBehavior behavior in this)
-				if (behavior is T)
-					return (T)behavior;
-			return null;
-		}
-
-		public T GetBehaviorByInterface<T>() where T : class
-		{
-			foreach (GridBehavior behavior in this)
-				if (behavior is T)
-					return behavior as T;
-			return null;
-		}
 	}
 
 	public interface IEditingBehavior
@@ -115,9 +95,9 @@ namespace Infragistics.Web.UI.GridControls
 		}
 	}
 
-	public class WebDataGrid : BaseGrid
+	public partial class WebDataGrid : BaseGrid
 	{
-		private readonly GridBehaviorCollection behaviors = new GridBehaviorCollection();
+		private GridBehaviorCollection behaviors;
 
 		[PersistenceMode(PersistenceMode.InnerProperty)]
 		public GridClientEvents ClientEvents { get { return (GridClientEvents)GetClientEventsObject(); } }
@@ -128,19 +108,19 @@ namespace Infragistics.Web.UI.GridControls
 		}
 
 		[PersistenceMode(PersistenceMode.InnerProperty)]
-		public GridBehaviorCollection Behaviors { get { return behaviors; } }
+		public GridBehaviorCollection Behaviors { get { return behaviors ?? (behaviors = new GridBehaviorCollection { ControlMain = this, Owner = this }); } }
 
 		public bool EnableAjax { get; set; }
 	}
 
-	public class WebHierarchicalDataGrid : WebDataGrid
+	public partial class WebHierarchicalDataGrid : WebDataGrid
 	{
 		// How many levels are bound when the page is first shown; -1 binds them all.
 		public int InitialDataBindDepth { get; set; }
 	}
 
 	// A child grid of a hierarchical grid.
-	public class ContainerGrid : WebDataGrid
+	public partial class ContainerGrid : WebDataGrid
 	{
 		public WebHierarchicalDataGrid MainGrid { get; set; }
 	}
@@ -148,5 +128,23 @@ namespace Infragistics.Web.UI.GridControls
 	// The summary row behavior of a grid.
 	public class SummaryRow : GridBehavior
 	{
+		private readonly ColumnSummaryInfoCollection columnSummaries = new ColumnSummaryInfoCollection();
+
+		public override string Name { get { return "SummaryRow"; } }
+
+		// The summaries shown for each column.
+		public ColumnSummaryInfoCollection ColumnSummaries { get { return columnSummaries; } }
+	}
+
+	public class ColumnSummaryInfoCollection : List<ColumnSummaryInfo>
+	{
+		// The largest number of summaries a column shows (the number of summary rows).
+		public int GetMaxSummaryCount()
+		{
+			int max = 0;
+			foreach (ColumnSummaryInfo info in this)
+				max = Math.Max(max, info.Summaries.Count);
+			return max;
+		}
 	}
 }

@@ -16,6 +16,18 @@ namespace Infragistics.Web.UI
 	{
 		public LocalizedCategoryAttribute(string category) : base(category) { }
 	}
+
+	// The type of the object a settings class belongs to.
+	[AttributeUsage(AttributeTargets.Class)]
+	public sealed class ParentObjectTypeAttribute : Attribute
+	{
+		public ParentObjectTypeAttribute(Type parentType)
+		{
+			ParentType = parentType;
+		}
+
+		public Type ParentType { get; private set; }
+	}
 }
 
 namespace Infragistics.Web.UI.Framework
@@ -50,17 +62,5 @@ namespace Infragistics.Web.UI.Framework
 	internal sealed class LocalizedDisplayNameAttribute : DisplayNameAttribute
 	{
 		public LocalizedDisplayNameAttribute(string displayName) : base(displayName) { }
-	}
-
-	// The type of the object a settings class belongs to.
-	[AttributeUsage(AttributeTargets.Class)]
-	public sealed class ParentObjectTypeAttribute : Attribute
-	{
-		public ParentObjectTypeAttribute(Type parentType)
-		{
-			ParentType = parentType;
-		}
-
-		public Type ParentType { get; private set; }
 	}
 }

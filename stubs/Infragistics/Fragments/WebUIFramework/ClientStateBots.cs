@@ -18,13 +18,16 @@ namespace Infragistics.Web.UI.Framework.AppStyling
 		public const int PrimaryAppstyleRole = 1;
 		public const int Ignore = 0;
 
-		public RoleInfo(string name, int kind, object parentRole, int flags)
+		// The third value is the role's CSS selector in the style sheet, if it has one.
+		public RoleInfo(string name, int kind, object selector, int flags)
 		{
-			Name = name;
+			RoleName = name;
 			Kind = kind;
+			Selector = selector as string;
 		}
 
-		public string Name { get; private set; }
+		public string RoleName { get; set; }
+		public string Selector { get; set; }
 		public int Kind { get; private set; }
 	}
 
@@ -56,6 +59,8 @@ namespace Infragistics.Web.UI.Framework
 	{
 		object[] SaveClientState();
 		void LoadClientState(object[] state);
+		// Takes the properties the client changed (by position; null: unchanged).
+		void LoadClientProperties(object[] properties);
 	}
 
 	// The CSS classes of a control's style roles.
@@ -73,11 +78,52 @@ namespace Infragistics.Web.UI.Framework
 		{
 			if (info == null || index < 0 || index >= info.Roles.Length)
 				return string.Empty;
-			return info.Prefix + info.Roles[index].Name;
+			return info.Prefix + info.Roles[index].RoleName;
+		}
+
+		// The class set on the object, or else the class of the role at the index.
+		public string GetStyleClassString(int index, string cssClass)
+		{
+			return string.IsNullOrEmpty(cssClass) ? GetStyleClassString(index) : cssClass;
+		}
+
+		// The style sheet the control's classes come from.
+		public StyleUtils.CSSStyleInfo StyleInfo
+		{
+			get { return new StyleUtils.CSSStyleInfo(info == null ? null : info.CssFileName, info == null ? null : info.Prefix); }
 		}
 	}
 
 	// Reads the state flags the client sends (one bit per ClientUIFlags value).
+	// The style sheet a control's classes come from.
+	public static class StyleUtils
+	{
+		public class CSSStyleInfo
+		{
+			public CSSStyleInfo(string cssFileName, string prefix)
+			{
+				CssFileName = cssFileName;
+				Prefix = prefix;
+			}
+
+			public string CssFileName { get; private set; }
+			public string Prefix { get; private set; }
+		}
+	}
+
+	// The browser a page is sent to, from the request's user agent.
+	public class UserAgentInfo
+	{
+		private readonly string agent;
+
+		public UserAgentInfo(string agent)
+		{
+			this.agent = agent ?? string.Empty;
+		}
+
+		public bool IsIE6 { get { return agent.IndexOf("MSIE 6.", StringComparison.Ordinal) >= 0; } }
+	}
+
 	public static class StateBot
 	{
 		public static bool CheckBoolFlag(int value, ClientUIFlags flag)
@@ -119,6 +165,28 @@ namespace Infragistics.Web.UI.Framework
 		protected virtual bool DeferLoadPostDataProcessing { get { return false; } }
 
 		public StyleBot StyleBot { get { return styleBot ?? (styleBot = new StyleBot(AppStyleInfo())); } }
+
+		public UserAgentInfo UserAgent
+		{
+			get
+			{
+				Control page = Control;
+				return new UserAgentInfo(page != null && page.Page != null && System.Web.HttpContext.Current != null ? page.Page.Request.UserAgent : null);
+			}
+		}
+
+		// The marker attributes of an element, from name/value pairs: name="value" ...
+		public string GetXAttributeString(string[] namesAndValues)
+		{
+			StringBuilder attributes = new StringBuilder();
+			for (int i = 0; i + 1 < namesAndValues.Length; i += 2)
+			{
+				if (attributes.Length > 0)
+					attributes.Append(' ');
+				attributes.Append(namesAndValues[i]).Append("=\"").Append(System.Web.HttpUtility.HtmlAttributeEncode(namesAndValues[i + 1])).Append('"');
+			}
+			return attributes.ToString();
+		}
 
 		protected virtual AppStyleInfo AppStyleInfo()
 		{
@@ -427,6 +495,7 @@ namespace Infragistics.Web.UI.NavigationControls
 
 		object[] IClientState.SaveClientState() { return new object[] { OwnerItemFullAddress }; }
 		void IClientState.LoadClientState(object[] state) { }
+		void IClientState.LoadClientProperties(object[] properties) { }
 	}
 
 	// The settings every item of the menu shares.
@@ -434,6 +503,7 @@ namespace Infragistics.Web.UI.NavigationControls
 	{
 		object[] IClientState.SaveClientState() { return new object[0]; }
 		void IClientState.LoadClientState(object[] state) { }
+		void IClientState.LoadClientProperties(object[] properties) { }
 	}
 
 	public class DataMenuItem : NavItem, IClientState
@@ -461,6 +531,7 @@ namespace Infragistics.Web.UI.NavigationControls
 
 		object[] IClientState.SaveClientState() { return new object[] { Text, ItemState }; }
 		void IClientState.LoadClientState(object[] state) { }
+		void IClientState.LoadClientProperties(object[] properties) { CallLoadClientProperties(properties); }
 	}
 
 	public class DataMenuItemEventArgs : EventArgs

@@ -24,7 +24,7 @@ namespace Infragistics.Web.UI.GridControls
 	{
 	}
 
-	public abstract class ColumnSetting : ObjectBase, ICollectionObject
+	public abstract class ColumnSetting : ObjectBase, ICollectionObject, IClientState
 	{
 		private const string ColumnKeyId = "CK";
 		private ObjectCollection owner;
@@ -59,6 +59,29 @@ namespace Infragistics.Web.UI.GridControls
 		void ICollectionObject.OnRemovedFromCollection(ObjectCollection collection) { owner = null; }
 		void ICollectionObject.SetDirty() { SetDirty(); }
 		int ICollectionObject.Index { get { return owner == null ? -1 : owner.IndexOfObject(this); } }
+
+		// The client state of the setting: its positional slots.
+		object[] IClientState.SaveClientState()
+		{
+			object[] slots = new object[PropCount];
+			for (int i = 0; i < slots.Length; i++)
+				slots[i] = GetValue<object>(i, null);
+			return slots;
+		}
+
+		void IClientState.LoadClientState(object[] state)
+		{
+			((IClientState)this).LoadClientProperties(state);
+		}
+
+		void IClientState.LoadClientProperties(object[] properties)
+		{
+			if (properties == null)
+				return;
+			for (int i = 0; i < properties.Length; i++)
+				if (properties[i] != null)
+					SetValue(i, properties[i]);
+		}
 	}
 
 	// A behavior's editing setting for a column.

@@ -1,6 +1,7 @@
 // Stand-in for the column and summary model of the WebDataGrid (Infragistics.Web.UI.GridControls, vendor
 // library not available), as far as the grid fragments' event data and settings reach it.
 using System;
+using System.Collections.Generic;
 using System.Web.UI.WebControls;
 using System.Xml;
 using System.Web.UI;
@@ -101,6 +102,12 @@ namespace Infragistics.Web.UI.GridControls
 	// A column of a WebDataGrid.
 	public class GridField : ControlDataField
 	{
+		// The text of a value as the column shows it.
+		public virtual string FormattedString(object value)
+		{
+			return value == null || value == DBNull.Value ? string.Empty : Convert.ToString(value, System.Globalization.CultureInfo.CurrentCulture);
+		}
+
 		protected override FieldCaption CreateCaption()
 		{
 			return new GridFieldCaption(this);
@@ -118,6 +125,14 @@ namespace Infragistics.Web.UI.GridControls
 	// A cell of a grid row: its value in its column.
 	public class GridRecordItem
 	{
+		// The text of the cell as the client sent it (a new row's value before it is typed).
+		public string Text { get; set; }
+
+		// The control the cell's template is instantiated in, if the cell has a template.
+		public TemplateContainer TemplateContainer { get; set; }
+
+		public bool HasTemplate { get { return TemplateContainer != null; } }
+
 		public GridRecordItem(GridField column, object value)
 		{
 			Column = column;
@@ -135,6 +150,19 @@ namespace Infragistics.Web.UI.GridControls
 		{
 			Key = key;
 			Index = index;
+		}
+
+		// The id as the client sends it: {"key":[...],"index":n} (names in any case).
+		public IDPair(Dictionary<string, object> clientId)
+		{
+			Index = -1;
+			foreach (KeyValuePair<string, object> entry in clientId)
+			{
+				if (string.Equals(entry.Key, "key", StringComparison.OrdinalIgnoreCase))
+					Key = entry.Value as object[];
+				else if (string.Equals(entry.Key, "index", StringComparison.OrdinalIgnoreCase) && entry.Value != null)
+					Index = Convert.ToInt32(entry.Value, System.Globalization.CultureInfo.InvariantCulture);
+			}
 		}
 
 		public object[] Key { get; private set; }
@@ -172,9 +200,14 @@ namespace Infragistics.Web.UI.GridControls
 	// The summaries of one column; the summary event data carry it.
 	public class ColumnSummaryInfo
 	{
+		private readonly List<Summary> summaries = new List<Summary>();
+
+		public List<Summary> Summaries { get { return summaries; } }
 	}
 
-	public static class GridBehaviorEvents
+	// The events a grid raises for its behaviors (rendering, pre-render, row changes); the rest of
+	// the class is in GridBehaviors.cs.
+	public partial class GridBehaviorEvents
 	{
 		// Writes the xml of a filter list item.
 		public delegate void RenderFilterItemXml(XmlTextWriter writer);
