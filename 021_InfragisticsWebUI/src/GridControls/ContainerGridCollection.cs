@@ -4,6 +4,7 @@ using System.Web.UI;
 using System.Web.UI.WebControls;
 using System.Web;
 using Infragistics.Web.UI.Framework;
+using Infragistics.Web.UI.Shared;
 
 namespace Infragistics.Web.UI.GridControls
 {

@@ -8,9 +8,7 @@ using System.Web.UI.WebControls;
 using Infragistics.Web.UI.LayoutControls;
 using Infragistics.Web.UI.Framework;
 using Infragistics.Web.UI.EditorControls;
-using Infragistics.Web.UI.Layout;
 using System.Collections.Generic;
-using Infragistics.Web.Resources.Data;
 using Infragistics.Web.UI.Framework.AppStyling;
 
 #endregion

@@ -6,6 +6,8 @@ using System.IO;
 using System.ComponentModel;
 using System.ComponentModel.Design;
 using Infragistics.Web.UI.Framework;
+using UltraLicenseAttribute = Infragistics.WebUI.Shared.UltraLicenseAttribute;
+using UltraLicenseProvider = Infragistics.WebUI.Shared.UltraLicenseProvider;
 
 namespace Infragistics.Web.UI.GridControls
 {

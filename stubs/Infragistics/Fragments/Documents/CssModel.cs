@@ -73,6 +73,20 @@ namespace Infragistics.Documents
 			}
 		}
 
+		// Adds the classes of a style sheet's text: each rule ".name { ... }" (of a selector list,
+		// the class each selector ends with).
+		public void AddStyles(string css)
+		{
+			css = System.Text.RegularExpressions.Regex.Replace(css ?? string.Empty, @"/\*.*?\*/", string.Empty, System.Text.RegularExpressions.RegexOptions.Singleline);
+			foreach (System.Text.RegularExpressions.Match rule in System.Text.RegularExpressions.Regex.Matches(css, @"([^{}]+)\{([^}]*)\}"))
+				foreach (string selector in rule.Groups[1].Value.Split(','))
+				{
+					System.Text.RegularExpressions.Match name = System.Text.RegularExpressions.Regex.Match(selector, @"\.([-\w]+)\s*$");
+					if (name.Success)
+						AddClass(name.Groups[1].Value, rule.Groups[2].Value);
+				}
+		}
+
 		// Copies the attributes of the named classes, in the order named, into the style.
 		public void ApplyStyles(CssStyle style, IList<string> classNames, bool overwrite)
 		{

@@ -33,7 +33,23 @@ namespace Infragistics.Web.UI.GridControls
 		public static System.Web.Script.Serialization.JavaScriptSerializer JavaScriptSerializer { get { return serializer; } }
 
 		[PersistenceMode(PersistenceMode.InnerProperty)]
-		public FieldCollection Fields { get { return fields ?? (fields = new FieldCollection(this) { ControlMain = this }); } }
+		public FieldCollection Fields
+		{
+			get
+			{
+				if (fields == null)
+				{
+					fields = CreateFields();
+					fields.ControlMain = this;
+				}
+				return fields;
+			}
+		}
+
+		protected virtual FieldCollection CreateFields()
+		{
+			return new FieldCollection(this);
+		}
 
 		public HeaderCaptionCollection HeaderCaptions { get { return headerCaptions ?? (headerCaptions = new HeaderCaptionCollection(Fields)); } }
 
@@ -111,18 +127,6 @@ namespace Infragistics.Web.UI.GridControls
 		public GridBehaviorCollection Behaviors { get { return behaviors ?? (behaviors = new GridBehaviorCollection { ControlMain = this, Owner = this }); } }
 
 		public bool EnableAjax { get; set; }
-	}
-
-	public partial class WebHierarchicalDataGrid : WebDataGrid
-	{
-		// How many levels are bound when the page is first shown; -1 binds them all.
-		public int InitialDataBindDepth { get; set; }
-	}
-
-	// A child grid of a hierarchical grid.
-	public partial class ContainerGrid : WebDataGrid
-	{
-		public WebHierarchicalDataGrid MainGrid { get; set; }
 	}
 
 	// The summary row behavior of a grid.

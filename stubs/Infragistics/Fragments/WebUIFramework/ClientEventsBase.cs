@@ -19,7 +19,7 @@ namespace Infragistics.Web.UI
 
 namespace Infragistics.Web.UI.Framework
 {
-	public abstract class ClientEventsBase : IStateManager
+	public abstract partial class ClientEventsBase : IStateManager
 	{
 		// Ids 0 to 2 are the events every control has; the derived classes number theirs from here.
 		protected const int NumberOfProperties = 3;

@@ -164,7 +164,12 @@ namespace Infragistics.Web.UI.Framework
 
 		protected virtual bool DeferLoadPostDataProcessing { get { return false; } }
 
-		public StyleBot StyleBot { get { return styleBot ?? (styleBot = new StyleBot(AppStyleInfo())); } }
+		public StyleBot StyleBot { get { return styleBot ?? (styleBot = CreateStyleBot()); } }
+
+		protected virtual StyleBot CreateStyleBot()
+		{
+			return new StyleBot(AppStyleInfo());
+		}
 
 		public UserAgentInfo UserAgent
 		{
@@ -176,13 +181,14 @@ namespace Infragistics.Web.UI.Framework
 		}
 
 		// The marker attributes of an element, from name/value pairs: name="value" ...
-		public string GetXAttributeString(string[] namesAndValues)
+		public virtual string GetXAttributeString(params string[] namesAndValues)
 		{
 			StringBuilder attributes = new StringBuilder();
 			for (int i = 0; i + 1 < namesAndValues.Length; i += 2)
 			{
 				if (attributes.Length > 0)
 					attributes.Append(' ');
+				XAttributeName(namesAndValues[i]);
 				attributes.Append(namesAndValues[i]).Append("=\"").Append(System.Web.HttpUtility.HtmlAttributeEncode(namesAndValues[i + 1])).Append('"');
 			}
 			return attributes.ToString();
@@ -303,6 +309,10 @@ namespace Infragistics.Web.UI.Framework
 			TransactionLists = state;
 			if (state.Length > 1 && state[1] is object[])
 				LoadClientCollections((object[])state[1]);
+			if (state.Length > 2 && state[2] is object[] && ((object[])state[2]).Length > 0)
+				LoadClientObjects((object[])state[2]);
+			if (state.Length > 3 && state[3] != null)
+				LoadAdditionalClientState(state[3]);
 		}
 
 		protected virtual void RaisePostDataChangedEvent()

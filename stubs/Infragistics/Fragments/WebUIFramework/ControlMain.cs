@@ -38,9 +38,9 @@ namespace Infragistics.Web.UI.Framework
 		}
 
 		bool IStateManager.IsTrackingViewState { get { return owner.IsTracking; } }
-		void IStateManager.TrackViewState() { }
-		object IStateManager.SaveViewState() { return null; }
-		void IStateManager.LoadViewState(object state) { }
+		void IStateManager.TrackViewState() { ((IStateManager)ViewState).TrackViewState(); }
+		object IStateManager.SaveViewState() { return SaveViewState(); }
+		void IStateManager.LoadViewState(object state) { LoadViewState(state); }
 	}
 
 	// Writes a control's markup.
@@ -70,6 +70,9 @@ namespace Infragistics.Web.UI.Framework
 		protected abstract RendererBase CreateRenderer();
 
 		protected abstract ClientEventsBase CreateClientEvents();
+
+		// The client-events object, if the control has made it.
+		internal ClientEventsBase ClientEventsObject { get { return clientEvents; } }
 
 		protected ClientEventsBase GetClientEventsObject()
 		{

@@ -71,6 +71,17 @@ namespace Infragistics.Web.UI.Framework
 			set { cssClass = value ?? string.Empty; }
 		}
 
+		// The control the object's template is instantiated in, if it has a template.
+		public Infragistics.Web.UI.GridControls.TemplateContainer TemplateContainer { get; set; }
+
+		public bool HasTemplate { get { return TemplateContainer != null; } }
+
+		// The object's address in its collection (its index).
+		public virtual string FullAddress
+		{
+			get { ICollectionObject item = this as ICollectionObject; return item == null ? string.Empty : item.Index.ToString(CultureInfo.InvariantCulture); }
+		}
+
 		protected void SetValue<T>(int index, T value)
 		{
 			SetValue(index.ToString(), (object)value);

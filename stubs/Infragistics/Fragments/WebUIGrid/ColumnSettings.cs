@@ -8,9 +8,13 @@ using Infragistics.Web.UI.Framework;
 namespace Infragistics.Web.UI.GridControls
 {
 	// A level of a hierarchical grid.
-	public interface IBand
+	public partial interface IBand
 	{
 		string Key { get; }
+		// The columns of the band's grids.
+		GridFieldCollection Columns { get; }
+		// The bands of the next level.
+		BandCollection Bands { get; }
 	}
 
 	public enum GroupingSortDirection

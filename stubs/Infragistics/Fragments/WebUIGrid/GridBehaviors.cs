@@ -227,7 +227,7 @@ namespace Infragistics.Web.UI.GridControls
 	}
 
 	// The behaviors of a grid, or of a behavior that holds behaviors.
-	public class GridBehaviorCollection : ObjectBase, IEnumerable
+	public partial class GridBehaviorCollection : ObjectBase, IEnumerable
 	{
 		private readonly List<GridBehavior> list = new List<GridBehavior>();
 		private Selection selection;

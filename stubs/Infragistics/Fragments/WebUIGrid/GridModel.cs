@@ -167,6 +167,12 @@ namespace Infragistics.Web.UI.GridControls
 
 		public object[] Key { get; private set; }
 		public int Index { get; private set; }
+
+		// The id as text: the key values separated by "_", or the index.
+		public string KeyString
+		{
+			get { return Key == null ? Index.ToString(System.Globalization.CultureInfo.InvariantCulture) : string.Join("_", Array.ConvertAll(Key, k => Convert.ToString(k, System.Globalization.CultureInfo.InvariantCulture))); }
+		}
 	}
 
 	// An object of the grid shown through a template.

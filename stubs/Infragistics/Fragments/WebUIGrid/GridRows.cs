@@ -160,7 +160,7 @@ namespace Infragistics.Web.UI.GridControls
 	}
 
 	// A level of a hierarchical grid, with the editing event handlers set for its grids.
-	public class Band : IBand
+	public partial class Band : IBand
 	{
 		public static readonly object EventRowUpdatingID = new object();
 		public static readonly object EventRowUpdatedID = new object();
@@ -286,7 +286,7 @@ namespace Infragistics.Web.UI.GridControls
 			GridDataBot bot = new GridDataBot(this);
 			while (true)
 			{
-				GridRecord row = new GridRecord();
+				GridRecord row = CreateRow();
 				if (!bot.BindRow(row))
 					break;
 				DataRecord record = row.DataSourceRecord;
@@ -305,6 +305,12 @@ namespace Infragistics.Web.UI.GridControls
 					row.DataKey[k] = record.GetValue(keyFields[k].Trim());
 				rows.Add(row);
 			}
+		}
+
+		// A new row of the grid (a child grid's rows can hold child grids).
+		protected virtual GridRecord CreateRow()
+		{
+			return new GridRecord();
 		}
 
 		protected override void OnInit(EventArgs e)
@@ -372,42 +378,6 @@ namespace Infragistics.Web.UI.GridControls
 					return found;
 			}
 			return null;
-		}
-	}
-
-	public partial class ContainerGrid
-	{
-		// The band the child grid shows.
-		public IBand Band { get; set; }
-	}
-
-	public partial class WebHierarchicalDataGrid
-	{
-		private ContainerGrid gridView;
-
-		// The grid of the top level.
-		public ContainerGrid GridView { get { return gridView ?? (gridView = new ContainerGrid { MainGrid = this }); } }
-
-		// The bands whose grids are shown even for rows without child rows.
-		public List<IBand> EmptyRowIslandBands { get; } = new List<IBand>();
-
-		// Records whether a behavior of the band's grid needs child grids for rows without children.
-		public void ResolveEnableEmptyRowIslands(IBand band)
-		{
-			ContainerGrid grid = null;
-			foreach (Control control in Controls)
-			{
-				ContainerGrid child = control as ContainerGrid;
-				if (child != null && child.Band == band)
-					grid = child;
-			}
-			bool enables = false;
-			if (grid != null)
-				foreach (GridBehavior behavior in grid.Behaviors)
-					enables |= behavior is IEmptyRowIslands && ((IEmptyRowIslands)behavior).EnablesEmptyRowIslands;
-			EmptyRowIslandBands.Remove(band);
-			if (enables)
-				EmptyRowIslandBands.Add(band);
 		}
 	}
 }
