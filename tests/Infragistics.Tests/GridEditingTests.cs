@@ -93,5 +93,24 @@ namespace Infragistics.Tests
 			Assert.Equal("Касса", oldName);
 			Assert.Equal("Касса 2", table.Select("ID = 2")[0]["Name"]);
 		}
+
+		[Fact]
+		public void RowAddingAlignment_KeepsTheAddNewRowOnOneSideOfTheGrid()
+		{
+			EditingCore editing;
+			DataTable table;
+			WebDataGrid grid = Grid(out editing, out table);
+			RowAdding adding = editing.Behaviors.RowAdding;
+
+			adding.Alignment = AddNewRowAlignment.Top;
+			GridRecord top = adding.Row;
+			Assert.Equal("addNewRow", top.XmlAttributes["rowType"]);
+			Assert.Equal(new ControlDataRecord[] { top }, grid.HeaderXml.ToArray());
+
+			adding.Alignment = AddNewRowAlignment.Bottom;
+			Assert.Empty(grid.HeaderXml);
+			Assert.Equal(new ControlDataRecord[] { adding.Row }, grid.FooterXml.ToArray());
+			Assert.NotSame(top, adding.Row);
+		}
 	}
 }

@@ -21,7 +21,7 @@ namespace Infragistics.Web.UI.Framework.AppStyling
 	public static class StyleInfoCatalog
 	{
 		// Stands in a role's selector for the name of the style set the page uses.
-		public const string SelectorStyleSetNamePlaceHolder = "{StyleSetName}";
+		public const string SelectorStyleSetNamePlaceHolder = "%StyleSetName%";
 	}
 }
 
@@ -75,12 +75,6 @@ namespace Infragistics.Web.UI.GridControls
 	// The data of an AJAX callback of the grid.
 	public class CallbackObject
 	{
-		public CallbackObject(string action)
-		{
-			Action = action;
-		}
-
-		public string Action { get; private set; }
 	}
 
 	public abstract partial class GridBehavior : ObjectBase, ICollectionObject, IGridBehavior

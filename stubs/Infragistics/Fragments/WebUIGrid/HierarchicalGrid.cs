@@ -132,13 +132,11 @@ namespace Infragistics.Web.UI.GridControls
 		private readonly GroupedRecordCollection childGroupRows = new GroupedRecordCollection();
 		private readonly List<GridRecord> rows = new List<GridRecord>();
 
-		public GroupedRecord(string columnKey, object value)
+		public GroupedRecord(object value)
 		{
-			ColumnKey = columnKey;
 			Value = value;
 		}
 
-		public string ColumnKey { get; private set; }
 		public object Value { get; private set; }
 		public bool Expanded { get; set; }
 
@@ -478,7 +476,7 @@ namespace Infragistics.Web.UI.GridControls
 				object value = row.GetValue(column);
 				GroupedRecord group = groups.Find(g => Equals(g.Value, value));
 				if (group == null)
-					groups.Add(group = new GroupedRecord(columns[level], value));
+					groups.Add(group = new GroupedRecord(value));
 				group.Rows.Add(row);
 			}
 			if (level + 1 < columns.Count)
