@@ -4,7 +4,7 @@ using System.IO;
 using System.Text;
 using System.Text.RegularExpressions;
 using System.Web;
-using AjaxPro.Tests;
+using Allabex.Web.Tests;
 using Xunit;
 
 namespace QUAVANIA.Views.Tests
@@ -20,7 +20,9 @@ namespace QUAVANIA.Views.Tests
 
         public WebChartHostFixture()
         {
-            Host = WebHost.Create(Dir);
+            Directory.CreateDirectory(Path.Combine(Dir, "bin"));
+            foreach (var file in Directory.GetFiles(Path.GetDirectoryName(typeof(WebHost).Assembly.Location), "*.dll"))
+                File.Copy(file, Path.Combine(Dir, "bin", Path.GetFileName(file)), true);
             File.WriteAllText(Path.Combine(Dir, "web.config"), @"<?xml version=""1.0""?>
 <configuration>
   <system.web>
@@ -33,6 +35,7 @@ namespace QUAVANIA.Views.Tests
   </system.web>
 </configuration>
 ");
+            Host = WebHost.Create(Dir);
         }
 
         public void Dispose()
@@ -58,7 +61,7 @@ namespace QUAVANIA.Views.Tests
                 headers.AddRange(new[] { "Cookie", cookie });
             if (body != null)
                 headers.AddRange(new[] { "Content-Type", "application/x-www-form-urlencoded" });
-            string[] response = host.Process(verb, pathAndQuery, headers.ToArray(), body);
+            string[] response = host.Process(verb, pathAndQuery, headers.ToArray(), body == null ? null : Encoding.UTF8.GetBytes(body));
             if (response[1] != null)
                 cookie = response[1].Split(';')[0];
             return response;
@@ -67,8 +70,8 @@ namespace QUAVANIA.Views.Tests
         private string Page(string chart)
         {
             string[] response = Request("GET", "/app/gantt.axd?chart=" + chart, null);
-            Assert.True(response[0] == "200", response[2]);
-            return response[2];
+            Assert.True(response[0] == "200", response[3]);
+            return response[3];
         }
 
         private static string ImageUrl(string html)
@@ -121,7 +124,7 @@ namespace QUAVANIA.Views.Tests
             string first = ImageUrl(Page("gantt"));
             string[] image = Request("GET", "/app/" + first, null);
             Assert.Equal("200", image[0]);
-            Assert.Equal("PNG", image[2].Substring(1, 3));
+            Assert.Equal("PNG", image[3].Substring(1, 3));
             // A document is handed out once: it leaves the session when read.
             Assert.NotEqual("200", Request("GET", "/app/" + first, null)[0]);
 
@@ -129,7 +132,7 @@ namespace QUAVANIA.Views.Tests
             Assert.Equal("200", Request("GET", "/app/gantt.axd?end=1", null)[0]);
             string[] after = Request("GET", "/app/" + url, null);
             Assert.NotEqual("200", after[0]);
-            Assert.DoesNotContain("PNG", after[2].Substring(0, Math.Min(8, after[2].Length)));
+            Assert.DoesNotContain("PNG", after[3].Substring(0, Math.Min(8, after[3].Length)));
         }
 
         [Fact]
@@ -150,8 +153,8 @@ namespace QUAVANIA.Views.Tests
             string[] response = PostBack("/app/gantt.axd?chart=gantt", html, fields);
 
             Assert.Equal("200", response[0]);
-            Assert.Contains("ActivityClick " + call.Groups[1].Value + " ", response[2]);
-            Assert.DoesNotContain("ActivityClick " + call.Groups[1].Value + " -", response[2]);
+            Assert.Contains("ActivityClick " + call.Groups[1].Value + " ", response[3]);
+            Assert.DoesNotContain("ActivityClick " + call.Groups[1].Value + " -", response[3]);
         }
 
         [Fact]
@@ -165,8 +168,8 @@ namespace QUAVANIA.Views.Tests
             string[] response = PostBack("/app/gantt.axd?chart=gantt&notips=1", html, fields);
 
             Assert.Equal("200", response[0]);
-            Assert.Contains("<img id=\"chart\"", response[2]);
-            Assert.DoesNotContain("usemap=", response[2]);
+            Assert.Contains("<img id=\"chart\"", response[3]);
+            Assert.DoesNotContain("usemap=", response[3]);
         }
     }
 }
