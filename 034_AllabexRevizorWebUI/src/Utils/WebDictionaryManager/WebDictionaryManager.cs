@@ -908,6 +908,26 @@ namespace Allabex.Revizor.Web.UI.Utils.WebDictionaryManager
             SetDictionaryColumn(grid, grid.Bands[0].Columns.FromKey(columnname), null, true);
         }
 
+        public static void SetDictionaryColumn(UltraWebGrid.UltraWebGrid grid, string column, Dictionary<string, object> whereArgs)
+        {
+            SetDictionaryColumn(grid, column, whereArgs, true);
+        }
+
+        public static void SetDictionaryColumn(UltraWebGrid.UltraWebGrid grid, UltraWebGrid.UltraGridColumn column)
+        {
+            SetDictionaryColumn(grid, column, null, true);
+        }
+
+        public static void SetDictionaryColumn(UltraWebGrid.UltraWebGrid grid, UltraWebGrid.UltraGridColumn column, string[] showFields)
+        {
+            SetDictionaryColumn(grid, column, showFields, null, true);
+        }
+
+        public static void SetDictionaryColumn(UltraWebGrid.UltraWebGrid grid, UltraWebGrid.UltraGridColumn column, Dictionary<string, object> whereArgs, bool readOnly, params string[] showFields)
+        {
+            SetDictionaryColumn(grid, column, showFields, whereArgs, readOnly);
+        }
+
         public static void SetMultiDictColumn(UltraWebGrid.UltraWebGrid grid, string multiTn, string multiCn)
         {
             SetMultiDictColumn(grid,multiTn,multiCn,"NAME",false,"");
