@@ -31,6 +31,7 @@ using AjaxPro;
 
 public partial class FormRowCertif : IBasePageRevizEdit
 {
+    protected new RevizUpdController UpdController { get { return (RevizUpdController)base.UpdController; } }
 
     public DataTable DTDocProp
     {

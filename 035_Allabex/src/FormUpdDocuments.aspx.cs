@@ -6,6 +6,7 @@ using Infragistics.WebUI.UltraWebGrid;
 using Allabex.Revizor.DomainControllers;
 using Allabex.Revizor.Misc;
 using Allabex.Revizor.Web.UI;
+using Allabex.Revizor.Web.UI.Controls;
 using Allabex.Revizor.Web.UI.Utils;
 using Allabex.Revizor.Web.UI.Styles;
 using Allabex.Revizor.Web.UI.Utils.WebDictionaryManager;

@@ -24,6 +24,7 @@ using Allabex.Revizor.Web.UI.Cache;
 
 using Allabex.Core.WebResources;
 using Allabex.Revizor.Web.UI.Utils;
+using Convert = System.Convert;
 
 
 

@@ -1114,3 +1114,29 @@ CREATE TABLE files (
     body bytea NOT NULL
 );
 -- ===== end of files =====
+-- ===== s2-docs: the document form (FormUpdDocuments), documents examined (TestedDocuments), certificate rows (FormRowCertif) =====
+ALTER TABLE revizdoc ADD COLUMN s_person integer, ADD COLUMN s_delo integer, ADD COLUMN vol numeric,
+    ADD COLUMN comment text, ADD COLUMN result text, ADD COLUMN s_personp integer,
+    ADD COLUMN s_rdoc integer REFERENCES s_rdoc(link);
+ALTER TABLE narremove ADD COLUMN content text, ADD COLUMN result text;
+ALTER TABLE respons ADD COLUMN val numeric(18,2);
+-- Limits of a fine for a violation and a kind of responsibility (FillMinMax).
+ALTER TABLE t_snar_srespons ADD COLUMN min_val numeric(18,2), ADD COLUMN max_val numeric(18,2);
+-- A certificate row is a document of the audit with its period.
+ALTER TABLE certif ADD COLUMN documents integer REFERENCES revizdoc(link) ON DELETE CASCADE,
+    ADD COLUMN dt1 date, ADD COLUMN dt2 date;
+-- Reimbursement by violation kind in a document (DTDocMoney).
+CREATE TABLE docmoney (
+    link serial PRIMARY KEY,
+    documents integer NOT NULL REFERENCES revizdoc(link) ON DELETE CASCADE,
+    s_nar integer NOT NULL REFERENCES s_nar(link),
+    summa numeric(18,2),
+    checked boolean NOT NULL DEFAULT false
+);
+-- Tabs of the document form hidden for a document kind (IsTabVisible).
+CREATE TABLE t_sdocvid_tab (
+    link serial PRIMARY KEY,
+    s_docvid integer NOT NULL REFERENCES s_docvid(link) ON DELETE CASCADE,
+    tab text NOT NULL
+);
+-- ===== end of s2-docs =====

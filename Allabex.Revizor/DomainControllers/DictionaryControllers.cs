@@ -268,7 +268,7 @@ namespace Allabex.Revizor.DomainControllers
     /// <summary>
     /// Числовые настройки отображения сумм (таблица settings: SumDecimals - знаков после запятой)
     /// </summary>
-    public static class SettingsManager
+    public static partial class SettingsManager
     {
         /// <summary>
         /// Знаков после запятой в суммах (по умолчанию 2)

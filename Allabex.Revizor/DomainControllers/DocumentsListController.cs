@@ -223,6 +223,14 @@ namespace Allabex.Revizor.DomainControllers
         {
             ErrorMessage = null;
             RevizorStore.Delete("REVIZDOC", link);
+            if (link == SavedLink)
+            {
+                // The deleted document is no longer edited (a Save after Delete keeps nothing).
+                DSEdit = null;
+                Row = null;
+                SavedLink = 0;
+                SavedRow = null;
+            }
             return true;
         }
     }

@@ -104,16 +104,19 @@ namespace Allabex.Revizor.DomainControllers
         public int OrgCorr
         {
             get { return Link("S_ORGCORR"); }
+            set { SetLink("S_ORGCORR", value); }
         }
 
         public int OtdelCorr
         {
             get { return Link("S_OTDELCORR"); }
+            set { SetLink("S_OTDELCORR", value); }
         }
 
         public int PersonCorr
         {
             get { return Link("S_PERSONCORR"); }
+            set { SetLink("S_PERSONCORR", value); }
         }
 
         /// <summary>

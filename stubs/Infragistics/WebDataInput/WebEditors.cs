@@ -276,6 +276,14 @@ namespace Infragistics.WebUI.WebDataInput
 			set { numberFormat = value; }
 		}
 
+		/// <summary>
+		/// The text editor of the control, whose client events DocumentsList sets (the control itself).
+		/// </summary>
+		public WebNumericEdit WebTextEditor
+		{
+			get { return this; }
+		}
+
 		public override object Value
 		{
 			get { return base.Value; }

@@ -1,0 +1,4 @@
+public partial class Plugins_Revisions_Damages_TestedDocuments
+{
+    protected global::Infragistics.WebUI.UltraWebGrid.UltraWebGrid uwgDamagesRevizDoc;
+}
