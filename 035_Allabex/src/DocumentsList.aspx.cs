@@ -174,9 +174,9 @@ public partial class DocumentsList : System.Web.UI.Page, System.Web.SessionState
         {
             if (Page.Session[string.Format("DocumentsList_sTask_{0}", PageId)] == null)
             {
-                return m_DocVid;
+                return m_sTask;
             }
-            return (List<int>)Page.Session[string.Format("DocumentsListsTask_{0}", PageId)];
+            return (List<int>)Page.Session[string.Format("DocumentsList_sTask_{0}", PageId)];
         }
         set
         {
@@ -311,6 +311,8 @@ public partial class DocumentsList : System.Web.UI.Page, System.Web.SessionState
         periodDTOut.Value = Allabex.Revizor.Web.UI.Utils.Convert.ConvertStringToDate(Dtm2).ToShortDateString();
         if (RevizUpdController.HideMoneyPeriod)
             MoneyPeriod.Visible = false;
+        if (Page.IsPostBack)
+            Overdue = chkOverdue.Checked;
         chkOverdue.Checked = Overdue;
         if (!Page.IsPostBack)
         {

@@ -86,8 +86,8 @@ public partial class Plugins_Reports_FormReport : PageFormParams, System.Web.Ses
         this.REPORTWEB = WebReport;
 
         // Strips the file name and then one more folder, so a path ending in
-        // Plugins/Reports/FormReport.aspx yields the part before Plugins/Reports, and the target
-        // becomes that part plus /Misc/FormParams.aspx.
+        // Plugins/Reports/FormReport.aspx yields the part up to Plugins, and the target
+        // becomes Plugins/Misc/FormParams.aspx (the report's parameter form).
         string currentLocation = Request.Path.Substring(0, Request.Path.LastIndexOf('/'));
         currentLocation = currentLocation.Substring(0, currentLocation.LastIndexOf('/'));
 

@@ -91,8 +91,12 @@ namespace Allabex.Revizor.DomainControllers
 
         public override void GetData()
         {
-            var table = RevizorStore.Query("REVIZDOC",
+            // Band DOCUMENTS of the list page: the document's person, the audit's first auditor
+            // (REVIZRUC) and the correspondent are dictionary columns.
+            var table = RevizorStore.Query("DOCUMENTS",
                 "SELECT d.link, d.reviz, d.s_docvid, d.type, d.number, d.dt, d.dt_term, d.dt_exec, d.tested, d.content, d.files, " +
+                "d.s_person, (SELECT p.s_person FROM t_reviz_sperson p WHERE p.reviz = d.reviz ORDER BY p.link LIMIT 1) AS revizruc, " +
+                "d.s_orgcorr, d.s_personcorr, " +
                 "r.number AS reviz_number, (d.dt_term < current_date AND d.dt_exec IS NULL) AS overdue " +
                 "FROM revizdoc d LEFT JOIN reviz r ON r.link = d.reviz " +
                 "WHERE (d.dt IS NULL OR d.dt BETWEEN @dr1 AND @dr2) " +
@@ -104,6 +108,9 @@ namespace Allabex.Revizor.DomainControllers
                 DataAccess.Param("dm1", DBeginMoney), DataAccess.Param("dm2", DEndMoney),
                 DataAccess.Param("reviz", Reviz), DataAccess.Param("docvid", RevizorStore.LinksArg(DocVid)),
                 DataAccess.Param("stask", RevizorStore.LinksArg(STask)), DataAccess.Param("overdue", Overdue));
+            table.Columns["REVIZRUC"].ExtendedProperties["Dictionary"] = "DICTIONARY_SPERSON";
+            table.Columns["S_ORGCORR"].ExtendedProperties["Dictionary"] = "DICTIONARY_SORG";
+            table.Columns["S_PERSONCORR"].ExtendedProperties["Dictionary"] = "DICTIONARY_SPERSON";
             Data = RevizorStore.ToListData(table);
         }
     }
