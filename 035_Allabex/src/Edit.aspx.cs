@@ -361,7 +361,7 @@ public partial class Module_Reviz_Edit : System.Web.UI.Page, System.Web.SessionS
         {
             object dDT = null;
             if (!dr.IsNull("DT"))
-                dDT = Convert.ToDateTime(dr["DT"]);
+                dDT = System.Convert.ToDateTime(dr["DT"]);
             string cNumber = dr["NUMBER"].ToString();
             reportParam["@cNumber"].Value = cNumber;
             reportParam["@dDT"].Value = dDT;

@@ -39,6 +39,16 @@
             if (res.value) { alert(res.value); return; }
             __doPostBack('<%= uwgDictionary.UniqueID %>', '');
         }
+        // New and open: the audit window (Edit.aspx) edits the audit through this list's controller.
+        function Reviz_Edit(link) {
+            window.open('Edit.aspx?PageID=<%= Request.QueryString["PageID"] %>&Link=' + link, 'RevizEdit', 'width=1100,height=750,resizable=yes');
+        }
+        function Reviz_New() { Reviz_Edit(0); }
+        function Reviz_Open() {
+            var link = Reviz_Selected();
+            if (link) Reviz_Edit(link);
+        }
+        function Reviz_Refresh() { __doPostBack('<%= uwgDictionary.UniqueID %>', ''); }
         function Reviz_Print() {
             var res = RevizList.PrintList('<%= Request.QueryString["PageID"] %>', '');
             if (res.error) { alert(res.error.Message); return; }
@@ -50,6 +60,8 @@
 <body>
     <form id="RevizListForm" runat="server">
         <kscore:KSWebToolbar ID="toolBar" runat="server" />
+        <input type="button" id="btnNew" value="Создать" onclick="Reviz_New();" />
+        <input type="button" id="btnOpen" value="Открыть" onclick="Reviz_Open();" />
         <input type="button" id="btnDelete" value="Удалить" onclick="Reviz_Delete();" />
         <input type="button" id="btnPrint" value="Печать (Excel)" onclick="Reviz_Print();" />
         <table>

@@ -175,6 +175,11 @@ namespace Allabex.Revizor.DomainControllers
                         }
                     }
                 }
+                if (LinkPlanReviz != 0)
+                {
+                    row["S_PLAN"] = LinkPlanReviz;
+                    LinkPlanReviz = 0;
+                }
                 copy.Tables["REVIZ"].Rows.Add(row);
                 if (same != 0 && main.Rows.Count > 0)
                 {

@@ -79,6 +79,14 @@ namespace Allabex.Revizor.Misc
         }
 
         /// <summary>
+        /// Параметр по имени (GetParameterByName)
+        /// </summary>
+        public Parameter this[string name]
+        {
+            get { return GetParameterByName(name); }
+        }
+
+        /// <summary>
         /// Ни у одного параметра нет значения
         /// </summary>
         public bool Empty()
