@@ -127,15 +127,15 @@ public partial class FormUpdTestedDocuments : IBasePageRevizEdit
             // is absent, and the use of Row further down then throws.
             if (string.IsNullOrEmpty(Same) && int.Parse(DocLink) > 0)
             {
-                Row = UpdController.Data.DataSet.Tables["REVIZDOC"].Rows.Find(int.Parse(DocLink));
+                Row = UpdController.DSEdit.Tables["REVIZDOC"].Rows.Find(int.Parse(DocLink));
             }
             else if (!string.IsNullOrEmpty(Same) && int.Parse(Same) != 0)
             {
                 Page.Title += "- добавление";
                 // A non-zero Samelink copies the selected document into a new row through
                 // AddSameRow.
-                DataRow selRow = UpdController.Data.DataSet.Tables["REVIZDOC"].Rows.Find(int.Parse(Same));
-                Row = DataUtils.AddSameRow(UpdController.Data.DataSet.Tables["REVIZDOC"], selRow);
+                DataRow selRow = UpdController.DSEdit.Tables["REVIZDOC"].Rows.Find(int.Parse(Same));
+                Row = DataUtils.AddSameRow(UpdController.DSEdit.Tables["REVIZDOC"], selRow);
             }
                 //новая запись
             else
@@ -143,7 +143,7 @@ public partial class FormUpdTestedDocuments : IBasePageRevizEdit
                 Page.Title += "- добавление";
                 // A new row is created but not yet added to the table; it is added only when saved
                 // or applied with DocLink 0.
-                Row = UpdController.Data.DataSet.Tables["REVIZDOC"].NewRow();
+                Row = UpdController.DSEdit.Tables["REVIZDOC"].NewRow();
                 // The new document is tied to the current revision through its LINK.
                 Row["REVIZ"] = UpdController.Row["LINK"];
             }
@@ -212,11 +212,11 @@ public partial class FormUpdTestedDocuments : IBasePageRevizEdit
                 // Only new rows, DocLink 0, are added; edited rows are already in the table.
                 if (int.Parse(DocLink) == 0)
                 {
-                   UpdController.Data.DataSet.Tables["REVIZDOC"].Rows.Add(Row);
+                   UpdController.DSEdit.Tables["REVIZDOC"].Rows.Add(Row);
                 }
 
                 //применяем изменения
-                UpdController.Data.DataSet.Tables["REVIZDOC"].AcceptChanges();
+                UpdController.DSEdit.Tables["REVIZDOC"].AcceptChanges();
             }
             else
             {
@@ -260,7 +260,7 @@ public partial class FormUpdTestedDocuments : IBasePageRevizEdit
                 // pending.
                 if (int.Parse(DocLink) == 0)
                 {
-                    UpdController.Data.DataSet.Tables["REVIZDOC"].Rows.Add(Row);
+                    UpdController.DSEdit.Tables["REVIZDOC"].Rows.Add(Row);
                 }
 
             SafeCache<RevizListController>.SaveObject(PageId, RLC);

@@ -93,7 +93,7 @@ public partial class Plugins_Revisions_Damages_TestedDocuments : IBasePageRevizE
             uwgDamagesRevizDoc, uwgDamagesRevizDoc.DisplayLayout.Bands[0].Columns.FromKey("S_RDOC"), null, true);
 
         GridUtilits.SetColumnProperties(
-            UpdController.Data.DataSet.Tables["REVIZDOC"],
+            UpdController.DSEdit.Tables["REVIZDOC"],
             uwgDamagesRevizDoc);
     }
 
@@ -104,7 +104,7 @@ public partial class Plugins_Revisions_Damages_TestedDocuments : IBasePageRevizE
     private void uwgDamagesRevizDoc_InitializeDataSource(object sender, UltraGridEventArgs e)
     {
         GetData();
-        uwgDamagesRevizDoc.DataSource = UpdController.Data.DataSet.Tables["REVIZDOC"];
+        uwgDamagesRevizDoc.DataSource = UpdController.DSEdit.Tables["REVIZDOC"];
     }
 
     /// <summary>
