@@ -1139,4 +1139,11 @@ CREATE TABLE t_sdocvid_tab (
     s_docvid integer NOT NULL REFERENCES s_docvid(link) ON DELETE CASCADE,
     tab text NOT NULL
 );
+-- DICTIONARY_SDELO: the case (file) a document is kept in (FormUpdDocuments' dictSDELO).
+CREATE TABLE s_delo (
+    link serial PRIMARY KEY,
+    code text,
+    name text
+);
+INSERT INTO s_delo (code, name) VALUES ('01-05', 'Акты ревизий');
 -- ===== end of s2-docs =====

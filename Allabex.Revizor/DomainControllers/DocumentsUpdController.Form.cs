@@ -174,10 +174,19 @@ namespace Allabex.Revizor.DomainControllers
         /// </summary>
         public DataTable GetDocPropTable(int docvid)
         {
-            var table = RevizorStore.Query("DOCPROPTYPE",
-                "SELECT p.link AS s_prop, p.code, p.name, p.type, p.dict_code, t.val AS def_val, NULL::text AS val " +
+            // The property editor of the grid (GridUtilits.SetDocPropEditor) reads LINK, ORD, TYPE
+            // (a byte), READONLY and FORMULA besides the property's name and value.
+            var query = RevizorStore.Query("DOCPROPTYPE",
+                "SELECT t.link, t.ord, p.link AS s_prop, p.code, p.name, p.name AS s_prop_name, p.type, p.dict_code, " +
+                "NULL::boolean AS readonly, NULL::text AS formula, t.val AS def_val, NULL::text AS val " +
                 "FROM t_sdocvid_sprop t JOIN s_prop p ON p.link = t.s_prop WHERE t.s_docvid = @docvid ORDER BY t.ord, t.link",
                 DataAccess.Param("docvid", docvid));
+            var table = query.Clone();
+            table.Columns["TYPE"].DataType = typeof(byte);
+            foreach (DataRow row in query.Rows)
+            {
+                table.ImportRow(row);
+            }
             foreach (DataRow row in table.Rows)
             {
                 var value = DSEdit == null ? null : DSEdit.Tables["DOCPROP"].Select().FirstOrDefault(r =>
