@@ -220,6 +220,8 @@ namespace Allabex.Revizor.DomainControllers
             FLC = new FinancListController();
             ILC = new InfoListController();
             DLC = new DocumentsListController();
+            // The audit's documents are edited within the audit: their persons and organisations are the audit's rows.
+            DLC.UpdController.RUC = this;
             RefreshFinancListController();
             RefreshInfoListController();
             DLC.Reviz = link != 0 ? link : -1;
