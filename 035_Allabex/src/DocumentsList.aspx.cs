@@ -311,8 +311,6 @@ public partial class DocumentsList : System.Web.UI.Page, System.Web.SessionState
         periodDTOut.Value = Allabex.Revizor.Web.UI.Utils.Convert.ConvertStringToDate(Dtm2).ToShortDateString();
         if (RevizUpdController.HideMoneyPeriod)
             MoneyPeriod.Visible = false;
-        if (Page.IsPostBack)
-            Overdue = chkOverdue.Checked;
         chkOverdue.Checked = Overdue;
         if (!Page.IsPostBack)
         {
@@ -449,6 +447,8 @@ public partial class DocumentsList : System.Web.UI.Page, System.Web.SessionState
                 throw new ArgumentException("Не присвоен идентификатор страницы");
             }
             m_controller = SafeCache<DocumentsListController>.GetObject(PageId);
+            if (Page.IsPostBack)
+                Overdue = Request.Form[chkOverdue.UniqueID] != null;   // the check box as posted (the grid asks for its data before the box reads its value)
 
             m_controller.PrepareArgs(Allabex.Revizor.Web.UI.Utils.Convert.ConvertStringToDate(Dt1), Allabex.Revizor.Web.UI.Utils.Convert.ConvertStringToDate(Dt2), Allabex.Revizor.Web.UI.Utils.Convert.ConvertStringToDate(Dtm1), Allabex.Revizor.Web.UI.Utils.Convert.ConvertStringToDate(Dtm2), DocVid, sTask, Overdue);
             m_controller.SaveProfile(UserName);

@@ -591,14 +591,14 @@ public partial class FormRowCertif : IBasePageRevizEdit
 
             // Finds the property value row by document and property link, creating it when absent
             // so the first edit of a property inserts a row.
-            DataRow[] rs = DUC.DSEdit.Tables["DOCPROP"].Select(String.Format("DOCUMENTS = {0} and S_DOCPROP = {1}", document, docprop));
+            DataRow[] rs = DUC.DSEdit.Tables["DOCPROP"].Select(String.Format("DOCUMENTS = {0} and S_PROP = {1}", document, docprop));
             DataRow r = (rs.Length == 0) ? null : rs[0];
 
             if (r == null)
             {
                 r = DUC.DSEdit.Tables["DOCPROP"].NewRow();
                 r["DOCUMENTS"] = document;
-                r["S_DOCPROP"] = docprop;
+                r["S_PROP"] = docprop;
 
                 DUC.DSEdit.Tables["DOCPROP"].Rows.Add(r);
             }

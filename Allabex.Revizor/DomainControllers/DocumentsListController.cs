@@ -108,6 +108,13 @@ namespace Allabex.Revizor.DomainControllers
                 DataAccess.Param("dm1", DBeginMoney), DataAccess.Param("dm2", DEndMoney),
                 DataAccess.Param("reviz", Reviz), DataAccess.Param("docvid", RevizorStore.LinksArg(DocVid)),
                 DataAccess.Param("stask", RevizorStore.LinksArg(STask)), DataAccess.Param("overdue", Overdue));
+            // Columns without a caption are hidden by the list page.
+            table.Columns["NUMBER"].Caption = "Номер";
+            table.Columns["DT"].Caption = "Дата";
+            table.Columns["DT_TERM"].Caption = "Срок исполнения";
+            table.Columns["DT_EXEC"].Caption = "Дата исполнения";
+            table.Columns["CONTENT"].Caption = "Содержание";
+            table.Columns["REVIZ_NUMBER"].Caption = "Ревизия";
             table.Columns["REVIZRUC"].ExtendedProperties["Dictionary"] = "DICTIONARY_SPERSON";
             table.Columns["S_ORGCORR"].ExtendedProperties["Dictionary"] = "DICTIONARY_SORG";
             table.Columns["S_PERSONCORR"].ExtendedProperties["Dictionary"] = "DICTIONARY_SPERSON";
@@ -198,6 +205,8 @@ namespace Allabex.Revizor.DomainControllers
                 Row["REVIZ"] = linkSelf;
             }
             Row["TYPE"] = (int)DocType.Internal;
+            // As the table's default: the row is written again as it is after its insert (a file cleared).
+            Row["TESTED"] = false;
             Row["DT"] = DateTime.Today;
             return true;
         }
@@ -220,6 +229,7 @@ namespace Allabex.Revizor.DomainControllers
             RevizorStore.SaveAll(DSEdit);
             SavedLink = Convert.ToInt32(Row["LINK"]);
             SavedRow = Row;
+            RefreshAuditCopy();
             return true;
         }
 

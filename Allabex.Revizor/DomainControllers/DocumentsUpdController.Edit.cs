@@ -93,6 +93,29 @@ namespace Allabex.Revizor.DomainControllers
             FillMinMax(row);
         }
 
+        /// <summary>
+        /// The audit's copy of the saved document (its row of REVIZDOC in RUC) takes the saved values,
+        /// except those the audit itself changed, so that saving the audit does not write back the
+        /// values it read before.
+        /// </summary>
+        private void RefreshAuditCopy()
+        {
+            var copy = m_ruc == null || m_ruc.Row == null ? null : m_ruc.GetRevizDocRow(SavedLink);
+            if (copy == null)
+            {
+                return;
+            }
+            foreach (DataColumn column in Row.Table.Columns)
+            {
+                var name = column.ColumnName;
+                if (name != "LINK" && copy.Table.Columns.Contains(name) &&
+                    (copy.RowState != DataRowState.Modified || Equals(copy[name, DataRowVersion.Original], copy[name])))
+                {
+                    copy[name] = Row[column];
+                }
+            }
+        }
+
         private void SetLink(string column, int value)
         {
             Row[column] = value != 0 ? (object)value : DBNull.Value;

@@ -24,7 +24,7 @@ namespace Allabex.Web.Tests
             return browser;
         }
 
-        static string Upload(Browser browser, string name, byte[] body)
+        internal static string Upload(Browser browser, string name, byte[] body)
         {
             var xml = string.Format("<UploadData xmlns=\"http://tempuri.org/\"><sid>DocumentControl1</sid><Guid>{0}</Guid><file>{1}</file>" +
                                     "<fileSize>{2}</fileSize><offset>0</offset><fileName>{3}</fileName></UploadData>",
@@ -35,7 +35,7 @@ namespace Allabex.Web.Tests
             return Uri.UnescapeDataString(answer.Substring(start, answer.IndexOf('"', start) - start));
         }
 
-        static string Call(Browser browser, string page, string control, string method, string argument)
+        internal static string Call(Browser browser, string page, string control, string method, string argument)
         {
             return browser.Post(page, new string[0], "__CONTROLCALLBACK=" + control + "&__CONTROLMETHOD=" + method +
                                 "&__CONTROLARGS=" + Uri.EscapeDataString("[\"" + argument.Replace("\\", "\\\\") + "\"]")).Body;

@@ -1,0 +1,183 @@
+using System;
+using System.Text;
+using Xunit;
+
+namespace Allabex.Web.Tests
+{
+    /// <summary>
+    /// Issue 14 part B, jobs 3 and 4: documents examined by an audit; a document of an audit with its
+    /// number, persons, removed violations, properties and file; the documents list; the footer bar's
+    /// script; the report's parameter form; the document control's clear.
+    /// </summary>
+    public class DocumentPages2Tests : IClassFixture<AuditSite>
+    {
+        readonly Site m_site;
+
+        public DocumentPages2Tests(AuditSite site)
+        {
+            m_site = site;
+        }
+
+        Browser LoggedIn()
+        {
+            var browser = new Browser(m_site);
+            Assert.Equal("{\"value\":\"\"}", LoginTests.Connect(browser, "admin", "admin").Body);
+            browser.Get("/app/Navigator.aspx");
+            return browser;
+        }
+
+        object NewAudit(string number)
+        {
+            var reviz = m_site.Scalar(string.Format("INSERT INTO reviz (number, dt, dt1, dt2) VALUES ('{0}', date '2026-03-02', date '2026-02-01', date '2026-02-20') RETURNING link", number));
+            m_site.Scalar(string.Format("INSERT INTO t_reviz_sperson (reviz, s_person) VALUES ({0}, 1)", reviz));
+            m_site.Scalar(string.Format("INSERT INTO t_reviz_sorg (reviz, s_orgp, s_orgc) VALUES ({0}, 1, 2)", reviz));
+            return reviz;
+        }
+
+        static string Ajax(Browser browser, string method, string json)
+        {
+            var answer = browser.Ajax("FormUpdDocuments", method, json).Body;
+            Assert.DoesNotContain("\"error\"", answer);
+            return answer;
+        }
+
+        /// <summary>
+        /// Job 3: a document examined is entered in its form within the audit and listed on the tab.
+        /// </summary>
+        [Fact]
+        public void DocumentExaminedEnteredAndListed()
+        {
+            var reviz = NewAudit("ПД-1");
+            var browser = LoggedIn();
+            Assert.Equal(200, browser.Get("/app/Edit.aspx?Link=" + reviz + "&PageID=td1").Status);
+            Assert.Equal(200, browser.Get("/app/FormUpdTestedDocuments.aspx?PageID=td1&doclink=0").Status);
+            browser.Post("/app/FormUpdTestedDocuments.aspx?PageID=td1&doclink=0", new string[0],
+                "__CONTROLCALLBACK=dictRDoc&__CONTROLMETHOD=SetValue&__CONTROLARGS=" + Uri.EscapeDataString("[\"l:1\"]"));
+            Assert.Equal("{\"value\":null}", browser.Ajax("FormUpdTestedDocuments", "OnUnload", "{\"oEvent\":true}").Body);
+
+            var list = browser.Get("/app/TestedDocuments.aspx?PageID=td1&Link=" + reviz).Body;
+            Assert.Contains("Виды 1", list);
+        }
+
+        /// <summary>
+        /// Job 4: a document of an audit gets its number, a removed violation, a property, a file and
+        /// its persons in the document form; saved with the audit.
+        /// </summary>
+        [Fact]
+        public void DocumentWithNumberPersonsRemovedViolationsPropertiesAndFile()
+        {
+            var reviz = NewAudit("ПД-2");
+            var factnar = m_site.Scalar(string.Format("INSERT INTO factnar (reviz, s_nar, summa) VALUES ({0}, 1, 4200) RETURNING link", reviz));
+            var doc = m_site.Scalar(string.Format("INSERT INTO revizdoc (reviz, s_docvid, type, dt, s_task) VALUES ({0}, 1, 4, date '2026-02-10', 1) RETURNING link", reviz));
+            var browser = LoggedIn();
+            browser.Get("/app/Edit.aspx?Link=" + reviz + "&PageID=doc1");
+            var form = browser.Get("/app/FormUpdDocuments.aspx?DocumentLink=" + doc + "&PageID=doc1").Body;
+            Assert.Contains("Акт ревизии", form);          // the document's kind
+            Assert.Contains("Иванов Иван Иванович", form); // the auditor, for the document's persons
+
+            Ajax(browser, "ColumnValueChanged", "{\"column\":\"NUMBER\",\"value\":\"17-исх\"}");
+            var removal = Ajax(browser, "AddNarRemove", "{}");
+            var link = removal.Substring(9, removal.Length - 10);
+            Ajax(browser, "UpdateNarRemove", "{\"link\":" + link + ",\"column\":\"FACTNAR\",\"val\":" + factnar + "}");
+            Ajax(browser, "UpdateNarRemove", "{\"link\":" + link + ",\"column\":\"SUMMA\",\"val\":1500.5}");
+            Ajax(browser, "UpdateDocPropValue", "{\"document\":" + doc + ",\"docprop\":2,\"type\":5,\"value\":\"15.02.2026\"}");
+            var path = DocumentPagesTests.Upload(browser, "akt17.txt", Encoding.UTF8.GetBytes("Акт 17"));
+            Assert.Contains("akt17.txt", DocumentPagesTests.Call(browser, "/app/FormUpdDocuments.aspx?DocumentLink=" + doc + "&PageID=doc1", "btnFiles", "ItemClicked", "select:" + path));
+            Ajax(browser, "CheckSave", "{\"sOrgLinks\":\"\",\"sOrgPersonLinks\":\"\",\"persons\":\"Иванов Иван Иванович:true;\"}");
+            Assert.Equal("{\"value\":\"" + doc + "\"}", Ajax(browser, "OnUnload", "{\"oEvent\":true}"));
+            browser.Ajax("Module_Reviz_Edit", "OnUnload", "{\"oEvent\":true}");
+
+            Assert.Equal("17-исх", m_site.Scalar("SELECT number FROM revizdoc WHERE link = " + doc));
+            Assert.Equal(1500.5m, m_site.Scalar("SELECT summa FROM narremove WHERE documents = " + doc + " AND factnar = " + factnar));
+            Assert.Equal("2026-02-15", m_site.Scalar("SELECT val FROM docprop WHERE documents = " + doc + " AND s_prop = 2"));
+            Assert.Equal("akt17.txt", m_site.Scalar("SELECT f.name FROM revizdoc d JOIN files f ON f.link = d.files WHERE d.link = " + doc));
+            Assert.Equal(1, m_site.Scalar("SELECT s_person FROM revizdocperson WHERE documents = " + doc));
+        }
+
+        /// <summary>
+        /// Job 4: the documents list, and with its overdue check box only the documents whose term has
+        /// passed unexecuted.
+        /// </summary>
+        [Fact]
+        public void DocumentsListWithItsOverdueFilter()
+        {
+            m_site.Scalar("INSERT INTO revizdoc (number, dt, dt_term) VALUES ('ПР-просрочен', current_date, current_date - 3), ('ПР-в-срок', current_date, current_date + 30)");
+            var browser = LoggedIn();
+            browser.Get("/app/DocumentsList.aspx?PageID=dl1");
+            var year = DateTime.Today.Year;
+            browser.Ajax("DocumentsList", "SetFilter", "{\"dt1\":\"01.01." + year + "\",\"dt2\":\"31.12." + year + "\",\"dtm1\":null,\"dtm2\":null,\"docvid\":\"\"}");
+            var list = browser.Get("/app/DocumentsList.aspx?PageID=dl1").Body;
+            Assert.Contains("ПР-просрочен", list);
+            Assert.Contains("ПР-в-срок", list);
+
+            list = browser.Post("/app/DocumentsList.aspx?PageID=dl1", new string[0], "__EVENTTARGET=&__EVENTARGUMENT=&__VIEWSTATE=&chkOverdue=on").Body;
+            Assert.Contains("ПР-просрочен", list);
+            Assert.DoesNotContain("ПР-в-срок", list);
+            browser.Post("/app/DocumentsList.aspx?PageID=dl1", new string[0], "__EVENTTARGET=&__EVENTARGUMENT=&__VIEWSTATE=");   // the box cleared again (the user's filter is kept)
+        }
+
+        /// <summary>
+        /// The list filtered by a kind of document keeps a document of that kind that no task names
+        /// (the task filter was read from the kinds).
+        /// </summary>
+        [Fact]
+        public void DocumentsListByKindKeepsDocumentsOfNoTask()
+        {
+            m_site.Scalar("INSERT INTO revizdoc (number, dt, s_docvid) VALUES ('ВД-справка', current_date, 2)");
+            var browser = LoggedIn();
+            browser.Get("/app/DocumentsList.aspx?PageID=dl2");
+            var year = DateTime.Today.Year;
+            browser.Ajax("DocumentsList", "SetFilter", "{\"dt1\":\"01.01." + year + "\",\"dt2\":\"31.12." + year + "\",\"dtm1\":null,\"dtm2\":null,\"docvid\":\"L2\"}");
+
+            Assert.Contains("ВД-справка", browser.Get("/app/DocumentsList.aspx?PageID=dl2").Body);
+        }
+
+        /// <summary>
+        /// The footer bar of a list gets its client script (NavigatorFooterToolBar was not defined).
+        /// </summary>
+        [Fact]
+        public void FooterBarScriptIsServed()
+        {
+            var browser = LoggedIn();
+            var page = browser.Get("/app/DocumentsList.aspx?PageID=dl3").Body;
+            Assert.Contains("new NavigatorFooterToolBar(", page);
+            var include = System.Text.RegularExpressions.Regex.Match(page, "<script src=\"(/app/WebResource\\.axd\\?[^\"]+)\"").Groups[1].Value;
+            var script = browser.Get(System.Net.WebUtility.HtmlDecode(include));
+            Assert.Equal(200, script.Status);
+            Assert.Contains("function NavigatorFooterToolBar(", script.Body);
+        }
+
+        /// <summary>
+        /// The report form hands over to a parameter form that exists.
+        /// </summary>
+        [Fact]
+        public void ReportFormRedirectsToAParameterFormThatOpens()
+        {
+            var browser = LoggedIn();
+            var form = browser.Get("/app/Plugins/Reports/FormReport.aspx?LINK=" + m_site.Scalar("SELECT link FROM report WHERE var_code = '422A_9761_32C5EA3B6454'") + "&PageID=rep2");
+            Assert.Equal(302, form.Status);
+
+            var parameters = browser.Get(form.Location.Substring(form.Location.IndexOf("/app/", StringComparison.Ordinal)));
+            Assert.Equal(200, parameters.Status);
+            Assert.Contains("function CreateReport()", parameters.Body);
+        }
+
+        /// <summary>
+        /// "Очистить" in the document control deletes its document and leaves the control with none.
+        /// </summary>
+        [Fact]
+        public void DocumentControlClearLeavesNoDocument()
+        {
+            var browser = LoggedIn();
+            browser.Get("/app/test.aspx");
+            var path = DocumentPagesTests.Upload(browser, "clear.txt", Encoding.UTF8.GetBytes("x"));
+            DocumentPagesTests.Call(browser, "/app/test.aspx", "DocumentControl1", "ItemClicked", "select:" + path);
+            var document = m_site.Scalar("SELECT d.link FROM revizdoc d JOIN files f ON f.link = d.files WHERE f.name = 'clear.txt'");
+
+            var answer = DocumentPagesTests.Call(browser, "/app/test.aspx", "DocumentControl1", "ItemClicked", "clear");
+
+            Assert.Contains("DocumentSavedLink=0", answer);
+            Assert.Equal(0L, m_site.Scalar("SELECT count(*) FROM revizdoc WHERE link = " + document));
+        }
+    }
+}
