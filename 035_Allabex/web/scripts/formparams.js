@@ -25,6 +25,9 @@ function ParamsUpdate() {
                 text = input.tagName == 'SELECT' && input.selectedIndex >= 0 ? input.options[input.selectedIndex].text : (value == null ? '' : String(value));
             }
         }
+        // A number field gives a number, as the vendor's numeric editor does (the parameter is compared as one).
+        if (types[i] == 'NumericBox' && value !== null && !isNaN(parseFloat(String(value).replace(/\s/g, '').replace(',', '.'))))
+            value = parseFloat(String(value).replace(/\s/g, '').replace(',', '.'));
         var condition = document.getElementById(ids[i] + '_condition') || document.querySelector('select[id$="' + names[i] + '_condition"]');
         keys.push(names[i]); values.push(value); ptypes.push(types[i] || ''); texts.push(text);
         conditions.push(condition ? condition.value : '');
