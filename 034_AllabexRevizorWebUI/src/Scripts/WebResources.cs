@@ -1,4 +1,6 @@
 using System.Web.UI;
 
-// The footer bar's client script, served through WebResource.axd (NavigatorFooterToolBar.GetJavaScript).
+// The client scripts of the footer bar (NavigatorFooterToolBar.GetJavaScript) and of the grid cell's
+// drop-down editor (DropDownEditor.GetJavaScript), served through WebResource.axd.
 [assembly: WebResource("Allabex.Revizor.Web.UI.Scripts.footerbar.js", "text/javascript")]
+[assembly: WebResource("Allabex.Revizor.Web.UI.Scripts.dropDownEditor.js", "text/javascript")]
