@@ -216,7 +216,7 @@ public partial class FormUpdTestedDocuments : IBasePageRevizEdit
                 }
 
                 //применяем изменения
-                UpdController.DSEdit.Tables["REVIZDOC"].AcceptChanges();
+                Row.EndEdit();   // kept for the audit's save (AcceptChanges dropped the audit's pending documents)
             }
             else
             {

@@ -42,7 +42,8 @@ namespace Allabex.Web.Tests
         }
 
         /// <summary>
-        /// Job 3: a document examined is entered in its form within the audit and listed on the tab.
+        /// Job 3: a document examined is entered in its form within the audit, listed on the tab and
+        /// saved with the audit.
         /// </summary>
         [Fact]
         public void DocumentExaminedEnteredAndListed()
@@ -57,6 +58,8 @@ namespace Allabex.Web.Tests
 
             var list = browser.Get("/app/TestedDocuments.aspx?PageID=td1&Link=" + reviz).Body;
             Assert.Contains("Виды 1", list);
+            browser.Ajax("Module_Reviz_Edit", "OnUnload", "{\"oEvent\":true}");
+            Assert.Equal(1, m_site.Scalar("SELECT s_rdoc FROM revizdoc WHERE reviz = " + reviz));
         }
 
         /// <summary>
