@@ -91,8 +91,12 @@ namespace Allabex.Revizor.DomainControllers
 
         public override void GetData()
         {
-            var table = RevizorStore.Query("REVIZDOC",
+            // Band DOCUMENTS of the list page: the document's person, the audit's first auditor
+            // (REVIZRUC) and the correspondent are dictionary columns.
+            var table = RevizorStore.Query("DOCUMENTS",
                 "SELECT d.link, d.reviz, d.s_docvid, d.type, d.number, d.dt, d.dt_term, d.dt_exec, d.tested, d.content, d.files, " +
+                "d.s_person, (SELECT p.s_person FROM t_reviz_sperson p WHERE p.reviz = d.reviz ORDER BY p.link LIMIT 1) AS revizruc, " +
+                "d.s_orgcorr, d.s_personcorr, " +
                 "r.number AS reviz_number, (d.dt_term < current_date AND d.dt_exec IS NULL) AS overdue " +
                 "FROM revizdoc d LEFT JOIN reviz r ON r.link = d.reviz " +
                 "WHERE (d.dt IS NULL OR d.dt BETWEEN @dr1 AND @dr2) " +
@@ -104,6 +108,16 @@ namespace Allabex.Revizor.DomainControllers
                 DataAccess.Param("dm1", DBeginMoney), DataAccess.Param("dm2", DEndMoney),
                 DataAccess.Param("reviz", Reviz), DataAccess.Param("docvid", RevizorStore.LinksArg(DocVid)),
                 DataAccess.Param("stask", RevizorStore.LinksArg(STask)), DataAccess.Param("overdue", Overdue));
+            // Columns without a caption are hidden by the list page.
+            table.Columns["NUMBER"].Caption = "Номер";
+            table.Columns["DT"].Caption = "Дата";
+            table.Columns["DT_TERM"].Caption = "Срок исполнения";
+            table.Columns["DT_EXEC"].Caption = "Дата исполнения";
+            table.Columns["CONTENT"].Caption = "Содержание";
+            table.Columns["REVIZ_NUMBER"].Caption = "Ревизия";
+            table.Columns["REVIZRUC"].ExtendedProperties["Dictionary"] = "DICTIONARY_SPERSON";
+            table.Columns["S_ORGCORR"].ExtendedProperties["Dictionary"] = "DICTIONARY_SORG";
+            table.Columns["S_PERSONCORR"].ExtendedProperties["Dictionary"] = "DICTIONARY_SPERSON";
             Data = RevizorStore.ToListData(table);
         }
     }
@@ -191,6 +205,8 @@ namespace Allabex.Revizor.DomainControllers
                 Row["REVIZ"] = linkSelf;
             }
             Row["TYPE"] = (int)DocType.Internal;
+            // As the table's default: the row is written again as it is after its insert (a file cleared).
+            Row["TESTED"] = false;
             Row["DT"] = DateTime.Today;
             return true;
         }
@@ -213,6 +229,7 @@ namespace Allabex.Revizor.DomainControllers
             RevizorStore.SaveAll(DSEdit);
             SavedLink = Convert.ToInt32(Row["LINK"]);
             SavedRow = Row;
+            RefreshAuditCopy();
             return true;
         }
 
@@ -223,6 +240,14 @@ namespace Allabex.Revizor.DomainControllers
         {
             ErrorMessage = null;
             RevizorStore.Delete("REVIZDOC", link);
+            if (link == SavedLink)
+            {
+                // The deleted document is no longer edited (a Save after Delete keeps nothing).
+                DSEdit = null;
+                Row = null;
+                SavedLink = 0;
+                SavedRow = null;
+            }
             return true;
         }
     }

@@ -175,6 +175,11 @@ namespace Allabex.Revizor.DomainControllers
                         }
                     }
                 }
+                if (LinkPlanReviz != 0)
+                {
+                    row["S_PLAN"] = LinkPlanReviz;
+                    LinkPlanReviz = 0;
+                }
                 copy.Tables["REVIZ"].Rows.Add(row);
                 if (same != 0 && main.Rows.Count > 0)
                 {
@@ -215,6 +220,8 @@ namespace Allabex.Revizor.DomainControllers
             FLC = new FinancListController();
             ILC = new InfoListController();
             DLC = new DocumentsListController();
+            // The audit's documents are edited within the audit: their persons and organisations are the audit's rows.
+            DLC.UpdController.RUC = this;
             RefreshFinancListController();
             RefreshInfoListController();
             DLC.Reviz = link != 0 ? link : -1;
