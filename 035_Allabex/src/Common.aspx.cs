@@ -9,7 +9,6 @@ using Allabex.Revizor.Misc;
 using Allabex.Revizor.DomainControllers;
 using Allabex.Revizor.Web.UI.Utils;
 using Allabex.Revizor.Web.UI.Utils.WebDictionaryManager;
-using Allabex.Revizor.DomainObjects;
 using Allabex.Revizor.Web.UI.Scipts;
 using Allabex.Revizor.Web.UI.Controls;
 using Allabex.Core.Logging;
@@ -22,6 +21,8 @@ public partial class Module_Reviz_Common : IBasePageRevizEdit
     #region Const
     private const string NameTableOfUwgRevizor = "T_REVIZ_SPERSON";
     private const string NameTableOfUwgZatr = "REVIZCOST";
+    private RevizUpdController Controller { get { return (RevizUpdController)UpdController; } }
+    private DataSet ds { get { return m_dataSet; } }
     #endregion
 
     #region Override methods
@@ -94,8 +95,8 @@ public partial class Module_Reviz_Common : IBasePageRevizEdit
     protected void uwgZatr_InitializeLayout(object sender, LayoutEventArgs e)
     {
         uwgZatr.DisplayLayout.AllowUpdateDefault = AllowUpdate.Yes;
-        // The S_RNORM column gets an empty where-argument string, so no filter is applied to it.
-        WebDictionaryManager.SetDictionaryColumn(uwgZatr, "S_RNORM", "", true);
+        // The S_RNORM column gets no where-arguments, so no filter is applied to it.
+        WebDictionaryManager.SetDictionaryColumn(uwgZatr, "S_RNORM", null, true);
         GridUtilits.SetColumnProperties(((RevizorDataController)Controller).DSEdit.Tables[NameTableOfUwgZatr], uwgZatr);
     }
 
@@ -248,7 +249,7 @@ public partial class Module_Reviz_Common : IBasePageRevizEdit
         docOsnov.OnLoadDocument += new DocumentBeforeLoad(docOsnov_OnLoadDocument);
     }
 
-    void docOsnov_OnLoadDocument(object sender, DocumentEventArgs args)
+    void docOsnov_OnLoadDocument(object sender, FilesEventArgs args)
     {
     }
 

@@ -1114,3 +1114,40 @@ CREATE TABLE files (
     body bytea NOT NULL
 );
 -- ===== end of files =====
+-- ===== audit window and common tab (s2-audit: Edit.aspx, Common.aspx, RevizCommon.aspx; RevizUpdController.Edit.cs) =====
+-- The participation periods of an auditor belong to his row of the audit's auditors.
+ALTER TABLE person_part ADD COLUMN IF NOT EXISTS t_reviz_sperson integer REFERENCES t_reviz_sperson(link) ON DELETE CASCADE;
+-- The audit's basis: further text and the basis document (a document of the audit).
+ALTER TABLE reviz ADD COLUMN IF NOT EXISTS extosnov text;
+ALTER TABLE reviz ADD COLUMN IF NOT EXISTS docosnov integer;
+-- The period in which a programme question of an audit is checked (within the audit's dates).
+ALTER TABLE t_reviz_srprog ADD COLUMN IF NOT EXISTS dt1 date;
+ALTER TABLE t_reviz_srprog ADD COLUMN IF NOT EXISTS dt2 date;
+-- The theme whose programme an audit question belongs to (SetAutoProg fills the programme of a theme).
+ALTER TABLE s_rprog ADD COLUMN IF NOT EXISTS s_rtema integer REFERENCES s_rtema(link) ON DELETE SET NULL;
+-- Properties every record of a dictionary gets by default, and their values for the audited
+-- organisations and the persons of an audit.
+CREATE TABLE sprop_default (
+    link serial PRIMARY KEY,
+    dict_code text NOT NULL,
+    s_prop integer NOT NULL REFERENCES s_prop(link) ON DELETE CASCADE
+);
+CREATE TABLE t_reviz_orgprop (
+    link serial PRIMARY KEY,
+    reviz integer NOT NULL REFERENCES reviz(link) ON DELETE CASCADE,
+    s_org integer,
+    s_prop integer,
+    val text
+);
+CREATE TABLE t_reviz_personprop (
+    link serial PRIMARY KEY,
+    reviz integer NOT NULL REFERENCES reviz(link) ON DELETE CASCADE,
+    s_person integer,
+    s_prop integer,
+    val text
+);
+-- The kind of work a new audit gets (the DEFAULT property of the kinds-of-work dictionary).
+INSERT INTO obj_properties (obj_code, code, category, name, data_type, ext_value, default_value, ord) VALUES
+    ('DICTIONARY_SWORK', 'DEFAULT', 'Вид', 'Вид работ по умолчанию', 'INT', NULL, NULL, 1);
+UPDATE s_rprog SET s_rtema = (SELECT min(link) FROM s_rtema);
+-- ===== end of audit window and common tab =====

@@ -62,7 +62,7 @@ namespace Allabex.Revizor.DomainControllers
     /// <summary>
     /// Запись свойства документа: список значений свойства типа "Список" (поле LIST, значения через ";")
     /// </summary>
-    public class SPROPUpdController : DictionaryUpdController
+    public partial class SPROPUpdController : DictionaryUpdController
     {
         public SPROPUpdController()
             : base("DICTIONARY_SPROP")

@@ -9,7 +9,7 @@ namespace Allabex.Revizor.DomainControllers
     /// <summary>
     /// Запись справочника: иерархия (LINK_SELF), связанные списки (подчиненные таблицы T_*), порядок записей
     /// </summary>
-    public class DictionaryUpdController : UpdController
+    public partial class DictionaryUpdController : UpdController
     {
         public DictionaryUpdController(string code)
             : base(code)

@@ -200,8 +200,10 @@ namespace Allabex.Revizor.DomainControllers
             var row = table.NewRow();
             row["REVIZ"] = Row["LINK"];
             row["S_PERSON"] = person;
+            row["T_REVIZ_SPERSON"] = revizorRow["LINK"];
             row["DT1"] = dt1;
             row["DT2"] = dt2;
+            FillPersonPartDays(row);
             table.Rows.Add(row);
             return Row.GetChildRows("PERSON_PART").Where(r => Convert.ToInt32(r["S_PERSON"]) == person).ToArray();
         }
@@ -289,8 +291,10 @@ namespace Allabex.Revizor.DomainControllers
                 var row = DSEdit.Tables["PERSON_PART"].NewRow();
                 row["REVIZ"] = Row["LINK"];
                 row["S_PERSON"] = person;
+                row["T_REVIZ_SPERSON"] = Row.GetChildRows("T_REVIZ_SPERSON").First(r => !r.IsNull("S_PERSON") && Convert.ToInt32(r["S_PERSON"]) == person)["LINK"];
                 row["DT1"] = DT1;
                 row["DT2"] = DT2;
+                FillPersonPartDays(row);
                 DSEdit.Tables["PERSON_PART"].Rows.Add(row);
             }
         }

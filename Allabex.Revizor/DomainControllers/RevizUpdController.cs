@@ -22,7 +22,7 @@ namespace Allabex.Revizor.DomainControllers
         private static readonly string[] s_children =
         {
             "T_REVIZ_SORG", "T_REVIZ_SPERSON", "PERSON_PART", "T_REVIZ_SRPROG", "PROGPERSON",
-            "REVIZCOST", "REVIZDOC", "FACTNAR", "CERTIF"
+            "REVIZCOST", "REVIZDOC", "FACTNAR", "CERTIF", "T_REVIZ_ORGPROP", "T_REVIZ_PERSONPROP"
         };
 
         private static readonly string[] s_certifChildren = { "T_CERTIF_SPERSON", "T_CERTIF_SORG" };
@@ -123,6 +123,15 @@ namespace Allabex.Revizor.DomainControllers
                 data.Tables.Add(child);
                 data.Relations.Add(name == "FACTNAR" ? "REVIZ_FACTNAR" : name, main.Columns["LINK"], child.Columns["REVIZ"]);
             }
+            // The participation periods of an auditor follow his row of T_REVIZ_SPERSON; TEMP_DAYS: their days.
+            data.Relations.Add("T_REVIZ_SPERSON_PERSON_PART", data.Tables["T_REVIZ_SPERSON"].Columns["LINK"],
+                               data.Tables["PERSON_PART"].Columns["T_REVIZ_SPERSON"]);
+            data.Tables["PERSON_PART"].Columns.Add("TEMP_DAYS", typeof(int));
+            foreach (DataRow part in data.Tables["PERSON_PART"].Rows)
+            {
+                FillPersonPartDays(part);
+            }
+            data.Tables["PERSON_PART"].AcceptChanges();
             // The auditors of a programme question follow its row (a new question gets its key on saving).
             data.Relations.Add("T_REVIZ_SRPROG_PROGPERSON", data.Tables["T_REVIZ_SRPROG"].Columns["LINK"],
                                data.Tables["PROGPERSON"].Columns["T_REVIZ_SRPROG"]);

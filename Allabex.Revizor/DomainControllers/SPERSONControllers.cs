@@ -97,7 +97,7 @@ namespace Allabex.Revizor.DomainControllers
     /// <summary>
     /// Запись сотрудника: история работы (PERSON_HIST), отсутствия (PERSON_OUT)
     /// </summary>
-    public class SPERSONUpdController : DictionaryUpdController
+    public partial class SPERSONUpdController : DictionaryUpdController
     {
         public SPERSONUpdController()
             : base("DICTIONARY_SPERSON")

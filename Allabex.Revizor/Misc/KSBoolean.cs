@@ -11,6 +11,7 @@ namespace Allabex.Revizor.Misc
         False = eNO,
         True = eYES,
         Off = eNO,
-        On = eYES
+        On = eYES,
+        KSTrue = eYES
     }
 }

@@ -10,7 +10,7 @@ namespace ASP {
     /// </summary>
     [System.ComponentModel.DesignerCategoryAttribute("")]
     [AjaxPro.AjaxNamespaceAttribute("RevizCommon")]
-    public partial class RevizCommon : Allabex.Revizor.Web.UI.Controls.IBasePageRevizEdit, System.Web.SessionState.IRequiresSessionState {
+    public partial class RevizCommon : IBasePageRevizEdit, System.Web.SessionState.IRequiresSessionState {
 
         private const string m_nameTableOfUwgRevizor = "T_REVIZ_SPERSON";
         private const string m_nameTableOfUwgZatr = "REVIZCOST";
@@ -52,6 +52,7 @@ namespace ASP {
         protected System.Web.UI.HtmlControls.HtmlGenericControl Zatraty;
         protected Allabex.Core.WebControls.KSWebDateChooser wdcUtil;
         protected System.Web.UI.HtmlControls.HtmlForm Common;
+        protected new Allabex.Revizor.DomainControllers.RevizUpdController UpdController { get { return (Allabex.Revizor.DomainControllers.RevizUpdController)base.UpdController; } }
         
         /// <summary>
         /// Page overrides.  Restores session data for RevizCommon page.
@@ -441,6 +442,10 @@ AjaxPro.Utility.RegisterTypeForAjax(typeof(ASP.RevizCommon));
             Name.Value = s;
         }
 
+        private void docOsnov_OnLoadDocument(object sender, Allabex.Revizor.Web.UI.Controls.FilesEventArgs args)
+        {
+        }
+
         private void ebExtOsnov_ValueChange(object sender, Infragistics.WebUI.WebDataInput.ValueChangeEventArgs e)
         {
             var cp1251 = System.Text.Encoding.GetEncoding(1251);
@@ -795,7 +800,7 @@ AjaxPro.Utility.RegisterTypeForAjax(typeof(ASP.RevizCommon));
             UpdController.RefreshPersonLinks();
             // A null result means no period could be created; the reply is a client script string
             // with the person's description and a message, not an error.
-            return rowsPart != null ? string.Empty : string.Format("alter('{0}')", sPersonDCar.GetMainRowInfo(sPersonDCar.Find(int.Parse(rRow["S_PERSON"].ToString()))) + " Невозможно создать новый период участия");
+            return rowsPart != null ? string.Empty : string.Format("alert('{0}')", sPersonDCar.GetMainRowInfo(sPersonDCar.Find(int.Parse(rRow["S_PERSON"].ToString()))) + " Невозможно создать новый период участия");
         }
 
         [AjaxPro.AjaxMethod(AjaxPro.HttpSessionStateRequirement.ReadWrite)]

@@ -75,6 +75,7 @@ namespace Infragistics.WebUI.WebCombo
 		public UltraGridRow SelectedRow
 		{
 			get { return SelectedIndex >= 0 && SelectedIndex < grid.Rows.Count ? grid.Rows[SelectedIndex] : null; }
+			set { SelectedIndex = value == null ? -1 : value.Index; }
 		}
 
 		public object DataValue
