@@ -296,7 +296,7 @@ public partial class Module_Reviz_Common : IBasePageRevizEdit
 
     void Name_ValueChange(object sender, Infragistics.WebUI.WebDataInput.ValueChangeEventArgs e)
     {
-        System.Text.Encoding srcEncoding = System.Text.Encoding.GetEncoding(1251); 
+        System.Text.Encoding srcEncoding = Request.ContentEncoding; 
         // The result is written to both the row and the text box, so the field shows exactly what
         // was stored.
         string val = System.Text.Encoding.UTF8.GetString(System.Text.Encoding.Convert(System.Text.Encoding.UTF8, srcEncoding, System.Text.Encoding.UTF8.GetBytes(e.Value.ToString())));

@@ -432,10 +432,10 @@ AjaxPro.Utility.RegisterTypeForAjax(typeof(ASP.RevizCommon));
         
         private void Name_ValueChange(object sender, Infragistics.WebUI.WebDataInput.ValueChangeEventArgs e)
         {
-            var cp1251 = System.Text.Encoding.GetEncoding(1251);
-            // Round-trips the text UTF-8 to code page 1251 and back: any character with no 1251
-            // equivalent is replaced by the encoder's fallback character before the value is
-            // stored, so the stored number holds only characters 1251 can represent.
+            var cp1251 = Request.ContentEncoding;
+            // Round-trips the text through the request's encoding (code page 1251 where the site
+            // reads requests in it): UTF-8 text read as 1251 is decoded back; with a UTF-8 request
+            // the text passes unchanged.
             var s = System.Text.Encoding.UTF8.GetString(System.Text.Encoding.Convert(System.Text.Encoding.UTF8, cp1251, System.Text.Encoding.UTF8.GetBytes(e.Value.ToString())));
 
             UpdController.Row["NUMBER"] = s;
@@ -448,9 +448,8 @@ AjaxPro.Utility.RegisterTypeForAjax(typeof(ASP.RevizCommon));
 
         private void ebExtOsnov_ValueChange(object sender, Infragistics.WebUI.WebDataInput.ValueChangeEventArgs e)
         {
-            var cp1251 = System.Text.Encoding.GetEncoding(1251);
-            // Same 1251 round-trip as for the number field: characters outside code page 1251 are
-            // replaced before the text reaches EXTOSNOV.
+            var cp1251 = Request.ContentEncoding;
+            // Same round-trip through the request's encoding as for the number field.
             var s = System.Text.Encoding.UTF8.GetString(System.Text.Encoding.Convert(System.Text.Encoding.UTF8, cp1251, System.Text.Encoding.UTF8.GetBytes(e.Value.ToString())));
             UpdController.Row["EXTOSNOV"] = s;
             ebExtOsnov.Value = s;

@@ -45,6 +45,7 @@ namespace Infragistics.WebUI.WebDataInput
 		private object value;
 		private bool changed;
 		private object oldValue;
+		private object postedValue;
 
 		public WebTextEdit() : base(HtmlTextWriterTag.Input)
 		{
@@ -200,6 +201,7 @@ namespace Infragistics.WebUI.WebDataInput
 				return false;
 			oldValue = value;
 			Value = parsed;
+			postedValue = value;
 			changed = true;
 			return true;
 		}
@@ -209,7 +211,8 @@ namespace Infragistics.WebUI.WebDataInput
 			if (!changed)
 				return;
 			changed = false;
-			OnValueChange(new ValueChangeEventArgs(value ?? DBNull.Value, oldValue ?? DBNull.Value));
+			// The event carries the posted value even where the page's Load has set Value since.
+			OnValueChange(new ValueChangeEventArgs(postedValue ?? DBNull.Value, oldValue ?? DBNull.Value));
 		}
 
 		protected virtual void OnValueChange(ValueChangeEventArgs e)
