@@ -1,0 +1,101 @@
+using System;
+using System.Text.RegularExpressions;
+using Xunit;
+
+namespace Allabex.Web.Tests
+{
+    /// <summary>
+    /// Issue 13, job 2: a new audit in the audit window (Edit) and its common tab (RevizCommon):
+    /// organisations, auditors and their participation periods, dates; the refusal of an audit with no
+    /// organisation; recalculation, the calculation check and the printed report of the window.
+    /// </summary>
+    public class AuditEditTests : IClassFixture<AuditSite>
+    {
+        readonly Site m_site;
+
+        public AuditEditTests(AuditSite site)
+        {
+            m_site = site;
+        }
+
+        Browser LoggedIn()
+        {
+            var browser = new Browser(m_site);
+            Assert.Equal("{\"value\":\"\"}", LoginTests.Connect(browser, "admin", "admin").Body);
+            browser.Get("/app/Navigator.aspx");
+            return browser;
+        }
+
+        static string Value(Response response)
+        {
+            return Regex.Match(response.Body, "^\\{\"value\":\"?(.*?)\"?[,}]").Groups[1].Value;
+        }
+
+        [Fact]
+        public void NewAuditWithItsCommonTab_IsSavedFromTheAuditWindow()
+        {
+            var browser = LoggedIn();
+            browser.Get("/app/RevizList.aspx?PageID=ed");
+            var edit = browser.Get("/app/Edit.aspx?PageID=ed&Link=0").Body;
+            Assert.Contains("Ревизия - создание", edit);
+            Assert.Contains("src=\"RevizCommon.aspx?PageId=ed&amp;Link=", edit);
+
+            // No audited organisation: the window's Apply stores nothing.
+            var before = m_site.Scalar("SELECT count(*) FROM reviz");
+            browser.Ajax("Module_Reviz_Edit", "Apply", "{}");
+            Assert.Equal(before, m_site.Scalar("SELECT count(*) FROM reviz"));
+
+            browser.Get("/app/RevizCommon.aspx?PageId=ed&Link=0");
+            var number = browser.Post("/app/RevizCommon.aspx?PageId=ed&Link=0", new string[0], "__VIEWSTATE=&Name=" + Uri.EscapeDataString("Р-13/1"));
+            Assert.Contains("value=\"Р-13/1\"", number.Body);
+            Assert.Contains("L:4", browser.Post("/app/RevizCommon.aspx?PageId=ed&Link=0", new string[0],
+                "__CONTROLCALLBACK=DictionaryControl_SORG&__CONTROLMETHOD=SetValue&__CONTROLARGS=" + Uri.EscapeDataString("[\"l:4\"]")).Body);
+            browser.Ajax("ASP.RevizCommon", "DateTo_ValueChanged", "{\"val\":\"15.03.2026\",\"agree\":true}");
+            browser.Ajax("ASP.RevizCommon", "DateIn_ValueChanged", "{\"val\":\"01.03.2026\",\"agree\":true}");
+            Assert.Equal("{\"value\":\"\"}", browser.Ajax("ASP.RevizCommon", "BtnRevizorOnBefore", "{\"ID\":\"rev\",\"gridId\":\"uwgRevizor\"}").Body);
+            Assert.Equal("{\"value\":\"\"}", browser.Ajax("ASP.RevizCommon", "BtnRevizorOnAfter", "{\"newlinks\":\"1,2\",\"ID\":\"rev\",\"gridId\":\"uwgRevizor\"}").Body);
+
+            // Иванов's period is the audit's; a second one inside it is refused, one after it (the audit
+            // extended, the periods kept) is added.
+            var auditor = Regex.Match(browser.Get("/app/RevizCommon.aspx?PageId=ed&Link=0").Body, "data-link=\"(-?\\d+)\"").Groups[1].Value;
+            var part = "{\"link\":\"" + auditor + "\",\"gridId\":\"uwgRevizor\",\"dt1\":\"05.03.2026\",\"dt2\":\"10.03.2026\"}";
+            Assert.Contains("alert(\\u0027Иванов Иван Иванович (таб. N 1) Невозможно создать новый период участия\\u0027)", browser.Ajax("ASP.RevizCommon", "AddPersonPart", part).Body);
+            browser.Ajax("ASP.RevizCommon", "DateTo_ValueChanged", "{\"val\":\"31.03.2026\",\"agree\":false}");
+            Assert.Equal("{\"value\":\"\"}", browser.Ajax("ASP.RevizCommon", "AddPersonPart", part.Replace("05.03", "20.03").Replace("10.03", "31.03")).Body);
+
+            browser.Ajax("Module_Reviz_Edit", "OnUnload", "{\"oEvent\":true}");
+            var link = m_site.Scalar("SELECT link FROM reviz WHERE number = 'Р-13/1' AND dt1 = '2026-03-01' AND dt2 = '2026-03-31'");
+            Assert.Equal("1/4", m_site.Scalar("SELECT string_agg(s_orgp || '/' || s_orgc, ',') FROM t_reviz_sorg WHERE reviz = " + link));
+            Assert.Equal("1 2026-03-01..2026-03-15; 1 2026-03-20..2026-03-31; 2 2026-03-01..2026-03-15", m_site.Scalar(
+                "SELECT string_agg(s_person || ' ' || dt1 || '..' || dt2, '; ' ORDER BY s_person, dt1) FROM person_part WHERE reviz = " + link));
+
+            // Saved, the editing is over: the window opened next for a new audit does not show this one.
+            var next = browser.Get("/app/Edit.aspx?PageID=ed&Link=0").Body;
+            Assert.Contains("src=\"RevizCommon.aspx?PageId=ed&amp;Link=", next);
+            Assert.DoesNotContain("Link=" + link + "\"", next);
+        }
+
+        [Fact]
+        public void AuditWindow_RecalculatesChecksAndPrints()
+        {
+            var reviz = m_site.Scalar("INSERT INTO reviz (number, dt1, dt2) VALUES ('П-7', '2025-02-01', '2025-02-28') RETURNING link");
+            m_site.Scalar(string.Format("INSERT INTO t_reviz_sorg (reviz, s_orgp, s_orgc) VALUES ({0}, 1, 4)", reviz));
+            m_site.Scalar("INSERT INTO s_calc (code, name, type, formula) VALUES ('DAYS', 'Дней ревизии', 1, NULL), ('PERSONS', 'Ревизоров', 1, NULL), ('MANDAYS', 'Человеко-дней', 1, '[DAYS] * [PERSONS]')");
+            m_site.Scalar("INSERT INTO revizcheck (name, expr) VALUES ('Человеко-дни посчитаны', '[MANDAYS] > 0')");
+            m_site.Scalar(string.Format("INSERT INTO revizcalc (reviz, s_orgc, s_calc, val) SELECT {0}, 0, link, CASE code WHEN 'DAYS' THEN '28' ELSE '3' END FROM s_calc WHERE code IN ('DAYS', 'PERSONS')", reviz));
+            var browser = LoggedIn();
+            browser.Get("/app/RevizList.aspx?PageID=calc");
+            Assert.Contains("Ревизия - редактирование", browser.Get("/app/Edit.aspx?PageID=calc&Link=" + reviz).Body);
+
+            Assert.Equal("Не выполнены условия проверки расчета: Человеко-дни посчитаны", Value(browser.Ajax("Module_Reviz_Edit", "CalcCheck", "{\"force\":false}")));
+            Assert.Equal("{\"value\":\"\"}", browser.Ajax("Module_Reviz_Edit", "RecalcDSCalc", "{}").Body);
+            Assert.Equal("{\"value\":\"\"}", browser.Ajax("Module_Reviz_Edit", "CalcCheck", "{\"force\":false}").Body);
+            browser.Ajax("Module_Reviz_Edit", "Apply", "{}");
+            Assert.Equal("84", m_site.Scalar("SELECT c.val FROM revizcalc c JOIN s_calc s ON s.link = c.s_calc WHERE s.code = 'MANDAYS' AND c.reviz = " + reviz));
+
+            var report = Value(browser.Ajax("Module_Reviz_Edit", "PrintReport", "{\"notNull\":false}"));
+            var file = Regex.Match(report, "/Temp/([^\"]+\\.csv)").Groups[1].Value;
+            Assert.Contains("\"П-7\";\"\";\"01.02.2025\";\"28.02.2025\";\"0\"", System.IO.File.ReadAllText(System.IO.Path.Combine(m_site.Dir, "Temp", file)));
+        }
+    }
+}
