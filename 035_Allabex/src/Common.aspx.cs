@@ -318,9 +318,9 @@ public partial class Module_Reviz_Common : IBasePageRevizEdit
         try
         {
             // The key must be the one the list controller was stored under. For example, grid ID
-            // "uwgRevizor" gives "UWGREVIZOR_DICTIONARY_SPERSON". If nothing is stored there, SLC
+            // "uwgRevizor" gives "UWGREVIZOR_DICTIONARY_SPERSON_S_PERSON", the key of the grid's person column. If nothing is stored there, SLC
             // is null, and the exception's message is returned to the client.
-            string keyList = String.Format("{0}_{1}", _Grid_ID, "DICTIONARY_SPERSON").ToUpper();
+            string keyList = String.Format("{0}_{1}_S_PERSON", _Grid_ID, "DICTIONARY_SPERSON").ToUpper();
             DictionaryListController SLC = (DictionaryListController)Session[keyList];
             SLC.Action = SelectListAction.ShowSelectedFirst;
             List<int> _links_REVIZ = new List<int>();
@@ -354,7 +354,7 @@ public partial class Module_Reviz_Common : IBasePageRevizEdit
     [AjaxMethod(HttpSessionStateRequirement.ReadWrite)]
     public string BtnRevizorOnAfter(string newlinks, string _Grid_ID)
     {
-        string keyList = String.Format("{0}_{1}", _Grid_ID, "DICTIONARY_SPERSON").ToUpper();
+        string keyList = String.Format("{0}_{1}_S_PERSON", _Grid_ID, "DICTIONARY_SPERSON").ToUpper();
         DictionaryListController SPLC = (DictionaryListController)Session[keyList];
         List<int> oldLinks = SPLC.Links;
         List<int> _links_REVIZ = new List<int>();
@@ -457,7 +457,7 @@ public partial class Module_Reviz_Common : IBasePageRevizEdit
             throw new ArgumentException("ID");
         try
         {
-            string keyList = String.Format("{0}_{1}", _Grid_ID, "DICTIONARY_SRNORM").ToUpper();
+            string keyList = String.Format("{0}_{1}_S_RNORM", _Grid_ID, "DICTIONARY_SRNORM").ToUpper();
             DictionaryListController SLC = (DictionaryListController)Session[keyList];
             SLC.Action = SelectListAction.ShowSelectedFirst;
             Controller.RefreshNormLinks();
@@ -482,7 +482,7 @@ public partial class Module_Reviz_Common : IBasePageRevizEdit
         try
         {
             GetData();
-            string keyList = String.Format("{0}_{1}", _Grid_ID, "DICTIONARY_SRNORM").ToUpper();
+            string keyList = String.Format("{0}_{1}_S_RNORM", _Grid_ID, "DICTIONARY_SRNORM").ToUpper();
             DictionaryListController SRN = (DictionaryListController)Session[keyList];
             List<int> _links = new List<int>();
             foreach (string s in newlinks.Split(','))
