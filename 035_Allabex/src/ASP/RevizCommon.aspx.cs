@@ -10,7 +10,7 @@ namespace ASP {
     /// </summary>
     [System.ComponentModel.DesignerCategoryAttribute("")]
     [AjaxPro.AjaxNamespaceAttribute("RevizCommon")]
-    public partial class RevizCommon : Allabex.Revizor.Web.UI.Controls.IBasePageRevizEdit, System.Web.SessionState.IRequiresSessionState {
+    public partial class RevizCommon : IBasePageRevizEdit, System.Web.SessionState.IRequiresSessionState {
 
         private const string m_nameTableOfUwgRevizor = "T_REVIZ_SPERSON";
         private const string m_nameTableOfUwgZatr = "REVIZCOST";
@@ -52,6 +52,7 @@ namespace ASP {
         protected System.Web.UI.HtmlControls.HtmlGenericControl Zatraty;
         protected Allabex.Core.WebControls.KSWebDateChooser wdcUtil;
         protected System.Web.UI.HtmlControls.HtmlForm Common;
+        protected new Allabex.Revizor.DomainControllers.RevizUpdController UpdController { get { return (Allabex.Revizor.DomainControllers.RevizUpdController)base.UpdController; } }
         
         /// <summary>
         /// Page overrides.  Restores session data for RevizCommon page.
@@ -431,21 +432,24 @@ AjaxPro.Utility.RegisterTypeForAjax(typeof(ASP.RevizCommon));
         
         private void Name_ValueChange(object sender, Infragistics.WebUI.WebDataInput.ValueChangeEventArgs e)
         {
-            var cp1251 = System.Text.Encoding.GetEncoding(1251);
-            // Round-trips the text UTF-8 to code page 1251 and back: any character with no 1251
-            // equivalent is replaced by the encoder's fallback character before the value is
-            // stored, so the stored number holds only characters 1251 can represent.
+            var cp1251 = Request.ContentEncoding;
+            // Round-trips the text through the request's encoding (code page 1251 where the site
+            // reads requests in it): UTF-8 text read as 1251 is decoded back; with a UTF-8 request
+            // the text passes unchanged.
             var s = System.Text.Encoding.UTF8.GetString(System.Text.Encoding.Convert(System.Text.Encoding.UTF8, cp1251, System.Text.Encoding.UTF8.GetBytes(e.Value.ToString())));
 
             UpdController.Row["NUMBER"] = s;
             Name.Value = s;
         }
 
+        private void docOsnov_OnLoadDocument(object sender, Allabex.Revizor.Web.UI.Controls.FilesEventArgs args)
+        {
+        }
+
         private void ebExtOsnov_ValueChange(object sender, Infragistics.WebUI.WebDataInput.ValueChangeEventArgs e)
         {
-            var cp1251 = System.Text.Encoding.GetEncoding(1251);
-            // Same 1251 round-trip as for the number field: characters outside code page 1251 are
-            // replaced before the text reaches EXTOSNOV.
+            var cp1251 = Request.ContentEncoding;
+            // Same round-trip through the request's encoding as for the number field.
             var s = System.Text.Encoding.UTF8.GetString(System.Text.Encoding.Convert(System.Text.Encoding.UTF8, cp1251, System.Text.Encoding.UTF8.GetBytes(e.Value.ToString())));
             UpdController.Row["EXTOSNOV"] = s;
             ebExtOsnov.Value = s;
@@ -795,7 +799,7 @@ AjaxPro.Utility.RegisterTypeForAjax(typeof(ASP.RevizCommon));
             UpdController.RefreshPersonLinks();
             // A null result means no period could be created; the reply is a client script string
             // with the person's description and a message, not an error.
-            return rowsPart != null ? string.Empty : string.Format("alter('{0}')", sPersonDCar.GetMainRowInfo(sPersonDCar.Find(int.Parse(rRow["S_PERSON"].ToString()))) + " Невозможно создать новый период участия");
+            return rowsPart != null ? string.Empty : string.Format("alert('{0}')", sPersonDCar.GetMainRowInfo(sPersonDCar.Find(int.Parse(rRow["S_PERSON"].ToString()))) + " Невозможно создать новый период участия");
         }
 
         [AjaxPro.AjaxMethod(AjaxPro.HttpSessionStateRequirement.ReadWrite)]
