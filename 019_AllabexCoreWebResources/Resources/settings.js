@@ -25,11 +25,15 @@ function ObjectTreeNodeClick(treeId, path) {
 }
 
 // The object pages of the tree are not opened from the settings: the click shows the properties.
-function OpenSpecifiedPage(url) {
+// The main frame loads this script too: there they open as navigator.js does.
+var OpenSpecifiedPageOfNavigator = window.OpenSpecifiedPage;
+window.OpenSpecifiedPage = function (url) {
+    if (!document.getElementById('propertyGrid'))
+        return OpenSpecifiedPageOfNavigator(url);
     var link = /[?&]LINK=(\d+)/.exec(url), title = /[?&]TITLE=([^&]*)/.exec(url);
     if (link)
         ShowObjectProperties(link[1], title ? decodeURIComponent(title[1]) : '');
-}
+};
 
 function SetPropertyValue(elementId, value) {
     Allabex.Core.WebForms.Settings.SetPropertyValue(elementId, value);

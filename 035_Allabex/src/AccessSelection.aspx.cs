@@ -96,7 +96,7 @@ public partial class AccessSelection : System.Web.UI.Page
 
         this.view.CheckBoxList = this.chkBLAccessSel;
 
-        this.m_accessController.Configure(int.Parse(Request.QueryString["userid"]), Encoding.GetEncoding("windows-1251").GetString(Encoding.Convert(Encoding.UTF8, Encoding.GetEncoding("windows-1251"), Encoding.GetEncoding("windows-1251").GetBytes(Request.QueryString["username"]))), String.Empty);
+        this.m_accessController.Configure(int.Parse(Request.QueryString["userid"]), Encoding.GetEncoding("windows-1251").GetString(Encoding.Convert(Encoding.UTF8, Encoding.GetEncoding("windows-1251"), Encoding.UTF8.GetBytes(Request.QueryString["username"]))), String.Empty);
         
         this.m_accessController.BuildDataModel(null, ref oModel, null);
         this.m_accessController.ConfigureView(this.view);

@@ -105,8 +105,8 @@ public partial class AccessToolBar : System.Web.UI.Page
 
         GetData();
 
-        this.lbObject.Text = HttpUtility.HtmlEncode(Encoding.GetEncoding("windows-1251").GetString(Encoding.Convert(Encoding.UTF8, Encoding.GetEncoding("windows-1251"), Encoding.GetEncoding("windows-1251").GetBytes(Request.QueryString["objname"]))));     
-        this.lbUserGroups.Text = HttpUtility.HtmlEncode(Encoding.GetEncoding("windows-1251").GetString(Encoding.Convert(Encoding.UTF8, Encoding.GetEncoding("windows-1251"), Encoding.GetEncoding("windows-1251").GetBytes(Request.QueryString["username"]))));      
+        this.lbObject.Text = HttpUtility.HtmlEncode(Encoding.GetEncoding("windows-1251").GetString(Encoding.Convert(Encoding.UTF8, Encoding.GetEncoding("windows-1251"), Encoding.UTF8.GetBytes(Request.QueryString["objname"]))));     
+        this.lbUserGroups.Text = HttpUtility.HtmlEncode(Encoding.GetEncoding("windows-1251").GetString(Encoding.Convert(Encoding.UTF8, Encoding.GetEncoding("windows-1251"), Encoding.UTF8.GetBytes(Request.QueryString["username"]))));      
 
         this.BtnAccept.Enabled = false;
         this.BtnAccept.Attributes["onclick"] = "javascript:AcceptToolbar(); return false;";
@@ -132,7 +132,7 @@ public partial class AccessToolBar : System.Web.UI.Page
 
         this.view.UltraWebTree = this.MainTree; 
         
-        m_accessController.Configure(int.Parse(this.userId), Encoding.GetEncoding("windows-1251").GetString(Encoding.Convert(Encoding.UTF8, Encoding.GetEncoding("windows-1251"), Encoding.GetEncoding("windows-1251").GetBytes(Request.QueryString["username"]))), Encoding.GetEncoding("windows-1251").GetString(Encoding.Convert(Encoding.UTF8, Encoding.GetEncoding("windows-1251"), Encoding.GetEncoding("windows-1251").GetBytes(Request.QueryString["objcode"]))), Encoding.GetEncoding("windows-1251").GetString(Encoding.Convert(Encoding.UTF8, Encoding.GetEncoding("windows-1251"), Encoding.GetEncoding("windows-1251").GetBytes(Request.QueryString["objname"]))), "");
+        m_accessController.Configure(int.Parse(this.userId), Encoding.GetEncoding("windows-1251").GetString(Encoding.Convert(Encoding.UTF8, Encoding.GetEncoding("windows-1251"), Encoding.UTF8.GetBytes(Request.QueryString["username"]))), Encoding.GetEncoding("windows-1251").GetString(Encoding.Convert(Encoding.UTF8, Encoding.GetEncoding("windows-1251"), Encoding.UTF8.GetBytes(Request.QueryString["objcode"]))), Encoding.GetEncoding("windows-1251").GetString(Encoding.Convert(Encoding.UTF8, Encoding.GetEncoding("windows-1251"), Encoding.UTF8.GetBytes(Request.QueryString["objname"]))), "");
 
         object oModel = null;
         m_accessController.BuildDataModel(null, ref oModel, null);

@@ -22,8 +22,10 @@
         function AccessSelectionAgree() {
             window.returnValue = AccessSelectionMask();
             document.getElementById('AccessSelectionResult').innerHTML = window.returnValue;
-            if (window.opener && window.opener.AccessSelectionDone)
+            if (window.opener && window.opener.AccessSelectionDone) {
                 window.opener.AccessSelectionDone(window.returnValue);
+                window.close();
+            }
             return false;
         }
     </script>

@@ -11,7 +11,8 @@
     <form id="AccessEditSelect" runat="server" onsubmit="return false;">
         <div>Объект: <asp:Label ID="lbObject" runat="server" /></div>
         <div>Пользователь: <asp:Label ID="lbUserGroups" runat="server" /></div>
-        <ignav:UltraWebTree ID="MainTree" runat="server" />
+        <ignav:UltraWebTree ID="MainTree" runat="server" ClientSideEvents-NodeClick="AccessToolbarNodeClick" />
+        <div id="AccessObjCurrent"></div>
         <asp:Button ID="BtnAccept" runat="server" Text="Сохранить" />
         <asp:Button ID="BtnAgree" runat="server" Text="Закрыть" OnClientClick="window.close(); return false;" />
         <asp:Button ID="BtnCancel" runat="server" Text="Отмена" OnClientClick="window.close(); return false;" />
@@ -38,10 +39,31 @@
             document.getElementById('BtnAccept').disabled = false;
         }
 
+        var AccessToolbarNode = null;
+
+        // The node clicked last: AccessObj and AccessToolbarObj act on it.
+        function AccessToolbarNodeClick(treeId, path) {
+            AccessToolbarNode = AccessToolbarKeys[path].split('^');
+        }
+
         function AccessToolbarObj() {
         }
 
+        // An object clicked ("Access^AccessBase"): its access is shown, and the access chosen in
+        // AccessSelection replaces it until AcceptToolbar saves it.
         function AccessObj(access) {
+            var key = AccessToolbarNode, changed = AccessToolbarChanged[key[5]];
+            document.getElementById('AccessObjCurrent').innerHTML = 'Права на объект ' + key[5] + ': ' + (changed ? changed.split('^')[0] : access.split('^')[0]);
+            window.open('AccessSelection.aspx' + window.location.search.replace(/&objcode=.*$/, '') + '&permissions=current&permissionsaccess=true',
+                'AccessSelection', 'width=400,height=350,resizable=yes');
+        }
+
+        // The access chosen in AccessSelection for the object clicked last.
+        function AccessSelectionDone(mask) {
+            var key = AccessToolbarNode;
+            AccessToolbarChanged[key[5]] = mask + '^' + key[3];
+            document.getElementById('AccessObjCurrent').innerHTML = 'Права на объект ' + key[5] + ': ' + mask;
+            document.getElementById('BtnAccept').disabled = false;
         }
 
         function AcceptToolbar() {

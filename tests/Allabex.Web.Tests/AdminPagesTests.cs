@@ -39,6 +39,17 @@ namespace Allabex.Web.Tests
             Assert.Contains(">sidorov<", page.Body);
             Assert.Contains(">Ревизор<", page.Body);
             Assert.Contains(">Администраторы<", page.Body);
+            Assert.Contains("data-userid=\"" + UserId("sidorov") + "\"", page.Body);   // the hidden USERID the access links take
+        }
+
+        [Fact]
+        public void AccessPageShowsTheCyrillicNamesOfItsLink()
+        {
+            var page = LoggedIn("admin", "admin").Get("/app/AccessToolBar.aspx?userid=" + UserId("sidorov") +
+                "&username=%D0%A1%D0%B8%D0%B4%D0%BE%D1%80%D0%BE%D0%B2&objcode=MAINMENU&objname=%D0%93%D0%BB%D0%B0%D0%B2%D0%BD%D0%BE%D0%B5%20%D0%BC%D0%B5%D0%BD%D1%8E");
+
+            Assert.Contains("Сидоров", page.Body);
+            Assert.Contains("Главное меню", page.Body);
         }
 
         [Fact]
@@ -113,6 +124,21 @@ namespace Allabex.Web.Tests
             var answer = LoggedIn("admin", "admin").Get("/app/DocumentServer.ashx?docID=none");
 
             Assert.Contains("guid=(none) not found in session", answer.Body);
+        }
+
+        [Fact]
+        public void SessionEndRemovesTheRegRow()
+        {
+            // The session ends at once (Session.Abandon) rather than by its timeout, whose sweep
+            // Mono runs on its own timer; Global.Session_End does the rest.
+            File.WriteAllText(Path.Combine(m_site.Dir, "EndSession.aspx"), "<%@ Page Language=\"C#\" %><% Session.Abandon(); %>");
+            var browser = LoggedIn("sidorov", "sidorov1");
+            browser.Get("/app/Navigator.aspx");
+            Assert.Equal(1L, m_site.Scalar("SELECT count(*) FROM reg WHERE user_name = 'sidorov'"));
+
+            browser.Get("/app/EndSession.aspx");
+
+            Assert.Equal(0L, m_site.Scalar("SELECT count(*) FROM reg WHERE user_name = 'sidorov'"));
         }
     }
 }

@@ -5,8 +5,8 @@
 // Tree and menu render nested lists of links. A node or item with a TargetUrl links there; any
 // other one posts back "click:<path>" (IPostBackEventHandler; the path is the index of the node at
 // each level, "0.2") and raises NodeClicked / MenuItemClicked with it; "expand:<path>" expands a
-// node and raises DemandLoad when it loads on demand. The tree keeps its nodes, selection and
-// check marks in view state; a checked box posts "<tree>$cb$<path>".
+// node and raises DemandLoad when it loads on demand. The tree keeps its nodes, selection,
+// check marks and client events in view state; a checked box posts "<tree>$cb$<path>".
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -235,7 +235,7 @@ namespace Infragistics.WebUI.UltraWebNavigator
 		protected void RenderLink(HtmlTextWriter writer, string text, string imageUrl, string targetUrl, string targetFrame, string toolTip, string path, string onClick)
 		{
 			writer.AddAttribute(HtmlTextWriterAttribute.Href, string.IsNullOrEmpty(targetUrl) ? PostBackLink("click:" + path) : targetUrl.Trim('"'));
-			if (!string.IsNullOrEmpty(targetUrl) && !string.IsNullOrEmpty(targetFrame) && !targetUrl.StartsWith("javascript:", StringComparison.OrdinalIgnoreCase))
+			if (!string.IsNullOrEmpty(targetUrl) && !string.IsNullOrEmpty(targetFrame) && !targetUrl.Trim('"').StartsWith("javascript:", StringComparison.OrdinalIgnoreCase))
 				writer.AddAttribute(HtmlTextWriterAttribute.Target, targetFrame);
 			if (!string.IsNullOrEmpty(toolTip))
 				writer.AddAttribute(HtmlTextWriterAttribute.Title, toolTip);
@@ -304,7 +304,11 @@ namespace Infragistics.WebUI.UltraWebNavigator
 			get
 			{
 				if (clientSideEvents == null)
+				{
 					clientSideEvents = new TreeClientSideEvents();
+					if (IsTrackingViewState)
+						((IStateManager)clientSideEvents).TrackViewState();
+				}
 				return clientSideEvents;
 			}
 		}
@@ -454,7 +458,15 @@ namespace Infragistics.WebUI.UltraWebNavigator
 
 		protected override object SaveViewState()
 		{
-			return new object[] { base.SaveViewState(), SaveNodes(nodes), SelectedNode != null ? SelectedNode.Path : null };
+			return new object[] { base.SaveViewState(), SaveNodes(nodes), SelectedNode != null ? SelectedNode.Path : null,
+				clientSideEvents != null ? ((IStateManager)clientSideEvents).SaveViewState() : null };
+		}
+
+		protected override void TrackViewState()
+		{
+			base.TrackViewState();
+			if (clientSideEvents != null)
+				((IStateManager)clientSideEvents).TrackViewState();
 		}
 
 		private static object[] SaveNodes(LeafCollection collection)
@@ -500,6 +512,9 @@ namespace Infragistics.WebUI.UltraWebNavigator
 				LoadNodes(nodes, (object[])state[1]);
 			if (state[2] != null)
 				SelectedNode = FromPath((string)state[2]);
+			// The client events set on the first request (the page sets them once) stay.
+			if (state.Length > 3 && state[3] != null)
+				((IStateManager)ClientSideEvents).LoadViewState(state[3]);
 		}
 
 		bool IPostBackDataHandler.LoadPostData(string postDataKey, NameValueCollection postCollection)
@@ -640,7 +655,14 @@ namespace Infragistics.WebUI.UltraWebNavigator
 
 		protected override void RenderContents(HtmlTextWriter writer)
 		{
-			RenderItems(writer, items, null);
+			ItemCollection shown = items;
+			if (items.Count == 0 && renderedItems != null)
+			{
+				// The page built the menu on its first request only: the menu kept in view state shows.
+				shown = new ItemCollection(null);
+				LoadItems(shown, renderedItems);
+			}
+			RenderItems(writer, shown, null);
 		}
 
 		private void RenderItems(HtmlTextWriter writer, ItemCollection collection, string parentPath)
@@ -661,7 +683,7 @@ namespace Infragistics.WebUI.UltraWebNavigator
 
 		protected override object SaveViewState()
 		{
-			return new object[] { base.SaveViewState(), SaveItems(items) };
+			return new object[] { base.SaveViewState(), items.Count == 0 && renderedItems != null ? renderedItems : SaveItems(items) };
 		}
 
 		private static object[] SaveItems(ItemCollection collection)

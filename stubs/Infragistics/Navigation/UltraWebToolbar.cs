@@ -29,7 +29,7 @@ namespace Infragistics.WebUI.UltraWebToolbar
 		{
 			AddAttributesToRender(writer);
 			if (!string.IsNullOrEmpty(BackgroundImage))
-				writer.AddStyleAttribute(HtmlTextWriterStyle.BackgroundImage, "url(" + owner.ResolveClientUrl(BackgroundImage) + ")");
+				writer.AddStyleAttribute(HtmlTextWriterStyle.BackgroundImage, owner.ResolveClientUrl(BackgroundImage));
 			if (TextAlign != TextAlign.NotSet)
 				writer.AddStyleAttribute(HtmlTextWriterStyle.TextAlign, TextAlign.ToString().ToLowerInvariant());
 		}
@@ -367,7 +367,7 @@ namespace Infragistics.WebUI.UltraWebToolbar
 			if (ID == null)
 				writer.AddAttribute(HtmlTextWriterAttribute.Id, ClientID);
 			if (!string.IsNullOrEmpty(BackgroundImage))
-				writer.AddStyleAttribute(HtmlTextWriterStyle.BackgroundImage, "url(" + ResolveClientUrl(BackgroundImage) + ")");
+				writer.AddStyleAttribute(HtmlTextWriterStyle.BackgroundImage, ResolveClientUrl(BackgroundImage));
 			base.AddAttributesToRender(writer);
 		}
 
