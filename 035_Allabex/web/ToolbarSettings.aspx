@@ -23,11 +23,32 @@
         <div><asp:CheckBox ID="MainPanel" runat="server" Text="Панель инструментов меню" /></div>
         <div><asp:CheckBox ID="NavigatorPanel" runat="server" Text="Панель инструментов навигатора" Visible="false" /></div>
         <div><asp:CheckBox ID="LargeIcons" runat="server" Text="Крупные значки" /></div>
-        <ignav:UltraWebTree ID="MenuSettingsTree" runat="server" CheckBoxes="true" />
+        <ignav:UltraWebTree ID="MenuSettingsTree" runat="server" CheckBoxes="true" ClientSideEvents-NodeChecked="ToolbarSettingsNodeChecked" />
         <div>
             <asp:Button ID="btExecute" runat="server" Text="Применить" />
             <asp:Button ID="btExit" runat="server" Text="Закрыть" />
         </div>
     </form>
+    <script type="text/javascript">
+        // The button of each tree node by its path: its key and its toolbar ("Menu" or "Navigator").
+        var ToolbarSettingsKeys = {<%
+        var stack = new System.Collections.Generic.Stack<Infragistics.WebUI.UltraWebNavigator.Node>();
+        foreach (Infragistics.WebUI.UltraWebNavigator.Node n in MenuSettingsTree.Nodes) stack.Push(n);
+        while (stack.Count > 0) {
+            var node = stack.Pop();
+            if (node.Tag is string)
+                Response.Write("'" + node.Path + "':['" + HttpUtility.JavaScriptStringEncode(node.DataPath) + "','" + node.Tag + "'],");
+            foreach (Infragistics.WebUI.UltraWebNavigator.Node c in node.Nodes) stack.Push(c);
+        } %>};
+
+        // A button checked or unchecked: the page notes its key (ChangeItemVisibility) for the save.
+        function ToolbarSettingsNodeChecked(treeId, path, checked) {
+            var key = ToolbarSettingsKeys[path];
+            if (!key)
+                return;
+            Allabex.Core.WebForms.ToolbarSettings.ChangeItemVisibility(key[0], checked, key[1] == 'Menu' ? 1 : 2);
+            CheckedChange();
+        }
+    </script>
 </body>
 </html>

@@ -1,4 +1,6 @@
+using System;
 using System.IO;
+using System.Text.RegularExpressions;
 using Xunit;
 
 namespace Allabex.Web.Tests
@@ -124,6 +126,20 @@ namespace Allabex.Web.Tests
             var answer = LoggedIn("admin", "admin").Get("/app/DocumentServer.ashx?docID=none");
 
             Assert.Contains("guid=(none) not found in session", answer.Body);
+        }
+
+        [Fact]
+        public void MainFrameKeepsItsMenuAndTreeLinksAfterAPostback()
+        {
+            var browser = LoggedIn("admin", "admin");
+            var viewState = Regex.Match(browser.Get("/app/Navigator.aspx").Body, "id=\"__VIEWSTATE\" value=\"([^\"]*)\"").Groups[1].Value;
+
+            var page = browser.Post("/app/Navigator.aspx", new string[0],
+                "__EVENTTARGET=MainTree&__EVENTARGUMENT=expand%3A1&__VIEWSTATE=" + Uri.EscapeDataString(viewState)).Body;
+
+            Assert.Matches("id=\"MainMenu\">\\s*<ul>\\s*<li>", page);         // the main menu
+            Assert.Contains("Dictionary_Data.aspx?LINK=5", page);
+            Assert.DoesNotContain("target=\"Object\"", page);              // a script link opens no window
         }
 
         [Fact]

@@ -4,8 +4,9 @@
 // TreeClientSideEvents. Written from the callers in this repo only.
 // Tree and menu render nested lists of links. A node or item with a TargetUrl links there; any
 // other one posts back "click:<path>" (IPostBackEventHandler; the path is the index of the node at
-// each level, "0.2") and raises NodeClicked / MenuItemClicked with it; "expand:<path>" expands a
-// node and raises DemandLoad when it loads on demand. The tree keeps its nodes, selection,
+// each level, "0.2") and raises NodeClicked / MenuItemClicked with it; a node's loaded children
+// open and close in the browser, a node that loads on demand posts "expand:<path>" and raises
+// DemandLoad. The tree keeps its nodes, selection,
 // check marks and client events in view state; a checked box posts "<tree>$cb$<path>".
 using System;
 using System.Collections;
@@ -414,11 +415,13 @@ namespace Infragistics.WebUI.UltraWebNavigator
 			writer.AddAttribute(HtmlTextWriterAttribute.Value, SelectedNode != null ? SelectedNode.Path : string.Empty);
 			writer.RenderBeginTag(HtmlTextWriterTag.Input);
 			writer.RenderEndTag();
-			RenderNodes(writer, nodes);
+			RenderNodes(writer, nodes, false);
 		}
 
-		private void RenderNodes(HtmlTextWriter writer, LeafCollection collection)
+		private void RenderNodes(HtmlTextWriter writer, LeafCollection collection, bool hidden)
 		{
+			if (hidden)
+				writer.AddStyleAttribute(HtmlTextWriterStyle.Display, "none");
 			writer.RenderBeginTag(HtmlTextWriterTag.Ul);
 			foreach (Node node in collection)
 			{
@@ -426,9 +429,24 @@ namespace Infragistics.WebUI.UltraWebNavigator
 				if (node == SelectedNode)
 					writer.AddAttribute(HtmlTextWriterAttribute.Class, "selected");
 				writer.RenderBeginTag(HtmlTextWriterTag.Li);
+				if (node.HasChildren)
+				{
+					// Loaded children open and close in the browser; the field "<tree>$ex$<path>"
+					// carries the node's state to the server with the next postback.
+					string field = ClientID + "_ex_" + path;
+					writer.AddAttribute(HtmlTextWriterAttribute.Type, "hidden");
+					writer.AddAttribute(HtmlTextWriterAttribute.Id, field);
+					writer.AddAttribute(HtmlTextWriterAttribute.Name, UniqueID + IdSeparator + "ex" + IdSeparator + path);
+					writer.AddAttribute(HtmlTextWriterAttribute.Value, node.Expanded ? "1" : "0");
+					writer.RenderBeginTag(HtmlTextWriterTag.Input);
+					writer.RenderEndTag();
+					writer.AddAttribute(HtmlTextWriterAttribute.Href, "#");
+					writer.AddAttribute(HtmlTextWriterAttribute.Onclick, "var u=this.parentNode.querySelector(':scope>ul'),o=u.style.display=='none';u.style.display=o?'':'none';this.innerHTML=o?'-':'+';document.getElementById('" + field + "').value=o?'1':'0';return false;");
+				}
+				else if (node.LoadOnDemand)
+					writer.AddAttribute(HtmlTextWriterAttribute.Href, PostBackLink("expand:" + path));
 				if (node.HasChildren || node.LoadOnDemand)
 				{
-					writer.AddAttribute(HtmlTextWriterAttribute.Href, PostBackLink("expand:" + path));
 					writer.RenderBeginTag(HtmlTextWriterTag.A);
 					writer.Write(node.Expanded ? "-" : "+");
 					writer.RenderEndTag();
@@ -449,8 +467,8 @@ namespace Infragistics.WebUI.UltraWebNavigator
 					? clientSideEvents.NodeClick + "('" + ClientID + "','" + path + "')" : null;
 				RenderLink(writer, node.Text, node == SelectedNode && !string.IsNullOrEmpty(node.SelectedImageUrl) ? node.SelectedImageUrl : node.ImageUrl,
 					node.TargetUrl, node.TargetFrame, node.ToolTip, path, onClick);
-				if (node.HasChildren && node.Expanded)
-					RenderNodes(writer, node.Nodes);
+				if (node.HasChildren)
+					RenderNodes(writer, node.Nodes, !node.Expanded);
 				writer.RenderEndTag();
 			}
 			writer.RenderEndTag();
@@ -524,6 +542,9 @@ namespace Infragistics.WebUI.UltraWebNavigator
 			string prefix = UniqueID + IdSeparator + "cb" + IdSeparator;
 			Find(nodes, n =>
 			{
+				string expanded = postCollection[UniqueID + IdSeparator + "ex" + IdSeparator + n.Path];
+				if (expanded != null)
+					n.Expanded = expanded == "1";
 				if (HasCheckBox(n))
 				{
 					bool now = postCollection[prefix + n.Path] != null;
