@@ -5,14 +5,15 @@
 // Tree and menu render nested lists of links. A node or item with a TargetUrl links there; any
 // other one posts back "click:<path>" (IPostBackEventHandler; the path is the index of the node at
 // each level, "0.2") and raises NodeClicked / MenuItemClicked with it; a node's loaded children
-// open and close in the browser, a node that loads on demand posts "expand:<path>" and raises
-// DemandLoad. The tree keeps its nodes, selection,
+// open and close in the browser; a node that loads on demand gets them from DemandLoad through a
+// client callback (without a page, it posts "expand:<path>"). The tree keeps its nodes, selection,
 // check marks and client events in view state; a checked box posts "<tree>$cb$<path>".
 using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Collections.Specialized;
 using System.Globalization;
+using System.IO;
 using System.Web;
 using System.Web.UI;
 using System.Web.UI.WebControls;
@@ -269,8 +270,9 @@ namespace Infragistics.WebUI.UltraWebNavigator
 		}
 	}
 
-	public class UltraWebTree : NavigatorBase, IPostBackDataHandler
+	public class UltraWebTree : NavigatorBase, IPostBackDataHandler, ICallbackEventHandler
 	{
+		private string callbackResult;
 		private readonly Nodes nodes = new Nodes();
 		private readonly Levels levels = new Levels();
 		private TreeClientSideEvents clientSideEvents;
@@ -408,6 +410,31 @@ namespace Infragistics.WebUI.UltraWebNavigator
 			}
 		}
 
+		void ICallbackEventHandler.RaiseCallbackEvent(string eventArgument)
+		{
+			Node node = FromPath(eventArgument);
+			callbackResult = string.Empty;
+			if (node == null)
+				return;
+			if (node.LoadOnDemand)
+			{
+				node.Expanded = true;
+				if (DemandLoad != null)
+					DemandLoad(this, new WebTreeNodeEventArgs(node));
+				node.LoadOnDemand = false;
+			}
+			if (!node.HasChildren)
+				return;
+			StringWriter text = new StringWriter(CultureInfo.InvariantCulture);
+			RenderNodes(new HtmlTextWriter(text), node.Nodes, false);
+			callbackResult = text.ToString();
+		}
+
+		string ICallbackEventHandler.GetCallbackResult()
+		{
+			return callbackResult;
+		}
+
 		protected override void RenderContents(HtmlTextWriter writer)
 		{
 			writer.AddAttribute(HtmlTextWriterAttribute.Type, "hidden");
@@ -442,6 +469,15 @@ namespace Infragistics.WebUI.UltraWebNavigator
 					writer.RenderEndTag();
 					writer.AddAttribute(HtmlTextWriterAttribute.Href, "#");
 					writer.AddAttribute(HtmlTextWriterAttribute.Onclick, "var u=this.parentNode.querySelector(':scope>ul'),o=u.style.display=='none';u.style.display=o?'':'none';this.innerHTML=o?'-':'+';document.getElementById('" + field + "').value=o?'1':'0';return false;");
+				}
+				else if (node.LoadOnDemand && Page != null)
+				{
+					// A node that loads on demand asks the page for its children (a client callback:
+					// DemandLoad runs, the page is not posted back) and shows them in the browser.
+					writer.AddAttribute(HtmlTextWriterAttribute.Href, "#");
+					writer.AddAttribute(HtmlTextWriterAttribute.Onclick, Page.ClientScript.GetCallbackEventReference(this, "'" + path + "'",
+						"function(h,a){a.parentNode.insertAdjacentHTML('beforeend',h);a.innerHTML='-';a.onclick=function(){var u=a.parentNode.querySelector(':scope>ul'),o=u.style.display=='none';u.style.display=o?'':'none';a.innerHTML=o?'-':'+';return false;};}",
+						"this", true) + ";return false;");
 				}
 				else if (node.LoadOnDemand)
 					writer.AddAttribute(HtmlTextWriterAttribute.Href, PostBackLink("expand:" + path));
