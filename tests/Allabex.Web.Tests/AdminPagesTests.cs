@@ -1,6 +1,8 @@
 using System;
+using System.Diagnostics;
 using System.IO;
 using System.Text.RegularExpressions;
+using System.Threading;
 using Xunit;
 
 namespace Allabex.Web.Tests
@@ -141,20 +143,45 @@ namespace Allabex.Web.Tests
             Assert.Contains("Dictionary_Data.aspx?LINK=5", page);
             Assert.DoesNotContain("target=\"Object\"", page);              // a script link opens no window
         }
+    }
+
+    /// <summary>
+    /// The site with sessions that end after a minute (the session timeout is in whole minutes).
+    /// </summary>
+    public class SiteWithShortSessions : SiteWithLicence
+    {
+        protected override string Configure(string config)
+        {
+            return config.Replace("timeout=\"20\"", "timeout=\"1\"");
+        }
+    }
+
+    /// <summary>
+    /// Job 2, the end of a session by its timeout: Global.Session_End removes the user's reg row.
+    /// </summary>
+    public class SessionEndTests : IClassFixture<SiteWithShortSessions>
+    {
+        readonly Site m_site;
+
+        public SessionEndTests(SiteWithShortSessions site)
+        {
+            m_site = site;
+        }
 
         [Fact]
-        public void SessionEndRemovesTheRegRow()
+        public void SessionTimeoutRemovesTheRegRow()
         {
-            // The session ends at once (Session.Abandon) rather than by its timeout, whose sweep
-            // Mono runs on its own timer; Global.Session_End does the rest.
-            File.WriteAllText(Path.Combine(m_site.Dir, "EndSession.aspx"), "<%@ Page Language=\"C#\" %><% Session.Abandon(); %>");
-            var browser = LoggedIn("sidorov", "sidorov1");
+            var browser = new Browser(m_site);
+            Assert.Equal("{\"value\":\"\"}", LoginTests.Connect(browser, "admin", "admin").Body);
             browser.Get("/app/Navigator.aspx");
-            Assert.Equal(1L, m_site.Scalar("SELECT count(*) FROM reg WHERE user_name = 'sidorov'"));
+            Assert.Equal(1L, m_site.Scalar("SELECT count(*) FROM reg"));
 
-            browser.Get("/app/EndSession.aspx");
+            // A minute after the last request, checked every few seconds (InProcSessionEndModule).
+            var watch = Stopwatch.StartNew();
+            while ((long)m_site.Scalar("SELECT count(*) FROM reg") != 0 && watch.Elapsed.TotalSeconds < 90)
+                Thread.Sleep(1000);
 
-            Assert.Equal(0L, m_site.Scalar("SELECT count(*) FROM reg WHERE user_name = 'sidorov'"));
+            Assert.Equal(0L, m_site.Scalar("SELECT count(*) FROM reg"));
         }
     }
 }
