@@ -1,4 +1,8 @@
+using System;
+using System.Diagnostics;
 using System.IO;
+using System.Text.RegularExpressions;
+using System.Threading;
 using Xunit;
 
 namespace Allabex.Web.Tests
@@ -39,6 +43,17 @@ namespace Allabex.Web.Tests
             Assert.Contains(">sidorov<", page.Body);
             Assert.Contains(">Ревизор<", page.Body);
             Assert.Contains(">Администраторы<", page.Body);
+            Assert.Contains("data-userid=\"" + UserId("sidorov") + "\"", page.Body);   // the hidden USERID the access links take
+        }
+
+        [Fact]
+        public void AccessPageShowsTheCyrillicNamesOfItsLink()
+        {
+            var page = LoggedIn("admin", "admin").Get("/app/AccessToolBar.aspx?userid=" + UserId("sidorov") +
+                "&username=%D0%A1%D0%B8%D0%B4%D0%BE%D1%80%D0%BE%D0%B2&objcode=MAINMENU&objname=%D0%93%D0%BB%D0%B0%D0%B2%D0%BD%D0%BE%D0%B5%20%D0%BC%D0%B5%D0%BD%D1%8E");
+
+            Assert.Contains("Сидоров", page.Body);
+            Assert.Contains("Главное меню", page.Body);
         }
 
         [Fact]
@@ -113,6 +128,60 @@ namespace Allabex.Web.Tests
             var answer = LoggedIn("admin", "admin").Get("/app/DocumentServer.ashx?docID=none");
 
             Assert.Contains("guid=(none) not found in session", answer.Body);
+        }
+
+        [Fact]
+        public void MainFrameKeepsItsMenuAndTreeLinksAfterAPostback()
+        {
+            var browser = LoggedIn("admin", "admin");
+            var viewState = Regex.Match(browser.Get("/app/Navigator.aspx").Body, "id=\"__VIEWSTATE\" value=\"([^\"]*)\"").Groups[1].Value;
+
+            var page = browser.Post("/app/Navigator.aspx", new string[0],
+                "__EVENTTARGET=MainTree&__EVENTARGUMENT=expand%3A1&__VIEWSTATE=" + Uri.EscapeDataString(viewState)).Body;
+
+            Assert.Matches("id=\"MainMenu\">\\s*<ul>\\s*<li>", page);         // the main menu
+            Assert.Contains("Dictionary_Data.aspx?LINK=5", page);
+            Assert.DoesNotContain("target=\"Object\"", page);              // a script link opens no window
+        }
+    }
+
+    /// <summary>
+    /// The site with sessions that end after a minute (the session timeout is in whole minutes).
+    /// </summary>
+    public class SiteWithShortSessions : SiteWithLicence
+    {
+        protected override string Configure(string config)
+        {
+            return config.Replace("timeout=\"20\"", "timeout=\"1\"");
+        }
+    }
+
+    /// <summary>
+    /// Job 2, the end of a session by its timeout: Global.Session_End removes the user's reg row.
+    /// </summary>
+    public class SessionEndTests : IClassFixture<SiteWithShortSessions>
+    {
+        readonly Site m_site;
+
+        public SessionEndTests(SiteWithShortSessions site)
+        {
+            m_site = site;
+        }
+
+        [Fact]
+        public void SessionTimeoutRemovesTheRegRow()
+        {
+            var browser = new Browser(m_site);
+            Assert.Equal("{\"value\":\"\"}", LoginTests.Connect(browser, "admin", "admin").Body);
+            browser.Get("/app/Navigator.aspx");
+            Assert.Equal(1L, m_site.Scalar("SELECT count(*) FROM reg"));
+
+            // A minute after the last request, checked every few seconds (InProcSessionEndModule).
+            var watch = Stopwatch.StartNew();
+            while ((long)m_site.Scalar("SELECT count(*) FROM reg") != 0 && watch.Elapsed.TotalSeconds < 90)
+                Thread.Sleep(1000);
+
+            Assert.Equal(0L, m_site.Scalar("SELECT count(*) FROM reg"));
         }
     }
 }

@@ -4,14 +4,16 @@
 // TreeClientSideEvents. Written from the callers in this repo only.
 // Tree and menu render nested lists of links. A node or item with a TargetUrl links there; any
 // other one posts back "click:<path>" (IPostBackEventHandler; the path is the index of the node at
-// each level, "0.2") and raises NodeClicked / MenuItemClicked with it; "expand:<path>" expands a
-// node and raises DemandLoad when it loads on demand. The tree keeps its nodes, selection and
-// check marks in view state; a checked box posts "<tree>$cb$<path>".
+// each level, "0.2") and raises NodeClicked / MenuItemClicked with it; a node's loaded children
+// open and close in the browser; a node that loads on demand gets them from DemandLoad through a
+// client callback (without a page, it posts "expand:<path>"). The tree keeps its nodes, selection,
+// check marks and client events in view state; a checked box posts "<tree>$cb$<path>".
 using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Collections.Specialized;
 using System.Globalization;
+using System.IO;
 using System.Web;
 using System.Web.UI;
 using System.Web.UI.WebControls;
@@ -235,7 +237,7 @@ namespace Infragistics.WebUI.UltraWebNavigator
 		protected void RenderLink(HtmlTextWriter writer, string text, string imageUrl, string targetUrl, string targetFrame, string toolTip, string path, string onClick)
 		{
 			writer.AddAttribute(HtmlTextWriterAttribute.Href, string.IsNullOrEmpty(targetUrl) ? PostBackLink("click:" + path) : targetUrl.Trim('"'));
-			if (!string.IsNullOrEmpty(targetUrl) && !string.IsNullOrEmpty(targetFrame) && !targetUrl.StartsWith("javascript:", StringComparison.OrdinalIgnoreCase))
+			if (!string.IsNullOrEmpty(targetUrl) && !string.IsNullOrEmpty(targetFrame) && !targetUrl.Trim('"').StartsWith("javascript:", StringComparison.OrdinalIgnoreCase))
 				writer.AddAttribute(HtmlTextWriterAttribute.Target, targetFrame);
 			if (!string.IsNullOrEmpty(toolTip))
 				writer.AddAttribute(HtmlTextWriterAttribute.Title, toolTip);
@@ -268,8 +270,9 @@ namespace Infragistics.WebUI.UltraWebNavigator
 		}
 	}
 
-	public class UltraWebTree : NavigatorBase, IPostBackDataHandler
+	public class UltraWebTree : NavigatorBase, IPostBackDataHandler, ICallbackEventHandler
 	{
+		private string callbackResult;
 		private readonly Nodes nodes = new Nodes();
 		private readonly Levels levels = new Levels();
 		private TreeClientSideEvents clientSideEvents;
@@ -304,7 +307,11 @@ namespace Infragistics.WebUI.UltraWebNavigator
 			get
 			{
 				if (clientSideEvents == null)
+				{
 					clientSideEvents = new TreeClientSideEvents();
+					if (IsTrackingViewState)
+						((IStateManager)clientSideEvents).TrackViewState();
+				}
 				return clientSideEvents;
 			}
 		}
@@ -403,6 +410,31 @@ namespace Infragistics.WebUI.UltraWebNavigator
 			}
 		}
 
+		void ICallbackEventHandler.RaiseCallbackEvent(string eventArgument)
+		{
+			Node node = FromPath(eventArgument);
+			callbackResult = string.Empty;
+			if (node == null)
+				return;
+			if (node.LoadOnDemand)
+			{
+				node.Expanded = true;
+				if (DemandLoad != null)
+					DemandLoad(this, new WebTreeNodeEventArgs(node));
+				node.LoadOnDemand = false;
+			}
+			if (!node.HasChildren)
+				return;
+			StringWriter text = new StringWriter(CultureInfo.InvariantCulture);
+			RenderNodes(new HtmlTextWriter(text), node.Nodes, false);
+			callbackResult = text.ToString();
+		}
+
+		string ICallbackEventHandler.GetCallbackResult()
+		{
+			return callbackResult;
+		}
+
 		protected override void RenderContents(HtmlTextWriter writer)
 		{
 			writer.AddAttribute(HtmlTextWriterAttribute.Type, "hidden");
@@ -410,11 +442,13 @@ namespace Infragistics.WebUI.UltraWebNavigator
 			writer.AddAttribute(HtmlTextWriterAttribute.Value, SelectedNode != null ? SelectedNode.Path : string.Empty);
 			writer.RenderBeginTag(HtmlTextWriterTag.Input);
 			writer.RenderEndTag();
-			RenderNodes(writer, nodes);
+			RenderNodes(writer, nodes, false);
 		}
 
-		private void RenderNodes(HtmlTextWriter writer, LeafCollection collection)
+		private void RenderNodes(HtmlTextWriter writer, LeafCollection collection, bool hidden)
 		{
+			if (hidden)
+				writer.AddStyleAttribute(HtmlTextWriterStyle.Display, "none");
 			writer.RenderBeginTag(HtmlTextWriterTag.Ul);
 			foreach (Node node in collection)
 			{
@@ -422,9 +456,33 @@ namespace Infragistics.WebUI.UltraWebNavigator
 				if (node == SelectedNode)
 					writer.AddAttribute(HtmlTextWriterAttribute.Class, "selected");
 				writer.RenderBeginTag(HtmlTextWriterTag.Li);
+				if (node.HasChildren)
+				{
+					// Loaded children open and close in the browser; the field "<tree>$ex$<path>"
+					// carries the node's state to the server with the next postback.
+					string field = ClientID + "_ex_" + path;
+					writer.AddAttribute(HtmlTextWriterAttribute.Type, "hidden");
+					writer.AddAttribute(HtmlTextWriterAttribute.Id, field);
+					writer.AddAttribute(HtmlTextWriterAttribute.Name, UniqueID + IdSeparator + "ex" + IdSeparator + path);
+					writer.AddAttribute(HtmlTextWriterAttribute.Value, node.Expanded ? "1" : "0");
+					writer.RenderBeginTag(HtmlTextWriterTag.Input);
+					writer.RenderEndTag();
+					writer.AddAttribute(HtmlTextWriterAttribute.Href, "#");
+					writer.AddAttribute(HtmlTextWriterAttribute.Onclick, "var u=this.parentNode.querySelector(':scope>ul'),o=u.style.display=='none';u.style.display=o?'':'none';this.innerHTML=o?'-':'+';document.getElementById('" + field + "').value=o?'1':'0';return false;");
+				}
+				else if (node.LoadOnDemand && Page != null)
+				{
+					// A node that loads on demand asks the page for its children (a client callback:
+					// DemandLoad runs, the page is not posted back) and shows them in the browser.
+					writer.AddAttribute(HtmlTextWriterAttribute.Href, "#");
+					writer.AddAttribute(HtmlTextWriterAttribute.Onclick, Page.ClientScript.GetCallbackEventReference(this, "'" + path + "'",
+						"function(h,a){a.parentNode.insertAdjacentHTML('beforeend',h);a.innerHTML='-';a.onclick=function(){var u=a.parentNode.querySelector(':scope>ul'),o=u.style.display=='none';u.style.display=o?'':'none';a.innerHTML=o?'-':'+';return false;};}",
+						"this", true) + ";return false;");
+				}
+				else if (node.LoadOnDemand)
+					writer.AddAttribute(HtmlTextWriterAttribute.Href, PostBackLink("expand:" + path));
 				if (node.HasChildren || node.LoadOnDemand)
 				{
-					writer.AddAttribute(HtmlTextWriterAttribute.Href, PostBackLink("expand:" + path));
 					writer.RenderBeginTag(HtmlTextWriterTag.A);
 					writer.Write(node.Expanded ? "-" : "+");
 					writer.RenderEndTag();
@@ -445,8 +503,8 @@ namespace Infragistics.WebUI.UltraWebNavigator
 					? clientSideEvents.NodeClick + "('" + ClientID + "','" + path + "')" : null;
 				RenderLink(writer, node.Text, node == SelectedNode && !string.IsNullOrEmpty(node.SelectedImageUrl) ? node.SelectedImageUrl : node.ImageUrl,
 					node.TargetUrl, node.TargetFrame, node.ToolTip, path, onClick);
-				if (node.HasChildren && node.Expanded)
-					RenderNodes(writer, node.Nodes);
+				if (node.HasChildren)
+					RenderNodes(writer, node.Nodes, !node.Expanded);
 				writer.RenderEndTag();
 			}
 			writer.RenderEndTag();
@@ -454,7 +512,15 @@ namespace Infragistics.WebUI.UltraWebNavigator
 
 		protected override object SaveViewState()
 		{
-			return new object[] { base.SaveViewState(), SaveNodes(nodes), SelectedNode != null ? SelectedNode.Path : null };
+			return new object[] { base.SaveViewState(), SaveNodes(nodes), SelectedNode != null ? SelectedNode.Path : null,
+				clientSideEvents != null ? ((IStateManager)clientSideEvents).SaveViewState() : null };
+		}
+
+		protected override void TrackViewState()
+		{
+			base.TrackViewState();
+			if (clientSideEvents != null)
+				((IStateManager)clientSideEvents).TrackViewState();
 		}
 
 		private static object[] SaveNodes(LeafCollection collection)
@@ -500,6 +566,9 @@ namespace Infragistics.WebUI.UltraWebNavigator
 				LoadNodes(nodes, (object[])state[1]);
 			if (state[2] != null)
 				SelectedNode = FromPath((string)state[2]);
+			// The client events set on the first request (the page sets them once) stay.
+			if (state.Length > 3 && state[3] != null)
+				((IStateManager)ClientSideEvents).LoadViewState(state[3]);
 		}
 
 		bool IPostBackDataHandler.LoadPostData(string postDataKey, NameValueCollection postCollection)
@@ -509,6 +578,9 @@ namespace Infragistics.WebUI.UltraWebNavigator
 			string prefix = UniqueID + IdSeparator + "cb" + IdSeparator;
 			Find(nodes, n =>
 			{
+				string expanded = postCollection[UniqueID + IdSeparator + "ex" + IdSeparator + n.Path];
+				if (expanded != null)
+					n.Expanded = expanded == "1";
 				if (HasCheckBox(n))
 				{
 					bool now = postCollection[prefix + n.Path] != null;
@@ -640,7 +712,14 @@ namespace Infragistics.WebUI.UltraWebNavigator
 
 		protected override void RenderContents(HtmlTextWriter writer)
 		{
-			RenderItems(writer, items, null);
+			ItemCollection shown = items;
+			if (items.Count == 0 && renderedItems != null)
+			{
+				// The page built the menu on its first request only: the menu kept in view state shows.
+				shown = new ItemCollection(null);
+				LoadItems(shown, renderedItems);
+			}
+			RenderItems(writer, shown, null);
 		}
 
 		private void RenderItems(HtmlTextWriter writer, ItemCollection collection, string parentPath)
@@ -661,7 +740,7 @@ namespace Infragistics.WebUI.UltraWebNavigator
 
 		protected override object SaveViewState()
 		{
-			return new object[] { base.SaveViewState(), SaveItems(items) };
+			return new object[] { base.SaveViewState(), items.Count == 0 && renderedItems != null ? renderedItems : SaveItems(items) };
 		}
 
 		private static object[] SaveItems(ItemCollection collection)
