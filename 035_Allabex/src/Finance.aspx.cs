@@ -28,6 +28,7 @@ public partial class Plugins_Revisions_Damages_Finance : IBasePageRevizEdit
     protected UltraWebGrid uwgDamagesFinancing;
     protected WebAsyncRefreshPanel WebAsyncRefreshPanel2;
     protected System.Web.UI.HtmlControls.HtmlForm FormListFinanc;
+    protected new RevizUpdController UpdController { get { return (RevizUpdController)base.UpdController; } }
 
     /// <summary>
     /// ключ для профиля грида

@@ -35,6 +35,7 @@ public partial class Plugins_Revisions_Damages_InfoNar : IBasePageRevizEdit
     protected UltraWebGrid uwgDamagesNar;
     protected WebAsyncRefreshPanel WebAsyncRefreshPanel5;
     protected HtmlForm form1;
+    protected new RevizUpdController UpdController { get { return (RevizUpdController)base.UpdController; } }
 
     /// <summary>
     /// ключ для профиля грида

@@ -1114,3 +1114,13 @@ CREATE TABLE files (
     body bytea NOT NULL
 );
 -- ===== end of files =====
+-- ===== s2-fin: the money an audit checked (RevizUpdController.CheckFinanc, the financing tab of violations) =====
+-- A financing (FINANC) checked by an audit for the user's organisation; AGAIN: another audit had checked it before.
+CREATE TABLE revizmoney (
+    link serial PRIMARY KEY,
+    reviz integer NOT NULL REFERENCES reviz(link) ON DELETE CASCADE,
+    financ integer NOT NULL REFERENCES financ(link) ON DELETE CASCADE,
+    s_org integer,
+    again boolean NOT NULL DEFAULT false
+);
+-- ===== end of s2-fin =====

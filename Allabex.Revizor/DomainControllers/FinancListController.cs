@@ -38,6 +38,11 @@ namespace Allabex.Revizor.DomainControllers
         public FinancStatus Status { get; set; }
         public List<int> Revizs { get; set; }
 
+        /// <summary>
+        /// Виды бюджета (пусто - все)
+        /// </summary>
+        public List<int> Vbudjs { get; set; }
+
         public void PrepareArgs(List<int> revizs, DateTime dBegin, DateTime dEnd, bool finOnly, FinancStatus status)
         {
             Revizs = revizs;
@@ -72,7 +77,8 @@ namespace Allabex.Revizor.DomainControllers
         public override void GetData()
         {
             const string filter = "WHERE f.dt1 <= @dt2 AND f.dt2 >= @dt1 AND (@status = 0 OR f.status = @status) " +
-                "AND (NOT @finonly OR COALESCE(f.summa, 0) <> 0) AND (@revizs::integer[] IS NULL OR f.reviz = ANY(@revizs)) ";
+                "AND (NOT @finonly OR COALESCE(f.summa, 0) <> 0) AND (@revizs::integer[] IS NULL OR f.reviz = ANY(@revizs)) " +
+                "AND (@vbudjs::integer[] IS NULL OR f.s_vbudj = ANY(@vbudjs)) ";
             var table = RevizorStore.Query("FINANC",
                 "SELECT f.*, r.number AS reviz_number FROM financ f LEFT JOIN reviz r ON r.link = f.reviz " + filter +
                 "ORDER BY f.dt1, f.link", Args());
@@ -89,7 +95,8 @@ namespace Allabex.Revizor.DomainControllers
         private Npgsql.NpgsqlParameter[] Args()
         {
             return new[] { DataAccess.Param("dt1", DBegin), DataAccess.Param("dt2", DEnd), DataAccess.Param("status", (int)Status),
-                DataAccess.Param("finonly", FinOnly), DataAccess.Param("revizs", RevizorStore.LinksArg(Revizs)) };
+                DataAccess.Param("finonly", FinOnly), DataAccess.Param("revizs", RevizorStore.LinksArg(Revizs)),
+                DataAccess.Param("vbudjs", RevizorStore.LinksArg(Vbudjs)) };
         }
     }
 

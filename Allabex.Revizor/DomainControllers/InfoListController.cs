@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Data;
+using System.Drawing;
 using Allabex.Core.Data;
 
 namespace Allabex.Revizor.DomainControllers
@@ -45,12 +46,37 @@ namespace Allabex.Revizor.DomainControllers
             get { return SORGListController.GetRegionOrgWhereArgs(SORGUpdController.Instance.GetAllOrgRegions(Misc.User.Org), 0); }
         }
 
+        /// <summary>
+        /// Объекты проверки (S_ORG, S_PERSON, TYPE - вид объекта ревизии) и их информация (INFO по S_ORGC)
+        /// </summary>
         public override void GetData()
         {
+            const string filter = "WHERE (@reviz = 0 AND (dt IS NULL OR dt BETWEEN @dt1 AND @dt2)) OR reviz = @reviz";
             var table = RevizorStore.Query("INFO",
-                "SELECT * FROM info WHERE (@reviz = 0 AND (dt IS NULL OR dt BETWEEN @dt1 AND @dt2)) OR reviz = @reviz ORDER BY dt, link",
+                "SELECT * FROM info " + filter + " ORDER BY dt, link",
                 DataAccess.Param("reviz", Reviz), DataAccess.Param("dt1", DBegin), DataAccess.Param("dt2", DEnd));
-            Data = RevizorStore.ToListData(table);
+            // The objects: the audited organisations of the audit and those its information is about.
+            var objects = RevizorStore.Query("OBJECTS",
+                "SELECT DISTINCT ON (o.s_org) o.s_org, o.s_person, COALESCE(r.reviz_obj_type, 0) AS type FROM (" +
+                "SELECT s_orgc AS s_org, s_person, reviz FROM t_reviz_sorg WHERE reviz = @reviz AND s_orgc IS NOT NULL " +
+                "UNION ALL SELECT s_orgc, NULL, reviz FROM info " + filter + ") o " +
+                "LEFT JOIN reviz r ON r.link = o.reviz WHERE o.s_org IS NOT NULL ORDER BY o.s_org, o.s_person",
+                DataAccess.Param("reviz", Reviz), DataAccess.Param("dt1", DBegin), DataAccess.Param("dt2", DEnd));
+            objects.PrimaryKey = new[] { objects.Columns["S_ORG"] };
+            var data = new DataSet();
+            data.Tables.Add(objects);
+            data.Tables.Add(table);
+            data.Relations.Add("OBJECTS_INFO", objects.Columns["S_ORG"], table.Columns["S_ORGC"], false);
+            Data = new ListData(data);
+        }
+
+        /// <summary>
+        /// Цвета строки списка: информация о нарушении (S_NAR) - красным
+        /// </summary>
+        public Dictionary<string, Color> GetRowColor(DataRow row)
+        {
+            var nar = row.Table.Columns.Contains("S_NAR") && !row.IsNull("S_NAR");
+            return new Dictionary<string, Color> { { "BackColor", Color.Empty }, { "TextColor", nar ? Color.Red : Color.Empty } };
         }
     }
 

@@ -22,7 +22,7 @@ namespace Allabex.Revizor.DomainControllers
         private static readonly string[] s_children =
         {
             "T_REVIZ_SORG", "T_REVIZ_SPERSON", "PERSON_PART", "T_REVIZ_SRPROG", "PROGPERSON",
-            "REVIZCOST", "REVIZDOC", "FACTNAR", "CERTIF"
+            "REVIZCOST", "REVIZDOC", "FACTNAR", "CERTIF", "REVIZMONEY"
         };
 
         private static readonly string[] s_certifChildren = { "T_CERTIF_SPERSON", "T_CERTIF_SORG" };

@@ -194,7 +194,7 @@ namespace Allabex.Revizor.Tests
             reviz.AddOrEdit(m_reviz);
             Assert.True(reviz.IsInfo);
             Assert.True(reviz.IsRDoc);
-            var infoRow = reviz.ILC.Data.DataSet.Tables[0].Rows.Cast<DataRow>().Single();
+            var infoRow = reviz.ILC.Data.DataSet.Tables["INFO"].Rows.Cast<DataRow>().Single();
             Assert.Equal("Представление", infoRow["CONTENT"]);
             Assert.True(info.UpdController.AddOrEdit((int)infoRow["LINK"], 0));
             Assert.Equal("да", info.UpdController.Row.GetChildRows("T_SINFO_SPROP")[0]["VAL"]);
