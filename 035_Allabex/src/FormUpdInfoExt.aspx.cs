@@ -324,18 +324,18 @@ public partial class FormUpdInfoExt : IBasePageRevizEdit
         uwgDocProp.DisplayLayout.Bands[0].SortedColumns.Add(orderColumn);
 
         // Gives the S_PROP dictionary the links already present in the record's child rows, taken
-        // from UpdController.Row.
+        // from InfoController.Row.
         ListController ld = WebDictionaryManager.GetRefController(
             uwgDocProp.DisplayLayout.Bands[0].Columns.FromKey("S_PROP")) as DictionaryListController;
         if (ld != null)
         {
             ld.Action = SelectListAction.Empty;
             List<Int32> tmp = DataUtils.GetLinks(
-                UpdController.Row.GetChildRows("T_SINFO_SPROP"),
+                InfoController.Row.GetChildRows("T_SINFO_SPROP"),
                 "S_PROP");
             ld.Links = tmp;
         }
-        GridUtilits.SetColumnProperties(UpdController.DSEdit.Tables["T_SINFO_SPROP"], uwgDocProp);
+        GridUtilits.SetColumnProperties(InfoController.DSEdit.Tables["T_SINFO_SPROP"], uwgDocProp);
         GridUtilits.SetColumnEnumList(uwgDocProp, "S_PROP_TYPE_2", typeof(CalcType));
         uwgDocProp.Columns.FromKey("VAL").AllowUpdate = AllowUpdate.Yes;
 

@@ -1123,4 +1123,7 @@ CREATE TABLE revizmoney (
     s_org integer,
     again boolean NOT NULL DEFAULT false
 );
+-- The removal of a violation (FormRowFactNarRem): the kind of violation it had and a note.
+ALTER TABLE factnarrem ADD COLUMN s_nar integer;
+ALTER TABLE factnarrem ADD COLUMN note text;
 -- ===== end of s2-fin =====

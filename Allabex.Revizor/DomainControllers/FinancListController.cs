@@ -141,6 +141,12 @@ namespace Allabex.Revizor.DomainControllers
             {
                 return false;
             }
+            // A record added in the financing list of one audit (FLC) belongs to that audit.
+            var list = List as FinancListController;
+            if (linkSelf == 0 && list != null && list.Revizs != null && list.Revizs.Count == 1 && list.Revizs[0] > 0)
+            {
+                linkSelf = list.Revizs[0];
+            }
             if (linkSelf != 0)
             {
                 Row["REVIZ"] = linkSelf;

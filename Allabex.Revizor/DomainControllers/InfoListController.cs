@@ -63,6 +63,10 @@ namespace Allabex.Revizor.DomainControllers
                 "LEFT JOIN reviz r ON r.link = o.reviz WHERE o.s_org IS NOT NULL ORDER BY o.s_org, o.s_person",
                 DataAccess.Param("reviz", Reviz), DataAccess.Param("dt1", DBegin), DataAccess.Param("dt2", DEnd));
             objects.PrimaryKey = new[] { objects.Columns["S_ORG"] };
+            foreach (var column in new[] { "S_ORGC", "S_ORGP", "S_ORGR" })
+            {
+                table.Columns[column].ExtendedProperties["Dictionary"] = "DICTIONARY_SORG";
+            }
             var data = new DataSet();
             data.Tables.Add(objects);
             data.Tables.Add(table);
@@ -149,6 +153,12 @@ namespace Allabex.Revizor.DomainControllers
             if (!OpenEdit("INFO", 0, 0, "INFO", "T_SINFO_SPROP=INFOPROP"))
             {
                 return false;
+            }
+            // A record added in the information list of an audit (ILC) belongs to that audit.
+            var list = List as InfoListController;
+            if (linkSelf == 0 && list != null && list.Reviz > 0)
+            {
+                linkSelf = list.Reviz;
             }
             if (linkSelf != 0)
             {

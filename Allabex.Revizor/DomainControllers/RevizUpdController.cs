@@ -206,6 +206,7 @@ namespace Allabex.Revizor.DomainControllers
             // A violation's audited organisation (its row of T_REVIZ_SORG), as the violation editor reads it.
             var orgs = data.Tables["T_REVIZ_SORG"];
             var nars = data.Tables["FACTNAR"];
+            nars.Columns["S_PERSONC"].ExtendedProperties["Dictionary"] = nars.Columns["S_PERSONP"].ExtendedProperties["Dictionary"] = "DICTIONARY_SPERSON";
             data.Relations.Add("FACTNAR", new[] { orgs.Columns["REVIZ"], orgs.Columns["S_ORGC"] }, new[] { nars.Columns["REVIZ"], nars.Columns["S_ORGC"] }, false);
             DSEdit = data;
             Row = data.Tables["REVIZ"].Rows[0];
@@ -266,20 +267,12 @@ namespace Allabex.Revizor.DomainControllers
         }
 
         /// <summary>
-        /// Строка устранения нарушения (создается, если ее нет)
+        /// Строка устранения нарушения (null - нарушение не устранялось)
         /// </summary>
         public DataRow GetFactNarRemRow(DataRow factNarRow)
         {
             var rows = factNarRow.GetChildRows("FACTNARREM");
-            if (rows.Length > 0)
-            {
-                return rows[0];
-            }
-            var table = DSEdit.Tables["FACTNARREM"];
-            var row = table.NewRow();
-            row["FACTNAR"] = factNarRow["LINK"];
-            table.Rows.Add(row);
-            return row;
+            return rows.Length > 0 ? rows[0] : null;
         }
 
         /// <summary>

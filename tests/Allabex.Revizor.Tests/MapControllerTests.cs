@@ -35,7 +35,10 @@ namespace Allabex.Revizor.Tests
             upd.DSEdit.Tables["FACTNAR"].Rows.Add(nar);
             if (removed > 0)
             {
-                upd.GetFactNarRemRow(nar)["SUMMA"] = removed;
+                var rem = upd.DSEdit.Tables["FACTNARREM"].NewRow();
+                rem["FACTNAR"] = nar["LINK"];
+                rem["SUMMA"] = removed;
+                upd.DSEdit.Tables["FACTNARREM"].Rows.Add(rem);
             }
             Assert.True(upd.Apply(), upd.ErrorMessage);
         }

@@ -61,7 +61,10 @@ namespace Allabex.Revizor.Tests
             Assert.Equal(new List<int> { 100, 200 }, upd.NarLinks);
 
             // The removal row of the damages tab, as Reviz_Damages and FormRowFactNarRem use it.
-            var rem = upd.GetFactNarRemRow(upd.DSEdit.Tables["FACTNAR"].Rows.Find(a));
+            Assert.Null(upd.GetFactNarRemRow(upd.DSEdit.Tables["FACTNAR"].Rows.Find(a)));
+            var rem = upd.DSEdit.Tables["FACTNARREM"].NewRow();
+            rem["FACTNAR"] = a;
+            upd.DSEdit.Tables["FACTNARREM"].Rows.Add(rem);
             Assert.Same(rem, upd.GetFactNarRemRow(upd.DSEdit.Tables["FACTNAR"].Rows.Find(a)));
             rem["SUMMA"] = 1200m;
             rem["DT"] = new DateTime(2024, 5, 1);

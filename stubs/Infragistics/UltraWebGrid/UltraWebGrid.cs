@@ -4,7 +4,8 @@
 // sorting and page across a postback (view state), and raises the server events the pages handle.
 // Postback protocol of this stand-in: the hidden field named after the grid holds the indexes of
 // the selected rows ("1,3"); an editable cell posts an input named "<grid>$r<row>$<column key>";
-// links post back "sort:<band>:<column>", "click:<row>:<column>" and "page:<page number from 1>".
+// links post back "sort:<band>:<column>", "click:<row>:<column>", "page:<page number from 1>" and
+// "expand:<row>" (the +/- of a row with child rows, which shows or hides them).
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -129,6 +130,10 @@ namespace Infragistics.WebUI.UltraWebGrid
 			OnInitializeDataSource(new UltraGridEventArgs());
 			DataView view = DataRows.ToView(DataSource, DataMember);
 			List<int> selected = SelectedIndexes();
+			List<int> expanded = new List<int>();
+			foreach (UltraGridRow r in rows)
+				if (r.Expanded)
+					expanded.Add(r.Index);
 			int active = layout.ActiveRow != null ? layout.ActiveRow.Index : -1;
 			if (DataSource != null)
 			{
@@ -153,6 +158,9 @@ namespace Infragistics.WebUI.UltraWebGrid
 			foreach (int i in selected)
 				if (i < rows.Count)
 					layout.SelectedRows.Add(rows[i]);
+			foreach (int i in expanded)
+				if (i < rows.Count)
+					rows[i].Expanded = true;
 			layout.ActiveRow = active >= 0 && active < rows.Count ? rows[active] : null;
 			if (DataSource != null)
 				ReorderTemplates();
@@ -508,6 +516,9 @@ namespace Infragistics.WebUI.UltraWebGrid
 					if (ActiveRowChange != null)
 						ActiveRowChange(this, new RowEventArgs(row, null));
 					break;
+				case "expand":
+					rows[a].Expanded = !rows[a].Expanded;
+					break;
 				case "page":
 					layout.Pager.CurrentPageIndex = a;
 					if (PageIndexChanged != null)
@@ -798,6 +809,7 @@ namespace Infragistics.WebUI.UltraWebGrid
 			// the server with the next postback.
 			writer.AddAttribute(HtmlTextWriterAttribute.Onclick, "document.getElementById('" + ClientID + "_sel').value='" + r.ToString(CultureInfo.InvariantCulture) + "';");
 			writer.RenderBeginTag(HtmlTextWriterTag.Tr);
+			bool expander = row.HasChildRows && Bands.Count > band.Index + 1;
 			for (int c = 0; c < band.Columns.Count; c++)
 			{
 				UltraGridColumn column = band.Columns[c];
@@ -808,6 +820,17 @@ namespace Infragistics.WebUI.UltraWebGrid
 				if (!string.IsNullOrEmpty(cell.Title))
 					writer.AddAttribute(HtmlTextWriterAttribute.Title, cell.Title);
 				writer.RenderBeginTag(HtmlTextWriterTag.Td);
+				if (expander)
+				{
+					// The first cell of a row with child rows holds its +/- (shows or hides them).
+					expander = false;
+					writer.AddAttribute(HtmlTextWriterAttribute.Href, PostBackLink("expand:" + r.ToString(CultureInfo.InvariantCulture)));
+					writer.AddAttribute(HtmlTextWriterAttribute.Class, "expander");
+					writer.RenderBeginTag(HtmlTextWriterTag.A);
+					writer.Write(row.Expanded ? "&minus;" : "+");
+					writer.RenderEndTag();
+					writer.Write(" ");
+				}
 				RenderCell(writer, column, cell, r, c);
 				writer.RenderEndTag();
 			}

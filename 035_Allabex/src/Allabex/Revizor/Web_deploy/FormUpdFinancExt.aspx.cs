@@ -319,19 +319,19 @@ namespace Allabex.Revizor.Web_deploy
                     prdPeriodKvartalMonth.Items.Add(new ListItem(DateManager.GetMonthName(i), i.ToString() ));
                 }
 
-                DateTime day1 = (DateTime) UpdController.Row["DT1"];
-                DateTime day2 = (DateTime) UpdController.Row["DT1"];
+                DateTime day1 = (DateTime) FinController.Row["DT1"];
+                DateTime day2 = (DateTime) FinController.Row["DT1"];
                 int dkvartal = DateManager.GetKvartal(day2.Month);
-                DateTime day3 = (DateTime) UpdController.Row["DT1"];
+                DateTime day3 = (DateTime) FinController.Row["DT1"];
                 // Quarter mode is chosen only when DT1 is the first day of its quarter and DT2 is
                 // the last day of its quarter. For example, 1 Apr to 30 Jun shows quarter 2. Any
                 // other range shows the month of DT1, e.g. 1 Mar to 31 Mar shows item index 2.
                 if (day1 == DateManager.GetKvartalFirstDay(dkvartal, day3.Year)) // Ровно квартал
                 {
-                    DateTime day4 = (DateTime)UpdController.Row["DT2"];
-                    DateTime day5 = (DateTime)UpdController.Row["DT2"];
+                    DateTime day4 = (DateTime)FinController.Row["DT2"];
+                    DateTime day5 = (DateTime)FinController.Row["DT2"];
                     int dkvartal2 = DateManager.GetKvartal(day5.Month);
-                    DateTime day6 = (DateTime) UpdController.Row["DT2"];
+                    DateTime day6 = (DateTime) FinController.Row["DT2"];
                     if (day4 == DateManager.GetKvartalLastDay(dkvartal2, day6.Year))
                     {
                         cmbPer.SelectedValue = "1";

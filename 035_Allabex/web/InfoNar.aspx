@@ -1,0 +1,33 @@
+<%@ Page Language="C#" Inherits="Plugins_Revisions_Damages_InfoNar" %>
+<%@ Register Assembly="Infragistics" Namespace="Infragistics.WebUI.UltraWebGrid" TagPrefix="igtbl" %>
+<%@ Register Assembly="Infragistics" Namespace="Infragistics.WebUI.Misc" TagPrefix="igmisc" %>
+<!DOCTYPE html>
+<html>
+<head runat="server">
+    <meta http-equiv="Content-Type" content="text/html; charset=utf-8" />
+    <title>Информация</title>
+    <style type="text/css">body { font-family: Arial, sans-serif; font-size: 9pt; margin: 4px; }</style>
+    <script type="text/javascript">
+        // The objects of the audit with their information records; a record is entered in
+        // FormUpdInfoExt for the object chosen (the first audited organisation by default).
+        var pageId = '<%= Request.QueryString["PageId"] %>';
+        var orgc = '<%= UpdController.Row.GetChildRows("T_REVIZ_SORG").Length > 0 ? UpdController.Row.GetChildRows("T_REVIZ_SORG")[0]["S_ORGC"] : 0 %>';
+        function OpenInfo(info) {
+            window.open('FormUpdInfoExt.aspx?PageID=' + pageId + '&orglink=' + orgc + '&infolink=' + info, '_blank', 'width=700,height=600');
+        }
+        function AddInfo() { OpenInfo(0); }
+        function uwgDamagesNarDblClick() { var i = document.getElementById('infoLink').value; if (i) OpenInfo(i); }
+    </script>
+</head>
+<body>
+    <form id="form1" runat="server">
+        <input type="button" id="btnAddInfo" value="Добавить" onclick="AddInfo();" />
+        Информация № <input type="text" id="infoLink" size="6" />
+        <input type="button" id="btnEditInfo" value="Изменить" onclick="uwgDamagesNarDblClick();" />
+        <input type="submit" id="btnRefresh" value="Обновить" />
+        <igmisc:WebAsyncRefreshPanel ID="WebAsyncRefreshPanel5" runat="server">
+            <igtbl:UltraWebGrid ID="uwgDamagesNar" runat="server" />
+        </igmisc:WebAsyncRefreshPanel>
+    </form>
+</body>
+</html>
