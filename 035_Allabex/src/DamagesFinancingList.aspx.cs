@@ -78,12 +78,13 @@ public partial class FinanceList : System.Web.UI.Page, System.Web.SessionState.I
 
         WebUtils.FillComboByEnum(cmbStatus, typeof(Allabex.Revizor.Misc.FinancStatus));
         //Статус
-        Status = m_controller.Status;
+        if (Page.Session["FinanceList_Status"] == null)
+            Status = m_controller.Status;
         // The combo's index is taken to be the enum's integer value, so the items must follow the
         // enum's order with no gaps.
-        cmbStatus.SelectedIndex = (int)m_controller.Status;
+        cmbStatus.SelectedIndex = (int)Status;
         
-        Checked = m_controller.FinOnly;    
+        m_checked = m_controller.FinOnly;    
         chkFinOnly.Checked = Checked;
 
         
@@ -323,7 +324,7 @@ public partial class FinanceList : System.Web.UI.Page, System.Web.SessionState.I
     {
         get
         {
-            // This falls back to the static default, which is false unless something else sets it.
+            // This falls back to the static default, the profile's value that Page_Load sets.
             if (Page.Session["FinanceList_Checked"] == null)
                 return m_checked;
                 

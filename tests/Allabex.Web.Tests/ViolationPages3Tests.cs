@@ -1,0 +1,128 @@
+using System;
+using System.Text.RegularExpressions;
+using Xunit;
+
+namespace Allabex.Web.Tests
+{
+    /// <summary>
+    /// Issue 14, part A of the third round: the violations tab of the audit with its financing and
+    /// information sub-tabs and their editors, and the financing list's status filter.
+    /// </summary>
+    public class ViolationPages3Tests : IClassFixture<SiteWithLicence>
+    {
+        readonly Site m_site;
+
+        public ViolationPages3Tests(SiteWithLicence site)
+        {
+            m_site = site;
+        }
+
+        Browser LoggedIn()
+        {
+            m_site.Scalar("UPDATE users SET org = 1, region = 1, is_financ = true WHERE login = 'admin'");
+            var browser = new Browser(m_site);
+            Assert.Equal("{\"value\":\"\"}", LoginTests.Connect(browser, "admin", "admin").Body);
+            browser.Get("/app/Navigator.aspx");
+            return browser;
+        }
+
+        /// <summary>
+        /// An audit of Школа N 1 opened in its editor (Edit) as the audit list opens it.
+        /// </summary>
+        object OpenAudit(Browser browser, string pageId, string number)
+        {
+            var reviz = m_site.Scalar("INSERT INTO reviz (number, dt1, dt2, dtmoney1, dtmoney2) VALUES ('" + number + "', date '2026-02-03', date '2026-02-20', date '2025-01-01', date '2025-12-31') RETURNING link");
+            m_site.Scalar(string.Format("INSERT INTO t_reviz_sorg (reviz, s_orgc, s_orgp) VALUES ({0}, 3, 1)", reviz));
+            browser.Get("/app/RevizList.aspx?PageID=" + pageId);
+            Assert.Equal(200, browser.Get("/app/Edit.aspx?PageID=" + pageId + "&Link=" + reviz).Status);
+            return reviz;
+        }
+
+        /// <summary>
+        /// Job 1: in the audit's violations tab a violation is recorded with its sum (the audit's
+        /// violation editor), its removal is recorded (FormRowFactNarRem), the audit is saved; the
+        /// tab lists both violations, only the removed one in red.
+        /// </summary>
+        [Fact]
+        public void ViolationAndItsRemovalRecordedInTheAudit()
+        {
+            var browser = LoggedIn();
+            var reviz = OpenAudit(browser, "dmg1", "21-Н");
+            m_site.Scalar(string.Format("INSERT INTO factnar (reviz, s_orgc, s_nar, s_vbudj, summa, content) VALUES ({0}, 3, 3, 1, 300, 'Ошибки учета')", reviz));
+            browser.Get("/app/Edit.aspx?PageID=dmg1&Link=" + reviz);
+            var tab = "PageId=dmg1&Link=" + reviz;
+
+            browser.Get("/app/Plugins/Revisions/FactDamage.aspx?" + tab + "&rn=1&org%D1%81=3&personc=0");
+            Assert.Equal("{\"value\":\"\"}", browser.Ajax("Plugins_Revisions_FactDamage", "SaveData", "{\"_dictProg\":\"\",\"_dictnar\":\"L:1\",\"_cbSumma\":\"5000,00\",\"_ebContent\":\"Оплата без договора\",\"_dbNar\":\"\",\"_dbDetect\":\"\",\"_dictPersonP\":\"\",\"_dictPersonC\":\"\",\"_chbRepayment\":false,\"_nbOrd\":\"\"}").Body);
+            browser.Get("/app/FormRowFactNarRem.aspx?" + tab + "&checknar=-1");
+            Assert.Equal("{\"value\":\"\"}", browser.Ajax("FormRowFactNarRem", "SaveData", "{\"save\":true,\"arr\":[\"L:1\",\"3800,00\",\"Возмещено 1200\"]}").Body);
+            browser.Ajax("Module_Reviz_Edit", "Apply", "{}");
+
+            Assert.Equal("5000.00 3800.00 Возмещено 1200", m_site.Scalar("SELECT r.summa || ' ' || f.summa || ' ' || r.note FROM factnar f JOIN factnarrem r ON r.factnar = f.link WHERE f.reviz = " + reviz));
+            browser.Get("/app/Edit.aspx?PageID=dmg1&Link=" + reviz);
+            var page = browser.Get("/app/Reviz_Damages.aspx?" + tab).Body;
+            Assert.Contains("Оплата без договора", page);
+            Assert.Single(Regex.Matches(page, "<tr[^>]*color:Red"));   // the violation not removed stays black
+        }
+
+        /// <summary>
+        /// Job 2: DamagesFinancingList lists the financings of the status and period chosen (and
+        /// those with a sum only) - the filter SetFilter stores survives the next load of the list.
+        /// </summary>
+        [Fact]
+        public void FinancingListKeepsTheStatusChosen()
+        {
+            m_site.Scalar("INSERT INTO financ (sorgc, dt1, dt2, summa, status) VALUES (3, date '2026-04-01', date '2026-06-30', 2500, 2), (4, date '2026-07-01', date '2026-09-30', 0, 1)");
+            var browser = LoggedIn();
+            browser.Get("/app/DamagesFinancingList.aspx?PageID=fst1");
+
+            browser.Ajax("FinanceList", "SetFilter", "{\"dt1\":\"01.01.2026\",\"dt2\":\"31.12.2026\",\"check\":false,\"status\":\"2\"}");
+            var page = browser.Get("/app/DamagesFinancingList.aspx?PageID=fst1").Body;
+            Assert.Contains("Школа N 1", page);
+            Assert.DoesNotContain("Больница N 2", page);          // planned, not financed
+
+            browser.Ajax("FinanceList", "SetFilter", "{\"dt1\":\"01.01.2026\",\"dt2\":\"31.12.2026\",\"check\":true,\"status\":\"0\"}");
+            Assert.DoesNotContain("Больница N 2", browser.Get("/app/DamagesFinancingList.aspx?PageID=fst1").Body);   // no sum
+        }
+
+        /// <summary>
+        /// Job 2 in the audit: a financing entered by quarter in FormUpdFinancExt opened from the
+        /// audit's financing tab (the editor shows the quarter of the new record) belongs to the audit
+        /// and is listed in that tab.
+        /// </summary>
+        [Fact]
+        public void FinancingOfTheAuditEnteredByQuarter()
+        {
+            var browser = LoggedIn();
+            var reviz = OpenAudit(browser, "fin5", "22-Н");
+
+            var form = browser.Get("/app/FormUpdFinancExt.aspx?PageID=fin5&orglink=3&financlink=0").Body;
+            Assert.Matches("<option selected=\"selected\" value=\"1\">Квартал", form);
+            browser.Ajax("Allabex.Revizor.Web_deploy.FormUpdFinancExt", "OnUnload", "{\"oEvent\":true,\"arr\":[\"2026\",\"1:2\",\"2500,50\",\"2\"]}");
+
+            Assert.Equal("2026-04-01 2026-06-30 2500.50 2 3", m_site.Scalar("SELECT to_char(dt1, 'YYYY-MM-DD') || ' ' || to_char(dt2, 'YYYY-MM-DD') || ' ' || summa || ' ' || status || ' ' || sorgc FROM financ WHERE reviz = " + reviz));
+            browser.Get("/app/Finance.aspx?PageId=fin5&Link=" + reviz);
+            var tab = browser.Post("/app/Finance.aspx?PageId=fin5&Link=" + reviz, new string[0], "__EVENTTARGET=WebAsyncRefreshPanel2%24uwgDamagesFinancing&__EVENTARGUMENT=expand%3A0").Body;
+            Assert.Contains("2 500,50", tab);
+        }
+
+        /// <summary>
+        /// Job 3: an information record entered in FormUpdInfoExt from the audit's information tab
+        /// is stored for the audit and its organisation and listed under the organisation in InfoNar.
+        /// </summary>
+        [Fact]
+        public void InformationRecordEnteredAndListed()
+        {
+            var browser = LoggedIn();
+            var reviz = OpenAudit(browser, "inf1", "23-Н");
+
+            Assert.Contains("Вид информации", browser.Get("/app/FormUpdInfoExt.aspx?PageID=inf1&orglink=3&infolink=0").Body);
+            browser.Ajax("FormUpdInfoExt", "OnUnload", "{\"oEvent\":true,\"arr\":[\"10.03.2026\",\"150,25\",\"Представление направлено\"]}");
+
+            Assert.Equal("3 150.25 Представление направлено", m_site.Scalar("SELECT s_orgc || ' ' || summa || ' ' || content FROM info WHERE reviz = " + reviz));
+            browser.Get("/app/InfoNar.aspx?PageId=inf1&Link=" + reviz);
+            var tab = browser.Post("/app/InfoNar.aspx?PageId=inf1&Link=" + reviz, new string[0], "__EVENTTARGET=WebAsyncRefreshPanel5%24uwgDamagesNar&__EVENTARGUMENT=expand%3A0").Body;
+            Assert.Contains("Представление направлено", tab);
+        }
+    }
+}
