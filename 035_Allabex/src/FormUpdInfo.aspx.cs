@@ -365,7 +365,7 @@ public partial class FormUpdInfo : System.Web.UI.Page, IRequiresSessionState
 
         GridUtilits.SetColumnProperties(this.Controller.DSEdit.Tables["T_SINFO_SPROP"], uwgDocProp);
 
-        GridUtilits.SetColumnEnumList(uwgDocProp,"S_PROP_TYPE_2",typeof(CalcType));
+        GridUtilits.SetColumnEnumList(uwgDocProp,"S_PROP_TYPE",typeof(CalcType));
 
         // VAL is the only column explicitly opened for editing here.
         this.uwgDocProp.Columns.FromKey("VAL").AllowUpdate = AllowUpdate.Yes;

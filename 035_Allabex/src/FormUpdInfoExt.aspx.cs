@@ -336,7 +336,7 @@ public partial class FormUpdInfoExt : IBasePageRevizEdit
             ld.Links = tmp;
         }
         GridUtilits.SetColumnProperties(InfoController.DSEdit.Tables["T_SINFO_SPROP"], uwgDocProp);
-        GridUtilits.SetColumnEnumList(uwgDocProp, "S_PROP_TYPE_2", typeof(CalcType));
+        GridUtilits.SetColumnEnumList(uwgDocProp, "S_PROP_TYPE", typeof(CalcType));
         uwgDocProp.Columns.FromKey("VAL").AllowUpdate = AllowUpdate.Yes;
 
         // The saved grid profile is applied only on the first load so later postbacks keep user

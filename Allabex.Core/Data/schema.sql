@@ -1126,4 +1126,6 @@ CREATE TABLE revizmoney (
 -- The removal of a violation (FormRowFactNarRem): the kind of violation it had and a note.
 ALTER TABLE factnarrem ADD COLUMN s_nar integer;
 ALTER TABLE factnarrem ADD COLUMN note text;
+-- The order of the property values of an information record (FormUpdInfo sorts them by ORD).
+ALTER TABLE infoprop ADD COLUMN ord integer;
 -- ===== end of s2-fin =====

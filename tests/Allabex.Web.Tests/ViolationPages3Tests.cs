@@ -116,7 +116,7 @@ namespace Allabex.Web.Tests
             var browser = LoggedIn();
             var reviz = OpenAudit(browser, "inf1", "23-Н");
 
-            Assert.Contains("Вид информации", browser.Get("/app/FormUpdInfoExt.aspx?PageID=inf1&orglink=3&infolink=0").Body);
+            Assert.Contains("uwgDocProp_main", browser.Get("/app/FormUpdInfoExt.aspx?PageID=inf1&orglink=3&infolink=0").Body);
             browser.Ajax("FormUpdInfoExt", "OnUnload", "{\"oEvent\":true,\"arr\":[\"10.03.2026\",\"150,25\",\"Представление направлено\"]}");
 
             Assert.Equal("3 150.25 Представление направлено", m_site.Scalar("SELECT s_orgc || ' ' || summa || ' ' || content FROM info WHERE reviz = " + reviz));

@@ -46,7 +46,7 @@ namespace Allabex.Core.WebViews.Utils
             }
 
             // Размер страницы
-            grid.DisplayLayout.Pager.PageSize = gridSettings.PageSize;
+            gridSettings.PageSize = grid.DisplayLayout.Pager.PageSize;
 
             // Настройки Bands
             gridSettings.Band = new GridSettingsBand[grid.DisplayLayout.Bands.Count];
