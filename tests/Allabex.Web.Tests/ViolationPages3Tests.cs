@@ -67,7 +67,8 @@ namespace Allabex.Web.Tests
 
         /// <summary>
         /// Job 2: DamagesFinancingList lists the financings of the status and period chosen (and
-        /// those with a sum only) - the filter SetFilter stores survives the next load of the list.
+        /// those with a sum only) - the filter SetFilter stores survives the next load of the list
+        /// and its postback.
         /// </summary>
         [Fact]
         public void FinancingListKeepsTheStatusChosen()
@@ -81,8 +82,11 @@ namespace Allabex.Web.Tests
             Assert.Contains("Школа N 1", page);
             Assert.DoesNotContain("Больница N 2", page);          // planned, not financed
 
+            // The filter's own button posts the list back (the grid's page count divides by its page size).
             browser.Ajax("FinanceList", "SetFilter", "{\"dt1\":\"01.01.2026\",\"dt2\":\"31.12.2026\",\"check\":true,\"status\":\"0\"}");
-            Assert.DoesNotContain("Больница N 2", browser.Get("/app/DamagesFinancingList.aspx?PageID=fst1").Body);   // no sum
+            page = browser.Post("/app/DamagesFinancingList.aspx?PageID=fst1", new string[0], "__EVENTTARGET=&__EVENTARGUMENT=&WebAsyncRefreshPanel5%24uwgDamagesFinancing=").Body;
+            Assert.Contains("Школа N 1", page);
+            Assert.DoesNotContain("Больница N 2", page);          // no sum
         }
 
         /// <summary>
