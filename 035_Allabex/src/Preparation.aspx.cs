@@ -94,7 +94,7 @@ public partial class Module_Reviz_preparation : IBasePageRevizEdit, System.Web.S
         ClientScriptManager ClientScript = this.Page.ClientScript;
         Type cstype = this.GetType();
         if (!ClientScript.IsClientScriptIncludeRegistered(cstype, "DictionaryControl"))
-            ClientScript.RegisterClientScriptInclude(cstype, "DictionaryControl", ResolveClientUrl("~/scripts/dictionary.js"));
+            ClientScript.RegisterClientScriptInclude(cstype, "DictionaryControl", ResolveClientUrl("~/scripts/Dictionary.js"));
         Scripts.RegisterAllScripts(this);
         Link = Request.QueryString["Link"];
         GetData();
@@ -336,7 +336,7 @@ public partial class Module_Reviz_preparation : IBasePageRevizEdit, System.Web.S
                     }
                 }
                 if (link > 0)
-                    UpdController.CheckRevizorForProg(link, Convert.ToInt32(link_key), Convert.ToBoolean(str.Split(':')[1]));
+                    UpdController.CheckRevizorForProg(link, System.Convert.ToInt32(link_key), System.Convert.ToBoolean(str.Split(':')[1]));
             }
         }
         catch (Exception ex)

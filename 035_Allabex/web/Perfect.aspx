@@ -23,6 +23,28 @@
             return false;
         }
         function EnableOrDisabletsCalc() { }
+        // The value boxes of the calculation grid: a value left is given to the page at once.
+        function CalcTypeDoCheck(box, kind) { }
+        function CachingCalcValues(link, value) {
+            var values = '{' + link + '=' + value + '}';
+            var res = Module_Reviz_Perfect.SaveValue(values);
+            if (res.error) alert(res.error.Message || res.error);
+            else if (res.value != values) alert(res.value);
+        }
+        // A double click on a row opens the editor of its value (PerfectEdit); the grid is shown
+        // anew when the editor closes.
+        window.addEventListener('load', function () {
+            var grid = document.querySelector('[id$="gridCalc"]');
+            if (!grid) return;
+            grid.addEventListener('dblclick', function (e) {
+                var row = e.target.closest('tr[data-link]');
+                if (!row) return;
+                var editor = window.open('PerfectEdit.aspx' + location.search + '&perfectlink=' + row.getAttribute('data-link'), 'PerfectEdit', 'width=420,height=160');
+                var wait = setInterval(function () {
+                    if (editor.closed) { clearInterval(wait); document.forms[0].submit(); }
+                }, 300);
+            });
+        });
     </script>
 </head>
 <body>

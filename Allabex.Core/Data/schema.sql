@@ -1114,3 +1114,8 @@ CREATE TABLE files (
     body bytea NOT NULL
 );
 -- ===== end of files =====
+-- ===== preparation (s2-prep: the preparation tab, Preparation.aspx) =====
+-- The period in which a programme question of an audit is checked (within the audit's dates).
+ALTER TABLE t_reviz_srprog ADD COLUMN IF NOT EXISTS dt1 date;
+ALTER TABLE t_reviz_srprog ADD COLUMN IF NOT EXISTS dt2 date;
+-- ===== end of preparation =====

@@ -401,10 +401,11 @@ namespace Allabex.Revizor.DomainControllers
         {
             var link = Row.RowState == DataRowState.Added ? 0 : Convert.ToInt32(Row["LINK"]);
             var table = RevizorStore.Query("REVIZCALC",
-                "SELECT d.link, d.code, d.name, d.type, d.formula, c.val, @orgc AS s_orgc FROM s_calc d " +
+                "SELECT d.link, d.code, d.name, d.type, d.formula, c.val, @orgc AS s_orgc, COALESCE(d.formula, '') <> '' AS readonly FROM s_calc d " +
                 "LEFT JOIN revizcalc c ON c.s_calc = d.link AND c.reviz = @reviz AND c.s_orgc = @orgc ORDER BY d.code, d.link",
                 DataAccess.Param("reviz", link), DataAccess.Param("orgc", orgc));
-            // TYPE is a CalcType (byte); VAL holds any type of value.
+            // TYPE is a CalcType (byte); VAL holds any type of value; READONLY: the value comes from
+            // the formula (the value editors of Perfect and PerfectEdit are locked).
             var typed = table.Clone();
             typed.Columns["TYPE"].DataType = typeof(byte);
             typed.Columns["VAL"].DataType = typeof(object);

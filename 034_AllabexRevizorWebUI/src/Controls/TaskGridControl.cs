@@ -708,7 +708,7 @@ namespace Allabex.Revizor.Web.UI.Controls
                     var value = json.ToString();
                     Page.ClientScript.RegisterClientScriptBlock(
                         type, string.Format("{0}_init", ClientID),
-                        string.Format(@"<script type=""text/javascript"">var {0} = new TaskGrid(""{1}"");</script>", ClientID, value));
+                        string.Format(@"<script type=""text/javascript"">var {0} = new TaskGrid({1});</script>", ClientID, value));
                 }
             }
             base.OnPreRender(e);

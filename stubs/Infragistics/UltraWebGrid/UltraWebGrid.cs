@@ -121,7 +121,7 @@ namespace Infragistics.WebUI.UltraWebGrid
 		/// Asks the page for the data source (InitializeDataSource), makes the columns and rows
 		/// from it, then lets the page lay out the grid (InitializeLayout) and each row
 		/// (InitializeRow). Rows set from code or kept from the last request stay when no data
-		/// source is given.
+		/// source is given (and no layout event is raised then).
 		/// </summary>
 		private void Bind()
 		{
@@ -139,7 +139,9 @@ namespace Infragistics.WebUI.UltraWebGrid
 				else
 					MakeColumns(Bands[0], DataRows.Enumerate(DataSource, null));
 			}
-			OnInitializeLayout(new LayoutEventArgs(layout));
+			// Like the binding it belongs to, the layout event comes only with a data source.
+			if (DataSource != null)
+				OnInitializeLayout(new LayoutEventArgs(layout));
 			if (DataSource != null)
 			{
 				if (view != null)

@@ -1,0 +1,84 @@
+// Client of the task grid (TaskGridControl): the tasks of an audit and their documents. The toolbar
+// creates, edits, deletes and prints a document through the control's TaskGridControl_OnClientEvent
+// ("action;id;args"); a new or edited document opens in the document form, and the page is shown
+// anew when the form closes.
+function TaskGrid(options) {
+    if (typeof options == 'string') options = JSON.parse(options);
+    for (var key in options) this[key] = options[key];
+}
+
+TaskGrid.prototype.Call = function (action, args) {
+    var res = Allabex.Revizor.Web.UI.Controls.TaskGridControl.TaskGridControl_OnClientEvent([action, this.id].concat(args).join(';'));
+    if (res.error) { alert(res.error.Message || res.error); return null; }
+    var result = res.value ? JSON.parse(res.value) : null;
+    if (result && result.error) { alert(decodeURIComponent(result.error)); return null; }
+    return result;
+};
+
+// The chosen row of the grid: {link, type, task} (task: the row is a task, not a document).
+TaskGrid.prototype.Selected = function () {
+    var sel = document.getElementById(this.id + '_uwg_sel');
+    var row = sel && sel.value !== '' ? document.getElementById(this.id + '_uwg_r_' + sel.value.split(',')[0]) : null;
+    if (!row) return null;
+    var table = document.getElementById(this.id + '_uwg_main');
+    var heads = table.tHead ? table.tHead.rows[table.tHead.rows.length - 1].cells : [];
+    var cells = {};
+    for (var i = 0; i < heads.length && i < row.cells.length; i++) cells[heads[i].textContent.trim().toUpperCase()] = row.cells[i].textContent.trim();
+    return { link: row.getAttribute('data-link'), type: cells['TYPE'] || '0', task: !('S_TASK' in cells) };
+};
+
+TaskGrid.prototype.LegalTasks = function () {
+    var e = document.getElementById(this.id);
+    return e ? (e.getAttribute('legaltasks') || '').split(',') : [];
+};
+
+TaskGrid.prototype.Refresh = function () {
+    document.forms[0].submit();
+};
+
+TaskGrid.prototype.OpenForm = function (link, isNew) {
+    var m = /[?&]PageId=([^&]*)/i.exec(location.search);
+    var url = 'FormUpdDocuments.aspx?PageID=' + (m ? m[1] : '') + '&DocumentLink=' + link + (isNew ? '&New=1' : '');
+    var form = window.open(url, 'TaskDocument', 'width=900,height=700');
+    var self = this;
+    var wait = setInterval(function () {
+        if (!form || form.closed) { clearInterval(wait); self.Refresh(); }
+    }, 500);
+};
+
+TaskGrid.prototype.tsToolbar_OnClick = function (toolbarId, key, evnt) {
+    var row = this.Selected(), result;
+    switch (key) {
+        case 'new':
+            var tasks = this.LegalTasks();
+            var stask = row && row.task ? row.link : tasks.length == 1 ? tasks[0] : null;
+            if (!stask) { alert('Выберите задачу.'); return false; }
+            result = this.Call('new', [stask, row && !row.task ? row.link : 0, 0, new Date().getTime()]);
+            if (result && !result.showDialog) this.OpenForm(result.link, true);
+            break;
+        case 'edit':
+            if (!row || row.task) { alert('Выберите документ.'); return false; }
+            result = this.Call('edit', [row.link, 0, row.type]);
+            if (result) this.OpenForm(row.link, false);
+            break;
+        case 'delete':
+            if (!row || row.task) { alert('Выберите документ.'); return false; }
+            if (!confirm('Удалить документ?')) return false;
+            if (this.Call('delete', [row.link])) this.Refresh();
+            break;
+        case 'print':
+            if (!row || row.task) { alert('Выберите документ.'); return false; }
+            result = this.Call('print', [row.link]);
+            if (result && result.path) window.open(result.path);
+            break;
+    }
+    return false;
+};
+
+TaskGrid.prototype.taskGrid_DblClickHandler = function () { return this.tsToolbar_OnClick(null, 'edit'); };
+TaskGrid.prototype.taskGrid_AfterColumnSizeChangeHandler = function () { };
+TaskGrid.prototype.taskGrid_AfterSelectChangeHandler = function () { };
+TaskGrid.prototype.taskGrid_InitializeLayoutHandler = function () { };
+TaskGrid.prototype.taskGrid_AfterRowActivateHandler = function () { };
+TaskGrid.prototype.taskGrid_KeyDownHandler = function () { };
+TaskGrid.prototype.taskGrid_BeforeRowDeleteHandler = function () { };
