@@ -1118,4 +1118,13 @@ CREATE TABLE files (
 -- The period in which a programme question of an audit is checked (within the audit's dates).
 ALTER TABLE t_reviz_srprog ADD COLUMN IF NOT EXISTS dt1 date;
 ALTER TABLE t_reviz_srprog ADD COLUMN IF NOT EXISTS dt2 date;
+-- The sums of a document in the task grid: its reimbursement by violation kind. The same table as
+-- s2-docs' section (the document form writes it); made here only when that section is not there.
+CREATE TABLE IF NOT EXISTS docmoney (
+    link serial PRIMARY KEY,
+    documents integer NOT NULL REFERENCES revizdoc(link) ON DELETE CASCADE,
+    s_nar integer NOT NULL REFERENCES s_nar(link),
+    summa numeric(18,2),
+    checked boolean NOT NULL DEFAULT false
+);
 -- ===== end of preparation =====

@@ -5,26 +5,38 @@
 function TaskGrid(options) {
     if (typeof options == 'string') options = JSON.parse(options);
     for (var key in options) this[key] = options[key];
+    // A click on a task row takes the choice from the document rows (the grid's data-child).
+    var self = this;
+    document.addEventListener('click', function (e) {
+        var row = e.target.closest ? e.target.closest('tr[data-link]') : null;
+        var grid = self.Grid();
+        if (grid && row && row.id && row.id.indexOf(grid.id + '_r_') == 0) grid.removeAttribute('data-child');
+    }, true);
 }
 
+// The grid of the control (its id ends with the control's id and "_uwg").
+TaskGrid.prototype.Grid = function () {
+    return document.querySelector('[id$="' + this.id + '_uwg"]');
+};
+
 TaskGrid.prototype.Call = function (action, args) {
-    var res = Allabex.Revizor.Web.UI.Controls.TaskGridControl.TaskGridControl_OnClientEvent([action, this.id].concat(args).join(';'));
+    var res = TaskGridControl.TaskGridControl_OnClientEvent([action, this.id].concat(args).join(';'));
     if (res.error) { alert(res.error.Message || res.error); return null; }
     var result = res.value ? JSON.parse(res.value) : null;
     if (result && result.error) { alert(decodeURIComponent(result.error)); return null; }
     return result;
 };
 
-// The chosen row of the grid: {link, type, task} (task: the row is a task, not a document).
+// The chosen row of the grid: {link, task}; the grid's rows are its tasks (S_TASK), their child
+// rows the documents (task: false).
 TaskGrid.prototype.Selected = function () {
-    var sel = document.getElementById(this.id + '_uwg_sel');
-    var row = sel && sel.value !== '' ? document.getElementById(this.id + '_uwg_r_' + sel.value.split(',')[0]) : null;
-    if (!row) return null;
-    var table = document.getElementById(this.id + '_uwg_main');
-    var heads = table.tHead ? table.tHead.rows[table.tHead.rows.length - 1].cells : [];
-    var cells = {};
-    for (var i = 0; i < heads.length && i < row.cells.length; i++) cells[heads[i].textContent.trim().toUpperCase()] = row.cells[i].textContent.trim();
-    return { link: row.getAttribute('data-link'), type: cells['TYPE'] || '0', task: !('S_TASK' in cells) };
+    var grid = this.Grid();
+    if (!grid) return null;
+    var child = grid.getAttribute('data-child');
+    if (child) return { link: child, task: false };
+    var sel = document.getElementById(grid.id + '_sel');
+    var row = sel && sel.value !== '' ? document.getElementById(grid.id + '_r_' + sel.value.split(',')[0]) : null;
+    return row ? { link: row.getAttribute('data-link'), task: true } : null;
 };
 
 TaskGrid.prototype.LegalTasks = function () {
@@ -53,12 +65,16 @@ TaskGrid.prototype.tsToolbar_OnClick = function (toolbarId, key, evnt) {
             var tasks = this.LegalTasks();
             var stask = row && row.task ? row.link : tasks.length == 1 ? tasks[0] : null;
             if (!stask) { alert('Выберите задачу.'); return false; }
+            // Whether the task has a document to create now (the "info" answer).
+            result = this.Call('info', [stask, 0, 0]);
+            if (!result) return false;
+            if (result.value != 'True') { alert('Новый документ задачи не предусмотрен.'); return false; }
             result = this.Call('new', [stask, row && !row.task ? row.link : 0, 0, new Date().getTime()]);
             if (result && !result.showDialog) this.OpenForm(result.link, true);
             break;
         case 'edit':
             if (!row || row.task) { alert('Выберите документ.'); return false; }
-            result = this.Call('edit', [row.link, 0, row.type]);
+            result = this.Call('edit', [row.link, 0, 0]);
             if (result) this.OpenForm(row.link, false);
             break;
         case 'delete':

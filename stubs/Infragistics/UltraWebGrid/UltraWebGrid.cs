@@ -800,6 +800,9 @@ namespace Infragistics.WebUI.UltraWebGrid
 			// the server with the next postback.
 			writer.AddAttribute(HtmlTextWriterAttribute.Onclick, "document.getElementById('" + ClientID + "_sel').value='" + r.ToString(CultureInfo.InvariantCulture) + "';");
 			writer.RenderBeginTag(HtmlTextWriterTag.Tr);
+			bool children = row.HasChildRows && Bands.Count > band.Index + 1;
+			string childrenId = ClientID + "_c_" + r.ToString(CultureInfo.InvariantCulture);
+			bool expander = children;
 			for (int c = 0; c < band.Columns.Count; c++)
 			{
 				UltraGridColumn column = band.Columns[c];
@@ -810,12 +813,26 @@ namespace Infragistics.WebUI.UltraWebGrid
 				if (!string.IsNullOrEmpty(cell.Title))
 					writer.AddAttribute(HtmlTextWriterAttribute.Title, cell.Title);
 				writer.RenderBeginTag(HtmlTextWriterTag.Td);
+				if (expander)
+				{
+					// The row's child rows open and close in the browser (the expander of the first cell).
+					writer.AddAttribute(HtmlTextWriterAttribute.Href, "#");
+					writer.AddAttribute(HtmlTextWriterAttribute.Onclick, "var c=document.getElementById('" + childrenId + "');c.style.display=c.style.display=='none'?'':'none';this.textContent=c.style.display=='none'?'+':'-';return false;");
+					writer.RenderBeginTag(HtmlTextWriterTag.A);
+					writer.Write(row.Expanded ? "-" : "+");
+					writer.RenderEndTag();
+					writer.Write(" ");
+					expander = false;
+				}
 				RenderCell(writer, column, cell, r, c);
 				writer.RenderEndTag();
 			}
 			writer.RenderEndTag();
-			if (row.HasChildRows && row.Expanded && Bands.Count > band.Index + 1)
+			if (children)
 			{
+				writer.AddAttribute(HtmlTextWriterAttribute.Id, childrenId);
+				if (!row.Expanded)
+					writer.AddStyleAttribute(HtmlTextWriterStyle.Display, "none");
 				writer.RenderBeginTag(HtmlTextWriterTag.Tr);
 				writer.AddAttribute(HtmlTextWriterAttribute.Colspan, band.Columns.Count.ToString(CultureInfo.InvariantCulture));
 				writer.RenderBeginTag(HtmlTextWriterTag.Td);
@@ -824,6 +841,14 @@ namespace Infragistics.WebUI.UltraWebGrid
 				UltraGridBand child = Bands[band.Index + 1];
 				foreach (UltraGridRow cr in row.Rows)
 				{
+					// A child row chosen in the browser: its key goes to the grid's data-child
+					// attribute for the page scripts.
+					if (child.Columns.Exists("LINK") && cr.Cells.FromKey("LINK").Value != null)
+					{
+						string link = Convert.ToString(cr.Cells.FromKey("LINK").Value, CultureInfo.InvariantCulture);
+						writer.AddAttribute("data-link", link);
+						writer.AddAttribute(HtmlTextWriterAttribute.Onclick, "var g=document.getElementById('" + ClientID + "');var o=g.querySelector('tr[data-child-selected]');if(o){o.removeAttribute('data-child-selected');o.style.fontWeight='';}g.setAttribute('data-child','" + link + "');this.setAttribute('data-child-selected','true');this.style.fontWeight='bold';");
+					}
 					writer.RenderBeginTag(HtmlTextWriterTag.Tr);
 					foreach (UltraGridColumn column in child.Columns)
 					{
