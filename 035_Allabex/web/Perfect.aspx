@@ -19,7 +19,7 @@
             }
             else if (key == 'Filled') { showFilled = !showFilled; res = Module_Reviz_Perfect.ShowOrHideEmptryRows(showFilled); }
             if (res && res.value) { alert(res.value); return false; }
-            if (key != 'Check') document.forms[0].submit();
+            if (key != 'Check') RefreshCalc();
             return false;
         }
         function EnableOrDisabletsCalc() { }
@@ -31,19 +31,29 @@
             if (res.error) alert(res.error.Message || res.error);
             else if (res.value != values) alert(res.value);
         }
+        // The calculation grid shown anew: the page is posted back in the background and only the
+        // grid (and the page state) is taken from the answer; the task grid above stays as it is.
+        function RefreshCalc() {
+            var form = document.forms[0];
+            var xhr = new XMLHttpRequest();
+            xhr.open('POST', form.action, false);
+            xhr.setRequestHeader('Content-Type', 'application/x-www-form-urlencoded');
+            xhr.send(new URLSearchParams(new FormData(form)).toString());
+            var answer = new DOMParser().parseFromString(xhr.responseText, 'text/html');
+            var grid = answer.getElementById('gridCalc'), state = answer.getElementById('__VIEWSTATE');
+            if (!grid) { document.open(); document.write(xhr.responseText); document.close(); return; }
+            document.getElementById('gridCalc').outerHTML = grid.outerHTML;
+            if (state) document.getElementById('__VIEWSTATE').value = state.value;
+        }
         // A double click on a row opens the editor of its value (PerfectEdit); the grid is shown
         // anew when the editor closes.
-        window.addEventListener('load', function () {
-            var grid = document.querySelector('[id$="gridCalc"]');
-            if (!grid) return;
-            grid.addEventListener('dblclick', function (e) {
-                var row = e.target.closest('tr[data-link]');
-                if (!row) return;
-                var editor = window.open('PerfectEdit.aspx' + location.search + '&perfectlink=' + row.getAttribute('data-link'), 'PerfectEdit', 'width=420,height=160');
-                var wait = setInterval(function () {
-                    if (editor.closed) { clearInterval(wait); document.forms[0].submit(); }
-                }, 300);
-            });
+        document.addEventListener('dblclick', function (e) {
+            var row = e.target.closest('#gridCalc tr[data-link]');
+            if (!row) return;
+            var editor = window.open('PerfectEdit.aspx' + location.search + '&perfectlink=' + row.getAttribute('data-link'), 'PerfectEdit', 'width=420,height=160');
+            var wait = setInterval(function () {
+                if (editor.closed) { clearInterval(wait); RefreshCalc(); }
+            }, 300);
         });
     </script>
 </head>

@@ -800,7 +800,9 @@ namespace Infragistics.WebUI.UltraWebGrid
 			// the server with the next postback.
 			writer.AddAttribute(HtmlTextWriterAttribute.Onclick, "document.getElementById('" + ClientID + "_sel').value='" + r.ToString(CultureInfo.InvariantCulture) + "';");
 			writer.RenderBeginTag(HtmlTextWriterTag.Tr);
-			bool children = row.HasChildRows && Bands.Count > band.Index + 1;
+			// A hierarchical grid shows the child rows of every row (closed until opened in the
+			// browser); another grid only those of the rows opened from code.
+			bool children = row.HasChildRows && Bands.Count > band.Index + 1 && (row.Expanded || layout.ViewType == ViewType.Hierarchical);
 			string childrenId = ClientID + "_c_" + r.ToString(CultureInfo.InvariantCulture);
 			bool expander = children;
 			for (int c = 0; c < band.Columns.Count; c++)
