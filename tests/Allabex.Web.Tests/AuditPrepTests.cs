@@ -45,6 +45,36 @@ namespace Allabex.Web.Tests
         }
 
         [Fact]
+        public void PreparationGivesProgrammeQuestionsTheirAuditors()
+        {
+            var q1 = m_site.Scalar("INSERT INTO s_rprog (code, name) VALUES ('П1', 'Расчеты с персоналом') RETURNING link");
+            var q2 = m_site.Scalar("INSERT INTO s_rprog (code, name) VALUES ('П2', 'Закупки') RETURNING link");
+            var browser = LoggedIn();
+            var reviz = OpenAudit(browser, "prep");
+            Assert.Contains("Петрова Анна Сергеевна", browser.Get("/app/Preparation.aspx?PageId=prep&Link=" + reviz).Body);
+
+            // The questions picked in the programme dictionary.
+            Assert.Equal("{\"value\":\"\"}", browser.Ajax("Module_Reviz_preparation", "BtnQuestionsOnAfter", "{\"newlinks\":\"" + q1 + "," + q2 + "\"}").Body);
+            var page = browser.Get("/app/Preparation.aspx?PageId=prep&Link=" + reviz).Body;
+            var grid = page.Substring(page.IndexOf("id=\"uwgProg_main\""));
+            grid = grid.Substring(0, grid.IndexOf("</table>"));
+            var questions = Regex.Matches(grid, "data-link=\"(-?\\d+)\"").Cast<Match>().Select(m => m.Groups[1].Value).ToList();
+            Assert.Equal(2, questions.Count);
+
+            // Петрова answers the second question.
+            Assert.Equal("{\"value\":\"Иванов Иван Иванович:False,Петрова Анна Сергеевна:False,\"}",
+                browser.Ajax("Module_Reviz_preparation", "LoadCheckedInfo", "{\"work_key\":\"" + questions[1] + "\"}").Body);
+            browser.Ajax("Module_Reviz_preparation", "SaveCheckedInfo", "{\"link_key\":\"" + questions[1] + "\",\"param\":\"Петрова Анна Сергеевна:True;\"}");
+            Assert.Contains("Петрова Анна Сергеевна:True", browser.Ajax("Module_Reviz_preparation", "LoadCheckedInfo", "{\"work_key\":\"" + questions[1] + "\"}").Body);
+            Assert.Equal("{\"value\":\"\"}", browser.Ajax("Module_Reviz_preparation", "ChangeProgPeriod", "{}").Body);
+            browser.Ajax("Module_Reviz_Edit", "Apply", "{}");
+
+            Assert.Equal(2, m_site.Scalar(string.Format("SELECT p.s_person FROM progperson p JOIN t_reviz_srprog q ON q.link = p.t_reviz_srprog WHERE q.reviz = {0} AND q.s_rprog = {1}", reviz, q2)));
+            Assert.Equal(0L, m_site.Scalar(string.Format("SELECT count(*) FROM progperson p JOIN t_reviz_srprog q ON q.link = p.t_reviz_srprog WHERE q.s_rprog = {0}", q1)));
+            Assert.Equal(new System.DateTime(2026, 3, 20), m_site.Scalar(string.Format("SELECT dt2 FROM t_reviz_srprog WHERE reviz = {0} AND s_rprog = {1}", reviz, q1)));
+        }
+
+        [Fact]
         public void PerformedWorkIsRecalculatedCheckedAndSaved()
         {
             var a = m_site.Scalar("INSERT INTO s_calc (code, name, type) VALUES ('PA', 'Проверено', 2) RETURNING link");
