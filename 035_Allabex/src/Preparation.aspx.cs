@@ -68,6 +68,7 @@ public partial class Module_Reviz_preparation : IBasePageRevizEdit, System.Web.S
 
     protected override void OnLoadComplete(EventArgs e)
     {
+        base.OnLoadComplete(e);
         //проверка на выбранную строку в гриде программ
         if ((uwgProg.DisplayLayout.SelectedRows.Count == 0) && (uwgProg.Rows.Count > 0))
         {

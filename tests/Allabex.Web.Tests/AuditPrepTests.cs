@@ -75,6 +75,26 @@ namespace Allabex.Web.Tests
         }
 
         [Fact]
+        public void PreparationThemeFillsTheProgramme()
+        {
+            var theme = m_site.Scalar("INSERT INTO s_rtema (code, name) VALUES ('Т9', 'Закупки учреждений') RETURNING link");
+            var question = m_site.Scalar(string.Format("INSERT INTO s_rprog (code, name, s_rtema) VALUES ('П9', 'Проверка контрактов', {0}) RETURNING link", theme));
+            var browser = LoggedIn();
+            var reviz = OpenAudit(browser, "theme");
+            browser.Get("/app/Preparation.aspx?PageId=theme&Link=" + reviz);
+
+            // The theme picked in its field (the field's call back to the page).
+            var picked = browser.Post("/app/Preparation.aspx?PageId=theme&Link=" + reviz, new string[0],
+                "__CONTROLCALLBACK=DictionaryControl_SRTEMA&__CONTROLMETHOD=SetValue&__CONTROLARGS=" + System.Uri.EscapeDataString("[\"l:" + theme + "\"]"));
+            Assert.Contains("Закупки учреждений", picked.Body);
+            Assert.Equal("{\"value\":false}", browser.Ajax("Module_Reviz_preparation", "GetAutoQuestion", "{}").Body);
+            Assert.Equal("{\"value\":\"\"}", browser.Ajax("Module_Reviz_preparation", "SetAutoQuestion", "{}").Body);
+            Assert.Equal("{\"value\":true}", browser.Ajax("Module_Reviz_preparation", "GetAutoQuestion", "{}").Body);
+            browser.Ajax("Module_Reviz_Edit", "Apply", "{}");
+            Assert.Equal(question, m_site.Scalar("SELECT s_rprog FROM t_reviz_srprog WHERE reviz = " + reviz));
+        }
+
+        [Fact]
         public void PerformedWorkIsRecalculatedCheckedAndSaved()
         {
             var a = m_site.Scalar("INSERT INTO s_calc (code, name, type) VALUES ('PA', 'Проверено', 2) RETURNING link");
