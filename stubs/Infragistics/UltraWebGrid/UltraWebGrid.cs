@@ -106,6 +106,15 @@ namespace Infragistics.WebUI.UltraWebGrid
 			RenderEndTag(writer);
 		}
 
+		protected override void OnLoad(EventArgs e)
+		{
+			base.OnLoad(e);
+			// On a first request the grid asks for its data once it has loaded (after the page's
+			// Load): the page's LoadComplete finds its rows and columns.
+			if (!bound && Page != null && !Page.IsPostBack)
+				Bind();
+		}
+
 		protected override void OnPreRender(EventArgs e)
 		{
 			base.OnPreRender(e);

@@ -177,6 +177,17 @@ namespace Infragistics.WebUI.UltraWebTab
 			base.OnInit(e);
 		}
 
+		private bool AllTargetUrls()
+		{
+			foreach (TabItem item in tabs)
+			{
+				Tab tab = item as Tab;
+				if (item.Visible && (tab == null || string.IsNullOrEmpty(tab.ContentPane.TargetUrl)))
+					return false;
+			}
+			return true;
+		}
+
 		void IPostBackEventHandler.RaisePostBackEvent(string eventArgument)
 		{
 			int index;
@@ -217,10 +228,18 @@ namespace Infragistics.WebUI.UltraWebTab
 				writer.AddStyleAttribute("border", "1px solid #999");
 				writer.AddStyleAttribute(HtmlTextWriterStyle.Padding, "2px 8px");
 				tab.Style.AddAttributesToRender(writer);
+				writer.AddAttribute("data-tab", i.ToString(CultureInfo.InvariantCulture));
 				writer.RenderBeginTag(HtmlTextWriterTag.Li);
 				string href = Page != null
 					? Page.ClientScript.GetPostBackClientHyperlink(this, i.ToString(CultureInfo.InvariantCulture), false)
 					: "javascript:__doPostBack('" + UniqueID + "','" + i.ToString(CultureInfo.InvariantCulture) + "')";
+				// Tabs that all show pages (TargetUrl), with no TabClick handler, switch in the
+				// browser: the pages in their frames keep what they hold.
+				if (TabClick == null && AllTargetUrls())
+					href = "javascript:(function(u){var l=document.getElementById('" + ClientID + "').getElementsByTagName('li');" +
+						"for(var k=0;k<l.length;k++){l[k].style.fontWeight=l[k].getAttribute('data-tab')==u?'bold':'';" +
+						"var p=document.getElementById('" + ClientID + "_pane'+l[k].getAttribute('data-tab'));if(p)p.style.display=l[k].getAttribute('data-tab')==u?'':'none';}})('" +
+						i.ToString(CultureInfo.InvariantCulture) + "')";
 				writer.AddAttribute(HtmlTextWriterAttribute.Href, href);
 				if (!string.IsNullOrEmpty(tab.Tooltip))
 					writer.AddAttribute(HtmlTextWriterAttribute.Title, tab.Tooltip);
