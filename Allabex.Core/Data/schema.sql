@@ -1199,3 +1199,14 @@ INSERT INTO obj_properties (obj_code, code, category, name, data_type, ext_value
     ('DICTIONARY_SWORK', 'DEFAULT', 'Вид', 'Вид работ по умолчанию', 'INT', NULL, NULL, 1);
 UPDATE s_rprog SET s_rtema = (SELECT min(link) FROM s_rtema);
 -- ===== end of audit window and common tab =====
+-- ===== s2-prep: the task grid of the audit tabs (Preparation, Perfect, Response) =====
+-- The sums of a document in the task grid: its reimbursement by violation kind. The same table as
+-- s2-docs' section (the document form writes it); made here only when that section is not there.
+CREATE TABLE IF NOT EXISTS docmoney (
+    link serial PRIMARY KEY,
+    documents integer NOT NULL REFERENCES revizdoc(link) ON DELETE CASCADE,
+    s_nar integer NOT NULL REFERENCES s_nar(link),
+    summa numeric(18,2),
+    checked boolean NOT NULL DEFAULT false
+);
+-- ===== end of s2-prep =====

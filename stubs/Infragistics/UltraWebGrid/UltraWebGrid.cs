@@ -107,6 +107,15 @@ namespace Infragistics.WebUI.UltraWebGrid
 			RenderEndTag(writer);
 		}
 
+		protected override void OnLoad(EventArgs e)
+		{
+			base.OnLoad(e);
+			// On a first request the grid asks for its data once it has loaded (after the page's
+			// Load): the page's LoadComplete finds its rows and columns.
+			if (!bound && Page != null && !Page.IsPostBack)
+				Bind();
+		}
+
 		protected override void OnPreRender(EventArgs e)
 		{
 			base.OnPreRender(e);
@@ -122,7 +131,7 @@ namespace Infragistics.WebUI.UltraWebGrid
 		/// Asks the page for the data source (InitializeDataSource), makes the columns and rows
 		/// from it, then lets the page lay out the grid (InitializeLayout) and each row
 		/// (InitializeRow). Rows set from code or kept from the last request stay when no data
-		/// source is given.
+		/// source is given (and no layout event is raised then).
 		/// </summary>
 		private void Bind()
 		{
@@ -144,7 +153,9 @@ namespace Infragistics.WebUI.UltraWebGrid
 				else
 					MakeColumns(Bands[0], DataRows.Enumerate(DataSource, null));
 			}
-			OnInitializeLayout(new LayoutEventArgs(layout));
+			// Like the binding it belongs to, the layout event comes only with a data source.
+			if (DataSource != null)
+				OnInitializeLayout(new LayoutEventArgs(layout));
 			if (DataSource != null)
 			{
 				if (view != null)
@@ -813,6 +824,10 @@ namespace Infragistics.WebUI.UltraWebGrid
 			// the server with the next postback.
 			writer.AddAttribute(HtmlTextWriterAttribute.Onclick, "document.getElementById('" + ClientID + "_sel').value='" + r.ToString(CultureInfo.InvariantCulture) + "';");
 			writer.RenderBeginTag(HtmlTextWriterTag.Tr);
+			// A hierarchical grid shows the child rows of every row (closed until opened in the
+			// browser); another grid only those of the rows opened (from code or by the +/- postback).
+			bool children = row.HasChildRows && Bands.Count > band.Index + 1 && (row.Expanded || layout.ViewType == ViewType.Hierarchical);
+			string childrenId = ClientID + "_c_" + r.ToString(CultureInfo.InvariantCulture);
 			bool expander = row.HasChildRows && Bands.Count > band.Index + 1;
 			for (int c = 0; c < band.Columns.Count; c++)
 			{
@@ -826,12 +841,19 @@ namespace Infragistics.WebUI.UltraWebGrid
 				writer.RenderBeginTag(HtmlTextWriterTag.Td);
 				if (expander)
 				{
-					// The first cell of a row with child rows holds its +/- (shows or hides them).
+					// The first cell of a row with child rows holds its +/-: in a hierarchical grid it
+					// opens and closes them in the browser, in another it posts back "expand:<row>".
 					expander = false;
-					writer.AddAttribute(HtmlTextWriterAttribute.Href, PostBackLink("expand:" + r.ToString(CultureInfo.InvariantCulture)));
+					if (layout.ViewType == ViewType.Hierarchical)
+					{
+						writer.AddAttribute(HtmlTextWriterAttribute.Href, "#");
+						writer.AddAttribute(HtmlTextWriterAttribute.Onclick, "var c=document.getElementById('" + childrenId + "');c.style.display=c.style.display=='none'?'':'none';this.textContent=c.style.display=='none'?'+':'-';return false;");
+					}
+					else
+						writer.AddAttribute(HtmlTextWriterAttribute.Href, PostBackLink("expand:" + r.ToString(CultureInfo.InvariantCulture)));
 					writer.AddAttribute(HtmlTextWriterAttribute.Class, "expander");
 					writer.RenderBeginTag(HtmlTextWriterTag.A);
-					writer.Write(row.Expanded ? "&minus;" : "+");
+					writer.Write(row.Expanded ? "-" : "+");
 					writer.RenderEndTag();
 					writer.Write(" ");
 				}
@@ -839,8 +861,11 @@ namespace Infragistics.WebUI.UltraWebGrid
 				writer.RenderEndTag();
 			}
 			writer.RenderEndTag();
-			if (row.HasChildRows && row.Expanded && Bands.Count > band.Index + 1)
+			if (children)
 			{
+				writer.AddAttribute(HtmlTextWriterAttribute.Id, childrenId);
+				if (!row.Expanded)
+					writer.AddStyleAttribute(HtmlTextWriterStyle.Display, "none");
 				writer.RenderBeginTag(HtmlTextWriterTag.Tr);
 				writer.AddAttribute(HtmlTextWriterAttribute.Colspan, band.Columns.Count.ToString(CultureInfo.InvariantCulture));
 				writer.RenderBeginTag(HtmlTextWriterTag.Td);
@@ -849,6 +874,14 @@ namespace Infragistics.WebUI.UltraWebGrid
 				UltraGridBand child = Bands[band.Index + 1];
 				foreach (UltraGridRow cr in row.Rows)
 				{
+					// A child row chosen in the browser: its key goes to the grid's data-child
+					// attribute for the page scripts.
+					if (child.Columns.Exists("LINK") && cr.Cells.FromKey("LINK").Value != null)
+					{
+						string link = Convert.ToString(cr.Cells.FromKey("LINK").Value, CultureInfo.InvariantCulture);
+						writer.AddAttribute("data-link", link);
+						writer.AddAttribute(HtmlTextWriterAttribute.Onclick, "var g=document.getElementById('" + ClientID + "');var o=g.querySelector('tr[data-child-selected]');if(o){o.removeAttribute('data-child-selected');o.style.fontWeight='';}g.setAttribute('data-child','" + link + "');this.setAttribute('data-child-selected','true');this.style.fontWeight='bold';");
+					}
 					writer.RenderBeginTag(HtmlTextWriterTag.Tr);
 					foreach (UltraGridColumn column in child.Columns)
 					{
