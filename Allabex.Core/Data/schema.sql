@@ -1114,3 +1114,15 @@ CREATE TABLE files (
     body bytea NOT NULL
 );
 -- ===== end of files =====
+-- ===== s2-dict: methods of filling, not flags (AutoCorrControl, EditSDOCVID, FormRowTaskDoc, EditSCalc) =====
+-- AUTOCORR, AUTOSIGN, AUTOPERSON hold the chosen value of AutoCorrMethod / AutoSignMethod /
+-- AutoPersonMethod (NULL - not filled); NUMDOCVID is the "numbered by document kind" flag and
+-- FILES the files of a document kind (FilesUpdController).
+ALTER TABLE s_docvid ALTER COLUMN autocorr TYPE integer USING CASE WHEN autocorr THEN 1 END;
+ALTER TABLE s_docvid ALTER COLUMN autosign TYPE integer USING CASE WHEN autosign THEN 0 END;
+ALTER TABLE s_docvid ALTER COLUMN numdocvid TYPE boolean USING numdocvid <> 0;
+ALTER TABLE s_docvid ALTER COLUMN files TYPE integer USING NULL;
+ALTER TABLE taskdoc ALTER COLUMN autocorr TYPE integer USING CASE WHEN autocorr THEN 1 END;
+ALTER TABLE taskdoc ALTER COLUMN autosign TYPE integer USING CASE WHEN autosign THEN 0 END;
+ALTER TABLE s_calc ALTER COLUMN autoperson TYPE integer USING CASE WHEN autoperson THEN 0 END;
+-- ===== end of s2-dict =====

@@ -27,12 +27,12 @@ namespace Allabex.Revizor.DomainControllers
         }
 
         /// <summary>
-        /// Отдел сотрудников (0 - любой)
+        /// Отделы сотрудников (0 и пустой список - любой)
         /// </summary>
-        public int SOtdel
+        public List<int> SOtdel
         {
-            get { return GetArg<int>("SOtdel"); }
-            set { WhereArgs["SOtdel"] = value; }
+            get { return GetArg<List<int>>("SOtdel"); }
+            set { WhereArgs["SOtdel"] = value == null ? null : value.Where(l => l != 0).ToList(); }
         }
 
         /// <summary>

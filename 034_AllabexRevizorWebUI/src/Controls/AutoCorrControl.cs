@@ -1,7 +1,6 @@
 namespace Allabex.Revizor.Web.UI.Controls {
     using Allabex.Revizor.Misc;
     using Allabex.Revizor.Web.UI.Controls.Designer;
-    using Allabex.Revizor.Web.UI.Controls.Needs;
     using Allabex.Revizor.Web.UI.Styles;
     using Allabex.Revizor.Web.UI.Utils;
     using System;
@@ -271,7 +270,7 @@ namespace Allabex.Revizor.Web.UI.Controls {
 
                 DataRow dr = (DataRow)DataSource;
 
-                if (!Convert.IsDBNull(dr["AUTOCORR"])) {
+                if (!System.Convert.IsDBNull(dr["AUTOCORR"])) {
                     this.m_autocorr = Int32.Parse(dr["AUTOCORR"].ToString());
 
                 }

@@ -5,7 +5,6 @@ namespace Allabex.Revizor.Web.UI.Controls.Designer {
     using System.ComponentModel;
     using System.IO;
     using System.Web.UI;
-    using Allabex.Revizor.Web.UI.Controls.Needs;
 
     public class AutoCorrControlDesigner : ControlDesigner {
 
