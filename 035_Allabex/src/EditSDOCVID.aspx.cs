@@ -25,6 +25,7 @@ using Allabex.Revizor.Web.UI.Scipts;
 using System.Web.UI;
 using Allabex.Core.Logging;
 using Infragistics.WebUI.UltraWebGrid;
+using Convert = System.Convert;
 
 [AjaxNamespace("Module_Dictionary_EditSDOCVID")]
 public class Module_Dictionary_EditSDOCVID : Allabex.Revizor.Web.UI.Utils.PageDictionaryEdit, IRequiresSessionState

@@ -8,6 +8,7 @@ using Allabex.Revizor.Web.UI.Scipts;
 using Allabex.Revizor.Misc;
 using Allabex.Core.WebControls;
 using AjaxPro;
+using Convert = System.Convert;
 
 [AjaxNamespace("Module_Dictionary_EditSCalc")]
 public partial class Module_Dictionary_EditSCalc : PageDictionaryEdit

@@ -35,6 +35,7 @@ using AjaxPro;
 using Allabex.Core.WebResources;
 using Allabex.Core.DomainObjects.Settings;
 using System.Drawing;
+using Convert = System.Convert;
 
 [AjaxNamespace("Module_Dictionary_EditSorg")]
 public partial class Module_Dictionary_EditSorg : PageDictionaryEdit

@@ -10,7 +10,7 @@ namespace Allabex.Core.Data
         /// <summary>
         /// The row with this key (LINK) in the first table of the set; null when there is none.
         /// </summary>
-        public static DataRow FindRow(DataSet dataSet, int link)
+        public static DataRow FindRow(this DataSet dataSet, int link)
         {
             if (dataSet == null || dataSet.Tables.Count == 0)
                 return null;

@@ -26,7 +26,11 @@ namespace Allabex.Revizor.Web.UI.Controls
             var context = HttpContext.Current;
             if (context == null || control.Page == null || context.Request.Form[ControlField] != control.UniqueID)
                 return;
-            control.Page.LoadComplete += (sender, e) => Invoke(control, context);
+            // A page whose OnLoadComplete does not call the base one (EditSDOCVID) raises no
+            // LoadComplete: the call then runs when the page starts to render (its PreRender).
+            bool done = false;
+            control.Page.LoadComplete += (sender, e) => { if (!done) { done = true; Invoke(control, context); } };
+            control.Page.PreRender += (sender, e) => { if (!done) { done = true; Invoke(control, context); } };
         }
 
         private static void Invoke(Control control, HttpContext context)

@@ -5,13 +5,20 @@
 function AutoCorrControl(id, uniqueId, autocorr) {
     this.id = id;
     this.uniqueId = uniqueId;
-    var ddl = this.Element('ddlAutoCorr');
-    if (ddl) ddl.value = autocorr < 0 ? '' : String(autocorr);
-    if (ddl && autocorr < 0) ddl.selectedIndex = -1;
+    var self = this;
+    var show = function () {
+        var ddl = self.Element('ddlAutoCorr');
+        if (!ddl) return;
+        if (autocorr < 0) ddl.selectedIndex = -1; else ddl.value = String(autocorr);
+    };
+    if (document.readyState == 'loading') document.addEventListener('DOMContentLoaded', show); else show();
 }
 
+// The control's children are named beside it (the control is no naming container): the prefix of
+// its own id, then the child's id.
 AutoCorrControl.prototype.Element = function (child) {
-    return document.getElementById(this.id + '_' + child);
+    var i = this.id.lastIndexOf('_');
+    return document.getElementById((i >= 0 ? this.id.substring(0, i + 1) : '') + child);
 };
 
 AutoCorrControl.prototype.Call = function (method, args) {
@@ -34,7 +41,7 @@ AutoCorrControl.prototype.Value = function (column) {
             return chk && chk.checked ? 'true' : 'false';
         default:
             var ids = { S_ORGC: 'dictOrgC', S_OTDELC: 'dictOtdelC', S_PERSONC: 'dictPersonC' };
-            var field = document.getElementById(this.id + '_' + ids[column]);
+            var field = this.Element(ids[column]);
             var links = field ? (field.getAttribute('links') || '') : '';
             return links ? links.split(';')[0] : 'null';
     }

@@ -105,7 +105,19 @@ var dictionaryList = (function () {
             var r = filterList('clear');
             if (r.error) message(r.error); else reload();
         },
+        // The grid's current settings (its columns as data-columns holds them) are handed to the
+        // page (PrepareColumns) before the dialog shows them.
         Columns: function () {
+            var grid = document.querySelector('[data-columns]');
+            var columns = grid ? JSON.parse(grid.getAttribute('data-columns')) : [];
+            var parts = [];
+            for (var i = 0; i < columns.length; i++) {
+                var c = columns[i];
+                parts.push([c.key, c.index, c.width, '', c.sort, c.hidden ? 'false' : 'true', 'false'].join('@'));
+            }
+            list.columns = columns;
+            var r = Dictionary_Data.PrepareColumns(pageId(), '1;Band_' + parts.length + ';' + parts.join(';'));
+            if (r.error) { message(r.error.Message); return; }
             openDialog('FormDataColumnsSettings.aspx?PageId=' + encodeURIComponent(pageId()), 300, function (ok) { if (ok) reload(); });
         },
         // status 0 - up, 1 - down.

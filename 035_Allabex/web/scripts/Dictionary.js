@@ -19,7 +19,7 @@ DictionaryDialog.prototype.Fields = function () {
         // The column is the field's own id, the last part of its name inside containers.
         var column = (e.name || e.id || '').split('$').pop();
         if (!/^[A-Z][A-Z0-9_]*$/.test(column) || e.readOnly || e.disabled || e.type == 'button' || e.type == 'submit' || e.type == 'hidden') continue;
-        var value = e.type == 'checkbox' ? (e.checked ? '1' : '') : e.value;
+        var value = e.type == 'checkbox' ? (e.checked ? 'true' : 'false') : e.value;
         if (e.tagName == 'SELECT' && value == '-1') value = '';
         fields.push([column, value]);
     }
@@ -147,3 +147,125 @@ function DialogSPerson(userId, sex, orgEnabled, pageId, ajax) {
 }
 DialogSPerson.prototype = Object.create(DictionaryDialog.prototype);
 DialogSPerson.prototype.toolbarOut_OnClick = function () { };
+
+// The document-kind editor (EditSDOCVID.aspx): the auto-signature (a method or a formula), the kind's
+// direction (DocTypesControl), the default correspondent (AutoCorrControl) and the grid of properties
+// (chosen in the pick dialog of DICTIONARY_SPROP, their default values typed in the grid).
+function DialogSDocvid(autosign, checkedIds, pageId, ajax) {
+    DictionaryDialog.call(this, pageId, ajax);
+    window.dictionaryDialog = this;
+    var ids = (checkedIds || '').split(';');
+    document.addEventListener('DOMContentLoaded', function () {
+        for (var i = 0; i < ids.length; i++) {
+            var box = ids[i] && document.getElementById(ids[i]);
+            if (box) box.checked = true;
+        }
+        var sign = document.querySelector('select[name$="$AUTOSIGN"]');
+        if (sign && autosign < 0) sign.selectedIndex = -1;
+    });
+}
+DialogSDocvid.prototype = Object.create(DictionaryDialog.prototype);
+// The formula and the method exclude each other: the hidden one is written empty.
+DialogSDocvid.prototype.Fields = function () {
+    var fields = DictionaryDialog.prototype.Fields.call(this);
+    var formula = document.querySelector('input[name$="chkMask"]');
+    for (var i = 0; i < fields.length; i++)
+        if (formula && (fields[i][0] == 'AUTOSIGN' && formula.checked || fields[i][0] == 'AUTOSIGNFORMULA' && !formula.checked)) fields[i][1] = '';
+    return fields;
+};
+DialogSDocvid.prototype.CommitArgs = function () { return [this.pageId, '']; };
+DialogSDocvid.prototype.Save = function () {
+    if (!this.WriteFields()) return;
+    if (this.Result(this.ajax.SaveCommit(this.CommitArgs()))) this.Close(true);
+};
+DialogSDocvid.prototype.Apply = function () {
+    if (!this.WriteFields()) return;
+    if (this.Result(PageDictionaryEditAjax(this.ajax).Apply(this.pageId))) this.Message('Изменения записаны');
+};
+DialogSDocvid.prototype.chkMask_Click = function (box) {
+    var outer = document.getElementById('dropdownouter'), formula = document.getElementById('AutoSignBoxD');
+    if (outer) outer.style.display = box.checked ? 'none' : '';
+    if (formula) formula.style.display = box.checked ? '' : 'none';
+};
+// The properties grid's list is in session under the key the page wrote (the grid and the page id).
+DialogSDocvid.prototype.PropsKey = function () {
+    return ('uwgDocProp_DICTIONARY_SDOCPROP' + this.pageId).toUpperCase();
+};
+DialogSDocvid.prototype.PickProps = function () {
+    var key = this.PropsKey(), self = this;
+    var previous = window.dictionaryPick;
+    window.dictionaryPick = function (ctl, links) {
+        window.dictionaryPick = previous;
+        if (ctl != key) { if (previous) previous(ctl, links); return; }
+        if (typeof DictionaryPickClose == 'function') DictionaryPickClose();
+        var r = self.ajax.dictDocProp_OnAfterClick(links.split(';').join(','), 'uwgDocProp', parseInt(self.pageId, 10));
+        if (r.error) { self.Message(r.error.Message); return; }
+        self.WriteFields();
+        location.href = location.href;
+    };
+    if (typeof DictionaryPickOpen == 'function')
+        DictionaryPickOpen('Dictionary_Data.aspx?Ctl=' + encodeURIComponent(key) + '&PageId=' + encodeURIComponent(key) + '&Modal=1&Action=MultiSelect');
+};
+// The direction of the kind: the boxes of DocTypesControl (internal 1, incoming 2, outgoing 4).
+function docType_OnAfterClick(id) {
+    var boxes = document.querySelectorAll('#' + id + ' input[type=checkbox]'), mask = 0, bits = [1, 2, 4];
+    for (var i = 0; i < boxes.length && i < bits.length; i++) if (boxes[i].checked) mask |= bits[i];
+    var r = PageDictionaryEditAjax(dictionaryDialog.ajax).ColumnValueChanged(dictionaryDialog.pageId, 'TYPE', mask ? String(mask) : '');
+    if (r.error) dictionaryDialog.Message(r.error.Message);
+}
+// A default value typed into the properties grid (the row's LINK is its data-link).
+function Cell_ValueChanged(index, id) {
+    var box = document.getElementById(id);
+    var row = box; while (row && row.tagName != 'TR') row = row.parentNode;
+    var link = row ? row.getAttribute('data-link') : null;
+    if (!box || !link) return;
+    var value = box.type == 'checkbox' ? (box.checked ? 'True' : 'False') : box.value;
+    var r = dictionaryDialog.ajax.UpdateDocPropValue(parseInt(link, 10), value);
+    if (r.error) dictionaryDialog.Message(r.error.Message);
+}
+function Cell_Validate(keyCode) { return true; }
+
+// The calculated-indicator editor (EditSCalc.aspx): the type, the method of creating the indicator for
+// an employee (only while its box is ticked), the period (the two dates of WebDatePeriod DH; the open
+// bounds are written empty) and the kind of work; SaveCommit/ApplyCommit also take whether the kind of
+// work goes to the subordinate indicators (asked when there are some).
+function DialogSCalc(type, autoperson, hasSlaveRows, pageId, ajax) {
+    DictionaryDialog.call(this, pageId, ajax);
+    window.dictionaryDialog = this;
+    this.hasSlaveRows = hasSlaveRows == 1;
+    this.workChanged = false;
+    document.addEventListener('DOMContentLoaded', function () {
+        var t = document.getElementById('TYPE'), a = document.getElementById('AUTOPERSON'), box = document.getElementById('chbAUTOPERSON');
+        if (t && type < 0) t.selectedIndex = -1;
+        if (a && autoperson < 0) a.selectedIndex = -1;
+        if (a && box) a.disabled = !box.checked;
+    });
+}
+DialogSCalc.prototype = Object.create(DictionaryDialog.prototype);
+DialogSCalc.prototype.Fields = function () {
+    var fields = DictionaryDialog.prototype.Fields.call(this);
+    var box = document.getElementById('chbAUTOPERSON');
+    if (box && !box.checked) fields.push(['AUTOPERSON', '']);
+    var bounds = [['DH1', 'DH_DBegin_input', '01.01.1900'], ['DH2', 'DH_DEnd_input', '31.12.2099']];
+    for (var i = 0; i < bounds.length; i++) {
+        var d = document.getElementById(bounds[i][1]);
+        if (d && !d.disabled) fields.push([bounds[i][0], d.value == bounds[i][2] ? '' : d.value]);
+    }
+    return fields;
+};
+DialogSCalc.prototype.CommitArgs = function () {
+    var child = this.workChanged && this.hasSlaveRows && confirm('Изменить вид работ у подчиненных показателей?');
+    return [this.pageId, child ? 'True' : 'False'];
+};
+DialogSCalc.prototype.chbAUTOPERSON_Click = function (box) {
+    var a = document.getElementById('AUTOPERSON');
+    if (a) a.disabled = !box.checked;
+};
+// The kind of work picked in its field is written into the row (its first link).
+DialogSCalc.prototype.DictSWork_OnAfterClick = function () {
+    var control = window.DictionaryControl_SWORK;
+    var links = control ? control.Links() : '';
+    this.workChanged = true;
+    PageDictionaryEditAjax(this.ajax).ColumnValueChanged(this.pageId, 'S_WORK', links ? links.split(';')[0] : '');
+};
+function DH_ValueChanged(id) { if (window.dictionaryDialog) dictionaryDialog.Message(''); }

@@ -108,9 +108,11 @@ namespace Infragistics.WebUI.UltraWebGrid
 
 		protected override void OnPreRender(EventArgs e)
 		{
-			base.OnPreRender(e);
+			// s2-dict: bound before the PreRender event, whose handlers apply the saved settings
+			// (GridUtils.LoadProfile) to the bands and columns.
 			if (!bound)
 				Bind();
+			base.OnPreRender(e);
 			if (Page != null)
 				Page.RegisterRequiresPostBack(this);
 		}
@@ -434,7 +436,7 @@ namespace Infragistics.WebUI.UltraWebGrid
 					string name = CellInputName(r, column);
 					string text = postCollection[name];
 					UltraGridCell cell = row.Cells.FromKey(column.Key);
-					if (column.Type == ColumnType.CheckBox)
+					if (IsCheckBox(column))
 					{
 						bool was = IsChecked(cell.Value);
 						bool now = text != null;
@@ -658,6 +660,14 @@ namespace Infragistics.WebUI.UltraWebGrid
 			base.AddAttributesToRender(writer);
 			foreach (KeyValuePair<string, string> h in layout.ClientSideEvents.Handlers())
 				writer.AddAttribute("data-" + h.Key.ToLowerInvariant(), h.Value);
+			// s2-dict: the columns of the first band as the client object model knows them (hidden
+			// ones too), for the page scripts that send the grid's settings.
+			var columns = new List<object>();
+			if (Bands.Count > 0)
+				foreach (UltraGridColumn column in Bands[0].Columns)
+					columns.Add(new Dictionary<string, object> { { "key", column.Key }, { "caption", column.HeaderText }, { "hidden", column.Hidden },
+						{ "index", column.Index }, { "width", (int)column.Width.Value }, { "sort", column.SortIndicator.ToString() } });
+			writer.AddAttribute("data-columns", new System.Web.Script.Serialization.JavaScriptSerializer().Serialize(columns));
 		}
 
 		protected override void RenderContents(HtmlTextWriter writer)
@@ -839,6 +849,12 @@ namespace Infragistics.WebUI.UltraWebGrid
 			}
 		}
 
+		// s2-dict: an editable column of flags is a column of check boxes unless its type says otherwise.
+		private static bool IsCheckBox(UltraGridColumn column)
+		{
+			return column.Type == ColumnType.CheckBox || column.Type == ColumnType.NotSet && column.Editable && column.DataType == "System.Boolean";
+		}
+
 		private void RenderCell(HtmlTextWriter writer, UltraGridColumn column, UltraGridCell cell, int r, int c)
 		{
 			TemplatedColumn tc = column as TemplatedColumn;
@@ -849,7 +865,7 @@ namespace Infragistics.WebUI.UltraWebGrid
 				return;
 			}
 			bool editable = column.Editable;
-			if (column.Type == ColumnType.CheckBox)
+			if (IsCheckBox(column))
 			{
 				writer.AddAttribute(HtmlTextWriterAttribute.Type, "checkbox");
 				writer.AddAttribute(HtmlTextWriterAttribute.Name, CellInputName(r, column));

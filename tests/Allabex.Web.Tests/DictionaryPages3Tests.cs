@@ -1,0 +1,90 @@
+using Xunit;
+
+namespace Allabex.Web.Tests
+{
+    /// <summary>
+    /// Issue 12 (s2-dict): the columns of a list chosen in FormDataColumnsSettings, and the editors of
+    /// document kinds, calculated indicators, organisations and task templates.
+    /// </summary>
+    public class DictionaryPages3Tests : IClassFixture<SiteWithLicence>
+    {
+        readonly Site m_site;
+
+        public DictionaryPages3Tests(SiteWithLicence site)
+        {
+            m_site = site;
+        }
+
+        Browser LoggedIn()
+        {
+            var browser = new Browser(m_site);
+            Assert.Equal("{\"value\":\"\"}", LoginTests.Connect(browser, "admin", "admin").Body);
+            return browser;
+        }
+
+        static Response ListUtils(Browser browser, string pageId, string action, string args)
+        {
+            return browser.Post("/app/ListUtilsHandler.axd?pageid=" + pageId + "&action=" + action + "&" + args,
+                new[] { "ListUtilsHandler", "1" }, "");
+        }
+
+        /// <summary>
+        /// The settings string of the document-kind list's columns as the list's script sends it (every
+        /// column in the grid's order); hidden - the keys sent as not visible.
+        /// </summary>
+        static string DocumentKindColumns(params string[] hidden)
+        {
+            var keys = new[] { "LINK", "CODE", "NAME", "TYPE", "OKUD", "NUMMASK", "NUMDOCVID", "FILES", "AUTOSIGN", "AUTOSIGNFORMULA",
+                               "AUTOCORR", "DIRECTORC", "S_ORGC", "S_OTDELC", "S_PERSONC" };
+            var parts = new string[keys.Length];
+            for (int i = 0; i < keys.Length; i++)
+                parts[i] = keys[i] + "@" + i + "@0@@NotSet@" + (System.Array.IndexOf(hidden, keys[i]) < 0 ? "true" : "false") + "@false";
+            return "1;Band_" + keys.Length + ";" + string.Join(";", parts);
+        }
+
+        /// <summary>
+        /// Job 4: the list hands its columns to the settings dialog, which shows them with their
+        /// visibility; the columns left visible are kept in the profile and the next list shows only them.
+        /// </summary>
+        [Fact]
+        public void VisibleColumnsAreChosenAndKept()
+        {
+            var browser = LoggedIn();
+            Assert.Contains(">ОКУД</th>", browser.Get("/app/Dictionary_Data.aspx?CODE=DICTIONARY_SDOCVID&PageId=31").Body);
+            Assert.Equal("{\"value\":null}", browser.Ajax("Dictionary_Data", "PrepareColumns",
+                "{\"pageId\":\"31\",\"strGridSettings\":\"" + DocumentKindColumns() + "\"}").Body);
+            var dialog = browser.Get("/app/FormDataColumnsSettings.aspx?PageId=31").Body;
+            Assert.Contains(">ОКУД</td>", dialog);
+            Assert.Contains("type=\"checkbox\"", dialog);
+
+            Assert.Equal("{\"value\":null}", browser.Ajax("Dictionary_Data", "SaveGridSettings",
+                "{\"strGridSettings\":\"" + DocumentKindColumns("OKUD") + "\"}").Body);
+            var list = browser.Get("/app/Dictionary_Data.aspx?CODE=DICTIONARY_SDOCVID&PageId=32").Body;
+            Assert.Contains(">Наименование</th>", list);
+            Assert.DoesNotContain(">ОКУД</th>", list);
+        }
+
+        /// <summary>
+        /// Job 5, document kinds: the editor sets the default correspondent's method through
+        /// AutoCorrControl (an AutoCorrMethod value, not a flag), adds the properties picked for the kind
+        /// and saves both with the row.
+        /// </summary>
+        [Fact]
+        public void DocumentKindEditorSavesCorrespondentAndProperties()
+        {
+            var browser = LoggedIn();
+            browser.Get("/app/Dictionary_Data.aspx?CODE=DICTIONARY_SDOCVID&PageId=33");
+            Assert.Equal("{\"page\":\"EditSDOCVID.aspx\",\"height\":\"315\"}", ListUtils(browser, "33", "Edit", "link=2&linkSelf=0").Body);
+            Assert.Contains("new AutoCorrControl('uwt_AUTOCORR','uwt$AUTOCORR',1)", browser.Get("/app/EditSDOCVID.aspx?PageId=33").Body);
+
+            Assert.Equal("{\"value\":null}", browser.Post("/app/EditSDOCVID.aspx?PageId=33", new string[0],
+                "__CONTROLCALLBACK=uwt%24AUTOCORR&__CONTROLMETHOD=SetValue&__CONTROLARGS=" + System.Uri.EscapeDataString("[\"AUTOCORR\",\"0\"]")).Body);
+            Assert.Equal("{\"value\":null}", browser.Ajax("Module_Dictionary_EditSDOCVID", "dictDocProp_OnAfterClick",
+                "{\"links\":\"2\",\"gridId\":\"uwgDocProp\",\"pageid\":33}").Body);
+            Assert.Equal("{\"value\":\"\"}", browser.Ajax("Module_Dictionary_EditSDOCVID", "SaveCommit", "{\"args\":[\"33\",\"\"]}").Body);
+
+            Assert.Equal(0, m_site.Scalar("SELECT autocorr FROM s_docvid WHERE link = 2"));
+            Assert.Equal(1L, m_site.Scalar("SELECT count(*) FROM t_sdocvid_sprop WHERE s_docvid = 2 AND s_prop = 2"));
+        }
+    }
+}
