@@ -86,5 +86,23 @@ namespace Allabex.Web.Tests
             Assert.Equal(0, m_site.Scalar("SELECT autocorr FROM s_docvid WHERE link = 2"));
             Assert.Equal(1L, m_site.Scalar("SELECT count(*) FROM t_sdocvid_sprop WHERE s_docvid = 2 AND s_prop = 2"));
         }
+
+        /// <summary>
+        /// Job 5, calculated indicators: the editor offers the AutoPersonMethod values and keeps the one
+        /// chosen (a value, not a flag) with the row.
+        /// </summary>
+        [Fact]
+        public void CalculatedIndicatorEditorSavesAutoPersonMethod()
+        {
+            var browser = LoggedIn();
+            browser.Get("/app/Dictionary_Data.aspx?CODE=DICTIONARY_SCALC&PageId=34");
+            Assert.Equal("{\"page\":\"EditSCalc.aspx\",\"height\":\"295\"}", ListUtils(browser, "34", "Edit", "link=1&linkSelf=0").Body);
+            Assert.Contains("<option value=\"1\">Участники ревизии</option>", browser.Get("/app/EditSCalc.aspx?PageId=34").Body);
+
+            Assert.Equal("{\"value\":\"\"}", browser.Ajax("Module_Dictionary_EditSCalc", "ColumnValueChanged",
+                "{\"pageId\":\"34\",\"column\":\"AUTOPERSON\",\"value\":\"1\"}").Body);
+            Assert.Equal("{\"value\":\"\"}", browser.Ajax("Module_Dictionary_EditSCalc", "SaveCommit", "{\"args\":[\"34\",\"False\"]}").Body);
+            Assert.Equal(1, m_site.Scalar("SELECT autoperson FROM s_calc WHERE link = 1"));
+        }
     }
 }
