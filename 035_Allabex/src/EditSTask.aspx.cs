@@ -30,6 +30,7 @@ using Allabex.Revizor.Misc;
 using Allabex.Revizor.Web.UI.Controls;
 using QUAVANIA.Views.Gantt.Windows.Forms;
 using QUAVANIA.Views.Windows.Forms;
+using Convert = System.Convert;
 
 [AjaxNamespace("Module_Dictionary_EditSTask")]
 public partial class Module_Dictionary_EditSTask : PageDictionaryEdit

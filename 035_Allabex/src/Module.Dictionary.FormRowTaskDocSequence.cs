@@ -13,6 +13,7 @@ using Allabex.Core.DomainControllers;
 using AjaxPro;
 
 using QUAVANIA.Views.Gantt.Data;
+using Convert = System.Convert;
 
 [AjaxNamespace("Module_Dictionary_FormRowTaskDocSequence")]
 public partial class Module_Dictionary_FormRowTaskDocSequence : PageRowEdit

@@ -1125,4 +1125,24 @@ ALTER TABLE s_docvid ALTER COLUMN files TYPE integer USING NULL;
 ALTER TABLE taskdoc ALTER COLUMN autocorr TYPE integer USING CASE WHEN autocorr THEN 1 END;
 ALTER TABLE taskdoc ALTER COLUMN autosign TYPE integer USING CASE WHEN autosign THEN 0 END;
 ALTER TABLE s_calc ALTER COLUMN autoperson TYPE integer USING CASE WHEN autoperson THEN 0 END;
+-- The organisation editor (EditSOrg): its classifiers (OKFS, OKVED, OKOPF, KBK) and the contacts and
+-- addresses of each period of its history (ORG_HIST).
+CREATE TABLE s_okfs (link serial PRIMARY KEY, code text, name text);
+CREATE TABLE s_okved (link serial PRIMARY KEY, code text, name text);
+CREATE TABLE s_okopf (link serial PRIMARY KEY, code text, name text);
+CREATE TABLE s_kbk (link serial PRIMARY KEY, code text, name text);
+INSERT INTO s_okfs (code, name) VALUES ('12', 'Федеральная собственность'), ('13', 'Собственность субъектов Российской Федерации');
+INSERT INTO s_okved (code, name) VALUES ('84.11', 'Деятельность органов государственного управления'), ('85.14', 'Образование среднее общее');
+INSERT INTO s_okopf (code, name) VALUES ('75204', 'Государственные казенные учреждения'), ('75203', 'Государственные бюджетные учреждения');
+INSERT INTO s_kbk (code, name) VALUES ('0701', 'Дошкольное образование'), ('0702', 'Общее образование');
+ALTER TABLE s_org ADD COLUMN s_okfs integer REFERENCES s_okfs(link);
+ALTER TABLE s_org ADD COLUMN s_okved integer REFERENCES s_okved(link);
+ALTER TABLE s_org ADD COLUMN s_okopf integer REFERENCES s_okopf(link);
+ALTER TABLE s_org ADD COLUMN s_kbk integer REFERENCES s_kbk(link);
+ALTER TABLE org_hist ADD COLUMN phone text;
+ALTER TABLE org_hist ADD COLUMN fax text;
+ALTER TABLE org_hist ADD COLUMN email text;
+ALTER TABLE org_hist ADD COLUMN cntperson integer;
+ALTER TABLE org_hist ADD COLUMN s_adru integer REFERENCES s_adr(link);
+ALTER TABLE org_hist ADD COLUMN s_adrf integer REFERENCES s_adr(link);
 -- ===== end of s2-dict =====

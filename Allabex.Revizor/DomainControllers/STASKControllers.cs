@@ -4,6 +4,7 @@ using System.Data;
 using System.Linq;
 using Allabex.Core.Data;
 using Npgsql;
+using Allabex.Revizor.Misc;
 
 namespace Allabex.Revizor.DomainControllers
 {
@@ -106,7 +107,7 @@ namespace Allabex.Revizor.DomainControllers
             SetDefault(row, "TYPE", (byte)0);
             SetDefault(row, "DURATION", 1);
             SetDefault(row, "NDAYS", 0);
-            foreach (var column in new[] { "OPTIONAL", "INITIAL", "DVLC", "AUTOSIGN", "AUTONAR", "AUTODO", "AUTOCORR", "DIRECTORC" })
+            foreach (var column in new[] { "OPTIONAL", "INITIAL", "DVLC", "AUTONAR", "AUTODO", "DIRECTORC" })
             {
                 SetDefault(row, column, false);
             }
@@ -139,6 +140,17 @@ namespace Allabex.Revizor.DomainControllers
             SetDefault(row, "LEVEL", 1);
             SetDefault(row, "XOR", false);
             SetDefault(row, "PMUSTBEDONE", true);
+        }
+
+        /// <summary>
+        /// Направления (DocType), доступные для записи последовательности row: направления
+        /// следующего документа задачи (TASKDOCC); Undefined - документа нет
+        /// </summary>
+        public static DocType GetFilterTypes(DataRow row)
+        {
+            var docs = row.Table.DataSet != null ? row.Table.DataSet.Tables["TASKDOC"] : null;
+            var next = docs == null || row.IsNull("TASKDOCC") ? null : docs.Rows.Find(row["TASKDOCC"]);
+            return next == null || next.IsNull("TYPE") ? DocType.Undefined : (DocType)Convert.ToInt32(next["TYPE"]);
         }
 
         /// <summary>

@@ -60,7 +60,7 @@ namespace Allabex.Revizor.DomainControllers
     /// Задачи ревизии по шаблонам (S_TASK, TASKDOC, TASKDOCSEQUENCE): какие документы можно создать
     /// следующими, последовательность документов шаблона.
     /// </summary>
-    public static class TaskManager
+    public static partial class TaskManager
     {
         /// <summary>
         /// Шаблон задачи (с его длительностью DURATION); null - нет

@@ -104,5 +104,48 @@ namespace Allabex.Web.Tests
             Assert.Equal("{\"value\":\"\"}", browser.Ajax("Module_Dictionary_EditSCalc", "SaveCommit", "{\"args\":[\"34\",\"False\"]}").Body);
             Assert.Equal(1, m_site.Scalar("SELECT autoperson FROM s_calc WHERE link = 1"));
         }
+
+        /// <summary>
+        /// Job 5, organisations: the editor writes a classifier picked in its field (OKFS) into the
+        /// organisation and a contact into the period of its history, and saves both.
+        /// </summary>
+        [Fact]
+        public void OrganisationEditorSavesClassifierAndHistoryContact()
+        {
+            var browser = LoggedIn();
+            browser.Get("/app/Dictionary_Data.aspx?CODE=DICTIONARY_SORG&PageId=35");
+            Assert.Equal("{\"page\":\"EditSOrg.aspx\",\"height\":\"550\"}", ListUtils(browser, "35", "Edit", "link=3&linkSelf=0").Body);
+            Assert.Contains("id=\"uwtSOrg_DictionaryControl_SOKFS\"", browser.Get("/app/EditSOrg.aspx?PageId=35").Body);
+
+            Assert.Contains("Собственность субъектов", browser.Post("/app/EditSOrg.aspx?PageId=35", new string[0],
+                "__CONTROLCALLBACK=uwtSOrg%24DictionaryControl_SOKFS&__CONTROLMETHOD=SetValue&__CONTROLARGS=" + System.Uri.EscapeDataString("[\"l:2\"]")).Body);
+            Assert.Contains("PHONE=;", browser.Ajax("Module_Dictionary_EditSorg", "GetHistInfo", "{\"link\":1,\"pageID\":\"35\"}").Body);
+            browser.Ajax("Module_Dictionary_EditSorg", "UpdateHist", "{\"histlink\":1,\"column\":\"PHONE\",\"value\":\"22-33-44\"}");
+            Assert.Equal("{\"value\":\"\"}", browser.Ajax("Module_Dictionary_EditSorg", "SaveCommit", "{\"args\":[\"35\",\"\",\"\",\"\",\"false\"]}").Body);
+
+            Assert.Equal(2, m_site.Scalar("SELECT s_okfs FROM s_org WHERE link = 3"));
+            Assert.Equal("22-33-44", m_site.Scalar("SELECT phone FROM org_hist WHERE link = 1"));
+        }
+
+        /// <summary>
+        /// Job 5, task templates: the editor shows the template's documents in its grid and Gantt chart
+        /// (TaskManager.GetTaskDocModel); a document deleted there leaves the template with its
+        /// sequence when the template is saved.
+        /// </summary>
+        [Fact]
+        public void TaskTemplateEditorShowsDocumentsAndDeletesOne()
+        {
+            var browser = LoggedIn();
+            browser.Get("/app/Dictionary_Data.aspx?CODE=DICTIONARY_STASK&PageId=36");
+            Assert.Contains("\"page\":\"EditSTask.aspx\"", ListUtils(browser, "36", "Edit", "link=5&linkSelf=0").Body);
+            var page = browser.Get("/app/EditSTask.aspx?PageId=36").Body;
+            Assert.Contains(">Акт ревизии<", page);
+            Assert.Contains(">Справка<", page);
+
+            Assert.Equal("{\"value\":null}", browser.Ajax("Module_Dictionary_EditSTask", "Delete_Commit", "{\"link\":2}").Body);
+            Assert.Equal("{\"value\":\"\"}", browser.Ajax("Module_Dictionary_EditSTask", "Save", "{\"pageId\":\"36\"}").Body);
+            Assert.Equal(1L, m_site.Scalar("SELECT count(*) FROM taskdoc WHERE s_task = 5"));
+            Assert.Equal(0L, m_site.Scalar("SELECT count(*) FROM taskdocsequence WHERE s_task = 5"));
+        }
     }
 }

@@ -269,3 +269,36 @@ DialogSCalc.prototype.DictSWork_OnAfterClick = function () {
     PageDictionaryEditAjax(this.ajax).ColumnValueChanged(this.pageId, 'S_WORK', links ? links.split(';')[0] : '');
 };
 function DH_ValueChanged(id) { if (window.dictionaryDialog) dictionaryDialog.Message(''); }
+
+// The organisation editor (EditSOrg.aspx): the organisation's own fields go into its row; the contacts
+// and addresses (PHONE, FAX, EMAIL, CNTPERSON) belong to the chosen period of its history (UpdateHist);
+// SaveCommit/CancelCommit take the page id, the settings of the three grids (none sent) and, for
+// cancel, whether the new organisation is dropped.
+function DialogSOrg(pageId, ajax) {
+    DictionaryDialog.call(this, pageId, ajax);
+    window.dictionaryDialog = this;
+}
+DialogSOrg.prototype = Object.create(DictionaryDialog.prototype);
+DialogSOrg.prototype.HistColumns = { PHONE: 1, FAX: 1, EMAIL: 1, CNTPERSON: 1 };
+DialogSOrg.prototype.HistLink = function () {
+    var row = document.querySelector('#uwtSOrg_uwgHist_main tr[data-link], [id$="uwgHist_main"] tr[data-link]');
+    return row ? parseInt(row.getAttribute('data-link'), 10) : 0;
+};
+DialogSOrg.prototype.Fields = function () {
+    var all = DictionaryDialog.prototype.Fields.call(this), own = [], hist = this.HistLink();
+    for (var i = 0; i < all.length; i++) {
+        if (!this.HistColumns[all[i][0]]) { own.push(all[i]); continue; }
+        if (!hist) continue;
+        var r = this.ajax.GetHistInfo(hist, this.pageId);
+        if (r.error) { this.Message(r.error.Message); continue; }
+        r = this.ajax.UpdateHist(hist, all[i][0], all[i][1] === '' ? null : all[i][1]);
+        if (r.error) this.Message(r.error.Message);
+    }
+    return own;
+};
+DialogSOrg.prototype.CommitArgs = function () { return [this.pageId, '', '', '', 'false']; };
+DialogSOrg.prototype.dictPerson_OnClick = function () { };
+DialogSOrg.prototype.cmbOtdel_Change = function (combo) { };
+function dictOtdel_AfterClick() { }
+function DictAdr_AfterClick(id, member) { }
+function uwgRegionRefreshPanel_RefreshCompleteHandler() { }
