@@ -144,8 +144,30 @@ namespace Allabex.Web.Tests
 
             Assert.Equal("{\"value\":null}", browser.Ajax("Module_Dictionary_EditSTask", "Delete_Commit", "{\"link\":2}").Body);
             Assert.Equal("{\"value\":\"\"}", browser.Ajax("Module_Dictionary_EditSTask", "Save", "{\"pageId\":\"36\"}").Body);
-            Assert.Equal(1L, m_site.Scalar("SELECT count(*) FROM taskdoc WHERE s_task = 5"));
+            Assert.Equal(0L, m_site.Scalar("SELECT count(*) FROM taskdoc WHERE link = 2"));
             Assert.Equal(0L, m_site.Scalar("SELECT count(*) FROM taskdocsequence WHERE s_task = 5"));
+        }
+
+        /// <summary>
+        /// Job 5, task templates: a document added to the template in FormRowTaskDoc takes the default
+        /// correspondent of its kind (AUTOCORR method and organisation) and is saved with the template.
+        /// </summary>
+        [Fact]
+        public void TaskDocumentTakesTheCorrespondentOfItsKind()
+        {
+            var browser = LoggedIn();
+            browser.Get("/app/Dictionary_Data.aspx?CODE=DICTIONARY_STASK&PageId=37");
+            ListUtils(browser, "37", "Edit", "link=5&linkSelf=0");
+            browser.Get("/app/EditSTask.aspx?PageId=37");
+            Assert.Contains("id=\"autoCorr\"", browser.Get("/app/FormRowTaskDoc.aspx?PageId=37&Link=0&LinkSame=0").Body);
+
+            browser.Post("/app/FormRowTaskDoc.aspx?PageId=37&Link=0&LinkSame=0", new string[0],
+                "__CONTROLCALLBACK=dictDocVid&__CONTROLMETHOD=SetValue&__CONTROLARGS=" + System.Uri.EscapeDataString("[\"l:2\"]"));
+            Assert.Contains("\\\"autocorr\\\":\\\"1\\\"", browser.Ajax("Module_Dictionary_FormRowTaskDoc", "GetDocInfo", "{}").Body);
+            Assert.Equal("{\"value\":\"\"}", browser.Ajax("Module_Dictionary_FormRowTaskDoc", "SaveCommit", "{\"args\":[\"37\",\"\",\"\"]}").Body);
+            Assert.Equal("{\"value\":\"\"}", browser.Ajax("Module_Dictionary_EditSTask", "Save", "{\"pageId\":\"37\"}").Body);
+
+            Assert.Equal(2, m_site.Scalar("SELECT s_orgc FROM taskdoc WHERE s_task = 5 AND autocorr = 1"));
         }
     }
 }

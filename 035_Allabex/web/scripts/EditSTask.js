@@ -115,6 +115,8 @@ FormRowTaskDoc.prototype.dictDocvid_OnAfterClick = function () {
     if (!info.empty && info.autosign !== undefined) {
         var c = document.getElementById('cmbAutoSign');
         if (c) { if (info.autosign === '') c.selectedIndex = -1; else c.value = info.autosign; }
+        var a = document.getElementById('ddlAutoCorr');
+        if (a) { if (info.autocorr === '') a.selectedIndex = -1; else a.value = info.autocorr; }
     }
 };
 // The preceding and following documents are chosen among the kinds of the template's other documents.
