@@ -1145,4 +1145,6 @@ ALTER TABLE org_hist ADD COLUMN email text;
 ALTER TABLE org_hist ADD COLUMN cntperson integer;
 ALTER TABLE org_hist ADD COLUMN s_adru integer REFERENCES s_adr(link);
 ALTER TABLE org_hist ADD COLUMN s_adrf integer REFERENCES s_adr(link);
+-- XOR of a document sequence is the number of its "any of" group (FormRowTaskDocSequence), not a flag.
+ALTER TABLE taskdocsequence ALTER COLUMN xor TYPE integer USING CASE WHEN xor THEN 1 END;
 -- ===== end of s2-dict =====

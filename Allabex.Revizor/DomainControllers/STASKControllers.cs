@@ -138,7 +138,6 @@ namespace Allabex.Revizor.DomainControllers
         {
             SetDefault(row, "TYPE", (byte)0);
             SetDefault(row, "LEVEL", 1);
-            SetDefault(row, "XOR", false);
             SetDefault(row, "PMUSTBEDONE", true);
         }
 

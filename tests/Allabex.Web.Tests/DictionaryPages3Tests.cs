@@ -129,11 +129,12 @@ namespace Allabex.Web.Tests
 
         /// <summary>
         /// Job 5, task templates: the editor shows the template's documents in its grid and Gantt chart
-        /// (TaskManager.GetTaskDocModel); a document deleted there leaves the template with its
-        /// sequence when the template is saved.
+        /// (TaskManager.GetTaskDocModel); the link between two documents is edited in
+        /// FormRowTaskDocSequence (its "any of" group is a number); a document deleted in the editor
+        /// leaves the template with its sequence when the template is saved.
         /// </summary>
         [Fact]
-        public void TaskTemplateEditorShowsDocumentsAndDeletesOne()
+        public void TaskTemplateEditorEditsSequenceAndDeletesDocument()
         {
             var browser = LoggedIn();
             browser.Get("/app/Dictionary_Data.aspx?CODE=DICTIONARY_STASK&PageId=36");
@@ -142,6 +143,14 @@ namespace Allabex.Web.Tests
             Assert.Contains(">Акт ревизии<", page);
             Assert.Contains(">Справка<", page);
 
+            Assert.Contains("От : Справка", browser.Get("/app/FormRowTaskDocSequence.aspx?PageId=36&From=1&To=2").Body);
+            Assert.Equal("{\"value\":\"\"}", browser.Ajax("Module_Dictionary_FormRowTaskDocSequence", "SaveCommit",
+                "{\"args\":[\"\",\"SUMMA > 0\",\"1\",\"2\",\"true\"]}").Body);
+            Assert.Equal("{\"value\":\"\"}", browser.Ajax("Module_Dictionary_EditSTask", "Save", "{\"pageId\":\"36\"}").Body);
+            Assert.Equal(1, m_site.Scalar("SELECT xor FROM taskdocsequence WHERE taskdocp = 1 AND taskdocc = 2 AND level = 2"));
+
+            ListUtils(browser, "36", "Edit", "link=5&linkSelf=0");
+            browser.Get("/app/EditSTask.aspx?PageId=36");
             Assert.Equal("{\"value\":null}", browser.Ajax("Module_Dictionary_EditSTask", "Delete_Commit", "{\"link\":2}").Body);
             Assert.Equal("{\"value\":\"\"}", browser.Ajax("Module_Dictionary_EditSTask", "Save", "{\"pageId\":\"36\"}").Body);
             Assert.Equal(0L, m_site.Scalar("SELECT count(*) FROM taskdoc WHERE link = 2"));

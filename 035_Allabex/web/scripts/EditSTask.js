@@ -39,7 +39,14 @@ EditSTask.prototype.RowClosed = function (saved) {
     if (f) f.parentNode.removeChild(f);
     if (saved) location.href = location.href;
 };
-EditSTask.prototype.EditConstraint = function (from, to) { };
+// A constraint of the chart (from one document to the next) is edited in FormRowTaskDocSequence.aspx.
+EditSTask.prototype.EditConstraint = function (from, to) {
+    var frame = document.createElement('iframe');
+    frame.id = 'rowFrame';
+    frame.style.cssText = 'position:fixed;left:10%;top:40px;width:70%;height:60%;background:#fff;border:1px solid #345;z-index:950;';
+    frame.src = 'FormRowTaskDocSequence.aspx?PageId=' + encodeURIComponent(this.pageId) + '&From=' + from + '&To=' + to;
+    document.body.appendChild(frame);
+};
 // Deletes the chosen document (activity) from the template and shows the page again.
 EditSTask.prototype.DeleteActivity = function () {
     if (!this.activity) { this.Message('Выберите документ'); return; }
@@ -124,4 +131,36 @@ FormRowTaskDoc.prototype.dictPrevNext_beforeClick = function (id) {
     var r = this.ajax.dict_BeforeCallDictionary(id + this.pageId);
     if (r.error) { this.Message(r.error.Message); return false; }
     return true;
+};
+
+// A constraint of the template's chart (FormRowTaskDocSequence.aspx): its direction, condition, "any
+// of" group, level and whether the preceding document must be done; SaveCommit/ApplyCommit take them
+// in this order.
+function FormRowTaskDocSequence() {
+    window.dictionaryDialog = this;
+    this.ajax = Module_Dictionary_FormRowTaskDocSequence;
+    var m = /[?&]PageId=([^&]*)/i.exec(location.search);
+    this.pageId = m ? decodeURIComponent(m[1]) : '';
+}
+FormRowTaskDocSequence.prototype.Message = DictionaryDialog.prototype.Message;
+FormRowTaskDocSequence.prototype.OnChange = function () { this.Message(''); };
+FormRowTaskDocSequence.prototype.Args = function () {
+    var v = function (id) { var e = document.getElementById(id); return e ? e.value : ''; };
+    var type = document.getElementById('docType');
+    var done = document.getElementById('chkPMustBeDone');
+    return [type ? type.getAttribute('dbtypes') : '', v('txtCond'), v('nbXor'), v('nbLevel'), done && done.checked ? 'true' : 'false'];
+};
+FormRowTaskDocSequence.prototype.Close = FormRowTaskDoc.prototype.Close;
+FormRowTaskDocSequence.prototype.Save = function () {
+    var r = this.ajax.SaveCommit(this.Args());
+    if (r.error) { this.Message(r.error.Message); return; }
+    this.Close(true);
+};
+FormRowTaskDocSequence.prototype.Apply = function () {
+    var r = this.ajax.ApplyCommit(this.Args());
+    if (r.error) this.Message(r.error.Message); else this.Message('Изменения записаны');
+};
+FormRowTaskDocSequence.prototype.Cancel = function () {
+    this.ajax.CancelCommit(this.pageId);
+    this.Close(false);
 };
