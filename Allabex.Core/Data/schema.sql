@@ -1199,14 +1199,37 @@ INSERT INTO obj_properties (obj_code, code, category, name, data_type, ext_value
     ('DICTIONARY_SWORK', 'DEFAULT', 'Вид', 'Вид работ по умолчанию', 'INT', NULL, NULL, 1);
 UPDATE s_rprog SET s_rtema = (SELECT min(link) FROM s_rtema);
 -- ===== end of audit window and common tab =====
--- ===== s2-prep: the task grid of the audit tabs (Preparation, Perfect, Response) =====
--- The sums of a document in the task grid: its reimbursement by violation kind. The same table as
--- s2-docs' section (the document form writes it); made here only when that section is not there.
-CREATE TABLE IF NOT EXISTS docmoney (
-    link serial PRIMARY KEY,
-    documents integer NOT NULL REFERENCES revizdoc(link) ON DELETE CASCADE,
-    s_nar integer NOT NULL REFERENCES s_nar(link),
-    summa numeric(18,2),
-    checked boolean NOT NULL DEFAULT false
-);
--- ===== end of s2-prep =====
+-- ===== s2-dict: methods of filling, not flags (AutoCorrControl, EditSDOCVID, FormRowTaskDoc, EditSCalc) =====
+-- AUTOCORR, AUTOSIGN, AUTOPERSON hold the chosen value of AutoCorrMethod / AutoSignMethod /
+-- AutoPersonMethod (NULL - not filled); NUMDOCVID is the "numbered by document kind" flag and
+-- FILES the files of a document kind (FilesUpdController).
+ALTER TABLE s_docvid ALTER COLUMN autocorr TYPE integer USING CASE WHEN autocorr THEN 1 END;
+ALTER TABLE s_docvid ALTER COLUMN autosign TYPE integer USING CASE WHEN autosign THEN 0 END;
+ALTER TABLE s_docvid ALTER COLUMN numdocvid TYPE boolean USING numdocvid <> 0;
+ALTER TABLE s_docvid ALTER COLUMN files TYPE integer USING NULL;
+ALTER TABLE taskdoc ALTER COLUMN autocorr TYPE integer USING CASE WHEN autocorr THEN 1 END;
+ALTER TABLE taskdoc ALTER COLUMN autosign TYPE integer USING CASE WHEN autosign THEN 0 END;
+ALTER TABLE s_calc ALTER COLUMN autoperson TYPE integer USING CASE WHEN autoperson THEN 0 END;
+-- The organisation editor (EditSOrg): its classifiers (OKFS, OKVED, OKOPF, KBK) and the contacts and
+-- addresses of each period of its history (ORG_HIST).
+CREATE TABLE s_okfs (link serial PRIMARY KEY, code text, name text);
+CREATE TABLE s_okved (link serial PRIMARY KEY, code text, name text);
+CREATE TABLE s_okopf (link serial PRIMARY KEY, code text, name text);
+CREATE TABLE s_kbk (link serial PRIMARY KEY, code text, name text);
+INSERT INTO s_okfs (code, name) VALUES ('12', 'Федеральная собственность'), ('13', 'Собственность субъектов Российской Федерации');
+INSERT INTO s_okved (code, name) VALUES ('84.11', 'Деятельность органов государственного управления'), ('85.14', 'Образование среднее общее');
+INSERT INTO s_okopf (code, name) VALUES ('75204', 'Государственные казенные учреждения'), ('75203', 'Государственные бюджетные учреждения');
+INSERT INTO s_kbk (code, name) VALUES ('0701', 'Дошкольное образование'), ('0702', 'Общее образование');
+ALTER TABLE s_org ADD COLUMN s_okfs integer REFERENCES s_okfs(link);
+ALTER TABLE s_org ADD COLUMN s_okved integer REFERENCES s_okved(link);
+ALTER TABLE s_org ADD COLUMN s_okopf integer REFERENCES s_okopf(link);
+ALTER TABLE s_org ADD COLUMN s_kbk integer REFERENCES s_kbk(link);
+ALTER TABLE org_hist ADD COLUMN phone text;
+ALTER TABLE org_hist ADD COLUMN fax text;
+ALTER TABLE org_hist ADD COLUMN email text;
+ALTER TABLE org_hist ADD COLUMN cntperson integer;
+ALTER TABLE org_hist ADD COLUMN s_adru integer REFERENCES s_adr(link);
+ALTER TABLE org_hist ADD COLUMN s_adrf integer REFERENCES s_adr(link);
+-- XOR of a document sequence is the number of its "any of" group (FormRowTaskDocSequence), not a flag.
+ALTER TABLE taskdocsequence ALTER COLUMN xor TYPE integer USING CASE WHEN xor THEN 1 END;
+-- ===== end of s2-dict =====

@@ -1,0 +1,182 @@
+using Xunit;
+
+namespace Allabex.Web.Tests
+{
+    /// <summary>
+    /// Issue 12 (s2-dict): the columns of a list chosen in FormDataColumnsSettings, and the editors of
+    /// document kinds, calculated indicators, organisations and task templates.
+    /// </summary>
+    public class DictionaryPages3Tests : IClassFixture<SiteWithLicence>
+    {
+        readonly Site m_site;
+
+        public DictionaryPages3Tests(SiteWithLicence site)
+        {
+            m_site = site;
+        }
+
+        Browser LoggedIn()
+        {
+            var browser = new Browser(m_site);
+            Assert.Equal("{\"value\":\"\"}", LoginTests.Connect(browser, "admin", "admin").Body);
+            return browser;
+        }
+
+        static Response ListUtils(Browser browser, string pageId, string action, string args)
+        {
+            return browser.Post("/app/ListUtilsHandler.axd?pageid=" + pageId + "&action=" + action + "&" + args,
+                new[] { "ListUtilsHandler", "1" }, "");
+        }
+
+        /// <summary>
+        /// The settings string of the document-kind list's columns as the list's script sends it (every
+        /// column in the grid's order); hidden - the keys sent as not visible.
+        /// </summary>
+        static string DocumentKindColumns(params string[] hidden)
+        {
+            var keys = new[] { "LINK", "CODE", "NAME", "TYPE", "OKUD", "NUMMASK", "NUMDOCVID", "FILES", "AUTOSIGN", "AUTOSIGNFORMULA",
+                               "AUTOCORR", "DIRECTORC", "S_ORGC", "S_OTDELC", "S_PERSONC" };
+            var parts = new string[keys.Length];
+            for (int i = 0; i < keys.Length; i++)
+                parts[i] = keys[i] + "@" + i + "@0@@NotSet@" + (System.Array.IndexOf(hidden, keys[i]) < 0 ? "true" : "false") + "@false";
+            return "1;Band_" + keys.Length + ";" + string.Join(";", parts);
+        }
+
+        /// <summary>
+        /// Job 4: the list hands its columns to the settings dialog, which shows them with their
+        /// visibility; the columns left visible are kept in the profile and the next list shows only them.
+        /// </summary>
+        [Fact]
+        public void VisibleColumnsAreChosenAndKept()
+        {
+            var browser = LoggedIn();
+            Assert.Contains(">ОКУД</th>", browser.Get("/app/Dictionary_Data.aspx?CODE=DICTIONARY_SDOCVID&PageId=31").Body);
+            Assert.Equal("{\"value\":null}", browser.Ajax("Dictionary_Data", "PrepareColumns",
+                "{\"pageId\":\"31\",\"strGridSettings\":\"" + DocumentKindColumns() + "\"}").Body);
+            var dialog = browser.Get("/app/FormDataColumnsSettings.aspx?PageId=31").Body;
+            Assert.Contains(">ОКУД</td>", dialog);
+            Assert.Contains("type=\"checkbox\"", dialog);
+
+            Assert.Equal("{\"value\":null}", browser.Ajax("Dictionary_Data", "SaveGridSettings",
+                "{\"strGridSettings\":\"" + DocumentKindColumns("OKUD") + "\"}").Body);
+            var list = browser.Get("/app/Dictionary_Data.aspx?CODE=DICTIONARY_SDOCVID&PageId=32").Body;
+            Assert.Contains(">Наименование</th>", list);
+            Assert.DoesNotContain(">ОКУД</th>", list);
+        }
+
+        /// <summary>
+        /// Job 5, document kinds: the editor sets the default correspondent's method through
+        /// AutoCorrControl (an AutoCorrMethod value, not a flag), adds the properties picked for the kind
+        /// and saves both with the row.
+        /// </summary>
+        [Fact]
+        public void DocumentKindEditorSavesCorrespondentAndProperties()
+        {
+            var browser = LoggedIn();
+            browser.Get("/app/Dictionary_Data.aspx?CODE=DICTIONARY_SDOCVID&PageId=33");
+            Assert.Equal("{\"page\":\"EditSDOCVID.aspx\",\"height\":\"315\"}", ListUtils(browser, "33", "Edit", "link=2&linkSelf=0").Body);
+            Assert.Contains("new AutoCorrControl('uwt_AUTOCORR','uwt$AUTOCORR',1)", browser.Get("/app/EditSDOCVID.aspx?PageId=33").Body);
+
+            Assert.Equal("{\"value\":null}", browser.Post("/app/EditSDOCVID.aspx?PageId=33", new string[0],
+                "__CONTROLCALLBACK=uwt%24AUTOCORR&__CONTROLMETHOD=SetValue&__CONTROLARGS=" + System.Uri.EscapeDataString("[\"AUTOCORR\",\"0\"]")).Body);
+            Assert.Equal("{\"value\":null}", browser.Ajax("Module_Dictionary_EditSDOCVID", "dictDocProp_OnAfterClick",
+                "{\"links\":\"2\",\"gridId\":\"uwgDocProp\",\"pageid\":33}").Body);
+            Assert.Equal("{\"value\":\"\"}", browser.Ajax("Module_Dictionary_EditSDOCVID", "SaveCommit", "{\"args\":[\"33\",\"\"]}").Body);
+
+            Assert.Equal(0, m_site.Scalar("SELECT autocorr FROM s_docvid WHERE link = 2"));
+            Assert.Equal(1L, m_site.Scalar("SELECT count(*) FROM t_sdocvid_sprop WHERE s_docvid = 2 AND s_prop = 2"));
+        }
+
+        /// <summary>
+        /// Job 5, calculated indicators: the editor offers the AutoPersonMethod values and keeps the one
+        /// chosen (a value, not a flag) with the row.
+        /// </summary>
+        [Fact]
+        public void CalculatedIndicatorEditorSavesAutoPersonMethod()
+        {
+            var browser = LoggedIn();
+            browser.Get("/app/Dictionary_Data.aspx?CODE=DICTIONARY_SCALC&PageId=34");
+            Assert.Equal("{\"page\":\"EditSCalc.aspx\",\"height\":\"295\"}", ListUtils(browser, "34", "Edit", "link=1&linkSelf=0").Body);
+            Assert.Contains("<option value=\"1\">Участники ревизии</option>", browser.Get("/app/EditSCalc.aspx?PageId=34").Body);
+
+            Assert.Equal("{\"value\":\"\"}", browser.Ajax("Module_Dictionary_EditSCalc", "ColumnValueChanged",
+                "{\"pageId\":\"34\",\"column\":\"AUTOPERSON\",\"value\":\"1\"}").Body);
+            Assert.Equal("{\"value\":\"\"}", browser.Ajax("Module_Dictionary_EditSCalc", "SaveCommit", "{\"args\":[\"34\",\"False\"]}").Body);
+            Assert.Equal(1, m_site.Scalar("SELECT autoperson FROM s_calc WHERE link = 1"));
+        }
+
+        /// <summary>
+        /// Job 5, organisations: the editor writes a classifier picked in its field (OKFS) into the
+        /// organisation and a contact into the period of its history, and saves both.
+        /// </summary>
+        [Fact]
+        public void OrganisationEditorSavesClassifierAndHistoryContact()
+        {
+            var browser = LoggedIn();
+            browser.Get("/app/Dictionary_Data.aspx?CODE=DICTIONARY_SORG&PageId=35");
+            Assert.Equal("{\"page\":\"EditSOrg.aspx\",\"height\":\"550\"}", ListUtils(browser, "35", "Edit", "link=3&linkSelf=0").Body);
+            Assert.Contains("id=\"uwtSOrg_DictionaryControl_SOKFS\"", browser.Get("/app/EditSOrg.aspx?PageId=35").Body);
+
+            Assert.Contains("Собственность субъектов", browser.Post("/app/EditSOrg.aspx?PageId=35", new string[0],
+                "__CONTROLCALLBACK=uwtSOrg%24DictionaryControl_SOKFS&__CONTROLMETHOD=SetValue&__CONTROLARGS=" + System.Uri.EscapeDataString("[\"l:2\"]")).Body);
+            Assert.Contains("PHONE=;", browser.Ajax("Module_Dictionary_EditSorg", "GetHistInfo", "{\"link\":1,\"pageID\":\"35\"}").Body);
+            browser.Ajax("Module_Dictionary_EditSorg", "UpdateHist", "{\"histlink\":1,\"column\":\"PHONE\",\"value\":\"22-33-44\"}");
+            Assert.Equal("{\"value\":\"\"}", browser.Ajax("Module_Dictionary_EditSorg", "SaveCommit", "{\"args\":[\"35\",\"\",\"\",\"\",\"false\"]}").Body);
+
+            Assert.Equal(2, m_site.Scalar("SELECT s_okfs FROM s_org WHERE link = 3"));
+            Assert.Equal("22-33-44", m_site.Scalar("SELECT phone FROM org_hist WHERE link = 1"));
+        }
+
+        /// <summary>
+        /// Job 5, task templates: the editor shows the template's documents in its grid and Gantt chart
+        /// (TaskManager.GetTaskDocModel); the link between two documents is edited in
+        /// FormRowTaskDocSequence (its "any of" group is a number); a document deleted in the editor
+        /// leaves the template with its sequence when the template is saved.
+        /// </summary>
+        [Fact]
+        public void TaskTemplateEditorEditsSequenceAndDeletesDocument()
+        {
+            var browser = LoggedIn();
+            browser.Get("/app/Dictionary_Data.aspx?CODE=DICTIONARY_STASK&PageId=36");
+            Assert.Contains("\"page\":\"EditSTask.aspx\"", ListUtils(browser, "36", "Edit", "link=5&linkSelf=0").Body);
+            var page = browser.Get("/app/EditSTask.aspx?PageId=36").Body;
+            Assert.Contains(">Акт ревизии<", page);
+            Assert.Contains(">Справка<", page);
+
+            Assert.Contains("От : Справка", browser.Get("/app/FormRowTaskDocSequence.aspx?PageId=36&From=1&To=2").Body);
+            Assert.Equal("{\"value\":\"\"}", browser.Ajax("Module_Dictionary_FormRowTaskDocSequence", "SaveCommit",
+                "{\"args\":[\"\",\"SUMMA > 0\",\"1\",\"2\",\"true\"]}").Body);
+            Assert.Equal("{\"value\":\"\"}", browser.Ajax("Module_Dictionary_EditSTask", "Save", "{\"pageId\":\"36\"}").Body);
+            Assert.Equal(1, m_site.Scalar("SELECT xor FROM taskdocsequence WHERE taskdocp = 1 AND taskdocc = 2 AND level = 2"));
+
+            ListUtils(browser, "36", "Edit", "link=5&linkSelf=0");
+            browser.Get("/app/EditSTask.aspx?PageId=36");
+            Assert.Equal("{\"value\":null}", browser.Ajax("Module_Dictionary_EditSTask", "Delete_Commit", "{\"link\":2}").Body);
+            Assert.Equal("{\"value\":\"\"}", browser.Ajax("Module_Dictionary_EditSTask", "Save", "{\"pageId\":\"36\"}").Body);
+            Assert.Equal(0L, m_site.Scalar("SELECT count(*) FROM taskdoc WHERE link = 2"));
+            Assert.Equal(0L, m_site.Scalar("SELECT count(*) FROM taskdocsequence WHERE s_task = 5"));
+        }
+
+        /// <summary>
+        /// Job 5, task templates: a document added to the template in FormRowTaskDoc takes the default
+        /// correspondent of its kind (AUTOCORR method and organisation) and is saved with the template.
+        /// </summary>
+        [Fact]
+        public void TaskDocumentTakesTheCorrespondentOfItsKind()
+        {
+            var browser = LoggedIn();
+            browser.Get("/app/Dictionary_Data.aspx?CODE=DICTIONARY_STASK&PageId=37");
+            ListUtils(browser, "37", "Edit", "link=5&linkSelf=0");
+            browser.Get("/app/EditSTask.aspx?PageId=37");
+            Assert.Contains("id=\"autoCorr\"", browser.Get("/app/FormRowTaskDoc.aspx?PageId=37&Link=0&LinkSame=0").Body);
+
+            browser.Post("/app/FormRowTaskDoc.aspx?PageId=37&Link=0&LinkSame=0", new string[0],
+                "__CONTROLCALLBACK=dictDocVid&__CONTROLMETHOD=SetValue&__CONTROLARGS=" + System.Uri.EscapeDataString("[\"l:2\"]"));
+            Assert.Contains("\\\"autocorr\\\":\\\"1\\\"", browser.Ajax("Module_Dictionary_FormRowTaskDoc", "GetDocInfo", "{}").Body);
+            Assert.Equal("{\"value\":\"\"}", browser.Ajax("Module_Dictionary_FormRowTaskDoc", "SaveCommit", "{\"args\":[\"37\",\"\",\"\"]}").Body);
+            Assert.Equal("{\"value\":\"\"}", browser.Ajax("Module_Dictionary_EditSTask", "Save", "{\"pageId\":\"37\"}").Body);
+
+            Assert.Equal(2, m_site.Scalar("SELECT s_orgc FROM taskdoc WHERE s_task = 5 AND autocorr = 1"));
+        }
+    }
+}
