@@ -139,6 +139,13 @@ public partial class FormRowCertif : IBasePageRevizEdit
 
             SORGListController lcORG = Session["DictionaryControl_SORG" + PageId] as SORGListController;
 
+            // The certificate's document is edited by the audit's document controller (as in
+            // FormUpdDocuments), opened on DocumentLink unless it already holds a new document.
+            if (!IsPostBack && DUC == null)
+                DUC = UpdController.DLC.UpdController as DocumentsUpdController;
+            if (!IsPostBack && DUC != null && DUC.Row == null)
+                DUC.Edit(int.Parse(DocumentLink));
+
             //контроллер документа, по которому строится отчет
             DocumentsUpdController docUC = DUC;
             if (docUC == null)
@@ -167,6 +174,8 @@ public partial class FormRowCertif : IBasePageRevizEdit
                     {
                         ForEdit = false;
                         rowCertif = tbl.NewRow();
+                        rowCertif["REVIZ"] = UpdController.Row["LINK"];
+                        rowCertif["DOCUMENTS"] = DUC.Row["LINK"];
                         bNew = true;
 
                         tbl.Rows.Add(rowCertif);
@@ -416,7 +425,7 @@ public partial class FormRowCertif : IBasePageRevizEdit
 
         if (dtDocProp != null)
             GridUtilits.SetColumnProperties(dtDocProp, uwg);
-        uwg.Columns.FromKey("S_PROP_NAME_0").Width = Unit.Pixel(200);
+        uwg.Columns.FromKey("S_PROP_NAME").Width = Unit.Pixel(200);
     }
 
     /// <summary>
@@ -548,6 +557,9 @@ public partial class FormRowCertif : IBasePageRevizEdit
             int linkOrg = OrgItems[key];
             orgDictionary.Add(linkOrg, value);
         }
+
+        RevizUpdController.SetCertifLinks(RowCertif, "T_CERTIF_SPERSON", "S_PERSON", personDictionary);
+        RevizUpdController.SetCertifLinks(RowCertif, "T_CERTIF_SORG", "S_ORG", orgDictionary);
 
         // The approval date is always set equal to the document date.
         DUC.Row["DTUTV"] = DUC.Row["DT"];

@@ -93,6 +93,9 @@
                 <igtab:Tab Key="tabNarRemove" Text="Устраненные нарушения">
                     <ContentTemplate>
                         <igmisc:WebAsyncRefreshPanel ID="WebAsyncRefreshPanel1" runat="server">
+                            Нарушение № <input type="text" id="narRemoveFactNar" size="5" /> сумма <input type="text" id="narRemoveSumma" size="10" />
+                            содержание <input type="text" id="narRemoveContent" size="30" />
+                            <input type="button" id="btnAddNarRemove" value="Добавить" onclick="AddNarRemove();" />
                             <asp:TextBox ID="CONTENT" runat="server" Visible="false" />
                             <igtbl:UltraWebGrid ID="uwgNarRemove" runat="server" />
                         </igmisc:WebAsyncRefreshPanel>
@@ -115,19 +118,14 @@
                 <igtab:Tab Key="tabDocprop" Text="Реквизиты">
                     <ContentTemplate>
                         <igmisc:WebAsyncRefreshPanel ID="WebAsyncRefreshPanel5" runat="server">
+                            Реквизит (код:тип) <input type="text" id="docPropLink" size="6" /> значение <input type="text" id="docPropValue" size="20" />
+                            <input type="button" id="btnSetDocProp" value="Записать" onclick="SetDocProp();" />
                             <igtbl:UltraWebGrid ID="uwgDocProp" runat="server" />
                         </igmisc:WebAsyncRefreshPanel>
                     </ContentTemplate>
                 </igtab:Tab>
             </Tabs>
         </igtab:UltraWebTab>
-        <table>
-            <tr><td>Устранение: нарушение №</td><td><input type="text" id="narRemoveFactNar" size="5" /> сумма <input type="text" id="narRemoveSumma" size="10" />
-                содержание <input type="text" id="narRemoveContent" size="30" />
-                <input type="button" id="btnAddNarRemove" value="Добавить устранение" onclick="AddNarRemove();" /></td></tr>
-            <tr><td>Реквизит (код:тип)</td><td><input type="text" id="docPropLink" size="6" /> значение <input type="text" id="docPropValue" size="20" />
-                <input type="button" id="btnSetDocProp" value="Записать реквизит" onclick="SetDocProp();" /></td></tr>
-        </table>
         <igtxt:WebCurrencyEdit ID="CurrencyBox" runat="server" />
         <kscore:KSWebDateChooser ID="wdcUtil" runat="server" />
         <rev:DropDownEditor ID="narContentEditor" runat="server" />

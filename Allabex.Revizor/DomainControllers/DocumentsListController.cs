@@ -205,6 +205,8 @@ namespace Allabex.Revizor.DomainControllers
                 Row["REVIZ"] = linkSelf;
             }
             Row["TYPE"] = (int)DocType.Internal;
+            // A document made outside the task grid (InitDoc gives its own) belongs to the audit's preparation.
+            Row["S_TASK"] = STASKUpdController.STaskPrepare;
             // As the table's default: the row is written again as it is after its insert (a file cleared).
             Row["TESTED"] = false;
             Row["DT"] = DateTime.Today;

@@ -524,7 +524,7 @@ namespace Infragistics.WebUI.UltraWebGrid
 		{
 			List<object> columns = new List<object>();
 			foreach (UltraGridColumn c in Columns)
-				columns.Add(new object[] { c.Key, c.HeaderText, c.DataType, c.Hidden, (int)c.AllowUpdate, (int)c.Type, (int)c.SortIndicator, c.Format, c.BaseColumnName });
+				columns.Add(new object[] { c.Key, c.HeaderText, c.DataType, c.Hidden, (int)c.AllowUpdate, (int)c.Type, (int)c.SortIndicator, c.Format, c.BaseColumnName, c is TemplatedColumn });
 			List<object> data = new List<object>();
 			foreach (UltraGridRow r in rows)
 			{
@@ -557,7 +557,8 @@ namespace Infragistics.WebUI.UltraWebGrid
 				UltraGridColumn column = Columns.FromKey((string)c[0]);
 				if (column == null)
 				{
-					column = new UltraGridColumn((string)c[0], (string)c[1]);
+					// A templated column comes back templated (its template is given again by the page).
+					column = (bool)c[9] ? new TemplatedColumn { Key = (string)c[0], HeaderText = (string)c[1] } : new UltraGridColumn((string)c[0], (string)c[1]);
 					Columns.Add(column);
 					column.DataType = (string)c[2];
 					column.Hidden = (bool)c[3];
