@@ -45,7 +45,7 @@
             <tr><td>Период проведения с</td><td><kscore:KSWebDateChooser ID="periodIn" runat="server" /></td>
                 <td>по</td><td><kscore:KSWebDateChooser ID="periodTo" runat="server" /></td></tr>
             <tr><td>Организации</td><td colspan="3"><rev:DictionaryControl ID="DictionaryControl_SORG" runat="server" /></td></tr>
-            <tr id="DivBudjet" runat="server"><td>Бюджеты</td><td colspan="3"><rev:DictionaryControl ID="DictionaryControl_SVBUDJ" runat="server" /></td></tr>
+            <tr><td colspan="4"><div id="DivBudjet" runat="server">Бюджеты <rev:DictionaryControl ID="DictionaryControl_SVBUDJ" runat="server" /></div></td></tr>
             <tr><td>Виды нарушений</td><td colspan="3"><rev:DictionaryControl ID="DictionaryControl_SNAR" runat="server" /></td></tr>
             <tr><td>Показатели</td><td colspan="3"><rev:DictionaryControl ID="DictionaryControl_SCALC" runat="server" /></td></tr>
             <tr><td>Подсветка</td><td><asp:DropDownList ID="cmbPriznak" runat="server" /></td>
