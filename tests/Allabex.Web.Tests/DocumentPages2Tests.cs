@@ -5,9 +5,10 @@ using Xunit;
 namespace Allabex.Web.Tests
 {
     /// <summary>
-    /// Issue 14 part B, jobs 3 and 4: documents examined by an audit; a document of an audit with its
-    /// number, persons, removed violations, properties and file; the documents list; the footer bar's
-    /// script; the report's parameter form; the document control's clear.
+    /// Issue 14 part B, jobs 3, 4 and 5: documents examined by an audit; a document of an audit with its
+    /// number, persons, removed violations, properties and file; the documents list; a certificate row
+    /// with its persons and organisations; the footer bar's script; the report's parameter form; the
+    /// document control's clear; the map for a user without financing.
     /// </summary>
     public class DocumentPages2Tests : IClassFixture<AuditSite>
     {
@@ -181,6 +182,115 @@ namespace Allabex.Web.Tests
 
             Assert.Contains("DocumentSavedLink=0", answer);
             Assert.Equal(0L, m_site.Scalar("SELECT count(*) FROM revizdoc WHERE link = " + document));
+        }
+
+        object AuditCertificateDocument(string number)
+        {
+            // The period of the audited funds: the common tab (which lists the organisations) reads it.
+            var reviz = NewAudit(number);
+            m_site.Scalar("UPDATE reviz SET dtmoney1 = date '2025-01-01', dtmoney2 = date '2025-12-31' WHERE link = " + reviz);
+            return new[] { reviz, m_site.Scalar(string.Format("INSERT INTO revizdoc (reviz, s_docvid, type, number, dt, s_task) VALUES ({0}, 2, 4, '{1}', date '2026-02-21', 2) RETURNING link", reviz, number)) };
+        }
+
+        /// <summary>
+        /// Job 5: a certificate row of an audit's document gets its period, persons and organisations
+        /// in FormRowCertif and is saved with the audit.
+        /// </summary>
+        [Fact]
+        public void CertificateRowWithItsPersonsAndOrganisations()
+        {
+            var links = (object[])AuditCertificateDocument("С-1");
+            var browser = LoggedIn();
+            browser.Get("/app/Edit.aspx?Link=" + links[0] + "&PageID=cer1");
+            browser.Get("/app/RevizCommon.aspx?Link=" + links[0] + "&PageID=cer1");   // the audit's organisations
+            var form = browser.Get("/app/FormRowCertif.aspx?Link=" + links[0] + "&PageID=cer1&New=1&DocumentLink=" + links[1]);
+            Assert.Equal(200, form.Status);
+            Assert.Contains("Иванов Иван Иванович", form.Body);
+
+            browser.Ajax("FormRowCertif", "DTCertifColumnValueChanged", "{\"column\":\"DT1\",\"value\":\"02.02.2026\"}");
+            browser.Ajax("FormRowCertif", "DTCertifColumnValueChanged", "{\"column\":\"DT2\",\"value\":\"19.02.2026\"}");
+            Assert.DoesNotContain("error", browser.Ajax("FormRowCertif", "SavePersonsAndOrgs", "{\"personValues\":\"0#true;\",\"orgValues\":\"0#true;\"}").Body);
+            Assert.Equal("{\"value\":\"" + links[1] + "\"}", browser.Ajax("FormRowCertif", "OnUnload", "{\"oEvent\":true}").Body);
+            browser.Ajax("Module_Reviz_Edit", "OnUnload", "{\"oEvent\":true}");
+
+            var certif = m_site.Scalar("SELECT link FROM certif WHERE reviz = " + links[0] + " AND documents = " + links[1] + " AND dt1 = date '2026-02-02' AND dt2 = date '2026-02-19'");
+            Assert.Equal(1, m_site.Scalar("SELECT s_person FROM t_certif_sperson WHERE certif = " + certif));
+            Assert.Equal(2, m_site.Scalar("SELECT s_org FROM t_certif_sorg WHERE certif = " + certif));
+        }
+
+        /// <summary>
+        /// A saved certificate row opens again (found by its audit and document) and an organisation
+        /// unchecked there leaves it.
+        /// </summary>
+        [Fact]
+        public void CertificateRowReopenedDropsAnUncheckedOrganisation()
+        {
+            var links = (object[])AuditCertificateDocument("С-2");
+            var certif = m_site.Scalar(string.Format("INSERT INTO certif (reviz, documents, dt1, dt2) VALUES ({0}, {1}, date '2026-02-02', date '2026-02-19') RETURNING link", links[0], links[1]));
+            m_site.Scalar(string.Format("INSERT INTO t_certif_sorg (certif, s_org) VALUES ({0}, 2)", certif));
+            var browser = LoggedIn();
+            browser.Get("/app/Edit.aspx?Link=" + links[0] + "&PageID=cer2");
+            browser.Get("/app/RevizCommon.aspx?Link=" + links[0] + "&PageID=cer2");
+            Assert.Equal(200, browser.Get("/app/FormRowCertif.aspx?Link=" + links[0] + "&PageID=cer2&DocumentLink=" + links[1]).Status);
+
+            browser.Ajax("FormRowCertif", "SavePersonsAndOrgs", "{\"personValues\":\"\",\"orgValues\":\"0#false;\"}");
+            browser.Ajax("FormRowCertif", "OnUnload", "{\"oEvent\":true}");
+            browser.Ajax("Module_Reviz_Edit", "OnUnload", "{\"oEvent\":true}");
+
+            Assert.Equal(0L, m_site.Scalar("SELECT count(*) FROM t_certif_sorg WHERE certif = " + certif));
+        }
+
+        /// <summary>
+        /// A document the document control made (no task grid gave it a task) opens in the document
+        /// form and stays open there (its task was read from DBNull and the form dropped it).
+        /// </summary>
+        [Fact]
+        public void DocumentOfTheDocumentControlOpensInTheDocumentForm()
+        {
+            var reviz = NewAudit("ПД-3");
+            var browser = LoggedIn();
+            browser.Get("/app/test.aspx");
+            var path = DocumentPagesTests.Upload(browser, "osnov.txt", Encoding.UTF8.GetBytes("x"));
+            DocumentPagesTests.Call(browser, "/app/test.aspx", "DocumentControl1", "ItemClicked", "select:" + path);
+            var doc = m_site.Scalar("SELECT d.link FROM revizdoc d JOIN files f ON f.link = d.files WHERE f.name = 'osnov.txt'");
+            browser.Get("/app/Edit.aspx?Link=" + reviz + "&PageID=doc3");
+
+            Assert.Equal(200, browser.Get("/app/FormUpdDocuments.aspx?DocumentLink=" + doc + "&PageID=doc3").Status);
+            Ajax(browser, "ColumnValueChanged", "{\"column\":\"NUMBER\",\"value\":\"12\"}");
+        }
+
+        /// <summary>
+        /// Switching tabs of the document form keeps its property grid (the grid's templated value
+        /// column came back from the postback as a plain column).
+        /// </summary>
+        [Fact]
+        public void DocumentFormTabsSwitchWithItsPropertyGrid()
+        {
+            var reviz = NewAudit("ПД-4");
+            var doc = m_site.Scalar(string.Format("INSERT INTO revizdoc (reviz, s_docvid, type, dt, s_task) VALUES ({0}, 1, 4, date '2026-02-10', 1) RETURNING link", reviz));
+            var browser = LoggedIn();
+            browser.Get("/app/Edit.aspx?Link=" + reviz + "&PageID=doc4");
+            var url = "/app/FormUpdDocuments.aspx?DocumentLink=" + doc + "&PageID=doc4";
+            browser.Get(url);
+
+            foreach (var tab in new[] { "5", "2", "5" })
+            {
+                var page = browser.Post(url, new string[0], "__EVENTTARGET=uwtDocuments&__EVENTARGUMENT=" + tab + "&__VIEWSTATE=");
+                Assert.Equal(200, page.Status);
+            }
+        }
+
+        /// <summary>
+        /// The map opens for a user without financing, its budget filter hidden.
+        /// </summary>
+        [Fact]
+        public void MapOpensForAUserWithoutFinancing()
+        {
+            var page = LoggedIn().Get("/app/Module_Maps.aspx?PageID=map2");
+
+            Assert.Equal(200, page.Status);
+            Assert.Contains("Центральный регион", page.Body);
+            Assert.Matches("id=\"DivBudjet\"[^>]*display:none", page.Body);
         }
     }
 }
