@@ -275,8 +275,9 @@ namespace Allabex.Web.Tests
 
             foreach (var tab in new[] { "5", "2", "5" })
             {
-                var page = browser.Post(url, new string[0], "__EVENTTARGET=uwtDocuments&__EVENTARGUMENT=" + tab + "&__VIEWSTATE=");
-                Assert.Equal(200, page.Status);
+                // As a browser posts the form: with the property grid's field.
+                var page = browser.Post(url, new string[0], "__EVENTTARGET=uwtDocuments&__EVENTARGUMENT=" + tab + "&__VIEWSTATE=&uwtDocuments%24WebAsyncRefreshPanel5%24uwgDocProp=");
+                Assert.Contains("uwgDocProp", page.Body);
             }
         }
 
