@@ -255,7 +255,7 @@ namespace Allabex.Web.Tests
             var doc = m_site.Scalar("SELECT d.link FROM revizdoc d JOIN files f ON f.link = d.files WHERE f.name = 'osnov.txt'");
             browser.Get("/app/Edit.aspx?Link=" + reviz + "&PageID=doc3");
 
-            Assert.Equal(200, browser.Get("/app/FormUpdDocuments.aspx?DocumentLink=" + doc + "&PageID=doc3").Status);
+            Assert.Contains("hfTaskPass", browser.Get("/app/FormUpdDocuments.aspx?DocumentLink=" + doc + "&PageID=doc3").Body);
             Ajax(browser, "ColumnValueChanged", "{\"column\":\"NUMBER\",\"value\":\"12\"}");
         }
 

@@ -139,7 +139,9 @@ namespace Infragistics.WebUI.UltraWebGrid
 				else
 					MakeColumns(Bands[0], DataRows.Enumerate(DataSource, null));
 			}
-			OnInitializeLayout(new LayoutEventArgs(layout));
+			// A grid with neither a data source nor columns has no layout to set up.
+			if (DataSource != null || Columns.Count > 0)
+				OnInitializeLayout(new LayoutEventArgs(layout));
 			if (DataSource != null)
 			{
 				if (view != null)
