@@ -4,7 +4,8 @@
 // The toolbar renders a one-row table; a button with a TargetURL links there, any other button
 // posts back "<key>" (IPostBackEventHandler) and raises ButtonClicked with the button. The keys,
 // texts and tags of the buttons are kept in view state, so a click is reported with its button
-// even when the page does not build the toolbar again on the postback.
+// even when the page does not build the toolbar again on the postback; so are the background images
+// of the toolbar, its buttons and separators.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -339,7 +340,11 @@ namespace Infragistics.WebUI.UltraWebToolbar
 		public ClientSideEvents ClientSideEvents { get { return clientSideEvents; } }
 		public ButtonStyle ButtonStyle { get { return buttonStyle; } }
 		public ButtonStyle SeparatorStyle { get { return separatorStyle; } }
-		public string BackgroundImage { get; set; }
+		public string BackgroundImage
+		{
+			get { return (string)ViewState["BackgroundImage"]; }
+			set { ViewState["BackgroundImage"] = value; }
+		}
 		public string ImageDirectory { get; set; }
 		public Unit ItemWidthDefault { get; set; }
 
@@ -408,7 +413,7 @@ namespace Infragistics.WebUI.UltraWebToolbar
 					if (b is TBarButton && b.Key != null)
 						buttons.Add(new string[] { b.Key, b.Text, b.ToolTip, b.Tag as string });
 			}
-			return new object[] { base.SaveViewState(), buttons.ToArray() };
+			return new object[] { base.SaveViewState(), buttons.ToArray(), buttonStyle.BackgroundImage, separatorStyle.BackgroundImage };
 		}
 
 		protected override void LoadViewState(object savedState)
@@ -423,6 +428,8 @@ namespace Infragistics.WebUI.UltraWebToolbar
 			renderedButtons = new Dictionary<string, string[]>();
 			foreach (string[] b in (string[][])state[1])
 				renderedButtons[b[0]] = b;
+			buttonStyle.BackgroundImage = (string)state[2];
+			separatorStyle.BackgroundImage = (string)state[3];
 		}
 
 		void IPostBackEventHandler.RaisePostBackEvent(string eventArgument)
