@@ -7,7 +7,8 @@
 // each level, "0.2") and raises NodeClicked / MenuItemClicked with it; a node's loaded children
 // open and close in the browser; a node that loads on demand gets them from DemandLoad through a
 // client callback (without a page, it posts "expand:<path>"). The tree keeps its nodes, selection,
-// check marks and client events in view state; a checked box posts "<tree>$cb$<path>".
+// check marks and client events in view state; a checked box posts "<tree>$cb$<path>". A menu shown
+// as a toolbar's drop-down opens through the client function igmenu_showMenu.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -680,6 +681,33 @@ namespace Infragistics.WebUI.UltraWebNavigator
 		public event ItemClickedEventHandler MenuItemClicked;
 
 		public ItemCollection Items { get { return items; } }
+
+		// The client function of the menus: igmenu_showMenu(name, event) shows the menu whose client id
+		// without underscores is the name (a toolbar's drop-down links to it) at the point of the click
+		// and hides it at the next click.
+		private const string ShowMenuScript =
+			"var igmenu_point = { x: 0, y: 0 };\n" +
+			"document.addEventListener('mousedown', function (e) { igmenu_point = { x: e.pageX, y: e.pageY }; }, true);\n" +
+			"function igmenu_showMenu(name, e) {\n" +
+			"  var menu = document.querySelector('[data-igmenu=\"' + name + '\"]');\n" +
+			"  if (!menu) return;\n" +
+			"  var p = e && e.pageX !== undefined ? { x: e.pageX, y: e.pageY } : igmenu_point;\n" +
+			"  menu.style.cssText += ';display:block;position:absolute;z-index:100;background:#fff;border:1px solid #999;left:' + p.x + 'px;top:' + p.y + 'px';\n" +
+			"  setTimeout(function () { document.addEventListener('click', function hide() { menu.style.display = 'none'; document.removeEventListener('click', hide); }); }, 0);\n" +
+			"}\n";
+
+		protected override void OnPreRender(EventArgs e)
+		{
+			base.OnPreRender(e);
+			if (Page != null)
+				Page.ClientScript.RegisterClientScriptBlock(typeof(UltraWebMenu), "igmenu_showMenu", ShowMenuScript, true);
+		}
+
+		protected override void AddAttributesToRender(HtmlTextWriter writer)
+		{
+			writer.AddAttribute("data-igmenu", ClientID.Replace("_", string.Empty));
+			base.AddAttributesToRender(writer);
+		}
 
 		protected override void OnCommand(string command, string path)
 		{
