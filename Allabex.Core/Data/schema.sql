@@ -860,13 +860,13 @@ CREATE TABLE progperson (
     t_reviz_srprog integer NOT NULL REFERENCES t_reviz_srprog(link) ON DELETE CASCADE,
     s_person integer NOT NULL
 );
--- Costs of an audit by norm and kind of work.
+-- Costs of an audit by norm and kind of work (S_ORG: the kind of work, the name the cost grid reads).
 CREATE TABLE revizcost (
     link serial PRIMARY KEY,
     reviz integer NOT NULL REFERENCES reviz(link) ON DELETE CASCADE,
     s_rnorm integer,
-    s_work integer,
-    summa numeric(18,2)
+    s_org integer,
+    val numeric(18,2)
 );
 -- Calculated indicators of the performed work (defined in s_calc; FORMULA: an expression over
 -- [CODE] of other indicators): values per audit and audited organisation; check rules

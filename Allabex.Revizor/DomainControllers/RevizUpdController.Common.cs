@@ -161,8 +161,8 @@ namespace Allabex.Revizor.DomainControllers
         {
             links = links ?? new List<int>();
             Row["COST"] = Row.GetChildRows("REVIZCOST")
-                .Where(r => !r.IsNull("S_RNORM") && links.Contains(Convert.ToInt32(r["S_RNORM"])) && !r.IsNull("SUMMA"))
-                .Sum(r => Convert.ToDecimal(r["SUMMA"]));
+                .Where(r => !r.IsNull("S_RNORM") && links.Contains(Convert.ToInt32(r["S_RNORM"])) && !r.IsNull("VAL"))
+                .Sum(r => Convert.ToDecimal(r["VAL"]));
         }
 
         /// <summary>

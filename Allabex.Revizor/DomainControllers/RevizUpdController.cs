@@ -309,7 +309,7 @@ namespace Allabex.Revizor.DomainControllers
 
         /// <summary>
         /// То же; extra - вид работ новых строк (число) или список: по строке на каждую
-        /// проверяемую организацию (таблица с S_ORGC) или на каждый вид работ (с S_WORK)
+        /// проверяемую организацию (таблица с S_ORGC) или на каждый вид работ (затраты, с S_ORG)
         /// </summary>
         public void DeleteAdd(List<int> oldLinks, List<int> newLinks, string tableName, string column, object extra)
         {
@@ -329,13 +329,13 @@ namespace Allabex.Revizor.DomainControllers
                 var row = table.NewRow();
                 row["REVIZ"] = Row["LINK"];
                 row[column] = link;
-                if (extra is int && table.Columns.Contains("S_WORK"))
+                if (extra is int && table.Columns.Contains("S_ORG"))
                 {
-                    row["S_WORK"] = extra;
+                    row["S_ORG"] = extra;
                 }
                 var list = extra as List<int>;
                 var listColumn = table.Columns.Contains("S_ORGC") && column != "S_ORGC" ? "S_ORGC"
-                               : table.Columns.Contains("S_WORK") && column != "S_WORK" ? "S_WORK" : null;
+                               : table.Columns.Contains("S_ORG") && column != "S_ORG" ? "S_ORG" : null;
                 if (list != null && list.Count > 0 && listColumn != null)
                 {
                     for (int i = 1; i < list.Count; i++)

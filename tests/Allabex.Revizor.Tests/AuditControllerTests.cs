@@ -116,14 +116,14 @@ namespace Allabex.Revizor.Tests
             upd.FillPersonsPart(false, upd.SPLC);
             Assert.Equal(new DateTime(2024, 4, 30), upd.Row.GetChildRows("PERSON_PART").Single(r => (int)r["S_PERSON"] == 22)["DT2"]);
             upd.DeleteAdd(null, new List<int> { 7 }, "REVIZCOST", "S_RNORM", 3);
-            upd.Row.GetChildRows("REVIZCOST")[0]["SUMMA"] = 1500m;
+            upd.Row.GetChildRows("REVIZCOST")[0]["VAL"] = 1500m;
             // Common.aspx: a norm for two kinds of work, then the cost of the audit.
             upd.DeleteAdd(upd.SRNLC.Links, new List<int> { 7, 8 }, "REVIZCOST", "S_RNORM", new List<int> { 1, 2 });
             upd.RefreshNormLinks();
             Assert.Equal(new List<int> { 7, 8 }, upd.SRNLC.Links);
             foreach (var row in upd.Row.GetChildRows("REVIZCOST").Where(r => (int)r["S_RNORM"] == 8))
             {
-                row["SUMMA"] = 100m;
+                row["VAL"] = 100m;
             }
             upd.RecalcCost(upd.SRNLC.Links);
             Assert.Equal(1700m, upd.Row["COST"]);
@@ -135,10 +135,10 @@ namespace Allabex.Revizor.Tests
             Assert.Equal(1, upd.GetRevizOrgRows().Single(r => !r.IsNull("S_ORGP"))["S_ORGP"]);
             Assert.Equal(2, upd.Row.GetChildRows("T_REVIZ_SPERSON").Length);
             Assert.Equal(new DateTime(2024, 4, 10), upd.Row.GetChildRows("PERSON_PART")[0]["DT2"]);
-            Assert.Equal(new[] { 1, 2 }, upd.Row.GetChildRows("REVIZCOST").Where(r => (int)r["S_RNORM"] == 8).Select(r => (int)r["S_WORK"]).OrderBy(w => w));
+            Assert.Equal(new[] { 1, 2 }, upd.Row.GetChildRows("REVIZCOST").Where(r => (int)r["S_RNORM"] == 8).Select(r => (int)r["S_ORG"]).OrderBy(w => w));
             var cost = upd.Row.GetChildRows("REVIZCOST").First(r => (int)r["S_RNORM"] == 7);
-            Assert.Equal(3, cost["S_WORK"]);
-            Assert.Equal(1500m, cost["SUMMA"]);
+            Assert.Equal(3, cost["S_ORG"]);
+            Assert.Equal(1500m, cost["VAL"]);
 
             // An organisation taken off the list is deleted, the other one stays.
             upd.DeleteAdd(new List<int> { 5, 6 }, new List<int> { 6 }, "T_REVIZ_SORG", "S_ORGC");

@@ -78,6 +78,22 @@ namespace Allabex.Revizor.Tests
         }
 
         [Fact]
+        public void CostAmount_IsFoundByTheCostGridsKeysAndMakesTheCost()
+        {
+            // The norm added for the audit's kind of work as the common tab adds it; the amount is
+            // then set in the row its cost grid finds by REVIZ, S_RNORM and S_ORG (VAL column).
+            var upd = NewAudit();
+            upd.DeleteAdd(upd.SRNLC.Links, new List<int> { 7 }, "REVIZCOST", "S_RNORM", new List<int> { 2 });
+            upd.RefreshNormLinks();
+            var rows = upd.DSEdit.Tables["REVIZCOST"].Select(string.Format("REVIZ={0} and S_RNORM={1} and S_ORG={2}", upd.Row["LINK"], 7, 2));
+            Assert.Single(rows)["VAL"] = 250.5m;
+            upd.RecalcCost(upd.SRNLC.Links);
+            Assert.Equal(250.5m, upd.Row["COST"]);
+            Assert.True(upd.Save(), upd.ErrorMessage);
+            Assert.Equal(250.5m, m_db.Scalar("SELECT val FROM revizcost"));
+        }
+
+        [Fact]
         public void NewAuditOfAPlan_JoinsIt()
         {
             var upd = new RevizUpdController { LinkPlanReviz = 1 };
