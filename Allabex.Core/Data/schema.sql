@@ -1147,6 +1147,21 @@ CREATE TABLE s_delo (
 );
 INSERT INTO s_delo (code, name) VALUES ('01-05', 'Акты ревизий');
 -- ===== end of s2-docs =====
+-- ===== s2-fin: the money an audit checked (RevizUpdController.CheckFinanc, the financing tab of violations) =====
+-- A financing (FINANC) checked by an audit for the user's organisation; AGAIN: another audit had checked it before.
+CREATE TABLE revizmoney (
+    link serial PRIMARY KEY,
+    reviz integer NOT NULL REFERENCES reviz(link) ON DELETE CASCADE,
+    financ integer NOT NULL REFERENCES financ(link) ON DELETE CASCADE,
+    s_org integer,
+    again boolean NOT NULL DEFAULT false
+);
+-- The removal of a violation (FormRowFactNarRem): the kind of violation it had and a note.
+ALTER TABLE factnarrem ADD COLUMN s_nar integer;
+ALTER TABLE factnarrem ADD COLUMN note text;
+-- The order of the property values of an information record (FormUpdInfo sorts them by ORD).
+ALTER TABLE infoprop ADD COLUMN ord integer;
+-- ===== end of s2-fin =====
 -- ===== audit window and common tab (s2-audit: Edit.aspx, Common.aspx, RevizCommon.aspx; RevizUpdController.Edit.cs) =====
 -- The participation periods of an auditor belong to his row of the audit's auditors.
 ALTER TABLE person_part ADD COLUMN IF NOT EXISTS t_reviz_sperson integer REFERENCES t_reviz_sperson(link) ON DELETE CASCADE;

@@ -61,7 +61,10 @@ namespace Allabex.Revizor.Tests
             Assert.Equal(new List<int> { 100, 200 }, upd.NarLinks);
 
             // The removal row of the damages tab, as Reviz_Damages and FormRowFactNarRem use it.
-            var rem = upd.GetFactNarRemRow(upd.DSEdit.Tables["FACTNAR"].Rows.Find(a));
+            Assert.Null(upd.GetFactNarRemRow(upd.DSEdit.Tables["FACTNAR"].Rows.Find(a)));
+            var rem = upd.DSEdit.Tables["FACTNARREM"].NewRow();
+            rem["FACTNAR"] = a;
+            upd.DSEdit.Tables["FACTNARREM"].Rows.Add(rem);
             Assert.Same(rem, upd.GetFactNarRemRow(upd.DSEdit.Tables["FACTNAR"].Rows.Find(a)));
             rem["SUMMA"] = 1200m;
             rem["DT"] = new DateTime(2024, 5, 1);
@@ -194,7 +197,7 @@ namespace Allabex.Revizor.Tests
             reviz.AddOrEdit(m_reviz);
             Assert.True(reviz.IsInfo);
             Assert.True(reviz.IsRDoc);
-            var infoRow = reviz.ILC.Data.DataSet.Tables[0].Rows.Cast<DataRow>().Single();
+            var infoRow = reviz.ILC.Data.DataSet.Tables["INFO"].Rows.Cast<DataRow>().Single();
             Assert.Equal("Представление", infoRow["CONTENT"]);
             Assert.True(info.UpdController.AddOrEdit((int)infoRow["LINK"], 0));
             Assert.Equal("да", info.UpdController.Row.GetChildRows("T_SINFO_SPROP")[0]["VAL"]);
