@@ -52,6 +52,10 @@
             });
             var name = ById('Name');
             if (name) name.addEventListener('change', function () { document.forms[0].submit(); });
+            // An edited cell of the auditors' or the costs' grid is posted at once (UpdateCell).
+            ['uwgRevizor', 'uwgZatr'].forEach(function (id) {
+                ById(id).addEventListener('change', function (e) { if (e.target.name) document.forms[0].submit(); });
+            });
         });
         function RefreshSORC() { Reload(); }
         function RefreshSWORK() { Reload(); }

@@ -56,6 +56,10 @@
                 var box = ById(name);
                 if (box) box.addEventListener('change', function () { document.forms[0].submit(); });
             });
+            // An edited cell of the auditors' or the costs' grid is posted at once (UpdateCell).
+            ['uwgRevizor', 'uwgZatr'].forEach(function (name) {
+                ById(name).addEventListener('change', function (e) { if (e.target.name) document.forms[0].submit(); });
+            });
             var grid = document.getElementById(GridId('uwgRevizor'));
             grid.addEventListener('click', function (e) {
                 var row = e.target.closest('tr[data-link]');

@@ -192,6 +192,43 @@ namespace Allabex.Revizor.DomainControllers
         }
 
         /// <summary>
+        /// Периоды участия записываются такими, какие они сейчас: общая вкладка после правки
+        /// даты периода в гриде принимает изменения PERSON_PART (AcceptChanges), поэтому
+        /// отсутствующие в базе добавляются, остальные обновляются, а периоды базы, которых
+        /// больше нет, удаляются
+        /// </summary>
+        private void PreparePersonParts()
+        {
+            var table = DSEdit.Tables["PERSON_PART"];
+            var stored = Row.RowState == DataRowState.Added ? new DataTable()
+                : RevizorStore.Select("PERSON_PART", "reviz = @link", DataAccess.Param("link", Row["LINK"]));
+            var present = table.Rows.Cast<DataRow>()
+                .Select(r => Convert.ToInt32(r["LINK", r.RowState == DataRowState.Deleted ? DataRowVersion.Original : DataRowVersion.Current])).ToList();
+            var storedLinks = stored.Rows.Cast<DataRow>().Select(r => Convert.ToInt32(r["LINK"])).ToList();
+            foreach (var part in table.Rows.Cast<DataRow>().Where(r => r.RowState == DataRowState.Unchanged))
+            {
+                if (storedLinks.Contains(Convert.ToInt32(part["LINK"])))
+                {
+                    part.SetModified();
+                }
+                else
+                {
+                    part.SetAdded();
+                }
+            }
+            var auditors = DSEdit.Tables["T_REVIZ_SPERSON"];
+            foreach (DataRow gone in stored.Rows)
+            {
+                // a period of a removed auditor goes with his row (ON DELETE CASCADE)
+                if (!present.Contains(Convert.ToInt32(gone["LINK"])) && auditors.Rows.Find(gone["T_REVIZ_SPERSON"]) != null)
+                {
+                    table.ImportRow(gone);
+                    table.Rows.Find(gone["LINK"]).Delete();
+                }
+            }
+        }
+
+        /// <summary>
         /// Период участия link можно удалить: у ревизора остается другой период
         /// </summary>
         public bool CanDeletePersonPart(int link)

@@ -371,6 +371,7 @@ namespace Allabex.Revizor.DomainControllers
             order.Add("FACTNARREM");
             order.AddRange(s_certifChildren);
             order.AddRange(s_docChildren);
+            PreparePersonParts();
             RevizorStore.Save(DSEdit, order.ToArray());
             SaveDSCalc();
             return true;

@@ -3,7 +3,8 @@
 // It renders its bands, columns and rows as an HTML table, keeps its columns, rows, selection,
 // sorting and page across a postback (view state), and raises the server events the pages handle.
 // Postback protocol of this stand-in: the hidden field named after the grid holds the indexes of
-// the selected rows ("1,3"); an editable cell posts an input named "<grid>$r<row>$<column key>";
+// the selected rows ("1,3"; a child row as "<row>.<child>"); an editable cell posts an input named
+// "<grid>$r<row>$<column key>" (of a child row "<grid>$r<row>_<child>$<column key>");
 // links post back "sort:<band>:<column>", "click:<row>:<column>", "page:<page number from 1>" and
 // "expand:<row>" (the +/- of a row with child rows, which shows or hides them).
 using System;
@@ -414,62 +415,69 @@ namespace Infragistics.WebUI.UltraWebGrid
 			string posted = postCollection[postDataKey];
 			if (posted != null)
 			{
-				List<int> now = SelectedIndexes();
-				List<int> sent = new List<int>();
+				List<UltraGridRow> sent = new List<UltraGridRow>();
 				foreach (string s in posted.Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries))
 				{
-					int i;
-					if (int.TryParse(s, NumberStyles.Integer, CultureInfo.InvariantCulture, out i) && i >= 0 && i < rows.Count)
-						sent.Add(i);
+					UltraGridRow row = RowFromKey(s);
+					if (row != null)
+						sent.Add(row);
 				}
-				if (string.Join(",", now.ConvertAll(i => i.ToString(CultureInfo.InvariantCulture)).ToArray())
-					!= string.Join(",", sent.ConvertAll(i => i.ToString(CultureInfo.InvariantCulture)).ToArray()))
+				if (SelectedKeys() != string.Join(",", sent.ConvertAll(RowKey).ToArray()))
 				{
 					layout.SelectedRows.Clear();
-					foreach (int i in sent)
-						layout.SelectedRows.Add(rows[i]);
-					layout.ActiveRow = sent.Count > 0 ? rows[sent[0]] : null;
+					foreach (UltraGridRow row in sent)
+						layout.SelectedRows.Add(row);
+					layout.ActiveRow = sent.Count > 0 ? sent[0] : null;
 					selectionChanged = true;
 				}
 			}
 			foreach (int r in PageRowIndexes())
 			{
 				UltraGridRow row = rows[r];
-				foreach (UltraGridColumn column in Columns)
+				LoadCells(row, Columns, r, -1, postCollection);
+				// The cells of the child rows shown under an expanded row.
+				if (row.HasChildRows && row.Expanded && Bands.Count > 1)
+					for (int cr = 0; cr < row.Rows.Count; cr++)
+						LoadCells(row.Rows[cr], Bands[1].Columns, r, cr, postCollection);
+			}
+			return selectionChanged || updatedCells.Count > 0;
+		}
+
+		private void LoadCells(UltraGridRow row, ColumnsCollection columns, int r, int child, NameValueCollection postCollection)
+		{
+			foreach (UltraGridColumn column in columns)
+			{
+				if (!CanEdit(column) || column.Hidden)
+					continue;
+				string name = CellInputName(r, child, column);
+				string text = postCollection[name];
+				UltraGridCell cell = row.Cells.FromKey(column.Key);
+				if (column.Type == ColumnType.CheckBox)
 				{
-					if (!column.Editable || column.Hidden)
-						continue;
-					string name = CellInputName(r, column);
-					string text = postCollection[name];
-					UltraGridCell cell = row.Cells.FromKey(column.Key);
-					if (column.Type == ColumnType.CheckBox)
+					bool was = IsChecked(cell.Value);
+					bool now = text != null;
+					if (was != now)
 					{
-						bool was = IsChecked(cell.Value);
-						bool now = text != null;
-						if (was != now)
-						{
-							cell.Value = now;
-							updatedCells.Add(cell);
-						}
-					}
-					else if (text != null && column.Type == ColumnType.DropDownList && column.ValueList != null)
-					{
-						// A drop-down posts the data value of the chosen item.
-						ValueListItem item = column.ValueList.ValueListItems.FindByDataValue(text);
-						if (item != null && text != Convert.ToString(cell.Value, CultureInfo.InvariantCulture))
-						{
-							cell.Value = item.DataValue;
-							updatedCells.Add(cell);
-						}
-					}
-					else if (text != null && text != column.FormatValue(cell.Value))
-					{
-						cell.Value = column.ParseValue(text);
+						cell.Value = now;
 						updatedCells.Add(cell);
 					}
 				}
+				else if (text != null && column.Type == ColumnType.DropDownList && column.ValueList != null)
+				{
+					// A drop-down posts the data value of the chosen item.
+					ValueListItem item = column.ValueList.ValueListItems.FindByDataValue(text);
+					if (item != null && text != Convert.ToString(cell.Value, CultureInfo.InvariantCulture))
+					{
+						cell.Value = item.DataValue;
+						updatedCells.Add(cell);
+					}
+				}
+				else if (text != null && text != column.FormatValue(cell.Value))
+				{
+					cell.Value = column.ParseValue(text);
+					updatedCells.Add(cell);
+				}
 			}
-			return selectionChanged || updatedCells.Count > 0;
 		}
 
 		void IPostBackDataHandler.RaisePostDataChangedEvent()
@@ -545,7 +553,7 @@ namespace Infragistics.WebUI.UltraWebGrid
 					object v = r.Cells.FromKey(Columns[i].Key).Value;
 					values[i] = v is DBNull ? null : v;
 				}
-				data.Add(new object[] { r.DataKey, r.Hidden, values });
+				data.Add(new object[] { r.DataKey, r.Hidden, values, r.Expanded });
 			}
 			List<string> sorted = new List<string>();
 			foreach (UltraGridColumn c in Bands[0].SortedColumns)
@@ -587,6 +595,7 @@ namespace Infragistics.WebUI.UltraWebGrid
 				rows.Add(row);
 				row.DataKey = r[0];
 				row.Hidden = (bool)r[1];
+				row.Expanded = r.Length > 3 && (bool)r[3];
 				object[] values = (object[])r[2];
 				for (int i = 0; i < values.Length; i++)
 				{
@@ -640,7 +649,62 @@ namespace Infragistics.WebUI.UltraWebGrid
 
 		private string CellInputName(int row, UltraGridColumn column)
 		{
-			return UniqueID + IdSeparator + "r" + row.ToString(CultureInfo.InvariantCulture) + IdSeparator + column.Key;
+			return CellInputName(row, -1, column);
+		}
+
+		private string CellInputName(int row, int child, UltraGridColumn column)
+		{
+			return UniqueID + IdSeparator + "r" + row.ToString(CultureInfo.InvariantCulture)
+				+ (child >= 0 ? "_" + child.ToString(CultureInfo.InvariantCulture) : string.Empty) + IdSeparator + column.Key;
+		}
+
+		/// <summary>
+		/// The key of a row in the selection field: its index, for a child row "row.child".
+		/// </summary>
+		private string RowKey(UltraGridRow row)
+		{
+			if (row.ParentRow != null)
+				return row.ParentRow.Index.ToString(CultureInfo.InvariantCulture) + "." + row.Index.ToString(CultureInfo.InvariantCulture);
+			return row.Index.ToString(CultureInfo.InvariantCulture);
+		}
+
+		private UltraGridRow RowFromKey(string key)
+		{
+			string[] parts = key.Split('.');
+			int r, c;
+			if (!int.TryParse(parts[0], NumberStyles.Integer, CultureInfo.InvariantCulture, out r) || r < 0 || r >= rows.Count)
+				return null;
+			if (parts.Length == 1)
+				return rows[r];
+			if (!int.TryParse(parts[1], NumberStyles.Integer, CultureInfo.InvariantCulture, out c) || c < 0 || c >= rows[r].Rows.Count)
+				return null;
+			return rows[r].Rows[c];
+		}
+
+		private string SelectedKeys()
+		{
+			List<string> keys = new List<string>();
+			foreach (UltraGridRow r in layout.SelectedRows)
+				if (r.Index >= 0 && (r.ParentCollection == rows || (r.ParentRow != null && r.ParentRow.ParentCollection == rows)))
+					keys.Add(RowKey(r));
+			return string.Join(",", keys.ToArray());
+		}
+
+		/// <summary>
+		/// A cell of the column can be edited: the column is editable, or it is a custom column
+		/// whose embedded editor (EditorControlID) edits the column's data type.
+		/// </summary>
+		private bool CanEdit(UltraGridColumn column)
+		{
+			if (column.Editable)
+				return true;
+			if (column.Type != ColumnType.Custom || column is TemplatedColumn || string.IsNullOrEmpty(column.EditorControlID) || Page == null)
+				return false;
+			AllowUpdate v = column.AllowUpdate != AllowUpdate.NotSet ? column.AllowUpdate
+				: column.Band != null ? column.Band.AllowUpdateResolved : AllowUpdate.NotSet;
+			Shared.IProvidesEmbeddableEditor editor = Page.FindControl(column.EditorControlID) as Shared.IProvidesEmbeddableEditor;
+			System.Type type = System.Type.GetType(column.DataType ?? "System.String", false);
+			return v == AllowUpdate.Yes && editor != null && type != null && editor.CanEditType(type);
 		}
 
 		private static bool IsChecked(object value)
@@ -676,7 +740,7 @@ namespace Infragistics.WebUI.UltraWebGrid
 			writer.AddAttribute(HtmlTextWriterAttribute.Type, "hidden");
 			writer.AddAttribute(HtmlTextWriterAttribute.Name, UniqueID);
 			writer.AddAttribute(HtmlTextWriterAttribute.Id, ClientID + "_sel");
-			writer.AddAttribute(HtmlTextWriterAttribute.Value, string.Join(",", SelectedIndexes().ConvertAll(i => i.ToString(CultureInfo.InvariantCulture)).ToArray()));
+			writer.AddAttribute(HtmlTextWriterAttribute.Value, SelectedKeys());
 			writer.RenderBeginTag(HtmlTextWriterTag.Input);
 			writer.RenderEndTag();
 
@@ -847,15 +911,27 @@ namespace Infragistics.WebUI.UltraWebGrid
 				writer.AddAttribute(HtmlTextWriterAttribute.Border, "1");
 				writer.RenderBeginTag(HtmlTextWriterTag.Table);
 				UltraGridBand child = Bands[band.Index + 1];
-				foreach (UltraGridRow cr in row.Rows)
+				for (int i = 0; i < row.Rows.Count; i++)
 				{
+					// A child row is selected by a click as a row of the first band is, and its
+					// editable cells post their inputs.
+					UltraGridRow cr = row.Rows[i];
+					string key = r.ToString(CultureInfo.InvariantCulture) + "." + i.ToString(CultureInfo.InvariantCulture);
+					writer.AddAttribute(HtmlTextWriterAttribute.Id, ClientID + "_r_" + key.Replace('.', '_'));
+					ApplyStyle(writer, layout.RowStyleDefault, cr.Selected ? layout.SelectedRowStyleDefault : null, cr.Style);
+					if (cr.Selected)
+						writer.AddAttribute("aria-selected", "true");
+					if (child.Columns.Exists("LINK") && cr.Cells.FromKey("LINK").Value != null)
+						writer.AddAttribute("data-link", Convert.ToString(cr.Cells.FromKey("LINK").Value, CultureInfo.InvariantCulture));
+					writer.AddAttribute(HtmlTextWriterAttribute.Onclick, "document.getElementById('" + ClientID + "_sel').value='" + key + "';");
 					writer.RenderBeginTag(HtmlTextWriterTag.Tr);
-					foreach (UltraGridColumn column in child.Columns)
+					for (int c = 0; c < child.Columns.Count; c++)
 					{
+						UltraGridColumn column = child.Columns[c];
 						if (column.Hidden)
 							continue;
 						writer.RenderBeginTag(HtmlTextWriterTag.Td);
-						writer.Write(HttpUtility.HtmlEncode(column.FormatValue(cr.Cells.FromKey(column.Key).Value)));
+						RenderCell(writer, column, cr.Cells.FromKey(column.Key), r, c, CellInputName(r, i, column));
 						writer.RenderEndTag();
 					}
 					writer.RenderEndTag();
@@ -868,18 +944,27 @@ namespace Infragistics.WebUI.UltraWebGrid
 
 		private void RenderCell(HtmlTextWriter writer, UltraGridColumn column, UltraGridCell cell, int r, int c)
 		{
+			RenderCell(writer, column, cell, r, c, null);
+		}
+
+		/// <summary>
+		/// A cell; childInput: the input name of a cell of a child row (null for the first band).
+		/// </summary>
+		private void RenderCell(HtmlTextWriter writer, UltraGridColumn column, UltraGridCell cell, int r, int c, string childInput)
+		{
 			TemplatedColumn tc = column as TemplatedColumn;
-			if (tc != null && tc.CellTemplate != null)
+			if (tc != null && tc.CellTemplate != null && childInput == null)
 			{
 				if (r < tc.CellItems.Count)
 					((Control)tc.CellItems[r]).RenderControl(writer);
 				return;
 			}
-			bool editable = column.Editable;
+			bool editable = CanEdit(column);
+			string inputName = childInput ?? CellInputName(r, column);
 			if (column.Type == ColumnType.CheckBox)
 			{
 				writer.AddAttribute(HtmlTextWriterAttribute.Type, "checkbox");
-				writer.AddAttribute(HtmlTextWriterAttribute.Name, CellInputName(r, column));
+				writer.AddAttribute(HtmlTextWriterAttribute.Name, inputName);
 				if (IsChecked(cell.Value))
 					writer.AddAttribute(HtmlTextWriterAttribute.Checked, "checked");
 				if (!editable)
@@ -892,7 +977,7 @@ namespace Infragistics.WebUI.UltraWebGrid
 			{
 				if (column.Type == ColumnType.DropDownList && column.ValueList != null)
 				{
-					writer.AddAttribute(HtmlTextWriterAttribute.Name, CellInputName(r, column));
+					writer.AddAttribute(HtmlTextWriterAttribute.Name, inputName);
 					writer.RenderBeginTag(HtmlTextWriterTag.Select);
 					string current = Convert.ToString(cell.Value, CultureInfo.InvariantCulture);
 					foreach (ValueListItem item in column.ValueList.ValueListItems)
@@ -909,13 +994,13 @@ namespace Infragistics.WebUI.UltraWebGrid
 					return;
 				}
 				writer.AddAttribute(HtmlTextWriterAttribute.Type, "text");
-				writer.AddAttribute(HtmlTextWriterAttribute.Name, CellInputName(r, column));
+				writer.AddAttribute(HtmlTextWriterAttribute.Name, inputName);
 				writer.AddAttribute(HtmlTextWriterAttribute.Value, column.FormatValue(cell.Value));
 				writer.RenderBeginTag(HtmlTextWriterTag.Input);
 				writer.RenderEndTag();
 				return;
 			}
-			if (Click == null && SelectedRowsChange == null && ActiveRowChange == null)
+			if (childInput != null || (Click == null && SelectedRowsChange == null && ActiveRowChange == null))
 			{
 				writer.Write(HttpUtility.HtmlEncode(CellText(column, cell)));
 				return;
