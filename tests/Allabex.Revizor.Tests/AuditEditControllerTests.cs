@@ -78,6 +78,27 @@ namespace Allabex.Revizor.Tests
         }
 
         [Fact]
+        public void PersonParts_AreSavedAfterTheCommonTabAcceptsTheirChanges()
+        {
+            // RevizCommon's grid: a period's date set, then PERSON_PART's changes accepted.
+            var upd = NewAudit();
+            upd.DeleteAdd(null, new List<int> { 1 }, "T_REVIZ_SPERSON", "S_PERSON");
+            upd.FillPersonsPart(false, null);
+            Assert.True(upd.Apply(), upd.ErrorMessage);
+            var auditor = upd.Row.GetChildRows("T_REVIZ_SPERSON").Single();
+            var parts = upd.AddPersonPart(auditor, null, new DateTime(2024, 4, 1), new DateTime(2024, 4, 5), Misc.KSBoolean.False);
+            parts[0]["DT2"] = new DateTime(2024, 3, 20);
+            upd.DSEdit.Tables["PERSON_PART"].AcceptChanges();
+            Assert.True(upd.Apply(), upd.ErrorMessage);
+            Assert.Equal("2024-03-01..2024-03-20; 2024-04-01..2024-04-05", m_db.Scalar("SELECT string_agg(dt1 || '..' || dt2, '; ' ORDER BY dt1) FROM person_part"));
+
+            parts[1].Delete();
+            upd.DSEdit.Tables["PERSON_PART"].AcceptChanges();
+            Assert.True(upd.Apply(), upd.ErrorMessage);
+            Assert.Equal("2024-03-01..2024-03-20", m_db.Scalar("SELECT string_agg(dt1 || '..' || dt2, '; ') FROM person_part"));
+        }
+
+        [Fact]
         public void CostAmount_IsFoundByTheCostGridsKeysAndMakesTheCost()
         {
             // The norm added for the audit's kind of work as the common tab adds it; the amount is
