@@ -147,13 +147,20 @@ namespace Allabex.Revizor.DomainControllers
         }
 
         /// <summary>
-        /// Задает предшественников (prev) и последователей (next) документа link шаблона задачи
-        /// в наборе ds (таблица TASKDOCSEQUENCE); замкнутая последовательность не допускается
+        /// Задает предшественников и последователей документа link шаблона задачи в наборе ds
+        /// (таблица TASKDOCSEQUENCE): документы той же задачи видов prev и next (S_DOCVID, как их
+        /// выбирают в диалоге документа); замкнутая последовательность не допускается
         /// </summary>
         public static void CheckConstraints(int link, List<int> prev, List<int> next, DataSet ds)
         {
-            prev = prev ?? new List<int>();
-            next = next ?? new List<int>();
+            var task = ds.Tables["TASKDOC"].Rows.Find(link);
+            Func<List<int>, List<int>> ofKinds = kinds => ds.Tables["TASKDOC"].Select()
+                .Where(r => r.RowState != DataRowState.Deleted && r != task && !r.IsNull("S_DOCVID") && kinds != null &&
+                            kinds.Contains(Convert.ToInt32(r["S_DOCVID"])) &&
+                            (task == null || Convert.ToInt32(r["S_TASK"]) == Convert.ToInt32(task["S_TASK"])))
+                .Select(r => Convert.ToInt32(r["LINK"])).ToList();
+            prev = ofKinds(prev);
+            next = ofKinds(next);
             var table = ds.Tables["TASKDOCSEQUENCE"];
             var pairs = table.Select().Where(r => r.RowState != DataRowState.Deleted)
                 .Where(r => Convert.ToInt32(r["TASKDOCC"]) != link && Convert.ToInt32(r["TASKDOCP"]) != link)
@@ -174,7 +181,6 @@ namespace Allabex.Revizor.DomainControllers
                     row.Delete();
                 }
             }
-            var task = ds.Tables["TASKDOC"].Rows.Find(link);
             foreach (var pair in prev.Select(p => Tuple.Create(p, link)).Concat(next.Select(n => Tuple.Create(link, n))))
             {
                 if (table.Select().Any(r => r.RowState != DataRowState.Deleted && Convert.ToInt32(r["TASKDOCP"]) == pair.Item1 &&

@@ -68,11 +68,14 @@ namespace Allabex.Revizor.Tests
         {
             var task = UpdManager.Get("DICTIONARY_STASK");
             Assert.True(task.Edit(5));
-            var links = task.DSEdit.Tables["TASKDOC"].Select().Select(r => (int)r["LINK"]).OrderBy(l => l).ToList();
+            var docs = task.DSEdit.Tables["TASKDOC"].Select().OrderBy(r => (int)r["LINK"]).ToList();
+            var links = docs.Select(r => (int)r["LINK"]).ToList();
+            var kinds = docs.Select(r => Convert.ToInt32(r["S_DOCVID"])).ToList();
             // The seed: the second document follows the first; the first may not follow the second.
-            Assert.Throws<ArgumentException>(() => TaskManager.CheckConstraints(links[0], new List<int> { links[1] }, new List<int> { links[1] }, task.DSEdit));
+            // As the dialog does, the documents before and after are given by their kinds.
+            Assert.Throws<ArgumentException>(() => TaskManager.CheckConstraints(links[0], new List<int> { kinds[1] }, new List<int> { kinds[1] }, task.DSEdit));
             TaskManager.CheckConstraints(links[1], new List<int>(), null, task.DSEdit);
-            TaskManager.CheckConstraints(links[0], new List<int> { links[1] }, null, task.DSEdit);
+            TaskManager.CheckConstraints(links[0], new List<int> { kinds[1] }, null, task.DSEdit);
             var sequence = task.DSEdit.Tables["TASKDOCSEQUENCE"].Select("", "", System.Data.DataViewRowState.CurrentRows).Single();
             Assert.Equal(links[1], sequence["TASKDOCP"]);
 
