@@ -178,5 +178,26 @@ namespace Allabex.Web.Tests
 
             Assert.Equal(2, m_site.Scalar("SELECT s_orgc FROM taskdoc WHERE s_task = 5 AND autocorr = 1"));
         }
+
+        /// <summary>
+        /// Job 5, task templates: the dialog of a task document sends the kinds of the documents before
+        /// and after it; a new document with a preceding one saves, a closed sequence is refused.
+        /// </summary>
+        [Fact]
+        public void TaskDocumentWithPrecedingDocumentSaves()
+        {
+            var browser = LoggedIn();
+            browser.Get("/app/Dictionary_Data.aspx?CODE=DICTIONARY_STASK&PageId=38");
+            ListUtils(browser, "38", "Edit", "link=5&linkSelf=0");
+            browser.Get("/app/EditSTask.aspx?PageId=38");
+            browser.Get("/app/FormRowTaskDoc.aspx?PageId=38&Link=0&LinkSame=0");
+            browser.Post("/app/FormRowTaskDoc.aspx?PageId=38&Link=0&LinkSame=0", new string[0],
+                "__CONTROLCALLBACK=dictDocVid&__CONTROLMETHOD=SetValue&__CONTROLARGS=" + System.Uri.EscapeDataString("[\"l:1\"]"));
+            Assert.Contains("замкнута", browser.Ajax("Module_Dictionary_FormRowTaskDoc", "ApplyCommit", "{\"args\":[\"38\",\"2\",\"2\"]}").Body);
+            Assert.Equal("{\"value\":\"\"}", browser.Ajax("Module_Dictionary_FormRowTaskDoc", "SaveCommit", "{\"args\":[\"38\",\"2\",\"\"]}").Body);
+            Assert.Equal("{\"value\":\"\"}", browser.Ajax("Module_Dictionary_EditSTask", "Save", "{\"pageId\":\"38\"}").Body);
+            Assert.Equal(1L, m_site.Scalar("SELECT count(*) FROM taskdocsequence s JOIN taskdoc d ON d.link = s.taskdocc " +
+                                           "WHERE s.taskdocp = 1 AND d.s_docvid = 1 AND d.link > 2"));
+        }
     }
 }
