@@ -145,6 +145,28 @@ namespace Allabex.Web.Tests
             Assert.Contains("id=\"MenuToolbar\" style=\"background-image:url(", page);   // set on the first request only
         }
 
+        [Fact]
+        public void MainFrameKeepsItsToolbarButtonsAfterAPostback()
+        {
+            m_site.Scalar("INSERT INTO objects (link, parent_link, code, name, image, plugin_name, plugin_name_web, node_type, node_style, ord) " +
+                          "VALUES (31, 10, 'TB_ABOUT', 'О программе', 'tb_about', 'About', 'About.aspx', 2, 0, 5)");
+            m_site.Scalar("INSERT INTO users (login, password_hash, user_type, complex_mask) VALUES ('kuznetsov', encode(sha256(convert_to('kuznetsov1', 'UTF8')), 'hex'), 0, 1)");
+            var browser = LoggedIn("kuznetsov", "kuznetsov1");
+            browser.Get("/app/Navigator.aspx");                             // the toolbars the settings page lists
+            browser.Get("/app/ToolbarSettings.aspx?Toolbar1=WebMenuToolbar&Toolbar2=WebNavigatorToolbar");
+            browser.Ajax("Allabex.Core.WebForms.ToolbarSettings", "ChangeItemVisibility", "{\"Key\":\"TB_ABOUT31\",\"value\":true,\"toolbarId\":1}");
+            browser.Ajax("Allabex.Core.WebForms.ToolbarSettings", "SaveToolbarSettings", "{\"UseLargeIcons\":false,\"toolbarId\":3}");
+            browser = LoggedIn("kuznetsov", "kuznetsov1");
+            var first = browser.Get("/app/Navigator.aspx").Body;
+            var button = Regex.Match(first, "<a [^>]*><img [^>]*tb_about.png[^>]*>.*?</a>", RegexOptions.Singleline).Value;
+            Assert.Contains("title=\"О программе\"", button);
+
+            var page = browser.Post("/app/Navigator.aspx", new string[0], "__EVENTTARGET=MainTree&__EVENTARGUMENT=expand%3A1&__VIEWSTATE=" +
+                Uri.EscapeDataString(Regex.Match(first, "id=\"__VIEWSTATE\" value=\"([^\"]*)\"").Groups[1].Value)).Body;
+
+            Assert.Contains(button, page);
+        }
+
         static Response Resource(Site site, string name, string extension)
         {
             var query = Convert.ToBase64String(System.Text.Encoding.ASCII.GetBytes(
@@ -168,6 +190,12 @@ namespace Allabex.Web.Tests
         public void WebResourceHelperServesTheJQueryOfTheCalendar()
         {
             Assert.Contains("jQuery JavaScript Library v1.6", Resource(m_site, "jquery-1.6.4.min", "js").Body);
+        }
+
+        [Fact]
+        public void WebResourceHelperServesTheGridUtilsScriptOfTheLists()
+        {
+            Assert.Equal(200, Resource(m_site, "GridUtils", "js").Status);
         }
     }
 

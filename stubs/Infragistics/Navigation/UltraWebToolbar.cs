@@ -2,10 +2,11 @@
 // (TBarButton, TBLabel, TBSeparator, TBButtonGroup, TBCustom), as the application (parts 008, 034,
 // 035) uses them. Written from the callers in this repo only.
 // The toolbar renders a one-row table; a button with a TargetURL links there, any other button
-// posts back "<key>" (IPostBackEventHandler) and raises ButtonClicked with the button. The keys,
-// texts and tags of the buttons are kept in view state, so a click is reported with its button
-// even when the page does not build the toolbar again on the postback; so are the background images
-// of the toolbar, its buttons and separators.
+// posts back "<key>" (IPostBackEventHandler) and raises ButtonClicked with the button. The items
+// (buttons, groups, labels, separators: key, text, tooltip, text tag, images, target, enabled,
+// visible, selected) are kept in view state, so a page that builds the toolbar on its first request
+// only shows them again on a postback and a click is reported with its button; so are the background
+// images of the toolbar, its buttons and separators. Items holding controls (TBCustom) are not kept.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -66,12 +67,6 @@ namespace Infragistics.WebUI.UltraWebToolbar
 
 		public TBarButton()
 		{
-		}
-
-		internal TBarButton(string text, string key)
-		{
-			Text = text;
-			Key = key;
 		}
 
 		public string Image { get; set; } = string.Empty;
@@ -326,7 +321,6 @@ namespace Infragistics.WebUI.UltraWebToolbar
 		private readonly ClientSideEvents clientSideEvents = new ClientSideEvents();
 		private readonly ButtonStyle buttonStyle = new ButtonStyle();
 		private readonly ButtonStyle separatorStyle = new ButtonStyle();
-		private Dictionary<string, string[]> renderedButtons = new Dictionary<string, string[]>();
 
 		public UltraWebToolbar() : base(HtmlTextWriterTag.Div)
 		{
@@ -403,17 +397,14 @@ namespace Infragistics.WebUI.UltraWebToolbar
 
 		protected override object SaveViewState()
 		{
-			// Key, text, tooltip and tag (when it is text) of every button, for ButtonClicked.
-			List<string[]> buttons = new List<string[]>();
+			List<object> saved = new List<object>();
 			foreach (TBObject item in items)
 			{
-				TBButtonGroup group = item as TBButtonGroup;
-				IEnumerable members = group != null ? (IEnumerable)group.Buttons : new TBObject[] { item };
-				foreach (TBObject b in members)
-					if (b is TBarButton && b.Key != null)
-						buttons.Add(new string[] { b.Key, b.Text, b.ToolTip, b.Tag as string });
+				object state = SaveItem(item);
+				if (state != null)
+					saved.Add(state);
 			}
-			return new object[] { base.SaveViewState(), buttons.ToArray(), buttonStyle.BackgroundImage, separatorStyle.BackgroundImage };
+			return new object[] { base.SaveViewState(), saved.ToArray(), buttonStyle.BackgroundImage, separatorStyle.BackgroundImage };
 		}
 
 		protected override void LoadViewState(object savedState)
@@ -425,22 +416,81 @@ namespace Infragistics.WebUI.UltraWebToolbar
 				return;
 			}
 			base.LoadViewState(state[0]);
-			renderedButtons = new Dictionary<string, string[]>();
-			foreach (string[] b in (string[][])state[1])
-				renderedButtons[b[0]] = b;
+			savedItems = new List<TBObject>();
+			foreach (object item in (object[])state[1])
+				savedItems.Add(LoadItem((object[])item));
 			buttonStyle.BackgroundImage = (string)state[2];
 			separatorStyle.BackgroundImage = (string)state[3];
+		}
+
+		// Items of the last response, shown again when the page builds none on this request.
+		private List<TBObject> savedItems;
+
+		protected override void OnPreRender(EventArgs e)
+		{
+			if (items.Count == 0 && savedItems != null)
+				foreach (TBObject item in savedItems)
+					items.Add(item);
+			base.OnPreRender(e);
+		}
+
+		private static object SaveItem(TBObject item)
+		{
+			if (item is TBCustom)
+				return null;
+			TBButtonGroup group = item as TBButtonGroup;
+			List<object> buttons = new List<object>();
+			if (group != null)
+				foreach (TBarButton b in group.Buttons)
+					buttons.Add(SaveItem(b));
+			TBarButton button = item as TBarButton;
+			string kind = item is TBSeparator ? "S" : item is TBLabel ? "L" : group != null ? "G" : "B";
+			return new object[] { kind, item.Key, item.Text, item.ToolTip, item.Tag as string, item.Visible,
+				item.DefaultStyle.Width.IsEmpty ? null : item.DefaultStyle.Width.ToString(CultureInfo.InvariantCulture),
+				button == null ? null : new object[] { button.Image, button.HoverImage, button.SelectedImage, button.TargetURL, button.TargetFrame, button.Selected, button.Enabled },
+				buttons.ToArray() };
+		}
+
+		private static TBObject LoadItem(object[] state)
+		{
+			string kind = (string)state[0];
+			TBObject item = kind == "S" ? new TBSeparator() : kind == "L" ? new TBLabel() : kind == "G" ? (TBObject)new TBButtonGroup() : new TBarButton();
+			item.Key = (string)state[1];
+			item.Text = (string)state[2];
+			item.ToolTip = (string)state[3];
+			item.Tag = state[4];
+			item.Visible = (bool)state[5];
+			if (state[6] != null)
+				item.DefaultStyle.Width = Unit.Parse((string)state[6], CultureInfo.InvariantCulture);
+			object[] b = (object[])state[7];
+			TBarButton button = item as TBarButton;
+			if (button != null && b != null)
+			{
+				button.Image = (string)b[0];
+				button.HoverImage = (string)b[1];
+				button.SelectedImage = (string)b[2];
+				button.TargetURL = (string)b[3];
+				button.TargetFrame = (string)b[4];
+				button.Selected = (bool)b[5];
+				button.Enabled = (bool)b[6];
+			}
+			TBButtonGroup group = item as TBButtonGroup;
+			if (group != null)
+				foreach (object member in (object[])state[8])
+					group.Buttons.Add((TBarButton)LoadItem((object[])member));
+			return item;
 		}
 
 		void IPostBackEventHandler.RaisePostBackEvent(string eventArgument)
 		{
 			TBarButton button = items.FromKey(eventArgument) as TBarButton;
-			string[] saved;
-			if (button == null && renderedButtons.TryGetValue(eventArgument, out saved))
+			if (button == null && savedItems != null)
 			{
-				button = new TBarButton(saved[1], saved[0]);
-				button.ToolTip = saved[2];
-				button.Tag = saved[3];
+				TBItemCollection saved = new TBItemCollection(this);
+				foreach (TBObject item in savedItems)
+					if (!(item is TBCustom))
+						saved.Add(item);
+				button = saved.FromKey(eventArgument) as TBarButton;
 			}
 			if (button != null && button.Enabled)
 				OnButtonClicked(new ButtonEvent(button));
