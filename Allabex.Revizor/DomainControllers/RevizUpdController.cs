@@ -161,6 +161,18 @@ namespace Allabex.Revizor.DomainControllers
             {
                 relation.ChildKeyConstraint.DeleteRule = Rule.Cascade;
                 relation.ChildKeyConstraint.UpdateRule = Rule.Cascade;
+                // Keys are not shown: the grids hide a column whose Visible is false (GridUtilits.SetColumnProperties).
+                foreach (DataColumn key in relation.ChildColumns)
+                {
+                    key.ExtendedProperties["Visible"] = false;
+                }
+            }
+            foreach (DataTable table in data.Tables)
+            {
+                if (table.Columns.Contains("LINK"))
+                {
+                    table.Columns["LINK"].ExtendedProperties["Visible"] = false;
+                }
             }
 
             if (link == 0)

@@ -97,5 +97,25 @@ namespace Allabex.Web.Tests
             var file = Regex.Match(report, "/Temp/([^\"]+\\.csv)").Groups[1].Value;
             Assert.Contains("\"П-7\";\"\";\"01.02.2025\";\"28.02.2025\";\"0\"", System.IO.File.ReadAllText(System.IO.Path.Combine(m_site.Dir, "Temp", file)));
         }
+
+        [Fact]
+        public void CommonTabGrid_KeepsItsDictionaryColumnsOnceAndHidesKeys()
+        {
+            var browser = LoggedIn();
+            browser.Get("/app/RevizList.aspx?PageID=grid");
+            browser.Get("/app/Edit.aspx?PageID=grid&Link=0");
+            browser.Get("/app/RevizCommon.aspx?PageId=grid&Link=0");
+            browser.Ajax("ASP.RevizCommon", "BtnRevizorOnBefore", "{\"ID\":\"rev\",\"gridId\":\"uwgRevizor\"}");
+            browser.Ajax("ASP.RevizCommon", "BtnRevizorOnAfter", "{\"newlinks\":\"1\",\"ID\":\"rev\",\"gridId\":\"uwgRevizor\"}");
+            var first = browser.Get("/app/RevizCommon.aspx?PageId=grid&Link=0").Body;
+            var again = browser.Post("/app/RevizCommon.aspx?PageId=grid&Link=0", new string[0], "__VIEWSTATE=").Body;
+            Assert.Contains("Иванов Иван Иванович", again);
+
+            // The auditor's dictionary columns come once, the first time and after a postback.
+            Assert.Single(Regex.Matches(first, "&quot;key&quot;:&quot;S_PERSON_NAME&quot;"));
+            Assert.Single(Regex.Matches(again, "&quot;key&quot;:&quot;S_PERSON_NAME&quot;"));
+            // The keys of the row are not edited in the grid.
+            Assert.DoesNotMatch("name=\"uwgRevizor.r0.(LINK|REVIZ)\"", again);
+        }
     }
 }

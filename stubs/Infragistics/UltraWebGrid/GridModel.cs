@@ -484,6 +484,11 @@ namespace Infragistics.WebUI.UltraWebGrid
 			list.AddRange(source.list);
 		}
 
+		internal UltraGridColumn[] ToArray()
+		{
+			return list.ToArray();
+		}
+
 		internal void Move(UltraGridColumn column, int index)
 		{
 			if (!list.Remove(column))
@@ -621,6 +626,9 @@ namespace Infragistics.WebUI.UltraWebGrid
 		private readonly ColumnFooter footer = new ColumnFooter();
 		private readonly GridItemStyle cellStyle = new GridItemStyle();
 		private string key;
+
+		// Made again from the view state (not declared, not made from the data source).
+		internal bool FromViewState;
 
 		public UltraGridColumn()
 		{

@@ -156,9 +156,26 @@ namespace Infragistics.WebUI.UltraWebGrid
 				else
 					MakeColumns(Bands[0], DataRows.Enumerate(DataSource, null));
 			}
+			// Columns that came back from view state but not from the data source were added by the
+			// layout code: they are set aside while the layout event runs again, so that the event
+			// lays out the grid as on the first request and a column it adds again is not doubled;
+			// those it does not add again are put back after it.
+			List<UltraGridColumn> restored = new List<UltraGridColumn>();
+			if (DataSource != null && view != null)
+				foreach (UltraGridColumn c in Bands[0].Columns.ToArray())
+					if (c.FromViewState && !view.Table.Columns.Contains(c.Key))
+					{
+						restored.Add(c);
+						Bands[0].Columns.Remove(c);
+					}
 			// Like the binding it belongs to, the layout event comes only with a data source.
 			if (DataSource != null)
 				OnInitializeLayout(new LayoutEventArgs(layout));
+			foreach (UltraGridColumn c in restored)
+				if (Bands[0].Columns.Exists(c.Key))
+					Bands[0].SortedColumns.Remove(c);
+				else
+					Bands[0].Columns.Add(c);
 			if (DataSource != null)
 			{
 				if (view != null)
@@ -592,6 +609,7 @@ namespace Infragistics.WebUI.UltraWebGrid
 					// A templated column comes back templated (its template is given again by the page).
 					column = (bool)c[9] ? new TemplatedColumn { Key = (string)c[0], HeaderText = (string)c[1] } : new UltraGridColumn((string)c[0], (string)c[1]);
 					Columns.Add(column);
+					column.FromViewState = true;
 					column.DataType = (string)c[2];
 					column.Hidden = (bool)c[3];
 					column.AllowUpdate = (AllowUpdate)(int)c[4];
