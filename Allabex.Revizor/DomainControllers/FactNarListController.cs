@@ -76,8 +76,8 @@ namespace Allabex.Revizor.DomainControllers
         }
 
         /// <summary>
-        /// Нарушения ревизий периода; SUMMA_REM - устранено (строки устранения и документы),
-        /// SUMMA_REST - остаток
+        /// Нарушения ревизий периода; SUMMA_REM - устранено (строка устранения хранит прежнюю сумму
+        /// нарушения, само нарушение - новую; и документы), SUMMA_REST - остаток
         /// </summary>
         /// <summary>
         /// Данные списка; refresh - прочитать заново, иначе только если их нет
@@ -94,8 +94,9 @@ namespace Allabex.Revizor.DomainControllers
         {
             var table = RevizorStore.Query("FACTNAR",
                 "SELECT f.*, r.number AS reviz_number, r.dt1 AS reviz_dt1, r.dt2 AS reviz_dt2, " +
-                "COALESCE((SELECT sum(m.summa) FROM factnarrem m WHERE m.factnar = f.link), 0) + " +
-                "COALESCE((SELECT sum(n.summa) FROM narremove n WHERE n.factnar = f.link), 0) AS summa_rem " +
+                "COALESCE((SELECT sum(m.summa - COALESCE(f.summa, 0)) FROM factnarrem m WHERE m.factnar = f.link), 0) + " +
+                "COALESCE((SELECT sum(n.summa) FROM narremove n WHERE n.factnar = f.link), 0) AS summa_rem, " +
+                "COALESCE(f.summa, 0) - COALESCE((SELECT sum(n.summa) FROM narremove n WHERE n.factnar = f.link), 0) AS summa_rest " +
                 "FROM factnar f JOIN reviz r ON r.link = f.reviz " +
                 "WHERE (r.dt1 IS NULL OR r.dt1 <= @dt2) AND (r.dt2 IS NULL OR r.dt2 >= @dt1) " +
                 "AND (r.dtmoney1 IS NULL OR r.dtmoney1 <= @dtm2) AND (r.dtmoney2 IS NULL OR r.dtmoney2 >= @dtm1) " +
@@ -104,7 +105,6 @@ namespace Allabex.Revizor.DomainControllers
                 DataAccess.Param("dt1", DBegin), DataAccess.Param("dt2", DEnd),
                 DataAccess.Param("dtm1", DBeginMoney), DataAccess.Param("dtm2", DEndMoney),
                 DataAccess.Param("budj", RevizorStore.LinksArg(SVBudjs)), DataAccess.Param("nar", RevizorStore.LinksArg(SNars)));
-            table.Columns.Add("SUMMA_REST", typeof(decimal), "ISNULL(SUMMA, 0) - SUMMA_REM");
             Data = RevizorStore.ToListData(table);
         }
     }

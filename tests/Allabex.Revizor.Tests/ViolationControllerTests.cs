@@ -55,7 +55,8 @@ namespace Allabex.Revizor.Tests
         {
             var upd = new RevizUpdController();
             upd.AddOrEdit(m_reviz);
-            var a = AddViolation(upd, 1, 100, 5000m);
+            // FormRowFactNarRem: the removal keeps the violation's former sum (5000), the violation takes the new one.
+            var a = AddViolation(upd, 1, 100, 3800m);
             AddViolation(upd, 2, 100, 700m);
             AddViolation(upd, 1, 200, 300m);
             Assert.Equal(new List<int> { 100, 200 }, upd.NarLinks);
@@ -66,7 +67,7 @@ namespace Allabex.Revizor.Tests
             rem["FACTNAR"] = a;
             upd.DSEdit.Tables["FACTNARREM"].Rows.Add(rem);
             Assert.Same(rem, upd.GetFactNarRemRow(upd.DSEdit.Tables["FACTNAR"].Rows.Find(a)));
-            rem["SUMMA"] = 1200m;
+            rem["SUMMA"] = 5000m;
             rem["DT"] = new DateTime(2024, 5, 1);
             Assert.True(upd.Save(), upd.ErrorMessage);
 

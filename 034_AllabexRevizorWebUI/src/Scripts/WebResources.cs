@@ -2,10 +2,11 @@ using System.Web.UI;
 
 // The client scripts this assembly serves through WebResource.axd (Page.ClientScript.GetWebResourceUrl):
 // the footer bar (NavigatorFooterToolBar), the grid cell's drop-down editor (DropDownEditor), the task
-// grid (TaskGridControl), the auto-correspondent, document type and date period controls.
+// grid (TaskGridControl), the auto-correspondent, document type, date period and sum-in-currency controls.
 [assembly: WebResource("Allabex.Revizor.Web.UI.Scripts.footerbar.js", "text/javascript")]
 [assembly: WebResource("Allabex.Revizor.Web.UI.Scripts.dropDownEditor.js", "text/javascript")]
 [assembly: WebResource("Allabex.Revizor.Web.UI.Scripts.taskgrid.js", "text/javascript")]
 [assembly: WebResource("Allabex.Revizor.Web.UI.Scripts.autocorr.js", "text/javascript")]
 [assembly: WebResource("Allabex.Revizor.Web.UI.Scripts.doctype.js", "text/javascript")]
 [assembly: WebResource("Allabex.Revizor.Web.UI.Scripts.dateperiod.js", "text/javascript")]
+[assembly: WebResource("Allabex.Revizor.Web.UI.Scripts.sumValControl.js", "text/javascript")]
