@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Text.RegularExpressions;
 using Xunit;
 
@@ -127,6 +128,39 @@ namespace Allabex.Web.Tests
             browser.Get("/app/InfoNar.aspx?PageId=inf1&Link=" + reviz);
             var tab = browser.Post("/app/InfoNar.aspx?PageId=inf1&Link=" + reviz, new string[0], "__EVENTTARGET=WebAsyncRefreshPanel5%24uwgDamagesNar&__EVENTARGUMENT=expand%3A0").Body;
             Assert.Contains("Представление направлено", tab);
+        }
+        /// <summary>
+        /// Fault 1 (s3-fin): the information editor's sum-in-currency control gets its client script
+        /// (SumValControl's embedded sumValControl.js) with the handlers the control ties its editors to.
+        /// </summary>
+        [Fact]
+        public void InformationEditorGetsTheSumInCurrencyScript()
+        {
+            var browser = LoggedIn();
+            OpenAudit(browser, "inf2", "24-Н");
+            var page = browser.Get("/app/FormUpdInfoExt.aspx?PageID=inf2&orglink=3&infolink=0").Body;
+            Assert.Contains("= new SumValControl('sumValControl','dbDT','cbSumma')", page);
+            var script = Regex.Matches(page, "src=\"([^\"]*WebResource\\.axd[^\"]*)\"").Cast<Match>()
+                .Select(m => browser.Get(System.Net.WebUtility.HtmlDecode(m.Groups[1].Value))).FirstOrDefault(r => r.Body.Contains("function SumValControl("));
+            Assert.NotNull(script);
+            Assert.Equal(200, script.Status);
+            foreach (var handler in new[] { "dictVal_AfterClick", "cbSumVal_ValueChanged", "cbSumVal_InitHandler", "dt_ValueChanged", "cbSum_ValueChanged" })
+                Assert.Contains("SumValControl.prototype." + handler + " =", script.Body);
+        }
+
+        /// <summary>
+        /// Fault 3 (s3-fin): the common tab of a new audit opens (its money period is the audit's own
+        /// period: today while the dates are not set).
+        /// </summary>
+        [Fact]
+        public void NewAuditsCommonTabOpens()
+        {
+            var browser = LoggedIn();
+            browser.Get("/app/RevizList.aspx?PageID=new1");
+            Assert.Equal(200, browser.Get("/app/Edit.aspx?PageID=new1&Link=0").Status);
+            var common = browser.Get("/app/RevizCommon.aspx?PageId=new1&Link=0");
+            Assert.Equal(200, common.Status);
+            Assert.Contains("DatePeriodIn", common.Body);
         }
     }
 }
