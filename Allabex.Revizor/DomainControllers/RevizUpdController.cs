@@ -184,9 +184,6 @@ namespace Allabex.Revizor.DomainControllers
                         }
                     }
                 }
-                // The common tab (RevizCommon) reads the money period as dates: a new audit's is its own period.
-                if (row.IsNull("DTMONEY1")) row["DTMONEY1"] = row.IsNull("DT1") ? (object)DateTime.Today : row["DT1"];
-                if (row.IsNull("DTMONEY2")) row["DTMONEY2"] = row.IsNull("DT2") ? (object)DateTime.Today : row["DT2"];
                 if (LinkPlanReviz != 0)
                 {
                     row["S_PLAN"] = LinkPlanReviz;

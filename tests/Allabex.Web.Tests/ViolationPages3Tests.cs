@@ -149,18 +149,19 @@ namespace Allabex.Web.Tests
         }
 
         /// <summary>
-        /// Fault 3 (s3-fin): the common tab of a new audit opens (its money period is the audit's own
-        /// period: today while the dates are not set).
+        /// Fault 3 (s3-fin): an audit made outside the audit window (as the auto-plan adds one: plan
+        /// and flag only) opens in its common tab with the money period of the current year.
         /// </summary>
         [Fact]
-        public void NewAuditsCommonTabOpens()
+        public void AuditAddedByTheAutoPlanOpensInItsCommonTab()
         {
             var browser = LoggedIn();
-            browser.Get("/app/RevizList.aspx?PageID=new1");
-            Assert.Equal(200, browser.Get("/app/Edit.aspx?PageID=new1&Link=0").Status);
-            var common = browser.Get("/app/RevizCommon.aspx?PageId=new1&Link=0");
+            var reviz = m_site.Scalar("INSERT INTO reviz (s_plan, auto) VALUES (1, true) RETURNING link");
+            browser.Get("/app/RevizList.aspx?PageID=auto1");
+            Assert.Equal(200, browser.Get("/app/Edit.aspx?PageID=auto1&Link=" + reviz).Status);
+            var common = browser.Get("/app/RevizCommon.aspx?PageId=auto1&Link=" + reviz);
             Assert.Equal(200, common.Status);
-            Assert.Contains("DatePeriodIn", common.Body);
+            Assert.Contains("id=\"DatePeriodIn_input\" value=\"01.01." + DateTime.Today.Year + "\"", common.Body);
         }
     }
 }
