@@ -1233,7 +1233,3 @@ ALTER TABLE org_hist ADD COLUMN s_adrf integer REFERENCES s_adr(link);
 -- XOR of a document sequence is the number of its "any of" group (FormRowTaskDocSequence), not a flag.
 ALTER TABLE taskdocsequence ALTER COLUMN xor TYPE integer USING CASE WHEN xor THEN 1 END;
 -- ===== end of s2-dict =====
--- s3-fin: an audit made outside the audit window (the auto-plan adds plan and flag only) gets the
--- money period Edit gives a new audit, the current year (RevizCommon reads it as dates).
-ALTER TABLE reviz ALTER COLUMN dtmoney1 SET DEFAULT date_trunc('year', current_date)::date,
-    ALTER COLUMN dtmoney2 SET DEFAULT (date_trunc('year', current_date) + interval '1 year - 1 day')::date;

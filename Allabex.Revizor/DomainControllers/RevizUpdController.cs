@@ -224,6 +224,9 @@ namespace Allabex.Revizor.DomainControllers
             data.Relations.Add("FACTNAR", new[] { orgs.Columns["REVIZ"], orgs.Columns["S_ORGC"] }, new[] { nars.Columns["REVIZ"], nars.Columns["S_ORGC"] }, false);
             DSEdit = data;
             Row = data.Tables["REVIZ"].Rows[0];
+            // The common tab (RevizCommon) reads the money period as dates: an audit made without one (the auto-plan's) takes its own period.
+            if (Row.IsNull("DTMONEY1")) Row["DTMONEY1"] = DT1;
+            if (Row.IsNull("DTMONEY2")) Row["DTMONEY2"] = DT2;
             m_splc = null;
             SCkLC = new RevizorDataController { Data = RevizorStore.ToListData(RevizorStore.Select("REVIZCHECK", null)) };
             DSCalc = null;

@@ -150,7 +150,7 @@ namespace Allabex.Web.Tests
 
         /// <summary>
         /// Fault 3 (s3-fin): an audit made outside the audit window (as the auto-plan adds one: plan
-        /// and flag only) opens in its common tab with the money period of the current year.
+        /// and flag only) opens in its common tab with its own period (today while it has no dates) as money period.
         /// </summary>
         [Fact]
         public void AuditAddedByTheAutoPlanOpensInItsCommonTab()
@@ -161,7 +161,7 @@ namespace Allabex.Web.Tests
             Assert.Equal(200, browser.Get("/app/Edit.aspx?PageID=auto1&Link=" + reviz).Status);
             var common = browser.Get("/app/RevizCommon.aspx?PageId=auto1&Link=" + reviz);
             Assert.Equal(200, common.Status);
-            Assert.Contains("id=\"DatePeriodIn_input\" value=\"01.01." + DateTime.Today.Year + "\"", common.Body);
+            Assert.Contains("id=\"DatePeriodIn_input\" value=\"" + DateTime.Today.ToString("dd.MM.yyyy") + "\"", common.Body);
         }
     }
 }
