@@ -120,21 +120,6 @@ namespace Allabex.Revizor.DomainControllers
         {
         }
 
-        private bool OpenEdit(string table, int link, int same, string fk, params string[] children)
-        {
-            ErrorMessage = null;
-            DataRow row;
-            var data = RevizorStore.OpenEdit(table, link, same, fk, out row, children);
-            if (data == null)
-            {
-                ErrorMessage = "Запись не найдена.";
-                return false;
-            }
-            DSEdit = data;
-            Row = row;
-            return true;
-        }
-
 
         /// <summary>
         /// Открывает нарушение link для редактирования

@@ -21,6 +21,25 @@ namespace Allabex.Revizor.DomainControllers
             Code = code;
         }
 
+        /// <summary>
+        /// Opens the row link of table (with its children) for editing; false with ErrorMessage when
+        /// it is not found.
+        /// </summary>
+        protected bool OpenEdit(string table, int link, int same, string fk, params string[] children)
+        {
+            ErrorMessage = null;
+            DataRow row;
+            var data = RevizorStore.OpenEdit(table, link, same, fk, out row, children);
+            if (data == null)
+            {
+                ErrorMessage = "Запись не найдена.";
+                return false;
+            }
+            DSEdit = data;
+            Row = row;
+            return true;
+        }
+
         #region Свойства
 
         /// <summary>
