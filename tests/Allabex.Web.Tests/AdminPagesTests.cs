@@ -22,13 +22,6 @@ namespace Allabex.Web.Tests
                 "WHERE NOT EXISTS (SELECT 1 FROM users WHERE login = 'sidorov')");
         }
 
-        Browser LoggedIn(string login, string password)
-        {
-            var browser = new Browser(m_site);
-            Assert.Equal("{\"value\":\"\"}", LoginTests.Connect(browser, login, password).Body);
-            return browser;
-        }
-
         int UserId(string login)
         {
             return (int)m_site.Scalar("SELECT id FROM users WHERE login = '" + login + "'");
@@ -37,7 +30,7 @@ namespace Allabex.Web.Tests
         [Fact]
         public void UsersListShowsUsersAndGroups()
         {
-            var page = LoggedIn("admin", "admin").Get("/app/AdminComplex.aspx");
+            var page = m_site.LoggedIn("admin", "admin").Get("/app/AdminComplex.aspx");
 
             Assert.Equal(200, page.Status);
             Assert.Contains(">sidorov<", page.Body);
@@ -49,7 +42,7 @@ namespace Allabex.Web.Tests
         [Fact]
         public void AccessPageShowsTheCyrillicNamesOfItsLink()
         {
-            var page = LoggedIn("admin", "admin").Get("/app/AccessToolBar.aspx?userid=" + UserId("sidorov") +
+            var page = m_site.LoggedIn("admin", "admin").Get("/app/AccessToolBar.aspx?userid=" + UserId("sidorov") +
                 "&username=%D0%A1%D0%B8%D0%B4%D0%BE%D1%80%D0%BE%D0%B2&objcode=MAINMENU&objname=%D0%93%D0%BB%D0%B0%D0%B2%D0%BD%D0%BE%D0%B5%20%D0%BC%D0%B5%D0%BD%D1%8E");
 
             Assert.Contains("Сидоров", page.Body);
@@ -59,7 +52,7 @@ namespace Allabex.Web.Tests
         [Fact]
         public void AccessSelectionOffersTheAccessBits()
         {
-            var page = LoggedIn("admin", "admin").Get("/app/AccessSelection.aspx?userid=" + UserId("sidorov") +
+            var page = m_site.LoggedIn("admin", "admin").Get("/app/AccessSelection.aspx?userid=" + UserId("sidorov") +
                 "&username=sidorov&permissions=child&permissionsaccess=true");
 
             Assert.Equal(200, page.Status);
@@ -70,14 +63,14 @@ namespace Allabex.Web.Tests
         [Fact]
         public void ToolbarItemTakenAwayLeavesTheUsersMenu()
         {
-            Assert.Contains("Свойства объектов", LoggedIn("sidorov", "sidorov1").Get("/app/Navigator.aspx").Body);
-            var admin = LoggedIn("admin", "admin");
+            Assert.Contains("Свойства объектов", m_site.LoggedIn("sidorov", "sidorov1").Get("/app/Navigator.aspx").Body);
+            var admin = m_site.LoggedIn("admin", "admin");
             var tree = admin.Get("/app/AccessToolBar.aspx?userid=" + UserId("sidorov") + "&username=sidorov&objcode=MAINMENU&objname=menu");
             Assert.Contains("Свойства объектов", tree.Body);
 
             Assert.Equal("{\"value\":\"\"}", admin.Ajax("AccessToolBar", "SetAccess", "{\"val\":\"MENU_SETTINGS=0^1;\"}").Body);
 
-            var menu = LoggedIn("sidorov", "sidorov1").Get("/app/Navigator.aspx").Body;
+            var menu = m_site.LoggedIn("sidorov", "sidorov1").Get("/app/Navigator.aspx").Body;
             Assert.DoesNotContain("Свойства объектов", menu);
             Assert.Contains("Сменить пароль", menu);
         }
@@ -85,14 +78,14 @@ namespace Allabex.Web.Tests
         [Fact]
         public void AdministrationMenuIsTheAdministratorsOnly()
         {
-            Assert.Contains("Пользователи и права доступа", LoggedIn("admin", "admin").Get("/app/Navigator.aspx").Body);
-            Assert.DoesNotContain("Администрирование", LoggedIn("sidorov", "sidorov1").Get("/app/Navigator.aspx").Body);
+            Assert.Contains("Пользователи и права доступа", m_site.LoggedIn("admin", "admin").Get("/app/Navigator.aspx").Body);
+            Assert.DoesNotContain("Администрирование", m_site.LoggedIn("sidorov", "sidorov1").Get("/app/Navigator.aspx").Body);
         }
 
         [Fact]
         public void SettingsEditShowsTheObjectProperties()
         {
-            var browser = LoggedIn("admin", "admin");
+            var browser = m_site.LoggedIn("admin", "admin");
             Assert.Contains("Справочники", browser.Get("/app/SettingsEdit.aspx?CODE=DICTIONARY_SORG&PageId=5").Body);
 
             var properties = browser.Ajax("Settings", "GetObjProperties", "{\"tag\":\"DICTIONARY_SORG\",\"prop\":\"\",\"user\":0}").Body;
@@ -103,7 +96,7 @@ namespace Allabex.Web.Tests
         [Fact]
         public void UserWithoutOrganisationIsToldSo()
         {
-            var page = LoggedIn("sidorov", "sidorov1").Get("/app/NotFoundUserSettings.aspx");
+            var page = m_site.LoggedIn("sidorov", "sidorov1").Get("/app/NotFoundUserSettings.aspx");
 
             Assert.Contains("Не заполнены пользовательские данные!", page.Body);
         }
@@ -115,7 +108,7 @@ namespace Allabex.Web.Tests
                 "<%@ Page Language=\"C#\" %><%@ Register Src=\"~/Map.ascx\" TagName=\"Map\" TagPrefix=\"ks\" %>" +
                 "<html><body><form id=\"form1\" runat=\"server\"><ks:Map ID=\"Mymap\" runat=\"server\" MapID=\"00\" /></form></body></html>");
 
-            var page = LoggedIn("admin", "admin").Get("/app/MapHost.aspx");
+            var page = m_site.LoggedIn("admin", "admin").Get("/app/MapHost.aspx");
 
             Assert.Equal(200, page.Status);
             Assert.Contains("src=\"data:image/png;base64,", page.Body);
@@ -125,7 +118,7 @@ namespace Allabex.Web.Tests
         [Fact]
         public void DocumentServerHandlerIsRegistered()
         {
-            var answer = LoggedIn("admin", "admin").Get("/app/DocumentServer.ashx?docID=none");
+            var answer = m_site.LoggedIn("admin", "admin").Get("/app/DocumentServer.ashx?docID=none");
 
             Assert.Contains("guid=(none) not found in session", answer.Body);
         }
@@ -133,7 +126,7 @@ namespace Allabex.Web.Tests
         [Fact]
         public void MainFrameKeepsItsMenuAndTreeLinksAfterAPostback()
         {
-            var browser = LoggedIn("admin", "admin");
+            var browser = m_site.LoggedIn("admin", "admin");
             var viewState = Regex.Match(browser.Get("/app/Navigator.aspx").Body, "id=\"__VIEWSTATE\" value=\"([^\"]*)\"").Groups[1].Value;
 
             var page = browser.Post("/app/Navigator.aspx", new string[0],
@@ -151,12 +144,12 @@ namespace Allabex.Web.Tests
             m_site.Scalar("INSERT INTO objects (link, parent_link, code, name, image, plugin_name, plugin_name_web, node_type, node_style, ord) " +
                           "VALUES (31, 10, 'TB_ABOUT', 'О программе', 'tb_about', 'About', 'About.aspx', 2, 0, 5)");
             m_site.Scalar("INSERT INTO users (login, password_hash, user_type, complex_mask) VALUES ('kuznetsov', encode(sha256(convert_to('kuznetsov1', 'UTF8')), 'hex'), 0, 1)");
-            var browser = LoggedIn("kuznetsov", "kuznetsov1");
+            var browser = m_site.LoggedIn("kuznetsov", "kuznetsov1");
             browser.Get("/app/Navigator.aspx");                             // the toolbars the settings page lists
             browser.Get("/app/ToolbarSettings.aspx?Toolbar1=WebMenuToolbar&Toolbar2=WebNavigatorToolbar");
             browser.Ajax("Allabex.Core.WebForms.ToolbarSettings", "ChangeItemVisibility", "{\"Key\":\"TB_ABOUT31\",\"value\":true,\"toolbarId\":1}");
             browser.Ajax("Allabex.Core.WebForms.ToolbarSettings", "SaveToolbarSettings", "{\"UseLargeIcons\":false,\"toolbarId\":3}");
-            browser = LoggedIn("kuznetsov", "kuznetsov1");
+            browser = m_site.LoggedIn("kuznetsov", "kuznetsov1");
             var first = browser.Get("/app/Navigator.aspx").Body;
             var button = Regex.Match(first, "<a [^>]*><img [^>]*tb_about.png[^>]*>.*?</a>", RegexOptions.Singleline).Value;
             Assert.Contains("title=\"О программе\"", button);

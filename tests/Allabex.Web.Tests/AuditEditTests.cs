@@ -18,14 +18,6 @@ namespace Allabex.Web.Tests
             m_site = site;
         }
 
-        Browser LoggedIn()
-        {
-            var browser = new Browser(m_site);
-            Assert.Equal("{\"value\":\"\"}", LoginTests.Connect(browser, "admin", "admin").Body);
-            browser.Get("/app/Navigator.aspx");
-            return browser;
-        }
-
         static string Value(Response response)
         {
             return Regex.Match(response.Body, "^\\{\"value\":\"?(.*?)\"?[,}]").Groups[1].Value;
@@ -34,7 +26,7 @@ namespace Allabex.Web.Tests
         [Fact]
         public void NewAuditWithItsCommonTab_IsSavedFromTheAuditWindow()
         {
-            var browser = LoggedIn();
+            var browser = m_site.LoggedIn();
             browser.Get("/app/RevizList.aspx?PageID=ed");
             var edit = browser.Get("/app/Edit.aspx?PageID=ed&Link=0").Body;
             Assert.Contains("Ревизия - создание", edit);
@@ -83,7 +75,7 @@ namespace Allabex.Web.Tests
             m_site.Scalar("INSERT INTO s_calc (code, name, type, formula) VALUES ('DAYS', 'Дней ревизии', 1, NULL), ('PERSONS', 'Ревизоров', 1, NULL), ('MANDAYS', 'Человеко-дней', 1, '[DAYS] * [PERSONS]')");
             m_site.Scalar("INSERT INTO revizcheck (name, expr) VALUES ('Человеко-дни посчитаны', '[MANDAYS] > 0')");
             m_site.Scalar(string.Format("INSERT INTO revizcalc (reviz, s_orgc, s_calc, val) SELECT {0}, 0, link, CASE code WHEN 'DAYS' THEN '28' ELSE '3' END FROM s_calc WHERE code IN ('DAYS', 'PERSONS')", reviz));
-            var browser = LoggedIn();
+            var browser = m_site.LoggedIn();
             browser.Get("/app/RevizList.aspx?PageID=calc");
             Assert.Contains("Ревизия - редактирование", browser.Get("/app/Edit.aspx?PageID=calc&Link=" + reviz).Body);
 
@@ -101,7 +93,7 @@ namespace Allabex.Web.Tests
         [Fact]
         public void CommonTabGrid_KeepsItsDictionaryColumnsOnceAndHidesKeys()
         {
-            var browser = LoggedIn();
+            var browser = m_site.LoggedIn();
             browser.Get("/app/RevizList.aspx?PageID=grid");
             browser.Get("/app/Edit.aspx?PageID=grid&Link=0");
             browser.Get("/app/RevizCommon.aspx?PageId=grid&Link=0");

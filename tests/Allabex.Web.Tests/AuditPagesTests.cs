@@ -27,14 +27,6 @@ namespace Allabex.Web.Tests
             m_site = site;
         }
 
-        Browser LoggedIn()
-        {
-            var browser = new Browser(m_site);
-            Assert.Equal("{\"value\":\"\"}", LoginTests.Connect(browser, "admin", "admin").Body);
-            browser.Get("/app/Navigator.aspx");   // the start-up plug-in stores the user data
-            return browser;
-        }
-
         [Fact]
         public void AuditListFiltersByPeriodAndPlanDeletesAndPrints()
         {
@@ -42,7 +34,7 @@ namespace Allabex.Web.Tests
             var first = m_site.Scalar(string.Format("INSERT INTO reviz (number, dt1, dt2, s_plan) VALUES ('РЛ-1', '2023-03-01', '2023-03-20', {0}) RETURNING link", plan));
             var second = m_site.Scalar("INSERT INTO reviz (number, dt1, dt2, s_plan) VALUES ('РЛ-2', '2023-05-10', '2023-06-05', 1) RETURNING link");
             m_site.Scalar(string.Format("INSERT INTO t_reviz_sorg (reviz, s_orgp, s_orgc) VALUES ({0}, 1, 3), ({1}, 1, 4)", first, second));
-            var browser = LoggedIn();
+            var browser = m_site.LoggedIn();
             Assert.DoesNotContain("РЛ-1", browser.Get("/app/RevizList.aspx?PageID=revizlist").Body);   // this year's audits
 
             browser.Ajax("RevizList", "SetFilter", "{\"dt1\":\"01.01.2023\",\"dt2\":\"31.12.2023\",\"dtm1\":\"01.01.2023\",\"dtm2\":\"31.12.2023\",\"plain\":\"L" + plan + "\"}");
@@ -67,7 +59,7 @@ namespace Allabex.Web.Tests
         {
             var reviz = m_site.Scalar("INSERT INTO reviz (number, dt1, dt2) VALUES ('Т-1', '2024-03-01', '2024-03-20') RETURNING link");
             m_site.Scalar(string.Format("INSERT INTO revizdoc (reviz, content, dt, dt_term) VALUES ({0}, 'Программа', '2024-02-20', '2024-02-28'), ({0}, 'Акт', NULL, '2024-03-25')", reviz));
-            var browser = LoggedIn();
+            var browser = m_site.LoggedIn();
 
             var gantt = browser.Get("/app/Module_Task.aspx?PageID=tasks&Link=" + reviz);
             var schedule = browser.Get("/app/Module_Task.aspx?PageID=tasks&View=1&Link=" + reviz);

@@ -30,14 +30,6 @@ namespace Allabex.Web.Tests
             return reviz;
         }
 
-        Browser LoggedIn()
-        {
-            var browser = new Browser(m_site);
-            Assert.Equal("{\"value\":\"\"}", LoginTests.Connect(browser, "admin", "admin").Body);
-            browser.Get("/app/Navigator.aspx");
-            return browser;
-        }
-
         static string Box(string page, object link)
         {
             return Regex.Matches(page, "<input class=\"IBox\"[^>]*>").Cast<Match>().Select(m => m.Value)
@@ -49,7 +41,7 @@ namespace Allabex.Web.Tests
         {
             var q1 = m_site.Scalar("INSERT INTO s_rprog (code, name) VALUES ('П1', 'Расчеты с персоналом') RETURNING link");
             var q2 = m_site.Scalar("INSERT INTO s_rprog (code, name) VALUES ('П2', 'Закупки') RETURNING link");
-            var browser = LoggedIn();
+            var browser = m_site.LoggedIn();
             var reviz = OpenAudit(browser, "prep");
             Assert.Contains("Петрова Анна Сергеевна", browser.Get("/app/Preparation.aspx?PageId=prep&Link=" + reviz).Body);
 
@@ -79,7 +71,7 @@ namespace Allabex.Web.Tests
         {
             var theme = m_site.Scalar("INSERT INTO s_rtema (code, name) VALUES ('Т9', 'Закупки учреждений') RETURNING link");
             var question = m_site.Scalar(string.Format("INSERT INTO s_rprog (code, name, s_rtema) VALUES ('П9', 'Проверка контрактов', {0}) RETURNING link", theme));
-            var browser = LoggedIn();
+            var browser = m_site.LoggedIn();
             var reviz = OpenAudit(browser, "theme");
             browser.Get("/app/Preparation.aspx?PageId=theme&Link=" + reviz);
 
@@ -101,7 +93,7 @@ namespace Allabex.Web.Tests
             var b = m_site.Scalar("INSERT INTO s_calc (code, name, type) VALUES ('PB', 'Нарушено', 2) RETURNING link");
             var c = m_site.Scalar("INSERT INTO s_calc (code, name, type, formula) VALUES ('PC', 'Без нарушений', 2, '[PA] - [PB]') RETURNING link");
             m_site.Scalar("INSERT INTO revizcheck (name, expr) VALUES ('Нарушено не больше проверенного', '[PB] <= [PA]') RETURNING link");
-            var browser = LoggedIn();
+            var browser = m_site.LoggedIn();
             var reviz = OpenAudit(browser, "perfect");
             var page = browser.Get("/app/Perfect.aspx?PageId=perfect&Link=" + reviz).Body;
             Assert.DoesNotContain("disabled", Box(page, a));
@@ -123,7 +115,7 @@ namespace Allabex.Web.Tests
         public void PerformedWorkPostsBackAndOpensTheValueEditor()
         {
             var real = m_site.Scalar("INSERT INTO s_calc (code, name, type) VALUES ('PR', 'Доля', 3) RETURNING link");
-            var browser = LoggedIn();
+            var browser = m_site.LoggedIn();
             var reviz = OpenAudit(browser, "perfectedit");
             var page = browser.Get("/app/Perfect.aspx?PageId=perfectedit&Link=" + reviz).Body;
             // The recalculation button posts the page back (the task grid on it is bound again).
@@ -144,7 +136,7 @@ namespace Allabex.Web.Tests
         [Fact]
         public void ResponsesShowTheAuditsResponseDocumentsWithTheirSums()
         {
-            var browser = LoggedIn();
+            var browser = m_site.LoggedIn();
             var reviz = OpenAudit(browser, "response");
             var doc = m_site.Scalar(string.Format("INSERT INTO revizdoc (reviz, content, dt, dtend, s_task, s_docvid, type) " +
                 "VALUES ({0}, 'Ответ об устранении', '2026-04-01', '2026-04-10', 4, 2, 8) RETURNING link", reviz));

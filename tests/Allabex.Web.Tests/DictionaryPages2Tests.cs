@@ -14,18 +14,6 @@ namespace Allabex.Web.Tests
             m_site = site;
         }
 
-        Browser LoggedIn()
-        {
-            var browser = new Browser(m_site);
-            Assert.Equal("{\"value\":\"\"}", LoginTests.Connect(browser, "admin", "admin").Body);
-            return browser;
-        }
-
-        static Response ListUtils(Browser browser, string pageId, string action, string args)
-        {
-            return browser.Post("/app/ListUtilsHandler.axd?pageid=" + pageId + "&action=" + action + "&" + args,
-                new[] { "ListUtilsHandler", "1" }, "");
-        }
 
         /// <summary>
         /// The address editor keeps its additional text (ADDTEXT) with the row.
@@ -33,9 +21,9 @@ namespace Allabex.Web.Tests
         [Fact]
         public void AddressEditorSavesAdditionalText()
         {
-            var browser = LoggedIn();
+            var browser = m_site.LoggedIn();
             browser.Get("/app/Dictionary_Data.aspx?CODE=DICTIONARY_SADR&PageId=21");
-            Assert.Equal("{\"page\":\"EditSAdr.aspx\",\"height\":\"313\"}", ListUtils(browser, "21", "Edit", "link=1&linkSelf=0").Body);
+            Assert.Equal("{\"page\":\"EditSAdr.aspx\",\"height\":\"313\"}", browser.ListUtils("21", "Edit", "link=1&linkSelf=0").Body);
             Assert.Contains("id=\"ADDTEXT\"", browser.Get("/app/EditSAdr.aspx?PageId=21").Body);
             browser.Ajax("Module_Dictionary_EditSAdr", "ColumnValueChanged", "{\"pageId\":\"21\",\"column\":\"ADDTEXT\",\"value\":\"вход со двора\"}");
             Assert.Equal("{\"value\":\"\"}", browser.Ajax("Module_Dictionary_EditSAdr", "Save", "{\"pageId\":\"21\"}").Body);
@@ -48,9 +36,9 @@ namespace Allabex.Web.Tests
         [Fact]
         public void EmployeeEditorSavesPhoneOfHistoryRow()
         {
-            var browser = LoggedIn();
+            var browser = m_site.LoggedIn();
             browser.Get("/app/Dictionary_Data.aspx?CODE=DICTIONARY_SPERSON&PageId=22");
-            Assert.Equal("{\"page\":\"EditSPerson.aspx\",\"height\":\"492\"}", ListUtils(browser, "22", "Edit", "link=2&linkSelf=0").Body);
+            Assert.Equal("{\"page\":\"EditSPerson.aspx\",\"height\":\"492\"}", browser.ListUtils("22", "Edit", "link=2&linkSelf=0").Body);
             Assert.Contains("id=\"uwtSPerson", browser.Get("/app/EditSPerson.aspx?PageId=22").Body);
             var hist = m_site.Scalar("SELECT link FROM person_hist WHERE s_person = 2");
             browser.Ajax("Module_Dictionary_EditSPerson", "GetHistInfo", "{\"link\":" + hist + ",\"pageID\":\"22\"}");
@@ -65,9 +53,9 @@ namespace Allabex.Web.Tests
         [Fact]
         public void KladrEntryAddedByUserIsEditable()
         {
-            var browser = LoggedIn();
+            var browser = m_site.LoggedIn();
             browser.Get("/app/Dictionary_Data.aspx?CODE=DICTIONARY_SKLADR&PageId=23");
-            Assert.Equal("{\"page\":\"EditSKladr.aspx\",\"height\":\"300\"}", ListUtils(browser, "23", "New", "link=0&linkSelf=0").Body);
+            Assert.Equal("{\"page\":\"EditSKladr.aspx\",\"height\":\"300\"}", browser.ListUtils("23", "New", "link=0&linkSelf=0").Body);
             var added = browser.Get("/app/EditSKladr.aspx?PageId=23").Body;
             Assert.Contains("id=\"NAME\"", added);
             browser.Ajax("EditSKladr", "ColumnValueChanged", "{\"pageId\":\"23\",\"column\":\"NAME\",\"value\":\"Новая\"}");
@@ -75,7 +63,7 @@ namespace Allabex.Web.Tests
             Assert.Equal("{\"value\":\"\"}", browser.Ajax("EditSKladr", "Save", "{\"pageId\":\"23\"}").Body);
             Assert.Equal(true, m_site.Scalar("SELECT user_added FROM s_kladr WHERE name = 'Новая'"));
 
-            ListUtils(browser, "23", "Edit", "link=1&linkSelf=0");
+            browser.ListUtils("23", "Edit", "link=1&linkSelf=0");
             var classifier = browser.Get("/app/EditSKladr.aspx?PageId=23").Body;
             Assert.NotEqual(ReadOnlyCount(added), ReadOnlyCount(classifier));
         }
@@ -86,9 +74,9 @@ namespace Allabex.Web.Tests
         [Fact]
         public void PropertyValueListIsShownInItemDialog()
         {
-            var browser = LoggedIn();
+            var browser = m_site.LoggedIn();
             browser.Get("/app/Dictionary_Data.aspx?CODE=DICTIONARY_SPROP&PageId=24");
-            Assert.Equal("{\"page\":\"EditSDocprop.aspx\",\"height\":\"135\"}", ListUtils(browser, "24", "New", "link=0&linkSelf=0").Body);
+            Assert.Equal("{\"page\":\"EditSDocprop.aspx\",\"height\":\"135\"}", browser.ListUtils("24", "New", "link=0&linkSelf=0").Body);
             browser.Get("/app/EditSDocprop.aspx?PageId=24");
             browser.Ajax("EditSDocprop", "UpdateItems", "{\"items\":\"красный##зеленый#\",\"pageID\":\"24\"}");
             browser.Ajax("EditSDocprop", "PrepareItems", "{\"pageID\":\"24\"}");

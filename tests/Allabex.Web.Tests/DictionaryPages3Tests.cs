@@ -15,18 +15,6 @@ namespace Allabex.Web.Tests
             m_site = site;
         }
 
-        Browser LoggedIn()
-        {
-            var browser = new Browser(m_site);
-            Assert.Equal("{\"value\":\"\"}", LoginTests.Connect(browser, "admin", "admin").Body);
-            return browser;
-        }
-
-        static Response ListUtils(Browser browser, string pageId, string action, string args)
-        {
-            return browser.Post("/app/ListUtilsHandler.axd?pageid=" + pageId + "&action=" + action + "&" + args,
-                new[] { "ListUtilsHandler", "1" }, "");
-        }
 
         /// <summary>
         /// The settings string of the document-kind list's columns as the list's script sends it (every
@@ -49,7 +37,7 @@ namespace Allabex.Web.Tests
         [Fact]
         public void VisibleColumnsAreChosenAndKept()
         {
-            var browser = LoggedIn();
+            var browser = m_site.LoggedIn();
             Assert.Contains(">ОКУД</th>", browser.Get("/app/Dictionary_Data.aspx?CODE=DICTIONARY_SDOCVID&PageId=31").Body);
             Assert.Equal("{\"value\":null}", browser.Ajax("Dictionary_Data", "PrepareColumns",
                 "{\"pageId\":\"31\",\"strGridSettings\":\"" + DocumentKindColumns() + "\"}").Body);
@@ -72,9 +60,9 @@ namespace Allabex.Web.Tests
         [Fact]
         public void DocumentKindEditorSavesCorrespondentAndProperties()
         {
-            var browser = LoggedIn();
+            var browser = m_site.LoggedIn();
             browser.Get("/app/Dictionary_Data.aspx?CODE=DICTIONARY_SDOCVID&PageId=33");
-            Assert.Equal("{\"page\":\"EditSDOCVID.aspx\",\"height\":\"315\"}", ListUtils(browser, "33", "Edit", "link=2&linkSelf=0").Body);
+            Assert.Equal("{\"page\":\"EditSDOCVID.aspx\",\"height\":\"315\"}", browser.ListUtils("33", "Edit", "link=2&linkSelf=0").Body);
             Assert.Contains("new AutoCorrControl('uwt_AUTOCORR','uwt$AUTOCORR',1)", browser.Get("/app/EditSDOCVID.aspx?PageId=33").Body);
 
             Assert.Equal("{\"value\":null}", browser.Post("/app/EditSDOCVID.aspx?PageId=33", new string[0],
@@ -94,9 +82,9 @@ namespace Allabex.Web.Tests
         [Fact]
         public void CalculatedIndicatorEditorSavesAutoPersonMethod()
         {
-            var browser = LoggedIn();
+            var browser = m_site.LoggedIn();
             browser.Get("/app/Dictionary_Data.aspx?CODE=DICTIONARY_SCALC&PageId=34");
-            Assert.Equal("{\"page\":\"EditSCalc.aspx\",\"height\":\"295\"}", ListUtils(browser, "34", "Edit", "link=1&linkSelf=0").Body);
+            Assert.Equal("{\"page\":\"EditSCalc.aspx\",\"height\":\"295\"}", browser.ListUtils("34", "Edit", "link=1&linkSelf=0").Body);
             Assert.Contains("<option value=\"1\">Участники ревизии</option>", browser.Get("/app/EditSCalc.aspx?PageId=34").Body);
 
             Assert.Equal("{\"value\":\"\"}", browser.Ajax("Module_Dictionary_EditSCalc", "ColumnValueChanged",
@@ -112,9 +100,9 @@ namespace Allabex.Web.Tests
         [Fact]
         public void OrganisationEditorSavesClassifierAndHistoryContact()
         {
-            var browser = LoggedIn();
+            var browser = m_site.LoggedIn();
             browser.Get("/app/Dictionary_Data.aspx?CODE=DICTIONARY_SORG&PageId=35");
-            Assert.Equal("{\"page\":\"EditSOrg.aspx\",\"height\":\"550\"}", ListUtils(browser, "35", "Edit", "link=3&linkSelf=0").Body);
+            Assert.Equal("{\"page\":\"EditSOrg.aspx\",\"height\":\"550\"}", browser.ListUtils("35", "Edit", "link=3&linkSelf=0").Body);
             Assert.Contains("id=\"uwtSOrg_DictionaryControl_SOKFS\"", browser.Get("/app/EditSOrg.aspx?PageId=35").Body);
 
             Assert.Contains("Собственность субъектов", browser.Post("/app/EditSOrg.aspx?PageId=35", new string[0],
@@ -136,9 +124,9 @@ namespace Allabex.Web.Tests
         [Fact]
         public void TaskTemplateEditorEditsSequenceAndDeletesDocument()
         {
-            var browser = LoggedIn();
+            var browser = m_site.LoggedIn();
             browser.Get("/app/Dictionary_Data.aspx?CODE=DICTIONARY_STASK&PageId=36");
-            Assert.Contains("\"page\":\"EditSTask.aspx\"", ListUtils(browser, "36", "Edit", "link=5&linkSelf=0").Body);
+            Assert.Contains("\"page\":\"EditSTask.aspx\"", browser.ListUtils("36", "Edit", "link=5&linkSelf=0").Body);
             var page = browser.Get("/app/EditSTask.aspx?PageId=36").Body;
             Assert.Contains(">Акт ревизии<", page);
             Assert.Contains(">Справка<", page);
@@ -149,7 +137,7 @@ namespace Allabex.Web.Tests
             Assert.Equal("{\"value\":\"\"}", browser.Ajax("Module_Dictionary_EditSTask", "Save", "{\"pageId\":\"36\"}").Body);
             Assert.Equal(1, m_site.Scalar("SELECT xor FROM taskdocsequence WHERE taskdocp = 1 AND taskdocc = 2 AND level = 2"));
 
-            ListUtils(browser, "36", "Edit", "link=5&linkSelf=0");
+            browser.ListUtils("36", "Edit", "link=5&linkSelf=0");
             browser.Get("/app/EditSTask.aspx?PageId=36");
             Assert.Equal("{\"value\":null}", browser.Ajax("Module_Dictionary_EditSTask", "Delete_Commit", "{\"link\":2}").Body);
             Assert.Equal("{\"value\":\"\"}", browser.Ajax("Module_Dictionary_EditSTask", "Save", "{\"pageId\":\"36\"}").Body);
@@ -164,9 +152,9 @@ namespace Allabex.Web.Tests
         [Fact]
         public void TaskDocumentTakesTheCorrespondentOfItsKind()
         {
-            var browser = LoggedIn();
+            var browser = m_site.LoggedIn();
             browser.Get("/app/Dictionary_Data.aspx?CODE=DICTIONARY_STASK&PageId=37");
-            ListUtils(browser, "37", "Edit", "link=5&linkSelf=0");
+            browser.ListUtils("37", "Edit", "link=5&linkSelf=0");
             browser.Get("/app/EditSTask.aspx?PageId=37");
             Assert.Contains("id=\"autoCorr\"", browser.Get("/app/FormRowTaskDoc.aspx?PageId=37&Link=0&LinkSame=0").Body);
 
@@ -186,9 +174,9 @@ namespace Allabex.Web.Tests
         [Fact]
         public void TaskDocumentWithPrecedingDocumentSaves()
         {
-            var browser = LoggedIn();
+            var browser = m_site.LoggedIn();
             browser.Get("/app/Dictionary_Data.aspx?CODE=DICTIONARY_STASK&PageId=38");
-            ListUtils(browser, "38", "Edit", "link=5&linkSelf=0");
+            browser.ListUtils("38", "Edit", "link=5&linkSelf=0");
             browser.Get("/app/EditSTask.aspx?PageId=38");
             browser.Get("/app/FormRowTaskDoc.aspx?PageId=38&Link=0&LinkSame=0");
             browser.Post("/app/FormRowTaskDoc.aspx?PageId=38&Link=0&LinkSame=0", new string[0],

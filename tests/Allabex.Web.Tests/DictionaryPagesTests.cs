@@ -17,18 +17,6 @@ namespace Allabex.Web.Tests
             m_site = site;
         }
 
-        Browser LoggedIn()
-        {
-            var browser = new Browser(m_site);
-            Assert.Equal("{\"value\":\"\"}", LoginTests.Connect(browser, "admin", "admin").Body);
-            return browser;
-        }
-
-        static Response ListUtils(Browser browser, string pageId, string action, string args)
-        {
-            return browser.Post("/app/ListUtilsHandler.axd?pageid=" + pageId + "&action=" + action + "&" + args,
-                new[] { "ListUtilsHandler", "1" }, "");
-        }
 
         static string SetValue(Browser browser, string pageId, string column, string value)
         {
@@ -43,13 +31,13 @@ namespace Allabex.Web.Tests
         [Fact]
         public void RowIsAddedEditedAndDeleted()
         {
-            var browser = LoggedIn();
+            var browser = m_site.LoggedIn();
             var list = browser.Get("/app/Dictionary_Data.aspx?CODE=DICTIONARY_SDOLG&PageId=1");
             Assert.Equal(200, list.Status);
             Assert.Contains("Руководитель", list.Body);
             Assert.Contains("data-link=\"1\"", list.Body);
 
-            Assert.Equal("{\"page\":\"Editing.aspx\",\"height\":\"98\"}", ListUtils(browser, "1", "New", "link=0&linkSelf=0").Body);
+            Assert.Equal("{\"page\":\"Editing.aspx\",\"height\":\"98\"}", browser.ListUtils("1", "New", "link=0&linkSelf=0").Body);
             var editor = browser.Get("/app/Editing.aspx?PageId=1");
             Assert.Contains("id=\"NAME\"", editor.Body);
             Assert.Equal("{\"value\":\"\"}", SetValue(browser, "1", "CODE", "9"));
@@ -60,14 +48,14 @@ namespace Allabex.Web.Tests
             var link = m_site.Scalar("SELECT link FROM s_dolg WHERE code = '9' AND name = 'Инспектор'");
             Assert.NotNull(link);
 
-            ListUtils(browser, "1", "Edit", "link=" + link + "&linkSelf=0");
+            browser.ListUtils("1", "Edit", "link=" + link + "&linkSelf=0");
             Assert.Contains("value=\"Инспектор\"", browser.Get("/app/Editing.aspx?PageId=1").Body);
             SetValue(browser, "1", "NAME", "Старший инспектор");
             Assert.Equal("{\"value\":\"\"}", browser.Ajax(Editing, "Save", "{\"pageId\":\"1\"}").Body);
             Assert.Equal("Старший инспектор", m_site.Scalar("SELECT name FROM s_dolg WHERE link = " + link));
             Assert.Contains("Старший инспектор", browser.Get("/app/Dictionary_Data.aspx?CODE=DICTIONARY_SDOLG&PageId=1").Body);
 
-            Assert.DoesNotContain("error", ListUtils(browser, "1", "delete", "link=" + link).Body);
+            Assert.DoesNotContain("error", browser.ListUtils("1", "delete", "link=" + link).Body);
             Assert.Equal(0L, m_site.Scalar("SELECT count(*) FROM s_dolg WHERE link = " + link));
         }
 
@@ -78,7 +66,7 @@ namespace Allabex.Web.Tests
         [Fact]
         public void FilterIsSetKeptAndApplied()
         {
-            var browser = LoggedIn();
+            var browser = m_site.LoggedIn();
             browser.Get("/app/Dictionary_Data.aspx?CODE=DICTIONARY_SORG&PageId=4");
             Assert.Contains("\"value\"", FilterList(browser, "4", "prepare"));
             var form = browser.Get("/app/FormParams.aspx?PageId=4");
@@ -103,7 +91,7 @@ namespace Allabex.Web.Tests
         [Fact]
         public void PickDialogReturnsChosenRowsToTheField()
         {
-            var browser = LoggedIn();
+            var browser = m_site.LoggedIn();
             browser.Get("/app/Dictionary_Data.aspx?CODE=DICTIONARY_SORG&PageId=5");
             FilterList(browser, "5", "prepare");
             Assert.Contains("id=\"S_REGION3\"", browser.Get("/app/FormParams.aspx?PageId=5").Body);
@@ -127,15 +115,15 @@ namespace Allabex.Web.Tests
         [Fact]
         public void EntryIsReplacedWithAndWithoutDeletingTheOldOne()
         {
-            var browser = LoggedIn();
+            var browser = m_site.LoggedIn();
             Assert.Contains("id=\"dictReplaceFrom\"", browser.Get("/app/FormReplace.aspx?PageId=6").Body);
             Assert.Equal("{\"value\":null}", browser.Ajax("Module_FormReplace", "dictChooseDict_AfterClick", "{\"linkDict\":3,\"pageID\":\"6\"}").Body);
 
-            Assert.Equal("{}", ListUtils(browser, "6", "replace", "dict=3&from=3&to=2&delete=false").Body);
+            Assert.Equal("{}", browser.ListUtils("6", "replace", "dict=3&from=3&to=2&delete=false").Body);
             Assert.Equal(2, m_site.Scalar("SELECT s_dolg FROM person_hist WHERE s_person = 2"));
             Assert.Equal(1L, m_site.Scalar("SELECT count(*) FROM s_dolg WHERE link = 3"));
 
-            Assert.Equal("{}", ListUtils(browser, "6", "replace", "dict=3&from=2&to=1&delete=true").Body);
+            Assert.Equal("{}", browser.ListUtils("6", "replace", "dict=3&from=2&to=1&delete=true").Body);
             Assert.Equal(1, m_site.Scalar("SELECT s_dolg FROM person_hist WHERE s_person = 2"));
             Assert.Equal(0L, m_site.Scalar("SELECT count(*) FROM s_dolg WHERE link = 2"));
         }
@@ -148,7 +136,7 @@ namespace Allabex.Web.Tests
         public void CurrencyRateListPicksARate()
         {
             m_site.Scalar("UPDATE users SET org = 1, region = 1 WHERE login = 'admin'");
-            var browser = LoggedIn();
+            var browser = m_site.LoggedIn();
             browser.Get("/app/Navigator.aspx");
             var list = browser.Get("/app/KursList.aspx?PageId=7");
             Assert.Contains("Доллар США", list.Body);
@@ -157,10 +145,10 @@ namespace Allabex.Web.Tests
             browser.Ajax("KursList", "SaveParams", "{\"kurslink\":\"2\",\"dt1\":\"01.06.2026\",\"val\":\"\",\"summa\":\"90.5\"}");
             Assert.Equal(90.5m, m_site.Scalar("SELECT summa FROM kurs WHERE link = 2"));
 
-            var rate = ListUtils(browser, "7", "kursexists", "val=2&date=02.06.2026").Body;
+            var rate = browser.ListUtils("7", "kursexists", "val=2&date=02.06.2026").Body;
             Assert.Contains("\"exists\":true", rate);
             Assert.Contains("\"valKurs\":\"90.5", rate);
-            Assert.Contains("\"exists\":false", ListUtils(browser, "7", "kursexists", "val=2&date=01.01.2020").Body);
+            Assert.Contains("\"exists\":false", browser.ListUtils("7", "kursexists", "val=2&date=01.01.2020").Body);
         }
 
         /// <summary>
@@ -170,9 +158,9 @@ namespace Allabex.Web.Tests
         [Fact]
         public void ViolationTypeEditorSavesRowAndSubTable()
         {
-            var browser = LoggedIn();
+            var browser = m_site.LoggedIn();
             browser.Get("/app/Dictionary_Data.aspx?CODE=DICTIONARY_SNAR&PageId=8");
-            Assert.Equal("{\"page\":\"EditSNar.aspx\",\"height\":\"230\"}", ListUtils(browser, "8", "Edit", "link=2&linkSelf=0").Body);
+            Assert.Equal("{\"page\":\"EditSNar.aspx\",\"height\":\"230\"}", browser.ListUtils("8", "Edit", "link=2&linkSelf=0").Body);
             Assert.Contains("id=\"dictNPA_Nar\"", browser.Get("/app/EditSNar.aspx?PageId=8").Body);
 
             var picked = browser.Post("/app/EditSNar.aspx?PageId=8", new string[0],

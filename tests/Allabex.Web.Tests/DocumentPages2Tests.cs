@@ -19,14 +19,6 @@ namespace Allabex.Web.Tests
             m_site = site;
         }
 
-        Browser LoggedIn()
-        {
-            var browser = new Browser(m_site);
-            Assert.Equal("{\"value\":\"\"}", LoginTests.Connect(browser, "admin", "admin").Body);
-            browser.Get("/app/Navigator.aspx");
-            return browser;
-        }
-
         object NewAudit(string number)
         {
             var reviz = m_site.Scalar(string.Format("INSERT INTO reviz (number, dt, dt1, dt2) VALUES ('{0}', date '2026-03-02', date '2026-02-01', date '2026-02-20') RETURNING link", number));
@@ -50,7 +42,7 @@ namespace Allabex.Web.Tests
         public void DocumentExaminedEnteredAndListed()
         {
             var reviz = NewAudit("ПД-1");
-            var browser = LoggedIn();
+            var browser = m_site.LoggedIn();
             Assert.Equal(200, browser.Get("/app/Edit.aspx?Link=" + reviz + "&PageID=td1").Status);
             Assert.Equal(200, browser.Get("/app/FormUpdTestedDocuments.aspx?PageID=td1&doclink=0").Status);
             browser.Post("/app/FormUpdTestedDocuments.aspx?PageID=td1&doclink=0", new string[0],
@@ -73,7 +65,7 @@ namespace Allabex.Web.Tests
             var reviz = NewAudit("ПД-2");
             var factnar = m_site.Scalar(string.Format("INSERT INTO factnar (reviz, s_nar, summa) VALUES ({0}, 1, 4200) RETURNING link", reviz));
             var doc = m_site.Scalar(string.Format("INSERT INTO revizdoc (reviz, s_docvid, type, dt, s_task) VALUES ({0}, 1, 4, date '2026-02-10', 1) RETURNING link", reviz));
-            var browser = LoggedIn();
+            var browser = m_site.LoggedIn();
             browser.Get("/app/Edit.aspx?Link=" + reviz + "&PageID=doc1");
             var form = browser.Get("/app/FormUpdDocuments.aspx?DocumentLink=" + doc + "&PageID=doc1").Body;
             Assert.Contains("Акт ревизии", form);          // the document's kind
@@ -106,7 +98,7 @@ namespace Allabex.Web.Tests
         public void DocumentsListWithItsOverdueFilter()
         {
             m_site.Scalar("INSERT INTO revizdoc (number, dt, dt_term) VALUES ('ПР-просрочен', current_date, current_date - 3), ('ПР-в-срок', current_date, current_date + 30)");
-            var browser = LoggedIn();
+            var browser = m_site.LoggedIn();
             browser.Get("/app/DocumentsList.aspx?PageID=dl1");
             var year = DateTime.Today.Year;
             browser.Ajax("DocumentsList", "SetFilter", "{\"dt1\":\"01.01." + year + "\",\"dt2\":\"31.12." + year + "\",\"dtm1\":null,\"dtm2\":null,\"docvid\":\"\"}");
@@ -128,7 +120,7 @@ namespace Allabex.Web.Tests
         public void DocumentsListByKindKeepsDocumentsOfNoTask()
         {
             m_site.Scalar("INSERT INTO revizdoc (number, dt, s_docvid) VALUES ('ВД-справка', current_date, 2)");
-            var browser = LoggedIn();
+            var browser = m_site.LoggedIn();
             browser.Get("/app/DocumentsList.aspx?PageID=dl2");
             var year = DateTime.Today.Year;
             browser.Ajax("DocumentsList", "SetFilter", "{\"dt1\":\"01.01." + year + "\",\"dt2\":\"31.12." + year + "\",\"dtm1\":null,\"dtm2\":null,\"docvid\":\"L2\"}");
@@ -142,7 +134,7 @@ namespace Allabex.Web.Tests
         [Fact]
         public void FooterBarScriptIsServed()
         {
-            var browser = LoggedIn();
+            var browser = m_site.LoggedIn();
             var page = browser.Get("/app/DocumentsList.aspx?PageID=dl3").Body;
             Assert.Contains("new NavigatorFooterToolBar(", page);
             var include = System.Text.RegularExpressions.Regex.Match(page, "<script src=\"(/app/WebResource\\.axd\\?[^\"]+)\"").Groups[1].Value;
@@ -157,7 +149,7 @@ namespace Allabex.Web.Tests
         [Fact]
         public void ReportFormRedirectsToAParameterFormThatOpens()
         {
-            var browser = LoggedIn();
+            var browser = m_site.LoggedIn();
             var form = browser.Get("/app/Plugins/Reports/FormReport.aspx?LINK=" + m_site.Scalar("SELECT link FROM report WHERE var_code = '422A_9761_32C5EA3B6454'") + "&PageID=rep2");
             Assert.Equal(302, form.Status);
 
@@ -172,7 +164,7 @@ namespace Allabex.Web.Tests
         [Fact]
         public void DocumentControlClearLeavesNoDocument()
         {
-            var browser = LoggedIn();
+            var browser = m_site.LoggedIn();
             browser.Get("/app/test.aspx");
             var path = DocumentPagesTests.Upload(browser, "clear.txt", Encoding.UTF8.GetBytes("x"));
             DocumentPagesTests.Call(browser, "/app/test.aspx", "DocumentControl1", "ItemClicked", "select:" + path);
@@ -200,7 +192,7 @@ namespace Allabex.Web.Tests
         public void CertificateRowWithItsPersonsAndOrganisations()
         {
             var links = (object[])AuditCertificateDocument("С-1");
-            var browser = LoggedIn();
+            var browser = m_site.LoggedIn();
             browser.Get("/app/Edit.aspx?Link=" + links[0] + "&PageID=cer1");
             browser.Get("/app/RevizCommon.aspx?Link=" + links[0] + "&PageID=cer1");   // the audit's organisations
             var form = browser.Get("/app/FormRowCertif.aspx?Link=" + links[0] + "&PageID=cer1&New=1&DocumentLink=" + links[1]);
@@ -228,7 +220,7 @@ namespace Allabex.Web.Tests
             var links = (object[])AuditCertificateDocument("С-2");
             var certif = m_site.Scalar(string.Format("INSERT INTO certif (reviz, documents, dt1, dt2) VALUES ({0}, {1}, date '2026-02-02', date '2026-02-19') RETURNING link", links[0], links[1]));
             m_site.Scalar(string.Format("INSERT INTO t_certif_sorg (certif, s_org) VALUES ({0}, 2)", certif));
-            var browser = LoggedIn();
+            var browser = m_site.LoggedIn();
             browser.Get("/app/Edit.aspx?Link=" + links[0] + "&PageID=cer2");
             browser.Get("/app/RevizCommon.aspx?Link=" + links[0] + "&PageID=cer2");
             Assert.Equal(200, browser.Get("/app/FormRowCertif.aspx?Link=" + links[0] + "&PageID=cer2&DocumentLink=" + links[1]).Status);
@@ -248,7 +240,7 @@ namespace Allabex.Web.Tests
         public void DocumentOfTheDocumentControlOpensInTheDocumentForm()
         {
             var reviz = NewAudit("ПД-3");
-            var browser = LoggedIn();
+            var browser = m_site.LoggedIn();
             browser.Get("/app/test.aspx");
             var path = DocumentPagesTests.Upload(browser, "osnov.txt", Encoding.UTF8.GetBytes("x"));
             DocumentPagesTests.Call(browser, "/app/test.aspx", "DocumentControl1", "ItemClicked", "select:" + path);
@@ -268,7 +260,7 @@ namespace Allabex.Web.Tests
         {
             var reviz = NewAudit("ПД-4");
             var doc = m_site.Scalar(string.Format("INSERT INTO revizdoc (reviz, s_docvid, type, dt, s_task) VALUES ({0}, 1, 4, date '2026-02-10', 1) RETURNING link", reviz));
-            var browser = LoggedIn();
+            var browser = m_site.LoggedIn();
             browser.Get("/app/Edit.aspx?Link=" + reviz + "&PageID=doc4");
             var url = "/app/FormUpdDocuments.aspx?DocumentLink=" + doc + "&PageID=doc4";
             browser.Get(url);
@@ -287,7 +279,7 @@ namespace Allabex.Web.Tests
         [Fact]
         public void MapOpensForAUserWithoutFinancing()
         {
-            var page = LoggedIn().Get("/app/Module_Maps.aspx?PageID=map2");
+            var page = m_site.LoggedIn().Get("/app/Module_Maps.aspx?PageID=map2");
 
             Assert.Equal(200, page.Status);
             Assert.Contains("Центральный регион", page.Body);

@@ -16,14 +16,6 @@ namespace Allabex.Web.Tests
             m_site = site;
         }
 
-        Browser LoggedIn()
-        {
-            var browser = new Browser(m_site);
-            Assert.Equal("{\"value\":\"\"}", LoginTests.Connect(browser, "admin", "admin").Body);
-            browser.Get("/app/Navigator.aspx");
-            return browser;
-        }
-
         internal static string Upload(Browser browser, string name, byte[] body)
         {
             var xml = string.Format("<UploadData xmlns=\"http://tempuri.org/\"><sid>DocumentControl1</sid><Guid>{0}</Guid><file>{1}</file>" +
@@ -48,7 +40,7 @@ namespace Allabex.Web.Tests
         [Fact]
         public void FileUploadedToADocument()
         {
-            var browser = LoggedIn();
+            var browser = m_site.LoggedIn();
             var page = browser.Get("/app/test.aspx").Body;
             Assert.Contains("new DocumnetControl('DocumentControl1',0,", page);
 

@@ -27,17 +27,10 @@ namespace Allabex.Web.Tests
             m_site = site;
         }
 
-        Browser LoggedIn(string login, string password)
-        {
-            var browser = new Browser(m_site);
-            Assert.Equal("{\"value\":\"\"}", LoginTests.Connect(browser, login, password).Body);
-            return browser;
-        }
-
         [Fact]
         public void LoginOpensTheMainFrameAndLogoutRemovesTheRegRow()
         {
-            var browser = LoggedIn("admin", "admin");
+            var browser = m_site.LoggedIn("admin", "admin");
             Assert.Equal(1L, m_site.Scalar("SELECT count(*) FROM reg WHERE user_name = 'admin' AND connected IS NOT NULL"));
 
             var page = browser.Get("/app/Navigator.aspx");
@@ -58,20 +51,20 @@ namespace Allabex.Web.Tests
         public void ChangedPasswordIsTheOneThatLogsIn()
         {
             m_site.Scalar("INSERT INTO users (login, password_hash, user_type, complex_mask) VALUES ('petrov', encode(sha256(convert_to('petrov1', 'UTF8')), 'hex'), 0, 1)");
-            var browser = LoggedIn("petrov", "petrov1");
+            var browser = m_site.LoggedIn("petrov", "petrov1");
             Assert.Contains("минимум 5 символов", browser.Get("/app/ChangePassword.aspx").Body);
 
             var changed = browser.Ajax("Allabex.Core.WebForms.ChangePassword", "BtnChangePassword", "{\"newPassword\":\"petrov2\"}");
 
             Assert.Equal("{\"value\":true}", changed.Body);
             Assert.Contains("\"error\"", LoginTests.GetComplex(new Browser(m_site), "petrov", "petrov1").Body);
-            LoggedIn("petrov", "petrov2");
+            m_site.LoggedIn("petrov", "petrov2");
         }
 
         [Fact]
         public void AboutShowsTheProjectClassAndTheDatabase()
         {
-            var page = LoggedIn("admin", "admin").Get("/app/About.aspx");
+            var page = m_site.LoggedIn("admin", "admin").Get("/app/About.aspx");
 
             Assert.Contains("Ревизор 1.0", page.Body);
             Assert.Contains("support@allabex.ru", page.Body);
@@ -84,27 +77,27 @@ namespace Allabex.Web.Tests
             m_site.Scalar("INSERT INTO users (login, password_hash, user_type, complex_mask) VALUES ('sidorov', encode(sha256(convert_to('sidorov1', 'UTF8')), 'hex'), 0, 1)");
             m_site.Scalar("INSERT INTO objects (link, parent_link, code, name, image, plugin_name, plugin_name_web, node_type, node_style, ord) " +
                           "VALUES (30, 10, 'TB_ABOUT', 'О программе', 'tb_about', 'About', 'About.aspx', 2, 0, 5)");
-            var browser = LoggedIn("sidorov", "sidorov1");
+            var browser = m_site.LoggedIn("sidorov", "sidorov1");
             Assert.DoesNotContain("tb_about.png", browser.Get("/app/Navigator.aspx").Body);   // no saved settings: no buttons
             Assert.Contains("Панель инструментов для Меню", browser.Get("/app/ToolbarSettings.aspx?Toolbar1=WebMenuToolbar&Toolbar2=WebNavigatorToolbar").Body);
 
             browser.Ajax("Allabex.Core.WebForms.ToolbarSettings", "ChangeItemVisibility", "{\"Key\":\"TB_ABOUT30\",\"value\":true,\"toolbarId\":1}");
             browser.Ajax("Allabex.Core.WebForms.ToolbarSettings", "SaveToolbarSettings", "{\"UseLargeIcons\":false,\"toolbarId\":3}");
 
-            Assert.Contains("tb_about.png", LoggedIn("sidorov", "sidorov1").Get("/app/Navigator.aspx").Body);
+            Assert.Contains("tb_about.png", m_site.LoggedIn("sidorov", "sidorov1").Get("/app/Navigator.aspx").Body);
         }
 
         [Fact]
         public void CalendarDayChangedByTheAdministratorStaysChanged()
         {
-            var browser = LoggedIn("admin", "admin");
+            var browser = m_site.LoggedIn("admin", "admin");
             Assert.Contains("data-date=\"2026-12-15\"", browser.Get("/app/Calendar.aspx").Body);
             const string day = "{\"day\":15,\"month\":12,\"year\":2026}";
             Assert.Equal("{\"value\":0}", browser.Ajax("Allabex.Core.WebForms.Calendar", "GetDayType", day).Body);
 
             browser.Ajax("Allabex.Core.WebForms.Calendar", "ChangeDayType", day);
 
-            var again = LoggedIn("admin", "admin");
+            var again = m_site.LoggedIn("admin", "admin");
             again.Get("/app/Calendar.aspx");
             Assert.Equal("{\"value\":2}", again.Ajax("Allabex.Core.WebForms.Calendar", "GetDayType", day).Body);
         }
@@ -112,7 +105,7 @@ namespace Allabex.Web.Tests
         [Fact]
         public void ObjectSettingSavedIsShownAgainAfterANewLogin()
         {
-            var browser = LoggedIn("admin", "admin");
+            var browser = m_site.LoggedIn("admin", "admin");
             Assert.Contains("Справочники", browser.Get("/app/Settings.aspx").Body);
             const string organisations = "{\"ObjCode\":\"5\",\"NodeText\":\"Организации\"}";
             var grid = browser.Ajax("Allabex.Core.WebForms.Settings", "ObjectPropertyRequest", organisations).Body;
@@ -123,7 +116,7 @@ namespace Allabex.Web.Tests
             browser.Ajax("Allabex.Core.WebForms.Settings", "SetPropertyValue", "{\"ElementID\":\"" + id + "\",\"value\":\"120\"}");
             Assert.Equal("{\"value\":true}", browser.Ajax("Allabex.Core.WebForms.Settings", "SaveProperties", "{\"ObjCode\":\"5\"}").Body);
 
-            var again = LoggedIn("admin", "admin");
+            var again = m_site.LoggedIn("admin", "admin");
             again.Get("/app/Settings.aspx");
             Assert.Contains("value=\\\"120\\\"", again.Ajax("Allabex.Core.WebForms.Settings", "ObjectPropertyRequest", organisations).Body);
         }
@@ -143,7 +136,7 @@ namespace Allabex.Web.Tests
         [Fact]
         public void GridUtilsHandlerSavesTheGridProfile()
         {
-            var browser = LoggedIn("admin", "admin");
+            var browser = m_site.LoggedIn("admin", "admin");
 
             browser.Post("/app/GridUtilsHandler.axd", new[] { "GridUtilsHandler", "1" },
                 "gridsettings=1%3BBand_2%3BCODE%400%40100px%40none%40none%40true%40false%3BNAME%401%40250px%40none%40none%40true%40false&mask=0&profilekey=GRID_TEST");

@@ -54,6 +54,18 @@ namespace Allabex.Web.Tests
             Execute(ConnectionString, "INSERT INTO license (license_date) VALUES (current_date + 30)");
         }
 
+        /// <summary>
+        /// A browser logged in as the login page logs in (AjaxPro) that has opened the main frame,
+        /// whose start-up plug-in stores the user's data.
+        /// </summary>
+        public Browser LoggedIn(string login = "admin", string password = "admin")
+        {
+            var browser = new Browser(this);
+            Xunit.Assert.Equal("{\"value\":\"\"}", LoginTests.Connect(browser, login, password).Body);
+            browser.Get("/app/Navigator.aspx");
+            return browser;
+        }
+
         public object Scalar(string sql)
         {
             using (var connection = new NpgsqlConnection(ConnectionString))
@@ -127,6 +139,15 @@ namespace Allabex.Web.Tests
         public Response GetSecure(string path)
         {
             return Send("GET", path, new[] { "X-Test-Https", "1" }, null);
+        }
+
+        /// <summary>
+        /// A list utility (ListUtilsHandler) called as the lists' scripts call it.
+        /// </summary>
+        public Response ListUtils(string pageId, string action, string args)
+        {
+            return Post("/app/ListUtilsHandler.axd?pageid=" + pageId + "&action=" + action + "&" + args,
+                new[] { "ListUtilsHandler", "1" }, "");
         }
 
         public Response Post(string path, string[] headers, string form)

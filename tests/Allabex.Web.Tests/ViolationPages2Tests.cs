@@ -13,15 +13,7 @@ namespace Allabex.Web.Tests
         public ViolationPages2Tests(SiteWithLicence site)
         {
             m_site = site;
-        }
-
-        Browser LoggedIn()
-        {
             m_site.Scalar("UPDATE users SET org = 1, region = 1, is_financ = true WHERE login = 'admin'");
-            var browser = new Browser(m_site);
-            Assert.Equal("{\"value\":\"\"}", LoginTests.Connect(browser, "admin", "admin").Body);
-            browser.Get("/app/Navigator.aspx");
-            return browser;
         }
 
         /// <summary>
@@ -32,7 +24,7 @@ namespace Allabex.Web.Tests
         public void FinancingListExportedToExcel()
         {
             m_site.Scalar("INSERT INTO financ (sorgc, dt1, dt2, summa, status) VALUES (3, date '" + DateTime.Today.Year + "-04-01', date '" + DateTime.Today.Year + "-06-30', 2500, 2)");
-            var browser = LoggedIn();
+            var browser = m_site.LoggedIn();
             browser.Get("/app/DamagesFinancingList.aspx?PageID=fin3");
 
             var made = browser.Ajax("FinanceList", "PrintList", "{\"pageId\":\"fin3\",\"gridSettings\":\"\"}").Body;
@@ -54,7 +46,7 @@ namespace Allabex.Web.Tests
             var reviz = m_site.Scalar("INSERT INTO reviz (number, dt1, dt2, dtmoney1, dtmoney2) VALUES ('8-Н', date '2026-02-01', date '2026-02-20', date '2025-01-01', date '2025-12-31') RETURNING link");
             m_site.Scalar(string.Format("INSERT INTO t_reviz_sorg (reviz, s_orgc) VALUES ({0}, 3)", reviz));
             var nar = m_site.Scalar(string.Format("INSERT INTO factnar (reviz, s_orgc, s_nar, s_vbudj, summa, content) VALUES ({0}, 3, 1, 1, 5000, 'Оплата без договора') RETURNING link", reviz));
-            var browser = LoggedIn();
+            var browser = m_site.LoggedIn();
             browser.Get("/app/FactNarList.aspx?PageID=nar2");
 
             var page = browser.Get("/app/FactDamage.aspx?PageID=nar2&reviz=" + reviz + "&editdamages=" + nar);

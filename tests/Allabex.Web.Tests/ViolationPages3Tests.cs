@@ -16,15 +16,7 @@ namespace Allabex.Web.Tests
         public ViolationPages3Tests(SiteWithLicence site)
         {
             m_site = site;
-        }
-
-        Browser LoggedIn()
-        {
             m_site.Scalar("UPDATE users SET org = 1, region = 1, is_financ = true WHERE login = 'admin'");
-            var browser = new Browser(m_site);
-            Assert.Equal("{\"value\":\"\"}", LoginTests.Connect(browser, "admin", "admin").Body);
-            browser.Get("/app/Navigator.aspx");
-            return browser;
         }
 
         /// <summary>
@@ -47,7 +39,7 @@ namespace Allabex.Web.Tests
         [Fact]
         public void ViolationAndItsRemovalRecordedInTheAudit()
         {
-            var browser = LoggedIn();
+            var browser = m_site.LoggedIn();
             var reviz = OpenAudit(browser, "dmg1", "21-Н");
             m_site.Scalar(string.Format("INSERT INTO factnar (reviz, s_orgc, s_nar, s_vbudj, summa, content) VALUES ({0}, 3, 3, 1, 300, 'Ошибки учета')", reviz));
             browser.Get("/app/Edit.aspx?PageID=dmg1&Link=" + reviz);
@@ -75,7 +67,7 @@ namespace Allabex.Web.Tests
         public void FinancingListKeepsTheStatusChosen()
         {
             m_site.Scalar("INSERT INTO financ (sorgc, dt1, dt2, summa, status) VALUES (3, date '2026-04-01', date '2026-06-30', 2500, 2), (4, date '2026-07-01', date '2026-09-30', 0, 1)");
-            var browser = LoggedIn();
+            var browser = m_site.LoggedIn();
             browser.Get("/app/DamagesFinancingList.aspx?PageID=fst1");
 
             browser.Ajax("FinanceList", "SetFilter", "{\"dt1\":\"01.01.2026\",\"dt2\":\"31.12.2026\",\"check\":false,\"status\":\"2\"}");
@@ -98,7 +90,7 @@ namespace Allabex.Web.Tests
         [Fact]
         public void FinancingOfTheAuditEnteredByQuarter()
         {
-            var browser = LoggedIn();
+            var browser = m_site.LoggedIn();
             var reviz = OpenAudit(browser, "fin5", "22-Н");
 
             var form = browser.Get("/app/FormUpdFinancExt.aspx?PageID=fin5&orglink=3&financlink=0").Body;
@@ -118,7 +110,7 @@ namespace Allabex.Web.Tests
         [Fact]
         public void InformationRecordEnteredAndListed()
         {
-            var browser = LoggedIn();
+            var browser = m_site.LoggedIn();
             var reviz = OpenAudit(browser, "inf1", "23-Н");
 
             Assert.Contains("uwgDocProp_main", browser.Get("/app/FormUpdInfoExt.aspx?PageID=inf1&orglink=3&infolink=0").Body);
@@ -136,7 +128,7 @@ namespace Allabex.Web.Tests
         [Fact]
         public void InformationEditorGetsTheSumInCurrencyScript()
         {
-            var browser = LoggedIn();
+            var browser = m_site.LoggedIn();
             OpenAudit(browser, "inf2", "24-Н");
             var page = browser.Get("/app/FormUpdInfoExt.aspx?PageID=inf2&orglink=3&infolink=0").Body;
             Assert.Contains("= new SumValControl('sumValControl','dbDT','cbSumma')", page);
@@ -155,7 +147,7 @@ namespace Allabex.Web.Tests
         [Fact]
         public void AuditAddedByTheAutoPlanOpensInItsCommonTab()
         {
-            var browser = LoggedIn();
+            var browser = m_site.LoggedIn();
             var reviz = m_site.Scalar("INSERT INTO reviz (s_plan, auto) VALUES (1, true) RETURNING link");
             browser.Get("/app/RevizList.aspx?PageID=auto1");
             Assert.Equal(200, browser.Get("/app/Edit.aspx?PageID=auto1&Link=" + reviz).Status);

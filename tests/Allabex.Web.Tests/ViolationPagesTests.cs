@@ -14,15 +14,7 @@ namespace Allabex.Web.Tests
         public ViolationPagesTests(SiteWithLicence site)
         {
             m_site = site;
-        }
-
-        Browser LoggedIn()
-        {
             m_site.Scalar("UPDATE users SET org = 1, region = 1, is_financ = true WHERE login = 'admin'");
-            var browser = new Browser(m_site);
-            Assert.Equal("{\"value\":\"\"}", LoginTests.Connect(browser, "admin", "admin").Body);
-            browser.Get("/app/Navigator.aspx");   // its start-up plug-in stores the user's data
-            return browser;
         }
 
         /// <summary>
@@ -36,7 +28,7 @@ namespace Allabex.Web.Tests
             var nar = m_site.Scalar(string.Format("INSERT INTO factnar (reviz, s_orgc, s_nar, s_vbudj, summa, content) VALUES ({0}, 3, 1, 1, 5000, 'Оплата без договора') RETURNING link", reviz));
             m_site.Scalar(string.Format("INSERT INTO factnar (reviz, s_orgc, s_nar, s_vbudj, summa, content) VALUES ({0}, 3, 1, 2, 700, 'Перерасход по смете'), ({0}, 3, 3, 1, 300, 'Ошибки учета')", reviz));
             m_site.Scalar(string.Format("INSERT INTO factnarrem (factnar, dt, summa) VALUES ({0}, date '2026-03-01', 1200)", nar));
-            var browser = LoggedIn();
+            var browser = m_site.LoggedIn();
             Assert.Equal(200, browser.Get("/app/FactNarList.aspx?PageID=nar1").Status);
 
             browser.Ajax("FactNarList", "SetFilter", "{\"dt1\":\"01.01.2026\",\"dt2\":\"31.12.2026\",\"dtm1\":\"01.01.2025\",\"dtm2\":\"31.12.2025\",\"svbudj\":\"1\",\"snar\":\"1\"}");
@@ -56,7 +48,7 @@ namespace Allabex.Web.Tests
         [Fact]
         public void FinancingEnteredByQuarter()
         {
-            var browser = LoggedIn();
+            var browser = m_site.LoggedIn();
             browser.Get("/app/DamagesFinancingList.aspx?PageID=fin1");
             Assert.Equal(200, browser.Get("/app/FormUpdFinanc.aspx?PageID=fin1&orglink=3&financlink=0").Status);
 
@@ -73,7 +65,7 @@ namespace Allabex.Web.Tests
         public void FinancingListedByOrganisationAndPeriod()
         {
             m_site.Scalar("INSERT INTO financ (sorgc, dt1, dt2, summa, status) VALUES (3, date '2026-04-01', date '2026-06-30', 2500, 2), (4, date '2025-01-01', date '2025-03-31', 900, 1)");
-            var browser = LoggedIn();
+            var browser = m_site.LoggedIn();
             browser.Get("/app/DamagesFinancingList.aspx?PageID=fin2");
             browser.Ajax("FinanceList", "SetFilter", "{\"dt1\":\"01.01.2026\",\"dt2\":\"31.12.2026\",\"check\":false,\"status\":\"0\"}");
 
@@ -90,7 +82,7 @@ namespace Allabex.Web.Tests
         [Fact]
         public void MapOfRegionsWithItsIndicators()
         {
-            var page = LoggedIn().Get("/app/Module_Maps.aspx?PageID=map1");
+            var page = m_site.LoggedIn().Get("/app/Module_Maps.aspx?PageID=map1");
 
             Assert.Equal(200, page.Status);
             Assert.Contains("Центральный регион", page.Body);
@@ -107,7 +99,7 @@ namespace Allabex.Web.Tests
         {
             var reviz = m_site.Scalar("INSERT INTO reviz (number, dt, dt1, dt2) VALUES ('9-О', date '2026-03-02', date '2026-02-01', date '2026-02-20') RETURNING link");
             m_site.Scalar(string.Format("INSERT INTO factnar (reviz, s_nar, summa) VALUES ({0}, 1, 4200)", reviz));
-            var browser = LoggedIn();
+            var browser = m_site.LoggedIn();
             var form = browser.Get("/app/Plugins/Reports/FormReport.aspx?LINK=" + m_site.Scalar("SELECT link FROM report WHERE var_code = '422A_9761_32C5EA3B6454'") + "&PageID=rep1");
             Assert.Equal(302, form.Status);
             Assert.Contains("/Misc/FormParams.aspx?PageId=rep1", form.Location);
@@ -129,7 +121,7 @@ namespace Allabex.Web.Tests
         [Fact]
         public void TestPagesOpenAndShowTheirData()
         {
-            var browser = LoggedIn();
+            var browser = m_site.LoggedIn();
             foreach (var page in new[] {
                 new[] { "/app/Plugins/Tests/TestColumnMoving.aspx", ">group<" },
                 new[] { "/app/Plugins/Tests/TestResizeColumns.aspx", "Chapchap_9" },
