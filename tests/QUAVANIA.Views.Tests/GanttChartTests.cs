@@ -96,6 +96,25 @@ namespace QUAVANIA.Views.Tests
         }
 
         [Fact]
+        public void AClickOnACellOfTheTableSelectsItsRow()
+        {
+            IActivity a, b, c;
+            GanttChart chart = new GanttChart();
+            chart.GanttModel = NewModel(out a, out b, out c);
+            using (Form form = Show(chart))
+            {
+                Rectangle cell = chart.GanttTable.GetCellBounds(2, 1);
+                MouseEventArgs click = new MouseEventArgs(MouseButtons.Left, 1, cell.X + cell.Width / 2, cell.Y + cell.Height / 2, 0);
+
+                Raise(chart.GanttTable, "OnMouseDown", click);
+                Raise(chart.GanttTable, "OnMouseUp", click);
+
+                Assert.Equal(2, chart.GanttTable.CurrentRow);
+                Assert.True(chart.GanttTable.IsSelected(2));
+            }
+        }
+
+        [Fact]
         public void DraggingABarMovesTheActivityAndCtrlDraggingLinksTwoBars()
         {
             IActivity a, b, c;

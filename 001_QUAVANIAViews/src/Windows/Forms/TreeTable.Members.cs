@@ -1293,7 +1293,6 @@ namespace QUAVANIA.Views.Windows.Forms
 						RowMouseDown(e, hti);
 						if (hti.Type == HitTestType.Cell && e.Button == MouseButtons.Left && e.Clicks == 1)
 						{
-							OnImageClick(new Point(e.X, e.Y));
 							_allowEditOnButtonUp = wasCurrent && CanEditCell(hti.Row, hti.Column);
 						}
 						break;
