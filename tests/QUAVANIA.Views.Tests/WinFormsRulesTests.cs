@@ -38,10 +38,10 @@ namespace QUAVANIA.Views.Tests
                 GanttSheet.HitTestInfo end = HitBar(sheet, c, 1f - 1f / bar.Width);
                 GanttSheet.HitTestInfo middle = HitBar(sheet, c, 0.5f);
 
-                Assert.Equal(ActivityBarStyle.EditAction.FromAndToProperties, sheet.GetStyleEditAction(c, end));
-                sheet.CanResizeTableColumnsByMove = true;
                 Assert.Equal(ActivityBarStyle.EditAction.ToProperty, sheet.GetStyleEditAction(c, end));
                 Assert.Equal(ActivityBarStyle.EditAction.FromAndToProperties, sheet.GetStyleEditAction(c, middle));
+                sheet.CanResizeTableColumnsByMove = false;
+                Assert.Equal(ActivityBarStyle.EditAction.FromAndToProperties, sheet.GetStyleEditAction(c, end));
             }
         }
 

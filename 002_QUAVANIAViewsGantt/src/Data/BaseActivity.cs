@@ -458,7 +458,9 @@ namespace QUAVANIA.Views.Gantt.Data
 			}
 		}
 
+		// Start, end and duration all follow it: the table repaints the whole row.
 		[Browsable( false )]
+		[RefreshProperties( RefreshProperties.Repaint )]
 		public virtual DateTimeInterval TimeInterval
 		{
 			get { return GetTimeInterval(); }

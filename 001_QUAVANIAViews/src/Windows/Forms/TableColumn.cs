@@ -388,8 +388,9 @@ namespace QUAVANIA.Views.Windows.Forms
 			if (!string.IsNullOrEmpty(_format) && value is IFormattable)
 				return ((IFormattable)value).ToString(_format, _formatInfo);
 			PropertyDescriptor pd = PropertyDescriptor;
-			// A reference converter names sited components only; other objects show as themselves.
-			if (pd != null && pd.Converter != null && !(pd.Converter is ReferenceConverter) && !(value is string))
+			// A reference converter names sited components only and a collection converter shows
+			// "(Collection)"; other objects show as themselves.
+			if (pd != null && pd.Converter != null && !(pd.Converter is ReferenceConverter) && !(pd.Converter is CollectionConverter) && !(value is string))
 				return pd.Converter.ConvertToString(value);
 			return value.ToString();
 		}

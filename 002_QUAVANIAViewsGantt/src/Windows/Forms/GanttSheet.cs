@@ -3206,10 +3206,10 @@ public new Color BackgroundColor
 }
 
 [ DefaultValue(true), Description("Разрешить изменять размеры при помощи перетаскивания."), Category("Behavior") ]
-public bool CanResizeTableColumnsByMove { get; set; }
+public bool CanResizeTableColumnsByMove { get; set; } = true;
 
 [ DefaultValue(true), Description("Разрешить изменять процесс выполнения."), Category("Behavior") ]
-public bool CanEditComplete { get; set; }
+public bool CanEditComplete { get; set; } = true;
 
 [ DefaultValue(true), Category("Behavior"), 
   Description("Indicates whether the user can modify the start time, end time or duration of the displayed activities with the mouse pointer.") ]
