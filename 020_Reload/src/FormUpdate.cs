@@ -145,7 +145,11 @@ namespace Reload
             }
 
             // The worker is disposed once the copy call returns, which is why every run builds a
-            // new one in InitializeBackgroundWorker.
+            // new one in InitializeBackgroundWorker. The relaunched program's exit
+            // (Functions.proc_Exited) may still restore and relaunch: its messages no longer reach
+            // this finished worker, whose ReportProgress would throw and stop the restore.
+            m_copy.HandleForm -= new Copy.delHandleForm(copy_HandleForm);
+            m_copy.EventCopyFile -= new Copy.delCopyFile(m_copy_EventCopyFile);
             m_backgroundWorker.CancelAsync();
             m_backgroundWorker.Dispose();
         }

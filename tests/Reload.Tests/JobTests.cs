@@ -92,6 +92,27 @@ namespace Reload.Tests
         }
 
         [Fact]
+        public void Job2_RelaunchedFailsAfterTheWindowClosed_PutsOldVersionBack()
+        {
+            using (Tree tree = new Tree())
+            {
+                tree.Write("common/Update/Temp/TestApp.exe", "#!/bin/sh\necho new >> \"" + tree.RunLog + "\"\nsleep 1\nexit 3\n");
+                Tree.Run("chmod", "+x \"" + tree.P("common/Update/Temp/TestApp.exe") + "\"");
+                Copy copy = tree.Load();
+
+                // The window runs the update in its worker and closes itself after the relaunch,
+                // a second before the new version fails.
+                using (FormUpdate form = new FormUpdate(copy))
+                    form.ShowDialog();
+                for (int i = 0; i < 100 && tree.WaitRunLog() != "new\n-noupdate\n"; i++)
+                    Thread.Sleep(100);
+
+                Assert.Equal("new\n-noupdate\n", tree.WaitRunLog());
+                Assert.Equal("readme 1.0", tree.Read("app/readme.txt"));
+            }
+        }
+
+        [Fact]
         public void Job3_BusyFile_RetryCopiesIt()
         {
             using (Tree tree = new Tree(runAppAfterUpdate: false))

@@ -118,6 +118,8 @@ namespace Reload.Tests
             StaticVariables.Killprocess = p.Killprocess;
             Loggers.CommonPath = StaticVariables.AppPathUpdate;
             Loggers.Configure(new LoggerConfiguration());
+            // A Reload process starts with no restore counted (Functions never resets its count).
+            typeof(Functions).GetField("m_countrun", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, 0);
             return copy;
         }
 
