@@ -1,7 +1,12 @@
 using System;
 using AutoCalc.Win;
 using Allabex.Core.Configuration;
+using Allabex.Core.Data;
+using Allabex.Core.DomainControllers;
+using Allabex.Core.DomainObjects;
+using Allabex.Core.Exceptions;
 using Allabex.Core.Plugins;
+using Allabex.Revizor.DomainControllers;
 using Allabex.Revizor.DomainControllers.AutoCalc;
 using Allabex.Revizor.DomainControllers.Plan;
 using Allabex.Revizor.Misc;
@@ -10,7 +15,8 @@ namespace AutoCalcExample
 {
     /// <summary>
     /// The host's part for the AutoCalc.Win plug-in (its host program is not in this repo):
-    /// runs the auto-plan of a plan through WinAutoPlan.Run, then the AutoPlanResultView plug-in.
+    /// connects as the host does, runs the auto-plan of a plan through WinAutoPlan.Run, then the
+    /// AutoPlanResultView plug-in.
     /// Usage: AutoCalcExample.exe PLAN_LINK [CONNECTION_STRING]
     /// </summary>
     internal static class Program
@@ -22,7 +28,23 @@ namespace AutoCalcExample
             {
                 SystemSettings.Instance.ConnectionString = args[1];
             }
-            var plc = new PlanListController(int.Parse(args[0]));
+            PlanListController plc;
+            try
+            {
+                // The host's login, as Login does: the seed user admin of schema.sql, its complex, then
+                // the connection with the licence check after it.
+                var reg = new RegController(new ConnectionSettings { UserName = "admin", Password = "admin", ClientId = Environment.MachineName, AppName = "AutoCalcExample" });
+                Complex complex = reg.GetComplexList("web");
+                reg.SetComplex(1 << complex[complex.ComplexName], complex.ComplexName, "web");
+                RegController.AfterConnect = DatabaseController.CheckLicenseDate;
+                reg.Connect();
+                plc = new PlanListController(int.Parse(args[0]));
+            }
+            catch (Exception e) when (e is AuthorizationException || e is IncorrectSqlResultException)
+            {
+                Console.WriteLine(e.Message);
+                return 1;
+            }
             var parameters = new Parameters();
             parameters.Add(AutoPlanController.PLAN_PARAMETER).Value = plc.Link;
 

@@ -1,8 +1,11 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
 using Allabex.Core.Data;
+using Allabex.Core.DomainControllers;
 using Allabex.Core.Plugins;
 using Allabex.Core.Tests;
 using Allabex.Revizor.DomainControllers;
@@ -117,6 +120,29 @@ namespace AutoCalc.Win.Tests
 
             Assert.Null(WinAutoPlan.Run(PlanParameters(plc.Link + 1), plc));
             Assert.Equal(0L, m_db.Scalar("SELECT count(*) FROM reviz"));
+        }
+
+        [Fact]
+        public void ExampleConnectsWithTheLicenceCheckAndRefusesAnUnknownPlan()
+        {
+            var main = Assembly.Load("AutoCalcExample").GetType("AutoCalcExample.Program").GetMethod("Main", BindingFlags.Static | BindingFlags.NonPublic);
+            var output = new StringWriter();
+            var console = Console.Out;
+            Console.SetOut(output);
+            try
+            {
+                Assert.Equal(1, main.Invoke(null, new object[] { new[] { "99" } }));
+                Assert.Contains("Нет действующей лицензии", output.ToString());
+
+                m_db.Execute("INSERT INTO license (license_date) VALUES (current_date + 1)");
+                Assert.Equal(1, main.Invoke(null, new object[] { new[] { "99" } }));
+                Assert.EndsWith("План 99 не найден" + Environment.NewLine, output.ToString());
+            }
+            finally
+            {
+                Console.SetOut(console);
+                RegController.AfterConnect = null;
+            }
         }
 
         [Fact]
