@@ -83,9 +83,13 @@ namespace ReportExample
 			string temp=args.Length>0?args[0]:Path.GetTempPath();
 			if(!temp.EndsWith(Path.DirectorySeparatorChar.ToString())) temp+=Path.DirectorySeparatorChar;
 			ExportDBF export=new ExportDBF("user","201","","","",data,"http://localhost","session1","","","","","",temp,temp,"temp",0,1);
+			// The report's print settings (m_get_print_nastr), written as c_nastr.
+			DataSet nastr=new DataSet();
+			nastr.Tables.Add("nastr").Columns.Add("name",typeof(string));
+			nastr.Tables[0].Rows.Add("budget");
 			try
 			{
-				int rc=export.createReport("budget","repmaker_h","v_report",null,"zip",null);
+				int rc=export.createReport("budget","repmaker_h","v_report",null,"zip",nastr);
 				Console.WriteLine("Выгрузка: "+rc+", архивы в "+export.pathOut);
 				return rc;
 			}

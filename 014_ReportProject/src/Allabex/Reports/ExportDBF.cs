@@ -165,9 +165,10 @@ namespace Allabex.Reports
             // matching files and subfolders from pathDbf, and clears pathOut.
             this.repmakerName = repmaker;
             createDir();
-            // This exports the data set given to the constructor, not the addDbf or dsNastr
-            // parameters.
+            // This exports the data set given to the constructor, then the settings of dsNastr
+            // as c_nastr, which is read below.
             exportDataDbf(ds);
+            exportNastrDbf(dsNastr);
             string Conn_string = "Collating Sequence=MACHINE;User ID=;DSN=;Password=;Provider=VFPOLEDB.1;Cache Authentication=False;Data Source=" +
                 this.pathDbf + ";Mask Password=False;Mode=Share Deny None;Extended Properties=;Encrypt Password=False";
 
@@ -180,7 +181,7 @@ namespace Allabex.Reports
             con.Close();
             con.ConnectionString = Conn_sString;
             DataSet ds1 = new DataSet("ds1");
-            // c_nastr must already exist in pathDbf; otherwise Fill throws and createReport stops
+            // Without dsNastr there is no c_nastr in pathDbf: Fill throws and createReport stops
             // before the ini and the packing.
             OleDbDataAdapter ad = new OleDbDataAdapter("select * from c_nastr", con);
             ad.Fill(ds1);
