@@ -26,8 +26,8 @@
             <input type="button" id="btnFilter" value="Фильтр" onclick="dictionaryList.Filter();" />
             <input type="button" id="btnClearFilter" value="Снять фильтр" onclick="dictionaryList.ClearFilter();" />
             <input type="button" id="btnColumns" value="Столбцы" onclick="dictionaryList.Columns();" />
-            <input type="button" id="btnUp" value="Выше" onclick="dictionaryList.Reorder(0);" />
-            <input type="button" id="btnDown" value="Ниже" onclick="dictionaryList.Reorder(1);" />
+            <input type="button" id="btnUp" value="Выше" onclick="dictionaryList.Reorder(1);" />
+            <input type="button" id="btnDown" value="Ниже" onclick="dictionaryList.Reorder(2);" />
             <span id="listMessage"></span>
         </div>
         <igmisc:WebAsyncRefreshPanel ID="gridRefreshPanel" runat="server">

@@ -120,7 +120,7 @@ var dictionaryList = (function () {
             if (r.error) { message(r.error.Message); return; }
             openDialog('FormDataColumnsSettings.aspx?PageId=' + encodeURIComponent(pageId()), 300, function (ok) { if (ok) reload(); });
         },
-        // status 0 - up, 1 - down.
+        // status 1 - up, 2 - down (ReorderStatus).
         Reorder: function (status) {
             var link = selectedLink();
             if (!link) { message('Выберите запись'); return; }
