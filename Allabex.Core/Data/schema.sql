@@ -680,6 +680,12 @@ CREATE TABLE t_snar_snpa_otv (
     s_nar integer NOT NULL REFERENCES s_nar(link) ON DELETE CASCADE,
     s_npa integer REFERENCES s_npa(link) NOT NULL
 );
+-- kinds of work of a violation kind (EditSNar's «Виды работ»)
+CREATE TABLE temp_t_swork_snar (
+    link serial PRIMARY KEY,
+    s_nar integer NOT NULL REFERENCES s_nar(link) ON DELETE CASCADE,
+    s_work integer REFERENCES s_work(link) NOT NULL
+);
 INSERT INTO s_nar (code, name, link_self, ord) VALUES
     ('1', 'Нецелевое использование средств', NULL, 1),
     ('1.1', 'Оплата работ, не предусмотренных сметой', 1, 1),
