@@ -148,6 +148,43 @@ namespace Allabex.Revizor.DomainControllers
     }
 
     /// <summary>
+    /// Запись адреса
+    /// </summary>
+    public class SADRUpdController : DictionaryUpdController
+    {
+        public SADRUpdController()
+            : base("DICTIONARY_SADR")
+        {
+        }
+
+        /// <summary>
+        /// Адрес (NAME), который показывают списки и окна выбора, - из введенных частей, как в адресах справочника:
+        /// "Москва, ул. Тверская, д. 1"
+        /// </summary>
+        public override bool Apply()
+        {
+            if (Row != null)
+            {
+                var parts = new List<string>();
+                foreach (var field in new[] { "S_REGION", "S_RAYON", "S_CITY", "S_NPUNKT", "S_STREET" })
+                {
+                    if (!Row.IsNull(field))
+                    {
+                        parts.Add(Convert.ToString(DataAccess.ExecuteScalar(field == "S_REGION" ? "SELECT name FROM s_kladr WHERE link = @link"
+                                                                                : "SELECT concat_ws('. ', socr, name) FROM s_kladr WHERE link = @link",
+                                                                            DataAccess.Param("link", Row[field]))));
+                    }
+                }
+                parts.AddRange(new[] { "HOUSE:д. ", "CORP:корп. ", "FLAT:кв. " }.Select(p => p.Split(':'))
+                                   .Where(p => !Row.IsNull(p[0]) && Row[p[0]].ToString().Trim() != string.Empty)
+                                   .Select(p => p[1] + Row[p[0]].ToString().Trim()));
+                Row["NAME"] = string.Join(", ", parts.ToArray());
+            }
+            return base.Apply();
+        }
+    }
+
+    /// <summary>
     /// Запись региона
     /// </summary>
     public class SREGIONUpdController : DictionaryUpdController

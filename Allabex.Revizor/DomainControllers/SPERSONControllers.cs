@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Data;
 using System.Linq;
 using Allabex.Core.Data;
+using Allabex.Revizor.Misc;
 using Npgsql;
 
 namespace Allabex.Revizor.DomainControllers
@@ -120,9 +121,14 @@ namespace Allabex.Revizor.DomainControllers
         protected override void OnAdded()
         {
             base.OnAdded();
+            // one period of work without bounds (as EditSPerson.CheckSave adds it): the editor writes the organisation into it
+            var hist = DSEdit.Tables["PERSON_HIST"].Rows.Add();
+            hist["S_PERSON"] = Row["LINK"];
+            hist["DH1"] = Constants.DateMin;
+            hist["DH2"] = Constants.DateMax;
             if (SOUC != null && SOUC.Row != null)
             {
-                Row["S_ORG"] = SOUC.Row["LINK"];
+                FindAndUpdateOrgOtdelRow(hist, Convert.ToInt32(SOUC.Row["LINK"]), 0);
             }
         }
 
@@ -138,6 +144,11 @@ namespace Allabex.Revizor.DomainControllers
 
         public override bool Apply()
         {
+            // Ф.И.О. shown by the lists and pick dialogs: the parts entered, in the order Reviz and RevizList join them
+            if (Row != null)
+            {
+                Row["NAME"] = DataUtils.GetVisibleValue(Row, new[] { "LASTNAME", "FIRSTNAME", "PATRONYMIC" });
+            }
             if (!base.Apply())
             {
                 return false;
