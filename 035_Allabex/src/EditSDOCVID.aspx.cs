@@ -286,7 +286,7 @@ public class Module_Dictionary_EditSDOCVID : Allabex.Revizor.Web.UI.Utils.PageDi
     #region AJAX-методы
 
     [AjaxMethod(HttpSessionStateRequirement.ReadWrite)]
-    public void dictDocProp_OnAfterClick(string links, string gridId, int pageid)
+    public void dictDocProp_OnAfterClick(string links, string gridId, string pageid)
     {
         // This rebuilds the session key written in uwgDocProp_InitializeLayout. If the entry is
         // missing, controller is null and reading Links throws.
@@ -298,7 +298,7 @@ public class Module_Dictionary_EditSDOCVID : Allabex.Revizor.Web.UI.Utils.PageDi
         // int.Parse throw before any property is added or removed.
         foreach (string link in links.Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries))
             newLinks.Add(int.Parse(link));
-        PageId = pageid.ToString();
+        PageId = pageid;
         ((DictionaryUpdController) Controller).DeleteAddProp(oldLinks, newLinks);
     }
 

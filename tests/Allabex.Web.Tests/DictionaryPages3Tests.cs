@@ -68,7 +68,7 @@ namespace Allabex.Web.Tests
             Assert.Equal("{\"value\":null}", browser.Post("/app/EditSDOCVID.aspx?PageId=33", new string[0],
                 "__CONTROLCALLBACK=uwt%24AUTOCORR&__CONTROLMETHOD=SetValue&__CONTROLARGS=" + System.Uri.EscapeDataString("[\"AUTOCORR\",\"0\"]")).Body);
             Assert.Equal("{\"value\":null}", browser.Ajax("Module_Dictionary_EditSDOCVID", "dictDocProp_OnAfterClick",
-                "{\"links\":\"2\",\"gridId\":\"uwgDocProp\",\"pageid\":33}").Body);
+                "{\"links\":\"2\",\"gridId\":\"uwgDocProp\",\"pageid\":\"33\"}").Body);
             Assert.Equal("{\"value\":\"\"}", browser.Ajax("Module_Dictionary_EditSDOCVID", "SaveCommit", "{\"args\":[\"33\",\"\"]}").Body);
 
             Assert.Equal(0, m_site.Scalar("SELECT autocorr FROM s_docvid WHERE link = 2"));

@@ -144,9 +144,36 @@ function DialogSPerson(userId, sex, orgEnabled, pageId, ajax) {
     this.userId = userId;
     this.sex = sex;
     this.orgEnabled = orgEnabled;
+    // the page's fields call dictionaryDialog (Пол, Пользователь)
+    window.dictionaryDialog = this;
 }
 DialogSPerson.prototype = Object.create(DictionaryDialog.prototype);
 DialogSPerson.prototype.toolbarOut_OnClick = function () { };
+// The period of work the fields edit: the history row the page selects (a new person has one without bounds).
+DialogSPerson.prototype.HistLink = function () {
+    var row = document.querySelector('[id$="uwgHist_main"] tr[aria-selected]') || document.querySelector('[id$="uwgHist_main"] tr[data-link]');
+    return row ? parseInt(row.getAttribute('data-link'), 10) : 0;
+};
+// The first link chosen in a dictionary field (its id ends with name); 0 - none.
+DialogSPerson.prototype.Link = function (name) {
+    var e = document.querySelector('[SelectedState][id$="' + name + '"]');
+    return e ? parseInt((e.getAttribute('links') || '').replace(/^L:/i, '').split(';')[0], 10) || 0 : 0;
+};
+// The organisation and department go to the period through UpdateOrgOtdelRow.
+DialogSPerson.prototype.dictOrg_AfterClick = DialogSPerson.prototype.dictOtdel_AfterClick = function () {
+    var link = this.HistLink();
+    if (!link) return;
+    var r = this.ajax.UpdateOrgOtdelRow(link, '', this.Link('dictOrg'), this.Link('DictionaryControl_SOTDEL'), this.pageId);
+    if (r.error) this.Message(r.error.Message);
+};
+// Должность, классный чин, адрес of the period (UpdateHist); the kinds of work are rows of their own.
+DialogSPerson.prototype.dictHist_AfterClick = function (id) {
+    var link = this.HistLink(), column = 'S_' + id.replace('DictionaryControl_S', '');
+    if (!link || column == 'S_WORK') return;
+    var value = this.Link(id);
+    var r = this.ajax.UpdateHist(link, column, value ? value : null);
+    if (r.error) this.Message(r.error.Message);
+};
 
 // The document-kind editor (EditSDOCVID.aspx): the auto-signature (a method or a formula), the kind's
 // direction (DocTypesControl), the default correspondent (AutoCorrControl) and the grid of properties
@@ -198,7 +225,7 @@ DialogSDocvid.prototype.PickProps = function () {
         window.dictionaryPick = previous;
         if (ctl != key) { if (previous) previous(ctl, links); return; }
         if (typeof DictionaryPickClose == 'function') DictionaryPickClose();
-        var r = self.ajax.dictDocProp_OnAfterClick(links.split(';').join(','), 'uwgDocProp', parseInt(self.pageId, 10));
+        var r = self.ajax.dictDocProp_OnAfterClick(links.split(';').join(','), 'uwgDocProp', self.pageId);
         if (r.error) { self.Message(r.error.Message); return; }
         self.WriteFields();
         location.href = location.href;
