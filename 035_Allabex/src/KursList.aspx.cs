@@ -162,7 +162,8 @@ public partial class KursList : System.Web.UI.Page, System.Web.SessionState.IReq
         Sval = string.IsNullOrEmpty(Request.QueryString["val"]) ? null : Request.QueryString["val"];
         if (string.IsNullOrEmpty(Request.QueryString["date"]))
         {
-            Dt1 = m_controller.DCheck.ToShortDateString();
+            // the profile's date opens the list; the date chosen then (SetFilter) stays
+            Dt1 = Dt1 ?? m_controller.DCheck.ToShortDateString();
         }
         else
         {
@@ -264,6 +265,7 @@ public partial class KursList : System.Web.UI.Page, System.Web.SessionState.IReq
         try
         {
             Dt1 = dt1;
+            RefreshDs = true;
         }
         catch (Exception ex)
         {
@@ -277,6 +279,14 @@ public partial class KursList : System.Web.UI.Page, System.Web.SessionState.IReq
         try
         {
             GetData();
+            // the rate shown is of another date (or the currency has none): the rate of the chosen date is a new one of its currency
+            DataRow shown = string.IsNullOrEmpty(kurslink) ? null : m_controller.Data.DataSet.Tables[0].Rows.Find(int.Parse(kurslink));
+            if (shown != null && (shown.IsNull("DT") || (DateTime)shown["DT"] != Convert.ConvertStringToDate(dt1)))
+            {
+                val = shown["S_VAL"].ToString();
+                kurslink = string.Empty;
+            }
+            RefreshDs = true;
             if (string.IsNullOrEmpty(kurslink) && !string.IsNullOrEmpty(summa) && summa != "0")
             {
                 m_controller.UpdController.Add();

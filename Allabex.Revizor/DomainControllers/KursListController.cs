@@ -38,7 +38,7 @@ namespace Allabex.Revizor.DomainControllers
         }
 
         /// <summary>
-        /// Действующие на дату DCheck курсы всех валют
+        /// Действующие на дату DCheck курсы всех валют (валюта без курса - без даты и курса)
         /// </summary>
         public override void GetData()
         {
@@ -46,6 +46,12 @@ namespace Allabex.Revizor.DomainControllers
             DictionaryStore.Load(data.Tables[0],
                 "link IN (SELECT DISTINCT ON (s_val) link FROM kurs WHERE dt <= @dt ORDER BY s_val, dt DESC)",
                 DataAccess.Param("dt", DCheck.Date));
+            // a currency with no rate yet is listed without one (a key of its own below zero): its rate is entered in the list
+            foreach (DataRow val in DataAccess.Fill("SELECT link FROM s_val WHERE link NOT IN (SELECT s_val FROM kurs WHERE dt <= @dt) ORDER BY link",
+                                                    DataAccess.Param("dt", DCheck.Date)).Rows)
+            {
+                data.Tables[0].Rows.Add()["S_VAL"] = val[0];
+            }
             data.AcceptChanges();
             Data = new ListData(data);
         }

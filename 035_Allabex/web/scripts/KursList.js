@@ -4,7 +4,11 @@
 var kursList = (function () {
     var selected = null;
     function message(text) { document.getElementById('kursMessage').textContent = text || ''; }
-    function cellText(tr, index) { return tr.cells[index] ? tr.cells[index].textContent.trim() : ''; }
+    // A cell's text; the rate's cell holds an input.
+    function cellText(tr, index) {
+        var cell = tr.cells[index], box = cell ? cell.querySelector('input') : null;
+        return cell ? (box ? box.value : cell.textContent).trim() : '';
+    }
     // Columns of the grid by their header text.
     function column(name) {
         var heads = document.querySelectorAll('table[id$="uwgKurs_main"] thead th');
