@@ -19,7 +19,8 @@
             <tr><td style="width: 170px;">Наименование*</td><td><igtxt:WebTextEdit ID="NAME" runat="server" Width="100%" /></td></tr>
             <tr><td style="width: 170px;">Тип значения*</td><td><asp:DropDownList ID="TYPE" runat="server" /></td></tr>
             <tr><td style="width: 170px;">Справочник</td><td><rev:DictionaryControl ID="dictChooseDict" runat="server" Code="DICTIONARY_SDICT" /></td></tr>
-            <tr><td style="width: 170px;">Значения списка</td><td><igtxt:WebTextEdit ID="txtList" runat="server" ReadOnly="true" Width="100%" /></td></tr>
+            <tr><td style="width: 170px;">Значения списка</td><td><igtxt:WebTextEdit ID="txtList" runat="server" ReadOnly="true" Width="90%" />
+                <input type="button" id="btnItems" value="..." onclick="dialogDocprop.EditItems();" /></td></tr>
         </table>
         <div id="dialogMessage"></div>
         <div>

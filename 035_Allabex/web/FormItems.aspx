@@ -10,17 +10,23 @@
         body { font-family: Arial, sans-serif; font-size: 9pt; margin: 6px; }
     </style>
     <script type="text/javascript">
-        // OK returns the values of the list joined by "#" (the form EditSDocprop.UpdateItems takes).
+        // OK returns the values of the list joined by "#" (the form EditSDocprop.UpdateItems takes) to
+        // the editor that opened the list in a frame (its formItemsClosed); Отмена returns null.
         function FormItems_OK() {
             var items = [];
             var rows = document.querySelectorAll('#uwg_main tbody tr');
             for (var i = 0; i < rows.length; i++) {
                 var cells = rows[i].getElementsByTagName('td');
-                var text = cells.length ? cells[cells.length - 1].textContent.replace(/^\s+|\s+$/g, '') : '';
+                var box = cells.length ? cells[cells.length - 1].getElementsByTagName('input')[0] : null;
+                var text = box ? box.value.replace(/^\s+|\s+$/g, '') : '';
                 if (text) items.push(text);
             }
-            window.returnValue = items.join('#');
-            window.close();
+            FormItems_Close(items.join('#'));
+        }
+        function FormItems_Close(value) {
+            window.returnValue = value;
+            if (window.parent != window && window.parent.formItemsClosed) window.parent.formItemsClosed(value);
+            else window.close();
         }
     </script>
 </head>
@@ -29,7 +35,7 @@
         <kscore:KSWebToolbar ID="toolbarSettings" runat="server" />
         <igtbl:UltraWebGrid ID="uwg" runat="server" Width="100%" />
         <asp:Button ID="btnOK" runat="server" Text="OK" OnClientClick="FormItems_OK(); return false;" />
-        <asp:Button ID="btnExit" runat="server" Text="Отмена" OnClientClick="window.close(); return false;" />
+        <asp:Button ID="btnExit" runat="server" Text="Отмена" OnClientClick="FormItems_Close(null); return false;" />
     </form>
 </body>
 </html>

@@ -125,8 +125,30 @@ function DropDownEditor(id) {
 function DialogDocprop(pageId, ajax, type) {
     DictionaryDialog.call(this, pageId, ajax);
     this.type = type;
+    // the property's type (-1: none) is shown in its field
+    document.addEventListener('DOMContentLoaded', function () {
+        var box = document.querySelector('select[name$="TYPE"]');
+        if (box && type >= 0) box.value = String(type);
+    });
 }
 DialogDocprop.prototype = Object.create(DictionaryDialog.prototype);
+// The values of a list-type property (CalcType.List) are edited in FormItems (PrepareItems gives it the
+// list); its answer goes to the property through UpdateItems.
+DialogDocprop.prototype.EditItems = function () {
+    var self = this, type = document.querySelector('select[name$="TYPE"]');
+    if (!type || type.value != '8') { this.Message('Значения задаются только для свойства типа «Список»'); return; }
+    var r = this.ajax.PrepareItems(this.pageId);
+    if (r.error) { this.Message(r.error.Message); return; }
+    window.formItemsClosed = function (items) {
+        DictionaryPickClose();
+        if (items == null) return;
+        var u = self.ajax.UpdateItems(items, self.pageId);
+        if (u.error) { self.Message(u.error.Message); return; }
+        var box = document.querySelector('input[name$="txtList"]');
+        if (box) box.value = items.split('#').join(';');
+    };
+    DictionaryPickOpen('FormItems.aspx?PageId=' + encodeURIComponent(this.pageId));
+};
 DialogDocprop.prototype.CommitArgs = function () {
     var links = window.dictChooseDict ? dictChooseDict.Links() : '';
     return [this.pageId, links ? links.split(';')[0] : '0'];

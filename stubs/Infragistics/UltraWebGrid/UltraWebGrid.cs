@@ -800,6 +800,28 @@ namespace Infragistics.WebUI.UltraWebGrid
 				RenderRow(writer, band, rows[r], r, alternate);
 				alternate = !alternate;
 			}
+			// AllowAddNew: an empty row at the end takes a new row's values; typing into it adds the
+			// next empty one in the browser (the page's script reads the rows' inputs).
+			if (layout.AllowAddNewDefault == AllowAddNew.Yes)
+			{
+				writer.AddAttribute("data-addnew", "true");
+				writer.AddAttribute("oninput", "if(!this.nextElementSibling){var n=this.cloneNode(true);var b=n.getElementsByTagName('input');for(var i=0;i<b.length;i++)b[i].value='';this.parentNode.appendChild(n);}");
+				writer.RenderBeginTag(HtmlTextWriterTag.Tr);
+				foreach (UltraGridColumn column in band.Columns)
+				{
+					if (column.Hidden)
+						continue;
+					writer.RenderBeginTag(HtmlTextWriterTag.Td);
+					if (CanEdit(column))
+					{
+						writer.AddAttribute(HtmlTextWriterAttribute.Type, "text");
+						writer.RenderBeginTag(HtmlTextWriterTag.Input);
+						writer.RenderEndTag();
+					}
+					writer.RenderEndTag();
+				}
+				writer.RenderEndTag();
+			}
 			writer.RenderEndTag();
 			if (band.FootersVisible)
 				RenderFooter(writer, band);
