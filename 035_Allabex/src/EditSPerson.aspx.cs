@@ -183,7 +183,7 @@ public partial class Module_Dictionary_EditSPerson : Allabex.Revizor.Web.UI.Util
             DropDownList sex = (DropDownList)uwtSPerson.FindControl("SEX");
             if (!Convert.IsDBNull(local["SEX"]))
             {
-                sex.SelectedValue = local["SEX"].ToString() == "М" ? "0" : "1";
+                sex.SelectedValue = local["SEX"].ToString() == "0" ? "0" : "1"; // SEX holds the item: 0 - Мужской, 1 - Женский
                 m_sex = sex.SelectedIndex;
             }
             else

@@ -28,7 +28,7 @@
                             <tr><td>Имя</td><td><igtxt:WebTextEdit ID="FIRSTNAME" runat="server" /></td></tr>
                             <tr><td>Отчество</td><td><igtxt:WebTextEdit ID="PATRONYMIC" runat="server" /></td></tr>
                             <tr><td>Дата рождения</td><td><kscore:KSWebDateChooser ID="BIRTHDAY" runat="server" /></td></tr>
-                            <tr><td>Пол</td><td><asp:DropDownList ID="SEX" runat="server" /></td></tr>
+                            <tr><td>Пол</td><td><asp:DropDownList ID="SEX" runat="server"><asp:ListItem Value="0" Text="Мужской" /><asp:ListItem Value="1" Text="Женский" /></asp:DropDownList></td></tr>
                             <tr><td>ИНН</td><td><igtxt:WebTextEdit ID="INN" runat="server" /></td></tr>
                             <tr><td>Паспорт</td><td><igtxt:WebTextEdit ID="PASSPORT" runat="server" /></td></tr>
                             <tr><td>Страховой номер</td><td><igtxt:WebTextEdit ID="INSURNUMBER" runat="server" /></td></tr>
