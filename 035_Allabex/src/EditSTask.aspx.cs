@@ -267,9 +267,10 @@ public partial class Module_Dictionary_EditSTask : PageDictionaryEdit
 
     /// <summary>
     /// Height is one row per activity plus one for each row of the time scale (two under the Merge
-    /// policy). For example, 22 rows give 24 × 22 = 528 px, which still fits in the 534 px area. At the initial load width, a taller chart is
-    /// narrowed by 18 px to leave room for the vertical scrollbar. Otherwise, the client-reported
-    /// width in hfWidth is used, and it must parse as an int.
+    /// policy). For example, 22 rows give 24 × 22 = 528 px, which still fits in the 534 px area. At
+    /// the initial load width, a taller chart is narrowed by 18 px to leave room for the vertical
+    /// scrollbar. Otherwise, the client-reported width in hfWidth is used, and it must parse as an
+    /// int.
     /// </summary>
     private void SetChartSize()
     {
