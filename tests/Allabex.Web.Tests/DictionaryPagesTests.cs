@@ -78,7 +78,7 @@ namespace Allabex.Web.Tests
 
             var list = browser.Get("/app/Dictionary_Data.aspx?CODE=DICTIONARY_SORG&PageId=4");
             Assert.Contains("Школа N 1", list.Body);
-            Assert.DoesNotContain("Министерство финансов", list.Body);
+            Assert.DoesNotContain(">Минфин</td>", list.Body);   // its name is still shown as Школа N 1's finance body
             Assert.Contains("value=\"Школа\"", browser.Get("/app/FormParams.aspx?PageId=4").Body);
 
             Assert.Equal("{\"value\":\"4\"}", FilterList(browser, "4", "clear"));
