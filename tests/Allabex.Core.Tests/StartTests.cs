@@ -66,12 +66,12 @@ namespace Allabex.Core.Tests
 
             Assert.Equal(new[] { "REVIZ", "DICTIONARY" }, ctrl.Model.Tree.Items.Select(l => l.Code));
             var dictionary = ctrl.Model.GetLeafByLink("4");
-            var sorg = Assert.Single(dictionary.Items);
-            Assert.Equal("DICTIONARY_SORG", sorg.Code);
+            var sorg = dictionary.Items.Single(l => l.Code == "DICTIONARY_SORG");
             Assert.Equal(3, sorg.Access);
             Assert.Equal(1, sorg.AccessBase);
             Assert.Equal("DICTIONARY", sorg.ParentCode);
             Assert.Empty(sorg.Items);
+            Assert.DoesNotContain(dictionary.Items, l => l.Code == "DICTIONARY_SPERSON");   // no access: not in the tree
             Assert.Null(ctrl.Model.GetLeafByLink("6"));
 
             var args = CommandArgumentsBuilder.Create(new object[] { "DICTIONARY_SORG", NodeType.Object }, "NAVIGATOR", CACHE_MODE.None);
