@@ -132,10 +132,11 @@ public partial class FormUpdFinanc : System.Web.UI.Page, IRequiresSessionState
 
         try
         {
-            // A row already present means an edit is in progress, so it is kept across postbacks
-            // instead of being opened again. A FinancLink of 0 opens a new record. Same, when
+            // A row already present on a postback means an edit is in progress, so it is kept
+            // instead of being opened again; a first request opens its record (the controller still
+            // holds the row it saved last). A FinancLink of 0 opens a new record. Same, when
             // given, is passed on as the third argument.
-            if (Controller.Row == null)
+            if (!IsPostBack || Controller.Row == null)
             {
                 if (String.IsNullOrEmpty(Same))
                 {
@@ -410,7 +411,7 @@ public partial class FormUpdFinanc : System.Web.UI.Page, IRequiresSessionState
               // The layout of arr: arr[0] is the year. arr[1] is "mode:number", where mode "0"
               // means a month number and any other mode means a quarter number. arr[2] is the
               // amount. arr[3] is a FinancStatus name or value. For example,
-              // {"2023","0:3","150.5","1"} sets DT1 and DT2 to the first and last day of March
+              // {"2023","0:3","150,5","1"} sets DT1 and DT2 to the first and last day of March
               // 2023.
               if (oEvent)
               {

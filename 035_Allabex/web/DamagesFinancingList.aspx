@@ -20,7 +20,11 @@
             return false;
         }
         function evFinanceList_ChangeDate() { return FinanceList_ChangeDate(); }
-        function uwgDamagesFinancingDblClick() { }
+        // A financing (a child row of its organisation) is entered or changed in FormUpdFinanc.
+        function OpenFinanc(financ) {
+            window.open('FormUpdFinanc.aspx?PageID=<%= Request.QueryString["PageID"] %>&orglink=0&financlink=' + financ, '_blank', 'width=640,height=560');
+        }
+        function uwgDamagesFinancingDblClick() { var f = document.getElementById('<%= uwgDamagesFinancing.ClientID %>').getAttribute('data-child'); if (f) OpenFinanc(f); }
         function BeforeRowDelete() { return false; }
         function ExportList() {
             var r = FinanceList.PrintList('<%= Request.QueryString["PageID"] %>', '');
@@ -39,6 +43,8 @@
                 <td colspan="2"><asp:CheckBox ID="chkFinOnly" runat="server" Text="Только с финансированием" /></td></tr>
             <tr><td></td><td colspan="3">
                 <input type="button" id="btnFilter" value="Применить фильтр" onclick="FinanceList_ChangeDate();" />
+                <input type="button" id="btnAddFinanc" value="Добавить" onclick="OpenFinanc(0);" />
+                <input type="button" id="btnEditFinanc" value="Изменить" onclick="uwgDamagesFinancingDblClick();" />
                 <input type="button" id="btnExport" value="Экспорт в Excel" onclick="ExportList();" />
                 <span id="listMessage"></span></td></tr>
         </table>

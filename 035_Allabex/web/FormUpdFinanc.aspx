@@ -23,8 +23,9 @@
             var per = month ? '0:' + document.getElementById('prdPeriodKvartalMonth').value
                             : '1:' + (parseInt(document.getElementById('prdPeriodKvartal').value, 10) + 1);
             var r = FormUpdFinanc.OnUnload(true, [document.getElementById('prdPeriodYear').value, per,
-                document.getElementById('cbSumma').value.replace(/\s/g, '').replace(',', '.'), document.getElementById('cmbStatus').value]);
+                document.getElementById('cbSumma').value.replace(/\s/g, '').replace('.', ','), document.getElementById('cmbStatus').value]);
             document.getElementById('message').innerHTML = r.error ? r.error.Message : 'Сохранено';
+            if (!r.error && window.opener && !window.opener.closed) window.opener.location.reload();
         }
         function Cancel() { FormUpdFinanc.OnUnload(false, []); window.close(); }
     </script>
