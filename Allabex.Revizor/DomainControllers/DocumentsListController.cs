@@ -9,8 +9,8 @@ namespace Allabex.Revizor.DomainControllers
 {
     /// <summary>
     /// Список документов: период документов, период проверяемых средств ревизий, виды
-    /// документов, задачи, ревизия (Reviz, 0 - все) и только просроченные (срок исполнения
-    /// прошел, дата исполнения не указана).
+    /// документов, задачи, ревизия (Reviz, 0 - все) и только просроченные (дата окончания
+    /// прошла, дата утверждения не указана).
     /// </summary>
     [Serializable]
     public partial class DocumentsListController : ListController
@@ -76,7 +76,7 @@ namespace Allabex.Revizor.DomainControllers
         }
 
         /// <summary>
-        /// Документы по фильтру; OVERDUE - срок исполнения прошел, а дата исполнения не указана
+        /// Документы по фильтру; OVERDUE - дата окончания прошла, а дата утверждения не указана
         /// </summary>
         /// <summary>
         /// Данные списка; refresh - прочитать заново, иначе только если их нет
@@ -94,16 +94,16 @@ namespace Allabex.Revizor.DomainControllers
             // Band DOCUMENTS of the list page: the document's person, the audit's first auditor
             // (REVIZRUC) and the correspondent are dictionary columns.
             var table = RevizorStore.Query("DOCUMENTS",
-                "SELECT d.link, d.reviz, d.s_docvid, d.type, d.number, d.dt, d.dt_term, d.dt_exec, d.tested, d.content, d.files, " +
+                "SELECT d.link, d.reviz, d.s_docvid, d.type, d.number, d.dt, d.dtend, d.dtutv, d.tested, d.content, d.files, " +
                 "d.s_person, (SELECT p.s_person FROM t_reviz_sperson p WHERE p.reviz = d.reviz ORDER BY p.link LIMIT 1) AS revizruc, " +
                 "d.s_orgcorr, d.s_personcorr, " +
-                "r.number AS reviz_number, (d.dt_term < current_date AND d.dt_exec IS NULL) AS overdue " +
+                "r.number AS reviz_number, (d.dtend < current_date AND d.dtutv IS NULL) AS overdue " +
                 "FROM revizdoc d LEFT JOIN reviz r ON r.link = d.reviz " +
                 "WHERE (d.dt IS NULL OR d.dt BETWEEN @dr1 AND @dr2) " +
                 "AND (r.link IS NULL OR ((r.dtmoney1 IS NULL OR r.dtmoney1 <= @dm2) AND (r.dtmoney2 IS NULL OR r.dtmoney2 >= @dm1))) " +
                 "AND (@reviz = 0 OR d.reviz = @reviz) AND (@docvid::integer[] IS NULL OR d.s_docvid = ANY(@docvid)) " +
                 "AND (@stask::integer[] IS NULL OR EXISTS (SELECT 1 FROM taskdoc t WHERE t.s_docvid = d.s_docvid AND t.s_task = ANY(@stask))) " +
-                "AND (NOT @overdue OR (d.dt_term < current_date AND d.dt_exec IS NULL)) ORDER BY d.dt, d.link",
+                "AND (NOT @overdue OR (d.dtend < current_date AND d.dtutv IS NULL)) ORDER BY d.dt, d.link",
                 DataAccess.Param("dr1", DRBegin), DataAccess.Param("dr2", DREnd),
                 DataAccess.Param("dm1", DBeginMoney), DataAccess.Param("dm2", DEndMoney),
                 DataAccess.Param("reviz", Reviz), DataAccess.Param("docvid", RevizorStore.LinksArg(DocVid)),
@@ -111,8 +111,8 @@ namespace Allabex.Revizor.DomainControllers
             // Columns without a caption are hidden by the list page.
             table.Columns["NUMBER"].Caption = "Номер";
             table.Columns["DT"].Caption = "Дата";
-            table.Columns["DT_TERM"].Caption = "Срок исполнения";
-            table.Columns["DT_EXEC"].Caption = "Дата исполнения";
+            table.Columns["DTEND"].Caption = "Дата окончания";
+            table.Columns["DTUTV"].Caption = "Дата утверждения";
             table.Columns["CONTENT"].Caption = "Содержание";
             table.Columns["REVIZ_NUMBER"].Caption = "Ревизия";
             table.Columns["REVIZRUC"].ExtendedProperties["Dictionary"] = "DICTIONARY_SPERSON";

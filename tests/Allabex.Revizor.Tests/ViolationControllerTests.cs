@@ -216,7 +216,7 @@ namespace Allabex.Revizor.Tests
             upd.Row["DT"] = new DateTime(2024, 4, 1);
             upd.SetAutoNumeric();
             Assert.Equal("1", upd.Row["NUMBER"]);
-            upd.Row["DT_TERM"] = DateTime.Today.AddDays(-1);
+            upd.Row["DTEND"] = DateTime.Today.AddDays(-1);
             foreach (var table in new[] { "REVIZDOCPERSON", "NARREMOVE", "RESPONS", "DOCPROP" })
             {
                 var row = upd.DSEdit.Tables[table].NewRow();
@@ -245,8 +245,8 @@ namespace Allabex.Revizor.Tests
             upd.Row["DT"] = new DateTime(2024, 4, 2);
             upd.SetAutoNumeric();
             Assert.Equal("2", upd.Row["NUMBER"]);
-            upd.Row["DT_TERM"] = DateTime.Today.AddDays(-1);
-            upd.Row["DT_EXEC"] = DateTime.Today.AddDays(-2);
+            upd.Row["DTEND"] = DateTime.Today.AddDays(-1);
+            upd.Row["DTUTV"] = DateTime.Today.AddDays(-2);
             Assert.True(upd.Save());
 
             // The document's organisations and persons as the audit keeps them (FormUpdDocuments.CheckSave).

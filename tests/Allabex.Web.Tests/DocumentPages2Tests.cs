@@ -97,7 +97,7 @@ namespace Allabex.Web.Tests
         [Fact]
         public void DocumentsListWithItsOverdueFilter()
         {
-            m_site.Scalar("INSERT INTO revizdoc (number, dt, dt_term) VALUES ('ПР-просрочен', current_date, current_date - 3), ('ПР-в-срок', current_date, current_date + 30)");
+            m_site.Scalar("INSERT INTO revizdoc (number, dt, dtend) VALUES ('ПР-просрочен', current_date, current_date - 3), ('ПР-в-срок', current_date, current_date + 30)");
             var browser = m_site.LoggedIn();
             browser.Get("/app/DocumentsList.aspx?PageID=dl1");
             var year = DateTime.Today.Year;
