@@ -12,8 +12,8 @@
     <style type="text/css">body { font-family: Arial, sans-serif; font-size: 9pt; margin: 4px; } td { vertical-align: top; }</style>
     <script type="text/javascript">
         // The filter and the indicators of the map are stored by the page's AJAX methods; the page
-        // is then read again with them.
-        function reload() { window.location.replace(window.location.href); }
+        // is then posted back and read again with them (a first request takes the profile's).
+        function reload() { document.forms[0].submit(); }
         function links(id) { var e = document.getElementById(id); return e ? (e.getAttribute('links') || '') : ''; }
         function DateChanged() {
             Module_Maps.SetFilter(links('DictionaryControl_SORG'), links('DictionaryControl_SVBUDJ'),
