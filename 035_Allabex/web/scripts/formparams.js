@@ -21,7 +21,7 @@ function ParamsUpdate() {
         } else if (e) {
             var input = /^(INPUT|SELECT|TEXTAREA)$/.test(e.tagName) ? e : e.querySelector('input, select, textarea');
             if (input) {
-                value = input.type == 'checkbox' ? (input.checked ? 1 : null) : (input.value === '' ? null : input.value);
+                value = input.type == 'checkbox' ? (input.checked ? true : null) : (input.value === '' ? null : input.value);
                 text = input.tagName == 'SELECT' && input.selectedIndex >= 0 ? input.options[input.selectedIndex].text : (value == null ? '' : String(value));
             }
         }
