@@ -191,6 +191,8 @@ namespace Allabex.Revizor.DomainControllers
                     DataAccess.Param("orgs", RevizorStore.LinksArg(SOrgs)), DataAccess.Param("budj", RevizorStore.LinksArg(SVbudjs)),
                     DataAccess.Param("nar", RevizorStore.LinksArg(SNars)), DataAccess.Param("calcs", RevizorStore.LinksArg(SCalcs) ?? new int[0])
                 };
+                // Removed and remaining as the violations list counts them (FactNarListController): a
+                // removal row keeps the violation's former sum, the violation its new one.
                 var audits = inRegion + string.Format(
                     ", audits AS (SELECT DISTINCT r.link, ro.s_orgc FROM reviz r JOIN t_reviz_sorg ro ON ro.reviz = r.link " +
                     "JOIN s_org o ON o.link = ro.{0} WHERE o.s_region IN (SELECT link FROM sub) " +
@@ -199,18 +201,20 @@ namespace Allabex.Revizor.DomainControllers
                     "AND (@orgs::integer[] IS NULL OR ro.s_orgc = ANY(@orgs))), " +
                     "nar AS (SELECT f.* FROM factnar f WHERE f.reviz IN (SELECT link FROM audits) " +
                     "AND (@budj::integer[] IS NULL OR f.s_vbudj = ANY(@budj)) AND (@nar::integer[] IS NULL OR f.s_nar = ANY(@nar))), " +
-                    "rem AS (SELECT n.link, COALESCE((SELECT sum(m.summa) FROM factnarrem m WHERE m.factnar = n.link), 0) + " +
-                    "COALESCE((SELECT sum(d.summa) FROM narremove d WHERE d.factnar = n.link), 0) AS summa FROM nar n) ", orgColumn);
+                    "rem AS (SELECT n.link, COALESCE((SELECT sum(m.summa - COALESCE(n.summa, 0)) FROM factnarrem m WHERE m.factnar = n.link), 0) + " +
+                    "COALESCE((SELECT sum(d.summa) FROM narremove d WHERE d.factnar = n.link), 0) AS summa, " +
+                    "COALESCE(n.summa, 0) - COALESCE((SELECT sum(d.summa) FROM narremove d WHERE d.factnar = n.link), 0) AS rest FROM nar n) ", orgColumn);
                 var totals = DataAccess.Fill(audits +
                     "SELECT (SELECT count(DISTINCT link) FROM audits) AS c1, (SELECT count(DISTINCT s_orgc) FROM audits) AS o1, " +
                     "(SELECT COALESCE(sum(summa), 0) FROM nar) AS c2, (SELECT count(DISTINCT s_orgc) FROM nar) AS o2, " +
-                    "(SELECT COALESCE(sum(summa), 0) FROM rem) AS c3, (SELECT count(*) FROM rem WHERE summa > 0) AS o3", args()).Rows[0];
+                    "(SELECT COALESCE(sum(summa), 0) FROM rem) AS c3, (SELECT count(*) FROM rem WHERE summa > 0) AS o3, " +
+                    "(SELECT COALESCE(sum(rest), 0) FROM rem) AS c4", args()).Rows[0];
                 var values = new List<string[]>
                 {
                     Line(s_indicators[0], totals["c1"], totals["o1"]),
                     Line(s_indicators[1], totals["c2"], totals["o2"]),
                     Line(s_indicators[2], totals["c3"], totals["o3"]),
-                    Line(s_indicators[3], Convert.ToDecimal(totals["c2"]) - Convert.ToDecimal(totals["c3"]), totals["o2"])
+                    Line(s_indicators[3], totals["c4"], totals["o2"])
                 };
                 foreach (DataRow calc in DataAccess.Fill(audits +
                     "SELECT s.link, s.name, sum(CASE WHEN c.val ~ '^-?[0-9]+(\\.[0-9]+)?$' THEN c.val::numeric ELSE 0 END) AS total, " +
