@@ -10,14 +10,11 @@ namespace Allabex.Revizor.DomainControllers
     /// бюджетам и видам нарушений; сумма устраненного по каждому нарушению.
     /// </summary>
     [Serializable]
-    public partial class FactNarListController : ListController
+    public partial class FactNarListController : PeriodListController
     {
         public FactNarListController()
             : base("FACTNAR_LIST")
         {
-            var year = DateTime.Today.Year;
-            DBegin = DBeginMoney = new DateTime(year, 1, 1);
-            DEnd = DEndMoney = new DateTime(year, 12, 31);
         }
 
         public new FactNarUpdController UpdController
@@ -29,11 +26,6 @@ namespace Allabex.Revizor.DomainControllers
         {
             return new FactNarUpdController();
         }
-
-        public DateTime DBegin { get; set; }
-        public DateTime DEnd { get; set; }
-        public DateTime DBeginMoney { get; set; }
-        public DateTime DEndMoney { get; set; }
 
         /// <summary>
         /// Бюджеты (null - все)
@@ -57,22 +49,18 @@ namespace Allabex.Revizor.DomainControllers
 
         public new void LoadProfile(string user)
         {
-            var values = RevizorStore.LoadFilter(user, Code);
+            var values = LoadPeriods(user);
             if (values == null)
             {
                 return;
             }
-            DBegin = RevizorStore.ToDate(values, 0, DBegin);
-            DEnd = RevizorStore.ToDate(values, 1, DEnd);
-            DBeginMoney = RevizorStore.ToDate(values, 2, DBeginMoney);
-            DEndMoney = RevizorStore.ToDate(values, 3, DEndMoney);
             SVBudjs = RevizorStore.ToLinks(values, 4);
             SNars = RevizorStore.ToLinks(values, 5);
         }
 
         public new void SaveProfile(string user)
         {
-            RevizorStore.SaveFilter(user, Code, RevizorStore.FromDate(DBegin), RevizorStore.FromDate(DEnd), RevizorStore.FromDate(DBeginMoney), RevizorStore.FromDate(DEndMoney), RevizorStore.FromLinks(SVBudjs), RevizorStore.FromLinks(SNars));
+            SavePeriods(user, RevizorStore.FromLinks(SVBudjs), RevizorStore.FromLinks(SNars));
         }
 
         /// <summary>

@@ -16,7 +16,7 @@ namespace Allabex.Revizor.DomainControllers
     /// регион проверяемой организации или, при ByRevizRegion, проводящей ревизию.
     /// </summary>
     [Serializable]
-    public partial class MapListController : ListController
+    public partial class MapListController : PeriodListController
     {
         private static readonly string[] s_indicators =
         {
@@ -26,9 +26,6 @@ namespace Allabex.Revizor.DomainControllers
         public MapListController()
             : base("MAP_LIST")
         {
-            var year = DateTime.Today.Year;
-            DBegin = DBeginMoney = new DateTime(year, 1, 1);
-            DEnd = DEndMoney = new DateTime(year, 12, 31);
             OKATO = "00";
             HighlightPriznakName = string.Empty;
             RegionData = new Dictionary<string, List<string[]>>();
@@ -36,10 +33,6 @@ namespace Allabex.Revizor.DomainControllers
             IndicatorsShown = new bool[0];
         }
 
-        public DateTime DBegin { get; set; }
-        public DateTime DEnd { get; set; }
-        public DateTime DBeginMoney { get; set; }
-        public DateTime DEndMoney { get; set; }
         public List<int> SOrgs { get; set; }
         public List<int> SVbudjs { get; set; }
         public List<int> SNars { get; set; }
@@ -110,15 +103,11 @@ namespace Allabex.Revizor.DomainControllers
 
         public new void LoadProfile(string user)
         {
-            var values = RevizorStore.LoadFilter(user, Code);
+            var values = LoadPeriods(user);
             if (values == null)
             {
                 return;
             }
-            DBegin = RevizorStore.ToDate(values, 0, DBegin);
-            DEnd = RevizorStore.ToDate(values, 1, DEnd);
-            DBeginMoney = RevizorStore.ToDate(values, 2, DBeginMoney);
-            DEndMoney = RevizorStore.ToDate(values, 3, DEndMoney);
             SOrgs = RevizorStore.ToLinks(values, 4);
             SVbudjs = RevizorStore.ToLinks(values, 5);
             SNars = RevizorStore.ToLinks(values, 6);
@@ -133,8 +122,7 @@ namespace Allabex.Revizor.DomainControllers
 
         public new void SaveProfile(string user)
         {
-            RevizorStore.SaveFilter(user, Code, RevizorStore.FromDate(DBegin), RevizorStore.FromDate(DEnd),
-                RevizorStore.FromDate(DBeginMoney), RevizorStore.FromDate(DEndMoney), RevizorStore.FromLinks(SOrgs),
+            SavePeriods(user, RevizorStore.FromLinks(SOrgs),
                 RevizorStore.FromLinks(SVbudjs), RevizorStore.FromLinks(SNars), RevizorStore.FromLinks(SCalcs), OKATO,
                 ByRevizRegion > 0 ? "1" : "0", HighlightPriznakName, LSplitPos.ToString(CultureInfo.InvariantCulture),
                 ПодсвечиватьОрганизации ? "1" : "0");

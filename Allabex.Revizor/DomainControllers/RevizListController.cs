@@ -10,7 +10,7 @@ namespace Allabex.Revizor.DomainControllers
     /// редактирование - RevizUpdController.
     /// </summary>
     [Serializable]
-    public partial class RevizListController : ListController
+    public partial class RevizListController : PeriodListController
     {
         /// <summary>
         /// Столбец списка с числом просроченных задач ревизии (есть только у ревизий с просрочкой)
@@ -20,9 +20,6 @@ namespace Allabex.Revizor.DomainControllers
         public RevizListController()
             : base("REVIZ_LIST")
         {
-            var year = DateTime.Today.Year;
-            DBegin = DBeginMoney = new DateTime(year, 1, 1);
-            DEnd = DEndMoney = new DateTime(year, 12, 31);
         }
 
         /// <summary>
@@ -37,11 +34,6 @@ namespace Allabex.Revizor.DomainControllers
         {
             return new RevizUpdController();
         }
-
-        public DateTime DBegin { get; set; }
-        public DateTime DEnd { get; set; }
-        public DateTime DBeginMoney { get; set; }
-        public DateTime DEndMoney { get; set; }
 
         /// <summary>
         /// Планы, ревизии которых показываются (null - все)
@@ -65,22 +57,17 @@ namespace Allabex.Revizor.DomainControllers
 
         public new void LoadProfile(string user)
         {
-            var values = RevizorStore.LoadFilter(user, Code);
+            var values = LoadPeriods(user);
             if (values == null)
             {
                 return;
             }
-            DBegin = RevizorStore.ToDate(values, 0, DBegin);
-            DEnd = RevizorStore.ToDate(values, 1, DEnd);
-            DBeginMoney = RevizorStore.ToDate(values, 2, DBeginMoney);
-            DEndMoney = RevizorStore.ToDate(values, 3, DEndMoney);
             RazdelPlan = RevizorStore.ToLinks(values, 4);
         }
 
         public new void SaveProfile(string user)
         {
-            RevizorStore.SaveFilter(user, Code, RevizorStore.FromDate(DBegin), RevizorStore.FromDate(DEnd),
-                RevizorStore.FromDate(DBeginMoney), RevizorStore.FromDate(DEndMoney), RevizorStore.FromLinks(RazdelPlan));
+            SavePeriods(user, RevizorStore.FromLinks(RazdelPlan));
         }
 
         /// <summary>
