@@ -37,7 +37,7 @@ namespace Allabex.Revizor.Tests
             {
                 var rem = upd.DSEdit.Tables["FACTNARREM"].NewRow();
                 rem["FACTNAR"] = nar["LINK"];
-                rem["SUMMA"] = removed;
+                rem["SUMMA"] = violation + removed;   // the former sum, as FormRowFactNarRem writes it
                 upd.DSEdit.Tables["FACTNARREM"].Rows.Add(rem);
             }
             Assert.True(upd.Apply(), upd.ErrorMessage);
@@ -57,7 +57,7 @@ namespace Allabex.Revizor.Tests
             Assert.Equal(new[] { "Количество ревизий", "2", "2" }, centre[0]);
             Assert.Equal(new[] { "Сумма нарушений", "1500.00", "2" }, centre[1]);
             Assert.Equal(new[] { "Сумма устраненных нарушений", "400.00", "1" }, centre[2]);
-            Assert.Equal("1100.00", centre[3][1]);
+            Assert.Equal("1500.00", centre[3][1]);
             Assert.Equal("0", map.GetRegionData("11000000000")[0][1]);
             Assert.Equal("Центральный регион", map.GetRegionFullName("45000000000"));
             Assert.Equal("Контрольно-ревизионное управление", map.GetRevizOrgFullName("45000000000"));
