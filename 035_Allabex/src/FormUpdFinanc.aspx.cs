@@ -262,9 +262,9 @@ public partial class FormUpdFinanc : System.Web.UI.Page, IRequiresSessionState
                 if (((DateTime)(Controller.Row["DT2"])) == DateManager.GetKvartalLastDay(DateManager.GetKvartal(((DateTime)(Controller.Row["DT2"])).Month), ((DateTime)(Controller.Row["DT2"])).Year))
                 {
                     cmbPer.SelectedValue = 1.ToString();
-                    // The quarter number is used directly as the list index. This relies on the
-                    // list from GetQuarter placing quarter n at index n.
-                    prdPeriodKvartal.SelectedIndex = DateManager.GetKvartal(((DateTime)(Controller.Row["DT1"])).Month);
+                    // The list from GetQuarter holds quarter n at index n - 1 (index 4 is the
+                    // whole year).
+                    prdPeriodKvartal.SelectedIndex = DateManager.GetKvartal(((DateTime)(Controller.Row["DT1"])).Month) - 1;
                     // Only the selector for the active mode stays visible. The other is hidden
                     // with display:none.
                     prdPeriodKvartalMonth.Style.Add(HtmlTextWriterStyle.Display, "none");
