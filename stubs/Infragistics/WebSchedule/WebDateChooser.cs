@@ -5,7 +5,8 @@
 // text back (IPostBackDataHandler) and parses it in the calendar culture: a changed date raises
 // ValueChanged; an empty one gives no date (null, or DBNull with NullValueRepresentation.DBNull)
 // when AllowNull is set; text that is not a date, or lies outside MinDate/MaxDate, is rejected and
-// the value stays as it was.
+// the value stays as it was. The value and the ValueChanged handler are kept in view state (a page
+// may name the handler on its first request only).
 using System;
 using System.Collections.Specialized;
 using System.Globalization;
@@ -207,7 +208,7 @@ namespace Infragistics.WebUI.WebSchedule
 
 		protected override object SaveViewState()
 		{
-			return new object[] { base.SaveViewState(), value };
+			return new object[] { base.SaveViewState(), value, clientSideEvents.ValueChanged };
 		}
 
 		protected override void LoadViewState(object savedState)
@@ -220,6 +221,7 @@ namespace Infragistics.WebUI.WebSchedule
 			}
 			base.LoadViewState(state[0]);
 			value = state[1];
+			clientSideEvents.ValueChanged = (string)state[2];
 		}
 
 		bool IPostBackDataHandler.LoadPostData(string postDataKey, NameValueCollection postCollection)
