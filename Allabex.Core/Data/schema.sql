@@ -1100,7 +1100,7 @@ INSERT INTO report (var_code, name, query) VALUES ('422A_9761_32C5EA3B6454', 'С
     'SELECT r.number AS "Номер", r.dt AS "Дата", r.dt1 AS "Начало", r.dt2 AS "Окончание", ' ||
     '(SELECT count(*) FROM factnar f WHERE f.reviz = r.link) AS "Нарушений", ' ||
     '(SELECT sum(f.summa) FROM factnar f WHERE f.reviz = r.link) AS "Сумма нарушений" ' ||
-    'FROM reviz r WHERE r.link = @_nReviz AND (NOT @iNotNull OR EXISTS (SELECT 1 FROM factnar f WHERE f.reviz = r.link))');
+    'FROM reviz r WHERE r.link = @_nReviz AND (NOT COALESCE(@iNotNull, false) OR EXISTS (SELECT 1 FROM factnar f WHERE f.reviz = r.link))');
 INSERT INTO report_param (report, name, caption, control_type, ord)
 SELECT link, '@_nReviz', 'Ревизия', 'NumericBox', 1 FROM report WHERE var_code = '422A_9761_32C5EA3B6454'
 UNION ALL

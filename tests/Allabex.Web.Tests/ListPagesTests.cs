@@ -59,22 +59,26 @@ namespace Allabex.Web.Tests
         }
 
         /// <summary>
-        /// A report with its «Только с нарушениями» box ticked (sent as the parameter form sends it).
+        /// A report of an audit without violations: listed with «Только с нарушениями» left clear
+        /// (sent as null), not listed with it ticked (sent as true), as the parameter form sends them.
         /// </summary>
         [Fact]
-        public void ReportWithOnlyViolationsTicked()
+        public void ReportOnlyWithViolationsFollowsItsCheckBox()
         {
             var reviz = m_site.Scalar("INSERT INTO reviz (number, dt, dt1, dt2) VALUES ('О-2', date '2026-03-02', date '2026-02-01', date '2026-02-20') RETURNING link");
-            m_site.Scalar(string.Format("INSERT INTO factnar (reviz, s_nar, summa) VALUES ({0}, 1, 300)", reviz));
             var browser = m_site.LoggedIn();
             browser.Get("/app/Plugins/Reports/FormReport.aspx?LINK=" + m_site.Scalar("SELECT link FROM report WHERE var_code = '422A_9761_32C5EA3B6454'") + "&PageID=lr1");
             browser.Get("/app/FormParams.aspx?PageId=lr1");
+            Func<string, string> report = ticked =>
+            {
+                browser.Ajax("Plugins_Reports_FormReport", "UpdateParameters", "{\"keys\":[\"_nReviz0\",\"iNotNull1\"],\"values\":[" + reviz + "," + ticked + "],\"conditions\":[\"\",\"\"],\"types\":[\"NumericBox\",\"CheckBox\"],\"texts\":[\"\",\"\"],\"pageID\":\"lr1\"}");
+                var made = browser.Post("/app/ReportFactoryWeb.axd?pageid=lr1", new[] { "ReportFactoryWeb", "1" }, "").Body;
+                Assert.StartsWith("{\"value\":\"", made);
+                return browser.Get(made.Substring(10, made.Length - 12)).Body;
+            };
 
-            browser.Ajax("Plugins_Reports_FormReport", "UpdateParameters", "{\"keys\":[\"_nReviz0\",\"iNotNull1\"],\"values\":[" + reviz + ",true],\"conditions\":[\"\",\"\"],\"types\":[\"NumericBox\",\"CheckBox\"],\"texts\":[\"\",\"true\"],\"pageID\":\"lr1\"}");
-            var made = browser.Post("/app/ReportFactoryWeb.axd?pageid=lr1", new[] { "ReportFactoryWeb", "1" }, "").Body;
-
-            Assert.StartsWith("{\"value\":\"", made);
-            Assert.Contains("\"О-2\"", browser.Get(made.Substring(10, made.Length - 12)).Body);
+            Assert.Contains("\"О-2\"", report("null"));
+            Assert.DoesNotContain("\"О-2\"", report("true"));
         }
     }
 }
