@@ -67,21 +67,22 @@ namespace Allabex.Revizor.DomainControllers
         public RevizorDataController SCkLC { get; private set; }
 
         /// <summary>
-        /// У ревизии есть финансирование ущерба / информация / проверенные документы
+        /// Вкладки финансирования ущерба / информации / проверенных документов: у сохраненной ревизии
+        /// (их первые записи вводятся в самих вкладках)
         /// </summary>
         public bool IsFinanc
         {
-            get { return Exists("financ"); }
+            get { return Stored; }
         }
 
         public bool IsInfo
         {
-            get { return Exists("info"); }
+            get { return Stored; }
         }
 
         public bool IsRDoc
         {
-            get { return Exists("revizdoc"); }
+            get { return Stored; }
         }
 
         /// <summary>
@@ -543,14 +544,9 @@ namespace Allabex.Revizor.DomainControllers
             DSCalc.AcceptChanges();
         }
 
-        private bool Exists(string table)
+        private bool Stored
         {
-            if (Row == null || Row.RowState == DataRowState.Added)
-            {
-                return false;
-            }
-            return DataAccess.ExecuteScalar(string.Format("SELECT 1 FROM {0} WHERE reviz = @reviz LIMIT 1", table),
-                DataAccess.Param("reviz", Row["LINK"])) != null;
+            get { return Row != null && Row.RowState != DataRowState.Added; }
         }
     }
 }
