@@ -31,11 +31,11 @@ namespace Allabex.Revizor.DomainControllers
         public object Tag { get; set; }
 
         /// <summary>
-        /// Документ задачи stask; null - нет
+        /// Документ вида docvid (выбранного в диалоге видов документов задачи); null - нет
         /// </summary>
-        public TaskDoc Get(int stask)
+        public TaskDoc Get(int docvid)
         {
-            return Find(t => t.STask == stask);
+            return Find(t => t.DocVid == docvid);
         }
 
         /// <summary>

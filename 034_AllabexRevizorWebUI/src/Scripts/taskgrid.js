@@ -58,6 +58,20 @@ TaskGrid.prototype.OpenForm = function (link, isNew) {
     }, 500);
 };
 
+// The dialog of the kinds the control keeps under key (Dictionary_Data); the kind chosen makes the
+// new document ('init'), which then opens.
+TaskGrid.prototype.ChooseKind = function (key, link) {
+    var self = this, pick = window.dictionaryPick;
+    window.dictionaryPick = function (ctl, links) {
+        if (ctl != key) return pick(ctl, links);
+        window.dictionaryPick = pick;
+        var result = links ? self.Call('init', [links.split(';')[0], link]) : null;
+        if (result) self.OpenForm(result.link, true);
+        DictionaryPickClose();
+    };
+    DictionaryPickOpen('Dictionary_Data.aspx?Ctl=' + encodeURIComponent(key) + '&PageId=' + encodeURIComponent(key) + '&Modal=1&Action=SingleSelect');
+};
+
 TaskGrid.prototype.tsToolbar_OnClick = function (toolbarId, key, evnt) {
     var row = this.Selected(), result;
     switch (key) {
@@ -69,8 +83,11 @@ TaskGrid.prototype.tsToolbar_OnClick = function (toolbarId, key, evnt) {
             result = this.Call('info', [stask, 0, 0]);
             if (!result) return false;
             if (result.value != 'True') { alert('Новый документ задачи не предусмотрен.'); return false; }
-            result = this.Call('new', [stask, row && !row.task ? row.link : 0, 0, new Date().getTime()]);
-            if (result && !result.showDialog) this.OpenForm(result.link, true);
+            var state = new Date().getTime(), link = row && !row.task ? row.link : 0;
+            result = this.Call('new', [stask, link, 0, state]);
+            // A task with two or more kinds of document: the kind is chosen first.
+            if (result && result.showDialog) this.ChooseKind(result.listID + state, link);
+            else if (result) this.OpenForm(result.link, true);
             break;
         case 'edit':
             if (!row || row.task) { alert('Выберите документ.'); return false; }
