@@ -15,7 +15,7 @@
         // The document's fields go to the document as they change (ColumnValueChanged); its persons,
         // removed violations, persons responsible and properties through the page's methods; OK
         // saves it (CheckSave, OnUnload(true)), Apply keeps it open (ApplyCommit), Cancel drops it.
-        var docLink = '<%= Request.QueryString["DocumentLink"] %>';
+        var docLink = '<%= DUC.Row["LINK"] %>';   // the document's own key (a new one's too)
         function Msg(r) { if (r && r.error) { document.getElementById('docMessage').textContent = r.error.Message; return false; } return true; }
         function Column(name) { var c = name.split('$').pop(); return c == 'dbDtEnd' ? 'DTEND' : c; }
         function IsoDate(v) { var p = /^(\d\d)\.(\d\d)\.(\d{4})$/.exec(v); return p ? p[3] + '-' + p[2] + '-' + p[1] : (v || null); }
