@@ -217,6 +217,8 @@ namespace Allabex.Revizor.DomainControllers
             SavedLink = Convert.ToInt32(Row["LINK"]);
             SavedRow = Row;
             RefreshAuditCopy();
+            // As UpdController.Apply refreshes its list: the list (the task grid's source too) reads the saved document.
+            if (List != null) List.GetData();
             return true;
         }
 
