@@ -207,7 +207,7 @@ namespace Infragistics.WebUI.WebSchedule
 
 		protected override object SaveViewState()
 		{
-			return new object[] { base.SaveViewState(), value };
+			return new object[] { base.SaveViewState(), value, clientSideEvents.ValueChanged };
 		}
 
 		protected override void LoadViewState(object savedState)
@@ -220,6 +220,9 @@ namespace Infragistics.WebUI.WebSchedule
 			}
 			base.LoadViewState(state[0]);
 			value = state[1];
+			// The client's change handler a page sets on its first request stays after a postback.
+			if (state[2] != null)
+				clientSideEvents.ValueChanged = (string)state[2];
 		}
 
 		bool IPostBackDataHandler.LoadPostData(string postDataKey, NameValueCollection postCollection)
