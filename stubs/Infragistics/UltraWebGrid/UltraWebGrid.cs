@@ -573,7 +573,7 @@ namespace Infragistics.WebUI.UltraWebGrid
 		{
 			List<object> columns = new List<object>();
 			foreach (UltraGridColumn c in Columns)
-				columns.Add(new object[] { c.Key, c.HeaderText, c.DataType, c.Hidden, (int)c.AllowUpdate, (int)c.Type, (int)c.SortIndicator, c.Format, c.BaseColumnName, c is TemplatedColumn });
+				columns.Add(new object[] { c.Key, c.HeaderText, c.DataType, c.Hidden, (int)c.AllowUpdate, (int)c.Type, (int)c.SortIndicator, c.Format, c.BaseColumnName, c is TemplatedColumn, c.EditorControlID });
 			List<object> data = new List<object>();
 			foreach (UltraGridRow r in rows)
 			{
@@ -616,6 +616,7 @@ namespace Infragistics.WebUI.UltraWebGrid
 					column.Type = (ColumnType)(int)c[5];
 					column.Format = (string)c[7];
 					column.BaseColumnName = (string)c[8];
+					column.EditorControlID = (string)c[10];   // an editor column stays editable after a postback
 				}
 				column.SortIndicator = (SortIndicator)(int)c[6];
 			}
