@@ -9,14 +9,18 @@
     <style type="text/css">body { font-family: Arial, sans-serif; font-size: 9pt; margin: 4px; }</style>
     <script type="text/javascript">
         // The objects of the audit with their information records; a record is entered in
-        // FormUpdInfoExt for the object chosen (the first audited organisation by default).
+        // FormUpdInfoExt for the object chosen (the first audited organisation by default) and a
+        // record of the list is edited in FormUpdInfo (an information list of its own, under its key).
         var pageId = '<%= Request.QueryString["PageId"] %>';
         var orgc = '<%= UpdController.Row.GetChildRows("T_REVIZ_SORG").Length > 0 ? UpdController.Row.GetChildRows("T_REVIZ_SORG")[0]["S_ORGC"] : 0 %>';
         function OpenInfo(info) {
             window.open('FormUpdInfoExt.aspx?PageID=' + pageId + '&orglink=' + orgc + '&infolink=' + info, '_blank', 'width=700,height=600');
         }
         function AddInfo() { OpenInfo(0); }
-        function uwgDamagesNarDblClick() { var i = document.getElementById('infoLink').value; if (i) OpenInfo(i); }
+        function uwgDamagesNarDblClick() {
+            var i = document.getElementById('infoLink').value;
+            if (i) window.open('FormUpdInfo.aspx?PageID=' + pageId + '_INFO' + i + '&orglink=' + orgc + '&infolink=' + i, '_blank', 'width=700,height=600');
+        }
     </script>
 </head>
 <body>
