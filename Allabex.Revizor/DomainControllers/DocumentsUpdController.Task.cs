@@ -1,5 +1,6 @@
 using System;
 using System.Data;
+using Allabex.Core.Data;
 
 namespace Allabex.Revizor.DomainControllers
 {
@@ -42,6 +43,9 @@ namespace Allabex.Revizor.DomainControllers
             Row["S_TASK"] = taskdoc.STask;
             Row["S_DOCVID"] = taskdoc.DocVid;
             Row["TYPE"] = type;
+            // The document's term (the task grid reads it): its date and the duration of its template.
+            var duration = DataAccess.ExecuteScalar("SELECT duration FROM taskdoc WHERE link = @link", DataAccess.Param("link", taskdoc.Link));
+            Row["DTEND"] = ((DateTime)Row["DT"]).AddDays(duration is int ? (int)duration : 1);
             return true;
         }
     }
