@@ -60,7 +60,7 @@
             return false;
         }
         function BtnApply_Click() { Msg(FormUpdDocuments.CheckSave('', '', Persons())); Msg(FormUpdDocuments.ApplyCommit()); return false; }
-        // The certificate of the audit on this document (FormRowCertif: a new one while the audit has none for it).
+        // The certificate of the audit on this stored document (FormRowCertif: a new one while the audit has none for it).
         function BtnCertif_Click() {
             window.open('FormRowCertif.aspx?Link=' + document.getElementById('btnCertif').getAttribute('data-reviz') + '&PageID=<%= Request.QueryString["PageID"] %>&DocumentLink=' + docLink +
                 (document.getElementById('btnCertif').getAttribute('data-new') ? '&New=1' : ''), 'Certif', 'width=800,height=600');
@@ -148,7 +148,7 @@
             <asp:Button ID="btnOK" runat="server" Text="ОК" OnClientClick="return BtnOK_Click();" />
             <asp:Button ID="btnApply" runat="server" Text="Применить" OnClientClick="return BtnApply_Click();" />
             <asp:Button ID="btnCancel" runat="server" Text="Отмена" OnClientClick="return BtnCancel_Click();" />
-            <% if (DUC.RUC != null && DUC.RUC.Row != null) { %><input type="button" id="btnCertif" value="Справка о проверке" onclick="return BtnCertif_Click();"
+            <% if (DUC.RUC != null && DUC.RUC.Row != null && DUC.Row.RowState != System.Data.DataRowState.Added) { %><input type="button" id="btnCertif" value="Справка о проверке" onclick="return BtnCertif_Click();"
                 data-reviz="<%= DUC.RUC.Row["LINK"] %>" <%= DUC.RUC.DSEdit.Tables["CERTIF"].Select("DOCUMENTS = " + DUC.Row["LINK"]).Length == 0 ? "data-new=\"1\"" : "" %> /><% } %>
         </div>
         <div id="docMessage"></div>
