@@ -37,7 +37,7 @@ namespace Allabex.Revizor.Tests
             var hasmany = false;
             var docs = TaskManager.GetNewTaskDocs(dlc, new[] { 5, 0 }, 0, ref independent, ref hasmany);
             Assert.Equal(new[] { 2 }, docs.Select(d => d.DocVid));
-            Assert.True(docs.Get(5).Initial);
+            Assert.True(docs.Get(2).Initial);   // the document of kind 2
             Assert.Equal(KSBoolean.True, independent);
             Assert.False(hasmany);
 
