@@ -15,7 +15,7 @@
         // The document's fields go to the document as they change (ColumnValueChanged); its persons,
         // removed violations, persons responsible and properties through the page's methods; OK
         // saves it (CheckSave, OnUnload(true)), Apply keeps it open (ApplyCommit), Cancel drops it.
-        var docLink = '<%= Request.QueryString["DocumentLink"] %>';
+        var docLink = '<%= DUC.Row["LINK"] %>';   // the document's own key (a new one's too)
         function Msg(r) { if (r && r.error) { document.getElementById('docMessage').textContent = r.error.Message; return false; } return true; }
         function Column(name) { var c = name.split('$').pop(); return c == 'dbDtEnd' ? 'DTEND' : c; }
         function IsoDate(v) { var p = /^(\d\d)\.(\d\d)\.(\d{4})$/.exec(v); return p ? p[3] + '-' + p[2] + '-' + p[1] : (v || null); }
@@ -43,6 +43,13 @@
             var p = document.getElementById('docPropLink').value.split(':');
             Msg(FormUpdDocuments.UpdateDocPropValue(parseInt(docLink, 10), parseInt(p[0], 10), parseInt(p[1], 10), document.getElementById('docPropValue').value));
         }
+        // A reimbursement sum typed in the grid of violation kinds goes to its row (UpdateSumma with the row's S_NAR).
+        document.addEventListener('change', function (ev) {
+            if (!/uwgNarSumm\$r\d+\$SUMMA$/.test(ev.target.name || '')) return;
+            var keys = JSON.parse(ev.target.closest('[data-columns]').getAttribute('data-columns')).filter(function (c) { return !c.hidden; }).map(function (c) { return c.key; });
+            var nar = parseInt(ev.target.closest('tr').cells[keys.indexOf('S_NAR')].textContent, 10);
+            Msg(FormUpdDocuments.UpdateSumma(nar, parseFloat(ev.target.value.replace(/\s/g, '').replace(',', '.')) || 0));
+        });
         function BtnOK_Click() {
             if (!Msg(FormUpdDocuments.CheckSave('', '', Persons()))) return false;
             var r = FormUpdDocuments.OnUnload(true);
@@ -53,6 +60,12 @@
             return false;
         }
         function BtnApply_Click() { Msg(FormUpdDocuments.CheckSave('', '', Persons())); Msg(FormUpdDocuments.ApplyCommit()); return false; }
+        // The certificate of the audit on this stored document (FormRowCertif: a new one while the audit has none for it).
+        function BtnCertif_Click() {
+            window.open('FormRowCertif.aspx?Link=' + document.getElementById('btnCertif').getAttribute('data-reviz') + '&PageID=<%= Request.QueryString["PageID"] %>&DocumentLink=' + docLink +
+                (document.getElementById('btnCertif').getAttribute('data-new') ? '&New=1' : ''), 'Certif', 'width=800,height=600');
+            return false;
+        }
         function BtnCancel_Click() { FormUpdDocuments.OnUnload(false); if (window.opener) window.close(); return false; }
         window.addEventListener('load', function () {
             var fields = ['NUMBER', 'VOL'];
@@ -135,6 +148,8 @@
             <asp:Button ID="btnOK" runat="server" Text="ОК" OnClientClick="return BtnOK_Click();" />
             <asp:Button ID="btnApply" runat="server" Text="Применить" OnClientClick="return BtnApply_Click();" />
             <asp:Button ID="btnCancel" runat="server" Text="Отмена" OnClientClick="return BtnCancel_Click();" />
+            <% if (DUC.RUC != null && DUC.RUC.Row != null && DUC.Row.RowState != System.Data.DataRowState.Added) { %><input type="button" id="btnCertif" value="Справка о проверке" onclick="return BtnCertif_Click();"
+                data-reviz="<%= DUC.RUC.Row["LINK"] %>" <%= DUC.RUC.DSEdit.Tables["CERTIF"].Select("DOCUMENTS = " + DUC.Row["LINK"]).Length == 0 ? "data-new=\"1\"" : "" %> /><% } %>
         </div>
         <div id="docMessage"></div>
     </form>

@@ -221,7 +221,9 @@ namespace Infragistics.WebUI.WebSchedule
 			}
 			base.LoadViewState(state[0]);
 			value = state[1];
-			clientSideEvents.ValueChanged = (string)state[2];
+			// The client's change handler a page sets on its first request stays after a postback.
+			if (state[2] != null)
+				clientSideEvents.ValueChanged = (string)state[2];
 		}
 
 		bool IPostBackDataHandler.LoadPostData(string postDataKey, NameValueCollection postCollection)
