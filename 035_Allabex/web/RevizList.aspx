@@ -41,7 +41,7 @@
         }
         // New and open: the audit window (Edit.aspx) edits the audit through this list's controller.
         function Reviz_Edit(link) {
-            window.open('Edit.aspx?PageID=<%= Request.QueryString["PageID"] %>&Link=' + link, 'RevizEdit', 'width=1100,height=750,resizable=yes');
+            window.open('Edit.aspx?PageID=<%= PageId %>&Link=' + link, 'RevizEdit', 'width=1100,height=750,resizable=yes');
         }
         function Reviz_New() { Reviz_Edit(0); }
         function Reviz_Open() {
@@ -50,7 +50,7 @@
         }
         function Reviz_Refresh() { __doPostBack('<%= uwgDictionary.UniqueID %>', ''); }
         function Reviz_Print() {
-            var res = RevizList.PrintList('<%= Request.QueryString["PageID"] %>', '');
+            var res = RevizList.PrintList('<%= PageId %>', '');
             if (res.error) { alert(res.error.Message); return; }
             // The file's path comes application-relative ("~/Temp/...").
             window.location.href = res.value.replace(/^~\//, '<%= ResolveUrl("~/") %>');
