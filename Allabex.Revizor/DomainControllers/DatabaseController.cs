@@ -28,7 +28,8 @@ namespace Allabex.Revizor.DomainControllers
 
         /// <summary>
         /// Заполняет пользовательские данные (организация, регион, работа с финансированием)
-        /// текущего пользователя.
+        /// текущего пользователя. Организация и регион, не заданные у пользователя, - организация
+        /// сотрудника, которому в справочнике сотрудников указан этот пользователь, и ее регион.
         /// </summary>
         public static void StoreUserData()
         {
@@ -37,7 +38,8 @@ namespace Allabex.Revizor.DomainControllers
             {
                 throw new InvalidOperationException("Пользователь не зарегистрирован");
             }
-            var table = DataAccess.Fill("SELECT org, region, is_financ FROM users WHERE login = @login",
+            var table = DataAccess.Fill("SELECT COALESCE(u.org, p.s_org) AS org, COALESCE(u.region, o.s_region) AS region, u.is_financ " +
+                "FROM users u LEFT JOIN s_person p ON p.userid = u.id::text LEFT JOIN s_org o ON o.link = p.s_org WHERE u.login = @login",
                 DataAccess.Param("login", settings.UserName));
             if (table.Rows.Count == 0)
             {
