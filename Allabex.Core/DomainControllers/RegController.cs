@@ -151,6 +151,7 @@ namespace Allabex.Core.DomainControllers
                     }
                 }
                 ConnectionSettings.Current = m_settings;
+                RegManager.Instance.SetErrorConnect(client, string.Empty);
                 Loggers.Main.InfoFormat("Пользователь {0} подключен", m_settings.UserName);
             }
             catch (Exception e)
