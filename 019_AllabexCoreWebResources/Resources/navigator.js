@@ -6,6 +6,16 @@ function OpenSpecifiedPage(url) {
     document.getElementById('CONTENT').src = url;
 }
 
+// A click on a button of the main frame's toolbars: the button's page or script (its Tag, as
+// UltraToolBarBuilder sets it) runs here instead of a postback.
+function OnToolbarItemMouseClick(toolbarId, key, event) {
+    var tag = event.currentTarget.getAttribute('data-tag');
+    if (!tag) return true;
+    if (/^javascript:/i.test(tag)) new Function(tag.substring(11))();
+    else OpenSpecifiedPage(tag);
+    return false;
+}
+
 // The navigator tree marks the node that a (right) click chose.
 function SetNodeSelectedOnRightClick(treeId, nodeId) {
     window.selectedNodeId = nodeId;

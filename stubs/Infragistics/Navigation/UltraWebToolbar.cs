@@ -2,7 +2,8 @@
 // (TBarButton, TBLabel, TBSeparator, TBButtonGroup, TBCustom), as the application (parts 008, 034,
 // 035) uses them. Written from the callers in this repo only.
 // The toolbar renders a one-row table; a button with a TargetURL links there, any other button
-// posts back "<key>" (IPostBackEventHandler) and raises ButtonClicked with the button. The items
+// posts back "<key>" (IPostBackEventHandler) and raises ButtonClicked with the button; a client Click
+// handler gets (toolbar id, key, event), the button's text Tag is on its link as data-tag. The items
 // (buttons, groups, labels, separators: key, text, tooltip, text tag, images, target, enabled,
 // visible, selected) are kept in view state, so a page that builds the toolbar on its first request
 // only shows them again on a postback and a click is reported with its button; so are the background
@@ -98,6 +99,8 @@ namespace Infragistics.WebUI.UltraWebToolbar
 				writer.AddAttribute(HtmlTextWriterAttribute.Disabled, "disabled");
 			if (!string.IsNullOrEmpty(ToolTip))
 				writer.AddAttribute(HtmlTextWriterAttribute.Title, ToolTip);
+			if (!string.IsNullOrEmpty(Tag as string))
+				writer.AddAttribute("data-tag", (string)Tag);
 			if (Enabled && !string.IsNullOrEmpty(toolbar.ClientSideEvents.Click))
 				writer.AddAttribute(HtmlTextWriterAttribute.Onclick, "return " + toolbar.ClientSideEvents.Click + "('" + toolbar.ClientID + "','" + (Key ?? string.Empty) + "',event)!==false;");
 			writer.RenderBeginTag(HtmlTextWriterTag.A);

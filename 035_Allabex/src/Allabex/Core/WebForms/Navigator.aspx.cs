@@ -235,6 +235,7 @@ namespace Allabex.Core.WebForms
         protected void Page_Load( object sender, EventArgs e )
         {
             MainTree.DemandLoad += new DemandLoadEventHandler(UltraWebTree1_DemandLoad);
+            MenuToolbar.ClientSideEvents.Click = NavigatorToolbar.ClientSideEvents.Click = "OnToolbarItemMouseClick";
             m_treeController = new NavigatorController(HttpContext.Current.Session["UserSession"] as ConnectionSettings);
 
             if (IsPostBack)
@@ -348,9 +349,8 @@ namespace Allabex.Core.WebForms
         /// </summary>
         protected void Page_PreRenderComplete( object sender, EventArgs e )
         {
-            if (IsPostBack)
-                return;
-
+            // The hidden fields go on every request: ToolbarSettings reads them from the main
+            // frame after its postbacks too.
             Control rootPath = Page.FindControl("RootPath");
             if (rootPath == null)
                 Page.ClientScript.RegisterHiddenField("RootPath", Page.Request.ApplicationPath);
@@ -362,6 +362,9 @@ namespace Allabex.Core.WebForms
             Control toolBar2 = Page.FindControl("Toolbar2");
             if (SystemSettings.Instance.NavigatorToolbarEnabled && toolBar2 == null)
                 Page.ClientScript.RegisterHiddenField("Toolbar2", CS_WEBNAVIGATORTOOLBAR);
+
+            if (IsPostBack)
+                return;
 
             MainTree.ClientSideEvents.NodeClick = "SetNodeSelectedOnRightClick";
             MainTree.ClientSideEvents.InitializeTree = "SetContextMenuToTree";
