@@ -40,5 +40,16 @@
         <asp:Button ID="BtnCancel" runat="server" Text="Отмена" OnClientClick="window.close(); return false;" />
         <span id="AccessSelectionResult" style="display: none"></span>
     </form>
+    <script type="text/javascript">
+        // The object's access the opener gives (access= in the query) ticks its options.
+        (function () {
+            var access = /[?&]access=(\d+)/.exec(window.location.search);
+            var boxes = document.getElementById('chkBLAccessSel').getElementsByTagName('input');
+            for (var i = 0; access && i < boxes.length; i++) {
+                var parts = boxes[i].parentNode.getAttribute('somevalue').split('^');
+                boxes[i].checked = ((parseInt(access[1], 10) & parseInt(parts[0], 10)) != 0) != (parts[1] == 'True');
+            }
+        })();
+    </script>
 </body>
 </html>

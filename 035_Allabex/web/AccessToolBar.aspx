@@ -54,7 +54,8 @@
         function AccessObj(access) {
             var key = AccessToolbarNode, changed = AccessToolbarChanged[key[5]];
             document.getElementById('AccessObjCurrent').innerHTML = 'Права на объект ' + key[5] + ': ' + (changed ? changed.split('^')[0] : access.split('^')[0]);
-            window.open('AccessSelection.aspx' + window.location.search.replace(/&objcode=.*$/, '') + '&permissions=current&permissionsaccess=true',
+            window.open('AccessSelection.aspx' + window.location.search.replace(/&objcode=.*$/, '') + '&permissions=current&permissionsaccess=true' +
+                '&access=' + (changed ? changed.split('^')[0] : access.split('^')[0]),
                 'AccessSelection', 'width=400,height=350,resizable=yes');
         }
 

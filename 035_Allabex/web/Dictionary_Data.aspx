@@ -1,4 +1,5 @@
 <%@ Page Language="C#" Inherits="Dictionary_Data" %>
+<%@ Import Namespace="Allabex.Core.DomainObjects.Nodes" %>
 <%@ Register Assembly="Infragistics" Namespace="Infragistics.WebUI.UltraWebGrid" TagPrefix="igtbl" %>
 <%@ Register Assembly="Infragistics" Namespace="Infragistics.WebUI.Misc" TagPrefix="igmisc" %>
 <%@ Register Assembly="Allabex.Core.WebResources" Namespace="Allabex.Core.WebControls" TagPrefix="kscore" %>
@@ -20,9 +21,11 @@
     <form id="data" runat="server" onsubmit="return false;">
         <kscore:KSWebToolbar ID="toolBar" runat="server" />
         <div id="listButtons">
-            <input type="button" id="btnNew" value="Добавить" onclick="dictionaryList.Edit('New');" />
+            <%-- The user's access to the dictionary: adding and deleting need their own rights; its editor shows a row read-only without the right to change it. --%>
+            <% ObjAccessMask access = Allabex.Revizor.DomainControllers.RevizorDataController.GetAccess(TableName, true); %>
+            <input type="button" id="btnNew" value="Добавить" onclick="dictionaryList.Edit('New');" <%= (access & ObjAccessMask.MayInsert) == 0 ? "disabled" : "" %> />
             <input type="button" id="btnEdit" value="Изменить" onclick="dictionaryList.Edit('Edit');" />
-            <input type="button" id="btnDelete" value="Удалить" onclick="dictionaryList.Delete();" />
+            <input type="button" id="btnDelete" value="Удалить" onclick="dictionaryList.Delete();" <%= (access & ObjAccessMask.MayDelete) == 0 ? "disabled" : "" %> />
             <input type="button" id="btnFilter" value="Фильтр" onclick="dictionaryList.Filter();" />
             <input type="button" id="btnClearFilter" value="Снять фильтр" onclick="dictionaryList.ClearFilter();" />
             <input type="button" id="btnColumns" value="Столбцы" onclick="dictionaryList.Columns();" />

@@ -79,7 +79,7 @@ CREATE TABLE objects (
     node_type integer NOT NULL DEFAULT 0,        -- NodeType: 0 folder, 1 object, 2 toolbar button, 3 context menu item
     node_style integer NOT NULL DEFAULT 0,       -- UINodeStyle
     mask integer NOT NULL DEFAULT 0,             -- ViewMask
-    access_base integer NOT NULL DEFAULT 1,      -- access when the user has no own row in user_access
+    access_base integer NOT NULL DEFAULT 31,     -- access when the user has no own row in user_access (31: ObjAccessMask.All)
     ord integer NOT NULL DEFAULT 0
 );
 CREATE INDEX objects_parent_link ON objects(parent_link);

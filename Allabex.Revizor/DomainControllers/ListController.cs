@@ -22,7 +22,7 @@ namespace Allabex.Revizor.DomainControllers
         private Dictionary<string, object> m_whereArgs = new Dictionary<string, object>();
         private List<int> m_links = new List<int>();
         private UpdController m_updController;
-        private ObjAccessMask m_access = ObjAccessMask.All;
+        private ObjAccessMask? m_access;
 
         public ListController(string code)
         {
@@ -113,11 +113,12 @@ namespace Allabex.Revizor.DomainControllers
         public ListToolbar ToolbarController { get; protected set; }
 
         /// <summary>
-        /// Доступ к списку, заданный вызывающей формой (по умолчанию полный)
+        /// Доступ к списку, заданный вызывающей формой (по умолчанию - доступ пользователя к объекту
+        /// с кодом списка; объекта нет - полный)
         /// </summary>
         public ObjAccessMask Access
         {
-            get { return m_access; }
+            get { return m_access ?? (m_access = GetAccess(Code, true)).Value; }
             set { m_access = value; }
         }
 

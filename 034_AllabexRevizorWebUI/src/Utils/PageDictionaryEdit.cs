@@ -71,7 +71,8 @@ namespace Allabex.Revizor.Web.UI.Utils
         }
 
         /// <summary>
-        /// Loading of the page: the row to edit must be there.
+        /// Loading of the page: the row to edit must be there; a row of a list the user may not
+        /// change is shown read-only.
         /// </summary>
         protected void OnLoad(object sender, EventArgs e)
         {
@@ -79,6 +80,7 @@ namespace Allabex.Revizor.Web.UI.Utils
                 PageId = Request.QueryString["PageId"];
             if (Controller == null || Controller.Row == null)
                 throw new Exception("Нет данных!");
+            SetReadOnly();
         }
 
         /// <summary>
