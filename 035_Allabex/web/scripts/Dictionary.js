@@ -141,9 +141,16 @@ DialogSInfo.prototype = Object.create(DictionaryDialog.prototype);
 // The employee editor (EditSPerson.aspx): the person, the periods of work (history) and the absences.
 function DialogSPerson(userId, sex, orgEnabled, pageId, ajax) {
     DictionaryDialog.call(this, pageId, ajax);
+    window.dictionaryDialog = this;
     this.userId = userId;
     this.sex = sex;
     this.orgEnabled = orgEnabled;
+    // An employee with no user or sex shows none chosen (not the first item, which Save would write).
+    document.addEventListener('DOMContentLoaded', function () {
+        var u = document.querySelector('select[name$="$USERID"]'), s = document.querySelector('select[name$="$SEX"]');
+        if (u && userId < 0) u.selectedIndex = -1;
+        if (s && sex < 0) s.selectedIndex = -1;
+    });
 }
 DialogSPerson.prototype = Object.create(DictionaryDialog.prototype);
 DialogSPerson.prototype.toolbarOut_OnClick = function () { };
