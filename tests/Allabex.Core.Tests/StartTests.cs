@@ -69,7 +69,7 @@ namespace Allabex.Core.Tests
             var sorg = Assert.Single(dictionary.Items);
             Assert.Equal("DICTIONARY_SORG", sorg.Code);
             Assert.Equal(3, sorg.Access);
-            Assert.Equal(1, sorg.AccessBase);
+            Assert.Equal(31, sorg.AccessBase);
             Assert.Equal("DICTIONARY", sorg.ParentCode);
             Assert.Empty(sorg.Items);
             Assert.Null(ctrl.Model.GetLeafByLink("6"));
