@@ -68,7 +68,7 @@ namespace Allabex.Core.Tests
             var dictionary = ctrl.Model.GetLeafByLink("4");
             var sorg = dictionary.Items.Single(l => l.Code == "DICTIONARY_SORG");
             Assert.Equal(3, sorg.Access);
-            Assert.Equal(1, sorg.AccessBase);
+            Assert.Equal(31, sorg.AccessBase);
             Assert.Equal("DICTIONARY", sorg.ParentCode);
             Assert.Empty(sorg.Items);
             Assert.DoesNotContain(dictionary.Items, l => l.Code == "DICTIONARY_SPERSON");   // no access: not in the tree
