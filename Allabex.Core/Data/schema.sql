@@ -1054,7 +1054,7 @@ UNION ALL
 SELECT link, '@iNotNull', 'Только с нарушениями', 'CheckBox', 2 FROM report WHERE var_code = '422A_9761_32C5EA3B6454';
 -- ===== end of reports =====
 
--- ===== Administration (web-admin: AdminComplex, AccessSelection, AccessToolBar; UsersController, AccessObjController, AccessToolbarController) =====
+-- ===== Administration (AdminComplex, AccessSelection, AccessToolBar; UsersController, AccessObjController, AccessToolbarController) =====
 -- Note shown beside a user in the users list.
 ALTER TABLE users ADD COLUMN note text;
 
@@ -1076,7 +1076,7 @@ SELECT setval('objects_link_seq', (SELECT max(link) FROM objects));
 INSERT INTO user_access (login, link, access) VALUES ('admin', 100, 1), ('admin', 101, 1), ('admin', 102, 1);
 -- ===== end of administration =====
 
--- ===== Maps (web-admin: the Map control, Allabex.Core.DomainObjects.FeatureSerializers.MapLayerModel) =====
+-- ===== Maps (the Map control, Allabex.Core.DomainObjects.FeatureSerializers.MapLayerModel) =====
 -- A map by its code (the OKATO of the region it shows) and its shapes: points "x y,x y,..." in map
 -- units (y grows downwards), type RegionTypes: 0 region, 1 capital, 2 city, 3 town.
 CREATE TABLE maps (
@@ -1100,21 +1100,21 @@ INSERT INTO map_shapes (map_id, name, okato, type, points, title_x, title_y, ord
     ('00', 'Южный район', '02', 0, '0 200,220 260,400 180,400 400,0 400', 0, 0, 2),
     ('00', 'Центр', '03', 1, '190 190,250 190,250 240,190 240', 200, 250, 3);
 -- ===== end of maps =====
--- ===== task documents (web-audit2: the task grid) =====
+-- ===== task documents (the task grid) =====
 -- The task of a document, the document it follows (LINK_SELF), its end and approval dates.
 ALTER TABLE revizdoc ADD COLUMN s_task integer REFERENCES s_task(link);
 ALTER TABLE revizdoc ADD COLUMN link_self integer REFERENCES revizdoc(link) ON DELETE SET NULL;
 ALTER TABLE revizdoc ADD COLUMN dtend date;
 ALTER TABLE revizdoc ADD COLUMN dtutv date;
 -- ===== end of task documents =====
--- ===== files (docs2): files attached to documents and document kinds (FilesUpdController) =====
+-- ===== files: files attached to documents and document kinds (FilesUpdController) =====
 CREATE TABLE files (
     link serial PRIMARY KEY,
     name text NOT NULL,
     body bytea NOT NULL
 );
 -- ===== end of files =====
--- ===== s2-docs: the document form (FormUpdDocuments), documents examined (TestedDocuments), certificate rows (FormRowCertif) =====
+-- ===== the document form (FormUpdDocuments), documents examined (TestedDocuments), certificate rows (FormRowCertif) =====
 ALTER TABLE revizdoc ADD COLUMN s_person integer, ADD COLUMN s_delo integer, ADD COLUMN vol numeric,
     ADD COLUMN comment text, ADD COLUMN result text, ADD COLUMN s_personp integer,
     ADD COLUMN s_rdoc integer REFERENCES s_rdoc(link);
@@ -1146,8 +1146,8 @@ CREATE TABLE s_delo (
     name text
 );
 INSERT INTO s_delo (code, name) VALUES ('01-05', 'Акты ревизий');
--- ===== end of s2-docs =====
--- ===== s2-fin: the money an audit checked (RevizUpdController.CheckFinanc, the financing tab of violations) =====
+-- ===== end of the document form, documents examined, certificate rows =====
+-- ===== the money an audit checked (RevizUpdController.CheckFinanc, the financing tab of violations) =====
 -- A financing (FINANC) checked by an audit for the user's organisation; AGAIN: another audit had checked it before.
 CREATE TABLE revizmoney (
     link serial PRIMARY KEY,
@@ -1161,8 +1161,8 @@ ALTER TABLE factnarrem ADD COLUMN s_nar integer;
 ALTER TABLE factnarrem ADD COLUMN note text;
 -- The order of the property values of an information record (FormUpdInfo sorts them by ORD).
 ALTER TABLE infoprop ADD COLUMN ord integer;
--- ===== end of s2-fin =====
--- ===== audit window and common tab (s2-audit: Edit.aspx, Common.aspx, RevizCommon.aspx; RevizUpdController.Edit.cs) =====
+-- ===== end of the money an audit checked =====
+-- ===== audit window and common tab (Edit.aspx, Common.aspx, RevizCommon.aspx; RevizUpdController.Edit.cs) =====
 -- The participation periods of an auditor belong to his row of the audit's auditors.
 ALTER TABLE person_part ADD COLUMN IF NOT EXISTS t_reviz_sperson integer REFERENCES t_reviz_sperson(link) ON DELETE CASCADE;
 -- The audit's basis: further text and the basis document (a document of the audit).
@@ -1199,7 +1199,7 @@ INSERT INTO obj_properties (obj_code, code, category, name, data_type, ext_value
     ('DICTIONARY_SWORK', 'DEFAULT', 'Вид', 'Вид работ по умолчанию', 'INT', NULL, NULL, 1);
 UPDATE s_rprog SET s_rtema = (SELECT min(link) FROM s_rtema);
 -- ===== end of audit window and common tab =====
--- ===== s2-dict: methods of filling, not flags (AutoCorrControl, EditSDOCVID, FormRowTaskDoc, EditSCalc) =====
+-- ===== methods of filling, not flags (AutoCorrControl, EditSDOCVID, FormRowTaskDoc, EditSCalc) =====
 -- AUTOCORR, AUTOSIGN, AUTOPERSON hold the chosen value of AutoCorrMethod / AutoSignMethod /
 -- AutoPersonMethod (NULL - not filled); NUMDOCVID is the "numbered by document kind" flag and
 -- FILES the files of a document kind (FilesUpdController).
@@ -1232,4 +1232,4 @@ ALTER TABLE org_hist ADD COLUMN s_adru integer REFERENCES s_adr(link);
 ALTER TABLE org_hist ADD COLUMN s_adrf integer REFERENCES s_adr(link);
 -- XOR of a document sequence is the number of its "any of" group (FormRowTaskDocSequence), not a flag.
 ALTER TABLE taskdocsequence ALTER COLUMN xor TYPE integer USING CASE WHEN xor THEN 1 END;
--- ===== end of s2-dict =====
+-- ===== end of methods of filling =====

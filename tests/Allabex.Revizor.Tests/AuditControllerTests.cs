@@ -10,7 +10,7 @@ using Xunit;
 namespace Allabex.Revizor.Tests
 {
     /// <summary>
-    /// Issue 13, jobs 1-3: the audit list, a new audit with its common tab, preparation,
+    /// The audit list, a new audit with its common tab, preparation,
     /// performed work (recalculation, calculation check) and responses.
     /// </summary>
     public class AuditControllerTests : IDisposable

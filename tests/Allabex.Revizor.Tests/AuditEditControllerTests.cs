@@ -10,7 +10,7 @@ using Xunit;
 namespace Allabex.Revizor.Tests
 {
     /// <summary>
-    /// Issue 13, job 2: what the audit window and its common tab ask of the audit's controller: the
+    /// What the audit window and its common tab ask of the audit's controller: the
     /// programme of the audit's theme within its dates, the participation periods of the auditors,
     /// a new audit of a plan.
     /// </summary>

@@ -9,7 +9,7 @@ using Xunit;
 namespace Allabex.Revizor.Tests
 {
     /// <summary>
-    /// Job 5 (s2-dict): the Gantt model of a task template's documents and the defaults of its rows.
+    /// The Gantt model of a task template's documents and the defaults of its rows.
     /// </summary>
     public class DictionaryEdit2Tests : IDisposable
     {

@@ -8,7 +8,7 @@ using Xunit;
 namespace Allabex.Revizor.Tests
 {
     /// <summary>
-    /// Job 1: a dictionary lists its rows; a row is added, edited, saved and deleted; an empty required field is refused.
+    /// A dictionary lists its rows; a row is added, edited, saved and deleted; an empty required field is refused.
     /// </summary>
     public class DictionaryEditTests : IDisposable
     {

@@ -9,7 +9,7 @@ using Xunit;
 namespace Allabex.Revizor.Tests
 {
     /// <summary>
-    /// Issue 14, part A: the financing and information of an audit as its violations tab lists them.
+    /// The financing and information of an audit as its violations tab lists them.
     /// </summary>
     public class FinanceInfoControllerTests : IDisposable
     {

@@ -10,7 +10,7 @@ using Xunit;
 namespace Allabex.Revizor.Tests
 {
     /// <summary>
-    /// Job 4: a list's filter parameters are set, applied and kept in the user's profile; the conditions of the lists.
+    /// A list's filter parameters are set, applied and kept in the user's profile; the conditions of the lists.
     /// </summary>
     public class ListFilterTests : IDisposable
     {

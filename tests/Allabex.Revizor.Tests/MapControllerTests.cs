@@ -9,7 +9,7 @@ using Xunit;
 namespace Allabex.Revizor.Tests
 {
     /// <summary>
-    /// Issue 14, job 6: the map of regions with its indicators (the seeded regions and organisations).
+    /// The map of regions with its indicators (the seeded regions and organisations).
     /// </summary>
     public class MapControllerTests : IDisposable
     {

@@ -11,7 +11,7 @@ using Xunit;
 namespace Allabex.Revizor.Tests
 {
     /// <summary>
-    /// Job 5: dictionaries edit their own rows and their sub-tables (history, departments and territories, properties).
+    /// Dictionaries edit their own rows and their sub-tables (history, departments and territories, properties).
     /// </summary>
     public class OrgPersonEditTests : IDisposable
     {

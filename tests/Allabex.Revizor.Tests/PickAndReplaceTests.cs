@@ -10,7 +10,7 @@ using Xunit;
 namespace Allabex.Revizor.Tests
 {
     /// <summary>
-    /// Job 2: the pick dialog returns one or several rows to the calling field; job 3: replace one entry by another.
+    /// The pick dialog returns one or several rows to the calling field; replace one entry by another.
     /// </summary>
     public class PickAndReplaceTests : IDisposable
     {

@@ -11,7 +11,7 @@ using Xunit;
 namespace Allabex.Revizor.Tests
 {
     /// <summary>
-    /// Issue 14, job 7: a report built from its parameters and written as a file.
+    /// A report built from its parameters and written as a file.
     /// </summary>
     public class ReportControllerTests : IDisposable
     {

@@ -9,7 +9,7 @@ using Xunit;
 namespace Allabex.Revizor.Tests
 {
     /// <summary>
-    /// Issue 13, job 4 (the task grid's rules): which documents of the seeded task template 5
+    /// The task grid's rules: which documents of the seeded task template 5
     /// (document kind 2, then kind 1) can be created next, and the order of its documents.
     /// </summary>
     public class TaskControllerTests : IDisposable

@@ -11,7 +11,7 @@ using Xunit;
 namespace Allabex.Revizor.Tests
 {
     /// <summary>
-    /// Issue 14, jobs 1-5: violations and their removal, financing, information and documents,
+    /// Violations and their removal, financing, information and documents,
     /// certificates; the currency rates the sums are recalculated with.
     /// </summary>
     public class ViolationControllerTests : IDisposable

@@ -36,7 +36,7 @@ namespace Allabex.WCF.Tests
         }
 
         [Fact]
-        public void Job1_ListsTheServicesOfTheServicesFolderWithTheirState()
+        public void ListsTheServicesOfTheServicesFolderWithTheirState()
         {
             Directory.CreateDirectory(Path.Combine(folder.Root, "Empty"));
             MainForm form = Open(folder.Root);
@@ -52,7 +52,7 @@ namespace Allabex.WCF.Tests
         }
 
         [Fact]
-        public void Job2_StartStopOneAndAll_ClientCallShowsAsSessionAndUpdateEvent()
+        public void StartStopOneAndAll_ClientCallShowsAsSessionAndUpdateEvent()
         {
             MainForm form = Open(folder.Root);
             try
@@ -92,7 +92,7 @@ namespace Allabex.WCF.Tests
         }
 
         [Fact]
-        public void Job3_LoadsAServiceFromAChosenFolderAndUnloadsIt_AFolderWithoutServiceIsReported()
+        public void LoadsAServiceFromAChosenFolderAndUnloadsIt_AFolderWithoutServiceIsReported()
         {
             string empty = Path.Combine(folder.Root, "Empty");
             Directory.CreateDirectory(empty);
@@ -121,7 +121,7 @@ namespace Allabex.WCF.Tests
         }
 
         [Fact]
-        public void Job4_RunningServicesStartAgainAtNextStart_SettingsFormSavesTheServicesFolder()
+        public void RunningServicesStartAgainAtNextStart_SettingsFormSavesTheServicesFolder()
         {
             string autoStartFile = Path.Combine(Application.StartupPath, "autostartlist.xml");
             string settingsFile = AppSettings.Current.FileName;
@@ -160,7 +160,7 @@ namespace Allabex.WCF.Tests
         }
 
         [Fact]
-        public void Job5_NavigatorListsApplicationsAndVersionsAndFollowsTheDisk()
+        public void NavigatorListsApplicationsAndVersionsAndFollowsTheDisk()
         {
             string updates = Path.Combine(folder.ServiceDir, "Updates");
             Directory.CreateDirectory(Path.Combine(updates, "Revizor", "1.10.0.0"));

@@ -8,7 +8,7 @@ using Xunit;
 namespace Allabex.Web.Tests
 {
     /// <summary>
-    /// Job 4, administration: the users list, access of a user to objects and to toolbar items.
+    /// Administration: the users list, access of a user to objects and to toolbar items.
     /// </summary>
     public class AdminPagesTests : IClassFixture<SiteWithLicence>
     {
@@ -204,7 +204,7 @@ namespace Allabex.Web.Tests
     }
 
     /// <summary>
-    /// Job 2, the end of a session by its timeout: Global.Session_End removes the user's reg row.
+    /// The end of a session by its timeout: Global.Session_End removes the user's reg row.
     /// </summary>
     public class SessionEndTests : IClassFixture<SiteWithShortSessions>
     {

@@ -5,7 +5,7 @@ using Xunit;
 namespace Allabex.Web.Tests
 {
     /// <summary>
-    /// Issue 13, job 2: a new audit in the audit window (Edit) and its common tab (RevizCommon):
+    /// A new audit in the audit window (Edit) and its common tab (RevizCommon):
     /// organisations, auditors and their participation periods, dates; the refusal of an audit with no
     /// organisation; recalculation, the calculation check and the printed report of the window.
     /// </summary>

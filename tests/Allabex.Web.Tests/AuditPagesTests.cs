@@ -15,7 +15,7 @@ namespace Allabex.Web.Tests
     }
 
     /// <summary>
-    /// Issue 13, jobs 1-4: the audit list, a new audit and its common tab, preparation, performed work
+    /// The audit list, a new audit and its common tab, preparation, performed work
     /// and responses, the tasks as a Gantt chart, a schedule and a calendar.
     /// </summary>
     public class AuditPagesTests : IClassFixture<AuditSite>

@@ -5,7 +5,7 @@ using Xunit;
 namespace Allabex.Web.Tests
 {
     /// <summary>
-    /// Issue 13, job 3: the audit's tabs opened by Edit: preparation (programme questions per auditor),
+    /// The audit's tabs opened by Edit: preparation (programme questions per auditor),
     /// performed work with recalculation and the calculation check, responses.
     /// </summary>
     public class AuditPrepTests : IClassFixture<AuditSite>

@@ -3,7 +3,7 @@ using Xunit;
 namespace Allabex.Web.Tests
 {
     /// <summary>
-    /// Issue 12, job 5: the address, employee and KLADR editors save the columns their pages bind.
+    /// The address, employee and KLADR editors save the columns their pages bind.
     /// </summary>
     public class DictionaryPages2Tests : IClassFixture<SiteWithLicence>
     {

@@ -3,7 +3,7 @@ using Xunit;
 namespace Allabex.Web.Tests
 {
     /// <summary>
-    /// Issue 12 (s2-dict): the columns of a list chosen in FormDataColumnsSettings, and the editors of
+    /// The columns of a list chosen in FormDataColumnsSettings, and the editors of
     /// document kinds, calculated indicators, organisations and task templates.
     /// </summary>
     public class DictionaryPages3Tests : IClassFixture<SiteWithLicence>
@@ -31,7 +31,7 @@ namespace Allabex.Web.Tests
         }
 
         /// <summary>
-        /// Job 4: the list hands its columns to the settings dialog, which shows them with their
+        /// The list hands its columns to the settings dialog, which shows them with their
         /// visibility; the columns left visible are kept in the profile and the next list shows only them.
         /// </summary>
         [Fact]
@@ -53,7 +53,7 @@ namespace Allabex.Web.Tests
         }
 
         /// <summary>
-        /// Job 5, document kinds: the editor sets the default correspondent's method through
+        /// Document kinds: the editor sets the default correspondent's method through
         /// AutoCorrControl (an AutoCorrMethod value, not a flag), adds the properties picked for the kind
         /// and saves both with the row.
         /// </summary>
@@ -76,7 +76,7 @@ namespace Allabex.Web.Tests
         }
 
         /// <summary>
-        /// Job 5, calculated indicators: the editor offers the AutoPersonMethod values and keeps the one
+        /// Calculated indicators: the editor offers the AutoPersonMethod values and keeps the one
         /// chosen (a value, not a flag) with the row.
         /// </summary>
         [Fact]
@@ -94,7 +94,7 @@ namespace Allabex.Web.Tests
         }
 
         /// <summary>
-        /// Job 5, organisations: the editor writes a classifier picked in its field (OKFS) into the
+        /// Organisations: the editor writes a classifier picked in its field (OKFS) into the
         /// organisation and a contact into the period of its history, and saves both.
         /// </summary>
         [Fact]
@@ -116,7 +116,7 @@ namespace Allabex.Web.Tests
         }
 
         /// <summary>
-        /// Job 5, task templates: the editor shows the template's documents in its grid and Gantt chart
+        /// Task templates: the editor shows the template's documents in its grid and Gantt chart
         /// (TaskManager.GetTaskDocModel); the link between two documents is edited in
         /// FormRowTaskDocSequence (its "any of" group is a number); a document deleted in the editor
         /// leaves the template with its sequence when the template is saved.
@@ -146,7 +146,7 @@ namespace Allabex.Web.Tests
         }
 
         /// <summary>
-        /// Job 5, task templates: a document added to the template in FormRowTaskDoc takes the default
+        /// Task templates: a document added to the template in FormRowTaskDoc takes the default
         /// correspondent of its kind (AUTOCORR method and organisation) and is saved with the template.
         /// </summary>
         [Fact]
@@ -168,7 +168,7 @@ namespace Allabex.Web.Tests
         }
 
         /// <summary>
-        /// Job 5, task templates: the dialog of a task document sends the kinds of the documents before
+        /// Task templates: the dialog of a task document sends the kinds of the documents before
         /// and after it; a new document with a preceding one saves, a closed sequence is refused.
         /// </summary>
         [Fact]

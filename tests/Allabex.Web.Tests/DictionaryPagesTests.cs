@@ -3,7 +3,7 @@ using Xunit;
 namespace Allabex.Web.Tests
 {
     /// <summary>
-    /// Issue 12: the dictionary list (Dictionary_Data), its row editor (Editing) and the list utilities
+    /// The dictionary list (Dictionary_Data), its row editor (Editing) and the list utilities
     /// (ListUtilsHandler), driven as their client scripts drive them.
     /// </summary>
     public class DictionaryPagesTests : IClassFixture<SiteWithLicence>
@@ -25,7 +25,7 @@ namespace Allabex.Web.Tests
         }
 
         /// <summary>
-        /// Job 1: the list shows its rows; a new row with an empty required field is refused with the
+        /// The list shows its rows; a new row with an empty required field is refused with the
         /// page's message, then saved; an existing row is edited; the row is deleted.
         /// </summary>
         [Fact]
@@ -60,7 +60,7 @@ namespace Allabex.Web.Tests
         }
 
         /// <summary>
-        /// Job 4: the filter form of a list is prepared from the list, its values go to the session's
+        /// The filter form of a list is prepared from the list, its values go to the session's
         /// parameters, the list applies them and shows them again in the form; clearing brings all rows back.
         /// </summary>
         [Fact]
@@ -85,7 +85,7 @@ namespace Allabex.Web.Tests
         }
 
         /// <summary>
-        /// Job 2: the pick dialog of a dictionary field lists the field's dictionary; the rows chosen
+        /// The pick dialog of a dictionary field lists the field's dictionary; the rows chosen
         /// in it come back to the field (its SetValue) as codes, names and links.
         /// </summary>
         [Fact]
@@ -109,7 +109,7 @@ namespace Allabex.Web.Tests
         }
 
         /// <summary>
-        /// Job 3: one entry of a dictionary is replaced by another in every reference, first keeping the
+        /// One entry of a dictionary is replaced by another in every reference, first keeping the
         /// old entry, then deleting it.
         /// </summary>
         [Fact]
@@ -129,7 +129,7 @@ namespace Allabex.Web.Tests
         }
 
         /// <summary>
-        /// Job 6: the currency-rate list shows the rate of each currency on the date; a rate is written
+        /// The currency-rate list shows the rate of each currency on the date; a rate is written
         /// for the chosen currency, and a document picks the rate of its currency and date.
         /// </summary>
         [Fact]
@@ -152,7 +152,7 @@ namespace Allabex.Web.Tests
         }
 
         /// <summary>
-        /// Job 5: the violation-type editor edits its row and its sub-table of normative acts (the act
+        /// The violation-type editor edits its row and its sub-table of normative acts (the act
         /// picked in its dictionary field is saved with the row).
         /// </summary>
         [Fact]

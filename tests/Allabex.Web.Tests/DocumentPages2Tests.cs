@@ -5,7 +5,7 @@ using Xunit;
 namespace Allabex.Web.Tests
 {
     /// <summary>
-    /// Issue 14 part B, jobs 3, 4 and 5: documents examined by an audit; a document of an audit with its
+    /// Documents examined by an audit; a document of an audit with its
     /// number, persons, removed violations, properties and file; the documents list; a certificate row
     /// with its persons and organisations; the footer bar's script; the report's parameter form; the
     /// document control's clear; the map for a user without financing.
@@ -35,7 +35,7 @@ namespace Allabex.Web.Tests
         }
 
         /// <summary>
-        /// Job 3: a document examined is entered in its form within the audit, listed on the tab and
+        /// A document examined is entered in its form within the audit, listed on the tab and
         /// saved with the audit.
         /// </summary>
         [Fact]
@@ -56,7 +56,7 @@ namespace Allabex.Web.Tests
         }
 
         /// <summary>
-        /// Job 4: a document of an audit gets its number, a removed violation, a property, a file and
+        /// A document of an audit gets its number, a removed violation, a property, a file and
         /// its persons in the document form; saved with the audit.
         /// </summary>
         [Fact]
@@ -91,7 +91,7 @@ namespace Allabex.Web.Tests
         }
 
         /// <summary>
-        /// Job 4: the documents list, and with its overdue check box only the documents whose term has
+        /// The documents list, and with its overdue check box only the documents whose term has
         /// passed unexecuted.
         /// </summary>
         [Fact]
@@ -185,7 +185,7 @@ namespace Allabex.Web.Tests
         }
 
         /// <summary>
-        /// Job 5: a certificate row of an audit's document gets its period, persons and organisations
+        /// A certificate row of an audit's document gets its period, persons and organisations
         /// in FormRowCertif and is saved with the audit.
         /// </summary>
         [Fact]

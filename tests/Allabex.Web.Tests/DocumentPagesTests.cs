@@ -5,7 +5,7 @@ using Xunit;
 namespace Allabex.Web.Tests
 {
     /// <summary>
-    /// Issue 14, jobs 3-5: documents and their files (DocumentControl, UploadFile.axd).
+    /// Documents and their files (DocumentControl, UploadFile.axd).
     /// </summary>
     public class DocumentPagesTests : IClassFixture<SiteWithLicence>
     {
@@ -34,7 +34,7 @@ namespace Allabex.Web.Tests
         }
 
         /// <summary>
-        /// Job 4: a file uploaded through UploadFile.axd and chosen in the document control is stored
+        /// A file uploaded through UploadFile.axd and chosen in the document control is stored
         /// with a new document, which then takes its number; the document's file is written back out when it is opened.
         /// </summary>
         [Fact]

@@ -8,7 +8,7 @@ namespace Allabex.Web.Tests
     }
 
     /// <summary>
-    /// Job 1: the pages before login, a wrong password, the licence refusal (the seed holds no licence).
+    /// The pages before login, a wrong password, the licence refusal (the seed holds no licence).
     /// </summary>
     public class LoginTests : IClassFixture<SiteWithoutLicence>
     {

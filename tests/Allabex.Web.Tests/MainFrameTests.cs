@@ -15,7 +15,7 @@ namespace Allabex.Web.Tests
     }
 
     /// <summary>
-    /// Jobs 2, 3, 4 and 5: the main frame after login and the logout; password change, about box and
+    /// The main frame after login and the logout; password change, about box and
     /// toolbar settings; the working-days calendar; the embedded scripts and the grid profile.
     /// </summary>
     public class MainFrameTests : IClassFixture<SiteWithLicence>

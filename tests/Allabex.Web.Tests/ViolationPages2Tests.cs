@@ -4,7 +4,7 @@ using Xunit;
 namespace Allabex.Web.Tests
 {
     /// <summary>
-    /// Issue 14, second round: the financing list's export and the pages mended after it.
+    /// The financing list's export and the pages mended after it.
     /// </summary>
     public class ViolationPages2Tests : IClassFixture<SiteWithLicence>
     {
@@ -17,7 +17,7 @@ namespace Allabex.Web.Tests
         }
 
         /// <summary>
-        /// Job 7: the financing list exported to Excel (PrintList through GridExport.Run): an
+        /// The financing list exported to Excel (PrintList through GridExport.Run): an
         /// address the browser opens, and a file holding each organisation with its financings.
         /// </summary>
         [Fact]
@@ -37,7 +37,7 @@ namespace Allabex.Web.Tests
         }
 
         /// <summary>
-        /// Job 1: the violation editor FactDamage opens a violation of an audit (the audit's
+        /// The violation editor FactDamage opens a violation of an audit (the audit's
         /// organisation row it reads through the relation FACTNAR) and records its new sum.
         /// </summary>
         [Fact]

@@ -6,7 +6,7 @@ using Xunit;
 namespace Allabex.Web.Tests
 {
     /// <summary>
-    /// Issue 14, part A of the third round: the violations tab of the audit with its financing and
+    /// The violations tab of the audit with its financing and
     /// information sub-tabs and their editors, and the financing list's status filter.
     /// </summary>
     public class ViolationPages3Tests : IClassFixture<SiteWithLicence>
@@ -32,7 +32,7 @@ namespace Allabex.Web.Tests
         }
 
         /// <summary>
-        /// Job 1: in the audit's violations tab a violation is recorded with its sum (the audit's
+        /// In the audit's violations tab a violation is recorded with its sum (the audit's
         /// violation editor), its removal is recorded (FormRowFactNarRem), the audit is saved; the
         /// tab lists both violations, only the removed one in red.
         /// </summary>
@@ -59,7 +59,7 @@ namespace Allabex.Web.Tests
         }
 
         /// <summary>
-        /// Job 2: DamagesFinancingList lists the financings of the status and period chosen (and
+        /// DamagesFinancingList lists the financings of the status and period chosen (and
         /// those with a sum only) - the filter SetFilter stores survives the next load of the list
         /// and its postback.
         /// </summary>
@@ -83,7 +83,7 @@ namespace Allabex.Web.Tests
         }
 
         /// <summary>
-        /// Job 2 in the audit: a financing entered by quarter in FormUpdFinancExt opened from the
+        /// In the audit: a financing entered by quarter in FormUpdFinancExt opened from the
         /// audit's financing tab (the editor shows the quarter of the new record) belongs to the audit
         /// and is listed in that tab.
         /// </summary>
@@ -104,7 +104,7 @@ namespace Allabex.Web.Tests
         }
 
         /// <summary>
-        /// Job 3: an information record entered in FormUpdInfoExt from the audit's information tab
+        /// An information record entered in FormUpdInfoExt from the audit's information tab
         /// is stored for the audit and its organisation and listed under the organisation in InfoNar.
         /// </summary>
         [Fact]
@@ -122,7 +122,7 @@ namespace Allabex.Web.Tests
             Assert.Contains("Представление направлено", tab);
         }
         /// <summary>
-        /// Fault 1 (s3-fin): the information editor's sum-in-currency control gets its client script
+        /// The information editor's sum-in-currency control gets its client script
         /// (SumValControl's embedded sumValControl.js) with the handlers the control ties its editors to.
         /// </summary>
         [Fact]
@@ -141,7 +141,7 @@ namespace Allabex.Web.Tests
         }
 
         /// <summary>
-        /// Fault 3 (s3-fin): an audit made outside the audit window (as the auto-plan adds one: plan
+        /// An audit made outside the audit window (as the auto-plan adds one: plan
         /// and flag only) opens in its common tab with its own period (today while it has no dates) as money period.
         /// </summary>
         [Fact]

@@ -4,7 +4,7 @@ using Xunit;
 namespace Allabex.Web.Tests
 {
     /// <summary>
-    /// Issue 14: violations and damages, financing, information, documents, certificates, maps,
+    /// Violations and damages, financing, information, documents, certificates, maps,
     /// reports and the test pages.
     /// </summary>
     public class ViolationPagesTests : IClassFixture<SiteWithLicence>
@@ -18,7 +18,7 @@ namespace Allabex.Web.Tests
         }
 
         /// <summary>
-        /// Job 1: violations of an audit with their sums and budgets, one partly removed, listed
+        /// Violations of an audit with their sums and budgets, one partly removed, listed
         /// by FactNarList filtered by budget and kind of violation (the filter SetFilter stores).
         /// </summary>
         [Fact]
@@ -42,7 +42,7 @@ namespace Allabex.Web.Tests
         }
 
         /// <summary>
-        /// Job 2: a financing entered by quarter in FormUpdFinanc (the period, sum and status its
+        /// A financing entered by quarter in FormUpdFinanc (the period, sum and status its
         /// save sends) is stored with the quarter's first and last day.
         /// </summary>
         [Fact]
@@ -58,7 +58,7 @@ namespace Allabex.Web.Tests
         }
 
         /// <summary>
-        /// Job 2: DamagesFinancingList shows the organisations whose financings fall in the period
+        /// DamagesFinancingList shows the organisations whose financings fall in the period
         /// chosen (FinancUI reads two tables: the organisations, then their financings).
         /// </summary>
         [Fact]
@@ -77,7 +77,7 @@ namespace Allabex.Web.Tests
         }
 
         /// <summary>
-        /// Job 6: the map of regions with the indicators chosen to be shown.
+        /// The map of regions with the indicators chosen to be shown.
         /// </summary>
         [Fact]
         public void MapOfRegionsWithItsIndicators()
@@ -91,7 +91,7 @@ namespace Allabex.Web.Tests
         }
 
         /// <summary>
-        /// Job 7: a report built from its parameter form (FormReport hands the form to FormParams)
+        /// A report built from its parameter form (FormReport hands the form to FormParams)
         /// by ReportFactoryWeb and downloaded.
         /// </summary>
         [Fact]
@@ -115,7 +115,7 @@ namespace Allabex.Web.Tests
         }
 
         /// <summary>
-        /// Job 8: each test page opens and shows what its code makes (rows, group headers, columns
+        /// Each test page opens and shows what its code makes (rows, group headers, columns
         /// computed per row).
         /// </summary>
         [Fact]

@@ -14,7 +14,7 @@ namespace Reload.Tests
     public class JobTests
     {
         [Fact]
-        public void Job1_WrongParameter_ShowsMessage()
+        public void WrongParameter_ShowsMessage()
         {
             // The last token of this process's command line is not a TransferParams XML.
             using (Tree tree = new Tree())
@@ -27,7 +27,7 @@ namespace Reload.Tests
         }
 
         [Fact]
-        public void Job2_Update_ArchivesRunsOperationsCopiesSetsVersionAndRelaunches()
+        public void Update_ArchivesRunsOperationsCopiesSetsVersionAndRelaunches()
         {
             using (Tree tree = new Tree())
             using (DialogCloser dialogs = new DialogCloser())
@@ -67,7 +67,7 @@ namespace Reload.Tests
         }
 
         [Fact]
-        public void Job2_RelaunchedExitsNonZero_PutsOldVersionBack()
+        public void RelaunchedExitsNonZero_PutsOldVersionBack()
         {
             using (Tree tree = new Tree())
             using (DialogCloser dialogs = new DialogCloser())
@@ -92,7 +92,7 @@ namespace Reload.Tests
         }
 
         [Fact]
-        public void Job3_BusyFile_RetryCopiesIt()
+        public void BusyFile_RetryCopiesIt()
         {
             using (Tree tree = new Tree(runAppAfterUpdate: false))
             using (DialogCloser dialogs = new DialogCloser())
@@ -118,7 +118,7 @@ namespace Reload.Tests
         }
 
         [Fact]
-        public void Job3_BusyFile_RollbackPutsArchiveBack()
+        public void BusyFile_RollbackPutsArchiveBack()
         {
             using (Tree tree = new Tree(runAppAfterUpdate: false))
             using (DialogCloser dialogs = new DialogCloser())
@@ -145,7 +145,7 @@ namespace Reload.Tests
         }
 
         [Fact]
-        public void Job4_UpdateLog_WrittenInCommonPathUpdate()
+        public void UpdateLog_WrittenInCommonPathUpdate()
         {
             // The whole program, started as start.sh starts it.
             using (Tree tree = new Tree())

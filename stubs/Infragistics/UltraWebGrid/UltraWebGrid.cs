@@ -119,7 +119,7 @@ namespace Infragistics.WebUI.UltraWebGrid
 
 		protected override void OnPreRender(EventArgs e)
 		{
-			// s2-dict: bound before the PreRender event, whose handlers apply the saved settings
+			// bound before the PreRender event, whose handlers apply the saved settings
 			// (GridUtils.LoadProfile) to the bands and columns.
 			if (!bound)
 				Bind();
@@ -765,7 +765,7 @@ namespace Infragistics.WebUI.UltraWebGrid
 			base.AddAttributesToRender(writer);
 			foreach (KeyValuePair<string, string> h in layout.ClientSideEvents.Handlers())
 				writer.AddAttribute("data-" + h.Key.ToLowerInvariant(), h.Value);
-			// s2-dict: the columns of the first band as the client object model knows them (hidden
+			// the columns of the first band as the client object model knows them (hidden
 			// ones too), for the page scripts that send the grid's settings.
 			var columns = new List<object>();
 			if (Bands.Count > 0)
@@ -999,7 +999,7 @@ namespace Infragistics.WebUI.UltraWebGrid
 			}
 		}
 
-		// s2-dict: an editable column of flags is a column of check boxes unless its type says otherwise.
+		// an editable column of flags is a column of check boxes unless its type says otherwise.
 		private static bool IsCheckBox(UltraGridColumn column)
 		{
 			return column.Type == ColumnType.CheckBox || column.Type == ColumnType.NotSet && column.Editable && column.DataType == "System.Boolean";
