@@ -640,7 +640,6 @@ namespace QUAVANIA.Views.Gantt.Data
 			return new PropertyDescriptorComparer(pds, ascending, customComparers);
 		}
 
-#if QUAVANIA_WINFORMS // needs the Windows.Forms GanttTable, built from issue 4 on
 		public static bool Search(Gantt.Windows.Forms.GanttTable gTable, bool forward, bool caseSense, bool full, string text)
 		{
 			bool found = false;
@@ -700,7 +699,6 @@ namespace QUAVANIA.Views.Gantt.Data
 			}
 			return found;
 		}
-#endif
 
 		#endregion
 
@@ -1089,7 +1087,6 @@ namespace QUAVANIA.Views.Gantt.Data
 
 		#endregion
 
-#if QUAVANIA_WINFORMS // needs the Windows.Forms InfoColumn, built from issue 4 on
 		#region InfoColumnValueComparer
 
 		public class InfoColumnValueComparer : IComparer
@@ -1125,7 +1122,6 @@ namespace QUAVANIA.Views.Gantt.Data
 		}
 
 		#endregion
-#endif
 	}
 
 	#endregion

@@ -774,7 +774,6 @@ static GanttSheet GetGanttSheet(object instance)
 			return ((HierarchyChart) instance).GanttSheet;
 		}
 
-#if QUAVANIA_WEB // the Web.UI controls join the build with issue 5
 		if (instance is QUAVANIA.Views.Gantt.Web.UI.GanttSheet)
 		{
 			return ((QUAVANIA.Views.Gantt.Web.UI.GanttSheet) instance).InnerControl;
@@ -789,7 +788,6 @@ static GanttSheet GetGanttSheet(object instance)
 		{
 			return ((QUAVANIA.Views.Gantt.Web.UI.HierarchyChart) instance).InnerControl.GanttSheet;
 		}
-#endif
 	}
 	return null;
 }
