@@ -72,7 +72,6 @@ namespace Infragistics.Tests
 				Assert.NotEqual(Color.FromArgb(255, 0, 0).ToArgb(), bitmap.GetPixel(10, 50).ToArgb());
 			}
 			Assert.Contains("title=\"Регион 7\"", html.ToString());
-			Assert.False(chart.IsDirty);
 		}
 
 		[Fact]

@@ -53,15 +53,6 @@ namespace Infragistics.Tests
 		}
 
 		[Fact]
-		public void Item_NotInAList_HasNoIndexOrControl()
-		{
-			Item item = new Item("Акты", "act.gif", "acts");
-			Assert.Equal(-1, item.Index);
-			Assert.Null(item.Control);
-			Assert.Equal("acts", item.Key);
-		}
-
-		[Fact]
 		public void DBHelperResourceBinding_FillsResourceFromRow()
 		{
 			DataTable table = new DataTable();

@@ -51,15 +51,11 @@ namespace Infragistics.Tests
 		}
 
 		[Fact]
-		public void SummaryRowSetting_SendsItsSummariesToTheClient_AndClonesThem()
+		public void SummaryRowSetting_ClonesItsSummaries()
 		{
 			SummaryRowSetting setting = new SummaryRowSetting(null, "Сумма");
 			setting.SummarySettings.Add(SummaryType.Count);
 			setting.SummarySettings.Add(SummaryType.Custom, "Итого");
-
-			var client = setting.ClientOnlyProperties;
-			Assert.Equal(2, client["srcc"]);
-			Assert.Equal("0|1", client["srsv"]);
 
 			SummaryRowSetting clone = (SummaryRowSetting)setting.Clone();
 			Assert.Equal("Сумма", clone.ColumnKey);

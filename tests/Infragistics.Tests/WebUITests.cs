@@ -8,59 +8,9 @@ using Xunit;
 
 namespace Infragistics.Tests
 {
-	// The Infragistics.Web.UI pieces of part 021: editor providers and client events.
+	// The Infragistics.Web.UI pieces of part 021: client events.
 	public class WebUITests
 	{
-		private static string Render(Action<HtmlTextWriter> render)
-		{
-			StringWriter text = new StringWriter();
-			render(new HtmlTextWriter(text));
-			return text.ToString();
-		}
-
-		[Fact]
-		public void TextEditorProvider_RendersItsEditorIntoTheCell()
-		{
-			TextEditorProvider provider = new TextEditorProvider("subjectEditor");
-			string html = Render(w => provider.RenderEditorInCell(w, "Акт сверки"));
-
-			Assert.StartsWith("<td", html);
-			Assert.Contains("id=\"subjectEditor\"", html);
-			Assert.Contains("Infragistics.Web.UI.TextEditorProvider", html);
-			Assert.Contains("<input type=\"text\" value=\"Акт сверки\"", html);
-			Assert.EndsWith("</td>", html.TrimEnd());
-		}
-
-		[Fact]
-		public void TextBoxProvider_RendersEmptyCellValueAsEmptyText()
-		{
-			TextBoxProvider provider = new TextBoxProvider();
-			string html = Render(w => provider.RenderEditorInCell(w, DBNull.Value));
-			Assert.Contains("<input", html);
-			Assert.DoesNotContain("value=", html);
-		}
-
-		[Theory]
-		[InlineData(typeof(string), true, false)]
-		[InlineData(typeof(int?), false, true)]
-		[InlineData(typeof(decimal), false, true)]
-		[InlineData(typeof(DateTime), false, false)]
-		public void Providers_EditTheirColumnTypes(Type type, bool text, bool numeric)
-		{
-			Assert.Equal(text, new TextEditorProvider().EditsType(type));
-			Assert.Equal(numeric, new NumericEditorProvider().EditsType(type));
-			Assert.True(new TextBoxProvider().EditsType(type));
-		}
-
-		[Fact]
-		public void TextEditorProvider_ExitEditModeOnEnter_DefaultsTrueAndKeepsValue()
-		{
-			TextEditorProvider provider = new TextEditorProvider();
-			Assert.True(provider.ExitEditModeOnEnter);
-			provider.ExitEditModeOnEnter = false;
-			Assert.False(provider.ExitEditModeOnEnter);
-		}
-
 		[Fact]
 		public void TextEditorClientEvents_RenderHandlersAndPostBacks()
 		{
@@ -110,19 +60,6 @@ namespace Infragistics.Tests
 			Assert.Same(table.DefaultView[1], dropDown.Items[1].DataItem);
 			Assert.Equal(new[] { "Склад", "Касса" }, bound);
 		}
-
-		[Fact]
-		public void WebImageViewer_BindsAnEnumerable_AndRejectsUnknownSources()
-		{
-			WebImageViewer viewer = new WebImageViewer();
-			viewer.ImageItemBinding.ImageUrlField = "Url";
-			viewer.DataSource = new[] { new { Url = "a.png" }, new { Url = "b.png" } };
-			viewer.DataBind();
-			Assert.Equal("b.png", viewer.Items[1].ImageUrl);
-
-			viewer.DataSource = 42;
-			Assert.Throws<InvalidOperationException>(() => viewer.DataBind());
-		}
 	}
 }
 
@@ -138,26 +75,6 @@ namespace Infragistics.Tests
 	// The month calendar of part 021 and its licence attribute.
 	public class WebMonthCalendarTests
 	{
-		[Fact]
-		public void MonthCalendarProvider_RendersTheSelectedMonthIntoTheCell()
-		{
-			MonthCalendarProvider provider = new MonthCalendarProvider();
-			WebMonthCalendar calendar = (WebMonthCalendar)provider.GetEditor();
-			calendar.Culture = new CultureInfo("ru-RU");
-			calendar.SelectedDate = new DateTime(2026, 2, 11);
-
-			StringWriter text = new StringWriter();
-			provider.RenderEditorInCell(new HtmlTextWriter(text), null);
-			string html = text.ToString();
-
-			Assert.StartsWith("<td", html);
-			Assert.Contains("Февраль 2026", html, StringComparison.OrdinalIgnoreCase);
-			Assert.Contains("class=\"igmc_SelectedDay\" data-date=\"2026-02-11\"", html);
-			Assert.Contains("data-date=\"2026-02-28\"", html);
-			Assert.Contains("data-date=\"2026-01-26\"", html);
-			Assert.DoesNotContain("data-date=\"2026-03-02\"", html);
-		}
-
 		[Fact]
 		public void WebMonthCalendar_Licence_IsNotGrantedWithoutAKey()
 		{

@@ -120,10 +120,9 @@ namespace Infragistics.Web.UI.ListControls
 		public ImageItem ImageItem { get; private set; }
 	}
 
-	// Which fields fill the url and the alternate text of the bound images.
+	// Which field fills the alternate text of the bound images.
 	public class ImageItemBinding : DataBinding
 	{
-		public string ImageUrlField { get { return GetField("ImageUrl"); } set { SetField("ImageUrl", value); } }
 		public string AltTextField { get { return GetField("AltText"); } set { SetField("AltText", value); } }
 	}
 

@@ -29,12 +29,6 @@ namespace Infragistics.Web.UI.GridControls
 			get { return "Infragistics.Web.UI.EditorProvider"; }
 		}
 
-		// Whether the provider edits the values of a column of this type.
-		public bool EditsType(Type t)
-		{
-			return CanEditType(t);
-		}
-
 		protected object GetEditorProp(params string[] path)
 		{
 			object target = GetEditor();
@@ -63,24 +57,6 @@ namespace Infragistics.Web.UI.GridControls
 				else
 					target = property.GetValue(target, null);
 			}
-		}
-
-		// Writes the cell being edited with the provider's editor in it, holding the cell's value.
-		public void RenderEditorInCell(HtmlTextWriter writer, object value)
-		{
-			WebControl editor = GetEditor();
-			writer.AddAttribute("data-editor-provider", ClientObjectClassName);
-			if (!string.IsNullOrEmpty(ID))
-				writer.AddAttribute(HtmlTextWriterAttribute.Id, ID);
-			writer.RenderBeginTag(HtmlTextWriterTag.Td);
-			if (editor != null)
-			{
-				ITextControl text = editor as ITextControl;
-				if (text != null)
-					text.Text = value == null || value == DBNull.Value ? string.Empty : Convert.ToString(value);
-				editor.RenderControl(writer);
-			}
-			writer.RenderEndTag();
 		}
 	}
 

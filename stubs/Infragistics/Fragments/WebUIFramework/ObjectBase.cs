@@ -102,16 +102,6 @@ namespace Infragistics.Web.UI.Framework
 		// Values sent to the client object only (not kept in view state), by name.
 		private System.Collections.Generic.Dictionary<string, object> clientOnlyProperties;
 
-		internal System.Collections.Generic.IDictionary<string, object> ClientOnlyProperties
-		{
-			get
-			{
-				clientOnlyProperties = new System.Collections.Generic.Dictionary<string, object>();
-				SaveClientProperties();
-				return clientOnlyProperties;
-			}
-		}
-
 		// Collects what the client object needs beside the settings.
 		protected virtual void SaveClientProperties()
 		{
