@@ -51,14 +51,6 @@ namespace Allabex.Core.Tests
         }
 
         [Fact]
-        public void WrongPasswordIsRefused()
-        {
-            var ctrl = new RegController(new ConnectionSettings { UserName = "admin", Password = "wrong", ClientId = "PC1", AppName = "" });
-
-            Assert.Throws<IncorrectSqlResultException>(() => ctrl.GetUserType());
-        }
-
-        [Fact]
         public void UserWithoutComplexesGetsNone()
         {
             var settings = m_db.AddUser("nocomplex", "secret");

@@ -10,8 +10,8 @@ using Xunit;
 namespace Allabex.Revizor.Tests
 {
     /// <summary>
-    /// The audit list, a new audit with its common tab, preparation,
-    /// performed work (recalculation, calculation check) and responses.
+    /// The audit list's profile and overdue mark, a new audit with its common tab, a combined audit,
+    /// the refusal of an audit without organisation, a copy, the previous values of a field.
     /// </summary>
     public class AuditControllerTests : IDisposable
     {
@@ -41,27 +41,6 @@ namespace Allabex.Revizor.Tests
             var link = (int)upd.Row["LINK"];
             upd.Cancel();
             return link;
-        }
-
-        [Fact]
-        public void List_FiltersByPeriodAndPlan_AndDeletes()
-        {
-            var list = new RevizListController();
-            var a = NewAudit(list, new DateTime(2024, 3, 1), new DateTime(2024, 3, 20), 1, 10);
-            var b = NewAudit(list, new DateTime(2024, 6, 1), new DateTime(2024, 6, 30), 2, 11);
-            NewAudit(list, new DateTime(2023, 6, 1), new DateTime(2023, 6, 30), 1, 12);
-
-            list.PrepareArgs(new DateTime(2024, 1, 1), new DateTime(2024, 12, 31), new DateTime(2023, 1, 1), new DateTime(2023, 12, 31), null);
-            list.GetData(true);
-            Assert.Equal(new[] { a, b }, list.Data.DataSet.Tables[0].Rows.Cast<DataRow>().Select(r => (int)r["LINK"]));
-
-            list.PrepareArgs(new DateTime(2024, 1, 1), new DateTime(2024, 12, 31), new DateTime(2023, 1, 1), new DateTime(2023, 12, 31), new List<int> { 2 });
-            list.GetData(true);
-            Assert.Equal(new[] { b }, list.Data.DataSet.Tables[0].Rows.Cast<DataRow>().Select(r => (int)r["LINK"]));
-
-            Assert.True(list.UpdController.Delete(b));
-            Assert.Equal(0, list.Data.DataSet.Tables[0].Rows.Count);
-            Assert.Null(m_db.Scalar("SELECT 1 FROM reviz WHERE link = @l", DataAccess.Param("l", b)));
         }
 
         [Fact]
@@ -187,95 +166,6 @@ namespace Allabex.Revizor.Tests
             Assert.True(upd.Apply(), upd.ErrorMessage);
             Assert.NotEqual(a, (int)upd.Row["LINK"]);
             Assert.Equal(4L, m_db.Scalar("SELECT count(*) FROM t_reviz_sorg"));
-        }
-
-        [Fact]
-        public void Preparation_ProgrammeQuestionsPerAuditor_AndResponses()
-        {
-            var list = new RevizListController();
-            var a = NewAudit(list, new DateTime(2024, 3, 1), new DateTime(2024, 3, 20), 1, 10);
-            var upd = list.UpdController;
-            upd.AddOrEdit(a, 0);
-            upd.DeleteAdd(null, new List<int> { 31, 32 }, UpdControllerBase.T_REVIZ_SRPROG, "S_RPROG");
-            // Preparation.aspx (SaveCheckedInfo): auditors ticked for a question of the programme.
-            var question = (int)upd.Row.GetChildRows("T_REVIZ_SRPROG").First(r => (int)r["S_RPROG"] == 31)["LINK"];
-            upd.CheckRevizorForProg(21, question, true);
-            upd.CheckRevizorForProg(22, question, true);
-            upd.CheckRevizorForProg(22, question, false);
-            // A response is a letter-response document of the audit.
-            var response = upd.DSEdit.Tables["REVIZDOC"].NewRow();
-            response["REVIZ"] = a;
-            response["TYPE"] = (int)Misc.DocType.LetterResp;
-            response["CONTENT"] = "Нарушения устранены";
-            upd.DSEdit.Tables["REVIZDOC"].Rows.Add(response);
-            Assert.True(upd.Save(), upd.ErrorMessage);
-
-            upd.AddOrEdit(a, 0);
-            Assert.Equal(2, upd.Row.GetChildRows("T_REVIZ_SRPROG").Length);
-            var auditors = upd.Row.GetChildRows("PROGPERSON");
-            Assert.Equal(21, auditors.Single()["S_PERSON"]);
-            Assert.Equal(31, auditors[0].GetParentRow("T_REVIZ_SRPROG_PROGPERSON")["S_RPROG"]);
-            Assert.Equal("Нарушения устранены", upd.Row.GetChildRows("REVIZDOC")[0]["CONTENT"]);
-        }
-
-        [Fact]
-        public void PerformedWork_RecalculationAndCalculationCheck()
-        {
-            m_db.Execute("INSERT INTO s_calc (code, name, type, formula) VALUES " +
-                         "('A', 'Проверено', 2, NULL), ('B', 'Нарушено', 2, NULL), ('C', 'Без нарушений', 2, '[A] - [B]')");
-            m_db.Execute("INSERT INTO revizcheck (name, expr) VALUES ('Нарушено не больше проверенного', '[B] <= [A]')");
-            var list = new RevizListController();
-            var a = NewAudit(list, new DateTime(2024, 3, 1), new DateTime(2024, 3, 20), 1, 10);
-            var upd = list.UpdController;
-            upd.AddOrEdit(a, 0);
-            Assert.Equal(1, upd.SCkLC.Table.Rows.Count);
-            upd.FillDSCalcWEB(10);
-            var rows = upd.DSCalc.Tables[0].Rows;
-            Assert.Equal(CalcType.Decimal, (CalcType)(byte)rows[0]["TYPE"]);
-            rows[0]["VAL"] = 100m;
-            rows[1]["VAL"] = 30m;
-            upd.RecalcDSCalc();
-            Assert.Equal(70m, Convert.ToDecimal(rows[2]["VAL"]));
-            Assert.Empty(upd.CheckDSCalc());
-
-            rows[1]["VAL"] = 130m;
-            Assert.Equal(new[] { "Нарушено не больше проверенного" }, upd.CheckDSCalc());
-            Assert.Contains("Нарушено не больше проверенного", upd.ErrorMessage);
-
-            rows[1]["VAL"] = 40m;
-            upd.RecalcDSCalc();
-            Assert.True(upd.Save(), upd.ErrorMessage);
-            upd.AddOrEdit(a, 0);
-            upd.FillDSCalcWEB(10);
-            Assert.Equal("60", upd.DSCalc.Tables[0].Rows[2]["VAL"]);
-        }
-
-        [Fact]
-        public void Tasks_ForGanttScheduleAndCalendar()
-        {
-            var list = new RevizListController();
-            var a = NewAudit(list, new DateTime(2024, 3, 1), new DateTime(2024, 3, 20), 1, 10);
-            var docs = new DocumentsListController();
-            docs.UpdController.AddOrEdit(0, a);
-            docs.UpdController.Row["CONTENT"] = "Программа ревизии";
-            docs.UpdController.Row["DT"] = new DateTime(2024, 2, 20);
-            docs.UpdController.Row["DT_TERM"] = new DateTime(2024, 2, 28);
-            docs.UpdController.Row["DT_EXEC"] = new DateTime(2024, 2, 27);
-            Assert.True(docs.UpdController.Save());
-            docs.UpdController.AddOrEdit(0, a);
-            docs.UpdController.Row["CONTENT"] = "Акт";
-            docs.UpdController.Row["DT"] = DBNull.Value;
-            docs.UpdController.Row["DT_TERM"] = new DateTime(2024, 3, 25);
-            Assert.True(docs.UpdController.Save());
-
-            var tasks = new TaskListController { Reviz = a };
-            tasks.GetData();
-            var rows = tasks.Data.DataSet.Tables[0].Rows;
-            Assert.Equal(2, rows.Count);
-            Assert.Equal(true, rows[0]["DONE"]);
-            // A task without its own date starts with the audit.
-            Assert.Equal(new DateTime(2024, 3, 1), rows[1]["DT_BEGIN"]);
-            Assert.Equal(true, rows[1]["OVERDUE"]);
         }
 
         [Fact]

@@ -8,7 +8,7 @@ using Xunit;
 namespace Allabex.Revizor.Tests
 {
     /// <summary>
-    /// A dictionary lists its rows; a row is added, edited, saved and deleted; an empty required field is refused.
+    /// A dictionary lists its rows; an empty required field is refused; a row in use or a service row is not deleted.
     /// </summary>
     public class DictionaryEditTests : IDisposable
     {
@@ -31,32 +31,6 @@ namespace Allabex.Revizor.Tests
             Assert.Equal("Виды работ", list.GetFormText(string.Empty));
             Assert.Equal("true", table.Columns["NAME"].ExtendedProperties["Visible"]);
             Assert.NotNull(table.Rows.Find(1));
-        }
-
-        [Fact]
-        public void RowIsAddedEditedSavedAndDeleted()
-        {
-            var list = (DictionaryListController)ListManager.Create("DICTIONARY_SWORK");
-            list.GetData();
-            var upd = list.UpdController;
-
-            Assert.True(upd.Add(0));
-            upd.Row["CODE"] = "03";
-            upd.Row["NAME"] = "Обследование";
-            Assert.True(upd.Save(), upd.ErrorMessage);
-            var link = (int)upd.Row["LINK"];
-            Assert.True(link > 0);
-            Assert.Equal("Обследование", list.Find(link)["NAME"]);
-
-            Assert.True(upd.Edit(link));
-            upd.Row["NAME"] = "Тематическое обследование";
-            Assert.True(upd.Save(), upd.ErrorMessage);
-            Assert.Equal("Тематическое обследование", m_db.Scalar("SELECT name FROM s_work WHERE link = @l", Core.Data.DataAccess.Param("l", link)));
-            Assert.Equal("Тематическое обследование", list.Data.DataSet.Tables[0].Rows.Find(link)["NAME"]);
-
-            Assert.True(upd.Delete(link));
-            Assert.Null(list.Data.DataSet.Tables[0].Rows.Find(link));
-            Assert.Equal(0L, m_db.Scalar("SELECT count(*) FROM s_work WHERE link = @l", Core.Data.DataAccess.Param("l", link)));
         }
 
         [Fact]

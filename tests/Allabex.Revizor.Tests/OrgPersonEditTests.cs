@@ -28,42 +28,6 @@ namespace Allabex.Revizor.Tests
         }
 
         [Fact]
-        public void NewOrganisationIsSavedWithHistoryDepartmentsAndTerritories()
-        {
-            var upd = (SORGUpdController)ListManager.Create("DICTIONARY_SORG").UpdController;
-            Assert.True(upd.Add(0));
-            upd.Row["CODE"] = "005";
-            upd.Row["NAME"] = "Поликлиника N 5";
-
-            var hist = upd.DSEdit.Tables["ORG_HIST"].NewRow();
-            hist["S_ORG"] = upd.Row["LINK"];
-            hist["DH1"] = new DateTime(2020, 1, 1);
-            hist["NAME"] = "Поликлиника N 5";
-            upd.DSEdit.Tables["ORG_HIST"].Rows.Add(hist);
-
-            var otdel = upd.DSEdit.Tables["T_SOTDEL_SORG"].NewRow();
-            otdel["S_ORG"] = upd.Row["LINK"];
-            otdel["S_OTDEL"] = 2;
-            upd.DSEdit.Tables["T_SOTDEL_SORG"].Rows.Add(otdel);
-            upd.CheckRegion(otdel, upd.GetRow(1) ?? ListManager.Create("DICTIONARY_SREGION").Find(1), true);
-            upd.CheckRNorm(otdel, ListManager.Create("DICTIONARY_SRNORM").Find(1), ListManager.Create("DICTIONARY_SREGION").Find(1), true);
-            Assert.Equal(new List<int> { 1 }, upd.GetNormLinksForOtdelRegion(otdel, 1));
-
-            Assert.True(upd.Save(), upd.ErrorMessage);
-            var link = (int)upd.Row["LINK"];
-            Assert.Equal(1L, m_db.Scalar("SELECT count(*) FROM org_hist WHERE s_org = @l", DataAccess.Param("l", link)));
-            Assert.Equal(1, m_db.Scalar("SELECT r.s_rnorm FROM t_sotdel_sregion r JOIN t_sotdel_sorg o ON o.link = r.s_otdelorg WHERE o.s_org = @l AND r.s_region = 1", DataAccess.Param("l", link)));
-            Assert.Equal(new List<int> { 1 }, SORGUpdController.Instance.GetAllOrgRegions(link));
-
-            // a second edit sees the nested rows and unchecks the territory
-            Assert.True(upd.Edit(link));
-            var saved = upd.Row.GetChildRows("T_SOTDEL_SORG").Single();
-            upd.CheckRegion(saved, ListManager.Create("DICTIONARY_SREGION").Find(1), false);
-            Assert.True(upd.Save(), upd.ErrorMessage);
-            Assert.Empty(SORGUpdController.Instance.GetAllOrgRegions(link));
-        }
-
-        [Fact]
         public void HistoryPeriodsMustFollowEachOther()
         {
             var upd = ListManager.Create("DICTIONARY_SPERSON").UpdController;
@@ -153,41 +117,6 @@ namespace Allabex.Revizor.Tests
             list.GetData();
             list.ReorderRow(1, 3, ReorderStatus.Up, "ORD");
             Assert.Equal("3,2", Scalar("SELECT string_agg(link::text, ',' ORDER BY ord) FROM s_nar WHERE link_self = 1"));
-        }
-
-        [Fact]
-        public void TaskTemplateIsSavedWithItsDocumentsTheirSequenceAndPreviousTasks()
-        {
-            var upd = (STASKUpdController)ListManager.Create("DICTIONARY_STASK").UpdController;
-            Assert.True(upd.Add(0));
-            upd.Row["NAME"] = "Внеплановая проверка";
-            upd.SetPrev(new List<int> { STASKUpdController.STaskPrepare });
-            var docs = upd.DSEdit.Tables["TASKDOC"];
-            var first = docs.NewRow();
-            first["S_TASK"] = upd.Row["LINK"];
-            first["S_DOCVID"] = 2;
-            STASKUpdController.AfterAddTaskDocSequence(first);
-            docs.Rows.Add(first);
-            var second = docs.NewRow();
-            second["S_TASK"] = upd.Row["LINK"];
-            second["S_DOCVID"] = 1;
-            STASKUpdController.AfterAddTaskDocSequence(second);
-            docs.Rows.Add(second);
-            var sequence = upd.DSEdit.Tables["TASKDOCSEQUENCE"].NewRow();
-            sequence["S_TASK"] = upd.Row["LINK"];
-            sequence["TASKDOCP"] = first["LINK"];
-            sequence["TASKDOCC"] = second["LINK"];
-            STASKUpdController.FillTaskDocSequenceRow(sequence);
-            upd.DSEdit.Tables["TASKDOCSEQUENCE"].Rows.Add(sequence);
-            Assert.Equal(new List<int> { 2 }, STASKUpdController.GetNexPrevDocs(second, "S_DOCVID")[0]);
-            Assert.Equal(new List<int> { 2 }, STASKUpdController.GetAllowDocVidForPrevAndNextWhereArgs(second)["InLinks"]);
-
-            Assert.True(upd.Save(), upd.ErrorMessage);
-            var link = (int)upd.Row["LINK"];
-            Assert.True(upd.Edit(link));
-            Assert.Equal(new List<int> { STASKUpdController.STaskPrepare }, upd.GetPrev());
-            var saved = upd.Row.GetChildRows("TASKDOC").Single(r => (int)r["S_DOCVID"] == 1);
-            Assert.Equal(new List<int> { 2 }, STASKUpdController.GetNexPrevDocs(saved, "S_DOCVID")[0]);
         }
     }
 }

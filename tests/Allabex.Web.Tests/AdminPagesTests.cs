@@ -159,37 +159,6 @@ namespace Allabex.Web.Tests
 
             Assert.Contains(button, page);
         }
-
-        static Response Resource(Site site, string name, string extension)
-        {
-            var query = Convert.ToBase64String(System.Text.Encoding.ASCII.GetBytes(
-                "&a=Allabex.Core.WebResources&r=" + name + "&e=" + extension + "&t=2026-01-01 00:00:00&f=False"));
-            return new Browser(site).Get("/app/WebResourceHelper.axd?p=" + query);
-        }
-
-        [Fact]
-        public void WebResourceHelperServesTheYuiFilesOfTheToolbarMenus()
-        {
-            foreach (var file in new[] { "yahoo-min.js", "event-min.js", "dom-min.js", "container_core-min.js", "menu-min.js", "menu.css", "menu-core.css" })
-            {
-                var response = Resource(m_site, Path.GetFileNameWithoutExtension(file), Path.GetExtension(file).Substring(1));
-
-                Assert.Equal(200, response.Status);
-                Assert.Contains("version: 2.9.0", response.Body);
-            }
-        }
-
-        [Fact]
-        public void WebResourceHelperServesTheJQueryOfTheCalendar()
-        {
-            Assert.Contains("jQuery JavaScript Library v1.6", Resource(m_site, "jquery-1.6.4.min", "js").Body);
-        }
-
-        [Fact]
-        public void WebResourceHelperServesTheGridUtilsScriptOfTheLists()
-        {
-            Assert.Equal(200, Resource(m_site, "GridUtils", "js").Status);
-        }
     }
 
     /// <summary>

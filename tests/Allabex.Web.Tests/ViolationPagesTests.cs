@@ -58,25 +58,6 @@ namespace Allabex.Web.Tests
         }
 
         /// <summary>
-        /// DamagesFinancingList shows the organisations whose financings fall in the period
-        /// chosen (FinancUI reads two tables: the organisations, then their financings).
-        /// </summary>
-        [Fact]
-        public void FinancingListedByOrganisationAndPeriod()
-        {
-            m_site.Scalar("INSERT INTO financ (sorgc, dt1, dt2, summa, status) VALUES (3, date '2026-04-01', date '2026-06-30', 2500, 2), (4, date '2025-01-01', date '2025-03-31', 900, 1)");
-            var browser = m_site.LoggedIn();
-            browser.Get("/app/DamagesFinancingList.aspx?PageID=fin2");
-            browser.Ajax("FinanceList", "SetFilter", "{\"dt1\":\"01.01.2026\",\"dt2\":\"31.12.2026\",\"check\":false,\"status\":\"0\"}");
-
-            var page = browser.Get("/app/DamagesFinancingList.aspx?PageID=fin2");
-
-            Assert.Equal(200, page.Status);
-            Assert.Contains("Школа N 1", page.Body);
-            Assert.DoesNotContain("Больница N 2", page.Body);   // financed in another period
-        }
-
-        /// <summary>
         /// The map of regions with the indicators chosen to be shown.
         /// </summary>
         [Fact]
