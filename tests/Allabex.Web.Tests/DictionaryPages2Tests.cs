@@ -5,16 +5,8 @@ namespace Allabex.Web.Tests
     /// <summary>
     /// The address, employee and KLADR editors save the columns their pages bind.
     /// </summary>
-    public class DictionaryPages2Tests : IClassFixture<SiteWithLicence>
+    public partial class DictionaryPagesTests
     {
-        readonly Site m_site;
-
-        public DictionaryPages2Tests(SiteWithLicence site)
-        {
-            m_site = site;
-        }
-
-
         /// <summary>
         /// The address editor keeps its additional text (ADDTEXT) with the row.
         /// </summary>

@@ -6,16 +6,8 @@ namespace Allabex.Web.Tests
     /// The columns of a list chosen in FormDataColumnsSettings, and the editors of
     /// document kinds, calculated indicators, organisations and task templates.
     /// </summary>
-    public class DictionaryPages3Tests : IClassFixture<SiteWithLicence>
+    public partial class DictionaryPagesTests
     {
-        readonly Site m_site;
-
-        public DictionaryPages3Tests(SiteWithLicence site)
-        {
-            m_site = site;
-        }
-
-
         /// <summary>
         /// The settings string of the document-kind list's columns as the list's script sends it (every
         /// column in the grid's order); hidden - the keys sent as not visible.

@@ -6,7 +6,7 @@ namespace Allabex.Web.Tests
     /// The dictionary list (Dictionary_Data), its row editor (Editing) and the list utilities
     /// (ListUtilsHandler), driven as their client scripts drive them.
     /// </summary>
-    public class DictionaryPagesTests : IClassFixture<SiteWithLicence>
+    public partial class DictionaryPagesTests : IClassFixture<SiteWithLicence>
     {
         const string Editing = "Allabex.Revizor.Web.UI.Dictionaries.Module_Dictionary_Editing";
 
