@@ -346,15 +346,6 @@ namespace QUAVANIA.Views.Gantt
 			return GetDay( dow ).IsWorking;
 		}
 
-		/// <summary>
-		/// True when the given time is inside working time.
-		/// </summary>
-		public bool IsWorkingTime( DateTime time )
-		{
-			bool working;
-			return GetPeriod( time ).NextWorkingTimeFromWT( time, out working ) == time && working;
-		}
-
 		#endregion
 
 		#region Time arithmetic

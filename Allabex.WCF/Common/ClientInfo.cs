@@ -1,5 +1,4 @@
 using System;
-using System.Diagnostics;
 using System.Runtime.Serialization;
 
 namespace Allabex.WCF.Common
@@ -22,21 +21,6 @@ namespace Allabex.WCF.Common
 
         [DataMember]
         public string ProcessName { get; set; }
-
-        /// <summary>
-        /// Describes the calling process.
-        /// </summary>
-        public static ClientInfo FromCurrentProcess()
-        {
-            Process process = Process.GetCurrentProcess();
-            return new ClientInfo
-            {
-                UserName = Environment.UserName,
-                MachineName = Environment.MachineName,
-                ProcessId = process.Id,
-                ProcessName = process.ProcessName
-            };
-        }
 
         public override string ToString()
         {

@@ -62,7 +62,7 @@ namespace Allabex.WCF.Tests
                 Assert.Equal(ServiceState.Started, domain.State);
 
                 domain.Service.ShowForm();
-                ClientInfo me = ClientInfo.FromCurrentProcess();
+                ClientInfo me = new ClientInfo { UserName = Environment.UserName, MachineName = Environment.MachineName, ProcessId = System.Diagnostics.Process.GetCurrentProcess().Id };
                 folder.AsClient(client =>
                 {
                     client.BeginUpdate(me, "Revizor", "1.2.0.0");

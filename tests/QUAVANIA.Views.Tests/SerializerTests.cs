@@ -105,7 +105,7 @@ namespace QUAVANIA.Views.Tests
             Assert.Equal(ActivityConstraintType.StartNoEarlierThan, b2.Constraint);
             Assert.Equal(b.StartTime, b2.StartTime);
             Assert.Equal(a.EndTime, loaded.FindActivity(a.ID).EndTime);
-            Assert.False(loaded.Calendar.IsWorkingTime(Monday.AddDays(1).AddHours(10)));
+            Assert.Equal(Monday.AddDays(2).AddHours(8), loaded.Calendar.NextWorkingTime(Monday.AddDays(1).AddHours(10)));
             Assert.False(((SchedulingResource)loaded.FindResource(r.ID)).Calendar.IsWorkingDay(DayOfWeek.Friday));
             Assert.Equal(1, ((SchedulingConstraint)loaded.FindConstraint(a.ID, b.ID)).Lag);
         }

@@ -12,8 +12,6 @@ namespace Infragistics.WebUI.Misc
 	public class RefreshPanelClientSideEvents
 	{
 		public string RefreshComplete { get; set; }
-		public string RefreshRequest { get; set; }
-		public string InitializePanel { get; set; }
 	}
 
 	[ParseChildren(false), PersistChildren(true)]

@@ -142,7 +142,6 @@ namespace Infragistics.WebUI.UltraWebNavigator
 	public class Level
 	{
 		public CheckBoxes LevelCheckBoxes { get; set; }
-		public string LevelImage { get; set; }
 	}
 
 	public class Levels : IEnumerable
@@ -301,7 +300,6 @@ namespace Infragistics.WebUI.UltraWebNavigator
 			}
 		}
 		public bool CheckBoxes { get; set; }
-		public bool DemandLoadEnabled { get; set; }
 
 		public TreeClientSideEvents ClientSideEvents
 		{

@@ -61,10 +61,6 @@ namespace Infragistics.WebUI.Shared
 		public System.Web.UI.WebControls.BorderStyle StyleRight { get; set; }
 		public System.Web.UI.WebControls.BorderStyle StyleTop { get; set; }
 		public System.Web.UI.WebControls.BorderStyle StyleBottom { get; set; }
-		public System.Drawing.Color ColorLeft { get; set; }
-		public System.Drawing.Color ColorRight { get; set; }
-		public System.Drawing.Color ColorTop { get; set; }
-		public System.Drawing.Color ColorBottom { get; set; }
 
 		internal void AddTo(System.Web.UI.CssStyleCollection css)
 		{

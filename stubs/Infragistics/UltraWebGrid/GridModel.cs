@@ -711,7 +711,6 @@ namespace Infragistics.WebUI.UltraWebGrid
 		public string EditorControlID { get; set; }
 		public ValueList ValueList { get; set; }
 		public Unit Width { get; set; }
-		public int FieldLen { get; set; }
 
 		public Unit WidthResolved
 		{
@@ -808,9 +807,6 @@ namespace Infragistics.WebUI.UltraWebGrid
 
 		[PersistenceMode(PersistenceMode.InnerProperty), TemplateContainer(typeof(CellItem))]
 		public ITemplate CellTemplate { get; set; }
-
-		[PersistenceMode(PersistenceMode.InnerProperty), TemplateContainer(typeof(HeaderItem))]
-		public ITemplate HeaderTemplate { get; set; }
 
 		/// <summary>
 		/// The template containers of the cells, by row index.

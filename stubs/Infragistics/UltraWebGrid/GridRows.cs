@@ -104,7 +104,6 @@ namespace Infragistics.WebUI.UltraWebGrid
 		public GridItemStyle Style { get { return style; } }
 		public object Tag { get; set; }
 		public string Title { get; set; }
-		public bool AllowEditing { get; set; }
 		public string TargetURL { get; set; }
 
 		public object Value

@@ -154,11 +154,6 @@ namespace Infragistics.WebUI.UltraWebTab
 			set { ViewState["SelectedTab"] = value; }
 		}
 
-		public TabItem SelectedTabObject
-		{
-			get { return SelectedTab >= 0 && SelectedTab < tabs.Count ? tabs[SelectedTab] : null; }
-		}
-
 		internal void AddPane(Tab tab)
 		{
 			if (!Controls.Contains(tab.ContentPane))

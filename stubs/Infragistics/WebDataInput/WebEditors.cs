@@ -265,7 +265,6 @@ namespace Infragistics.WebUI.WebDataInput
 		public NumericDataMode DataMode { get; set; }
 		public object MinValue { get; set; }
 		public object MaxValue { get; set; }
-		public int MinDecimalPlaces { get; set; }
 		public bool UseBrowserDefaults { get; set; }
 
 		/// <summary>
@@ -307,18 +306,6 @@ namespace Infragistics.WebUI.WebDataInput
 		public decimal ValueDecimal
 		{
 			get { return Value == null ? 0m : Convert.ToDecimal(Value, CultureInfo.InvariantCulture); }
-			set { Value = value; }
-		}
-
-		public double ValueDouble
-		{
-			get { return Value == null ? 0d : Convert.ToDouble(Value, CultureInfo.InvariantCulture); }
-			set { Value = value; }
-		}
-
-		public int ValueInt
-		{
-			get { return Value == null ? 0 : Convert.ToInt32(Value, CultureInfo.InvariantCulture); }
 			set { Value = value; }
 		}
 
