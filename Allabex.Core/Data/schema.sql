@@ -173,6 +173,59 @@ INSERT INTO objects (link, parent_link, code, name, image, plugin_name, plugin_n
     (14, 11, 'MENU_PASSWORD', 'Сменить пароль', 'password', 'ChangePassword', 'ChangePassword.aspx', 2, 1, 3),
     (15, 10, 'MENU_HELP', 'Справка', 'help', NULL, NULL, 0, 1, 2),
     (16, 15, 'MENU_ABOUT', 'О программе', 'about', 'About', 'About.aspx', 2, 1, 1);
+
+-- The navigator's lists and dictionaries. The pages take their PageID (the key of their cached
+-- controller) from the address, which the tree and the toolbar pass on as written after the page.
+INSERT INTO objects (link, parent_link, code, name, image, plugin_name, plugin_name_web, node_type, node_style, ord) VALUES
+    (200, 2, 'REVIZ_PLANS', 'Планы ревизий', 'reviz', NULL, 'PlanList.aspx?PageID=REVIZ_PLANS&CODE=REVIZ_PLANS&TITLE=Планы ревизий&', 1, 0, 2),
+    (201, 2, 'REVIZ_TASKS', 'Задачи', 'reviz', NULL, 'Module_Task.aspx?PageID=REVIZ_TASKS&CODE=REVIZ_TASKS&TITLE=Задачи&', 1, 0, 3),
+    (202, 2, 'REVIZ_FACTNAR', 'Нарушения', 'reviz', NULL, 'FactNarList.aspx?PageID=REVIZ_FACTNAR&CODE=REVIZ_FACTNAR&TITLE=Нарушения&', 1, 0, 4),
+    (203, 2, 'REVIZ_FINANC', 'Финансирование', 'reviz', NULL, 'DamagesFinancingList.aspx?PageID=REVIZ_FINANC&CODE=REVIZ_FINANC&TITLE=Финансирование&', 1, 0, 5),
+    (204, 2, 'REVIZ_DOCUMENTS', 'Документы', 'reviz', NULL, 'DocumentsList.aspx?PageID=REVIZ_DOCUMENTS&CODE=REVIZ_DOCUMENTS&TITLE=Документы&', 1, 0, 6),
+    (205, 2, 'REVIZ_MAPS', 'Карты', 'reviz', NULL, 'Module_Maps.aspx?PageID=REVIZ_MAPS&CODE=REVIZ_MAPS&TITLE=Карты&', 1, 0, 7),
+    (206, 2, 'REVIZ_REPORT', 'Справка о ревизии', 'reviz', NULL, 'Plugins/Reports/FormReport.aspx?PageID=REVIZ_REPORT&LINK=1&CODE=REVIZ_REPORT&TITLE=Справка о ревизии&', 1, 0, 8),
+    (207, 4, 'DICTIONARY_SKURS', 'Курсы валют', 'dictionary', NULL, 'KursList.aspx?PageID=DICTIONARY_SKURS&CODE=DICTIONARY_SKURS&TITLE=Курсы валют&', 1, 0, 3),
+    (208, 4, 'DICTIONARY_REPLACE', 'Замена записей', 'dictionary', NULL, 'FormReplace.aspx?PageID=DICTIONARY_REPLACE&CODE=DICTIONARY_REPLACE&TITLE=Замена записей&', 1, 0, 4),
+    (209, 4, 'DICTIONARY_SREGION', 'Регионы', 'dictionary', 'Dictionary', 'Dictionary_Data.aspx@LINK@CODE@TITLE', 1, 0, 5),
+    (210, 4, 'DICTIONARY_STYPEORG', 'Типы организаций', 'dictionary', 'Dictionary', 'Dictionary_Data.aspx@LINK@CODE@TITLE', 1, 0, 6),
+    (211, 4, 'DICTIONARY_SWORK', 'Виды работ', 'dictionary', 'Dictionary', 'Dictionary_Data.aspx@LINK@CODE@TITLE', 1, 0, 7),
+    (212, 4, 'DICTIONARY_SVBUDJ', 'Виды бюджета', 'dictionary', 'Dictionary', 'Dictionary_Data.aspx@LINK@CODE@TITLE', 1, 0, 8),
+    (213, 4, 'DICTIONARY_SRNORM', 'Нормативы', 'dictionary', 'Dictionary', 'Dictionary_Data.aspx@LINK@CODE@TITLE', 1, 0, 9),
+    (214, 4, 'DICTIONARY_SRPROG', 'Программы ревизий', 'dictionary', 'Dictionary', 'Dictionary_Data.aspx@LINK@CODE@TITLE', 1, 0, 10),
+    (215, 4, 'DICTIONARY_SRTEMA', 'Темы ревизий', 'dictionary', 'Dictionary', 'Dictionary_Data.aspx@LINK@CODE@TITLE', 1, 0, 11),
+    (216, 4, 'DICTIONARY_SROSNOV', 'Основания ревизий', 'dictionary', 'Dictionary', 'Dictionary_Data.aspx@LINK@CODE@TITLE', 1, 0, 12),
+    (217, 4, 'DICTIONARY_SPLAN', 'Планы', 'dictionary', 'Dictionary', 'Dictionary_Data.aspx@LINK@CODE@TITLE', 1, 0, 13),
+    (218, 4, 'DICTIONARY_SST', 'Статьи', 'dictionary', 'Dictionary', 'Dictionary_Data.aspx@LINK@CODE@TITLE', 1, 0, 14),
+    (219, 4, 'DICTIONARY_SRASH', 'Виды расходов', 'dictionary', 'Dictionary', 'Dictionary_Data.aspx@LINK@CODE@TITLE', 1, 0, 15),
+    (220, 4, 'DICTIONARY_SPODRAZDEL', 'Подразделы', 'dictionary', 'Dictionary', 'Dictionary_Data.aspx@LINK@CODE@TITLE', 1, 0, 16),
+    (221, 4, 'DICTIONARY_SNACPROJ', 'Национальные проекты', 'dictionary', 'Dictionary', 'Dictionary_Data.aspx@LINK@CODE@TITLE', 1, 0, 17),
+    (222, 4, 'DICTIONARY_SMINVO', 'Виды ведомств', 'dictionary', 'Dictionary', 'Dictionary_Data.aspx@LINK@CODE@TITLE', 1, 0, 18),
+    (223, 4, 'DICTIONARY_SCST', 'Целевые статьи', 'dictionary', 'Dictionary', 'Dictionary_Data.aspx@LINK@CODE@TITLE', 1, 0, 19),
+    (224, 4, 'DICTIONARY_SADDBK', 'Дополнительные коды БК', 'dictionary', 'Dictionary', 'Dictionary_Data.aspx@LINK@CODE@TITLE', 1, 0, 20),
+    (225, 4, 'DICTIONARY_SRDOC', 'Виды документов ревизии', 'dictionary', 'Dictionary', 'Dictionary_Data.aspx@LINK@CODE@TITLE', 1, 0, 21),
+    (226, 4, 'DICTIONARY_SRANG', 'Классные чины', 'dictionary', 'Dictionary', 'Dictionary_Data.aspx@LINK@CODE@TITLE', 1, 0, 22),
+    (227, 4, 'DICTIONARY_SCITY', 'Города', 'dictionary', 'Dictionary', 'Dictionary_Data.aspx@LINK@CODE@TITLE', 1, 0, 23),
+    (228, 4, 'DICTIONARY_SDOLG', 'Должности', 'dictionary', 'Dictionary', 'Dictionary_Data.aspx@LINK@CODE@TITLE', 1, 0, 24),
+    (229, 4, 'DICTIONARY_SOKSM', 'Страны', 'dictionary', 'Dictionary', 'Dictionary_Data.aspx@LINK@CODE@TITLE', 1, 0, 25),
+    (230, 4, 'DICTIONARY_SVAL', 'Валюты', 'dictionary', 'Dictionary', 'Dictionary_Data.aspx@LINK@CODE@TITLE', 1, 0, 26),
+    (231, 4, 'DICTIONARY_SDICT', 'Перечень справочников', 'dictionary', 'Dictionary', 'Dictionary_Data.aspx@LINK@CODE@TITLE', 1, 0, 27),
+    (232, 4, 'DICTIONARY_SOTDEL', 'Отделы', 'dictionary', 'Dictionary', 'Dictionary_Data.aspx@LINK@CODE@TITLE', 1, 0, 28),
+    (233, 4, 'DICTIONARY_SKLADR', 'Классификатор адресов (КЛАДР)', 'dictionary', 'Dictionary', 'Dictionary_Data.aspx@LINK@CODE@TITLE', 1, 0, 29),
+    (234, 4, 'DICTIONARY_SRESPONS', 'Меры ответственности', 'dictionary', 'Dictionary', 'Dictionary_Data.aspx@LINK@CODE@TITLE', 1, 0, 30),
+    (235, 4, 'DICTIONARY_SNPA', 'Нормативные акты', 'dictionary', 'Dictionary', 'Dictionary_Data.aspx@LINK@CODE@TITLE', 1, 0, 31),
+    (236, 4, 'DICTIONARY_SADR', 'Адреса', 'dictionary', 'Dictionary', 'Dictionary_Data.aspx@LINK@CODE@TITLE', 1, 0, 32),
+    (237, 4, 'DICTIONARY_SPROP', 'Свойства документов', 'dictionary', 'Dictionary', 'Dictionary_Data.aspx@LINK@CODE@TITLE', 1, 0, 33),
+    (238, 4, 'DICTIONARY_SDOCVID', 'Виды документов', 'dictionary', 'Dictionary', 'Dictionary_Data.aspx@LINK@CODE@TITLE', 1, 0, 34),
+    (239, 4, 'DICTIONARY_SINFO', 'Виды информации', 'dictionary', 'Dictionary', 'Dictionary_Data.aspx@LINK@CODE@TITLE', 1, 0, 35),
+    (240, 4, 'DICTIONARY_SNAR', 'Виды нарушений', 'dictionary', 'Dictionary', 'Dictionary_Data.aspx@LINK@CODE@TITLE', 1, 0, 36),
+    (241, 4, 'DICTIONARY_SCALC', 'Расчетные показатели', 'dictionary', 'Dictionary', 'Dictionary_Data.aspx@LINK@CODE@TITLE', 1, 0, 37),
+    (242, 4, 'DICTIONARY_SVARPARAM', 'Варианты параметров', 'dictionary', 'Dictionary', 'Dictionary_Data.aspx@LINK@CODE@TITLE', 1, 0, 38),
+    (243, 4, 'DICTIONARY_STASK', 'Шаблоны задач', 'dictionary', 'Dictionary', 'Dictionary_Data.aspx@LINK@CODE@TITLE', 1, 0, 39),
+    (244, 4, 'DICTIONARY_SDELO', 'Дела', 'dictionary', 'Dictionary', 'Dictionary_Data.aspx@LINK@CODE@TITLE', 1, 0, 40),
+    (245, 4, 'DICTIONARY_SOKFS', 'ОКФС', 'dictionary', 'Dictionary', 'Dictionary_Data.aspx@LINK@CODE@TITLE', 1, 0, 41),
+    (246, 4, 'DICTIONARY_SOKVED', 'ОКВЭД', 'dictionary', 'Dictionary', 'Dictionary_Data.aspx@LINK@CODE@TITLE', 1, 0, 42),
+    (247, 4, 'DICTIONARY_SOKOPF', 'ОКОПФ', 'dictionary', 'Dictionary', 'Dictionary_Data.aspx@LINK@CODE@TITLE', 1, 0, 43),
+    (248, 4, 'DICTIONARY_SKBK', 'КБК', 'dictionary', 'Dictionary', 'Dictionary_Data.aspx@LINK@CODE@TITLE', 1, 0, 44);
 SELECT setval('objects_link_seq', (SELECT max(link) FROM objects));
 
 INSERT INTO obj_properties (obj_code, code, category, name, data_type, ext_value, default_value, ord) VALUES
@@ -679,6 +732,12 @@ CREATE TABLE t_snar_snpa_otv (
     link serial PRIMARY KEY,
     s_nar integer NOT NULL REFERENCES s_nar(link) ON DELETE CASCADE,
     s_npa integer REFERENCES s_npa(link) NOT NULL
+);
+-- kinds of work of a violation kind (EditSNar's «Виды работ»)
+CREATE TABLE temp_t_swork_snar (
+    link serial PRIMARY KEY,
+    s_nar integer NOT NULL REFERENCES s_nar(link) ON DELETE CASCADE,
+    s_work integer REFERENCES s_work(link) NOT NULL
 );
 INSERT INTO s_nar (code, name, link_self, ord) VALUES
     ('1', 'Нецелевое использование средств', NULL, 1),
