@@ -3,18 +3,10 @@ using Xunit;
 namespace Allabex.Web.Tests
 {
     /// <summary>
-    /// Issue 12, job 5: the address, employee and KLADR editors save the columns their pages bind.
+    /// The address, employee and KLADR editors save the columns their pages bind.
     /// </summary>
-    public class DictionaryPages2Tests : IClassFixture<SiteWithLicence>
+    public partial class DictionaryPagesTests
     {
-        readonly Site m_site;
-
-        public DictionaryPages2Tests(SiteWithLicence site)
-        {
-            m_site = site;
-        }
-
-
         /// <summary>
         /// The address editor keeps its additional text (ADDTEXT) with the row.
         /// </summary>
