@@ -148,8 +148,9 @@ public partial class RevizList : System.Web.UI.Page, IRequiresSessionState
     }
 
     /// <summary>
-    /// The plan sections filter follows the same session-or-static fallback as the dates. A null
-    /// list is a valid value: SetFilter stores null when no sections are chosen.
+    /// The plan sections filter is kept in session like the dates; without it the plans of this
+    /// session's controller (loaded from the user's profile in Page_Load) are used. SetFilter stores
+    /// an empty list when no sections are chosen (all plans).
     /// </summary>
     public List<int> PLan
     {
@@ -157,7 +158,7 @@ public partial class RevizList : System.Web.UI.Page, IRequiresSessionState
         {
             if (Page.Session[string.Format("Module_Reviz_Plan_{0}", PageId)] == null)
             {
-                return m_plan;
+                return SafeCache<RevizListController>.GetObject(PageId).RazdelPlan;
             }
             else
             {
@@ -205,7 +206,6 @@ public partial class RevizList : System.Web.UI.Page, IRequiresSessionState
     static string m_dt2;
     static string m_dtm1;
     static string m_dtm2;
-    static List<int> m_plan;
 
     RevizListController m_controller;
     private ObjAccessMask m_accessToPlan;
@@ -273,8 +273,6 @@ public partial class RevizList : System.Web.UI.Page, IRequiresSessionState
         m_dt2 = m_controller.DEnd.ToShortDateString();
         m_dtm1 = m_controller.DBeginMoney.ToShortDateString();
         m_dtm2 = m_controller.DEndMoney.ToShortDateString();
-
-        m_plan = m_controller.RazdelPlan;
 
         m_accessToPlan = RevizorDataController.GetAccess("DOCUMENT_PLANREVIZ");
 
@@ -558,12 +556,11 @@ public partial class RevizList : System.Web.UI.Page, IRequiresSessionState
             // The plan string arrives as comma-separated ids possibly prefixed with L, l or ':'.
             // These are blanked to spaces, and int.Parse accepts the surrounding spaces. For
             // example, "L:12,L:15" becomes "  12,  15", which gives [12, 15]. An empty string
-            // stores a null list.
+            // stores an empty list.
             var temp = plain.Replace('L', ' ').Replace(':', ' ').Replace('l', ' ');
-            List<int> listPlan = null;
+            List<int> listPlan = new List<int>();
             if (temp != string.Empty)
             {
-                listPlan = new List<int>();
                 foreach (var v in temp.Split(','))
                     listPlan.Add(int.Parse(v));
             }
