@@ -195,6 +195,8 @@ namespace Allabex.Revizor.DomainControllers
             // As the table's default: the row is written again as it is after its insert (a file cleared).
             Row["TESTED"] = false;
             Row["DT"] = DateTime.Today;
+            // The task grid reads a task document's end date (DTEND): it ends the day it is dated.
+            Row["DTEND"] = DateTime.Today;
             return true;
         }
 
