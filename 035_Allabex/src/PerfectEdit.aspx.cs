@@ -108,6 +108,7 @@ public class Plugins_Revisions_PerfectEdit : IBasePageRevizEdit, System.Web.Sess
             if (calcRow["TYPE"] != DBNull.Value)
                 switch ((CalcType)(Byte)calcRow["TYPE"])
                 {
+                    case CalcType.Integer:
                     case CalcType.Char:
                         // A DataRow field is never null (missing values are DBNull), so this check
                         // always passes.
@@ -120,6 +121,7 @@ public class Plugins_Revisions_PerfectEdit : IBasePageRevizEdit, System.Web.Sess
                         WCE1.Visible = false;
                         WDE1.Visible = false;
                         break;
+                    case CalcType.Decimal:
                     case CalcType.Real:
                         System.Globalization.NumberFormatInfo format = new System.Globalization.NumberFormatInfo();
                         // The format has no currency symbol, '.' as the decimal separator and a
