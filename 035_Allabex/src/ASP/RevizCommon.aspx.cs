@@ -130,10 +130,9 @@ AjaxPro.Utility.RegisterTypeForAjax(typeof(ASP.RevizCommon));
             Name.Value = UpdController.Row["NUMBER"].ToString();
 
             System.DateTime dt;
-            // TryParse leaves dt at DateTime.MinValue when DT is empty or unparsable, so the act
-            // date control then shows that minimum value rather than failing.
-            System.DateTime.TryParse(UpdController.Row["DT"].ToString(), out dt); // дата акта ревизии
-            NamDate.Value = dt;
+            // An empty or unparsable DT leaves the act date control empty rather than failing.
+            if (System.DateTime.TryParse(UpdController.Row["DT"].ToString(), out dt)) // дата акта ревизии
+                NamDate.Value = dt;
             // Unlike the act date, these conversions throw when the stored value is not a valid
             // date.
             DateIn.Value = Convert.ToDateTime(UpdController.DT1.ToString()); // начало ревизии
@@ -368,7 +367,10 @@ AjaxPro.Utility.RegisterTypeForAjax(typeof(ASP.RevizCommon));
             // only a warning is logged.
             System.Data.DataRow[] rows = UpdController.DSEdit.Tables[m_nameTableOfUwgZatr].Select(string.Format("REVIZ={0} and S_RNORM={1} and S_ORG={2}", e.Cell.Row.Cells.FromKey("REVIZ").Value, e.Cell.Row.Cells.FromKey("S_RNORM").Value, e.Cell.Row.Cells.FromKey("S_ORG").Value));
             if (rows.Length == 1)
+            {
                 rows[0]["VAL"] = e.Cell.Value;
+                UpdController.RecalcCost(UpdController.SRNLC.Links);
+            }
             else
                 Allabex.Core.Logging.Loggers.Main.WarnFormat("Слишком много найденных строк или вообще ничего не найденно для изменении данных uwgZatr.Всего {0}", rows.Length);
         }
@@ -700,9 +702,7 @@ AjaxPro.Utility.RegisterTypeForAjax(typeof(ASP.RevizCommon));
                 UpdController.FillRevizDocPerson();
                 UpdController.FillPersonsPart(false, sPersonDCar);
                 UpdController.RefreshPersonLinks();
-                // An empty list is passed here, unlike the cost handler, which passes the previous
-                // norm links.
-                UpdController.RecalcCost(new System.Collections.Generic.List<int>());
+                UpdController.RecalcCost(UpdController.SRNLC.Links);
 
                 sPersonDCar.Links = Allabex.Core.Collections.CollectionUtils.Copy(UpdController.SPLC.Links);
 
