@@ -236,11 +236,13 @@ namespace Allabex.Revizor.DomainControllers
 
         /// <summary>
         /// Задает организации (REVIZDOCORG), сотрудника проверяемой организации и лиц (REVIZDOCPERSON)
-        /// документа link ревизии; orgs/persons - заменяют прежние, если replaceOrgs/replacePersons
+        /// документа link ревизии; orgs/persons - заменяют прежние, если replaceOrgs/replacePersons.
+        /// Нового документа (его еще нет в ревизии) - в самом редактируемом документе (DLC).
         /// </summary>
         public void FillRevizDoc(int link, List<int> orgs, int orgPerson, List<int> persons, bool replaceOrgs, bool replacePersons)
         {
-            var doc = GetRevizDocRow(link);
+            var edited = DLC == null ? null : DLC.UpdController.Row;
+            var doc = GetRevizDocRow(link) ?? (edited != null && Convert.ToInt32(edited["LINK"]) == link ? edited : null);
             if (doc == null)
             {
                 return;
@@ -263,10 +265,10 @@ namespace Allabex.Revizor.DomainControllers
             }
             foreach (var link in links.Where(l => !rows.Any(r => r.RowState != DataRowState.Deleted && Convert.ToInt32(r[column]) == l)))
             {
-                var row = DSEdit.Tables[table].NewRow();
+                var row = doc.Table.DataSet.Tables[table].NewRow();
                 row["DOCUMENTS"] = doc["LINK"];
                 row[column] = link;
-                DSEdit.Tables[table].Rows.Add(row);
+                doc.Table.DataSet.Tables[table].Rows.Add(row);
             }
         }
 
