@@ -240,7 +240,8 @@ public partial class RevizList : System.Web.UI.Page, IRequiresSessionState
 
         AjaxPro.Utility.RegisterTypeForAjax(typeof(RevizList));
         
-        this.PageId = Request.QueryString["PageID"];
+        // The page id the page itself uses (PageId: "0" when the address has none), for the Ajax calls.
+        this.PageId = Request.QueryString["PageID"] ?? "0";
 
         // The PageId keys the session entries and the controller cache entry. Without it, the
         // filters of different page instances could not be told apart.
