@@ -195,8 +195,6 @@ namespace Allabex.Revizor.DomainControllers
             // As the table's default: the row is written again as it is after its insert (a file cleared).
             Row["TESTED"] = false;
             Row["DT"] = DateTime.Today;
-            // The task grid reads a task document's end date (DTEND): it ends the day it is dated.
-            Row["DTEND"] = DateTime.Today;
             return true;
         }
 
@@ -214,6 +212,11 @@ namespace Allabex.Revizor.DomainControllers
             if (Row == null)
             {
                 return true;
+            }
+            // The task grid reads every task document's end date (DTEND): one saved without it ends the day it is dated.
+            if (Row.IsNull("DTEND") && !Row.IsNull("S_TASK"))
+            {
+                Row["DTEND"] = Row.IsNull("DT") ? DateTime.Today : Row["DT"];
             }
             RevizorStore.SaveAll(DSEdit);
             SavedLink = Convert.ToInt32(Row["LINK"]);
