@@ -42,14 +42,15 @@ namespace Allabex.Web.Tests
             var browser = m_site.LoggedIn();
             var year = DateTime.Today.Year;
             var filter = "{\"dt1\":\"01.01." + year + "\",\"dt2\":\"31.12." + year + "\",\"dtm1\":null,\"dtm2\":null,\"plain\":\"{0}\"}";
-            browser.Get("/app/RevizList.aspx?PageID=pf1");
+            const string tree = "/app/RevizList.aspx?LINK=3&CODE=REVIZ_LIST";   // the tree's address, without a PageID
+            browser.Get(tree);
             browser.Ajax("RevizList", "SetFilter", filter.Replace("{0}", "L" + plan));
-            var list = browser.Get("/app/RevizList.aspx?PageID=pf1").Body;
+            var list = browser.Get(tree).Body;
             Assert.Contains("ПФ-1", list);
             Assert.DoesNotContain("ПФ-2", list);
 
             browser.Ajax("RevizList", "SetFilter", filter.Replace("{0}", ""));
-            Assert.Contains("ПФ-2", browser.Get("/app/RevizList.aspx?PageID=pf1").Body);
+            Assert.Contains("ПФ-2", browser.Get(tree).Body);
             Assert.Contains("ПФ-2", browser.Get("/app/RevizList.aspx?PageID=pf2").Body);
         }
 
