@@ -213,6 +213,11 @@ namespace Allabex.Revizor.DomainControllers
             {
                 return true;
             }
+            // The task grid reads every task document's end date (DTEND): one saved without it ends the day it is dated.
+            if (Row.IsNull("DTEND") && !Row.IsNull("S_TASK"))
+            {
+                Row["DTEND"] = Row.IsNull("DT") ? DateTime.Today : Row["DT"];
+            }
             RevizorStore.SaveAll(DSEdit);
             SavedLink = Convert.ToInt32(Row["LINK"]);
             SavedRow = Row;
