@@ -161,7 +161,7 @@ VALUES ('Ревизор', 'Ревизор', '1.0', 'support@allabex.ru', 'MAINME
 INSERT INTO objects (link, parent_link, code, name, image, plugin_name, plugin_name_web, node_type, node_style, ord) VALUES
     (1, NULL, 'NAVIGATOR', 'Навигатор', NULL, NULL, NULL, 0, 0, 0),
     (2, 1, 'REVIZ', 'Ревизии', 'folder', NULL, NULL, 0, 0, 1),
-    (3, 2, 'REVIZ_LIST', 'Список ревизий', 'reviz', 'RevizList', 'RevizList.aspx@LINK@CODE@TITLE', 1, 0, 1),
+    (3, 2, 'REVIZ_LIST', 'Список ревизий', 'reviz', 'RevizList', 'RevizList.aspx?PageID=REVIZ_LIST&CODE=REVIZ_LIST&TITLE=Список ревизий&', 1, 0, 1),
     (4, 1, 'DICTIONARY', 'Справочники', 'folder', NULL, NULL, 0, 0, 2),
     (5, 4, 'DICTIONARY_SORG', 'Организации', 'dictionary', 'Dictionary', 'Dictionary_Data.aspx@LINK@CODE@TITLE', 1, 0, 1),
     (6, 4, 'DICTIONARY_SPERSON', 'Сотрудники', 'dictionary', 'Dictionary', 'Dictionary_Data.aspx@LINK@CODE@TITLE', 1, 0, 2),

@@ -42,7 +42,7 @@ namespace Allabex.Web.Tests
             var browser = m_site.LoggedIn();
             var year = DateTime.Today.Year;
             var filter = "{\"dt1\":\"01.01." + year + "\",\"dt2\":\"31.12." + year + "\",\"dtm1\":null,\"dtm2\":null,\"plain\":\"{0}\"}";
-            const string tree = "/app/RevizList.aspx?LINK=3&CODE=REVIZ_LIST";   // the tree's address, without a PageID
+            const string tree = "/app/RevizList.aspx?LINK=3&CODE=REVIZ_LIST";   // an address without a PageID
             browser.Get(tree);
             browser.Ajax("RevizList", "SetFilter", filter.Replace("{0}", "L" + plan));
             var list = browser.Get(tree).Body;

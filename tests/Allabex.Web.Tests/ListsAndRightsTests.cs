@@ -28,7 +28,7 @@ namespace Allabex.Web.Tests
             m_site.Scalar("UPDATE users SET org = 1, region = 1 WHERE login = 'admin'");
             var browser = m_site.LoggedIn();
 
-            var list = browser.Get("/app/RevizList.aspx?LINK=3&CODE=REVIZ_LIST&TITLE=x").Body;   // the tree's address
+            var list = browser.Get("/app/RevizList.aspx?LINK=3&CODE=REVIZ_LIST&TITLE=x").Body;   // an address without a PageID
 
             Assert.Contains("Edit.aspx?PageID=0&Link=", list);
             Assert.Contains("RevizList.PrintList('0', '')", list);
