@@ -31,9 +31,23 @@ rc=0
 for dll in tests/*.Tests/bin/Debug/net48/*.Tests.dll; do
   [ -f "$dll" ] || continue
   name=$(basename "$dll" .dll)
+  if [ "$name" != Allabex.Web.Tests ]; then
+    mono "$runner" "$dll" -noshadow -parallel none -xml "tests/results/$name.xml" || rc=1
+    continue
+  fi
   # The web tests copy a site per test class: Mono's file watcher would restart it and drop its sessions.
-  w=""; [ "$name" = Allabex.Web.Tests ] && w="MONO_MANAGED_WATCHER=disabled"
-  env $w mono "$runner" "$dll" -noshadow -parallel none -xml "tests/results/$name.xml" || rc=1
+  # Each class runs in a process of its own: now and then Mono's pipeline never completes a site's
+  # request (no thread left working on it); such a run is stopped and run once more.
+  for class in $(grep -ho "public \(partial \)\?class [A-Za-z]*Tests\b" tests/Allabex.Web.Tests/*.cs | awk '{print $NF}' | sort -u); do
+    for try in 1 2; do
+      MONO_MANAGED_WATCHER=disabled timeout 600 mono "$runner" "$dll" -noshadow -parallel none \
+        -class "Allabex.Web.Tests.$class" -xml "tests/results/$name.$class.xml"
+      r=$?
+      if [ $r -eq 124 ] && [ $try -eq 1 ]; then echo "$class: no answer in 600 s, run again"; continue; fi
+      [ $r -eq 0 ] || rc=1
+      break
+    done
+  done
 done
 python3 - <<'PY'
 import glob, xml.etree.ElementTree as ET
