@@ -450,7 +450,7 @@ public partial class Dictionary_Data : System.Web.UI.Page, System.Web.SessionSta
     #endregion
 
     #region Оnload
-    [JavaScriptLoad(ScriptsAllKey.Jquery, ScriptsAllKey.jQueryUI, ScriptsAllKey.Jqmodal
+    [JavaScriptLoad(ScriptsAllKey.jQuery, ScriptsAllKey.jQueryUI, ScriptsAllKey.Jqmodal
                            , ScriptsAllKey.jGrid, ScriptsAllKey.jContextMenu, ScriptsAllKey.Flags
                            , ScriptsAllKey.Genie,ScriptsAllKey.GenieUtils,ScriptsAllKey.GridUtilsJS)]
     protected void Page_Load(object sender, EventArgs e)
