@@ -31,7 +31,7 @@
             <span id="listMessage"></span>
         </div>
         <igmisc:WebAsyncRefreshPanel ID="gridRefreshPanel" runat="server">
-            <igtbl:UltraWebGrid ID="uwgDictionary" runat="server" OnInit="uwgDictionary_Init" OnUpdateCell="uwgDictionary_UpdateCell" />
+            <igtbl:UltraWebGrid ID="uwgDictionary" runat="server" OnInit="uwgDictionary_Init" DisplayLayout-Pager-AllowPaging="True" OnUpdateCell="uwgDictionary_UpdateCell" />
         </igmisc:WebAsyncRefreshPanel>
         <asp:PlaceHolder ID="ExtControlsHolder" runat="server" />
         <rev:NavigatorFooterToolBar ID="NavigatorFooterToolBar1" runat="server">

@@ -2,7 +2,8 @@ using System.Web.UI;
 
 // The client scripts this assembly serves through WebResource.axd (Page.ClientScript.GetWebResourceUrl):
 // the footer bar (NavigatorFooterToolBar), the grid cell's drop-down editor (DropDownEditor), the task
-// grid (TaskGridControl), the auto-correspondent, document type, date period and sum-in-currency controls.
+// grid (TaskGridControl), the auto-correspondent, document type, date period and sum-in-currency controls;
+// the footer bar's button images.
 [assembly: WebResource("Allabex.Revizor.Web.UI.Scripts.footerbar.js", "text/javascript")]
 [assembly: WebResource("Allabex.Revizor.Web.UI.Scripts.dropDownEditor.js", "text/javascript")]
 [assembly: WebResource("Allabex.Revizor.Web.UI.Scripts.taskgrid.js", "text/javascript")]
@@ -10,3 +11,7 @@ using System.Web.UI;
 [assembly: WebResource("Allabex.Revizor.Web.UI.Scripts.doctype.js", "text/javascript")]
 [assembly: WebResource("Allabex.Revizor.Web.UI.Scripts.dateperiod.js", "text/javascript")]
 [assembly: WebResource("Allabex.Revizor.Web.UI.Scripts.sumValControl.js", "text/javascript")]
+[assembly: WebResource("Allabex.Revizor.Web.UI.begin.png", "image/png")]
+[assembly: WebResource("Allabex.Revizor.Web.UI.prev.png", "image/png")]
+[assembly: WebResource("Allabex.Revizor.Web.UI.next.png", "image/png")]
+[assembly: WebResource("Allabex.Revizor.Web.UI.end.png", "image/png")]

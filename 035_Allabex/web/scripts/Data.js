@@ -169,17 +169,5 @@ function CopyLinksToParent() {
     return false;
 }
 
-function PageFirst(grid) { }
-function PagePrev(grid) { }
-function PageNext(grid) { }
-function PageLast(grid) { }
-function PageNumber_onKeypress(toolbar, grid) { return true; }
-
-// The page's footer bar (paging of the grid); its buttons call the Page* functions above.
-function NavigatorFooterToolBar(id, uniqueId) {
-    this.id = id;
-    this.uniqueId = uniqueId;
-}
-
 // A pick dialog shown in a frame closes the frame where a window would close.
 if (window.parent != window) window.close = ClosePick;
