@@ -153,6 +153,12 @@ namespace Allabex.Revizor.Web.UI.Controls
 
         protected override void OnPreRender(EventArgs e)
         {
+            // On a postback the children were made (for the page box's posted value) before the page
+            // set the items' texts and calls: they are made again from the items as they are now, a
+            // text the page set on its first request only (the page count) kept in the view state.
+            foreach (NavigatorFooterToolBarItem item in Items)
+                if (string.IsNullOrEmpty(item.Text)) item.Text = (string)ViewState["Text_" + item.ID]; else ViewState["Text_" + item.ID] = item.Text;
+            CreateChildControls();
             if (!IsDesign)
             {
                 Type scriptType = this.GetType();

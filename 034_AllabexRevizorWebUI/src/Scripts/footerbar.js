@@ -1,7 +1,8 @@
 // Client of the footer bar of a list (NavigatorFooterToolBar, embedded as
 // Allabex.Revizor.Web.UI.Scripts.footerbar.js): the bar object and the paging calls of its buttons.
-// The grid (the calls' last argument) is paged as its own pager pages it: a postback "page:<n>"; a
-// grid shown on one page has no pager and nothing to go to.
+// The grid (the calls' last argument) is paged as its own pager pages it: a postback "page:<n>", sent
+// without __doPostBack, which gives up on a list whose form refuses a submit (onsubmit="return
+// false;"); a grid shown on one page has no pager and nothing to go to.
 function NavigatorFooterToolBar(id, uniqueId) {
     this.id = id;
     this.uniqueId = uniqueId;
@@ -14,8 +15,10 @@ function PageGo(grid, page) {
     var p = PagerOf(grid);
     if (!p) return;
     page = Math.min(Math.max(page, 1), p.querySelectorAll('a,b').length);
-    if (page && page != PageCurrent(grid))
-        __doPostBack(document.getElementById(grid.id + '_sel').name, 'page:' + page);
+    if (!page || page == PageCurrent(grid)) return;
+    theForm.__EVENTTARGET.value = document.getElementById(grid.id + '_sel').name;
+    theForm.__EVENTARGUMENT.value = 'page:' + page;
+    theForm.submit();
 }
 
 function PageFirst(grid) { PageGo(grid, 1); }
