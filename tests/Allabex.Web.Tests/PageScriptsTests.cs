@@ -1,0 +1,81 @@
+using System;
+using System.Text.RegularExpressions;
+using Xunit;
+
+namespace Allabex.Web.Tests
+{
+    /// <summary>
+    /// The scripts the pages link are served, and the dictionary list pages through its footer bar.
+    /// </summary>
+    public class PageScriptsTests : IClassFixture<SiteWithLicence>
+    {
+        readonly Site m_site;
+
+        public PageScriptsTests(SiteWithLicence site)
+        {
+            m_site = site;
+        }
+
+        static string Src(string page, string file)
+        {
+            var src = Regex.Match(page, "src=\"([^\"]*" + Regex.Escape(file) + ")\"").Groups[1].Value;
+            Assert.NotEqual("", src);
+            return src.StartsWith("/") ? src : "/app/" + src;
+        }
+
+        /// <summary>
+        /// The dictionary list links jQuery and jQuery UI at the paths DictionaryScripts names, and both answer.
+        /// </summary>
+        [Fact]
+        public void DictionaryListLoadsJQuery()
+        {
+            var browser = m_site.LoggedIn();
+            var list = browser.Get("/app/Dictionary_Data.aspx?CODE=DICTIONARY_SDOLG&PageId=s1").Body;
+
+            var jquery = browser.Get(Src(list, "scripts/jquery-1.9.1.min.js"));
+            Assert.Equal(200, jquery.Status);
+            Assert.Contains("jQuery v1.9.1", jquery.Body);
+            Assert.Contains("jQuery UI Dialog", browser.Get(Src(list, "scripts/jquery-ui-1.10.1.custom.min.js")).Body);
+        }
+
+        /// <summary>
+        /// A page with a date box links the date box's script, which holds its key handler.
+        /// </summary>
+        [Fact]
+        public void DateBoxScriptIsServed()
+        {
+            m_site.Scalar("UPDATE users SET org = 1, region = 1 WHERE login = 'admin'");
+            var browser = m_site.LoggedIn();
+            var page = browser.Get("/app/KursList.aspx?PageId=s2").Body;
+
+            var script = browser.Get(Src(page, "KSWebDateChooser.js"));
+            Assert.Equal(200, script.Status);
+            Assert.Contains("function KSWebDateChooser_KeyDown(", script.Body);
+        }
+
+        /// <summary>
+        /// A list longer than a page: the footer bar's next page posts the grid's page 2, and the bar
+        /// shows page 2 of 2 with its calls kept.
+        /// </summary>
+        [Fact]
+        public void FooterBarPagesTheList()
+        {
+            m_site.Scalar("INSERT INTO s_region (code, name) SELECT 'p' || i, 'Регион ' || i FROM generate_series(1, 20) i");
+            var browser = m_site.LoggedIn();
+            var list = browser.Get("/app/Dictionary_Data.aspx?CODE=DICTIONARY_SREGION&PageId=s3").Body;
+            Assert.Contains("PageNext(gridRefreshPanel_uwgDictionary);", list);
+            Assert.DoesNotContain("Регион 20<", list);
+
+            var viewState = Regex.Match(list, "id=\"__VIEWSTATE\" value=\"([^\"]*)\"").Groups[1].Value;
+            var page2 = browser.Post("/app/Dictionary_Data.aspx?CODE=DICTIONARY_SREGION&PageId=s3", new string[0],
+                "__EVENTTARGET=gridRefreshPanel%24uwgDictionary&__EVENTARGUMENT=page%3A2&__VIEWSTATE=" + Uri.EscapeDataString(viewState)).Body;
+
+            Assert.Contains("Регион 20<", page2);
+            Assert.DoesNotContain("Регион 1<", page2);
+            Assert.Contains("id=\"NavigatorFooterToolBar1_lbCurrentPage\"", page2);
+            Assert.Matches("NavigatorFooterToolBar1_lbCurrentPage\"[^>]*>2<", page2);
+            Assert.Matches("NavigatorFooterToolBar1_lbTotalPages\"[^>]*>2<", page2);
+            Assert.Contains("PageNext(gridRefreshPanel_uwgDictionary);", page2);
+        }
+    }
+}
