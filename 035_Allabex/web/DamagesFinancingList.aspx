@@ -11,17 +11,6 @@
     <title>Финансирование ущерба</title>
     <style type="text/css">body { font-family: Arial, sans-serif; font-size: 9pt; margin: 4px; } td { vertical-align: middle; }</style>
     <script type="text/javascript">
-        // The filter (period, status, financed only) is stored by SetFilter; the postback then
-        // reads the list with it.
-        function FinanceList_ChangeDate() {
-            FinanceList.SetFilter(document.getElementById('prdFinancDBEgin_input').value, document.getElementById('prdFinancDEnd_input').value,
-                document.getElementById('chkFinOnly').checked, document.getElementById('cmbStatus').value);
-            document.forms[0].submit();
-            return false;
-        }
-        function evFinanceList_ChangeDate() { return FinanceList_ChangeDate(); }
-        function uwgDamagesFinancingDblClick() { }
-        function BeforeRowDelete() { return false; }
         function ExportList() {
             var r = FinanceList.PrintList('<%= Request.QueryString["PageID"] %>', '');
             if (r.error) { document.getElementById('listMessage').innerHTML = r.error.Message; return; }
