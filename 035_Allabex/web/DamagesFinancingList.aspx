@@ -11,6 +11,21 @@
     <title>Финансирование ущерба</title>
     <style type="text/css">body { font-family: Arial, sans-serif; font-size: 9pt; margin: 4px; } td { vertical-align: middle; }</style>
     <script type="text/javascript">
+        // The filter (period, status, financed only) is stored by SetFilter; the postback then
+        // reads the list with it.
+        function FinanceList_ChangeDate() {
+            FinanceList.SetFilter(document.getElementById('prdFinancDBEgin_input').value, document.getElementById('prdFinancDEnd_input').value,
+                document.getElementById('chkFinOnly').checked, document.getElementById('cmbStatus').value);
+            document.forms[0].submit();
+            return false;
+        }
+        function evFinanceList_ChangeDate() { return FinanceList_ChangeDate(); }
+        // A financing (a child row of its organisation) is entered or changed in FormUpdFinanc.
+        function OpenFinanc(financ) {
+            window.open('FormUpdFinanc.aspx?PageID=<%= Request.QueryString["PageID"] %>&orglink=0&financlink=' + financ, '_blank', 'width=640,height=560');
+        }
+        function uwgDamagesFinancingDblClick() { var f = document.getElementById('<%= uwgDamagesFinancing.ClientID %>').getAttribute('data-child'); if (f) OpenFinanc(f); }
+        function BeforeRowDelete() { return false; }
         function ExportList() {
             var r = FinanceList.PrintList('<%= Request.QueryString["PageID"] %>', '');
             if (r.error) { document.getElementById('listMessage').innerHTML = r.error.Message; return; }
@@ -28,6 +43,8 @@
                 <td colspan="2"><asp:CheckBox ID="chkFinOnly" runat="server" Text="Только с финансированием" /></td></tr>
             <tr><td></td><td colspan="3">
                 <input type="button" id="btnFilter" value="Применить фильтр" onclick="FinanceList_ChangeDate();" />
+                <input type="button" id="btnAddFinanc" value="Добавить" onclick="OpenFinanc(0);" />
+                <input type="button" id="btnEditFinanc" value="Изменить" onclick="uwgDamagesFinancingDblClick();" />
                 <input type="button" id="btnExport" value="Экспорт в Excel" onclick="ExportList();" />
                 <span id="listMessage"></span></td></tr>
         </table>

@@ -16,7 +16,7 @@ namespace Allabex.Revizor.DomainControllers
     /// регион проверяемой организации или, при ByRevizRegion, проводящей ревизию.
     /// </summary>
     [Serializable]
-    public partial class MapListController : ListController
+    public partial class MapListController : PeriodListController
     {
         private static readonly string[] s_indicators =
         {
@@ -26,9 +26,6 @@ namespace Allabex.Revizor.DomainControllers
         public MapListController()
             : base("MAP_LIST")
         {
-            var year = DateTime.Today.Year;
-            DBegin = DBeginMoney = new DateTime(year, 1, 1);
-            DEnd = DEndMoney = new DateTime(year, 12, 31);
             OKATO = "00";
             HighlightPriznakName = string.Empty;
             RegionData = new Dictionary<string, List<string[]>>();
@@ -36,10 +33,6 @@ namespace Allabex.Revizor.DomainControllers
             IndicatorsShown = new bool[0];
         }
 
-        public DateTime DBegin { get; set; }
-        public DateTime DEnd { get; set; }
-        public DateTime DBeginMoney { get; set; }
-        public DateTime DEndMoney { get; set; }
         public List<int> SOrgs { get; set; }
         public List<int> SVbudjs { get; set; }
         public List<int> SNars { get; set; }
@@ -110,15 +103,11 @@ namespace Allabex.Revizor.DomainControllers
 
         public new void LoadProfile(string user)
         {
-            var values = RevizorStore.LoadFilter(user, Code);
+            var values = LoadPeriods(user);
             if (values == null)
             {
                 return;
             }
-            DBegin = RevizorStore.ToDate(values, 0, DBegin);
-            DEnd = RevizorStore.ToDate(values, 1, DEnd);
-            DBeginMoney = RevizorStore.ToDate(values, 2, DBeginMoney);
-            DEndMoney = RevizorStore.ToDate(values, 3, DEndMoney);
             SOrgs = RevizorStore.ToLinks(values, 4);
             SVbudjs = RevizorStore.ToLinks(values, 5);
             SNars = RevizorStore.ToLinks(values, 6);
@@ -133,8 +122,7 @@ namespace Allabex.Revizor.DomainControllers
 
         public new void SaveProfile(string user)
         {
-            RevizorStore.SaveFilter(user, Code, RevizorStore.FromDate(DBegin), RevizorStore.FromDate(DEnd),
-                RevizorStore.FromDate(DBeginMoney), RevizorStore.FromDate(DEndMoney), RevizorStore.FromLinks(SOrgs),
+            SavePeriods(user, RevizorStore.FromLinks(SOrgs),
                 RevizorStore.FromLinks(SVbudjs), RevizorStore.FromLinks(SNars), RevizorStore.FromLinks(SCalcs), OKATO,
                 ByRevizRegion > 0 ? "1" : "0", HighlightPriznakName, LSplitPos.ToString(CultureInfo.InvariantCulture),
                 ПодсвечиватьОрганизации ? "1" : "0");
@@ -191,6 +179,8 @@ namespace Allabex.Revizor.DomainControllers
                     DataAccess.Param("orgs", RevizorStore.LinksArg(SOrgs)), DataAccess.Param("budj", RevizorStore.LinksArg(SVbudjs)),
                     DataAccess.Param("nar", RevizorStore.LinksArg(SNars)), DataAccess.Param("calcs", RevizorStore.LinksArg(SCalcs) ?? new int[0])
                 };
+                // Removed and remaining as the violations list counts them (FactNarListController): a
+                // removal row keeps the violation's former sum, the violation its new one.
                 var audits = inRegion + string.Format(
                     ", audits AS (SELECT DISTINCT r.link, ro.s_orgc FROM reviz r JOIN t_reviz_sorg ro ON ro.reviz = r.link " +
                     "JOIN s_org o ON o.link = ro.{0} WHERE o.s_region IN (SELECT link FROM sub) " +
@@ -199,18 +189,20 @@ namespace Allabex.Revizor.DomainControllers
                     "AND (@orgs::integer[] IS NULL OR ro.s_orgc = ANY(@orgs))), " +
                     "nar AS (SELECT f.* FROM factnar f WHERE f.reviz IN (SELECT link FROM audits) " +
                     "AND (@budj::integer[] IS NULL OR f.s_vbudj = ANY(@budj)) AND (@nar::integer[] IS NULL OR f.s_nar = ANY(@nar))), " +
-                    "rem AS (SELECT n.link, COALESCE((SELECT sum(m.summa) FROM factnarrem m WHERE m.factnar = n.link), 0) + " +
-                    "COALESCE((SELECT sum(d.summa) FROM narremove d WHERE d.factnar = n.link), 0) AS summa FROM nar n) ", orgColumn);
+                    "rem AS (SELECT n.link, COALESCE((SELECT sum(m.summa - COALESCE(n.summa, 0)) FROM factnarrem m WHERE m.factnar = n.link), 0) + " +
+                    "COALESCE((SELECT sum(d.summa) FROM narremove d WHERE d.factnar = n.link), 0) AS summa, " +
+                    "COALESCE(n.summa, 0) - COALESCE((SELECT sum(d.summa) FROM narremove d WHERE d.factnar = n.link), 0) AS rest FROM nar n) ", orgColumn);
                 var totals = DataAccess.Fill(audits +
                     "SELECT (SELECT count(DISTINCT link) FROM audits) AS c1, (SELECT count(DISTINCT s_orgc) FROM audits) AS o1, " +
                     "(SELECT COALESCE(sum(summa), 0) FROM nar) AS c2, (SELECT count(DISTINCT s_orgc) FROM nar) AS o2, " +
-                    "(SELECT COALESCE(sum(summa), 0) FROM rem) AS c3, (SELECT count(*) FROM rem WHERE summa > 0) AS o3", args()).Rows[0];
+                    "(SELECT COALESCE(sum(summa), 0) FROM rem) AS c3, (SELECT count(*) FROM rem WHERE summa > 0) AS o3, " +
+                    "(SELECT COALESCE(sum(rest), 0) FROM rem) AS c4", args()).Rows[0];
                 var values = new List<string[]>
                 {
                     Line(s_indicators[0], totals["c1"], totals["o1"]),
                     Line(s_indicators[1], totals["c2"], totals["o2"]),
                     Line(s_indicators[2], totals["c3"], totals["o3"]),
-                    Line(s_indicators[3], Convert.ToDecimal(totals["c2"]) - Convert.ToDecimal(totals["c3"]), totals["o2"])
+                    Line(s_indicators[3], totals["c4"], totals["o2"])
                 };
                 foreach (DataRow calc in DataAccess.Fill(audits +
                     "SELECT s.link, s.name, sum(CASE WHEN c.val ~ '^-?[0-9]+(\\.[0-9]+)?$' THEN c.val::numeric ELSE 0 END) AS total, " +

@@ -9,7 +9,7 @@ using Xunit;
 namespace Allabex.Revizor.Tests
 {
     /// <summary>
-    /// Issue 13, job 4 (the task grid's rules): which documents of the seeded task template 5
+    /// The task grid's rules: which documents of the seeded task template 5
     /// (document kind 2, then kind 1) can be created next, and the order of its documents.
     /// </summary>
     public class TaskControllerTests : IDisposable
@@ -37,7 +37,7 @@ namespace Allabex.Revizor.Tests
             var hasmany = false;
             var docs = TaskManager.GetNewTaskDocs(dlc, new[] { 5, 0 }, 0, ref independent, ref hasmany);
             Assert.Equal(new[] { 2 }, docs.Select(d => d.DocVid));
-            Assert.True(docs.Get(5).Initial);
+            Assert.True(docs.Get(2).Initial);   // the document of kind 2
             Assert.Equal(KSBoolean.True, independent);
             Assert.False(hasmany);
 

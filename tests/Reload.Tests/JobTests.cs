@@ -14,7 +14,7 @@ namespace Reload.Tests
     public class JobTests
     {
         [Fact]
-        public void Job1_WrongParameter_ShowsMessage()
+        public void WrongParameter_ShowsMessage()
         {
             // The last token of this process's command line is not a TransferParams XML.
             using (Tree tree = new Tree())
@@ -27,7 +27,7 @@ namespace Reload.Tests
         }
 
         [Fact]
-        public void Job2_Update_ArchivesRunsOperationsCopiesSetsVersionAndRelaunches()
+        public void Update_ArchivesRunsOperationsCopiesSetsVersionAndRelaunches()
         {
             using (Tree tree = new Tree())
             using (DialogCloser dialogs = new DialogCloser())
@@ -67,7 +67,7 @@ namespace Reload.Tests
         }
 
         [Fact]
-        public void Job2_RelaunchedExitsNonZero_PutsOldVersionBack()
+        public void RelaunchedExitsNonZero_PutsOldVersionBack()
         {
             using (Tree tree = new Tree())
             using (DialogCloser dialogs = new DialogCloser())
@@ -92,7 +92,28 @@ namespace Reload.Tests
         }
 
         [Fact]
-        public void Job3_BusyFile_RetryCopiesIt()
+        public void RelaunchedFailsAfterTheWindowClosed_PutsOldVersionBack()
+        {
+            using (Tree tree = new Tree())
+            {
+                tree.Write("common/Update/Temp/TestApp.exe", "#!/bin/sh\necho new >> \"" + tree.RunLog + "\"\nsleep 1\nexit 3\n");
+                Tree.Run("chmod", "+x \"" + tree.P("common/Update/Temp/TestApp.exe") + "\"");
+                Copy copy = tree.Load();
+
+                // The window runs the update in its worker and closes itself after the relaunch,
+                // a second before the new version fails.
+                using (FormUpdate form = new FormUpdate(copy))
+                    form.ShowDialog();
+                for (int i = 0; i < 100 && tree.WaitRunLog() != "new\n-noupdate\n"; i++)
+                    Thread.Sleep(100);
+
+                Assert.Equal("new\n-noupdate\n", tree.WaitRunLog());
+                Assert.Equal("readme 1.0", tree.Read("app/readme.txt"));
+            }
+        }
+
+        [Fact]
+        public void BusyFile_RetryCopiesIt()
         {
             using (Tree tree = new Tree(runAppAfterUpdate: false))
             using (DialogCloser dialogs = new DialogCloser())
@@ -118,7 +139,7 @@ namespace Reload.Tests
         }
 
         [Fact]
-        public void Job3_BusyFile_RollbackPutsArchiveBack()
+        public void BusyFile_RollbackPutsArchiveBack()
         {
             using (Tree tree = new Tree(runAppAfterUpdate: false))
             using (DialogCloser dialogs = new DialogCloser())
@@ -145,7 +166,7 @@ namespace Reload.Tests
         }
 
         [Fact]
-        public void Job4_UpdateLog_WrittenInCommonPathUpdate()
+        public void UpdateLog_WrittenInCommonPathUpdate()
         {
             // The whole program, started as start.sh starts it.
             using (Tree tree = new Tree())

@@ -81,6 +81,39 @@ function WTEValueChangeHandler() { }
 function TXT_ValueChanged(id) { }
 function DHWebDateChooserValueChanged() { }
 
+// The address editor (EditSAdr.aspx): each level of the KLADR classifier is picked among the entries
+// of the level above (the page's *_BeforeCallDictionary methods limit the field's list).
+function DialogSAdr(pageId, ajax) {
+    DictionaryDialog.call(this, pageId, ajax);
+}
+DialogSAdr.prototype = Object.create(DictionaryDialog.prototype);
+DialogSAdr.prototype.Link = function (id) {
+    var control = window[id];
+    var links = control ? control.Links() : '';
+    return links ? parseInt(links.split(';')[0], 10) : 0;
+};
+// The levels above each field, in the order of its page method's arguments.
+DialogSAdr.prototype.Parents = {
+    dictRegion: ['dictOKSM'], dictRayon: ['dictRegion'], dictCity: ['dictRayon', 'dictRegion'],
+    dictNPunkt: ['dictCity', 'dictRayon'], dictStreet: ['dictRegion', 'dictNPunkt', 'dictCity'], dictIndex: ['dictStreet', 'dictNPunkt']
+};
+DialogSAdr.prototype.Before = function (id) {
+    var args = [];
+    var parents = this.Parents[id] || [];
+    for (var i = 0; i < parents.length; i++) args.push(this.Link(parents[i]));
+    args.push(this.pageId);
+    var method = this.ajax[id + '_BeforeCallDictionary'];
+    if (method) {
+        var r = method.apply(this.ajax, args);
+        if (r.error) { this.Message(r.error.Message); return false; }
+    }
+    return true;
+};
+DialogSAdr.prototype.dict_Changed = function () { this.Message(''); };
+DialogSAdr.prototype.ADDTEXT_OnAfterChange = function () { };
+DialogSAdr.prototype.dictRegion_OnClick = DialogSAdr.prototype.dictRayon_OnClick = DialogSAdr.prototype.dictCity_OnClick =
+    DialogSAdr.prototype.dictNPunkt_OnClick = DialogSAdr.prototype.dictStreet_OnClick = DialogSAdr.prototype.dictIndex_OnClick = function () { };
+
 // Client object of a DropDownEditor field (a text with a list of earlier values); its text box is the
 // field's value.
 function DropDownEditor(id) {
@@ -92,8 +125,30 @@ function DropDownEditor(id) {
 function DialogDocprop(pageId, ajax, type) {
     DictionaryDialog.call(this, pageId, ajax);
     this.type = type;
+    // the property's type (-1: none) is shown in its field
+    document.addEventListener('DOMContentLoaded', function () {
+        var box = document.querySelector('select[name$="TYPE"]');
+        if (box && type >= 0) box.value = String(type);
+    });
 }
 DialogDocprop.prototype = Object.create(DictionaryDialog.prototype);
+// The values of a list-type property (CalcType.List) are edited in FormItems (PrepareItems gives it the
+// list); its answer goes to the property through UpdateItems.
+DialogDocprop.prototype.EditItems = function () {
+    var self = this, type = document.querySelector('select[name$="TYPE"]');
+    if (!type || type.value != '8') { this.Message('Значения задаются только для свойства типа «Список»'); return; }
+    var r = this.ajax.PrepareItems(this.pageId);
+    if (r.error) { this.Message(r.error.Message); return; }
+    window.formItemsClosed = function (items) {
+        DictionaryPickClose();
+        if (items == null) return;
+        var u = self.ajax.UpdateItems(items, self.pageId);
+        if (u.error) { self.Message(u.error.Message); return; }
+        var box = document.querySelector('input[name$="txtList"]');
+        if (box) box.value = items.split('#').join(';');
+    };
+    DictionaryPickOpen('FormItems.aspx?PageId=' + encodeURIComponent(this.pageId));
+};
 DialogDocprop.prototype.CommitArgs = function () {
     var links = window.dictChooseDict ? dictChooseDict.Links() : '';
     return [this.pageId, links ? links.split(';')[0] : '0'];
@@ -108,12 +163,44 @@ DialogSInfo.prototype = Object.create(DictionaryDialog.prototype);
 // The employee editor (EditSPerson.aspx): the person, the periods of work (history) and the absences.
 function DialogSPerson(userId, sex, orgEnabled, pageId, ajax) {
     DictionaryDialog.call(this, pageId, ajax);
+    window.dictionaryDialog = this;
     this.userId = userId;
     this.sex = sex;
     this.orgEnabled = orgEnabled;
+    // An employee with no user or sex shows none chosen (not the first item, which Save would write).
+    document.addEventListener('DOMContentLoaded', function () {
+        var u = document.querySelector('select[name$="$USERID"]'), s = document.querySelector('select[name$="$SEX"]');
+        if (u && userId < 0) u.selectedIndex = -1;
+        if (s && sex < 0) s.selectedIndex = -1;
+    });
 }
 DialogSPerson.prototype = Object.create(DictionaryDialog.prototype);
 DialogSPerson.prototype.toolbarOut_OnClick = function () { };
+// The period of work the fields edit: the history row the page selects (a new person has one without bounds).
+DialogSPerson.prototype.HistLink = function () {
+    var row = document.querySelector('[id$="uwgHist_main"] tr[aria-selected]') || document.querySelector('[id$="uwgHist_main"] tr[data-link]');
+    return row ? parseInt(row.getAttribute('data-link'), 10) : 0;
+};
+// The first link chosen in a dictionary field (its id ends with name); 0 - none.
+DialogSPerson.prototype.Link = function (name) {
+    var e = document.querySelector('[SelectedState][id$="' + name + '"]');
+    return e ? parseInt((e.getAttribute('links') || '').replace(/^L:/i, '').split(';')[0], 10) || 0 : 0;
+};
+// The organisation and department go to the period through UpdateOrgOtdelRow.
+DialogSPerson.prototype.dictOrg_AfterClick = DialogSPerson.prototype.dictOtdel_AfterClick = function () {
+    var link = this.HistLink();
+    if (!link) return;
+    var r = this.ajax.UpdateOrgOtdelRow(link, '', this.Link('dictOrg'), this.Link('DictionaryControl_SOTDEL'), this.pageId);
+    if (r.error) this.Message(r.error.Message);
+};
+// Должность, классный чин, адрес of the period (UpdateHist); the kinds of work are rows of their own.
+DialogSPerson.prototype.dictHist_AfterClick = function (id) {
+    var link = this.HistLink(), column = 'S_' + id.replace('DictionaryControl_S', '');
+    if (!link || column == 'S_WORK') return;
+    var value = this.Link(id);
+    var r = this.ajax.UpdateHist(link, column, value ? value : null);
+    if (r.error) this.Message(r.error.Message);
+};
 
 // The document-kind editor (EditSDOCVID.aspx): the auto-signature (a method or a formula), the kind's
 // direction (DocTypesControl), the default correspondent (AutoCorrControl) and the grid of properties
@@ -165,7 +252,7 @@ DialogSDocvid.prototype.PickProps = function () {
         window.dictionaryPick = previous;
         if (ctl != key) { if (previous) previous(ctl, links); return; }
         if (typeof DictionaryPickClose == 'function') DictionaryPickClose();
-        var r = self.ajax.dictDocProp_OnAfterClick(links.split(';').join(','), 'uwgDocProp', parseInt(self.pageId, 10));
+        var r = self.ajax.dictDocProp_OnAfterClick(links.split(';').join(','), 'uwgDocProp', self.pageId);
         if (r.error) { self.Message(r.error.Message); return; }
         self.WriteFields();
         location.href = location.href;

@@ -119,7 +119,7 @@ namespace Infragistics.WebUI.UltraWebGrid
 
 		protected override void OnPreRender(EventArgs e)
 		{
-			// s2-dict: bound before the PreRender event, whose handlers apply the saved settings
+			// bound before the PreRender event, whose handlers apply the saved settings
 			// (GridUtils.LoadProfile) to the bands and columns.
 			if (!bound)
 				Bind();
@@ -573,7 +573,7 @@ namespace Infragistics.WebUI.UltraWebGrid
 		{
 			List<object> columns = new List<object>();
 			foreach (UltraGridColumn c in Columns)
-				columns.Add(new object[] { c.Key, c.HeaderText, c.DataType, c.Hidden, (int)c.AllowUpdate, (int)c.Type, (int)c.SortIndicator, c.Format, c.BaseColumnName, c is TemplatedColumn });
+				columns.Add(new object[] { c.Key, c.HeaderText, c.DataType, c.Hidden, (int)c.AllowUpdate, (int)c.Type, (int)c.SortIndicator, c.Format, c.BaseColumnName, c is TemplatedColumn, c.EditorControlID });
 			List<object> data = new List<object>();
 			foreach (UltraGridRow r in rows)
 			{
@@ -616,6 +616,7 @@ namespace Infragistics.WebUI.UltraWebGrid
 					column.Type = (ColumnType)(int)c[5];
 					column.Format = (string)c[7];
 					column.BaseColumnName = (string)c[8];
+					column.EditorControlID = (string)c[10];   // an editor column stays editable after a postback
 				}
 				column.SortIndicator = (SortIndicator)(int)c[6];
 			}
@@ -765,7 +766,7 @@ namespace Infragistics.WebUI.UltraWebGrid
 			base.AddAttributesToRender(writer);
 			foreach (KeyValuePair<string, string> h in layout.ClientSideEvents.Handlers())
 				writer.AddAttribute("data-" + h.Key.ToLowerInvariant(), h.Value);
-			// s2-dict: the columns of the first band as the client object model knows them (hidden
+			// the columns of the first band as the client object model knows them (hidden
 			// ones too), for the page scripts that send the grid's settings.
 			var columns = new List<object>();
 			if (Bands.Count > 0)
@@ -799,6 +800,28 @@ namespace Infragistics.WebUI.UltraWebGrid
 			{
 				RenderRow(writer, band, rows[r], r, alternate);
 				alternate = !alternate;
+			}
+			// AllowAddNew: an empty row at the end takes a new row's values; typing into it adds the
+			// next empty one in the browser (the page's script reads the rows' inputs).
+			if (layout.AllowAddNewDefault == AllowAddNew.Yes)
+			{
+				writer.AddAttribute("data-addnew", "true");
+				writer.AddAttribute("oninput", "if(!this.nextElementSibling){var n=this.cloneNode(true);var b=n.getElementsByTagName('input');for(var i=0;i<b.length;i++)b[i].value='';this.parentNode.appendChild(n);}");
+				writer.RenderBeginTag(HtmlTextWriterTag.Tr);
+				foreach (UltraGridColumn column in band.Columns)
+				{
+					if (column.Hidden)
+						continue;
+					writer.RenderBeginTag(HtmlTextWriterTag.Td);
+					if (CanEdit(column))
+					{
+						writer.AddAttribute(HtmlTextWriterAttribute.Type, "text");
+						writer.RenderBeginTag(HtmlTextWriterTag.Input);
+						writer.RenderEndTag();
+					}
+					writer.RenderEndTag();
+				}
+				writer.RenderEndTag();
 			}
 			writer.RenderEndTag();
 			if (band.FootersVisible)
@@ -999,7 +1022,7 @@ namespace Infragistics.WebUI.UltraWebGrid
 			}
 		}
 
-		// s2-dict: an editable column of flags is a column of check boxes unless its type says otherwise.
+		// an editable column of flags is a column of check boxes unless its type says otherwise.
 		private static bool IsCheckBox(UltraGridColumn column)
 		{
 			return column.Type == ColumnType.CheckBox || column.Type == ColumnType.NotSet && column.Editable && column.DataType == "System.Boolean";

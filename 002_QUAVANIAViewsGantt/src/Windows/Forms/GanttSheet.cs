@@ -774,7 +774,6 @@ static GanttSheet GetGanttSheet(object instance)
 			return ((HierarchyChart) instance).GanttSheet;
 		}
 
-#if QUAVANIA_WEB // the Web.UI controls join the build with issue 5
 		if (instance is QUAVANIA.Views.Gantt.Web.UI.GanttSheet)
 		{
 			return ((QUAVANIA.Views.Gantt.Web.UI.GanttSheet) instance).InnerControl;
@@ -789,7 +788,6 @@ static GanttSheet GetGanttSheet(object instance)
 		{
 			return ((QUAVANIA.Views.Gantt.Web.UI.HierarchyChart) instance).InnerControl.GanttSheet;
 		}
-#endif
 	}
 	return null;
 }
@@ -3206,10 +3204,10 @@ public new Color BackgroundColor
 }
 
 [ DefaultValue(true), Description("Разрешить изменять размеры при помощи перетаскивания."), Category("Behavior") ]
-public bool CanResizeTableColumnsByMove { get; set; }
+public bool CanResizeTableColumnsByMove { get; set; } = true;
 
 [ DefaultValue(true), Description("Разрешить изменять процесс выполнения."), Category("Behavior") ]
-public bool CanEditComplete { get; set; }
+public bool CanEditComplete { get; set; } = true;
 
 [ DefaultValue(true), Category("Behavior"), 
   Description("Indicates whether the user can modify the start time, end time or duration of the displayed activities with the mouse pointer.") ]
