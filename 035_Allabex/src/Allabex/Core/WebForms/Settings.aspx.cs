@@ -178,6 +178,12 @@ namespace Allabex.Core.WebForms
 
             Logging.Loggers.Main.Info(@"Отрисовка дерева объектов");
             objSettingsController.Draw();
+
+            // Stored here, as Navigator does: Mono calls EndExecute from the task's callback, after
+            // the page has already gone on and may have answered.
+            Session.Add(CS_OBJSETTINGSVIEW, objSettingsView);
+            Session.Add(CS_OBJSETTINGCONTROLLER, objSettingsController);
+            Session.Add(CS_PROPERTYGRID, pg1);
         }
 
         /// <summary>
@@ -187,10 +193,6 @@ namespace Allabex.Core.WebForms
         private void EndExecute(IAsyncResult ar)
         {
             _func.EndInvoke(ar);
-            
-            Session.Add(CS_OBJSETTINGSVIEW, objSettingsView);
-            Session.Add(CS_OBJSETTINGCONTROLLER, objSettingsController);
-            Session.Add(CS_PROPERTYGRID, pg1);
             
             Logging.Loggers.Main.Info(@"Дерево объектов отрисовано и сохранено в сессию");
             Logging.Loggers.Main.Info(@"Конец загрузки страницы свойств объектов: Settings.aspx");
