@@ -69,9 +69,14 @@ DictionaryControl.prototype.EndEdit = function (box) {
 };
 DictionaryControl.prototype.ShowExtended = function () { this.BtnShow(); };
 
+// The pick dialog's address is taken from the site's root (this script's folder's parent), so that
+// pages in sub-folders (Plugins/...) open it too.
+var DictionaryRoot = document.currentScript ? document.currentScript.src.replace(/scripts\/Dict\.js.*$/i, '') : '';
+
 // The pick dialog in a frame over the page; Data.js's CopyLinksToParent calls dictionaryPick.
 function DictionaryPickOpen(url) {
     DictionaryPickClose();
+    if (!/^(\w+:|\/)/.test(url)) url = DictionaryRoot + url;
     var frame = document.createElement('iframe');
     frame.id = 'pickFrame';
     frame.style.cssText = 'position:fixed;left:3%;top:10px;width:94%;height:80%;background:#fff;border:1px solid #345;z-index:950;';
