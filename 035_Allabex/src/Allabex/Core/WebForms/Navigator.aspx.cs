@@ -332,6 +332,10 @@ namespace Allabex.Core.WebForms
             m_webTreeView.DrawToolbarNavigator(navigatorToolbarUi, m_treeController.Model.Tree);
             Session.Add(CS_WEBNAVIGATORTOOLBAR, navigatorToolbarUi);
             WebViews.Utils.ToolbarUtils.LoadProfile(navigatorToolbarUi,string.Format("TOOLBAR_{0}", navigatorToolbarUi.Code));
+
+            // Mono leaves the context on the pool thread: a timer run there later (the session
+            // expiry raising Session_End) would take this finished request for its own.
+            HttpContext.Current = null;
         }
 
         private void EndPluginExecute(IAsyncResult ar)

@@ -184,6 +184,7 @@ namespace Allabex.Core.WebForms
             Session.Add(CS_OBJSETTINGSVIEW, objSettingsView);
             Session.Add(CS_OBJSETTINGCONTROLLER, objSettingsController);
             Session.Add(CS_PROPERTYGRID, pg1);
+            HttpContext.Current = null;   // not left on the pool thread, as in Navigator
         }
 
         /// <summary>
