@@ -91,7 +91,7 @@ namespace Allabex.Web.Tests
         public void CalendarDayChangedByTheAdministratorStaysChanged()
         {
             var browser = m_site.LoggedIn("admin", "admin");
-            Assert.Contains("data-date=\"2026-12-15\"", browser.Get("/app/Calendar.aspx").Body);
+            Assert.Contains("data-date=\"" + DateTime.Today.ToString("yyyy-MM-dd") + "\"", browser.Get("/app/Calendar.aspx").Body);   // the month of today
             const string day = "{\"day\":15,\"month\":12,\"year\":2026}";
             Assert.Equal("{\"value\":0}", browser.Ajax("Allabex.Core.WebForms.Calendar", "GetDayType", day).Body);
 
