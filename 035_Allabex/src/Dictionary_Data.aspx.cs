@@ -832,8 +832,9 @@ public partial class Dictionary_Data : System.Web.UI.Page, System.Web.SessionSta
     }
 
     [AjaxMethod(HttpSessionStateRequirement.ReadWrite)]
-    public void ReorderRow(int linkSelf, int link, int status)
+    public void ReorderRow(int linkSelf, int link, int status, string pageId)
     {
+        PageId = pageId;
         m_controller = SafeCache<DictionaryListController>.GetObject(ListID);
         if (m_controller == null)
         {

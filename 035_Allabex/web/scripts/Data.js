@@ -124,7 +124,7 @@ var dictionaryList = (function () {
         Reorder: function (status) {
             var link = selectedLink();
             if (!link) { message('Выберите запись'); return; }
-            var r = Dictionary_Data.ReorderRow(0, parseInt(link, 10), status);
+            var r = Dictionary_Data.ReorderRow(0, parseInt(link, 10), status, pageId());
             if (r.error) message(r.error.Message); else reload();
         },
         Query: query
