@@ -19,11 +19,11 @@ var dictionaryList = (function () {
         selected = tr;
     }
     function selectedLink() { return selected ? selected.getAttribute('data-link') : null; }
-    // Checked rows of a multi-select list, else the chosen row.
+    // Rows ticked in the selection column (CHECKED) of a multi-select list, else the chosen row.
     function selectedLinks() {
         var links = [], all = rows();
         for (var i = 0; i < all.length; i++) {
-            var box = all[i].querySelector('input[type=checkbox]');
+            var box = all[i].querySelector('input[type=checkbox][name$="$CHECKED"]');
             if (box && box.checked) links.push(all[i].getAttribute('data-link'));
         }
         if (links.length == 0 && selectedLink()) links.push(selectedLink());
