@@ -96,13 +96,21 @@ namespace Allabex.Revizor.DomainControllers
         /// <summary>
         /// The audit's copy of the saved document (its row of REVIZDOC in RUC) takes the saved values,
         /// except those the audit itself changed, so that saving the audit does not write back the
-        /// values it read before.
+        /// values it read before. A new document of the audit gets its copy (with its organisations and
+        /// persons): else RUC reads the audit anew, apart from the audit window that edits it.
         /// </summary>
         private void RefreshAuditCopy()
         {
             var copy = m_ruc == null || m_ruc.Row == null ? null : m_ruc.GetRevizDocRow(SavedLink);
             if (copy == null)
             {
+                if (m_ruc != null && m_ruc.Row != null && Link("REVIZ") == Convert.ToInt32(m_ruc.Row["LINK"]))
+                {
+                    m_ruc.DSEdit.Tables["REVIZDOC"].ImportRow(Row);
+                    foreach (var name in new[] { "REVIZDOCORG", "REVIZDOCPERSON" })
+                        foreach (var child in Row.GetChildRows(name))
+                            m_ruc.DSEdit.Tables[name].ImportRow(child);
+                }
                 return;
             }
             foreach (DataColumn column in Row.Table.Columns)
