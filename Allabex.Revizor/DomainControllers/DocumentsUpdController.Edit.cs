@@ -96,8 +96,9 @@ namespace Allabex.Revizor.DomainControllers
         /// <summary>
         /// The audit's copy of the saved document (its row of REVIZDOC in RUC) takes the saved values,
         /// except those the audit itself changed, so that saving the audit does not write back the
-        /// values it read before. A new document of the audit gets its copy (with its organisations and
-        /// persons): else RUC reads the audit anew, apart from the audit window that edits it.
+        /// values it read before. A new document gets its copy there (with its organisations and persons):
+        /// else RUC, not finding it, reads the audit anew apart from its window, whose next new document
+        /// then loses the persons ticked in it.
         /// </summary>
         private void RefreshAuditCopy()
         {
