@@ -96,13 +96,22 @@ namespace Allabex.Revizor.DomainControllers
         /// <summary>
         /// The audit's copy of the saved document (its row of REVIZDOC in RUC) takes the saved values,
         /// except those the audit itself changed, so that saving the audit does not write back the
-        /// values it read before.
+        /// values it read before. A new document gets its copy there (with its organisations and persons):
+        /// else RUC, not finding it, reads the audit anew apart from its window, whose next new document
+        /// then loses the persons ticked in it.
         /// </summary>
         private void RefreshAuditCopy()
         {
             var copy = m_ruc == null || m_ruc.Row == null ? null : m_ruc.GetRevizDocRow(SavedLink);
             if (copy == null)
             {
+                if (m_ruc != null && m_ruc.Row != null && Link("REVIZ") == Convert.ToInt32(m_ruc.Row["LINK"]))
+                {
+                    m_ruc.DSEdit.Tables["REVIZDOC"].ImportRow(Row);
+                    foreach (var name in new[] { "REVIZDOCORG", "REVIZDOCPERSON" })
+                        foreach (var child in Row.GetChildRows(name))
+                            m_ruc.DSEdit.Tables[name].ImportRow(child);
+                }
                 return;
             }
             foreach (DataColumn column in Row.Table.Columns)
