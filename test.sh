@@ -38,7 +38,7 @@ for dll in tests/*.Tests/bin/Debug/net48/*.Tests.dll; do
   # The web tests copy a site per test class: Mono's file watcher would restart it and drop its sessions.
   # Each class runs in a process of its own: now and then Mono's pipeline never completes a site's
   # request (no thread left working on it); such a run is stopped and run once more.
-  for class in $(grep -ho "public \(partial \)\?class [A-Za-z]*Tests\b" tests/Allabex.Web.Tests/*.cs | awk '{print $NF}' | sort -u); do
+  for class in $(grep -ho "public \(partial \)\?class [A-Za-z0-9]*Tests\b" tests/Allabex.Web.Tests/*.cs | awk '{print $NF}' | sort -u); do
     for try in 1 2; do
       MONO_MANAGED_WATCHER=disabled timeout 600 mono "$runner" "$dll" -noshadow -parallel none \
         -class "Allabex.Web.Tests.$class" -xml "tests/results/$name.$class.xml"
