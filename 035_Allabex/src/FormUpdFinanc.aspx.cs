@@ -132,11 +132,11 @@ public partial class FormUpdFinanc : System.Web.UI.Page, IRequiresSessionState
 
         try
         {
-            // A row already present on a postback means an edit is in progress, so it is kept
-            // instead of being opened again; a first request opens its record (the controller still
-            // holds the row it saved last). A FinancLink of 0 opens a new record. Same, when
-            // given, is passed on as the third argument.
-            if (!IsPostBack || Controller.Row == null)
+            // A row already present on a postback or a field's callback (ControlManager) means an
+            // edit is in progress, so it is kept instead of being opened again; a first request
+            // opens its record (the controller still holds the row it saved last). A FinancLink of
+            // 0 opens a new record. Same, when given, is passed on as the third argument.
+            if ((!IsPostBack && Request.Form[ControlManager.ControlField] == null) || Controller.Row == null)
             {
                 if (String.IsNullOrEmpty(Same))
                 {
