@@ -335,9 +335,9 @@ namespace Allabex.Revizor.Web_deploy
                     if (day4 == DateManager.GetKvartalLastDay(dkvartal2, day6.Year))
                     {
                         cmbPer.SelectedValue = "1";
-                        // The quarter number is used directly as the list index, so quarter 2
-                        // selects index 2.
-                        prdPeriodKvartal.SelectedIndex = DateManager.GetKvartal(((DateTime) FinController.Row["DT1"]).Month);
+                        // The list from GetQuarter holds quarter n at index n - 1 (index 4 is
+                        // the whole year).
+                        prdPeriodKvartal.SelectedIndex = DateManager.GetKvartal(((DateTime) FinController.Row["DT1"]).Month) - 1;
                         // Only the selector for the current mode stays visible; the other is
                         // hidden with display:none.
                         prdPeriodKvartalMonth.Style.Add(HtmlTextWriterStyle.Display, "none");
