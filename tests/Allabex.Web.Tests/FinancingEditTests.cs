@@ -33,5 +33,21 @@ namespace Allabex.Web.Tests
 
             Assert.Equal("4/2", m_site.Scalar("SELECT sorgc || '/' || s_vbudj FROM financ WHERE summa = 300"));
         }
+
+        /// <summary>
+        /// The audit's financing editor opened on a fourth-quarter record shows that quarter.
+        /// </summary>
+        [Fact]
+        public void AuditFinancingOfTheFourthQuarterShowsItsQuarter()
+        {
+            var reviz = m_site.Scalar("INSERT INTO reviz (number, dt1, dt2) VALUES ('24-Н', date '2026-02-03', date '2026-02-20') RETURNING link");
+            m_site.Scalar(string.Format("INSERT INTO t_reviz_sorg (reviz, s_orgc, s_orgp) VALUES ({0}, 3, 1)", reviz));
+            var financ = m_site.Scalar(string.Format("INSERT INTO financ (reviz, sorgc, dt1, dt2, summa) VALUES ({0}, 3, date '2025-10-01', date '2025-12-31', 10) RETURNING link", reviz));
+            var browser = m_site.LoggedIn();
+            browser.Get("/app/RevizList.aspx?PageID=fe2");
+            browser.Get("/app/Edit.aspx?PageID=fe2&Link=" + reviz);
+
+            Assert.Contains("<option selected=\"selected\" value=\"3\">4 квартал", browser.Get("/app/FormUpdFinancExt.aspx?PageID=fe2&orglink=3&financlink=" + financ).Body);
+        }
     }
 }
