@@ -264,12 +264,13 @@ namespace Allabex.Revizor.Web.UI.Controls
                 }
                 if (!cs.IsClientScriptBlockRegistered("ShowModalWindow"))
                 {
+                    // ShowModalWindow is one of the pages' common scripts (common.js).
                     cs.RegisterClientScriptBlock(
                         type,
                         "ShowModalWindow",
                         string.Format(
                         "<script src=\"{0}\" type=\"text/javascript\"></script>",
-                        Allabex.Core.WebResources.WebResourceHelper.GetWebResourceUrl("Allabex.Core.WebResources.dll", "ShowModalWindow", "js")));
+                        Allabex.Core.WebResources.WebResourceHelper.GetWebResourceUrl("Allabex.Core.WebResources.dll", "common", "js")));
                 }
                 if (!cs.IsClientScriptBlockRegistered(type, string.Format("{0}_Init", this.ClientID)))
                 {
