@@ -2,16 +2,16 @@
 // implement (it throws NotImplementedException). The pages that name it without its namespace bind
 // to this class (a global-namespace type comes before the types of their using directives).
 // It keeps the view state and control state in the session and writes only their key into the
-// page's hidden view-state field; the session keeps the states of the last 9 requests, as
-// ASP.NET's SessionPageStatePersister does by default.
+// page's hidden view-state field; the session keeps the states of the last requests, as many as
+// <sessionPageState historySize> (9 by default), as ASP.NET's SessionPageStatePersister does.
 using System;
 using System.Collections.Generic;
+using System.Web.Configuration;
 using System.Web.UI;
 
 public class SessionPageStatePersister : PageStatePersister
 {
     const string QueueKey = "__SESSIONPAGESTATE";
-    const int HistorySize = 9;
 
     readonly HiddenFieldPageStatePersister m_field;
 
@@ -39,7 +39,8 @@ public class SessionPageStatePersister : PageStatePersister
         if (queue == null)
             Page.Session[QueueKey] = queue = new Queue<string>();
         queue.Enqueue(key);
-        while (queue.Count > HistorySize)
+        var section = (SessionPageStateSection)WebConfigurationManager.GetSection("system.web/sessionPageState");
+        while (queue.Count > section.HistorySize)
             Page.Session.Remove(queue.Dequeue());
         Page.Session[key] = new Pair(ViewState, ControlState);
         m_field.ViewState = key;
