@@ -1,0 +1,55 @@
+using System.Linq;
+using System.Net;
+using System.Text.RegularExpressions;
+using Xunit;
+
+namespace Allabex.Web.Tests
+{
+    /// <summary>
+    /// The information editor of the audit window (FormUpdInfoExt) and the main frame the window is opened from.
+    /// </summary>
+    public class InfoExtTests : IClassFixture<SiteWithLicence>
+    {
+        readonly Site m_site;
+
+        public InfoExtTests(SiteWithLicence site)
+        {
+            m_site = site;
+            m_site.Scalar("UPDATE users SET org = 1, region = 1 WHERE login = 'admin'");
+        }
+
+        /// <summary>
+        /// Every script of the information editor is served, ShowModalWindow's among them.
+        /// </summary>
+        [Fact]
+        public void InformationEditorScriptsAreServed()
+        {
+            var browser = m_site.LoggedIn();
+            var reviz = m_site.Scalar("INSERT INTO reviz (number) VALUES ('31-И') RETURNING link");
+            browser.Get("/app/RevizList.aspx?PageID=ie1");
+            browser.Get("/app/Edit.aspx?PageID=ie1&Link=" + reviz);
+            var page = browser.Get("/app/FormUpdInfoExt.aspx?PageID=ie1&orglink=1&infolink=0").Body;
+            var scripts = Regex.Matches(page, "<script src=\"([^\"]*)\"").Cast<Match>().Select(m => browser.Get(WebUtility.HtmlDecode(m.Groups[1].Value))).ToList();
+            Assert.All(scripts, s => Assert.Equal(200, s.Status));
+            Assert.Contains(scripts, s => s.Body.Contains("function ShowModalWindow("));
+        }
+
+        /// <summary>
+        /// After more pages than ASP.NET's default history (9) stored their state in the session,
+        /// the main frame's tree still loads a branch on demand.
+        /// </summary>
+        [Fact]
+        public void MainFrameTreeLoadsABranchAfterManyPages()
+        {
+            var browser = m_site.LoggedIn();
+            var main = WebUtility.HtmlDecode(browser.Get("/app/Navigator.aspx").Body);
+            var state = Regex.Match(main, "id=\"__VIEWSTATE\" value=\"([^\"]*)\"").Groups[1].Value;
+            var branch = Regex.Matches(main, "WebForm_DoCallback\\('([^']*)',\\s*'([^']*)'").Cast<Match>().Last();
+            for (int i = 0; i < 10; i++)
+                browser.Get("/app/RevizList.aspx?PageID=ie2");
+            var answer = browser.Post("/app/Navigator.aspx", new string[0], "__VIEWSTATE=" + WebUtility.UrlEncode(state) +
+                "&__CALLBACKID=" + WebUtility.UrlEncode(branch.Groups[1].Value) + "&__CALLBACKPARAM=" + WebUtility.UrlEncode(branch.Groups[2].Value));
+            Assert.Contains("Курсы валют", answer.Body);
+        }
+    }
+}
