@@ -974,6 +974,7 @@ CREATE TABLE financ (
     factnar integer REFERENCES factnar(link) ON DELETE CASCADE,
     sorgc integer,
     s_vbudj integer,
+    s_minvo integer,
     dt1 date NOT NULL,
     dt2 date NOT NULL,
     summa numeric(18,2),
