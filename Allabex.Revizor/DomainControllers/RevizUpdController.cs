@@ -390,6 +390,8 @@ namespace Allabex.Revizor.DomainControllers
             PreparePersonParts();
             RevizorStore.Save(DSEdit, order.ToArray());
             SaveDSCalc();
+            // As on Open: the audit's documents (the task grid of Ответы) are read by the audit's key, which a new audit has only now.
+            DLC.Reviz = Convert.ToInt32(Row["LINK"]);
             return true;
         }
 

@@ -1,3 +1,4 @@
+using System;
 using System.Text.RegularExpressions;
 using Xunit;
 
@@ -48,6 +49,28 @@ namespace Allabex.Web.Tests
 
             Assert.Equal(1, m_site.Scalar("SELECT s_person FROM revizdocperson WHERE documents = " + first));
             Assert.Equal(2, m_site.Scalar("SELECT s_person FROM revizdocperson WHERE documents = " + second));
+        }
+
+        /// <summary>
+        /// An audit made with Создать and applied: a document saved in its Ответы is listed there at once.
+        /// </summary>
+        [Fact]
+        public void NewAuditApplied_ListsItsNewDocumentInResponses()
+        {
+            m_site.Scalar("DELETE FROM taskdoc WHERE s_task = 4; INSERT INTO taskdoc (s_task, s_docvid, type, duration, initial) VALUES (4, 2, 8, 5, true)");
+            var browser = m_site.LoggedIn();
+            browser.Get("/app/RevizList.aspx?PageID=ra");
+            browser.Get("/app/Edit.aspx?PageID=ra&Link=0");
+            browser.Get("/app/RevizCommon.aspx?PageId=ra&Link=0");
+            browser.Post("/app/RevizCommon.aspx?PageId=ra&Link=0", new string[0], "__VIEWSTATE=&Name=" + Uri.EscapeDataString("ОС-1"));
+            browser.Post("/app/RevizCommon.aspx?PageId=ra&Link=0", new string[0],
+                "__CONTROLCALLBACK=DictionaryControl_SORG&__CONTROLMETHOD=SetValue&__CONTROLARGS=" + Uri.EscapeDataString("[\"l:4\"]"));
+            browser.Ajax("ASP.RevizCommon", "BtnRevizorOnBefore", "{\"ID\":\"rev\",\"gridId\":\"uwgRevizor\"}");
+            browser.Ajax("ASP.RevizCommon", "BtnRevizorOnAfter", "{\"newlinks\":\"1\",\"ID\":\"rev\",\"gridId\":\"uwgRevizor\"}");
+            browser.Ajax("Module_Reviz_Edit", "Apply", "{}");
+
+            var doc = NewResponseDocument(browser, 0, "Иванов Иван Иванович");
+            Assert.Contains("data-link=\"" + doc + "\"", browser.Get("/app/Response.aspx?PageId=ra&Link=0").Body);
         }
     }
 }
