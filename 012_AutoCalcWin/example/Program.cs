@@ -24,6 +24,12 @@ namespace AutoCalcExample
         [STAThread]
         private static int Main(string[] args)
         {
+            int planLink;
+            if (args.Length == 0 || !int.TryParse(args[0], out planLink))
+            {
+                Console.Error.WriteLine("Использование: AutoCalcExample.exe <план> [<строка подключения>]");
+                return 1;
+            }
             if (args.Length > 1)
             {
                 SystemSettings.Instance.ConnectionString = args[1];
@@ -38,7 +44,7 @@ namespace AutoCalcExample
                 reg.SetComplex(1 << complex[complex.ComplexName], complex.ComplexName, "web");
                 RegController.AfterConnect = DatabaseController.CheckLicenseDate;
                 reg.Connect();
-                plc = new PlanListController(int.Parse(args[0]));
+                plc = new PlanListController(planLink);
             }
             catch (Exception e) when (e is AuthorizationException || e is IncorrectSqlResultException)
             {
