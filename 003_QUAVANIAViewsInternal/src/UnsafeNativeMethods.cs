@@ -223,8 +223,17 @@ namespace QUAVANIA.Views.Internal
         /// <devdoc>
         ///      This function retrieves or sets systemwide parameters.
         /// </devdoc>
-        [DllImport("User32.dll", CharSet=CharSet.Auto)]
-        public static extern bool SystemParametersInfo([In]int uiAction, [In]int uiParam,
+        public static bool SystemParametersInfo(int uiAction, int uiParam,
+            ref IntPtr pvParam, int fWinIni)
+        {
+            // Without user32 there are no system parameters to read: the call fails.
+            if (!IsWindows)
+                return false;
+            return SystemParametersInfoNative(uiAction, uiParam, ref pvParam, fWinIni);
+        }
+
+        [DllImport("User32.dll", CharSet=CharSet.Auto, EntryPoint="SystemParametersInfo")]
+        private static extern bool SystemParametersInfoNative([In]int uiAction, [In]int uiParam,
             ref IntPtr pvParam, [In]int fWinIni);
 
         /// <devdoc>

@@ -115,6 +115,31 @@ namespace QUAVANIA.Views.Tests
         }
 
         [Fact]
+        public void AThumbDragAndATrackClickOfTheTimeScrollBarScrollTheChart()
+        {
+            IActivity a, b, c;
+            GanttChart chart = new GanttChart();
+            chart.GanttModel = NewModel(out a, out b, out c);
+            using (Form form = Show(chart))
+            {
+                chart.ZoomToFit(false);
+                chart.ZoomIn();
+                chart.ZoomIn();
+                Application.DoEvents();
+                TimeScrollBar bar = chart.GanttSheet.TimeScrollBar;
+                DateTime first = chart.FirstVisibleTime;
+                // The middle of the thumb, between the two arrow buttons.
+                int thumb = bar.Height + (int)((bar.Width - 2 * bar.Height) * (bar.Value + bar.LargeChange / 2.0) / bar.Maximum);
+
+                Drag(bar, new Point(thumb, bar.Height / 2), new Point(thumb + 10, bar.Height / 2), Keys.None);
+                Assert.InRange(chart.FirstVisibleTime, first.AddMinutes(1), first + chart.VisibleDuration);
+                first = chart.FirstVisibleTime;
+                Drag(bar, new Point(bar.Width - bar.Height - 3, bar.Height / 2), new Point(bar.Width - bar.Height - 3, bar.Height / 2), Keys.None);
+                Assert.True(chart.FirstVisibleTime > first);
+            }
+        }
+
+        [Fact]
         public void DraggingABarMovesTheActivityAndCtrlDraggingLinksTwoBars()
         {
             IActivity a, b, c;

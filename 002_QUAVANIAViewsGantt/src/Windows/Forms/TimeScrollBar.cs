@@ -546,6 +546,11 @@ namespace QUAVANIA.Views.Gantt.Windows.Forms {
 						if (this.ShowToolTip && !TimeScrollBar.ToolTipWindow.IsVisible(this)) {
 							TimeScrollBar.ToolTipWindow.ShowTooltip(this);
 						}
+						// Off Windows (Mono) a thumb drag has already moved Value, without calling
+						// OnValueChanged, when the event comes: the view follows it here.
+						if (e.Type == ScrollEventType.ThumbTrack && e.NewValue == Value) {
+							OnValueChanged(EventArgs.Empty);
+						}
 						break;
 				}
 			}
