@@ -115,6 +115,32 @@ namespace QUAVANIA.Views.Tests
         }
 
         [Fact]
+        public void AClickOnTheBoxOfAParentRowCollapsesAndExpandsIt()
+        {
+            IActivity a, b, c;
+            SimpleGanttModel model = NewModel(out a, out b, out c);
+            IActivity part = model.NewActivity();
+            part.Name = "Часть";
+            a.ChildActivities.Add(part);
+            GanttChart chart = new GanttChart();
+            chart.GanttModel = model;
+            using (Form form = Show(chart))
+            {
+                // The box sits at the left of the parent's name cell, on its first text line.
+                Rectangle cell = chart.GanttTable.GetCellBounds(0, 1);
+                MouseEventArgs click = new MouseEventArgs(MouseButtons.Left, 1, cell.X + 8, cell.Y + 8, 0);
+                Assert.Equal(4, chart.GanttTable.RowCount);
+
+                Raise(chart.GanttTable, "OnMouseDown", click);
+                Raise(chart.GanttTable, "OnMouseUp", click);
+                Assert.Equal(3, chart.GanttTable.RowCount);
+                Raise(chart.GanttTable, "OnMouseDown", click);
+                Raise(chart.GanttTable, "OnMouseUp", click);
+                Assert.Equal(4, chart.GanttTable.RowCount);
+            }
+        }
+
+        [Fact]
         public void AThumbDragAndATrackClickOfTheTimeScrollBarScrollTheChart()
         {
             IActivity a, b, c;

@@ -1288,6 +1288,14 @@ namespace QUAVANIA.Views.Windows.Forms
 						break;
 					case HitTestType.Cell:
 					case HitTestType.RowHeader:
+						// A click on the plus/minus box of a tree column expands or collapses the row.
+						TreeColumn treeColumn = hti.Type == HitTestType.Cell ? Columns[hti.Column] as TreeColumn : null;
+						if (treeColumn != null && e.Button == MouseButtons.Left && e.Clicks == 1
+							&& treeColumn.HitTestExpandButton(new Point(e.X, e.Y), hti.Row, GetCellBounds(hti.Row, hti.Column), IsRightToLeft()))
+						{
+							treeColumn.OnExpandButtonClicked(hti.Row);
+							break;
+						}
 						bool wasCurrent = hti.Row == CurrentRow && hti.Column == CurrentColumn;
 						InternalValidateEditing();
 						RowMouseDown(e, hti);
