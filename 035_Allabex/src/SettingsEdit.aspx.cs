@@ -57,7 +57,8 @@ public partial class Settings : System.Web.UI.Page
             }
             catch (Exception)
             {
-                return this.Page.Session["Settings_PageId"] as string;
+                // An AjaxPro call (no request here): the page's PageId, "0" as above when its address had none.
+                return this.Page.Session["Settings_PageId"] as string ?? "0";
             }
         }
         set

@@ -25,16 +25,26 @@
             document.getElementById('BtnAccept').disabled = false;
         }
 
-        // Shows the properties of the object for the user (GetObjProperties).
+        // Shows the properties of the object for the user (GetObjProperties); a value changed is
+        // saved at once (SetObjProperties).
+        var SettingsUser, SettingsItems;
         function Accept() {
             var combo = document.getElementById('userlist');
-            var user = combo && combo.value ? parseInt(combo.value, 10) || 0 : 0;
+            var user = SettingsUser = combo && combo.value ? parseInt(combo.value, 10) || 0 : 0;
             var res = Settings.GetObjProperties(decodeURIComponent(SettingsObjCode || ''), '', user);
             var table = document.getElementById('properties'), html = '';
-            var items = res.value || {};
+            var items = SettingsItems = res.value || {};
             for (var key in items)
-                html += '<tr><td>' + items[key].Name + '</td><td>' + (items[key].Value == null ? '' : items[key].Value) + '</td></tr>';
+                html += '<tr><td>' + items[key].Name + '</td><td><input name="' + key + '" onchange="SaveProperty(this)" /></td></tr>';
             table.innerHTML = html || '<tr><td>Свойств нет</td></tr>';
+            for (var key in items)
+                document.getElementsByName(key)[0].value = items[key].Value == null ? '' : items[key].Value;
+        }
+
+        function SaveProperty(input) {
+            var p = SettingsItems[input.name];
+            if (!Settings.SetObjProperties(SettingsUser, p.ObjCode, p.Category, p.Name, p.Code, p.ObjCode, input.value).value)
+                alert('Свойство не сохранено');
         }
     </script>
 </body>
