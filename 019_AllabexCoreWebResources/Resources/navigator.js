@@ -21,8 +21,27 @@ function SetNodeSelectedOnRightClick(treeId, nodeId) {
     window.selectedNodeId = nodeId;
 }
 
-// The tree has no context menu of its own here.
+// The tree's context menu (YUI): a right click on a node shows the items that
+// Navigator.ContextMenuRequest gives for the node's object (its code, node type and text); an item
+// opens its page ("page@ARG1@ARG2", the arguments of the node, as the tree builds its links) in the
+// content frame.
 function SetContextMenuToTree(treeId) {
+    var menu = new YAHOO.widget.ContextMenu(treeId + '_menu', { trigger: treeId, lazyload: true });
+    menu.triggerContextMenuEvent.subscribe(function () {
+        var node = $(this.contextEventTarget).closest('li'), text = node.children('a').last().text();
+        var res = node.length ? Allabex.Core.WebForms.Navigator.ContextMenuRequest(node.attr('data-key'), node.attr('data-frame'), text) : {};
+        var items = res.value && res.value[0] ? res.value[0].Items : [];
+        var args = { LINK: node.attr('data-path'), CODE: node.attr('data-key'), TITLE: text };
+        this.clearContent();
+        if (!items.length) { this.cancel(); return; }
+        $.each(items, function (i, item) {
+            var parts = (item.PluginNameWeb || '').split('@'), url = parts[0] + '?';
+            for (var j = 1; j < parts.length; j++)
+                if (args[parts[j]] != null) url += parts[j] + '=' + args[parts[j]] + '&';
+            menu.addItem({ text: item.Name, onclick: { fn: function () { OpenSpecifiedPage(url); } } });
+        });
+        this.render(document.body);
+    });
 }
 
 

@@ -1,4 +1,5 @@
 using System;
+using System.Text.RegularExpressions;
 using Xunit;
 
 namespace Allabex.Web.Tests
@@ -119,6 +120,31 @@ namespace Allabex.Web.Tests
             var again = m_site.LoggedIn("admin", "admin");
             again.Get("/app/Settings.aspx");
             Assert.Contains("value=\\\"120\\\"", again.Ajax("Allabex.Core.WebForms.Settings", "ObjectPropertyRequest", organisations).Body);
+        }
+
+        /// <summary>
+        /// The tree's context menu: the main frame hands its tree (nodes with their code and node type)
+        /// to SetContextMenuToTree, whose script asks Navigator.ContextMenuRequest: «Свойства» for
+        /// Организации; SettingsEdit at the address the item opens saves a property.
+        /// </summary>
+        [Fact]
+        public void TreeContextMenuOpensSettingsEditWhichSavesAProperty()
+        {
+            var browser = m_site.LoggedIn("admin", "admin");
+            var page = browser.Get("/app/Navigator.aspx").Body;
+            Assert.Contains("<li data-key=\"DICTIONARY\" data-path=\"4\" data-frame=\"Folder\">", page);
+            Assert.Contains("SetContextMenuToTree('MainTree');", page);
+            Assert.Contains("Navigator.ContextMenuRequest(", browser.Get(Regex.Match(page, "src=\"([^\"]*/navigator.js)\"").Groups[1].Value).Body);
+
+            var menu = browser.Ajax("Allabex.Core.WebForms.Navigator", "ContextMenuRequest",
+                "{\"leafCode\":\"DICTIONARY_SORG\",\"leafNodeType\":\"Object\",\"leafText\":\"Организации\"}").Body;
+            Assert.Contains("\"Code\":\"SETTINGS_SORG\",\"Name\":\"Свойства\"", menu);
+            Assert.Contains("\"PluginNameWeb\":\"SettingsEdit.aspx@CODE\"", menu);
+
+            browser.Get("/app/SettingsEdit.aspx?CODE=DICTIONARY_SORG&");
+            browser.Ajax("Settings", "SetObjProperties", "{\"userid\":0,\"tag\":\"\",\"category\":\"Вид\",\"name\":\"Сортировка\"," +
+                "\"propCode\":\"SORT\",\"objCode\":\"DICTIONARY_SORG\",\"val\":\"CODE\"}");
+            Assert.Equal("CODE", m_site.Scalar("SELECT value FROM obj_property_values WHERE obj_code = 'DICTIONARY_SORG' AND prop_code = 'SORT'"));
         }
 
         [Fact]

@@ -8,7 +8,9 @@
 // open and close in the browser; a node that loads on demand gets them from DemandLoad through a
 // client callback (without a page, it posts "expand:<path>"). The tree keeps its nodes, selection,
 // check marks and client events in view state; a checked box posts "<tree>$cb$<path>". A menu shown
-// as a toolbar's drop-down opens through the client function igmenu_showMenu.
+// as a toolbar's drop-down opens through the client function igmenu_showMenu. A node's <li> carries
+// its data key, data path and target frame (data-key, data-path, data-frame); the tree's client
+// event InitializeTree is called with the tree's id once the tree is written.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -442,6 +444,8 @@ namespace Infragistics.WebUI.UltraWebNavigator
 			writer.RenderBeginTag(HtmlTextWriterTag.Input);
 			writer.RenderEndTag();
 			RenderNodes(writer, nodes, false);
+			if (clientSideEvents != null && !string.IsNullOrEmpty(clientSideEvents.InitializeTree))
+				writer.Write("<script type=\"text/javascript\">" + clientSideEvents.InitializeTree + "('" + ClientID + "');</script>");
 		}
 
 		private void RenderNodes(HtmlTextWriter writer, LeafCollection collection, bool hidden)
@@ -454,6 +458,10 @@ namespace Infragistics.WebUI.UltraWebNavigator
 				string path = node.Path;
 				if (node == SelectedNode)
 					writer.AddAttribute(HtmlTextWriterAttribute.Class, "selected");
+				// The node's data key, data path and target frame, for the page's client script.
+				writer.AddAttribute("data-key", Convert.ToString(node.DataKey, CultureInfo.InvariantCulture));
+				writer.AddAttribute("data-path", node.DataPath);
+				writer.AddAttribute("data-frame", node.TargetFrame);
 				writer.RenderBeginTag(HtmlTextWriterTag.Li);
 				if (node.HasChildren)
 				{
