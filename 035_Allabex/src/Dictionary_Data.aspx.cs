@@ -268,6 +268,8 @@ public partial class Dictionary_Data : System.Web.UI.Page, System.Web.SessionSta
         if (!IsPostBack || (gridRefreshPanel.IsAsyncPostBack && !m_inSorting))
         {
             GridUtilits.LoadProfile(uwgDictionary, ProfileKey, PageId);
+            // The page count of Page_Load went by the grid's page size before the profile's.
+            NavigatorFooterToolBar1.Items.Find("lbTotalPages").Text = uwgDictionary.DisplayLayout.Pager.PageCount(uwgDictionary.Rows.Count).ToString();
         }
         else
         {

@@ -1,7 +1,8 @@
 // Stand-in for the control vendor's (Infragistics NetAdvantage 10.3) UltraWebGrid control, as the
 // application (parts 008, 034, 035) uses it. Written from the callers in this repo only.
 // It renders its bands, columns and rows as an HTML table, keeps its columns, rows, selection,
-// sorting and page across a postback (view state), and raises the server events the pages handle.
+// sorting, page and page size across a postback (view state), and raises the server events the
+// pages handle.
 // Postback protocol of this stand-in: the hidden field named after the grid holds the indexes of
 // the selected rows ("1,3"; a child row as "<row>.<child>"); an editable cell posts an input named
 // "<grid>$r<row>$<column key>" (of a child row "<grid>$r<row>_<child>$<column key>");
@@ -589,7 +590,7 @@ namespace Infragistics.WebUI.UltraWebGrid
 			foreach (UltraGridColumn c in Bands[0].SortedColumns)
 				sorted.Add(c.Key);
 			int active = layout.ActiveRow != null && layout.ActiveRow.ParentCollection == rows ? layout.ActiveRow.Index : -1;
-			return new object[] { base.SaveViewState(), columns.ToArray(), data.ToArray(), SelectedIndexes().ToArray(), active, layout.Pager.CurrentPageIndex, sorted.ToArray() };
+			return new object[] { base.SaveViewState(), columns.ToArray(), data.ToArray(), SelectedIndexes().ToArray(), active, layout.Pager.CurrentPageIndex, sorted.ToArray(), layout.Pager.PageSize };
 		}
 
 		protected override void LoadViewState(object savedState)
@@ -644,6 +645,7 @@ namespace Infragistics.WebUI.UltraWebGrid
 			int active = (int)state[4];
 			layout.ActiveRow = active >= 0 && active < rows.Count ? rows[active] : null;
 			layout.Pager.CurrentPageIndex = (int)state[5];
+			layout.Pager.PageSize = (int)state[7];
 			Bands[0].SortedColumns.Clear();
 			foreach (string key in (string[])state[6])
 			{
@@ -752,9 +754,11 @@ namespace Infragistics.WebUI.UltraWebGrid
 
 		private string PostBackLink(string argument)
 		{
-			if (Page == null)
-				return "javascript:__doPostBack('" + UniqueID + "','" + argument + "')";
-			return Page.ClientScript.GetPostBackClientHyperlink(this, argument, false);
+			// The form is posted straight: __doPostBack gives up on a form that refuses a submit
+			// (onsubmit="return false;", as the lists have). The reference registers the postback fields.
+			if (Page != null)
+				Page.ClientScript.GetPostBackEventReference(this, argument);
+			return "javascript:theForm.__EVENTTARGET.value='" + UniqueID + "';theForm.__EVENTARGUMENT.value='" + argument + "';theForm.submit()";
 		}
 
 		protected override void AddAttributesToRender(HtmlTextWriter writer)
