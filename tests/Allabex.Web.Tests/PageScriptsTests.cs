@@ -54,28 +54,35 @@ namespace Allabex.Web.Tests
         }
 
         /// <summary>
-        /// A list longer than a page: the footer bar's next page posts the grid's page 2, and the bar
-        /// shows page 2 of 2 with its calls kept.
+        /// A list of three pages at 2 rows a page (the columns dialog's «Строк на странице»): the bar
+        /// counts 3 pages; the pager's link and the bar's next page post the grid's page 2, which shows
+        /// the next rows with the page size kept, in the grid and in the profile.
         /// </summary>
         [Fact]
         public void FooterBarPagesTheList()
         {
-            m_site.Scalar("INSERT INTO s_region (code, name) SELECT 'p' || i, 'Регион ' || i FROM generate_series(1, 20) i");
+            m_site.Scalar("INSERT INTO s_dolg (code, name) VALUES ('p4', 'Должность 4'), ('p5', 'Должность 5')");
             var browser = m_site.LoggedIn();
-            var list = browser.Get("/app/Dictionary_Data.aspx?CODE=DICTIONARY_SREGION&PageId=s3").Body;
+            browser.Get("/app/Dictionary_Data.aspx?CODE=DICTIONARY_SDOLG&PageId=s3");
+            Assert.Equal("{\"value\":null}", browser.Ajax("Dictionary_Data", "SaveGridSettings", "{\"strGridSettings\":\"PageSize@2;1\"}").Body);
+            var list = browser.Get("/app/Dictionary_Data.aspx?CODE=DICTIONARY_SDOLG&PageId=s3").Body;
             Assert.Contains("PageNext(gridRefreshPanel_uwgDictionary);", list);
-            Assert.DoesNotContain("Регион 20<", list);
+            Assert.Contains(">Главный бухгалтер<", list);
+            Assert.DoesNotContain(">Ревизор<", list);
+            Assert.Matches("NavigatorFooterToolBar1_lbTotalPages\"[^>]*>3<", list);
+            Assert.Contains("theForm.__EVENTARGUMENT.value=&#39;page:2&#39;;theForm.submit()", list);   // not __doPostBack, which the form stops
 
             var viewState = Regex.Match(list, "id=\"__VIEWSTATE\" value=\"([^\"]*)\"").Groups[1].Value;
-            var page2 = browser.Post("/app/Dictionary_Data.aspx?CODE=DICTIONARY_SREGION&PageId=s3", new string[0],
+            var page2 = browser.Post("/app/Dictionary_Data.aspx?CODE=DICTIONARY_SDOLG&PageId=s3", new string[0],
                 "__EVENTTARGET=gridRefreshPanel%24uwgDictionary&__EVENTARGUMENT=page%3A2&__VIEWSTATE=" + Uri.EscapeDataString(viewState)).Body;
 
-            Assert.Contains("Регион 20<", page2);
-            Assert.DoesNotContain("Регион 1<", page2);
-            Assert.Contains("id=\"NavigatorFooterToolBar1_lbCurrentPage\"", page2);
+            Assert.Contains(">Ревизор<", page2);
+            Assert.Contains(">Должность 4<", page2);
+            Assert.DoesNotContain(">Главный бухгалтер<", page2);
             Assert.Matches("NavigatorFooterToolBar1_lbCurrentPage\"[^>]*>2<", page2);
-            Assert.Matches("NavigatorFooterToolBar1_lbTotalPages\"[^>]*>2<", page2);
+            Assert.Matches("NavigatorFooterToolBar1_lbTotalPages\"[^>]*>3<", page2);
             Assert.Contains("PageNext(gridRefreshPanel_uwgDictionary);", page2);
+            Assert.Contains("<PageSize>2</PageSize>", (string)m_site.Scalar("SELECT data FROM profile WHERE key = 'GRID_DICTIONARY_SDOLG0'"));
         }
     }
 }
