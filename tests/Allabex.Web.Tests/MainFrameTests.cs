@@ -98,8 +98,14 @@ namespace Allabex.Web.Tests
             browser.Ajax("Allabex.Core.WebForms.Calendar", "ChangeDayType", day);
 
             var again = m_site.LoggedIn("admin", "admin");
-            again.Get("/app/Calendar.aspx");
+            var calendar = again.Get("/app/Calendar.aspx").Body;
             Assert.Equal("{\"value\":2}", again.Ajax("Allabex.Core.WebForms.Calendar", "GetDayType", day).Body);
+
+            // An arrow of the caption posts a day of another month in the view's field: that month is shown.
+            var viewState = System.Text.RegularExpressions.Regex.Match(calendar, "id=\"__VIEWSTATE\" value=\"([^\"]*)\"").Groups[1].Value;
+            var month = again.Post("/app/Calendar.aspx", new string[0], "kscalendar%24WebAsyncRefreshPanel1%24WebCalendarView1=2027-02-14&__VIEWSTATE=" + Uri.EscapeDataString(viewState)).Body;
+            Assert.Contains("data-date=\"2027-02-28\"", month);
+            Assert.Contains("d.value=&#39;2027-03-14&#39;", month);   // the next arrow
         }
 
         [Fact]

@@ -2,7 +2,9 @@
 // WebScheduleInfo component and the renderer of the calendar view (part 031 WebCalendarView), as
 // those parts and the application (035 Calendar.ascx) use them. Written from the callers in this
 // repo only. WebScheduleInfo holds the active day and the time zone of the schedule views on a page;
-// the calendar view renders the month of the active day as a table of days.
+// the calendar view renders the month of the active day as a table of days, its caption's arrows
+// posting the same day of the previous or next month in the view's post-data field, which makes it
+// the active day.
 using System;
 using System.Collections;
 using System.Globalization;
@@ -112,7 +114,7 @@ namespace Infragistics.WebUI.WebSchedule
 	/// <summary>
 	/// Base of the schedule views: their schedule, styles and the interval they show.
 	/// </summary>
-	public abstract partial class WebScheduleViewBase : SmartWebControl
+	public abstract partial class WebScheduleViewBase : SmartWebControl, IPostBackDataHandler
 	{
 		private WebScheduleInfo defaultInfo;
 		protected StyleInfoNames styleInfoName;
@@ -207,6 +209,20 @@ namespace Infragistics.WebUI.WebSchedule
 			FrameInterval interval = new FrameInterval();
 			return SetFrameInterval(interval) ? interval : null;
 		}
+
+		/// <summary>
+		/// A day posted in the post-data field ("yyyy-MM-dd", by an arrow) becomes the schedule's active day.
+		/// </summary>
+		bool IPostBackDataHandler.LoadPostData(string postDataKey, System.Collections.Specialized.NameValueCollection postCollection)
+		{
+			if (!string.IsNullOrEmpty(postCollection[postDataKey]))
+				WebScheduleInfo.ActiveDay = DateTime.ParseExact(postCollection[postDataKey], "yyyy-MM-dd", CultureInfo.InvariantCulture);
+			return false;
+		}
+
+		void IPostBackDataHandler.RaisePostDataChangedEvent()
+		{
+		}
 	}
 
 	/// <summary>
@@ -275,7 +291,9 @@ namespace Infragistics.WebUI.WebSchedule
 			writer.AddAttribute(HtmlTextWriterAttribute.Colspan, "7");
 			Style(writer, view.CaptionHeaderStyle);
 			writer.RenderBeginTag(HtmlTextWriterTag.Td);
+			NavigateLink(writer, -1, "<");
 			writer.Write(WebScheduleInfo.ToInnerText(month.ToString("MMMM yyyy", culture), false));
+			NavigateLink(writer, 1, ">");
 			writer.RenderEndTag();
 			writer.RenderEndTag();
 
@@ -339,6 +357,19 @@ namespace Infragistics.WebUI.WebSchedule
 				writer.RenderEndTag();
 				writer.RenderEndTag();
 			}
+			writer.RenderEndTag();
+		}
+
+		/// <summary>
+		/// An arrow of the caption: posts the form straight (__doPostBack gives up on a form that
+		/// refuses a submit) with the same day of the month before or after in the post-data field.
+		/// </summary>
+		private void NavigateLink(HtmlTextWriter writer, int months, string text)
+		{
+			string day = view.GetValidatedDay().AddMonths(months).ToString("yyyy-MM-dd", CultureInfo.InvariantCulture);
+			writer.AddAttribute(HtmlTextWriterAttribute.Href, "javascript:void(function(d){d.value='" + day + "';d.form.submit();}(document.getElementById('" + view.ClientID + "_data')))");
+			writer.RenderBeginTag(HtmlTextWriterTag.A);
+			writer.Write(HttpUtility.HtmlEncode(" " + text + " "));
 			writer.RenderEndTag();
 		}
 
