@@ -2,8 +2,9 @@
 // tabs (TabItem, Tab, Tabs, ContentPane), as the application (parts 034, 035) uses them. Written
 // from the callers in this repo only.
 // The tab control renders a row of tab links and the content pane of every visible tab (the
-// selected one shown, the others hidden); a tab link posts back "<index>" (IPostBackEventHandler),
-// which selects that tab and raises TabClick. The selected tab is kept in view state.
+// selected one shown, the others hidden); a tab link shows its pane in the browser or, when the
+// page handles TabClick, posts back "<index>" (IPostBackEventHandler), which selects that tab and
+// raises TabClick. The selected tab is kept in view state.
 using System;
 using System.Collections;
 using System.Globalization;
@@ -172,17 +173,6 @@ namespace Infragistics.WebUI.UltraWebTab
 			base.OnInit(e);
 		}
 
-		private bool AllTargetUrls()
-		{
-			foreach (TabItem item in tabs)
-			{
-				Tab tab = item as Tab;
-				if (item.Visible && (tab == null || string.IsNullOrEmpty(tab.ContentPane.TargetUrl)))
-					return false;
-			}
-			return true;
-		}
-
 		void IPostBackEventHandler.RaisePostBackEvent(string eventArgument)
 		{
 			int index;
@@ -228,9 +218,10 @@ namespace Infragistics.WebUI.UltraWebTab
 				string href = Page != null
 					? Page.ClientScript.GetPostBackClientHyperlink(this, i.ToString(CultureInfo.InvariantCulture), false)
 					: "javascript:__doPostBack('" + UniqueID + "','" + i.ToString(CultureInfo.InvariantCulture) + "')";
-				// Tabs that all show pages (TargetUrl), with no TabClick handler, switch in the
-				// browser: the pages in their frames keep what they hold.
-				if (TabClick == null && AllTargetUrls())
+				// Tabs with no TabClick handler switch in the browser: the pages in their frames
+				// (TargetUrl) and the pages' own fields and scripts keep what they hold, and a form
+				// that refuses a submit (onsubmit="return false;") opens them too.
+				if (TabClick == null)
 					href = "javascript:(function(u){var l=document.getElementById('" + ClientID + "').getElementsByTagName('li');" +
 						"for(var k=0;k<l.length;k++){l[k].style.fontWeight=l[k].getAttribute('data-tab')==u?'bold':'';" +
 						"var p=document.getElementById('" + ClientID + "_pane'+l[k].getAttribute('data-tab'));if(p)p.style.display=l[k].getAttribute('data-tab')==u?'':'none';}})('" +
