@@ -23,7 +23,7 @@
             var dt2 = ('0' + end.getDate()).slice(-2) + '.' + ('0' + (last + 1)).slice(-2) + '.' + year;
             var plan = document.getElementById('DictionaryControlPlan').getAttribute('links') || '';
             RevizList.SetFilter(dt1, dt2, document.getElementById('periodDTIn_input').value, document.getElementById('periodDTOut_input').value, plan);
-            __doPostBack('<%= uwgDictionary.UniqueID %>', '');
+            <%= ClientScript.GetPostBackEventReference(uwgDictionary, "") %>;
         }
         function evReviz_ChangeDate() { Reviz_ChangeDate(); }
         // Delete, print (and export: the same spreadsheet file) of an audit of the list.

@@ -2,7 +2,8 @@
 // RenderProps holder its DropDownLayout (part 027) forwards to, as the application uses them.
 // Written from the callers in this repo only. The combo keeps its rows in a child UltraWebGrid
 // (Controls[0]); it renders the selected text and the grid as its drop-down, and a click on a grid
-// row selects that row.
+// row selects that row: in the browser, running ClientSideEvents.AfterSelectChange, where the page
+// sets it, otherwise by postback.
 using System;
 using System.Collections.Specialized;
 using System.Globalization;
@@ -39,6 +40,7 @@ namespace Infragistics.WebUI.WebCombo
 		private readonly DropDownLayout dropDownLayout;
 		private readonly ClientSideEvents clientSideEvents = new ClientSideEvents();
 		private bool selectionChanged;
+		private int postedIndex = -1;
 
 		public WebCombo() : base(HtmlTextWriterTag.Div)
 		{
@@ -47,14 +49,29 @@ namespace Infragistics.WebUI.WebCombo
 			renderProps.combo = this;
 			dropDownLayout = new DropDownLayout(renderProps);
 			Controls.Add(grid);
-			grid.Click += (sender, e) =>
+			grid.Click += Grid_Click;
+		}
+
+		private void Grid_Click(object sender, ClickEventArgs e)
+		{
+			if (e.Row.Index != SelectedIndex)
 			{
-				if (e.Row.Index != SelectedIndex)
-				{
-					SelectedIndex = e.Row.Index;
-					OnSelectedRowChanged();
-				}
-			};
+				SelectedIndex = e.Row.Index;
+				OnSelectedRowChanged();
+			}
+		}
+
+		protected override void OnLoad(EventArgs e)
+		{
+			base.OnLoad(e);
+			// A pick that the page handles in the browser (AfterSelectChange) does not post back; the
+			// pick posted with the form stays the selection over what the page's Load set.
+			if (ClientSideEvents.AfterSelectChange.Length > 0)
+			{
+				grid.Click -= Grid_Click;
+				if (postedIndex >= 0)
+					SelectedIndex = postedIndex;
+			}
 		}
 
 		public event EventHandler SelectedRowChanged;
@@ -136,6 +153,11 @@ namespace Infragistics.WebUI.WebCombo
 		{
 			if (ID == null)
 				writer.AddAttribute(HtmlTextWriterAttribute.Id, ClientID);
+			// A row clicked in the drop-down becomes the selection (its index in the hidden field, its
+			// text in the box) and AfterSelectChange runs with the combo's id.
+			if (ClientSideEvents.AfterSelectChange.Length > 0)
+				writer.AddAttribute(HtmlTextWriterAttribute.Onclick, "var r=event.target.closest('tr');if(!r)return;var f=this.getElementsByTagName('input');" +
+					"f[0].value=r.id.substring(r.id.lastIndexOf('_')+1);f[1].value=r.textContent.trim();" + ClientSideEvents.AfterSelectChange + "('" + ClientID + "');");
 			base.AddAttributesToRender(writer);
 		}
 
@@ -164,7 +186,7 @@ namespace Infragistics.WebUI.WebCombo
 			string text = postCollection[postDataKey];
 			if (text != null)
 				ReadPostedData(text);
-			if (text == null || !int.TryParse(text, NumberStyles.Integer, CultureInfo.InvariantCulture, out index) || index == SelectedIndex)
+			if (text == null || !int.TryParse(text, NumberStyles.Integer, CultureInfo.InvariantCulture, out index) || (postedIndex = index) == SelectedIndex)
 				return false;
 			SelectedIndex = index;
 			selectionChanged = true;
