@@ -54,6 +54,30 @@ namespace Allabex.Web.Tests
             Assert.Contains("ПФ-2", browser.Get("/app/RevizList.aspx?PageID=pf2").Body);
         }
 
+        /// <summary>
+        /// A quarter picked in the list's period combo runs the page's Reviz_ChangeDate in the browser
+        /// (no postback of its own); after the filter it sends and its postback the list holds that
+        /// quarter's audits and the quarter stays picked.
+        /// </summary>
+        [Fact]
+        public void QuarterPickedFiltersTheListAndStaysPicked()
+        {
+            var year = DateTime.Today.Year;
+            m_site.Scalar(string.Format("INSERT INTO reviz (number, dt1, dt2) VALUES ('КВ-1', date '{0}-02-10', date '{0}-02-20'), ('КВ-4', date '{0}-11-10', date '{0}-11-20')", year));
+            m_site.Scalar("INSERT INTO t_reviz_sorg (reviz, s_orgp, s_orgc) SELECT link, 1, 3 FROM reviz WHERE number LIKE 'КВ-%'");
+            var browser = m_site.LoggedIn();
+            const string list = "/app/RevizList.aspx?PageID=kv";
+            var page = browser.Get(list).Body;
+            Assert.Matches("onclick=\"[^\"]*Reviz_ChangeDate\\([^\"]*\" id=\"cbKvartal\"", page);
+            Assert.DoesNotContain("__doPostBack('cbKvartal$grid'", page);
+
+            browser.Ajax("RevizList", "SetFilter", "{\"dt1\":\"01.01." + year + "\",\"dt2\":\"31.03." + year + "\",\"dtm1\":null,\"dtm2\":null,\"plain\":\"\"}");
+            page = browser.Post(list, new string[0], "__EVENTTARGET=WebAsyncRefreshPanel1%24uwgDictionary&__EVENTARGUMENT=&__VIEWSTATE=&cbKvartal=0").Body;
+            Assert.Contains("КВ-1", page);
+            Assert.DoesNotContain("КВ-4", page);
+            Assert.Contains("value=\"1 квартал\"", page);
+        }
+
         [Fact]
         public void ListShowsTheCostEnteredInTheCostsGrid()
         {

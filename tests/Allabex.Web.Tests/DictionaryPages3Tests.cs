@@ -87,7 +87,8 @@ namespace Allabex.Web.Tests
 
         /// <summary>
         /// Organisations: the editor writes a classifier picked in its field (OKFS) into the
-        /// organisation and a contact into the period of its history, and saves both.
+        /// organisation and a contact into the period of its history, and saves both; the history tab
+        /// opens in the browser (the editor's form refuses a postback).
         /// </summary>
         [Fact]
         public void OrganisationEditorSavesClassifierAndHistoryContact()
@@ -95,7 +96,10 @@ namespace Allabex.Web.Tests
             var browser = m_site.LoggedIn();
             browser.Get("/app/Dictionary_Data.aspx?CODE=DICTIONARY_SORG&PageId=35");
             Assert.Equal("{\"page\":\"EditSOrg.aspx\",\"height\":\"550\"}", browser.ListUtils("35", "Edit", "link=3&linkSelf=0").Body);
-            Assert.Contains("id=\"uwtSOrg_DictionaryControl_SOKFS\"", browser.Get("/app/EditSOrg.aspx?PageId=35").Body);
+            var editor = browser.Get("/app/EditSOrg.aspx?PageId=35").Body;
+            Assert.Contains("id=\"uwtSOrg_DictionaryControl_SOKFS\"", editor);
+            Assert.Contains("onsubmit=\"return false;\"", editor);
+            Assert.Contains("p.style.display=l[k].getAttribute(&#39;data-tab&#39;)==u?&#39;&#39;:&#39;none&#39;;}})(&#39;1&#39;)\">История и контакты</a>", editor);
 
             Assert.Contains("Собственность субъектов", browser.Post("/app/EditSOrg.aspx?PageId=35", new string[0],
                 "__CONTROLCALLBACK=uwtSOrg%24DictionaryControl_SOKFS&__CONTROLMETHOD=SetValue&__CONTROLARGS=" + System.Uri.EscapeDataString("[\"l:2\"]")).Body);
