@@ -338,9 +338,10 @@ namespace Allabex.Revizor.DomainControllers
                 var row = table.NewRow();
                 row["REVIZ"] = Row["LINK"];
                 row[column] = link;
-                if (extra is int && table.Columns.Contains("S_ORG"))
+                if (table.Columns.Contains("S_ORG"))
                 {
-                    row["S_ORG"] = extra;
+                    // The kind of work given, else the audit's (0 - none); a list below replaces it.
+                    row["S_ORG"] = extra is int ? extra : SWork;
                 }
                 var list = extra as List<int>;
                 var listColumn = table.Columns.Contains("S_ORGC") && column != "S_ORGC" ? "S_ORGC"

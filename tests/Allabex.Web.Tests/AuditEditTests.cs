@@ -91,6 +91,24 @@ namespace Allabex.Web.Tests
         }
 
         [Fact]
+        public void CostOfAnAuditWithNoKindOfWork_TakesItsAmount()
+        {
+            // Затраты of a new audit with no kind of work: a norm picked, its amount typed in the grid.
+            var browser = m_site.LoggedIn();
+            browser.Get("/app/RevizList.aspx?PageID=nw");
+            browser.Get("/app/Edit.aspx?PageID=nw&Link=0");
+            browser.Get("/app/RevizCommon.aspx?PageId=nw&Link=0");
+            browser.Ajax("ASP.RevizCommon", "BtnZatratyOnBefore", "{\"id\":\"zatr\"}");
+            Assert.Equal("{\"value\":\"\"}", browser.Ajax("ASP.RevizCommon", "BtnZatratyOnAfter", "{\"newlinks\":\"1\",\"swork\":\"\",\"gridId\":\"uwgZatr\"}").Body);
+            var common = browser.Get("/app/RevizCommon.aspx?PageId=nw&Link=0").Body;
+            var cell = Regex.Match(common, "name=\"(uwgZatr[^\"]*VAL)\"").Groups[1].Value;
+            var state = Regex.Match(common, "id=\"__VIEWSTATE\" value=\"([^\"]*)\"").Groups[1].Value;
+            var typed = browser.Post("/app/RevizCommon.aspx?PageId=nw&Link=0", new string[0],
+                "__VIEWSTATE=" + Uri.EscapeDataString(state) + "&" + Uri.EscapeDataString(cell) + "=1500").Body;
+            Assert.Matches("name=\"uwgZatr[^\"]*VAL\" value=\"\\s*1\\s500,00\"", typed);
+        }
+
+        [Fact]
         public void CommonTabGrid_KeepsItsDictionaryColumnsOnceAndHidesKeys()
         {
             var browser = m_site.LoggedIn();
