@@ -273,8 +273,9 @@ public partial class Module_Reviz_Edit : System.Web.UI.Page, System.Web.SessionS
     }
 
     [AjaxPro.AjaxMethod(HttpSessionStateRequirement.ReadWrite)]
-    public void OnUnload(bool oEvent)
+    public string OnUnload(bool oEvent)
     {
+        string res = null;
         try
         {
             if (string.IsNullOrEmpty(Link))
@@ -284,9 +285,10 @@ public partial class Module_Reviz_Edit : System.Web.UI.Page, System.Web.SessionS
 
             RevizListController revizListController = SafeCache<RevizListController>.GetObject(PageId);
 
-            if (oEvent)
-                revizListController.UpdController.Save();
-            else
+            // A refused audit is reported and dropped as well: the window closes, the next new one starts empty.
+            if (oEvent && !revizListController.UpdController.Save())
+                res = revizListController.UpdController.ErrorMessage;
+            if (!oEvent || res != null)
                 revizListController.UpdController.Cancel();
 
             SafeCache<RevizListController>.SaveObject(PageId, revizListController);
@@ -296,11 +298,12 @@ public partial class Module_Reviz_Edit : System.Web.UI.Page, System.Web.SessionS
             Loggers.Main.Error("Ошибка при обработке транзакции ", ex);
 
         }
-
+        return res;
     }
     [AjaxPro.AjaxMethod(HttpSessionStateRequirement.ReadWrite)]
-    public void Apply()
+    public string Apply()
     {
+        string res = null;
         try
         {
             if (string.IsNullOrEmpty(Link))
@@ -309,7 +312,8 @@ public partial class Module_Reviz_Edit : System.Web.UI.Page, System.Web.SessionS
                 throw new ArgumentException("Не присвоен идентификатор страницы");
 
             RevizListController revizListController = SafeCache<RevizListController>.GetObject(PageId);
-            revizListController.UpdController.Apply();
+            if (!revizListController.UpdController.Apply())
+                res = revizListController.UpdController.ErrorMessage;
             SafeCache<RevizListController>.SaveObject(PageId, revizListController);
 
         }
@@ -318,7 +322,7 @@ public partial class Module_Reviz_Edit : System.Web.UI.Page, System.Web.SessionS
             Loggers.Main.Error("Ошибка при обработке транзакции ", ex);
 
         }
-        
+        return res;
     }
     #endregion
 

@@ -9,13 +9,15 @@
     <style type="text/css">body { font-family: Arial, sans-serif; font-size: 9pt; } iframe { height: 560px; border: 0; }</style>
     <script type="text/javascript">
         // The audit window: the tab pages edit the audit held by the list's controller (PageID);
-        // Save writes it and closes the window, Apply writes it and keeps it open, Cancel drops it.
+        // Save writes it and closes the window, Apply writes it and keeps it open, Cancel drops it;
+        // a refusal of Save or Apply (no audited organisation) is shown.
         function RevizEdit_AccessClose() {
             var box = document.getElementById('<%= chkAccessClose.ClientID %>');
             document.getElementById('pnlAccessClose').style.display = box.checked ? '' : 'none';
         }
         function RevizEdit_Save() {
-            Module_Reviz_Edit.OnUnload(true);
+            var res = Module_Reviz_Edit.OnUnload(true);
+            if (res.value) alert(res.value);
             RevizEdit_Close();
         }
         function RevizEdit_Cancel() {
@@ -27,7 +29,8 @@
             window.close();
         }
         function RevizEdit_Apply() {
-            Module_Reviz_Edit.Apply();
+            var res = Module_Reviz_Edit.Apply();
+            if (res.value) alert(res.value);
             document.forms[0].submit();
         }
         function RevizEdit_Recalc() {

@@ -32,12 +32,17 @@ namespace Allabex.Web.Tests
             Assert.Contains("Ревизия - создание", edit);
             Assert.Contains("src=\"RevizCommon.aspx?PageId=ed&amp;Link=", edit);
 
-            // No audited organisation: the window's Apply stores nothing.
+            // No audited organisation: the window's Apply and Save store nothing and say why; the
+            // refused audit is not shown by the window opened next for a new audit.
             var before = m_site.Scalar("SELECT count(*) FROM reviz");
-            browser.Ajax("Module_Reviz_Edit", "Apply", "{}");
-            Assert.Equal(before, m_site.Scalar("SELECT count(*) FROM reviz"));
-
+            Assert.Equal("Не указана проверяемая организация.", Value(browser.Ajax("Module_Reviz_Edit", "Apply", "{}")));
             browser.Get("/app/RevizCommon.aspx?PageId=ed&Link=0");
+            browser.Post("/app/RevizCommon.aspx?PageId=ed&Link=0", new string[0], "__VIEWSTATE=&Name=" + Uri.EscapeDataString("Р-13/0"));
+            Assert.Equal("Не указана проверяемая организация.", Value(browser.Ajax("Module_Reviz_Edit", "OnUnload", "{\"oEvent\":true}")));
+            Assert.Equal(before, m_site.Scalar("SELECT count(*) FROM reviz"));
+            browser.Get("/app/Edit.aspx?PageID=ed&Link=0");
+            Assert.DoesNotContain("Р-13/0", browser.Get("/app/RevizCommon.aspx?PageId=ed&Link=0").Body);
+
             var number = browser.Post("/app/RevizCommon.aspx?PageId=ed&Link=0", new string[0], "__VIEWSTATE=&Name=" + Uri.EscapeDataString("Р-13/1"));
             Assert.Contains("value=\"Р-13/1\"", number.Body);
             Assert.Contains("L:4", browser.Post("/app/RevizCommon.aspx?PageId=ed&Link=0", new string[0],
