@@ -333,7 +333,8 @@ namespace Allabex.Revizor.DomainControllers
                 }
             }
             var existing = Row.GetChildRows(tableName).Where(r => !r.IsNull(column)).Select(r => Convert.ToInt32(r[column])).ToList();
-            foreach (var link in newLinks.Where(l => !existing.Contains(l)))
+            // 0 is a dictionary control's empty choice: no row is added for it.
+            foreach (var link in newLinks.Where(l => l != 0 && !existing.Contains(l)))
             {
                 var row = table.NewRow();
                 row["REVIZ"] = Row["LINK"];
