@@ -33,11 +33,12 @@ EditSTask.prototype.EditActivity = function (id) {
     frame.src = 'FormRowTaskDoc.aspx?PageId=' + encodeURIComponent(this.pageId) + '&Link=' + (id || 0) + '&LinkSame=0';
     document.body.appendChild(frame);
 };
-// Called by FormRowTaskDoc when it closes: the grid and the chart are built again.
+// Called by FormRowTaskDoc when it closes: the fields typed are written, then the grid and the
+// chart are built again.
 EditSTask.prototype.RowClosed = function (saved) {
     var f = document.getElementById('rowFrame');
     if (f) f.parentNode.removeChild(f);
-    if (saved) location.href = location.href;
+    if (saved) { this.WriteFields(); location.href = location.href; }
 };
 // A constraint of the chart (from one document to the next) is edited in FormRowTaskDocSequence.aspx.
 EditSTask.prototype.EditConstraint = function (from, to) {
