@@ -97,7 +97,8 @@ namespace Allabex.Revizor.DomainControllers
                 "SELECT d.link, d.reviz, d.s_docvid, d.type, d.number, d.dt, d.dtend, d.dtutv, d.tested, d.content, d.files, " +
                 "d.s_person, (SELECT p.s_person FROM t_reviz_sperson p WHERE p.reviz = d.reviz ORDER BY p.link LIMIT 1) AS revizruc, " +
                 "d.s_orgcorr, d.s_personcorr, " +
-                "r.number AS reviz_number, (d.dtend < current_date AND d.dtutv IS NULL) AS overdue " +
+                "r.number AS reviz_number, (d.dtend < current_date AND d.dtutv IS NULL) AS overdue, " +
+                "(SELECT coalesce(sum(m.summa), 0) FROM docmoney m WHERE m.documents = d.link) AS sumcolumn " +
                 "FROM revizdoc d LEFT JOIN reviz r ON r.link = d.reviz " +
                 "WHERE (d.dt IS NULL OR d.dt BETWEEN @dr1 AND @dr2) " +
                 "AND (r.link IS NULL OR ((r.dtmoney1 IS NULL OR r.dtmoney1 <= @dm2) AND (r.dtmoney2 IS NULL OR r.dtmoney2 >= @dm1))) " +
@@ -115,6 +116,8 @@ namespace Allabex.Revizor.DomainControllers
             table.Columns["DTUTV"].Caption = "Дата утверждения";
             table.Columns["CONTENT"].Caption = "Содержание";
             table.Columns["REVIZ_NUMBER"].Caption = "Ревизия";
+            // The sum of the document (its DOCMONEY), in the column the task grid adds («Сумма»).
+            table.Columns["SUMCOLUMN"].Caption = "Сумма";
             table.Columns["REVIZRUC"].ExtendedProperties["Dictionary"] = "DICTIONARY_SPERSON";
             table.Columns["S_ORGCORR"].ExtendedProperties["Dictionary"] = "DICTIONARY_SORG";
             table.Columns["S_PERSONCORR"].ExtendedProperties["Dictionary"] = "DICTIONARY_SPERSON";
