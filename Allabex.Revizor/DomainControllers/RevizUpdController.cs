@@ -333,14 +333,16 @@ namespace Allabex.Revizor.DomainControllers
                 }
             }
             var existing = Row.GetChildRows(tableName).Where(r => !r.IsNull(column)).Select(r => Convert.ToInt32(r[column])).ToList();
-            foreach (var link in newLinks.Where(l => !existing.Contains(l)))
+            // 0 is a dictionary control's empty choice: no row is added for it.
+            foreach (var link in newLinks.Where(l => l != 0 && !existing.Contains(l)))
             {
                 var row = table.NewRow();
                 row["REVIZ"] = Row["LINK"];
                 row[column] = link;
-                if (extra is int && table.Columns.Contains("S_ORG"))
+                if (table.Columns.Contains("S_ORG"))
                 {
-                    row["S_ORG"] = extra;
+                    // The kind of work given, else the audit's (0 - none); a list below replaces it.
+                    row["S_ORG"] = extra is int ? extra : SWork;
                 }
                 var list = extra as List<int>;
                 var listColumn = table.Columns.Contains("S_ORGC") && column != "S_ORGC" ? "S_ORGC"

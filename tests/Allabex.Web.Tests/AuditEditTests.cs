@@ -32,12 +32,17 @@ namespace Allabex.Web.Tests
             Assert.Contains("Ревизия - создание", edit);
             Assert.Contains("src=\"RevizCommon.aspx?PageId=ed&amp;Link=", edit);
 
-            // No audited organisation: the window's Apply stores nothing.
+            // No audited organisation: the window's Apply and Save store nothing and say why; the
+            // refused audit is not shown by the window opened next for a new audit.
             var before = m_site.Scalar("SELECT count(*) FROM reviz");
-            browser.Ajax("Module_Reviz_Edit", "Apply", "{}");
-            Assert.Equal(before, m_site.Scalar("SELECT count(*) FROM reviz"));
-
+            Assert.Equal("Не указана проверяемая организация.", Value(browser.Ajax("Module_Reviz_Edit", "Apply", "{}")));
             browser.Get("/app/RevizCommon.aspx?PageId=ed&Link=0");
+            browser.Post("/app/RevizCommon.aspx?PageId=ed&Link=0", new string[0], "__VIEWSTATE=&Name=" + Uri.EscapeDataString("Р-13/0"));
+            Assert.Equal("Не указана проверяемая организация.", Value(browser.Ajax("Module_Reviz_Edit", "OnUnload", "{\"oEvent\":true}")));
+            Assert.Equal(before, m_site.Scalar("SELECT count(*) FROM reviz"));
+            browser.Get("/app/Edit.aspx?PageID=ed&Link=0");
+            Assert.DoesNotContain("Р-13/0", browser.Get("/app/RevizCommon.aspx?PageId=ed&Link=0").Body);
+
             var number = browser.Post("/app/RevizCommon.aspx?PageId=ed&Link=0", new string[0], "__VIEWSTATE=&Name=" + Uri.EscapeDataString("Р-13/1"));
             Assert.Contains("value=\"Р-13/1\"", number.Body);
             Assert.Contains("L:4", browser.Post("/app/RevizCommon.aspx?PageId=ed&Link=0", new string[0],
@@ -88,6 +93,24 @@ namespace Allabex.Web.Tests
             var report = Value(browser.Ajax("Module_Reviz_Edit", "PrintReport", "{\"notNull\":false}"));
             var file = Regex.Match(report, "/Temp/([^\"]+\\.csv)").Groups[1].Value;
             Assert.Contains("\"П-7\";\"\";\"01.02.2025\";\"28.02.2025\";\"0\"", System.IO.File.ReadAllText(System.IO.Path.Combine(m_site.Dir, "Temp", file)));
+        }
+
+        [Fact]
+        public void CostOfAnAuditWithNoKindOfWork_TakesItsAmount()
+        {
+            // Затраты of a new audit with no kind of work: a norm picked, its amount typed in the grid.
+            var browser = m_site.LoggedIn();
+            browser.Get("/app/RevizList.aspx?PageID=nw");
+            browser.Get("/app/Edit.aspx?PageID=nw&Link=0");
+            browser.Get("/app/RevizCommon.aspx?PageId=nw&Link=0");
+            browser.Ajax("ASP.RevizCommon", "BtnZatratyOnBefore", "{\"id\":\"zatr\"}");
+            Assert.Equal("{\"value\":\"\"}", browser.Ajax("ASP.RevizCommon", "BtnZatratyOnAfter", "{\"newlinks\":\"1\",\"swork\":\"\",\"gridId\":\"uwgZatr\"}").Body);
+            var common = browser.Get("/app/RevizCommon.aspx?PageId=nw&Link=0").Body;
+            var cell = Regex.Match(common, "name=\"(uwgZatr[^\"]*VAL)\"").Groups[1].Value;
+            var state = Regex.Match(common, "id=\"__VIEWSTATE\" value=\"([^\"]*)\"").Groups[1].Value;
+            var typed = browser.Post("/app/RevizCommon.aspx?PageId=nw&Link=0", new string[0],
+                "__VIEWSTATE=" + Uri.EscapeDataString(state) + "&" + Uri.EscapeDataString(cell) + "=1500").Body;
+            Assert.Matches("name=\"uwgZatr[^\"]*VAL\" value=\"\\s*1\\s500,00\"", typed);
         }
 
         [Fact]
