@@ -294,6 +294,15 @@ public class Module_Maps : MapBase, System.Web.SessionState.IRequiresSessionStat
                 DivBudjet.Style.Add("display", "none");
             }
         }
+        else
+        {
+            // A postback (a filter changed, see SetFilter) shows the stored filter's links in its
+            // fields, which the page's filter script reads at the next change.
+            DictionaryControl_SORG.Links = Sorgs ?? new List<int>();
+            DictionaryControl_SVBUDJ.Links = Budget ?? new List<int>();
+            DictionaryControl_SNAR.Links = SNAR;
+            DictionaryControl_SCALC.Links = SCALC;
+        }
 
         GetData();
 
