@@ -7,4 +7,10 @@ function DropDownEditor(id, topPad, leftPad, useController, selectedIndex) {
     this.leftPad = leftPad;
     this.useController = useController == 1;
     this.selectedIndex = selectedIndex;
+    // A text typed into the box goes to the field's after-change handler (ClientOnAfterChange, a
+    // function's name).
+    document.addEventListener('change', function (e) {
+        var after = e.target.id == id + '_txt' ? document.getElementById(id).getAttribute('ClientOnAfterChange') : '';
+        if (after) (new Function('value', after + '(value);'))(e.target.value);
+    });
 }

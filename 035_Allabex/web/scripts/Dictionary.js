@@ -114,6 +114,14 @@ DialogSAdr.prototype.ADDTEXT_OnAfterChange = function () { };
 DialogSAdr.prototype.dictRegion_OnClick = DialogSAdr.prototype.dictRayon_OnClick = DialogSAdr.prototype.dictCity_OnClick =
     DialogSAdr.prototype.dictNPunkt_OnClick = DialogSAdr.prototype.dictStreet_OnClick = DialogSAdr.prototype.dictIndex_OnClick = function () { };
 
+// The KLADR editor's «Сокращение» (a DropDownEditor, whose box SOCR_txt Fields skips) goes to the row's
+// SOCR as it changes.
+function socrAfterChange(value) {
+    var r = PageDictionaryEditAjax(dictionaryDialog.ajax).ColumnValueChanged(dictionaryDialog.pageId, 'SOCR', value);
+    var text = r.error ? r.error.Message : r.value;
+    dictionaryDialog.Message(text && text.charAt(0) == '#' ? text.substring(1) : '');
+}
+
 // Client object of a DropDownEditor field (a text with a list of earlier values); its text box is the
 // field's value.
 function DropDownEditor(id) {
