@@ -8,7 +8,8 @@ var dictionaryList = (function () {
         return m ? decodeURIComponent(m[1]) : '';
     }
     function pageId() { return query('PageId'); }
-    function message(text) { var m = document.getElementById('listMessage'); if (m) m.textContent = text || ''; }
+    // The list handler's messages carry their line breaks as "\n" (ListUtilsHandler); innerText shows them as breaks.
+    function message(text) { var m = document.getElementById('listMessage'); if (m) m.innerText = (text || '').replace(/\\n/g, '\n'); }
     function rows() { return document.querySelectorAll('tr[data-link]'); }
     var selected = null;
 
