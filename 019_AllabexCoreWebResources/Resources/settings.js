@@ -35,8 +35,11 @@ window.OpenSpecifiedPage = function (url) {
         ShowObjectProperties(link[1], title ? decodeURIComponent(title[1]) : '');
 };
 
+// A value the property refuses (SetPropertyValue answers an error) is not taken: its message is shown.
 function SetPropertyValue(elementId, value) {
-    Allabex.Core.WebForms.Settings.SetPropertyValue(elementId, value);
+    var res = Allabex.Core.WebForms.Settings.SetPropertyValue(elementId, value);
+    if (res.error)
+        alert(res.error.Message);
 }
 
 function RefreshPropertyTreejs() {
