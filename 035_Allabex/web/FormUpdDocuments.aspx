@@ -11,6 +11,7 @@
     <meta http-equiv="Content-Type" content="text/html; charset=utf-8" />
     <title>Документ</title>
     <style type="text/css">body { font-family: Arial, sans-serif; font-size: 9pt; margin: 4px; } td { padding: 2px; }</style>
+    <script type="text/javascript" src="<%= Allabex.Core.WebResources.WebResourceHelper.GetWebResourceUrl("Allabex.Core.WebResources.dll", "GridUtils", "js") %>"></script>
     <script type="text/javascript">
         // The document's fields go to the document as they change (ColumnValueChanged); its persons,
         // removed violations, persons responsible and properties through the page's methods; OK
