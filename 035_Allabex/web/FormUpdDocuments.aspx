@@ -44,12 +44,13 @@
             var p = document.getElementById('docPropLink').value.split(':');
             Msg(FormUpdDocuments.UpdateDocPropValue(parseInt(docLink, 10), parseInt(p[0], 10), parseInt(p[1], 10), document.getElementById('docPropValue').value));
         }
-        // A reimbursement sum typed in the grid of violation kinds goes to its row (UpdateSumma with the row's S_NAR).
+        // A reimbursement sum typed, or its box ticked, in the grid of violation kinds goes to its row (UpdateSumma, UpdateCheck with the row's S_NAR).
         document.addEventListener('change', function (ev) {
-            if (!/uwgNarSumm\$r\d+\$SUMMA$/.test(ev.target.name || '')) return;
+            var m = /uwgNarSumm\$r\d+\$(SUMMA|CHECKED)$/.exec(ev.target.name || '');
+            if (!m) return;
             var keys = JSON.parse(ev.target.closest('[data-columns]').getAttribute('data-columns')).filter(function (c) { return !c.hidden; }).map(function (c) { return c.key; });
             var nar = parseInt(ev.target.closest('tr').cells[keys.indexOf('S_NAR')].textContent, 10);
-            Msg(FormUpdDocuments.UpdateSumma(nar, parseFloat(ev.target.value.replace(/\s/g, '').replace(',', '.')) || 0));
+            Msg(m[1] == 'CHECKED' ? FormUpdDocuments.UpdateCheck(nar, ev.target.checked) : FormUpdDocuments.UpdateSumma(nar, parseFloat(ev.target.value.replace(/\s/g, '').replace(',', '.')) || 0));
         });
         function BtnOK_Click() {
             if (!Msg(FormUpdDocuments.CheckSave('', '', Persons()))) return false;
