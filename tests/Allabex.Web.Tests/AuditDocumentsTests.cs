@@ -105,8 +105,9 @@ namespace Allabex.Web.Tests
 
         /// <summary>
         /// After a tab of the document form posts the page back, its date still goes to the
-        /// document as it changes, and a reimbursement sum cell is still an input; the sum typed is
-        /// stored for its violation kind (UpdateSumma).
+        /// document as it changes, and a reimbursement sum cell is still an input; the sum typed and
+        /// the box ticked, which the page's script hands to UpdateSumma and UpdateCheck, are stored
+        /// for their violation kind.
         /// </summary>
         [Fact]
         public void DateAndReimbursementEnteredAfterATabPostback()
@@ -120,8 +121,10 @@ namespace Allabex.Web.Tests
 
             browser.Ajax("FormUpdDocuments", "ColumnValueChanged", "{\"column\":\"DT\",\"value\":\"2026-04-07\"}");
             Assert.DoesNotContain("\"error\"", browser.Ajax("FormUpdDocuments", "UpdateSumma", "{\"nar\":3,\"summa\":1250.5}").Body);
+            Assert.Contains("FormUpdDocuments.UpdateCheck(nar, ev.target.checked)", page);
+            Assert.DoesNotContain("\"error\"", browser.Ajax("FormUpdDocuments", "UpdateCheck", "{\"nar\":3,\"check\":true}").Body);
             var saved = Save(browser);
-            Assert.Equal("2026-04-07 1250.50", m_site.Scalar("SELECT to_char(d.dt, 'YYYY-MM-DD') || ' ' || m.summa FROM revizdoc d JOIN docmoney m ON m.documents = d.link WHERE d.link = " + saved));
+            Assert.Equal("2026-04-07 1250.50 true", m_site.Scalar("SELECT to_char(d.dt, 'YYYY-MM-DD') || ' ' || m.summa || ' ' || m.checked FROM revizdoc d JOIN docmoney m ON m.documents = d.link WHERE d.link = " + saved));
         }
 
         /// <summary>

@@ -40,7 +40,8 @@ namespace Allabex.Web.Tests
         }
 
         /// <summary>
-        /// A KLADR entry added by the user stays editable; a classifier entry is read-only.
+        /// A KLADR entry added by the user stays editable and keeps its «Сокращение», which the page
+        /// hands to socrAfterChange (Dictionary.js); a classifier entry is read-only.
         /// </summary>
         [Fact]
         public void KladrEntryAddedByUserIsEditable()
@@ -52,8 +53,10 @@ namespace Allabex.Web.Tests
             Assert.Contains("id=\"NAME\"", added);
             browser.Ajax("EditSKladr", "ColumnValueChanged", "{\"pageId\":\"23\",\"column\":\"NAME\",\"value\":\"Новая\"}");
             browser.Ajax("EditSKladr", "ColumnValueChanged", "{\"pageId\":\"23\",\"column\":\"CODE\",\"value\":\"7700000000000 0002\"}");
+            Assert.Contains("function socrAfterChange(", browser.Get("/app/scripts/Dictionary.js").Body);
+            browser.Ajax("EditSKladr", "ColumnValueChanged", "{\"pageId\":\"23\",\"column\":\"SOCR\",\"value\":\"пгт\"}");
             Assert.Equal("{\"value\":\"\"}", browser.Ajax("EditSKladr", "Save", "{\"pageId\":\"23\"}").Body);
-            Assert.Equal(true, m_site.Scalar("SELECT user_added FROM s_kladr WHERE name = 'Новая'"));
+            Assert.Equal("true пгт", m_site.Scalar("SELECT user_added || ' ' || socr FROM s_kladr WHERE name = 'Новая'"));
 
             browser.ListUtils("23", "Edit", "link=1&linkSelf=0");
             var classifier = browser.Get("/app/EditSKladr.aspx?PageId=23").Body;
