@@ -11,6 +11,7 @@
     <meta http-equiv="Content-Type" content="text/html; charset=utf-8" />
     <title>Документ</title>
     <style type="text/css">body { font-family: Arial, sans-serif; font-size: 9pt; margin: 4px; } td { padding: 2px; }</style>
+    <script type="text/javascript" src="<%= Allabex.Core.WebResources.WebResourceHelper.GetWebResourceUrl("Allabex.Core.WebResources.dll", "GridUtils", "js") %>"></script>
     <script type="text/javascript">
         // The document's fields go to the document as they change (ColumnValueChanged); its persons,
         // removed violations, persons responsible and properties through the page's methods; OK
@@ -43,12 +44,13 @@
             var p = document.getElementById('docPropLink').value.split(':');
             Msg(FormUpdDocuments.UpdateDocPropValue(parseInt(docLink, 10), parseInt(p[0], 10), parseInt(p[1], 10), document.getElementById('docPropValue').value));
         }
-        // A reimbursement sum typed in the grid of violation kinds goes to its row (UpdateSumma with the row's S_NAR).
+        // A reimbursement sum typed, or its box ticked, in the grid of violation kinds goes to its row (UpdateSumma, UpdateCheck with the row's S_NAR).
         document.addEventListener('change', function (ev) {
-            if (!/uwgNarSumm\$r\d+\$SUMMA$/.test(ev.target.name || '')) return;
+            var m = /uwgNarSumm\$r\d+\$(SUMMA|CHECKED)$/.exec(ev.target.name || '');
+            if (!m) return;
             var keys = JSON.parse(ev.target.closest('[data-columns]').getAttribute('data-columns')).filter(function (c) { return !c.hidden; }).map(function (c) { return c.key; });
             var nar = parseInt(ev.target.closest('tr').cells[keys.indexOf('S_NAR')].textContent, 10);
-            Msg(FormUpdDocuments.UpdateSumma(nar, parseFloat(ev.target.value.replace(/\s/g, '').replace(',', '.')) || 0));
+            Msg(m[1] == 'CHECKED' ? FormUpdDocuments.UpdateCheck(nar, ev.target.checked) : FormUpdDocuments.UpdateSumma(nar, parseFloat(ev.target.value.replace(/\s/g, '').replace(',', '.')) || 0));
         });
         function BtnOK_Click() {
             if (!Msg(FormUpdDocuments.CheckSave('', '', Persons()))) return false;
