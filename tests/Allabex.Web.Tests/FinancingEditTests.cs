@@ -35,19 +35,21 @@ namespace Allabex.Web.Tests
         }
 
         /// <summary>
-        /// The ministry picked on the form is stored with the record.
+        /// The financial body, ministry, subsection, budget classification codes and national project
+        /// picked on the form are stored with the record.
         /// </summary>
         [Fact]
-        public void MinistryPickedIsStored()
+        public void ClassificationPickedIsStored()
         {
             var browser = m_site.LoggedIn();
             browser.Get("/app/DamagesFinancingList.aspx?PageID=fe3");
             const string form = "/app/FormUpdFinanc.aspx?PageID=fe3&orglink=0&financlink=0";
             Assert.Equal(200, browser.Get(form).Status);
-            Assert.Contains("L:", browser.Post(form, new string[0], "__CONTROLCALLBACK=dictMinvo&__CONTROLMETHOD=SetValue&__CONTROLARGS=" + Uri.EscapeDataString("[\"l:1\"]")).Body);
+            foreach (var dict in new[] { "dictFinOrg", "dictMinvo", "dictPodrazdel", "dictCST", "dictST", "dictRash", "dictNacProj", "dictAddBk" })
+                Assert.Contains("L:", browser.Post(form, new string[0], "__CONTROLCALLBACK=" + dict + "&__CONTROLMETHOD=SetValue&__CONTROLARGS=" + Uri.EscapeDataString("[\"l:1\"]")).Body);
             browser.Ajax("FormUpdFinanc", "OnUnload", "{\"oEvent\":true,\"arr\":[\"2026\",\"1:4\",\"400,00\",\"2\"]}");
 
-            Assert.Equal("1", m_site.Scalar("SELECT s_minvo::text FROM financ WHERE summa = 400"));
+            Assert.Equal("1/1/1/1/1/1/1/1", m_site.Scalar("SELECT concat_ws('/', sorgp, s_minvo, s_podrazdel, s_cst, s_st, s_rash, s_nacproj, s_addbk) FROM financ WHERE summa = 400"));
         }
 
         /// <summary>
