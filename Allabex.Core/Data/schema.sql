@@ -483,13 +483,13 @@ CREATE TABLE s_kladr (
     level smallint,
     link_self integer REFERENCES s_kladr(link),
     p_index text,
-    s_oksm integer REFERENCES s_oksm(link),
+    link_oksm integer REFERENCES s_oksm(link),
     gninmb text,
     uno text,
     okato text,
     user_added boolean DEFAULT true
 );
-INSERT INTO s_kladr (code, name, socr, level, link_self, p_index, s_oksm, gninmb, uno, okato, user_added) VALUES
+INSERT INTO s_kladr (code, name, socr, level, link_self, p_index, link_oksm, gninmb, uno, okato, user_added) VALUES
     ('7700000000000', 'Москва', 'г', 1, NULL, '101000', 1, '7700', NULL, '45000000000', false),
     ('7700000000000 0001', 'Тверская', 'ул', 5, 1, '125009', 1, '7710', NULL, '45286585000', false);
 
