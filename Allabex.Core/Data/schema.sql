@@ -846,7 +846,7 @@ INSERT INTO s_task (code, name, s_work, dh1, dh2, duration, ndays, s_person, per
     ('FORMALIZE', 'Оформление результатов', 1, NULL, NULL, NULL, NULL, NULL, NULL, NULL, NULL, NULL, NULL),
     ('RESP', 'Меры ответственности', 1, NULL, NULL, NULL, NULL, NULL, NULL, NULL, NULL, NULL, NULL),
     ('5', 'Плановая ревизия', 1, NULL, NULL, 30, 0, NULL, NULL, NULL, NULL, NULL, NULL);
-INSERT INTO taskdoc (s_task, s_docvid, type, duration, initial) VALUES (5, 2, 0, 5, true), (5, 1, 0, 10, false);
+INSERT INTO taskdoc (s_task, s_docvid, type, duration, initial) VALUES (5, 2, 0, 5, true), (5, 1, 0, 10, NULL);
 INSERT INTO taskdocsequence (s_task, taskdocc, taskdocp, type, level) VALUES (5, 2, 1, 0, 1);
 INSERT INTO tasksequence (s_task, s_taskc) VALUES (1, 5);
 

@@ -107,7 +107,8 @@ namespace Allabex.Revizor.DomainControllers
             SetDefault(row, "TYPE", (byte)0);
             SetDefault(row, "DURATION", 1);
             SetDefault(row, "NDAYS", 0);
-            foreach (var column in new[] { "OPTIONAL", "INITIAL", "DVLC", "AUTONAR", "AUTODO", "DIRECTORC" })
+            // OPTIONAL and INITIAL stay empty: FormRowTaskDoc ticks their boxes for any value
+            foreach (var column in new[] { "DVLC", "AUTONAR", "AUTODO", "DIRECTORC" })
             {
                 SetDefault(row, column, false);
             }

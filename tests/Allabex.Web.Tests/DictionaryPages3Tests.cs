@@ -160,6 +160,22 @@ namespace Allabex.Web.Tests
         }
 
         /// <summary>
+        /// Task templates: a new document and the template's document that is not initial open with
+        /// «Начальный» and «Необязательный» unticked (the dialog ticks them for any stored value).
+        /// </summary>
+        [Fact]
+        public void TaskDocumentNotInitialNorOptionalOpensUnticked()
+        {
+            var browser = m_site.LoggedIn();
+            browser.Get("/app/Dictionary_Data.aspx?CODE=DICTIONARY_STASK&PageId=39");
+            browser.ListUtils("39", "Edit", "link=5&linkSelf=0");
+            browser.Get("/app/EditSTask.aspx?PageId=39");
+            Assert.DoesNotMatch("id=\"chb(Initial|Optional)\"[^>]*checked", browser.Get("/app/FormRowTaskDoc.aspx?PageId=39&Link=0&LinkSame=0").Body);
+            browser.Ajax("Module_Dictionary_FormRowTaskDoc", "CancelCommit", "{\"pageID\":\"39\"}");
+            Assert.DoesNotMatch("id=\"chb(Initial|Optional)\"[^>]*checked", browser.Get("/app/FormRowTaskDoc.aspx?PageId=39&Link=2&LinkSame=0").Body);
+        }
+
+        /// <summary>
         /// Task templates: the dialog of a task document sends the kinds of the documents before
         /// and after it; a new document with a preceding one saves, a closed sequence is refused.
         /// </summary>
