@@ -1010,8 +1010,8 @@ CREATE TABLE infoprop (
     s_prop integer,
     val text
 );
--- Documents (of an audit, or examined in it when TESTED): type, number, dates, the term
--- and the execution date (overdue: term passed and not executed), file.
+-- Documents (of an audit, or examined in it when TESTED): type, number, date, file; the end
+-- and approval dates (overdue: end passed and not approved) are added with the task documents below.
 CREATE TABLE revizdoc (
     link serial PRIMARY KEY,
     reviz integer REFERENCES reviz(link) ON DELETE CASCADE,
@@ -1021,8 +1021,6 @@ CREATE TABLE revizdoc (
     type integer NOT NULL DEFAULT 1,
     number text,
     dt date,
-    dt_term date,
-    dt_exec date,
     tested boolean NOT NULL DEFAULT false,
     content text,
     s_orgcorr integer,             -- correspondent: organisation, department, person

@@ -84,7 +84,7 @@ namespace Allabex.Revizor.DomainControllers
         /// <summary>
         /// Ревизии, период которых пересекается с заданными периодами, из выбранных планов;
         /// при заданной организации пользователя - только ревизии с ее участием. Столбец TASK_OVERDUE -
-        /// число задач (документов ревизии) с истекшим сроком исполнения без даты исполнения.
+        /// число задач (документов ревизии) с прошедшей датой окончания без даты утверждения.
         /// </summary>
         public override void GetData()
         {
@@ -94,7 +94,7 @@ namespace Allabex.Revizor.DomainControllers
             }
             var table = RevizorStore.Query("REVIZ",
                 "SELECT r.*, (SELECT string_agg(o.s_orgc::text, ',') FROM t_reviz_sorg o WHERE o.reviz = r.link) AS orgs, " +
-                "(SELECT NULLIF(count(*), 0) FROM revizdoc t WHERE t.reviz = r.link AND t.dt_exec IS NULL AND t.dt_term < current_date) AS task_overdue " +
+                "(SELECT NULLIF(count(*), 0) FROM revizdoc t WHERE t.reviz = r.link AND t.dtutv IS NULL AND t.dtend < current_date) AS task_overdue " +
                 "FROM reviz r WHERE (r.dt1 IS NULL OR r.dt1 <= @dt2) AND (r.dt2 IS NULL OR r.dt2 >= @dt1) " +
                 "AND (r.dtmoney1 IS NULL OR r.dtmoney1 <= @dtm2) AND (r.dtmoney2 IS NULL OR r.dtmoney2 >= @dtm1) " +
                 "AND (@plans::integer[] IS NULL OR r.s_plan = ANY(@plans)) AND (@orgp = 0 OR EXISTS (SELECT 1 FROM t_reviz_sorg p WHERE p.reviz = r.link AND p.s_orgp = @orgp)) ORDER BY r.dt1, r.link",

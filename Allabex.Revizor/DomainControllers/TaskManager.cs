@@ -91,7 +91,7 @@ namespace Allabex.Revizor.DomainControllers
         {
             var documents = dlc != null && dlc.Data != null ? dlc.Data.DataSet.Tables[0].Select() : new DataRow[0];
             var present = new HashSet<int>(documents.Where(d => !d.IsNull("S_DOCVID")).Select(d => Convert.ToInt32(d["S_DOCVID"])));
-            var done = new HashSet<int>(documents.Where(d => !d.IsNull("S_DOCVID") && d.Table.Columns.Contains("DT_EXEC") && !d.IsNull("DT_EXEC"))
+            var done = new HashSet<int>(documents.Where(d => !d.IsNull("S_DOCVID") && d.Table.Columns.Contains("DTUTV") && !d.IsNull("DTUTV"))
                                                  .Select(d => Convert.ToInt32(d["S_DOCVID"])));
 
             var candidates = DataAccess.Fill(

@@ -66,7 +66,7 @@ namespace Allabex.Revizor.Tests
             list.GetData(true);
             Assert.False(list.Data.DataSet.Tables[0].Columns.Contains(RevizListController.TaskOverdueColumnName));
 
-            m_db.Execute("INSERT INTO revizdoc (reviz, number, dt_term) VALUES (@r, 'Акт', @d)",
+            m_db.Execute("INSERT INTO revizdoc (reviz, number, dtend) VALUES (@r, 'Акт', @d)",
                 DataAccess.Param("r", a), DataAccess.Param("d", DateTime.Today.AddDays(-1)));
             list.GetData(true);
             Assert.Equal(1L, list.Data.DataSet.Tables[0].Rows[0][RevizListController.TaskOverdueColumnName]);

@@ -63,6 +63,32 @@ namespace Allabex.Revizor.Tests
             Assert.Equal(30, TaskManager.FindSTask(5)["DURATION"]);
         }
 
+        /// <summary>
+        /// A document saved with its end date, as the documents form writes it, is a task of its
+        /// audit: a bar from its date to its end date, overdue while it is not approved.
+        /// </summary>
+        [Fact]
+        public void SavedDocument_IsATaskOfItsAudit()
+        {
+            var upd = new RevizUpdController();
+            upd.AddOrEdit(0, 0);
+            upd.DeleteAdd(null, new List<int> { 3 }, "T_REVIZ_SORG", "S_ORGC");
+            Assert.True(upd.Apply(), upd.ErrorMessage);
+            var reviz = (int)upd.Row["LINK"];
+            var dlc = new DocumentsListController { Reviz = reviz };
+            dlc.UpdController.AddOrEdit(0, reviz);
+            dlc.UpdController.Row["DT"] = DateTime.Today.AddDays(-10);
+            dlc.UpdController.Row["DTEND"] = DateTime.Today.AddDays(-1);
+            Assert.True(dlc.UpdController.Save());
+
+            var tasks = new TaskListController { Reviz = reviz };
+            tasks.GetData();
+            var task = tasks.Data.DataSet.Tables[0].Rows.Cast<System.Data.DataRow>().Single();
+            Assert.Equal(DateTime.Today.AddDays(-10), task["DT_BEGIN"]);
+            Assert.Equal(DateTime.Today.AddDays(-1), task["DT_END"]);
+            Assert.Equal(true, task["OVERDUE"]);
+        }
+
         [Fact]
         public void TemplateSequence_IsSetAndMayNotCloseOnItself()
         {

@@ -58,7 +58,7 @@ namespace Allabex.Web.Tests
         public void TasksShowAsGanttScheduleAndCalendar()
         {
             var reviz = m_site.Scalar("INSERT INTO reviz (number, dt1, dt2) VALUES ('Т-1', '2024-03-01', '2024-03-20') RETURNING link");
-            m_site.Scalar(string.Format("INSERT INTO revizdoc (reviz, content, dt, dt_term) VALUES ({0}, 'Программа', '2024-02-20', '2024-02-28'), ({0}, 'Акт', NULL, '2024-03-25')", reviz));
+            m_site.Scalar(string.Format("INSERT INTO revizdoc (reviz, content, dt, dtend) VALUES ({0}, 'Программа', '2024-02-20', '2024-02-28'), ({0}, 'Акт', NULL, '2024-03-25')", reviz));
             var browser = m_site.LoggedIn();
 
             var gantt = browser.Get("/app/Module_Task.aspx?PageID=tasks&Link=" + reviz);
