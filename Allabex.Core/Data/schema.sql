@@ -483,13 +483,13 @@ CREATE TABLE s_kladr (
     level smallint,
     link_self integer REFERENCES s_kladr(link),
     p_index text,
-    s_oksm integer REFERENCES s_oksm(link),
+    link_oksm integer REFERENCES s_oksm(link),
     gninmb text,
     uno text,
     okato text,
     user_added boolean DEFAULT true
 );
-INSERT INTO s_kladr (code, name, socr, level, link_self, p_index, s_oksm, gninmb, uno, okato, user_added) VALUES
+INSERT INTO s_kladr (code, name, socr, level, link_self, p_index, link_oksm, gninmb, uno, okato, user_added) VALUES
     ('7700000000000', 'Москва', 'г', 1, NULL, '101000', 1, '7700', NULL, '45000000000', false),
     ('7700000000000 0001', 'Тверская', 'ул', 5, 1, '125009', 1, '7710', NULL, '45286585000', false);
 
@@ -846,7 +846,7 @@ INSERT INTO s_task (code, name, s_work, dh1, dh2, duration, ndays, s_person, per
     ('FORMALIZE', 'Оформление результатов', 1, NULL, NULL, NULL, NULL, NULL, NULL, NULL, NULL, NULL, NULL),
     ('RESP', 'Меры ответственности', 1, NULL, NULL, NULL, NULL, NULL, NULL, NULL, NULL, NULL, NULL),
     ('5', 'Плановая ревизия', 1, NULL, NULL, 30, 0, NULL, NULL, NULL, NULL, NULL, NULL);
-INSERT INTO taskdoc (s_task, s_docvid, type, duration, initial) VALUES (5, 2, 0, 5, true), (5, 1, 0, 10, false);
+INSERT INTO taskdoc (s_task, s_docvid, type, duration, initial) VALUES (5, 2, 0, 5, true), (5, 1, 0, 10, NULL);
 INSERT INTO taskdocsequence (s_task, taskdocc, taskdocp, type, level) VALUES (5, 2, 1, 0, 1);
 INSERT INTO tasksequence (s_task, s_taskc) VALUES (1, 5);
 
@@ -973,8 +973,15 @@ CREATE TABLE financ (
     reviz integer REFERENCES reviz(link) ON DELETE CASCADE,
     factnar integer REFERENCES factnar(link) ON DELETE CASCADE,
     sorgc integer,
+    sorgp integer,                 -- the financial body
+    s_podrazdel integer,
     s_vbudj integer,
     s_minvo integer,
+    s_cst integer,
+    s_st integer,
+    s_rash integer,
+    s_nacproj integer,
+    s_addbk integer,
     dt1 date NOT NULL,
     dt2 date NOT NULL,
     summa numeric(18,2),
@@ -1003,8 +1010,8 @@ CREATE TABLE infoprop (
     s_prop integer,
     val text
 );
--- Documents (of an audit, or examined in it when TESTED): type, number, dates, the term
--- and the execution date (overdue: term passed and not executed), file.
+-- Documents (of an audit, or examined in it when TESTED): type, number, date, file; the end
+-- and approval dates (overdue: end passed and not approved) are added with the task documents below.
 CREATE TABLE revizdoc (
     link serial PRIMARY KEY,
     reviz integer REFERENCES reviz(link) ON DELETE CASCADE,
@@ -1014,8 +1021,6 @@ CREATE TABLE revizdoc (
     type integer NOT NULL DEFAULT 1,
     number text,
     dt date,
-    dt_term date,
-    dt_exec date,
     tested boolean NOT NULL DEFAULT false,
     content text,
     s_orgcorr integer,             -- correspondent: organisation, department, person
