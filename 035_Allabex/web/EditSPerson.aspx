@@ -50,7 +50,12 @@
                 </igtab:Tab>
                 <igtab:Tab Text="Отсутствия">
                     <ContentTemplate>
-                        <igtbar:UltraWebToolbar ID="toolbarOut" runat="server" />
+                        <igtbar:UltraWebToolbar ID="toolbarOut" runat="server">
+                            <Items>
+                                <igtbar:TBarButton Key="New" Text="Добавить" />
+                                <igtbar:TBarButton Key="Delete" Text="Удалить" />
+                            </Items>
+                        </igtbar:UltraWebToolbar>
                         <igtbl:UltraWebGrid ID="uwgOut" runat="server" />
                     </ContentTemplate>
                 </igtab:Tab>

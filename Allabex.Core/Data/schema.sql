@@ -638,8 +638,8 @@ CREATE TABLE t_personhist_swork (
 CREATE TABLE person_out (
     link serial PRIMARY KEY,
     s_person integer NOT NULL REFERENCES s_person(link) ON DELETE CASCADE,
-    dh1 date NOT NULL,
-    dh2 date,
+    dt1 date NOT NULL,
+    dt2 date,
     reason text
 );
 INSERT INTO s_person (code, name, lastname, firstname, patronymic, sex, birthday, inn, insurnumber, passport, phone, s_adr, userid, s_org, s_otdel, s_dolg, s_rang) VALUES

@@ -181,9 +181,30 @@ function DialogSPerson(userId, sex, orgEnabled, pageId, ajax) {
         if (u && userId < 0) u.selectedIndex = -1;
         if (s && sex < 0) s.selectedIndex = -1;
     });
+    // A cell typed in a grid goes to its row: a period's dates through UpdateDate, an absence's through UpdateOut.
+    var self = this;
+    document.addEventListener('change', function (e) {
+        var m = /\$(uwgHist|uwgOut)\$r\d+\$(\w+)$/.exec(e.target.name || ''), row = e.target.closest('tr[data-link]');
+        if (!m || !row) return;
+        var link = parseInt(row.getAttribute('data-link'), 10), value = e.target.value;
+        var r = m[1] == 'uwgHist' ? self.ajax.UpdateDate(link, m[2], value) : self.ajax.UpdateOut(link, m[2], value === '' ? null : value);
+        if (r.error) self.Message(r.error.Message);
+    });
 }
 DialogSPerson.prototype = Object.create(DictionaryDialog.prototype);
-DialogSPerson.prototype.toolbarOut_OnClick = function () { };
+// «Добавить» of the absences adds a row (OutNew_OnClick), «Удалить» drops the row chosen by a click
+// (OutDelete_OnClick); the grid is then shown again as the page renders it.
+DialogSPerson.prototype.toolbarOut_OnClick = function (toolbar, key) {
+    var grid = document.querySelector('[id$="uwgOut"][data-columns]'), sel = document.getElementById(grid.id + '_sel');
+    var row = sel.value !== '' && document.getElementById(grid.id + '_r_' + sel.value);
+    var r = key == 'New' ? this.ajax.OutNew_OnClick() : row ? this.ajax.OutDelete_OnClick(parseInt(row.getAttribute('data-link'), 10)) : null;
+    if (!r || r.error) { if (r) this.Message(r.error.Message); return false; }
+    var xhr = new XMLHttpRequest();
+    xhr.open('GET', location.href, false);
+    xhr.send();
+    grid.outerHTML = new DOMParser().parseFromString(xhr.responseText, 'text/html').getElementById(grid.id).outerHTML;
+    return false;
+};
 // The period of work the fields edit: the history row the page selects (a new person has one without bounds).
 DialogSPerson.prototype.HistLink = function () {
     var row = document.querySelector('[id$="uwgHist_main"] tr[aria-selected]') || document.querySelector('[id$="uwgHist_main"] tr[data-link]');
