@@ -1,3 +1,4 @@
+using System.Text.RegularExpressions;
 using Xunit;
 
 namespace Allabex.Web.Tests
@@ -37,6 +38,32 @@ namespace Allabex.Web.Tests
             browser.Ajax("Module_Dictionary_EditSPerson", "UpdateHist", "{\"link\":" + hist + ",\"column\":\"PHONE\",\"value\":\"123-45-67\"}");
             Assert.Equal("{\"value\":\"\"}", browser.Ajax("Module_Dictionary_EditSPerson", "SaveCommit", "{\"args\":[\"22\",\"\",\"\"]}").Body);
             Assert.Equal("123-45-67", m_site.Scalar("SELECT phone FROM person_hist WHERE link = " + hist));
+        }
+
+        /// <summary>
+        /// The employee editor's «Отсутствия»: «Добавить» of its toolbar adds an absence (OutNew_OnClick)
+        /// whose cells typed go to it (UpdateOut); a period's start typed in «История» goes to the period
+        /// (UpdateDate); both are stored.
+        /// </summary>
+        [Fact]
+        public void EmployeeEditorStoresAbsenceAndPeriodStart()
+        {
+            var browser = m_site.LoggedIn();
+            browser.Get("/app/Dictionary_Data.aspx?CODE=DICTIONARY_SPERSON&PageId=25");
+            browser.ListUtils("25", "Edit", "link=3&linkSelf=0");
+            Assert.Contains("dp.toolbarOut_OnClick(&#39;uwtSPerson_toolbarOut&#39;,&#39;New&#39;,event)", browser.Get("/app/EditSPerson.aspx?PageId=25").Body);
+            var script = browser.Get("/app/scripts/Dictionary.js").Body;
+            foreach (var call in new[] { "ajax.OutNew_OnClick()", "ajax.UpdateOut(", "ajax.UpdateDate(" })
+                Assert.Contains(call, script);
+
+            var link = Regex.Match(browser.Ajax("Module_Dictionary_EditSPerson", "OutNew_OnClick", "{}").Body, "-?\\d+").Value;
+            browser.Ajax("Module_Dictionary_EditSPerson", "UpdateOut", "{\"link\":" + link + ",\"column\":\"DT1\",\"val\":\"01.03.2026\"}");
+            browser.Ajax("Module_Dictionary_EditSPerson", "UpdateOut", "{\"link\":" + link + ",\"column\":\"REASON\",\"val\":\"Отпуск\"}");
+            var hist = m_site.Scalar("SELECT link FROM person_hist WHERE s_person = 3");
+            browser.Ajax("Module_Dictionary_EditSPerson", "UpdateDate", "{\"link\":" + hist + ",\"column\":\"DH1\",\"val\":\"01.03.2013\"}");
+            Assert.Equal("{\"value\":\"\"}", browser.Ajax("Module_Dictionary_EditSPerson", "SaveCommit", "{\"args\":[\"25\",\"\",\"\"]}").Body);
+            Assert.Equal("01.03.2026 Отпуск", m_site.Scalar("SELECT to_char(dt1, 'DD.MM.YYYY') || ' ' || reason FROM person_out WHERE s_person = 3"));
+            Assert.Equal("01.03.2013", m_site.Scalar("SELECT to_char(dh1, 'DD.MM.YYYY') FROM person_hist WHERE link = " + hist));
         }
 
         /// <summary>
