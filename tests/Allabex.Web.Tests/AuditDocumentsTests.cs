@@ -105,9 +105,10 @@ namespace Allabex.Web.Tests
 
         /// <summary>
         /// After a tab of the document form posts the page back, its date still goes to the
-        /// document as it changes, and a reimbursement sum cell is still an input; the sum typed and
-        /// the box ticked, which the page's script hands to UpdateSumma and UpdateCheck, are stored
-        /// for their violation kind.
+        /// document as it changes, the date box of its grids keeps the key handler the page names on
+        /// its first request (GridUtils.gridDT_KeyDown: Enter ends the edit), and a reimbursement sum
+        /// cell is still an input; the sum typed and the box ticked, which the page's script hands to
+        /// UpdateSumma and UpdateCheck, are stored for their violation kind.
         /// </summary>
         [Fact]
         public void DateAndReimbursementEnteredAfterATabPostback()
@@ -118,6 +119,7 @@ namespace Allabex.Web.Tests
             var page = browser.Post("/app/FormUpdDocuments.aspx?PageID=doc2&DocumentLink=0&New=1", new string[0], "__EVENTTARGET=uwtDocuments&__EVENTARGUMENT=1").Body;
             Assert.Contains("id=\"DT_input\" value=\"" + System.DateTime.Today.ToString("dd.MM.yyyy") + "\" onchange=\"DT_ValueChanged(this)\"", page);
             Assert.Matches("name=\"[^\"]*uwgNarSumm\\$r0\\$SUMMA\"", page);
+            Assert.Matches("id=\"wdcUtil_input\"[^>]*onkeydown=\"GridUtils.gridDT_KeyDown\\(this,event\\)\"", page);
 
             browser.Ajax("FormUpdDocuments", "ColumnValueChanged", "{\"column\":\"DT\",\"value\":\"2026-04-07\"}");
             Assert.DoesNotContain("\"error\"", browser.Ajax("FormUpdDocuments", "UpdateSumma", "{\"nar\":3,\"summa\":1250.5}").Body);

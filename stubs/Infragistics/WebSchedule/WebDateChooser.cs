@@ -5,8 +5,8 @@
 // text back (IPostBackDataHandler) and parses it in the calendar culture: a changed date raises
 // ValueChanged; an empty one gives no date (null, or DBNull with NullValueRepresentation.DBNull)
 // when AllowNull is set; text that is not a date, or lies outside MinDate/MaxDate, is rejected and
-// the value stays as it was. The value and the ValueChanged handler are kept in view state (a page
-// may name the handler on its first request only).
+// the value stays as it was. The value and the ValueChanged and EditKeyDown handlers are kept in view
+// state (a page may name the handlers on its first request only).
 using System;
 using System.Collections.Specialized;
 using System.Globalization;
@@ -208,7 +208,7 @@ namespace Infragistics.WebUI.WebSchedule
 
 		protected override object SaveViewState()
 		{
-			return new object[] { base.SaveViewState(), value, clientSideEvents.ValueChanged };
+			return new object[] { base.SaveViewState(), value, clientSideEvents.ValueChanged, clientSideEvents.EditKeyDown };
 		}
 
 		protected override void LoadViewState(object savedState)
@@ -221,9 +221,11 @@ namespace Infragistics.WebUI.WebSchedule
 			}
 			base.LoadViewState(state[0]);
 			value = state[1];
-			// The client's change handler a page sets on its first request stays after a postback.
+			// The client's change and key handlers a page sets on its first request stay after a postback.
 			if (state[2] != null)
 				clientSideEvents.ValueChanged = (string)state[2];
+			if (state[3] != null)
+				clientSideEvents.EditKeyDown = (string)state[3];
 		}
 
 		bool IPostBackDataHandler.LoadPostData(string postDataKey, NameValueCollection postCollection)
