@@ -21,14 +21,22 @@ namespace Allabex.Revizor.Tests
             m_db.Dispose();
         }
 
-        [Fact]
-        public void NewTaskDocuments_FollowTheTemplateSequence()
+        /// <summary>
+        /// An audit of organisation 3 stored through its controller; returns its key.
+        /// </summary>
+        private static int NewAudit()
         {
             var upd = new RevizUpdController();
             upd.AddOrEdit(0, 0);
             upd.DeleteAdd(null, new List<int> { 3 }, "T_REVIZ_SORG", "S_ORGC");
             Assert.True(upd.Apply(), upd.ErrorMessage);
-            var reviz = (int)upd.Row["LINK"];
+            return (int)upd.Row["LINK"];
+        }
+
+        [Fact]
+        public void NewTaskDocuments_FollowTheTemplateSequence()
+        {
+            var reviz = NewAudit();
             var dlc = new DocumentsListController { Reviz = reviz };
             dlc.PrepareArgs(Constants.DateMin, Constants.DateMax, Constants.DateMin, Constants.DateMax, null, null, false);
             dlc.GetData();
@@ -70,11 +78,7 @@ namespace Allabex.Revizor.Tests
         [Fact]
         public void SavedDocument_IsATaskOfItsAudit()
         {
-            var upd = new RevizUpdController();
-            upd.AddOrEdit(0, 0);
-            upd.DeleteAdd(null, new List<int> { 3 }, "T_REVIZ_SORG", "S_ORGC");
-            Assert.True(upd.Apply(), upd.ErrorMessage);
-            var reviz = (int)upd.Row["LINK"];
+            var reviz = NewAudit();
             var dlc = new DocumentsListController { Reviz = reviz };
             dlc.UpdController.AddOrEdit(0, reviz);
             dlc.UpdController.Row["DT"] = DateTime.Today.AddDays(-10);
