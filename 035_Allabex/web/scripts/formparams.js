@@ -28,9 +28,10 @@ function ParamsUpdate() {
         // A number field gives a number, as the vendor's numeric editor does (the parameter is compared as one);
         // text that is no number is not sent: the form says so, as the dictionary editors do for a wrong value.
         if (types[i] == 'NumericBox' && value !== null) {
-            value = parseFloat(String(value).replace(/\s/g, '').replace(',', '.'));
+            var number = String(value).replace(/\s/g, '').replace(',', '.');
+            value = number ? Number(number) : NaN;   // all of the text: parseFloat took «1abc» for 1
             var label = document.getElementById(ids[i] + 'Label');
-            if (isNaN(value)) { ParamsMessage('Неверное значение поля "' + (label ? label.textContent : names[i]) + '": ' + text); return false; }
+            if (!isFinite(value)) { ParamsMessage('Неверное значение поля "' + (label ? label.textContent : names[i]) + '": ' + text); return false; }
         }
         var condition = document.getElementById(ids[i] + '_condition') || document.querySelector('select[id$="' + names[i] + '_condition"]');
         keys.push(names[i]); values.push(value); ptypes.push(types[i] || ''); texts.push(text);
