@@ -40,6 +40,8 @@ function ParamsUpdate() {
     var r = PageFormParams.UpdateParameters(keys, values, conditions, ptypes, texts, ParamsPageId());
     if (r.error) { ParamsMessage(r.error.Message); return false; }
     if (r.value && r.value.charAt(0) == '#') { ParamsMessage(r.value.substring(1)); return false; }
+    // The values written are kept in the variant picked (s_varparam.params), which gives them back when picked again.
+    if (ParamsVariant()) PageFormParams.SaveVariant(ParamsVariant());
     return true;
 }
 
@@ -58,4 +60,27 @@ function BtnClear_OnClick() {
 function Param_OnValueChange(id) { ParamsMessage(''); }
 function Condition_OnValueChange() { ParamsMessage(''); }
 function WTE_TextChanged() { ParamsMessage(''); }
-function DictVarParam_AfterClick() { }
+// The variant of parameters picked (its link; 0 for none).
+function ParamsVariant() { return parseInt(DictionaryControl_SVARPARAM.Links(), 10) || 0; }
+// A variant picked is remembered for the form (LoadProfile reopens the form with it) and its values fill the fields.
+function DictVarParam_AfterClick() {
+    var variant = ParamsVariant();
+    PageFormParams.SaveProfile(variant, document.getElementById('hfFormID').value, 'DictionaryControl_SVARPARAM');
+    if (!variant) return;
+    var r = PageFormParams.GetVariantValues(variant);
+    if (r.error) { ParamsMessage(r.error.Message); return; }
+    if (!r.value) return;   // a variant that holds no values yet keeps the form's, which ОК/Применить then store in it
+    var names = document.getElementById('hfParamNames').value.split(';');
+    var ids = document.getElementById('hfParamClientIDs').value.split(';');
+    var values = {}, pairs = r.value.split('&');   // "name=value&..."; a field the variant holds no value for is emptied
+    for (var i = 0; i < pairs.length; i++) values[pairs[i].substring(0, pairs[i].indexOf('='))] = pairs[i].substring(pairs[i].indexOf('=') + 1);
+    for (var i = 0; i < ids.length; i++) {
+        var e = ids[i] ? document.getElementById(ids[i]) : null, value = values[names[i]] || '';
+        if (!e) continue;
+        if (e.hasAttribute('SelectedState')) { if (window[ids[i]].Links() != value) window[ids[i]].SetLinks(value); continue; }
+        var input = /^(INPUT|SELECT|TEXTAREA)$/.test(e.tagName) ? e : e.querySelector('input, select, textarea');
+        if (input && input.type == 'checkbox') input.checked = /^true$/i.test(value);
+        else if (input) input.value = value;
+    }
+    ParamsMessage('');
+}
