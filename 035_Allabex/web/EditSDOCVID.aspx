@@ -43,7 +43,9 @@
                 </igtab:Tab>
             </Tabs>
         </igtab:UltraWebTab>
-        <div>Свойства <input type="button" id="btnAddProp" value="Выбрать свойства" onclick="dialog.PickProps();" /></div>
+        <div>Свойства <input type="button" id="btnAddProp" value="Выбрать свойства" onclick="dialog.PickProps();" />
+            <input type="button" id="btnUp" value="Выше" onclick="dialog.MoveProp(1);" />
+            <input type="button" id="btnDown" value="Ниже" onclick="dialog.MoveProp(2);" /></div>
         <igtbl:UltraWebGrid ID="uwgDocProp" runat="server" OnInitializeRow="uwgDocProp_InitializeRow">
             <Bands>
                 <igtbl:UltraGridBand>

@@ -142,6 +142,12 @@ var dictionaryList = (function () {
         if (links && links.value) {
             var first = document.querySelector('tr[data-link="' + links.value.split(',')[0] + '"]');
             if (first) select(first);
+            // The field's current links open marked in the selection column (a multi-select list).
+            var linked = links.value.split(',');
+            for (var l = 0; l < linked.length; l++) {
+                var box = document.querySelector('tr[data-link="' + linked[l] + '"] input[type=checkbox][name$="$CHECKED"]');
+                if (box) box.checked = true;
+            }
         }
         if (!selected && all.length > 0) select(all[0]);
     });

@@ -162,9 +162,17 @@ DialogDocprop.prototype.CommitArgs = function () {
     return [this.pageId, links ? links.split(';')[0] : '0'];
 };
 
-// The information-type editor (EditSInfo.aspx) and its grid of properties.
+// The information-type editor (EditSInfo.aspx) and its grid of properties: a default value typed in
+// the grid goes to its row (UpdateDocPropValue); the properties are picked and moved as in EditSDOCVID.
 function DialogSInfo(pageId, ajax) {
     DictionaryDialog.call(this, pageId, ajax);
+    var self = this;
+    document.addEventListener('change', function (e) {
+        var row = /^uwgDocProp\$r\d+\$VAL$/.test(e.target.name || '') && e.target.closest('tr[data-link]');
+        if (!row) return;
+        var r = self.ajax.UpdateDocPropValue(parseInt(row.getAttribute('data-link'), 10), e.target.value);
+        if (r.error) self.Message(r.error.Message);
+    });
 }
 DialogSInfo.prototype = Object.create(DictionaryDialog.prototype);
 
@@ -289,6 +297,20 @@ DialogSDocvid.prototype.PickProps = function () {
     if (typeof DictionaryPickOpen == 'function')
         DictionaryPickOpen('Dictionary_Data.aspx?Ctl=' + encodeURIComponent(key) + '&PageId=' + encodeURIComponent(key) + '&Modal=1&Action=MultiSelect');
 };
+// «Выше» (1) and «Ниже» (2) move the property row clicked in the grid (ReorderRow renumbers ORD, by which
+// the grid is sorted); the page is then shown again.
+DialogSDocvid.prototype.MoveProp = function (status) {
+    var sel = document.getElementById('uwgDocProp_sel');
+    var row = sel && sel.value !== '' && document.getElementById('uwgDocProp_r_' + sel.value);
+    if (!row) { this.Message('Выберите свойство'); return; }
+    var r = this.ajax.ReorderRow(row.getAttribute('data-link'), status);
+    if (r.error) { this.Message(r.error.Message); return; }
+    this.WriteFields();
+    location.href = location.href;
+};
+DialogSInfo.prototype.PropsKey = DialogSDocvid.prototype.PropsKey;
+DialogSInfo.prototype.PickProps = DialogSDocvid.prototype.PickProps;
+DialogSInfo.prototype.MoveProp = DialogSDocvid.prototype.MoveProp;
 // The direction of the kind: the boxes of DocTypesControl (internal 1, incoming 2, outgoing 4).
 function docType_OnAfterClick(id) {
     var boxes = document.querySelectorAll('#' + id + ' input[type=checkbox]'), mask = 0, bits = [1, 2, 4];

@@ -261,7 +261,7 @@ namespace Allabex.Revizor.Web.UI.Dictionaries
         /// <param name="gridId">Строка с идентификатором грида</param>
         /// <param name="pageid">Идентификатор страницы-владельца словаря</param>
         [AjaxMethod(HttpSessionStateRequirement.ReadWrite)]
-        public void dictDocProp_OnAfterClick(string links, string gridId, int pageid)
+        public void dictDocProp_OnAfterClick(string links, string gridId, string pageid)
         {
             // The key is rebuilt from the client's gridId and pageid and must match the one stored
             // in uwgDictionary_InitializeLayout. The cast assumes that entry exists.
