@@ -32,7 +32,7 @@
                                 <div id="dropdownouter" runat="server"><asp:DropDownList ID="AUTOSIGN" runat="server" /></div>
                                 <div id="AutoSignBoxD" runat="server"><igtxt:WebTextEdit ID="AUTOSIGNFORMULA" runat="server" Width="100%" /></div>
                             </td></tr>
-                            <tr><td>Файлы</td><td><rev:FilesDropDownButtonControl ID="FILES" runat="server" /></td></tr>
+                            <tr><td>Файлы</td><td><rev:FilesDropDownButtonControl ID="FILES" runat="server" ClientOnAfterClick="dialog.Files_AfterClick(link);" /></td></tr>
                         </table>
                     </ContentTemplate>
                 </igtab:Tab>

@@ -118,7 +118,7 @@ namespace Allabex.Revizor.Web.UI.Controls
 
         protected void CreateElementButton()
         {
-            WImageBtn = new HyperLink { ID = "_Button", NavigateUrl = "#", Text = "Файл" };
+            WImageBtn = new HyperLink { ID = "_Button", NavigateUrl = "#", Text = FUC.SavedRow == null ? "Файл" : FUC.SavedRow["NAME"].ToString() };
             WImageBtn.Attributes["onclick"] = string.Format("{0}.OpenDocument(); return false;", ClientID);
         }
 
@@ -183,12 +183,15 @@ namespace Allabex.Revizor.Web.UI.Controls
         {
             base.AddAttributesToRender(writer);
             writer.AddAttribute("uniqueid", UniqueID);
+            // The after-click script of the page (as DocumentControl writes its own), when it sets one.
+            if (ClientOnAfterClick.Length > 0)
+                writer.AddAttribute("ClientOnAfterClick", ClientOnAfterClick);
             writer.AddAttribute("icon", FUC.SavedRow == null ? string.Empty : WebResourceHelper.GetAssociatedImageUrl(FilesUpdController.GetExt(FUC.SavedRow)));
         }
 
         /// <summary>
         /// Действие над файлом: "select:путь загруженного файла", "open", "create", "recreate", "clear".
-        /// Ответ - JSON:{action=...;path=...;name=...}
+        /// Ответ - JSON:{action=...;path=...;name=...;link=...} (link - ключ прикрепленного файла, 0 - нет)
         /// </summary>
         [Method]
         public virtual string ItemClicked(string e)
@@ -226,11 +229,11 @@ namespace Allabex.Revizor.Web.UI.Controls
             }
             if (onClientEvent != null)
                 onClientEvent(clientEvent);
-            return string.Format("JSON:{{action='{0}';path='{1}';name='{2}';icon='{3}';error='{4}'}}", area.ToLowerInvariant(),
+            return string.Format("JSON:{{action='{0}';path='{1}';name='{2}';icon='{3}';error='{4}';link='{5}'}}", area.ToLowerInvariant(),
                                  path == null ? string.Empty : HttpUtility.JavaScriptStringEncode(path),
                                  FUC.SavedRow == null ? string.Empty : HttpUtility.JavaScriptStringEncode(FUC.SavedRow["NAME"].ToString()),
                                  FUC.SavedRow == null ? string.Empty : WebResourceHelper.GetAssociatedImageUrl(FilesUpdController.GetExt(FUC.SavedRow)),
-                                 error ?? string.Empty);
+                                 error ?? string.Empty, FUC.SavedLink);
         }
     }
 }

@@ -311,6 +311,11 @@ DialogSDocvid.prototype.MoveProp = function (status) {
 DialogSInfo.prototype.PropsKey = DialogSDocvid.prototype.PropsKey;
 DialogSInfo.prototype.PickProps = DialogSDocvid.prototype.PickProps;
 DialogSInfo.prototype.MoveProp = DialogSDocvid.prototype.MoveProp;
+// The file chosen or cleared in «Файлы» (its ClientOnAfterClick) goes to the kind's FILES (0 - none).
+DialogSDocvid.prototype.Files_AfterClick = function (link) {
+    var r = this.ajax.UpdateFiles(parseInt(link, 10) || 0);
+    if (r.error) this.Message(r.error.Message);
+};
 // The direction of the kind: the boxes of DocTypesControl (internal 1, incoming 2, outgoing 4).
 function docType_OnAfterClick(id) {
     var boxes = document.querySelectorAll('#' + id + ' input[type=checkbox]'), mask = 0, bits = [1, 2, 4];

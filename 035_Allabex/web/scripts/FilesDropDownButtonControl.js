@@ -22,6 +22,9 @@ FilesDropDownButtonControl.prototype.call = function (arg) {
     if (result.DocumentSavedLink) this.link = result.DocumentSavedLink;
     if (result.error) alert(result.error);
     this.show(result);
+    // The page's after-click script (ClientOnAfterClick) learns the file chosen or cleared as "link".
+    var after = el && el.getAttribute('ClientOnAfterClick');
+    if (after && (result.action == 'select' || result.action == 'clear')) (new Function('link', after))(result.link);
     return result;
 };
 FilesDropDownButtonControl.prototype.show = function (result) {
