@@ -17,9 +17,16 @@
             window.open('FormUpdFinancExt.aspx?PageID=' + pageId + '&orglink=' + orgc + '&financlink=' + financ, '_blank', 'width=640,height=560');
         }
         function AddFinanc() { OpenFinanc(0); }
-        function uwgDamagesFinancingDblClick() { var f = document.getElementById('financLink').value; if (f) OpenFinanc(f); }
+        // The financing rows are the child rows of the organisations (+): the row chosen by a click
+        // is the grid's selection (<row>.<child row>), its financing the row's data-link.
+        function SelectedFinanc() {
+            var index = document.getElementById('<%= uwgDamagesFinancing.ClientID %>_sel').value;
+            var row = index === '' ? null : document.getElementById('<%= uwgDamagesFinancing.ClientID %>_r_' + index.replace('.', '_'));
+            return row ? row.getAttribute('data-link') : null;
+        }
+        function uwgDamagesFinancingDblClick() { var f = SelectedFinanc(); if (f) OpenFinanc(f); }
         function CheckFinanc(val) {
-            var f = document.getElementById('financLink').value;
+            var f = SelectedFinanc();
             if (!f) return;
             var r = Plugins_Revisions_Damages_Finance.SetSelection(f, val);
             if (r.error) { alert(r.error.Message); return; }
@@ -27,6 +34,9 @@
         }
         function AfterFinanceUpdateClick() { }
         function BeforeRowDelete() { return true; }
+        window.onload = function () {
+            document.getElementById('<%= uwgDamagesFinancing.ClientID %>_main').ondblclick = uwgDamagesFinancingDblClick;
+        };
     </script>
 </head>
 <body>
@@ -34,8 +44,7 @@
         <table>
             <tr><td>Виды бюджета</td><td><rev:DictionaryControl ID="dictVBudj" runat="server" /></td>
                 <td><input type="submit" id="btnRefresh" value="Обновить" /></td></tr>
-            <tr><td>Финансирование №</td><td><input type="text" id="financLink" size="6" /></td>
-                <td><input type="button" id="btnAddFinanc" value="Добавить" onclick="AddFinanc();" />
+            <tr><td colspan="3"><input type="button" id="btnAddFinanc" value="Добавить" onclick="AddFinanc();" />
                     <input type="button" id="btnEditFinanc" value="Изменить" onclick="uwgDamagesFinancingDblClick();" />
                     <input type="button" id="btnCheckFinanc" value="Проверено ревизией" onclick="CheckFinanc(true);" />
                     <input type="button" id="btnUncheckFinanc" value="Снять отметку" onclick="CheckFinanc(false);" /></td></tr>

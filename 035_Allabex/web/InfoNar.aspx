@@ -17,16 +17,22 @@
             window.open('FormUpdInfoExt.aspx?PageID=' + pageId + '&orglink=' + orgc + '&infolink=' + info, '_blank', 'width=700,height=600');
         }
         function AddInfo() { OpenInfo(0); }
+        // The records are the child rows of the objects (+): the row chosen by a click is the grid's
+        // selection (<row>.<child row>), its record the row's data-link.
         function uwgDamagesNarDblClick() {
-            var i = document.getElementById('infoLink').value;
+            var index = document.getElementById('<%= uwgDamagesNar.ClientID %>_sel').value;
+            var row = index === '' ? null : document.getElementById('<%= uwgDamagesNar.ClientID %>_r_' + index.replace('.', '_'));
+            var i = row ? row.getAttribute('data-link') : null;
             if (i) window.open('FormUpdInfo.aspx?PageID=' + pageId + '_INFO' + i + '&orglink=' + orgc + '&infolink=' + i, '_blank', 'width=700,height=600');
         }
+        window.onload = function () {
+            document.getElementById('<%= uwgDamagesNar.ClientID %>_main').ondblclick = uwgDamagesNarDblClick;
+        };
     </script>
 </head>
 <body>
     <form id="form1" runat="server">
         <input type="button" id="btnAddInfo" value="Добавить" onclick="AddInfo();" />
-        Информация № <input type="text" id="infoLink" size="6" />
         <input type="button" id="btnEditInfo" value="Изменить" onclick="uwgDamagesNarDblClick();" />
         <input type="submit" id="btnRefresh" value="Обновить" />
         <igmisc:WebAsyncRefreshPanel ID="WebAsyncRefreshPanel5" runat="server">
