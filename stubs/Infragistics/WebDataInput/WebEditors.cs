@@ -376,7 +376,12 @@ namespace Infragistics.WebUI.WebDataInput
 		{
 			if (v == null)
 				return string.Empty;
-			return Convert.ToDecimal(v, CultureInfo.InvariantCulture).ToString("N", NumberFormat);
+			// The money is shown with the currency digits and separators the page sets.
+			NumberFormatInfo format = (NumberFormatInfo)NumberFormat.Clone();
+			format.NumberDecimalDigits = format.CurrencyDecimalDigits;
+			format.NumberDecimalSeparator = format.CurrencyDecimalSeparator;
+			format.NumberGroupSeparator = format.CurrencyGroupSeparator;
+			return Convert.ToDecimal(v, CultureInfo.InvariantCulture).ToString("N", format);
 		}
 	}
 }
