@@ -1086,6 +1086,10 @@ namespace Infragistics.WebUI.UltraWebGrid
 				writer.AddAttribute(HtmlTextWriterAttribute.Type, "text");
 				writer.AddAttribute(HtmlTextWriterAttribute.Name, inputName);
 				writer.AddAttribute(HtmlTextWriterAttribute.Value, column.FormatValue(cell.Value));
+				// a cell edited by a date box takes the box's key handler (EditKeyDown): Enter ends the edit
+				WebSchedule.WebDateChooser dateBox = string.IsNullOrEmpty(column.EditorControlID) || Page == null ? null : Page.FindControl(column.EditorControlID) as WebSchedule.WebDateChooser;
+				if (dateBox != null && !string.IsNullOrEmpty(dateBox.ClientSideEvents.EditKeyDown))
+					writer.AddAttribute("onkeydown", dateBox.ClientSideEvents.EditKeyDown + "(this,event)");
 				writer.RenderBeginTag(HtmlTextWriterTag.Input);
 				writer.RenderEndTag();
 				return;
