@@ -585,7 +585,7 @@ public partial class Module_Dictionary_EditSPerson : Allabex.Revizor.Web.UI.Util
     /// Выполняет проверку сохранения
     /// </summary>
     [AjaxPro.AjaxMethod(AjaxPro.HttpSessionStateRequirement.None)]
-    public string CheckSave()
+    protected override string CheckSave()
     {
         string Question = string.Empty;
 

@@ -164,7 +164,8 @@ namespace Allabex.Revizor.Web.UI.Utils
         }
 
         /// <summary>
-        /// The page's own check before saving: "" when the row may be saved, else "#" and the message.
+        /// The page's own check before saving: "" when the row may be saved, else "#" and the message, or
+        /// "&" and a question (several joined by ";") that the user answers before the row is saved.
         /// </summary>
         protected virtual string CheckSave()
         {
@@ -220,11 +221,24 @@ namespace Allabex.Revizor.Web.UI.Utils
                 Controller.Cancel();
         }
 
+        /// <summary>
+        /// The user agreed to the questions ("&") of the page's check: the next Save or Apply goes on without them.
+        /// </summary>
+        [AjaxMethod(HttpSessionStateRequirement.ReadWrite)]
+        public void AgreeToSave(string pageId)
+        {
+            PageId = pageId;
+            HttpContext.Current.Session["AgreeToSave_" + PageId] = true;
+        }
+
         private string Check()
         {
             if (Controller == null || Controller.Row == null)
                 return "#Нет данных!";
-            return CheckSave();
+            string result = CheckSave();
+            bool agreed = HttpContext.Current.Session["AgreeToSave_" + PageId] != null;
+            HttpContext.Current.Session.Remove("AgreeToSave_" + PageId);
+            return agreed && result.StartsWith("&", StringComparison.Ordinal) ? string.Empty : result;
         }
     }
 }

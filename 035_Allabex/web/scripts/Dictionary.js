@@ -36,9 +36,16 @@ DictionaryDialog.prototype.WriteFields = function () {
     return true;
 };
 
-DictionaryDialog.prototype.Result = function (r) {
+// again: the save that is done once more when the user agrees to the questions ("&", joined by ";") of the page's check.
+DictionaryDialog.prototype.Result = function (r, again) {
     if (r.error) { this.Message(r.error.Message); return false; }
     if (r.value && r.value.charAt && r.value.charAt(0) == '#') { this.Message(r.value.substring(1)); return false; }
+    if (again && r.value && r.value.charAt && r.value.charAt(0) == '&') {
+        var questions = r.value.substring(1).split(';&');
+        for (var i = 0; i < questions.length; i++) if (!confirm(questions[i])) return false;
+        PageDictionaryEditAjax(this.ajax).AgreeToSave(this.pageId);
+        return this.Result(again());
+    }
     return true;
 };
 
@@ -48,14 +55,14 @@ DictionaryDialog.prototype.CommitArgs = function () { return [this.pageId, '', '
 
 DictionaryDialog.prototype.Save = function () {
     if (!this.WriteFields()) return;
-    var r = this.ajax.SaveCommit ? this.ajax.SaveCommit(this.CommitArgs()) : this.ajax.Save(this.pageId);
-    if (this.Result(r)) this.Close(true);
+    var self = this, save = function () { return self.ajax.SaveCommit ? self.ajax.SaveCommit(self.CommitArgs()) : self.ajax.Save(self.pageId); };
+    if (this.Result(save(), save)) this.Close(true);
 };
 
 DictionaryDialog.prototype.Apply = function () {
     if (!this.WriteFields()) return;
-    var r = this.ajax.ApplyCommit ? this.ajax.ApplyCommit(this.CommitArgs()) : this.ajax.Apply(this.pageId);
-    if (this.Result(r)) this.Message('Изменения записаны');
+    var self = this, apply = function () { return self.ajax.ApplyCommit ? self.ajax.ApplyCommit(self.CommitArgs()) : self.ajax.Apply(self.pageId); };
+    if (this.Result(apply(), apply)) this.Message('Изменения записаны');
 };
 
 DictionaryDialog.prototype.Cancel = function () {
@@ -190,8 +197,30 @@ function DialogSPerson(userId, sex, orgEnabled, pageId, ajax) {
         var r = m[1] == 'uwgHist' ? self.ajax.UpdateDate(link, m[2], value) : self.ajax.UpdateOut(link, m[2], value === '' ? null : value);
         if (r.error) self.Message(r.error.Message);
     });
+    // A click on a period in «История» makes it the period the fields show and edit.
+    document.addEventListener('click', function (e) {
+        var row = e.target.closest('[id$="uwgHist_main"] tr[data-link]');
+        if (row && !row.hasAttribute('aria-selected')) self.ShowHist(row);
+    });
 }
 DialogSPerson.prototype = Object.create(DictionaryDialog.prototype);
+// The period's organisation, department, post, rank, kinds of work and address (GetHistInfo, which binds
+// the fields to the period) go into the fields; showing them writes nothing back (showing).
+DialogSPerson.prototype.ShowHist = function (row) {
+    var r = this.ajax.GetHistInfo(parseInt(row.getAttribute('data-link'), 10), this.pageId);
+    if (r.error || !r.value) { if (r.error) this.Message(r.error.Message); return; }
+    var selected = document.querySelector('[id$="uwgHist_main"] tr[aria-selected]'), info = JSON.parse(r.value);
+    if (selected) selected.removeAttribute('aria-selected');
+    row.setAttribute('aria-selected', 'true');
+    var fields = { dictOrg: info.org, DictionaryControl_SOTDEL: info.otdel, DictionaryControl_SDOLG: info.dolg,
+        DictionaryControl_SRANG: info.rang, DictionaryControl_SWORK: info.works, DictionaryControl_SADR: info.adr };
+    this.showing = true;
+    for (var name in fields) {
+        var e = document.querySelector('[SelectedState][id$="' + name + '"]');
+        if (e && window[e.id]) window[e.id].SetLinks(fields[name].replace(/,/g, ';'));
+    }
+    this.showing = false;
+};
 // «Добавить» of the absences adds a row (OutNew_OnClick), «Удалить» drops the row chosen by a click
 // (OutDelete_OnClick); the grid is then shown again as the page renders it.
 DialogSPerson.prototype.toolbarOut_OnClick = function (toolbar, key) {
@@ -218,14 +247,14 @@ DialogSPerson.prototype.Link = function (name) {
 // The organisation and department go to the period through UpdateOrgOtdelRow.
 DialogSPerson.prototype.dictOrg_AfterClick = DialogSPerson.prototype.dictOtdel_AfterClick = function () {
     var link = this.HistLink();
-    if (!link) return;
+    if (!link || this.showing) return;
     var r = this.ajax.UpdateOrgOtdelRow(link, '', this.Link('dictOrg'), this.Link('DictionaryControl_SOTDEL'), this.pageId);
     if (r.error) this.Message(r.error.Message);
 };
 // Должность, классный чин, адрес of the period (UpdateHist); the kinds of work are rows of their own.
 DialogSPerson.prototype.dictHist_AfterClick = function (id) {
     var link = this.HistLink(), column = 'S_' + id.replace('DictionaryControl_S', '');
-    if (!link || column == 'S_WORK') return;
+    if (!link || column == 'S_WORK' || this.showing) return;
     var value = this.Link(id);
     var r = this.ajax.UpdateHist(link, column, value ? value : null);
     if (r.error) this.Message(r.error.Message);
