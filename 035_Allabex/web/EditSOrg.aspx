@@ -33,7 +33,7 @@
                             <tr><td>ОКВЭД</td><td><rev:DictionaryControl ID="DictionaryControl_SOKVED" runat="server" Code="DICTIONARY_SOKVED" DataSourceFieldLinks="S_OKVED" /></td></tr>
                             <tr><td>ОКОПФ</td><td><rev:DictionaryControl ID="DictionaryControl_SOKOPF" runat="server" Code="DICTIONARY_SOKOPF" DataSourceFieldLinks="S_OKOPF" /></td></tr>
                             <tr><td>КБК</td><td><rev:DictionaryControl ID="DictionaryControl_SKBK" runat="server" Code="DICTIONARY_SKBK" DataSourceFieldLinks="S_KBK" /></td></tr>
-                            <tr><td>Регион</td><td><rev:DictionaryControl ID="DictionaryControl_SREGION" runat="server" Code="DICTIONARY_SREGION" DataSourceFieldLinks="S_REGION" /></td></tr>
+                            <tr><td>Регион</td><td><rev:DictionaryControl ID="DictionaryControl_SREGION" runat="server" Code="DICTIONARY_SREGION" DataSourceFieldLinks="S_REGION" ClientOnAfterClick="oOrg.dictRegion_AfterClick();" /></td></tr>
                             <tr><td>Финансовый орган</td><td><rev:DictionaryControl ID="DictionaryControl_FINORG" runat="server" Code="DICTIONARY_SORG" DataSourceFieldLinks="S_FINORG" /></td></tr>
                             <tr><td>Типы</td><td><rev:DictionaryControl ID="DictionaryControl_TYPEORG" runat="server" Code="DICTIONARY_STYPEORG" /></td></tr>
                             <tr><td>Правопредшественники</td><td><rev:DictionaryControl ID="DictionaryControl_ORGPRED" runat="server" Code="DICTIONARY_SORG" /></td></tr>
@@ -52,7 +52,7 @@
                             <tr><td>Факс</td><td><igtxt:WebTextEdit ID="FAX" runat="server" /></td></tr>
                             <tr><td>Электронная почта</td><td><igtxt:WebTextEdit ID="EMAIL" runat="server" /></td></tr>
                             <tr><td>Количество сотрудников</td><td><igtxt:WebNumericEdit ID="CNTPERSON" runat="server" /></td></tr>
-                            <tr><td>Сотрудники</td><td><rev:DictionaryControl ID="dictPerson" runat="server" Code="DICTIONARY_SPERSON" /></td></tr>
+                            <tr><td>Сотрудники</td><td><rev:DictionaryControl ID="dictPerson" runat="server" Code="DICTIONARY_SPERSON" ClientOnBeforeClick="return oOrg.dictPerson_OnClick();" /></td></tr>
                         </table>
                     </ContentTemplate>
                 </igtab:Tab>

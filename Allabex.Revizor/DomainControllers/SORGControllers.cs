@@ -135,11 +135,50 @@ namespace Allabex.Revizor.DomainControllers
             return base.Add(linkSelf);
         }
 
+        protected override void OnAdded()
+        {
+            base.OnAdded();
+            AddHist();
+        }
+
         public override bool Edit(int link)
         {
             m_splc = null;
             AddedPersons.Clear();
-            return base.Edit(link);
+            if (!base.Edit(link))
+            {
+                return false;
+            }
+            if (Row.GetChildRows("ORG_HIST").Length == 0)
+            {
+                AddHist();
+            }
+            return true;
+        }
+
+        /// <summary>
+        /// One period of the history without bounds (as an employee's): the editor writes the contacts into it
+        /// </summary>
+        private void AddHist()
+        {
+            var hist = DSEdit.Tables["ORG_HIST"].Rows.Add();
+            hist["S_ORG"] = Row["LINK"];
+            hist["DH1"] = Constants.DateMin;
+            hist["DH2"] = Constants.DateMax;
+        }
+
+        public override bool Apply()
+        {
+            // the period added without a name (AddHist) bears the organisation's (ORG_HIST.NAME is required)
+            if (Row != null)
+            {
+                foreach (var hist in Row.GetChildRows("ORG_HIST").Where(h => h.IsNull("NAME")))
+                {
+                    hist["NAME"] = Row["NAME"];
+                    hist["SNAME"] = Row["SNAME"];
+                }
+            }
+            return base.Apply();
         }
 
         /// <summary>

@@ -360,6 +360,31 @@ function DH_ValueChanged(id) { if (window.dictionaryDialog) dictionaryDialog.Mes
 function DialogSOrg(pageId, ajax) {
     DictionaryDialog.call(this, pageId, ajax);
     window.dictionaryDialog = this;
+    this.region = 0;
+    // A date typed in «История» goes to its period (UpdateDate takes it as a date); a box of the regions
+    // or norms grid ticks or unticks the region (ParseRegionLink) or the norm (ParseRNormLink).
+    var self = this;
+    document.addEventListener('change', function (e) {
+        var m = /\$(uwgHist|uwgRegion|uwgRNorm)\$r\d+\$(\w+)$/.exec(e.target.name || ''), row = e.target.closest('tr[data-link]');
+        if (!m || !row) return;
+        var link = parseInt(row.getAttribute('data-link'), 10), r = null;
+        if (m[1] == 'uwgHist') {
+            var d = /^(\d{1,2})\.(\d{1,2})\.(\d{4})/.exec(e.target.value);
+            if (d) r = self.ajax.UpdateDate(link, m[2], new Date(+d[3], d[2] - 1, +d[1]));
+        } else if (m[1] == 'uwgRegion') r = self.ajax.ParseRegionLink(self.OtdelOrg(), e.target.checked, link);
+        else if (!self.region) { e.target.checked = false; self.Message('Выберите территорию'); }
+        else { r = self.ajax.ParseRNormLink(self.OtdelOrg(), e.target.checked, self.region, link); self.ShowRegions(); }
+        if (r && r.error) self.Message(r.error.Message);
+    });
+    // A click on a region shows its norms.
+    document.addEventListener('click', function (e) {
+        var row = e.target.closest('[id$="uwgRegion_main"] tr[data-link]');
+        if (!row || e.target.type == 'checkbox') return;
+        self.region = parseInt(row.getAttribute('data-link'), 10);
+        self.Message('');
+        self.Tick('uwgRNorm', self.ajax.GetRNormLinks(self.OtdelOrg(), self.region));
+    });
+    document.addEventListener('DOMContentLoaded', function () { uwgRegionRefreshPanel_RefreshCompleteHandler(); });
 }
 DialogSOrg.prototype = Object.create(DictionaryDialog.prototype);
 DialogSOrg.prototype.HistColumns = { PHONE: 1, FAX: 1, EMAIL: 1, CNTPERSON: 1 };
@@ -374,14 +399,84 @@ DialogSOrg.prototype.Fields = function () {
         if (!hist) continue;
         var r = this.ajax.GetHistInfo(hist, this.pageId);
         if (r.error) { this.Message(r.error.Message); continue; }
-        r = this.ajax.UpdateHist(hist, all[i][0], all[i][1] === '' ? null : all[i][1]);
+        // an empty field is sent as "l:", which UpdateHist writes as NULL (null would fail in its value.ToString())
+        r = this.ajax.UpdateHist(hist, all[i][0], all[i][1] === '' ? 'l:' : all[i][1]);
         if (r.error) this.Message(r.error.Message);
     }
     return own;
 };
 DialogSOrg.prototype.CommitArgs = function () { return [this.pageId, '', '', '', 'false']; };
-DialogSOrg.prototype.dictPerson_OnClick = function () { };
-DialogSOrg.prototype.cmbOtdel_Change = function (combo) { };
-function dictOtdel_AfterClick() { }
+// The department of the organisation chosen in «Отдел» (its T_SOTDEL_SORG row); 0 - none.
+DialogSOrg.prototype.OtdelOrg = function () {
+    var combo = document.querySelector('select[id$="cmbOtdel"]');
+    return combo && combo.value ? parseInt(combo.value, 10) : 0;
+};
+// Ticks the boxes of a grid's rows whose links the answer r of a page method lists ("1,3").
+DialogSOrg.prototype.Tick = function (grid, r) {
+    if (r.error) { this.Message(r.error.Message); return; }
+    var links = ',' + (r.value || '') + ',', rows = document.querySelectorAll('[id$="' + grid + '_main"] tr[data-link]');
+    for (var i = 0; i < rows.length; i++) {
+        var box = rows[i].querySelector('input[type=checkbox]');
+        if (box) box.checked = links.indexOf(',' + rows[i].getAttribute('data-link') + ',') >= 0;
+    }
+};
+DialogSOrg.prototype.ShowRegions = function () {
+    var otdel = this.OtdelOrg();
+    this.Tick('uwgRegion', otdel ? this.ajax.GetRegionLinks(otdel) : { value: '' });
+};
+// The contact person (the field's ClientOnClick, run before its pick dialog opens) is picked after the
+// organisation is written (dictPerson_BeforeCallDictionary limits the list to its persons); then the
+// field shows its persons (GetPesonLinks).
+DialogSOrg.prototype.dictPerson_OnClick = function () {
+    if (!this.WriteFields()) return false;
+    var id = 'uwtSOrg_dictPerson', r = this.ajax.dictPerson_BeforeCallDictionary(id, this.pageId);
+    var text = r.error ? r.error.Message : r.value;
+    if (text) { if (text != 'cancel') this.Message(text); return false; }
+    var self = this, previous = window.dictionaryPick;
+    window.dictionaryPick = function (ctl, links) {
+        window.dictionaryPick = previous;
+        DictionaryPickClose();
+        var p = self.ajax.GetPesonLinks(self.pageId);
+        if (p.error) { self.Message(p.error.Message); return; }
+        window[id].SetLinks(JSON.parse(p.value).person.split(',').join(';'));
+    };
+    return true;
+};
+// Another region of the organisation: the regions grid lists its territories (UpdateRegionDLC), the
+// departments' regions are cleared (ClearRegionLinks) and the grid is shown again as the page renders it.
+DialogSOrg.prototype.dictRegion_AfterClick = function () {
+    var grid = document.querySelector('[id$="uwgRegion"][data-columns]');
+    if (!grid) return;
+    var r = this.ajax.UpdateRegionDLC(parseInt(window.uwtSOrg_DictionaryControl_SREGION.Links().split(';')[0], 10) || 0);
+    if (!r.error) r = this.ajax.ClearRegionLinks();
+    if (r.error) { this.Message(r.error.Message); return; }
+    var xhr = new XMLHttpRequest();
+    xhr.open('GET', location.href, false);
+    xhr.send();
+    grid.outerHTML = new DOMParser().parseFromString(xhr.responseText, 'text/html').getElementById(grid.id).outerHTML;
+    uwgRegionRefreshPanel_RefreshCompleteHandler();
+};
+DialogSOrg.prototype.cmbOtdel_Change = function (combo) {
+    this.region = 0;
+    this.ShowRegions();
+    this.Tick('uwgRNorm', { value: '' });
+};
+// «Отдел» lists the departments picked in «Отделы» (GetOtdelList: "link,name;...").
+function dictOtdel_AfterClick() {
+    var id = 'uwtSOrg_DictionaryControl_SOTDEL', combo = document.querySelector('select[id$="cmbOtdel"]');
+    if (!combo) return;
+    var r = oOrg.ajax.GetOtdelList(window[id].Links().split(';').join(','), id + oOrg.pageId);
+    if (r.error) { oOrg.Message(r.error.Message); return; }
+    var chosen = combo.value, rows = r.value ? r.value.split(';') : [];
+    combo.options.length = 0;
+    for (var i = 0; i < rows.length; i++) {
+        var comma = rows[i].indexOf(',');
+        combo.options.add(new Option(rows[i].substring(comma + 1), rows[i].substring(0, comma)));
+    }
+    combo.value = chosen;
+    if (combo.selectedIndex < 0 && combo.options.length) combo.selectedIndex = 0;
+    oOrg.cmbOtdel_Change(combo);
+}
 function DictAdr_AfterClick(id, member) { }
-function uwgRegionRefreshPanel_RefreshCompleteHandler() { }
+// The regions grid shown again: its boxes are those of the department chosen.
+function uwgRegionRefreshPanel_RefreshCompleteHandler() { oOrg.cmbOtdel_Change(); }
