@@ -39,7 +39,55 @@
             Msg(FormUpdDocuments.UpdateNarRemove(r.value, 'SUMMA', parseFloat(document.getElementById('narRemoveSumma').value.replace(',', '.'))));
             Msg(FormUpdDocuments.UpdateNarRemove(r.value, 'CONTENT', document.getElementById('narRemoveContent').value));
             document.getElementById('docMessage').textContent = 'Устранение добавлено';
+            ReloadGrid('uwgNarRemove');
         }
+        // A grid (uwgRespons, uwgNarRemove) shown again as the page renders it, and the key of its row chosen by a click.
+        function ReloadGrid(id) {
+            var grid = document.querySelector('[id$="' + id + '"][data-columns]'), xhr = new XMLHttpRequest();
+            xhr.open('GET', location.href, false);
+            xhr.send();
+            grid.outerHTML = new DOMParser().parseFromString(xhr.responseText, 'text/html').getElementById(grid.id).outerHTML;
+        }
+        function ChosenLink(id) {
+            var grid = document.querySelector('[id$="' + id + '"][data-columns]'), sel = document.getElementById(grid.id + '_sel');
+            var row = sel.value !== '' && document.getElementById(grid.id + '_r_' + sel.value);
+            return row ? parseInt(row.getAttribute('data-link'), 10) : null;
+        }
+        function DeleteNarRemove() { var link = ChosenLink('uwgNarRemove'); if (link != null && Msg(FormUpdDocuments.DeleteNarRemove(link))) ReloadGrid('uwgNarRemove'); }
+        // Persons responsible: «Добавить» (AddRespons), «Удалить» the row chosen (DeleteRespons), an amount typed
+        // (UpdateRespons); a click on a row's violation, measure or person opens that dictionary's list (PrepareLC; the
+        // audit's violations, PrepareSNarDLC; the measures of the row's violation, PrepareSReponsDLC), the row chosen there
+        // is the row's value.
+        var responsNar = {};
+        function AddRespons() { if (Msg(FormUpdDocuments.AddRespons())) ReloadGrid('uwgRespons'); }
+        function DeleteRespons() { var link = ChosenLink('uwgRespons'); if (link != null && Msg(FormUpdDocuments.DeleteRespons(link))) ReloadGrid('uwgRespons'); }
+        document.addEventListener('change', function (ev) {
+            var m = /uwgRespons\$r\d+\$(\w+)$/.exec(ev.target.name || ''), row = ev.target.closest('tr[data-link]');
+            if (!m || !row) return;
+            var text = ev.target.value.replace(/\s/g, '').replace(',', '.'), n = Number(text);
+            Msg(FormUpdDocuments.UpdateRespons(parseInt(row.getAttribute('data-link'), 10), m[1], text === '' ? null : isNaN(n) ? text : n));
+        });
+        document.addEventListener('click', function (ev) {
+            var grid = ev.target.closest('[id$="uwgRespons"][data-columns]'), row = ev.target.closest('tr[data-link]'), td = ev.target.closest('td');
+            if (!grid || !row || !td || ev.target.tagName == 'INPUT') return;
+            var keys = JSON.parse(grid.getAttribute('data-columns')).filter(function (c) { return !c.hidden; }).map(function (c) { return c.key; });
+            var m = /^(S_NAR|S_RESPONS|S_PERSON)_(CODE|NAME)$/.exec(keys[td.cellIndex]);
+            if (!m) return;
+            var code = 'DICTIONARY_' + m[1].replace('_', ''), list = (grid.id + '_' + code + '_' + m[1]).toUpperCase(), link = parseInt(row.getAttribute('data-link'), 10);
+            if (!Msg(FormUpdDocuments.PrepareLC(list, code))) return;
+            if (m[1] == 'S_NAR') Msg(FormUpdDocuments.PrepareSNarDLC(list));
+            if (m[1] == 'S_RESPONS') Msg(FormUpdDocuments.PrepareSReponsDLC(responsNar[link] || 0, list));
+            var previous = window.dictionaryPick;
+            window.dictionaryPick = function (ctl, links) {
+                window.dictionaryPick = previous;
+                if (ctl != list) { previous(ctl, links); return; }
+                DictionaryPickClose();
+                if (!links) return;
+                if (m[1] == 'S_NAR') responsNar[link] = parseInt(links, 10);
+                if (Msg(FormUpdDocuments.UpdateRespons(link, m[1], parseInt(links, 10)))) ReloadGrid('uwgRespons');
+            };
+            DictionaryPickOpen('Dictionary_Data.aspx?Ctl=' + list + '&PageId=' + list + '&Modal=1&Action=SingleSelect');
+        });
         function SetDocProp() {
             var p = document.getElementById('docPropLink').value.split(':');
             Msg(FormUpdDocuments.UpdateDocPropValue(parseInt(docLink, 10), parseInt(p[0], 10), parseInt(p[1], 10), document.getElementById('docPropValue').value));
@@ -111,13 +159,17 @@
                             Нарушение № <input type="text" id="narRemoveFactNar" size="5" /> сумма <input type="text" id="narRemoveSumma" size="10" />
                             содержание <input type="text" id="narRemoveContent" size="30" />
                             <input type="button" id="btnAddNarRemove" value="Добавить" onclick="AddNarRemove();" />
+                            <input type="button" id="btnDeleteNarRemove" value="Удалить" onclick="DeleteNarRemove();" />
                             <asp:TextBox ID="CONTENT" runat="server" Visible="false" />
                             <igtbl:UltraWebGrid ID="uwgNarRemove" runat="server" />
                         </igmisc:WebAsyncRefreshPanel>
                     </ContentTemplate>
                 </igtab:Tab>
                 <igtab:Tab Key="tabRespons" Text="Ответственные">
-                    <ContentTemplate><igmisc:WebAsyncRefreshPanel ID="WebAsyncRefreshPanel3" runat="server"><igtbl:UltraWebGrid ID="uwgRespons" runat="server" /></igmisc:WebAsyncRefreshPanel></ContentTemplate>
+                    <ContentTemplate><igmisc:WebAsyncRefreshPanel ID="WebAsyncRefreshPanel3" runat="server">
+                        <input type="button" id="btnAddRespons" value="Добавить" onclick="AddRespons();" />
+                        <input type="button" id="btnDeleteRespons" value="Удалить" onclick="DeleteRespons();" />
+                        <igtbl:UltraWebGrid ID="uwgRespons" runat="server" /></igmisc:WebAsyncRefreshPanel></ContentTemplate>
                 </igtab:Tab>
                 <igtab:Tab Key="tabCorr" Text="Корреспондент">
                     <ContentTemplate>

@@ -24,9 +24,14 @@ namespace Allabex.Web.Tests
         /// </summary>
         object OpenAudit(Browser browser, string pageId)
         {
-            var reviz = m_site.Scalar("INSERT INTO reviz (number, dt1, dt2, dtmoney1, dtmoney2, s_work) VALUES ('" + pageId + "', date '2026-02-03', date '2026-02-20', date '2025-01-01', date '2025-12-31', 1) RETURNING link");
-            m_site.Scalar(string.Format("INSERT INTO t_reviz_sorg (reviz, s_orgc, s_orgp) VALUES ({0}, 3, 1)", reviz));
-            m_site.Scalar(string.Format("INSERT INTO factnar (reviz, s_orgc, s_nar, s_vbudj, summa, content) VALUES ({0}, 3, 3, 1, 300, 'Ошибки учета')", reviz));
+            return OpenAudit(m_site, browser, pageId);
+        }
+
+        internal static object OpenAudit(Site site, Browser browser, string pageId)
+        {
+            var reviz = site.Scalar("INSERT INTO reviz (number, dt1, dt2, dtmoney1, dtmoney2, s_work) VALUES ('" + pageId + "', date '2026-02-03', date '2026-02-20', date '2025-01-01', date '2025-12-31', 1) RETURNING link");
+            site.Scalar(string.Format("INSERT INTO t_reviz_sorg (reviz, s_orgc, s_orgp) VALUES ({0}, 3, 1)", reviz));
+            site.Scalar(string.Format("INSERT INTO factnar (reviz, s_orgc, s_nar, s_vbudj, summa, content) VALUES ({0}, 3, 3, 1, 300, 'Ошибки учета')", reviz));
             browser.Get("/app/RevizList.aspx?PageID=" + pageId);
             Assert.Equal(200, browser.Get("/app/Edit.aspx?PageID=" + pageId + "&Link=" + reviz).Status);
             return reviz;
