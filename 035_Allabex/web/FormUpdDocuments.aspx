@@ -88,6 +88,11 @@
             };
             DictionaryPickOpen('Dictionary_Data.aspx?Ctl=' + list + '&PageId=' + list + '&Modal=1&Action=SingleSelect');
         });
+        // A property value typed or ticked in the grid of Реквизиты (the editor's cells call DocProp_OnChange).
+        function DocProp_OnChange(doc, prop, type) {
+            var box = window.event.target;
+            Msg(FormUpdDocuments.UpdateDocPropValue(doc, prop, type, box.type == 'checkbox' ? String(box.checked) : box.value));
+        }
         function SetDocProp() {
             var p = document.getElementById('docPropLink').value.split(':');
             Msg(FormUpdDocuments.UpdateDocPropValue(parseInt(docLink, 10), parseInt(p[0], 10), parseInt(p[1], 10), document.getElementById('docPropValue').value));

@@ -183,6 +183,7 @@ namespace Allabex.Revizor.DomainControllers
                 DataAccess.Param("docvid", docvid));
             var table = query.Clone();
             table.Columns["TYPE"].DataType = typeof(byte);
+            table.Columns.Add("DOCUMENTS", typeof(int));   // the document, which the editor's cells name in their calls
             foreach (DataRow row in query.Rows)
             {
                 table.ImportRow(row);
@@ -192,6 +193,7 @@ namespace Allabex.Revizor.DomainControllers
                 var value = DSEdit == null ? null : DSEdit.Tables["DOCPROP"].Select().FirstOrDefault(r =>
                     r.RowState != DataRowState.Deleted && !r.IsNull("S_PROP") && Convert.ToInt32(r["S_PROP"]) == Convert.ToInt32(row["S_PROP"]));
                 row["VAL"] = value != null ? value["VAL"] : row["DEF_VAL"];
+                row["DOCUMENTS"] = Row == null ? DBNull.Value : Row["LINK"];
             }
             table.AcceptChanges();
             return table;

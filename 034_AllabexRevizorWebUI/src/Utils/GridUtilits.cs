@@ -2288,7 +2288,7 @@ namespace Allabex.Revizor.Web.UI.Utils
                                 TextBox txt = (TextBox)row.Controls[0].Controls[0];
                                 string code = proptype.DictCode;
 
-                                if (!string.IsNullOrEmpty(code) && v != null)
+                                if (!string.IsNullOrEmpty(code) && !Allabex.Core.Utils.Utils.IsNullOrDBNull(v))
                                 {
                                     // A loaded dictionary is cached in session per dictionary
                                     // code, so every cell using that code shares one GetData call

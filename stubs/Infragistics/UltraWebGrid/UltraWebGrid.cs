@@ -357,6 +357,8 @@ namespace Infragistics.WebUI.UltraWebGrid
 			tc.CellTemplate.InstantiateIn(item);
 			tc.CellItems.Add(item);
 			Controls.Add(item);
+			// As the grid binds its template cells: the cell's controls take the row's values (DataBinding).
+			item.DataBind();
 		}
 
 		private void InstantiateTemplates()
