@@ -549,7 +549,7 @@ public partial class DocumentsList : System.Web.UI.Page, System.Web.SessionState
     public string PrintList(string pageId, string gridSettings)
     {
 
-        RevizListController controller = SafeCache<RevizListController>.GetObject(pageId);
+        DocumentsListController controller = SafeCache<DocumentsListController>.GetObject(pageId);
         if (controller == null || controller.Data == null)
         {
             throw new ArgumentException("Нет данных!");
@@ -561,7 +561,6 @@ public partial class DocumentsList : System.Web.UI.Page, System.Web.SessionState
 
         if (!string.IsNullOrEmpty(gridSettings))
             GridUtils.SaveProfile(gridSettings, string.Format("GRID_{0}", ProfileKey), 0);
-        GridUtilits.SetColumnEnumList(grid, "STATUS", typeof(RevizStatus));
         GridUtilits.SetColumnProperties(controller.Data.DataSet.Tables[0], grid);
         GridUtilits.LoadProfile(grid, ProfileKey, pageId);
 

@@ -526,9 +526,8 @@ public partial class FactNarList : System.Web.UI.Page, System.Web.SessionState.I
   [AjaxMethod(HttpSessionStateRequirement.ReadWrite)]
   public string PrintList(string pageId, string gridSettings)
   {
-    // The export reads the RevizListController cache for the given page id, not the
-    // FactNarListController this page fills.
-    var factFinansController = SafeCache<RevizListController>.GetObject(pageId);
+    // The export reads the FactNarListController this page fills, cached under the given page id.
+    var factFinansController = SafeCache<FactNarListController>.GetObject(pageId);
     if (factFinansController == null || factFinansController.Data == null)
     {
       throw new ArgumentException("Нет данных!");
@@ -546,8 +545,6 @@ public partial class FactNarList : System.Web.UI.Page, System.Web.SessionState.I
     {
       GridUtils.SaveProfile(gridSettings, "GRID_" + ProfileKey, GridSettingsMask.None);
     }
-
-    GridUtilits.SetColumnEnumList(UltraWebGrid1, "STATUS", typeof(RevizStatus));
 
     GridUtilits.SetColumnProperties(factFinansController.Data.DataSet.Tables[0], UltraWebGrid1);
     GridUtilits.LoadProfile(UltraWebGrid1, ProfileKey, pageId);

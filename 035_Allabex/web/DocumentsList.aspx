@@ -27,11 +27,45 @@
         }
         function evDocuments_ChangeDate() { Documents_ChangeDate(); }
         function Reviz_ChangeDate() { Documents_ChangeDate(); }
+        // Open, delete and print (the same spreadsheet file as the export) of a document of the list.
+        function Documents_Selected() {
+            var index = document.getElementById('<%= uwgDictionary.ClientID %>_sel').value;
+            return index === '' ? null : document.querySelectorAll('#<%= uwgDictionary.ClientID %>_main tbody tr')[parseInt(index, 10)];
+        }
+        // The document form, as an audit's documents tab opens it: Edit keeps the document's controller
+        // (with its audit) under the form's own page id; the list is read again when the form closes.
+        function Documents_Open() {
+            var row = Documents_Selected();
+            if (!row) return;
+            var res = DocumentsList.Edit('<%= PageId %>_Document', row.getAttribute('data-reviz'), row.getAttribute('data-link'));
+            if (res.error) { alert(res.error.Message); return; }
+            var form = window.open('FormUpdDocuments.aspx?PageID=' + res.value + '&DocumentLink=' + row.getAttribute('data-link'), 'TaskDocument', 'width=900,height=700');
+            var wait = setInterval(function () {
+                if (!form || form.closed) { clearInterval(wait); Documents_Refresh(); }
+            }, 500);
+        }
+        function Documents_Delete() {
+            var row = Documents_Selected();
+            if (!row || !confirm('Удалить документ?')) return;
+            var res = DocumentsList.Delete(row.getAttribute('data-link'));
+            if (res.value) { alert(res.value); return; }
+            Documents_Refresh();
+        }
+        function Documents_Refresh() { __doPostBack('<%= uwgDictionary.UniqueID %>', ''); }
+        function Documents_Print() {
+            var res = DocumentsList.PrintList('<%= PageId %>', '');
+            if (res.error) { alert(res.error.Message); return; }
+            // The file's path comes application-relative ("~/Temp/...").
+            window.location.href = res.value.replace(/^~\//, '<%= ResolveUrl("~/") %>');
+        }
     </script>
 </head>
 <body>
     <form id="DocumentsListForm" runat="server">
         <kscore:KSWebToolbar ID="toolBar" runat="server" />
+        <input type="button" id="btnOpen" value="Открыть" onclick="Documents_Open();" />
+        <input type="button" id="btnDelete" value="Удалить" onclick="Documents_Delete();" />
+        <input type="button" id="btnPrint" value="Печать (Excel)" onclick="Documents_Print();" />
         <table>
             <tr>
                 <td>Год</td><td><igtxt:WebNumericEdit ID="wnProv" runat="server" /></td>

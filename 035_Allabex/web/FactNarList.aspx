@@ -33,11 +33,32 @@
             return false;
         }
         function evReviz_ChangeDate() { return Reviz_ChangeDate(); }
+        // Delete and print (the same spreadsheet file as the export) of a violation of the list.
+        function FactNar_Selected() {
+            var index = document.getElementById('<%= uwgDictionary.ClientID %>_sel').value;
+            var row = index === '' ? null : document.querySelectorAll('#<%= uwgDictionary.ClientID %>_main tbody tr')[parseInt(index, 10)];
+            return row ? row.getAttribute('data-link') : null;
+        }
+        function FactNar_Delete() {
+            var link = FactNar_Selected();
+            if (!link || !confirm('Удалить нарушение?')) return;
+            var res = FactNarList.Delete(link);
+            if (res.value) { alert(res.value); return; }
+            window.location.replace(window.location.href);
+        }
+        function FactNar_Print() {
+            var res = FactNarList.PrintList('<%= PageId %>', '');
+            if (res.error) { alert(res.error.Message); return; }
+            // The file's path comes application-relative ("~/Temp/...").
+            window.location.href = res.value.replace(/^~\//, '<%= ResolveUrl("~/") %>');
+        }
     </script>
 </head>
 <body>
     <form id="FactNarListForm" runat="server">
         <kscore:KSWebToolbar ID="toolBar" runat="server" />
+        <input type="button" id="btnDelete" value="Удалить" onclick="FactNar_Delete();" />
+        <input type="button" id="btnPrint" value="Печать (Excel)" onclick="FactNar_Print();" />
         <table>
             <tr><td>Год</td><td><igtxt:WebNumericEdit ID="wnProv" runat="server" /></td>
                 <td>Квартал</td><td><asp:DropDownList ID="cbKvartal" runat="server" /></td></tr>

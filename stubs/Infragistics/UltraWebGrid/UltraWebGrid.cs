@@ -936,9 +936,9 @@ namespace Infragistics.WebUI.UltraWebGrid
 			// The row's key (its LINK cell) for the page scripts that act on the chosen row.
 			if (band.Columns.Exists("LINK") && row.Cells.FromKey("LINK").Value != null)
 				writer.AddAttribute("data-link", Convert.ToString(row.Cells.FromKey("LINK").Value, CultureInfo.InvariantCulture));
-			// So do the hidden key columns ("...ID"), as "data-<key>" (AdminComplex reads USERID).
+			// So do the hidden key columns ("...ID", and REVIZ), as "data-<key>" (AdminComplex reads USERID, DocumentsList REVIZ).
 			foreach (UltraGridColumn column in band.Columns)
-				if (column.Hidden && column.Key != null && System.Text.RegularExpressions.Regex.IsMatch(column.Key, "^([A-Za-z_][A-Za-z0-9_]*)?ID$", System.Text.RegularExpressions.RegexOptions.IgnoreCase))
+				if (column.Hidden && column.Key != null && System.Text.RegularExpressions.Regex.IsMatch(column.Key, "^(([A-Za-z_][A-Za-z0-9_]*)?ID|REVIZ)$", System.Text.RegularExpressions.RegexOptions.IgnoreCase))
 					writer.AddAttribute("data-" + column.Key.ToLowerInvariant(), column.FormatValue(row.Cells.FromKey(column.Key).Value));
 			// A click selects the row in the browser: the hidden field of the grid carries it to
 			// the server with the next postback.

@@ -1,0 +1,65 @@
+using System.IO;
+using System.Text.RegularExpressions;
+using Xunit;
+
+namespace Allabex.Web.Tests
+{
+    /// <summary>
+    /// The documents and violations lists' buttons: open a document in its form, delete, print.
+    /// </summary>
+    public class DocumentAndViolationListTests : IClassFixture<AuditSite>
+    {
+        readonly Site m_site;
+
+        public DocumentAndViolationListTests(AuditSite site)
+        {
+            m_site = site;
+        }
+
+        string PrintedFile(Response print)
+        {
+            return File.ReadAllText(Path.Combine(m_site.Dir, "Temp", Regex.Match(print.Body, "/Temp/([0-9a-f]+\\.xls)").Groups[1].Value));
+        }
+
+        /// <summary>
+        /// Открыть opens the chosen document in the document form with its audit, Печать prints
+        /// this list (not an audit list's controller), Удалить deletes the document.
+        /// </summary>
+        [Fact]
+        public void DocumentsListOpensPrintsAndDeletes()
+        {
+            var reviz = m_site.Scalar("INSERT INTO reviz (number, dt1, dt2) VALUES ('ДС-1', current_date, current_date + 10) RETURNING link");
+            var doc = m_site.Scalar(string.Format("INSERT INTO revizdoc (reviz, number, dt, s_task, content) VALUES ({0}, 'ДС-акт', current_date, 1, 'Акт проверки') RETURNING link", reviz));
+            var browser = m_site.LoggedIn();
+            var list = browser.Get("/app/DocumentsList.aspx?PageID=dvl1").Body;
+            Assert.Contains("data-link=\"" + doc + "\" data-reviz=\"" + reviz + "\"", list);
+            Assert.Contains("DocumentsList.Edit('dvl1_Document', row.getAttribute('data-reviz'), row.getAttribute('data-link'))", list);
+            Assert.Contains("DocumentsList.PrintList('dvl1', '')", list);
+
+            Assert.Equal("{\"value\":\"dvl1_Document\"}", browser.Ajax("DocumentsList", "Edit", "{\"pageid\":\"dvl1_Document\",\"revizLink\":\"" + reviz + "\",\"documentlink\":\"" + doc + "\"}").Body);
+            Assert.Contains("value=\"ДС-акт\"", browser.Get("/app/FormUpdDocuments.aspx?PageID=dvl1_Document&DocumentLink=" + doc).Body);
+            Assert.Contains("ДС-акт", PrintedFile(browser.Ajax("DocumentsList", "PrintList", "{\"pageId\":\"dvl1\",\"gridSettings\":\"\"}")));
+            Assert.Equal("{\"value\":\"\"}", browser.Ajax("DocumentsList", "Delete", "{\"links\":\"" + doc + "\"}").Body);
+            Assert.Equal(0L, m_site.Scalar("SELECT count(*) FROM revizdoc WHERE link = " + doc));
+        }
+
+        /// <summary>
+        /// Печать prints the violations list (not an audit list's controller), Удалить deletes the
+        /// chosen violation.
+        /// </summary>
+        [Fact]
+        public void ViolationsListPrintsAndDeletes()
+        {
+            var reviz = m_site.Scalar("INSERT INTO reviz (number, dt1, dt2) VALUES ('НС-1', current_date, current_date + 10) RETURNING link");
+            var nar = m_site.Scalar(string.Format("INSERT INTO factnar (reviz, s_orgc, s_nar, s_vbudj, summa, content) VALUES ({0}, 3, 1, 1, 900, 'Недостача кассы') RETURNING link", reviz));
+            var browser = m_site.LoggedIn();
+            var list = browser.Get("/app/FactNarList.aspx?PageID=dvl2").Body;
+            Assert.Contains("FactNarList.Delete(link)", list);
+            Assert.Contains("FactNarList.PrintList('dvl2', '')", list);
+
+            Assert.Contains("Недостача кассы", PrintedFile(browser.Ajax("FactNarList", "PrintList", "{\"pageId\":\"dvl2\",\"gridSettings\":\"\"}")));
+            Assert.Equal("{\"value\":\"\"}", browser.Ajax("FactNarList", "Delete", "{\"links\":\"" + nar + "\"}").Body);
+            Assert.Equal(0L, m_site.Scalar("SELECT count(*) FROM factnar WHERE link = " + nar));
+        }
+    }
+}
