@@ -1,4 +1,5 @@
 using System;
+using System.Configuration;
 using AutoCalc.Win;
 using Allabex.Core.Configuration;
 using Allabex.Core.Data;
@@ -21,13 +22,15 @@ namespace AutoCalcExample
     /// </summary>
     internal static class Program
     {
+        private const string Usage = "Использование: AutoCalcExample.exe <план> [<строка подключения>]";
+
         [STAThread]
         private static int Main(string[] args)
         {
             int planLink;
             if (args.Length == 0 || !int.TryParse(args[0], out planLink))
             {
-                Console.Error.WriteLine("Использование: AutoCalcExample.exe <план> [<строка подключения>]");
+                Console.Error.WriteLine(Usage);
                 return 1;
             }
             if (args.Length > 1)
@@ -49,6 +52,12 @@ namespace AutoCalcExample
             catch (Exception e) when (e is AuthorizationException || e is IncorrectSqlResultException)
             {
                 Console.WriteLine(e.Message);
+                return 1;
+            }
+            catch (ConfigurationErrorsException)
+            {
+                // No connection string given and none in the config: as with no arguments.
+                Console.Error.WriteLine(Usage);
                 return 1;
             }
             var parameters = new Parameters();
