@@ -498,7 +498,6 @@ public partial class DocumentsList : System.Web.UI.Page, System.Web.SessionState
     {
         RevizUpdController controller = new RevizUpdController();
         GetData();
-        m_controller.Reviz = Int32.Parse(revizLink);
         controller.Edit(Int32.Parse(revizLink));
         m_controller.UpdController.RUC = controller;
         SafeCache<DocumentsUpdController>.SaveObject(pageid, m_controller.UpdController);

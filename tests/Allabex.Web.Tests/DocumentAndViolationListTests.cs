@@ -30,6 +30,7 @@ namespace Allabex.Web.Tests
         {
             var reviz = m_site.Scalar("INSERT INTO reviz (number, dt1, dt2) VALUES ('ДС-1', current_date, current_date + 10) RETURNING link");
             var doc = m_site.Scalar(string.Format("INSERT INTO revizdoc (reviz, number, dt, s_task, content) VALUES ({0}, 'ДС-акт', current_date, 1, 'Акт проверки') RETURNING link", reviz));
+            m_site.Scalar("WITH r AS (INSERT INTO reviz (number, dt1, dt2) VALUES ('ДС-2', current_date, current_date + 10) RETURNING link) INSERT INTO revizdoc (reviz, number, dt, s_task) SELECT link, 'ДС-другой', current_date, 1 FROM r");
             var browser = m_site.LoggedIn();
             var list = browser.Get("/app/DocumentsList.aspx?PageID=dvl1").Body;
             Assert.Contains("data-link=\"" + doc + "\" data-reviz=\"" + reviz + "\"", list);
@@ -38,6 +39,7 @@ namespace Allabex.Web.Tests
 
             Assert.Equal("{\"value\":\"dvl1_Document\"}", browser.Ajax("DocumentsList", "Edit", "{\"pageid\":\"dvl1_Document\",\"revizLink\":\"" + reviz + "\",\"documentlink\":\"" + doc + "\"}").Body);
             Assert.Contains("value=\"ДС-акт\"", browser.Get("/app/FormUpdDocuments.aspx?PageID=dvl1_Document&DocumentLink=" + doc).Body);
+            Assert.Contains("ДС-другой", browser.Post("/app/DocumentsList.aspx?PageID=dvl1", new string[0], "__EVENTTARGET=&__EVENTARGUMENT=&__VIEWSTATE=").Body);   // the list read again keeps the other audits' documents
             Assert.Contains("ДС-акт", PrintedFile(browser.Ajax("DocumentsList", "PrintList", "{\"pageId\":\"dvl1\",\"gridSettings\":\"\"}")));
             Assert.Equal("{\"value\":\"\"}", browser.Ajax("DocumentsList", "Delete", "{\"links\":\"" + doc + "\"}").Body);
             Assert.Equal(0L, m_site.Scalar("SELECT count(*) FROM revizdoc WHERE link = " + doc));
