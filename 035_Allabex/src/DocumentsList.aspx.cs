@@ -498,7 +498,6 @@ public partial class DocumentsList : System.Web.UI.Page, System.Web.SessionState
     {
         RevizUpdController controller = new RevizUpdController();
         GetData();
-        m_controller.Reviz = Int32.Parse(revizLink);
         controller.Edit(Int32.Parse(revizLink));
         m_controller.UpdController.RUC = controller;
         SafeCache<DocumentsUpdController>.SaveObject(pageid, m_controller.UpdController);
@@ -549,7 +548,7 @@ public partial class DocumentsList : System.Web.UI.Page, System.Web.SessionState
     public string PrintList(string pageId, string gridSettings)
     {
 
-        RevizListController controller = SafeCache<RevizListController>.GetObject(pageId);
+        DocumentsListController controller = SafeCache<DocumentsListController>.GetObject(pageId);
         if (controller == null || controller.Data == null)
         {
             throw new ArgumentException("Нет данных!");
@@ -561,7 +560,6 @@ public partial class DocumentsList : System.Web.UI.Page, System.Web.SessionState
 
         if (!string.IsNullOrEmpty(gridSettings))
             GridUtils.SaveProfile(gridSettings, string.Format("GRID_{0}", ProfileKey), 0);
-        GridUtilits.SetColumnEnumList(grid, "STATUS", typeof(RevizStatus));
         GridUtilits.SetColumnProperties(controller.Data.DataSet.Tables[0], grid);
         GridUtilits.LoadProfile(grid, ProfileKey, pageId);
 
