@@ -308,8 +308,7 @@ namespace Allabex.Revizor.Web.UI.Controls
             {
                 foreach (DataRow r in m_controller.DataTable.Rows)
                 {
-                    // Item values are row positions, as with Values, so the stored Value must be
-                    // such an index for the selection below to match.
+                    // Item values are row positions, as with Values.
                     var li = new ListItem(r[m_controller.Column].ToString(), m_controller.DataTable.Rows.IndexOf(r).ToString());
                     m_ddl.Items.Add(li);
                 }
@@ -327,10 +326,9 @@ namespace Allabex.Revizor.Web.UI.Controls
 
             if (!Allabex.Core.Utils.Utils.IsNullOrDBNullOrEmpty(Value))
             {
-                // Setting SelectedValue to a value not in the list throws
-                // ArgumentOutOfRangeException.
-                m_ddl.SelectedValue = Value.ToString();
-                m_selectedIndex = m_ddl.SelectedIndex;
+                // The stored value is the item of that text (item values are row positions); a value
+                // not in the list selects none.
+                m_ddl.SelectedIndex = m_selectedIndex = m_ddl.Items.IndexOf(m_ddl.Items.FindByText(Value.ToString()));
 
             }
         }

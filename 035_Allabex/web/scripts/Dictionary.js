@@ -110,7 +110,12 @@ DialogSAdr.prototype.Before = function (id) {
     return true;
 };
 DialogSAdr.prototype.dict_Changed = function () { this.Message(''); };
-DialogSAdr.prototype.ADDTEXT_OnAfterChange = function () { };
+// «Дополнительно» (a DropDownEditor, whose box ADDTEXT_txt Fields skips) goes to the row's ADDTEXT as it changes.
+DialogSAdr.prototype.ADDTEXT_OnAfterChange = function (value) {
+    var r = PageDictionaryEditAjax(this.ajax).ColumnValueChanged(this.pageId, 'ADDTEXT', value);
+    var text = r.error ? r.error.Message : r.value;
+    this.Message(text && text.charAt(0) == '#' ? text.substring(1) : '');
+};
 DialogSAdr.prototype.dictRegion_OnClick = DialogSAdr.prototype.dictRayon_OnClick = DialogSAdr.prototype.dictCity_OnClick =
     DialogSAdr.prototype.dictNPunkt_OnClick = DialogSAdr.prototype.dictStreet_OnClick = DialogSAdr.prototype.dictIndex_OnClick = function () { };
 

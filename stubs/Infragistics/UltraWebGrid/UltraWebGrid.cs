@@ -1086,6 +1086,10 @@ namespace Infragistics.WebUI.UltraWebGrid
 				writer.AddAttribute(HtmlTextWriterAttribute.Type, "text");
 				writer.AddAttribute(HtmlTextWriterAttribute.Name, inputName);
 				writer.AddAttribute(HtmlTextWriterAttribute.Value, column.FormatValue(cell.Value));
+				// The column's embedded editor (EditorControlID), by its client id, for its script.
+				Control editor = string.IsNullOrEmpty(column.EditorControlID) || Page == null ? null : Page.FindControl(column.EditorControlID);
+				if (editor != null)
+					writer.AddAttribute("data-editor", editor.ClientID);
 				writer.RenderBeginTag(HtmlTextWriterTag.Input);
 				writer.RenderEndTag();
 				return;
