@@ -235,6 +235,8 @@ public partial class Settings : System.Web.UI.Page
         {
             object oModel = null;
             this.m_objSettingsController = Allabex.Revizor.Web.UI.Cache.SafeCache<ObjSettingsController>.GetObject(this.PageId);
+            // The values are those of the user picked (user 0: the common ones).
+            this.m_objSettingsController.GetProperty(tag, prop, string.Empty, user);
             this.m_objSettingsController.BuildPropertiesDataModel(null, out oModel, new string[] { tag, prop });
             
             return this.m_objSettingsController.Model.Properties.Items;

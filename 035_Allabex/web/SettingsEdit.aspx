@@ -18,6 +18,9 @@
         <asp:Button ID="BtnCancel" runat="server" Text="Отмена" OnClientClick="window.close(); return false;" />
     </form>
     <script type="text/javascript">
+        // Opened in the main frame's content frame (the tree's context menu), Закрыть and Отмена end the page there.
+        if (window.parent != window) window.close = function () { location.href = 'about:blank'; };
+
         // Object code from the query (CODE) and the user chosen in the list.
         var SettingsObjCode = (/[?&]CODE=([^&]*)/i.exec(window.location.search) || [])[1];
 
@@ -29,8 +32,9 @@
         // saved at once (SetObjProperties).
         var SettingsUser, SettingsItems;
         function Accept() {
-            var combo = document.getElementById('userlist');
-            var user = SettingsUser = combo && combo.value ? parseInt(combo.value, 10) || 0 : 0;
+            // The user is the ID (data-id) of the combo's row whose index its hidden field holds.
+            var index = document.getElementsByName('userlist')[0], row = index && document.getElementById('userlist_grid_r_' + index.value);
+            var user = SettingsUser = row ? parseInt(row.getAttribute('data-id'), 10) || 0 : 0;
             var res = Settings.GetObjProperties(decodeURIComponent(SettingsObjCode || ''), '', user);
             var table = document.getElementById('properties'), html = '';
             var items = SettingsItems = res.value || {};
