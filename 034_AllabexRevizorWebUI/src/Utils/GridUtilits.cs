@@ -1745,7 +1745,10 @@ namespace Allabex.Revizor.Web.UI.Utils
             GridUtils.LoadProfile(grid, string.Format("GRID_{0}", profileKey));
 
             // Сразу загрузим доп настройки из сессии
-            if (HttpContext.Current.Session["BANDSETTINGS_" + pageId] == null)
+            // They are built anew where they hold another grid's bands: the tree opens every dictionary
+            // list with the same PageId ("").
+            var stored = HttpContext.Current.Session["BANDSETTINGS_" + pageId] as Dictionary<string, string>[];
+            if (stored == null || stored.Length == 0 || stored[0]["BANDKEY"] != grid.Bands[0].Key)
             {
                 Dictionary<string, string>[] cs = new Dictionary<string, string>[grid.Bands.Count];
                 foreach (UltraGridBand band in grid.Bands)
