@@ -21,23 +21,13 @@
         function DT_ValueChanged(e) { FormRowCertif.DUCColumnValueChanged('DT', e.value || null); }
         function DTCertif_ValueChanged(e) { FormRowCertif.DTCertifColumnValueChanged(e.name.split('$').pop(), e.value || null); }
         // The document's property values (the editor's cells of uwgDocProp): a value typed or ticked goes to the
-        // document (UpdateDocPropValue); a dictionary property's list (PrepareLC) opens in the pick dialog, the row
-        // chosen there is the value, shown once the page is posted back.
+        // document (UpdateDocPropValue); a dictionary property's list opens in the pick dialog (DocPropDictPick, Dict.js),
+        // the row chosen there is the value, shown once the page is posted back.
         function DocProp_OnChange(doc, prop, type) {
             var box = window.event.target;
             Msg(FormRowCertif.UpdateDocPropValue(doc, prop, type, box.type == 'checkbox' ? String(box.checked) : box.value));
         }
-        function DictDocProp_OnClick(code, doc, prop) {
-            var list = ('uwgDocProp_' + code + '_' + prop + '_<%= Request.QueryString["PageID"] %>').toUpperCase(), previous = window.dictionaryPick;
-            if (!Msg(FormRowCertif.PrepareLC(list, code))) return;
-            window.dictionaryPick = function (ctl, links) {
-                window.dictionaryPick = previous;
-                if (ctl != list) { previous(ctl, links); return; }
-                DictionaryPickClose();
-                if (links && Msg(FormRowCertif.UpdateDocPropValue(doc, prop, 7, links))) document.forms[0].submit();
-            };
-            DictionaryPickOpen('Dictionary_Data.aspx?Ctl=' + encodeURIComponent(list) + '&PageId=' + encodeURIComponent(list) + '&Modal=1&Action=SingleSelect');
-        }
+        function DictDocProp_OnClick(code, doc, prop) { DocPropDictPick(FormRowCertif, Msg, function () { document.forms[0].submit(); }, code, doc, prop); }
         function btnFiles_BeforeClick() { }
         function btnFiles_AfterClick() { }
         function BtnOK_Click() { FormRowCertif.SavePersonsAndOrgs(Checks('listPerson'), Checks('listOrg')); if (Msg(FormRowCertif.OnUnload(true)) && window.opener) window.close(); return false; }

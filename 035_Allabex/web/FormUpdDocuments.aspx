@@ -41,7 +41,7 @@
             document.getElementById('docMessage').textContent = 'Устранение добавлено';
             ReloadGrid('uwgNarRemove');
         }
-        // A grid (uwgRespons, uwgNarRemove) shown again as the page renders it, and the key of its row chosen by a click.
+        // A grid (uwgRespons, uwgNarRemove, uwgDocProp) shown again as the page renders it, and the key of its row chosen by a click.
         function ReloadGrid(id) {
             var grid = document.querySelector('[id$="' + id + '"][data-columns]'), xhr = new XMLHttpRequest();
             xhr.open('GET', location.href, false);
@@ -88,15 +88,13 @@
             };
             DictionaryPickOpen('Dictionary_Data.aspx?Ctl=' + list + '&PageId=' + list + '&Modal=1&Action=SingleSelect');
         });
-        // A property value typed or ticked in the grid of Реквизиты (the editor's cells call DocProp_OnChange).
+        // A property value typed or ticked in the grid of Реквизиты (the editor's cells call DocProp_OnChange); a dictionary
+        // property's row picked from its list (DictDocProp_OnClick, DocPropDictPick of Dict.js), shown again with the grid.
         function DocProp_OnChange(doc, prop, type) {
             var box = window.event.target;
             Msg(FormUpdDocuments.UpdateDocPropValue(doc, prop, type, box.type == 'checkbox' ? String(box.checked) : box.value));
         }
-        function SetDocProp() {
-            var p = document.getElementById('docPropLink').value.split(':');
-            Msg(FormUpdDocuments.UpdateDocPropValue(parseInt(docLink, 10), parseInt(p[0], 10), parseInt(p[1], 10), document.getElementById('docPropValue').value));
-        }
+        function DictDocProp_OnClick(code, doc, prop) { DocPropDictPick(FormUpdDocuments, Msg, function () { ReloadGrid('uwgDocProp'); }, code, doc, prop); }
         // A reimbursement sum typed, or its box ticked, in the grid of violation kinds goes to its row (UpdateSumma, UpdateCheck with the row's S_NAR).
         document.addEventListener('change', function (ev) {
             var m = /uwgNarSumm\$r\d+\$(SUMMA|CHECKED)$/.exec(ev.target.name || '');
@@ -190,8 +188,6 @@
                 <igtab:Tab Key="tabDocprop" Text="Реквизиты">
                     <ContentTemplate>
                         <igmisc:WebAsyncRefreshPanel ID="WebAsyncRefreshPanel5" runat="server">
-                            Реквизит (код:тип) <input type="text" id="docPropLink" size="6" /> значение <input type="text" id="docPropValue" size="20" />
-                            <input type="button" id="btnSetDocProp" value="Записать" onclick="SetDocProp();" />
                             <igtbl:UltraWebGrid ID="uwgDocProp" runat="server" />
                         </igmisc:WebAsyncRefreshPanel>
                     </ContentTemplate>

@@ -98,3 +98,18 @@ function dictionaryPick(ctl, links) {
         if (control && control.id + control.PageId() == ctl) { control.SetLinks(links); return; }
     }
 }
+
+// A dictionary property's button in a property editor's grid (GridUtilits.DocPropItemTemplate calls the page's
+// DictDocProp_OnClick): the list (the page's PrepareLC) opens in the pick dialog, the row chosen there is the
+// property's value (UpdateDocPropValue), which show() shows again. page: the page's AjaxPro class; msg: its message.
+function DocPropDictPick(page, msg, show, code, doc, prop) {
+    var list = ('uwgDocProp_' + code + '_' + prop + '_' + DictionaryControl.prototype.PageId()).toUpperCase(), previous = window.dictionaryPick;
+    if (!msg(page.PrepareLC(list, code))) return;
+    window.dictionaryPick = function (ctl, links) {
+        window.dictionaryPick = previous;
+        if (ctl != list) { previous(ctl, links); return; }
+        DictionaryPickClose();
+        if (links && msg(page.UpdateDocPropValue(doc, prop, 7, links))) show();
+    };
+    DictionaryPickOpen('Dictionary_Data.aspx?Ctl=' + encodeURIComponent(list) + '&PageId=' + encodeURIComponent(list) + '&Modal=1&Action=SingleSelect');
+}
