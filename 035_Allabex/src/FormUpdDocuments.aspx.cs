@@ -203,7 +203,7 @@ public partial class FormUpdDocuments : IBasePageRevizEdit
                     {
                         lbPerson.Items.Clear();
                         foreach (int splink in DUC.RUC.SPLC.Links)
-                            lbPerson.Items.Add(new ListItem(((RevizUpdController)UpdController).SPLC.GetVisibleValue(DUC.RUC.SPLC.Data.DataSet.Tables["S_PERSON"].Rows.Find(splink)), splink.ToString()));
+                            lbPerson.Items.Add(new ListItem(DUC.RUC.SPLC.GetVisibleValue(DUC.RUC.SPLC.Data.DataSet.Tables["S_PERSON"].Rows.Find(splink)), splink.ToString()));
                         var rRow = DUC.RUC.GetRevizDocRow((int)DUC.Row["LINK"]);
                         if (rRow != null)
                             foreach (var rRow_person in rRow.GetChildRows("REVIZDOCPERSON"))
@@ -446,7 +446,7 @@ public partial class FormUpdDocuments : IBasePageRevizEdit
         if (value.Length > 0)
         {
             var org = int.Parse(value[0]);
-            (UpdController as RevizUpdController).DLC.UpdController.OrgCorr = org;
+            DUC.OrgCorr = org;
             //Выставление для словаря подразделений корреспондента параметров фильтра в разрезе выбранной организации
             SOTDELListController tmpDLC = Session[dictOtdelCorr.ClientID + PageId] as SOTDELListController;
             if (tmpDLC != null)
@@ -472,7 +472,7 @@ public partial class FormUpdDocuments : IBasePageRevizEdit
     private void dictOtdelCorr_ValueChanged(string[] value)
     {
         if (value.Length > 0)
-            (UpdController as RevizUpdController).DLC.UpdController.OtdelCorr = int.Parse(value[0]);
+            DUC.OtdelCorr = int.Parse(value[0]);
     }
 
     /// <summary> Callback метод выбора значения из справочника представителей(персоналий) корреспондента
@@ -480,7 +480,7 @@ public partial class FormUpdDocuments : IBasePageRevizEdit
     private void dictPersonCorr_ValueChanged(string[] value)
     {
         if (value.Length > 0)
-            (UpdController as RevizUpdController).DLC.UpdController.PersonCorr = int.Parse(value[0]);
+            DUC.PersonCorr = int.Parse(value[0]);
     }
 
     #region Ajax methods
@@ -498,8 +498,7 @@ public partial class FormUpdDocuments : IBasePageRevizEdit
                 throw new ArgumentException("Не присвоен идентификатор связи");
             if (string.IsNullOrEmpty(PageId))
                 throw new ArgumentException("Не присвоен идентификатор страницы");
-            var rlc = SafeCache<RevizListController>.GetObject(PageId);
-            var duc = rlc.UpdController.DLC.UpdController;
+            var duc = DUC;
             if (oEvent)
             {
                 duc.Save();
@@ -511,7 +510,6 @@ public partial class FormUpdDocuments : IBasePageRevizEdit
             else
                 duc.Cancel();
             DUC = null;
-            SafeCache<RevizListController>.SaveObject(PageId, rlc);
         }
         catch (Exception ex)
         {
@@ -526,9 +524,7 @@ public partial class FormUpdDocuments : IBasePageRevizEdit
     [AjaxMethod(HttpSessionStateRequirement.ReadWrite)]
     public void ApplyCommit()
     {
-        RevizListController rlc = SafeCache<RevizListController>.GetObject(PageId);
-        rlc.UpdController.DLC.UpdController.Apply();
-        SafeCache<RevizListController>.SaveObject(PageId, rlc);
+        DUC.Apply();
     }
 
     /// <summary> Обработчик изменения значения поля документа
@@ -543,7 +539,7 @@ public partial class FormUpdDocuments : IBasePageRevizEdit
             if (value == null)
                 value = DBNull.Value;
 
-            (UpdController as RevizUpdController).DLC.UpdController.Row[column] = value;
+            DUC.Row[column] = value;
         }
         catch (Exception ex)
         {
@@ -568,14 +564,14 @@ public partial class FormUpdDocuments : IBasePageRevizEdit
             if (value == null)
                 value = DBNull.Value;
 
-            DataRow[] rows = (UpdController as RevizUpdController).DLC.UpdController.DSEdit.Tables["DOCPROP"].Select(String.Format("DOCUMENTS = {0} and S_PROP = {1}", document, docprop));
+            DataRow[] rows = DUC.DSEdit.Tables["DOCPROP"].Select(String.Format("DOCUMENTS = {0} and S_PROP = {1}", document, docprop));
             DataRow row = rows.Length == 0 ? null : rows[0];
             if (row == null)
             {
-                row = (UpdController as RevizUpdController).DLC.UpdController.DSEdit.Tables["DOCPROP"].NewRow();
+                row = DUC.DSEdit.Tables["DOCPROP"].NewRow();
                 row["DOCUMENTS"] = document;
                 row["S_PROP"] = docprop;
-                (UpdController as RevizUpdController).DLC.UpdController.DSEdit.Tables["DOCPROP"].Rows.Add(row);
+                DUC.DSEdit.Tables["DOCPROP"].Rows.Add(row);
             }
             row["VAL"] = Convert.IsDBNull(value) ? value : SettingsManager.DisplayValToDB(value.ToString(), Calc.ToType(type));
             row.EndEdit();
@@ -751,7 +747,7 @@ public partial class FormUpdDocuments : IBasePageRevizEdit
                 string[] arr = item.Split(new char[] { ':' });
                 if (Convert.ToBoolean(arr[1]))
                     foreach (int link in DUC.RUC.SPLC.Links)
-                        if (((RevizUpdController)UpdController).SPLC.GetVisibleValue(DUC.RUC.SPLC.Data.DataSet.Tables["S_PERSON"].Rows.Find(link)).Equals(arr[0], StringComparison.InvariantCultureIgnoreCase))
+                        if (DUC.RUC.SPLC.GetVisibleValue(DUC.RUC.SPLC.Data.DataSet.Tables["S_PERSON"].Rows.Find(link)).Equals(arr[0], StringComparison.InvariantCultureIgnoreCase))
                         {
                             personLinks.Add(link);
                             break;

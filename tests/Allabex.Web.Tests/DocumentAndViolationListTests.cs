@@ -22,8 +22,9 @@ namespace Allabex.Web.Tests
         }
 
         /// <summary>
-        /// Открыть opens the chosen document in the document form with its audit, Печать prints
-        /// this list (not an audit list's controller), Удалить deletes the document.
+        /// Открыть opens the chosen document in the document form with its audit (its ОК stores a
+        /// changed field), Печать prints this list (not an audit list's controller), Удалить deletes
+        /// the document.
         /// </summary>
         [Fact]
         public void DocumentsListOpensPrintsAndDeletes()
@@ -39,6 +40,9 @@ namespace Allabex.Web.Tests
 
             Assert.Equal("{\"value\":\"dvl1_Document\"}", browser.Ajax("DocumentsList", "Edit", "{\"pageid\":\"dvl1_Document\",\"revizLink\":\"" + reviz + "\",\"documentlink\":\"" + doc + "\"}").Body);
             Assert.Contains("value=\"ДС-акт\"", browser.Get("/app/FormUpdDocuments.aspx?PageID=dvl1_Document&DocumentLink=" + doc).Body);
+            Assert.DoesNotContain("\"error\"", browser.Ajax("FormUpdDocuments", "ColumnValueChanged", "{\"column\":\"NUMBER\",\"value\":\"ДС-акт-2\"}").Body);
+            Assert.Equal("{\"value\":\"" + doc + "\"}", browser.Ajax("FormUpdDocuments", "OnUnload", "{\"oEvent\":true}").Body);   // ОК of the form opened from the list stores it
+            Assert.Equal("ДС-акт-2", m_site.Scalar("SELECT number FROM revizdoc WHERE link = " + doc));
             Assert.Contains("ДС-другой", browser.Post("/app/DocumentsList.aspx?PageID=dvl1", new string[0], "__EVENTTARGET=&__EVENTARGUMENT=&__VIEWSTATE=").Body);   // the list read again keeps the other audits' documents
             Assert.Contains("ДС-акт", PrintedFile(browser.Ajax("DocumentsList", "PrintList", "{\"pageId\":\"dvl1\",\"gridSettings\":\"\"}")));
             Assert.Equal("{\"value\":\"\"}", browser.Ajax("DocumentsList", "Delete", "{\"links\":\"" + doc + "\"}").Body);
