@@ -53,6 +53,14 @@ DictionaryDialog.prototype.Result = function (r, again) {
 // (none sent: the pages keep their saved settings).
 DictionaryDialog.prototype.CommitArgs = function () { return [this.pageId, '', '', '', '']; };
 
+// The grid shown again as the page renders it now (the page fetched anew, its grid put in place of this one).
+DictionaryDialog.prototype.ReloadGrid = function (grid) {
+    var xhr = new XMLHttpRequest();
+    xhr.open('GET', location.href, false);
+    xhr.send();
+    grid.outerHTML = new DOMParser().parseFromString(xhr.responseText, 'text/html').getElementById(grid.id).outerHTML;
+};
+
 DictionaryDialog.prototype.Save = function () {
     if (!this.WriteFields()) return;
     var self = this, save = function () { return self.ajax.SaveCommit ? self.ajax.SaveCommit(self.CommitArgs()) : self.ajax.Save(self.pageId); };
@@ -241,10 +249,7 @@ DialogSPerson.prototype.toolbarOut_OnClick = function (toolbar, key) {
     var row = sel.value !== '' && document.getElementById(grid.id + '_r_' + sel.value);
     var r = key == 'New' ? this.ajax.OutNew_OnClick() : row ? this.ajax.OutDelete_OnClick(parseInt(row.getAttribute('data-link'), 10)) : null;
     if (!r || r.error) { if (r) this.Message(r.error.Message); return false; }
-    var xhr = new XMLHttpRequest();
-    xhr.open('GET', location.href, false);
-    xhr.send();
-    grid.outerHTML = new DOMParser().parseFromString(xhr.responseText, 'text/html').getElementById(grid.id).outerHTML;
+    this.ReloadGrid(grid);
     return false;
 };
 // The period of work the fields edit: the history row the page selects (a new person has one without bounds).
@@ -511,10 +516,7 @@ DialogSOrg.prototype.dictRegion_AfterClick = function () {
     var r = this.ajax.UpdateRegionDLC(parseInt(window.uwtSOrg_DictionaryControl_SREGION.Links().split(';')[0], 10) || 0);
     if (!r.error) r = this.ajax.ClearRegionLinks();
     if (r.error) { this.Message(r.error.Message); return; }
-    var xhr = new XMLHttpRequest();
-    xhr.open('GET', location.href, false);
-    xhr.send();
-    grid.outerHTML = new DOMParser().parseFromString(xhr.responseText, 'text/html').getElementById(grid.id).outerHTML;
+    this.ReloadGrid(grid);
     uwgRegionRefreshPanel_RefreshCompleteHandler();
 };
 DialogSOrg.prototype.cmbOtdel_Change = function (combo) {
