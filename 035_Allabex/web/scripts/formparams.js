@@ -53,9 +53,16 @@ function ParamsClose(ok) {
 function BtnOK_OnClick() { if (ParamsUpdate()) ParamsClose(true); }
 function BtnApply_OnClick() { if (ParamsUpdate()) ParamsMessage('Параметры записаны'); }
 function BtnCancel_OnClick() { ParamsClose(false); }
+// Empties the parameter fields (those of hfParamClientIDs, drawn after MainTab, not in its pane) as a variant without values does.
 function BtnClear_OnClick() {
-    var all = document.querySelectorAll('#MainTab input[type=text], #MainTab textarea');
-    for (var i = 0; i < all.length; i++) all[i].value = '';
+    var ids = document.getElementById('hfParamClientIDs').value.split(';');
+    for (var i = 0; i < ids.length; i++) {
+        var e = ids[i] ? document.getElementById(ids[i]) : null;
+        if (e && e.hasAttribute('SelectedState')) { if (window[ids[i]].Links()) window[ids[i]].SetLinks(''); continue; }
+        var input = e && (/^(INPUT|SELECT|TEXTAREA)$/.test(e.tagName) ? e : e.querySelector('input, select, textarea'));
+        if (input && input.type == 'checkbox') input.checked = false; else if (input) input.value = '';
+    }
+    ParamsMessage('');
 }
 function Param_OnValueChange(id) { ParamsMessage(''); }
 function Condition_OnValueChange() { ParamsMessage(''); }
