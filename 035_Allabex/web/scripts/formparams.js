@@ -62,7 +62,6 @@ function BtnClear_OnClick() {
         var input = e && (/^(INPUT|SELECT|TEXTAREA)$/.test(e.tagName) ? e : e.querySelector('input, select, textarea'));
         if (input && input.type == 'checkbox') input.checked = false; else if (input) input.value = '';
     }
-    ParamsMessage('');
 }
 function Param_OnValueChange(id) { ParamsMessage(''); }
 function Condition_OnValueChange() { ParamsMessage(''); }
