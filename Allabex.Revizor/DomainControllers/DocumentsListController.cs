@@ -175,6 +175,12 @@ namespace Allabex.Revizor.DomainControllers
             {
                 return false;
             }
+            // The stored persons responsible show their fine limits too (not a change of the rows).
+            foreach (DataRow row in DSEdit.Tables["RESPONS"].Rows)
+            {
+                FillMinMax(row);
+            }
+            DSEdit.Tables["RESPONS"].AcceptChanges();
             SavedLink = link;
             return true;
         }
