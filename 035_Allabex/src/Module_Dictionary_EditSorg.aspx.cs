@@ -873,6 +873,8 @@ public partial class Module_Dictionary_EditSorg : PageDictionaryEdit
 
         outList.SetPropertyFromWhereArgs(new Dictionary<string, object> { { "SOrg", Convert.ToInt32(((SORGUpdController)Controller).Row["LINK"]) } });
         HttpContext.Current.Session[listID + pageID + "_ExtraObject"] = Controller;
+        // an employee added in the pick dialog gets the organisation as it is added (SPERSONUpdController.OnAdded)
+        ((SPERSONUpdController)outList.UpdController).SOUC = (SORGUpdController)Controller;
         return string.Empty;
     }
 

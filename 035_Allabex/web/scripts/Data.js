@@ -55,7 +55,8 @@ var dictionaryList = (function () {
         frame.id = 'dialogFrame';
         frame.name = 'dialogFrame';
         var h = /pc$/.test(String(height)) ? '90%' : (Math.max(parseInt(height, 10) || 0, 200) + 80) + 'px';
-        frame.style.cssText = 'position:fixed;left:5%;top:20px;width:90%;height:' + h + ';background:#fff;border:1px solid #345;z-index:901;';
+        // no taller than the window it opens in (a pick dialog's list is short of it): the edit page then scrolls to its buttons
+        frame.style.cssText = 'position:fixed;left:5%;top:20px;width:90%;height:' + h + ';max-height:calc(100% - 40px);background:#fff;border:1px solid #345;z-index:901;';
         frame.src = url;
         document.body.appendChild(cover);
         document.body.appendChild(frame);

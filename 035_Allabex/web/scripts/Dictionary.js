@@ -252,6 +252,13 @@ DialogSPerson.prototype.toolbarOut_OnClick = function (toolbar, key) {
     this.ReloadGrid(grid);
     return false;
 };
+// Применить stores the new rows (a new person's period, new absences) under the keys the database gives them:
+// a grid that holds a row still under its temporary key (below 0) is shown again, so that what is typed in it goes to that row.
+DialogSPerson.prototype.Apply = function () {
+    DictionaryDialog.prototype.Apply.call(this);
+    var grids = document.querySelectorAll('[id$="uwgHist"][data-columns], [id$="uwgOut"][data-columns]');
+    for (var i = 0; i < grids.length; i++) if (grids[i].querySelector('tr[data-link^="-"]')) this.ReloadGrid(grids[i]);
+};
 // The period of work the fields edit: the history row the page selects (a new person has one without bounds).
 DialogSPerson.prototype.HistLink = function () {
     var row = document.querySelector('[id$="uwgHist_main"] tr[aria-selected]') || document.querySelector('[id$="uwgHist_main"] tr[data-link]');
