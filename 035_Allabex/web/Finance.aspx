@@ -34,9 +34,6 @@
         }
         function AfterFinanceUpdateClick() { }
         function BeforeRowDelete() { return true; }
-        window.onload = function () {
-            document.getElementById('<%= uwgDamagesFinancing.ClientID %>_main').ondblclick = uwgDamagesFinancingDblClick;
-        };
     </script>
 </head>
 <body>

@@ -25,9 +25,6 @@
             var i = row ? row.getAttribute('data-link') : null;
             if (i) window.open('FormUpdInfo.aspx?PageID=' + pageId + '_INFO' + i + '&orglink=' + orgc + '&infolink=' + i, '_blank', 'width=700,height=600');
         }
-        window.onload = function () {
-            document.getElementById('<%= uwgDamagesNar.ClientID %>_main').ondblclick = uwgDamagesNarDblClick;
-        };
     </script>
 </head>
 <body>

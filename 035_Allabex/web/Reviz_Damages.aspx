@@ -40,9 +40,6 @@
             Module_Reviz_damages.DeleteRem(nar);
             document.forms[0].submit();
         }
-        window.onload = function () {
-            document.getElementById('<%= uwgNar.ClientID %>_main').ondblclick = DblNarClick;
-        };
     </script>
 </head>
 <body>

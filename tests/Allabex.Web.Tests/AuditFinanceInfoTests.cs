@@ -51,7 +51,7 @@ namespace Allabex.Web.Tests
                 var grid = tab[1] + "_" + tab[2];
 
                 Assert.Contains("id=\"" + grid + "_r_0_0\" data-link=\"" + tab[3] + "\"", page);
-                Assert.Contains("document.getElementById('" + grid + "_main').ondblclick = " + tab[2] + "DblClick;", page);
+                Assert.Contains(tab[2] + "DblClick('" + grid + "','" + grid + "_r_0_0');", page);
                 Assert.Contains("document.getElementById('" + grid + "_r_' + index.replace('.', '_'))", page);
             }
         }

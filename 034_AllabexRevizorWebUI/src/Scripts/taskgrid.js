@@ -5,13 +5,6 @@
 function TaskGrid(options) {
     if (typeof options == 'string') options = JSON.parse(options);
     for (var key in options) this[key] = options[key];
-    // A click on a task row takes the choice from the document rows (the grid's data-child).
-    var self = this;
-    document.addEventListener('click', function (e) {
-        var row = e.target.closest ? e.target.closest('tr[data-link]') : null;
-        var grid = self.Grid();
-        if (grid && row && row.id && row.id.indexOf(grid.id + '_r_') == 0) grid.removeAttribute('data-child');
-    }, true);
 }
 
 // The grid of the control (its id ends with the control's id and "_uwg").

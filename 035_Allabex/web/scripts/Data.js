@@ -132,11 +132,8 @@ var dictionaryList = (function () {
     };
     document.addEventListener('DOMContentLoaded', function () {
         var all = rows();
-        var grid = document.querySelector('[data-dblclickhandler]');
-        var dbl = grid ? grid.getAttribute('data-dblclickhandler') : null;
         for (var i = 0; i < all.length; i++) {
             all[i].addEventListener('click', function () { select(this); });
-            all[i].addEventListener('dblclick', function () { select(this); if (dbl && window[dbl]) window[dbl](); });
         }
         var links = document.getElementById('LINKS');
         if (links && links.value) {

@@ -943,8 +943,11 @@ namespace Infragistics.WebUI.UltraWebGrid
 				if (column.Hidden && column.Key != null && System.Text.RegularExpressions.Regex.IsMatch(column.Key, "^(([A-Za-z_][A-Za-z0-9_]*)?ID|REVIZ)$", System.Text.RegularExpressions.RegexOptions.IgnoreCase))
 					writer.AddAttribute("data-" + column.Key.ToLowerInvariant(), column.FormatValue(row.Cells.FromKey(column.Key).Value));
 			// A click selects the row in the browser: the hidden field of the grid carries it to
-			// the server with the next postback.
-			writer.AddAttribute(HtmlTextWriterAttribute.Onclick, "document.getElementById('" + ClientID + "_sel').value='" + r.ToString(CultureInfo.InvariantCulture) + "';");
+			// the server with the next postback; a child row chosen before (data-child) is chosen no more.
+			string select = "document.getElementById('" + ClientID + "_sel').value='" + r.ToString(CultureInfo.InvariantCulture) + "';"
+				+ (Bands.Count > 1 ? "document.getElementById('" + ClientID + "').removeAttribute('data-child');" : "");
+			writer.AddAttribute(HtmlTextWriterAttribute.Onclick, select);
+			AddDblClick(writer, select, ClientID + "_r_" + r.ToString(CultureInfo.InvariantCulture));
 			writer.RenderBeginTag(HtmlTextWriterTag.Tr);
 			// A hierarchical grid shows the child rows of every row (closed until opened in the
 			// browser); another grid only those of the rows opened (from code or by the +/- postback).
@@ -1008,8 +1011,10 @@ namespace Infragistics.WebUI.UltraWebGrid
 					string link = child.Columns.Exists("LINK") && cr.Cells.FromKey("LINK").Value != null ? Convert.ToString(cr.Cells.FromKey("LINK").Value, CultureInfo.InvariantCulture) : null;
 					if (link != null)
 						writer.AddAttribute("data-link", link);
-					writer.AddAttribute(HtmlTextWriterAttribute.Onclick, "document.getElementById('" + ClientID + "_sel').value='" + key + "';"
-						+ (link == null ? "" : "document.getElementById('" + ClientID + "').setAttribute('data-child','" + link + "');"));
+					select = "document.getElementById('" + ClientID + "_sel').value='" + key + "';"
+						+ (link == null ? "" : "document.getElementById('" + ClientID + "').setAttribute('data-child','" + link + "');");
+					writer.AddAttribute(HtmlTextWriterAttribute.Onclick, select);
+					AddDblClick(writer, select, ClientID + "_r_" + key.Replace('.', '_'));
 					writer.RenderBeginTag(HtmlTextWriterTag.Tr);
 					for (int c = 0; c < child.Columns.Count; c++)
 					{
@@ -1026,6 +1031,16 @@ namespace Infragistics.WebUI.UltraWebGrid
 				writer.RenderEndTag();
 				writer.RenderEndTag();
 			}
+		}
+
+		/// <summary>
+		/// A double click chooses the row as a click does and runs the grid's DblClick handler with the
+		/// grid's id and the row's, as the vendor's grid does.
+		/// </summary>
+		private void AddDblClick(HtmlTextWriter writer, string select, string rowId)
+		{
+			if (!string.IsNullOrEmpty(layout.ClientSideEvents.DblClickHandler))
+				writer.AddAttribute("ondblclick", select + layout.ClientSideEvents.DblClickHandler + "('" + ClientID + "','" + rowId + "');");
 		}
 
 		// an editable column of flags is a column of check boxes unless its type says otherwise.
