@@ -42,12 +42,7 @@
             ReloadGrid('uwgNarRemove');
         }
         // A grid (uwgRespons, uwgNarRemove, uwgDocProp) shown again as the page renders it, and the key of its row chosen by a click.
-        function ReloadGrid(id) {
-            var grid = document.querySelector('[id$="' + id + '"][data-columns]'), xhr = new XMLHttpRequest();
-            xhr.open('GET', location.href, false);
-            xhr.send();
-            grid.outerHTML = new DOMParser().parseFromString(xhr.responseText, 'text/html').getElementById(grid.id).outerHTML;
-        }
+        function ReloadGrid(id) { GridShowAgain(document.querySelector('[id$="' + id + '"][data-columns]')); }
         function ChosenLink(id) {
             var grid = document.querySelector('[id$="' + id + '"][data-columns]'), sel = document.getElementById(grid.id + '_sel');
             var row = sel.value !== '' && document.getElementById(grid.id + '_r_' + sel.value);
@@ -77,16 +72,10 @@
             if (!Msg(FormUpdDocuments.PrepareLC(list, code))) return;
             if (m[1] == 'S_NAR') Msg(FormUpdDocuments.PrepareSNarDLC(list));
             if (m[1] == 'S_RESPONS') Msg(FormUpdDocuments.PrepareSReponsDLC(responsNar[link] || 0, list));
-            var previous = window.dictionaryPick;
-            window.dictionaryPick = function (ctl, links) {
-                window.dictionaryPick = previous;
-                if (ctl != list) { previous(ctl, links); return; }
-                DictionaryPickClose();
-                if (!links) return;
+            PickFromList(list, function (links) {
                 if (m[1] == 'S_NAR') responsNar[link] = parseInt(links, 10);
                 if (Msg(FormUpdDocuments.UpdateRespons(link, m[1], parseInt(links, 10)))) ReloadGrid('uwgRespons');
-            };
-            DictionaryPickOpen('Dictionary_Data.aspx?Ctl=' + list + '&PageId=' + list + '&Modal=1&Action=SingleSelect');
+            });
         });
         // A property value typed or ticked in the grid of Реквизиты (the editor's cells call DocProp_OnChange); a dictionary
         // property's row picked from its list (DictDocProp_OnClick, DocPropDictPick of Dict.js), shown again with the grid.

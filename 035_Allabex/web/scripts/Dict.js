@@ -103,13 +103,27 @@ function dictionaryPick(ctl, links) {
 // DictDocProp_OnClick): the list (the page's PrepareLC) opens in the pick dialog, the row chosen there is the
 // property's value (UpdateDocPropValue), which show() shows again. page: the page's AjaxPro class; msg: its message.
 function DocPropDictPick(page, msg, show, code, doc, prop) {
-    var list = ('uwgDocProp_' + code + '_' + prop + '_' + DictionaryControl.prototype.PageId()).toUpperCase(), previous = window.dictionaryPick;
+    var list = ('uwgDocProp_' + code + '_' + prop + '_' + DictionaryControl.prototype.PageId()).toUpperCase();
     if (!msg(page.PrepareLC(list, code))) return;
+    PickFromList(list, function (links) { if (msg(page.UpdateDocPropValue(doc, prop, 7, links))) show(); });
+}
+
+// The list a page prepared under the key list opens in the pick dialog; the row chosen there goes to chosen(links).
+function PickFromList(list, chosen) {
+    var previous = window.dictionaryPick;
     window.dictionaryPick = function (ctl, links) {
         window.dictionaryPick = previous;
         if (ctl != list) { previous(ctl, links); return; }
         DictionaryPickClose();
-        if (links && msg(page.UpdateDocPropValue(doc, prop, 7, links))) show();
+        if (links) chosen(links);
     };
     DictionaryPickOpen('Dictionary_Data.aspx?Ctl=' + encodeURIComponent(list) + '&PageId=' + encodeURIComponent(list) + '&Modal=1&Action=SingleSelect');
+}
+
+// A grid shown again as the page renders it now (the page fetched anew, its grid put in place of this one).
+function GridShowAgain(grid) {
+    var xhr = new XMLHttpRequest();
+    xhr.open('GET', location.href, false);
+    xhr.send();
+    grid.outerHTML = new DOMParser().parseFromString(xhr.responseText, 'text/html').getElementById(grid.id).outerHTML;
 }

@@ -53,13 +53,8 @@ DictionaryDialog.prototype.Result = function (r, again) {
 // (none sent: the pages keep their saved settings).
 DictionaryDialog.prototype.CommitArgs = function () { return [this.pageId, '', '', '', '']; };
 
-// The grid shown again as the page renders it now (the page fetched anew, its grid put in place of this one).
-DictionaryDialog.prototype.ReloadGrid = function (grid) {
-    var xhr = new XMLHttpRequest();
-    xhr.open('GET', location.href, false);
-    xhr.send();
-    grid.outerHTML = new DOMParser().parseFromString(xhr.responseText, 'text/html').getElementById(grid.id).outerHTML;
-};
+// The grid shown again as the page renders it now (GridShowAgain, Dict.js, which the page's dictionary fields load).
+DictionaryDialog.prototype.ReloadGrid = function (grid) { GridShowAgain(grid); };
 
 DictionaryDialog.prototype.Save = function () {
     if (!this.WriteFields()) return;

@@ -54,15 +54,7 @@ function BtnOK_OnClick() { if (ParamsUpdate()) ParamsClose(true); }
 function BtnApply_OnClick() { if (ParamsUpdate()) ParamsMessage('Параметры записаны'); }
 function BtnCancel_OnClick() { ParamsClose(false); }
 // Empties the parameter fields (those of hfParamClientIDs, drawn after MainTab, not in its pane) as a variant without values does.
-function BtnClear_OnClick() {
-    var ids = document.getElementById('hfParamClientIDs').value.split(';');
-    for (var i = 0; i < ids.length; i++) {
-        var e = ids[i] ? document.getElementById(ids[i]) : null;
-        if (e && e.hasAttribute('SelectedState')) { if (window[ids[i]].Links()) window[ids[i]].SetLinks(''); continue; }
-        var input = e && (/^(INPUT|SELECT|TEXTAREA)$/.test(e.tagName) ? e : e.querySelector('input, select, textarea'));
-        if (input && input.type == 'checkbox') input.checked = false; else if (input) input.value = '';
-    }
-}
+function BtnClear_OnClick() { ParamsFill({}); }
 function Param_OnValueChange(id) { ParamsMessage(''); }
 function Condition_OnValueChange() { ParamsMessage(''); }
 function WTE_TextChanged() { ParamsMessage(''); }
@@ -76,10 +68,15 @@ function DictVarParam_AfterClick() {
     var r = PageFormParams.GetVariantValues(variant);
     if (r.error) { ParamsMessage(r.error.Message); return; }
     if (!r.value) return;   // a variant that holds no values yet keeps the form's, which ОК/Применить then store in it
+    var values = {}, pairs = r.value.split('&');   // "name=value&..."
+    for (var i = 0; i < pairs.length; i++) values[pairs[i].substring(0, pairs[i].indexOf('='))] = pairs[i].substring(pairs[i].indexOf('=') + 1);
+    ParamsFill(values);
+    ParamsMessage('');
+}
+// Fills the parameter fields with the values by parameter name; a field without a value is emptied (a box unticked).
+function ParamsFill(values) {
     var names = document.getElementById('hfParamNames').value.split(';');
     var ids = document.getElementById('hfParamClientIDs').value.split(';');
-    var values = {}, pairs = r.value.split('&');   // "name=value&..."; a field the variant holds no value for is emptied
-    for (var i = 0; i < pairs.length; i++) values[pairs[i].substring(0, pairs[i].indexOf('='))] = pairs[i].substring(pairs[i].indexOf('=') + 1);
     for (var i = 0; i < ids.length; i++) {
         var e = ids[i] ? document.getElementById(ids[i]) : null, value = values[names[i]] || '';
         if (!e) continue;
@@ -88,5 +85,4 @@ function DictVarParam_AfterClick() {
         if (input && input.type == 'checkbox') input.checked = /^true$/i.test(value);
         else if (input) input.value = value;
     }
-    ParamsMessage('');
 }
