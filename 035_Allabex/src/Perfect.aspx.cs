@@ -61,13 +61,13 @@ public partial class Module_Reviz_Perfect : IBasePageRevizEdit
 
         InitializeComboBobWithController(cmbOrgc);
          
-        // Grid setup and loading of calculated parameters run only on the first request. Postbacks
-        // rely on the session-persisted state.
+        // The task grid is configured on every request (a postback binds it again); the calculated
+        // parameters are loaded only on the first request, postbacks rely on the session-persisted state.
+        gridFormalize.Configure(new List<int> { STASKUpdController.STaskFormalize, STASKUpdController.STaskPass },
+                                ((RevizUpdController)UpdController).DLC,
+                                ((RevizUpdController)UpdController).FormalizeTaskGridAccess,
+                                ((RevizUpdController)UpdController).SWork);
         if (!Page.IsPostBack) {
-            gridFormalize.Configure(new List<int> { STASKUpdController.STaskFormalize, STASKUpdController.STaskPass },
-                                    ((RevizUpdController)UpdController).DLC,
-                                    ((RevizUpdController)UpdController).FormalizeTaskGridAccess,
-                                    ((RevizUpdController)UpdController).SWork);
             ((RevizUpdController)UpdController).FillDSCalcWEB(string.IsNullOrEmpty(cmbOrgc.SelectedValue) ? 0 : System.Convert.ToInt32(cmbOrgc.SelectedValue));
         }
         if (!Page.IsPostBack) {

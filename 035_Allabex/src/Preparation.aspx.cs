@@ -107,10 +107,7 @@ public partial class Module_Reviz_preparation : IBasePageRevizEdit, System.Web.S
         DictionaryControl_SRTEMA.Code = DictionaryControllerBase.DICTIONARY_SRTEMA;
         DictionaryControl_SRTEMA.DataBind();
         FillProgPersonValueList();
-        if (!Page.IsPostBack)
-        {
-            gridPrepare.Configure(new List<int> {STASKUpdController.STaskPrepare},  UpdController.DLC,  UpdController.PrepareTaskGridAccess, UpdController.SWork);
-        }
+        gridPrepare.Configure(new List<int> {STASKUpdController.STaskPrepare},  UpdController.DLC,  UpdController.PrepareTaskGridAccess, UpdController.SWork);
         Questions.Attributes["ClientOnBeforeClick"] = "BtnQuestionsOnBefore()";
         Questions.Attributes["ClientOnAfterClick"] = "BtnQuestionsOnAfter()";
         Questions.Attributes["SelectedState"] = "MultiSelect";
