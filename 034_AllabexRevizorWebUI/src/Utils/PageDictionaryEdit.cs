@@ -32,15 +32,30 @@ namespace Allabex.Revizor.Web.UI.Utils
         }
 
         /// <summary>
-        /// Identifier of the calling list's page; the last one set in this session when none is given.
+        /// Identifier of the calling list's page; when none is given, the last one set in this session by a
+        /// page of this editor's type (a nested editor of another type keeps its own), else by any page.
         /// </summary>
         public string PageId
         {
-            get { return m_pageId ?? HttpContext.Current.Session[PageIdKey] as string; }
+            get { return m_pageId ?? HttpContext.Current.Session[PageIdKey + "_" + EditorType.FullName] as string ?? HttpContext.Current.Session[PageIdKey] as string; }
             set
             {
                 m_pageId = value;
                 HttpContext.Current.Session[PageIdKey] = value;
+                HttpContext.Current.Session[PageIdKey + "_" + EditorType.FullName] = value;
+            }
+        }
+
+        /// <summary>
+        /// The page's code-behind type, whose new instance runs the page's [AjaxMethod]s (not the "ASP" type
+        /// compiled from the markup).
+        /// </summary>
+        private Type EditorType
+        {
+            get
+            {
+                Type type = GetType();
+                return type.Namespace == "ASP" && type.BaseType != null ? type.BaseType : type;
             }
         }
 
@@ -98,9 +113,7 @@ namespace Allabex.Revizor.Web.UI.Utils
         /// </summary>
         public string GetBaseArgs()
         {
-            Type type = GetType();
-            if (type.Namespace == "ASP" && type.BaseType != null)
-                type = type.BaseType;
+            Type type = EditorType;
             Utility.RegisterTypeForAjax(type, this);
             var attributes = (AjaxNamespaceAttribute[])type.GetCustomAttributes(typeof(AjaxNamespaceAttribute), true);
             string client = attributes.Length > 0 ? attributes[0].ClientNamespace : type.FullName;
