@@ -43,7 +43,7 @@ namespace Allabex.Web.Tests
             browser.Ajax(Page, "UpdateOrgOtdelRow", "{\"histlink\":-1,\"listid\":\"\",\"org\":3,\"otdel\":0,\"pageID\":\"a1\"}");
             Assert.Equal("{\"value\":\"\"}", browser.Ajax(Page, "ApplyCommit", "{\"args\":[\"a1\",\"\",\"\"]}").Body);
 
-            Assert.Matches("DialogSPerson\\.prototype\\.Apply = function \\(\\) \\{\\s*DictionaryDialog\\.prototype\\.Apply\\.call\\(this\\);[^}]*uwgHist[^}]*this\\.ReloadGrid\\(",
+            Assert.Matches("this\\.Message\\('Изменения записаны'\\); this\\.ShowStoredRows\\(\\);[\\s\\S]*DictionaryDialog\\.prototype\\.ShowStoredRows = function \\(\\) \\{[^}]*uwgHist[^}]*this\\.ReloadGrid\\(",
                 browser.Get("/app/scripts/Dictionary.js").Body);
             var hist = HistLink(browser, "a1");
             browser.Ajax(Page, "UpdateDate", "{\"link\":" + hist + ",\"column\":\"DH1\",\"val\":\"01.02.2020\"}");

@@ -65,7 +65,16 @@ DictionaryDialog.prototype.Save = function () {
 DictionaryDialog.prototype.Apply = function () {
     if (!this.WriteFields()) return;
     var self = this, apply = function () { return self.ajax.ApplyCommit ? self.ajax.ApplyCommit(self.CommitArgs()) : self.ajax.Apply(self.pageId); };
-    if (this.Result(apply(), apply)) this.Message('Изменения записаны');
+    if (this.Result(apply(), apply)) { this.Message('Изменения записаны'); this.ShowStoredRows(); }
+};
+
+// Применить stores the new rows (the period of a new employee or organisation, new absences) under the keys the database
+// gives them: a grid that holds a row still under its temporary key (below 0) is shown again, so that what is typed in it goes to that row.
+// true: a grid was shown again (the page rendered anew, which binds its fields' lists afresh).
+DictionaryDialog.prototype.ShowStoredRows = function () {
+    var grids = document.querySelectorAll('[id$="uwgHist"][data-columns], [id$="uwgOut"][data-columns]'), shown = false;
+    for (var i = 0; i < grids.length; i++) if (grids[i].querySelector('tr[data-link^="-"]')) { this.ReloadGrid(grids[i]); shown = true; }
+    return shown;
 };
 
 DictionaryDialog.prototype.Cancel = function () {
@@ -246,13 +255,6 @@ DialogSPerson.prototype.toolbarOut_OnClick = function (toolbar, key) {
     if (!r || r.error) { if (r) this.Message(r.error.Message); return false; }
     this.ReloadGrid(grid);
     return false;
-};
-// Применить stores the new rows (a new person's period, new absences) under the keys the database gives them:
-// a grid that holds a row still under its temporary key (below 0) is shown again, so that what is typed in it goes to that row.
-DialogSPerson.prototype.Apply = function () {
-    DictionaryDialog.prototype.Apply.call(this);
-    var grids = document.querySelectorAll('[id$="uwgHist"][data-columns], [id$="uwgOut"][data-columns]');
-    for (var i = 0; i < grids.length; i++) if (grids[i].querySelector('tr[data-link^="-"]')) this.ReloadGrid(grids[i]);
 };
 // The period of work the fields edit: the history row the page selects (a new person has one without bounds).
 DialogSPerson.prototype.HistLink = function () {
@@ -498,6 +500,8 @@ DialogSOrg.prototype.ShowRegions = function () {
 DialogSOrg.prototype.dictPerson_OnClick = function () {
     if (!this.WriteFields()) return false;
     var id = 'uwtSOrg_dictPerson', r = this.ajax.dictPerson_BeforeCallDictionary(id, this.pageId);
+    // the period applied with the organisation is shown under its stored key; the list, bound afresh then, is limited once more
+    if (!r.error && !r.value && this.ShowStoredRows()) r = this.ajax.dictPerson_BeforeCallDictionary(id, this.pageId);
     var text = r.error ? r.error.Message : r.value;
     if (text) { if (text != 'cancel') this.Message(text); return false; }
     var self = this, previous = window.dictionaryPick;
