@@ -125,6 +125,7 @@ FormRowTaskDoc.prototype.dictDocvid_OnAfterClick = function () {
         if (c) { if (info.autosign === '') c.selectedIndex = -1; else c.value = info.autosign; }
         var a = document.getElementById('ddlAutoCorr');
         if (a) { if (info.autocorr === '') a.selectedIndex = -1; else a.value = info.autocorr; }
+        docType_DocTypeControl.SetFilter(info.filter);
     }
 };
 // The preceding and following documents are chosen among the kinds of the template's other documents.
