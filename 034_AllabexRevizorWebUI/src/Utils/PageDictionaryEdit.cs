@@ -37,13 +37,21 @@ namespace Allabex.Revizor.Web.UI.Utils
         /// </summary>
         public string PageId
         {
-            get { return m_pageId ?? HttpContext.Current.Session[PageIdKey + "_" + EditorType.FullName] as string ?? HttpContext.Current.Session[PageIdKey] as string; }
+            get { return m_pageId ?? HttpContext.Current.Session[EditorPageIdKey] as string ?? HttpContext.Current.Session[PageIdKey] as string; }
             set
             {
                 m_pageId = value;
                 HttpContext.Current.Session[PageIdKey] = value;
-                HttpContext.Current.Session[PageIdKey + "_" + EditorType.FullName] = value;
+                HttpContext.Current.Session[EditorPageIdKey] = value;
             }
+        }
+
+        /// <summary>
+        /// Session key of the page id of this editor's type.
+        /// </summary>
+        private string EditorPageIdKey
+        {
+            get { return PageIdKey + "_" + EditorType.FullName; }
         }
 
         /// <summary>
