@@ -108,7 +108,8 @@ public partial class Module_Dictionary_EditSorg : PageDictionaryEdit
         get
         {
             DataRow result = Page.Session["OrgHistRow" + PageId] as DataRow;
-            return result;
+            // a row left by an earlier editor (not closed by ОК or Отмена) is of another organisation's data set
+            return result != null && result.Table == Controller.DSEdit.Tables["ORG_HIST"] ? result : null;
         }
         set
         {
