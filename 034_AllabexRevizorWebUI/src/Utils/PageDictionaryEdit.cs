@@ -32,8 +32,9 @@ namespace Allabex.Revizor.Web.UI.Utils
         }
 
         /// <summary>
-        /// Identifier of the calling list's page; when none is given, the last one set in this session by a
-        /// page of this editor's type (a nested editor of another type keeps its own), else by any page.
+        /// Identifier of the calling list's page; when none is given, the one of the open editor of this type in
+        /// this session (a nested editor of another type keeps its own; one of the same type gives it back as it
+        /// closes, by Save or Cancel, to the editor it was opened over), else the last one set by any page.
         /// </summary>
         public string PageId
         {
@@ -42,6 +43,8 @@ namespace Allabex.Revizor.Web.UI.Utils
             {
                 m_pageId = value;
                 HttpContext.Current.Session[PageIdKey] = value;
+                if (HttpContext.Current.Session[EditorPageIdKey] as string != value)
+                    HttpContext.Current.Session[EditorPageIdKey + "_" + value] = HttpContext.Current.Session[EditorPageIdKey];
                 HttpContext.Current.Session[EditorPageIdKey] = value;
             }
         }
@@ -215,7 +218,10 @@ namespace Allabex.Revizor.Web.UI.Utils
             string result = Check();
             if (!string.IsNullOrEmpty(result))
                 return result;
-            return Controller.Save() ? string.Empty : "#" + Controller.ErrorMessage;
+            if (!Controller.Save())
+                return "#" + Controller.ErrorMessage;
+            HttpContext.Current.Session[EditorPageIdKey] = HttpContext.Current.Session[EditorPageIdKey + "_" + m_pageId];
+            return string.Empty;
         }
 
         /// <summary>
@@ -240,6 +246,7 @@ namespace Allabex.Revizor.Web.UI.Utils
             PageId = pageId;
             if (Controller != null)
                 Controller.Cancel();
+            HttpContext.Current.Session[EditorPageIdKey] = HttpContext.Current.Session[EditorPageIdKey + "_" + m_pageId];
         }
 
         /// <summary>
