@@ -44,7 +44,7 @@ namespace Allabex.Revizor.Web.UI.Utils
                 m_pageId = value;
                 HttpContext.Current.Session[PageIdKey] = value;
                 if (HttpContext.Current.Session[EditorPageIdKey] as string != value)
-                    HttpContext.Current.Session[EditorPageIdKey + "_" + value] = HttpContext.Current.Session[EditorPageIdKey];
+                    HttpContext.Current.Session[OuterPageIdKey(value)] = HttpContext.Current.Session[EditorPageIdKey];
                 HttpContext.Current.Session[EditorPageIdKey] = value;
             }
         }
@@ -55,6 +55,22 @@ namespace Allabex.Revizor.Web.UI.Utils
         private string EditorPageIdKey
         {
             get { return PageIdKey + "_" + EditorType.FullName; }
+        }
+
+        /// <summary>
+        /// Session key of the page id of the editor of this type that the editor with pageId was opened over.
+        /// </summary>
+        private string OuterPageIdKey(string pageId)
+        {
+            return EditorPageIdKey + "_" + pageId;
+        }
+
+        /// <summary>
+        /// The editor closes (Save or Cancel): the editor of this type it was opened over is again the one of PageId.
+        /// </summary>
+        private void GiveBackPageId()
+        {
+            HttpContext.Current.Session[EditorPageIdKey] = HttpContext.Current.Session[OuterPageIdKey(m_pageId)];
         }
 
         /// <summary>
@@ -220,7 +236,7 @@ namespace Allabex.Revizor.Web.UI.Utils
                 return result;
             if (!Controller.Save())
                 return "#" + Controller.ErrorMessage;
-            HttpContext.Current.Session[EditorPageIdKey] = HttpContext.Current.Session[EditorPageIdKey + "_" + m_pageId];
+            GiveBackPageId();
             return string.Empty;
         }
 
@@ -246,7 +262,7 @@ namespace Allabex.Revizor.Web.UI.Utils
             PageId = pageId;
             if (Controller != null)
                 Controller.Cancel();
-            HttpContext.Current.Session[EditorPageIdKey] = HttpContext.Current.Session[EditorPageIdKey + "_" + m_pageId];
+            GiveBackPageId();
         }
 
         /// <summary>
