@@ -4,7 +4,7 @@ using Xunit;
 namespace Allabex.Web.Tests
 {
     /// <summary>
-    /// The employee editor (EditSPerson) of a new employee: after Применить, and added in the organisation editor's pick dialog.
+    /// The employee editor (EditSPerson) of a new employee: after Применить, its period's phone, and added in the organisation editor's pick dialog.
     /// </summary>
     public class PersonEditorApplyTests : IClassFixture<SiteWithLicence>
     {
@@ -49,6 +49,32 @@ namespace Allabex.Web.Tests
             browser.Ajax(Page, "UpdateDate", "{\"link\":" + hist + ",\"column\":\"DH1\",\"val\":\"01.02.2020\"}");
             Assert.Equal("{\"value\":\"\"}", browser.Ajax(Page, "SaveCommit", "{\"args\":[\"a1\",\"\",\"\"]}").Body);
             Assert.Equal("01.02.2020", m_site.Scalar("SELECT to_char(h.dh1, 'DD.MM.YYYY') FROM person_hist h JOIN s_person p ON p.link = h.s_person WHERE p.lastname = 'Кузнецов' AND h.link = " + hist));
+        }
+
+        /// <summary>
+        /// «Телефон» is the phone of the period the fields edit: the script writes it to that period (UpdateHist)
+        /// and shows a period's phone on a click in «История» (ShowHist); stored by ОК, the editor opened again shows it.
+        /// </summary>
+        [Fact]
+        public void PhoneIsStoredOnThePeriodAndShownAgain()
+        {
+            var browser = m_site.LoggedIn();
+            var script = browser.Get("/app/scripts/Dictionary.js").Body;
+            Assert.Contains("DialogSPerson.prototype.HistColumns = { PHONE: 1 };", script);
+            Assert.Contains("this.ajax.UpdateHist(hist, ", Regex.Match(script, "DialogSPerson\\.prototype\\.Fields = function[\\s\\S]*?\\n\\};").Value);
+            Assert.Contains(".value = info.phone;", Regex.Match(script, "DialogSPerson\\.prototype\\.ShowHist = function[\\s\\S]*?\\n\\};").Value);
+
+            browser.Get("/app/Dictionary_Data.aspx?CODE=DICTIONARY_SPERSON&PageId=a3");
+            browser.ListUtils("a3", "New", "link=0&linkSelf=0");
+            Assert.Equal("-1", HistLink(browser, "a3"));
+            Name(browser, "a3", "Телефонов");
+            browser.Ajax(Page, "UpdateOrgOtdelRow", "{\"histlink\":-1,\"listid\":\"\",\"org\":3,\"otdel\":0,\"pageID\":\"a3\"}");
+            browser.Ajax(Page, "UpdateHist", "{\"link\":-1,\"column\":\"PHONE\",\"value\":\"900-47-01\"}");
+            Assert.Equal("{\"value\":\"\"}", browser.Ajax(Page, "SaveCommit", "{\"args\":[\"a3\",\"\",\"\"]}").Body);
+            Assert.Equal("900-47-01", m_site.Scalar("SELECT h.phone FROM person_hist h JOIN s_person p ON p.link = h.s_person WHERE p.lastname = 'Телефонов'"));
+
+            browser.ListUtils("a3", "Edit", "link=" + m_site.Scalar("SELECT link FROM s_person WHERE lastname = 'Телефонов'") + "&linkSelf=0");
+            Assert.Matches("name=\"uwtSPerson\\$PHONE\" value=\"900-47-01\"", browser.Get("/app/EditSPerson.aspx?PageId=a3").Body);
         }
 
         /// <summary>

@@ -229,7 +229,19 @@ function DialogSPerson(userId, sex, orgEnabled, pageId, ajax) {
     });
 }
 DialogSPerson.prototype = Object.create(DictionaryDialog.prototype);
-// The period's organisation, department, post, rank, kinds of work and address (GetHistInfo, which binds
+// «Телефон» is the phone of the period the fields edit: it goes to that period (UpdateHist, which writes null as NULL), not to the person.
+DialogSPerson.prototype.HistColumns = { PHONE: 1 };
+DialogSPerson.prototype.Fields = function () {
+    var all = DictionaryDialog.prototype.Fields.call(this), own = [], hist = this.HistLink();
+    for (var i = 0; i < all.length; i++) {
+        if (!this.HistColumns[all[i][0]]) { own.push(all[i]); continue; }
+        if (!hist) continue;
+        var r = this.ajax.UpdateHist(hist, all[i][0], all[i][1] === '' ? null : all[i][1]);
+        if (r.error) this.Message(r.error.Message);
+    }
+    return own;
+};
+// The period's organisation, department, post, rank, kinds of work, address and phone (GetHistInfo, which binds
 // the fields to the period) go into the fields; showing them writes nothing back (showing).
 DialogSPerson.prototype.ShowHist = function (row) {
     var r = this.ajax.GetHistInfo(parseInt(row.getAttribute('data-link'), 10), this.pageId);
@@ -244,6 +256,8 @@ DialogSPerson.prototype.ShowHist = function (row) {
         var e = document.querySelector('[SelectedState][id$="' + name + '"]');
         if (e && window[e.id]) window[e.id].SetLinks(fields[name].replace(/,/g, ';'));
     }
+    var phone = document.querySelector('input[name$="$PHONE"]');
+    if (phone) phone.value = info.phone;
     this.showing = false;
 };
 // «Добавить» of the absences adds a row (OutNew_OnClick), «Удалить» drops the row chosen by a click
