@@ -148,10 +148,11 @@ namespace Allabex.Revizor.DomainControllers
             if (Row != null)
             {
                 Row["NAME"] = DataUtils.GetVisibleValue(Row, new[] { "LASTNAME", "FIRSTNAME", "PATRONYMIC" });
-                // the post of the period in force today is the employee's, as its organisation and department are (FindAndUpdateOrgOtdelRow)
+                // the post and phone of the period in force today are the employee's, as its organisation and department are (FindAndUpdateOrgOtdelRow)
                 foreach (var hist in Row.GetChildRows("PERSON_HIST").Where(h => (h.IsNull("DH1") || (DateTime)h["DH1"] <= DateTime.Today) && (h.IsNull("DH2") || (DateTime)h["DH2"] >= DateTime.Today)))
                 {
                     Row["S_DOLG"] = hist["S_DOLG"];
+                    Row["PHONE"] = hist["PHONE"];
                 }
             }
             if (!base.Apply())

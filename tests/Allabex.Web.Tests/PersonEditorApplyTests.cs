@@ -62,7 +62,7 @@ namespace Allabex.Web.Tests
             var script = browser.Get("/app/scripts/Dictionary.js").Body;
             Assert.Contains("DialogSPerson.prototype.HistColumns = { PHONE: 1 };", script);
             Assert.Contains("this.ajax.UpdateHist(hist, ", Regex.Match(script, "DialogSPerson\\.prototype\\.Fields = function[\\s\\S]*?\\n\\};").Value);
-            Assert.Contains(".value = info.phone;", Regex.Match(script, "DialogSPerson\\.prototype\\.ShowHist = function[\\s\\S]*?\\n\\};").Value);
+            Assert.Matches("this\\.Fields\\(\\);[\\s\\S]*\\.value = info\\.phone;", Regex.Match(script, "DialogSPerson\\.prototype\\.ShowHist = function[\\s\\S]*?\\n\\};").Value);
 
             browser.Get("/app/Dictionary_Data.aspx?CODE=DICTIONARY_SPERSON&PageId=a3");
             browser.ListUtils("a3", "New", "link=0&linkSelf=0");
@@ -71,7 +71,7 @@ namespace Allabex.Web.Tests
             browser.Ajax(Page, "UpdateOrgOtdelRow", "{\"histlink\":-1,\"listid\":\"\",\"org\":3,\"otdel\":0,\"pageID\":\"a3\"}");
             browser.Ajax(Page, "UpdateHist", "{\"link\":-1,\"column\":\"PHONE\",\"value\":\"900-47-01\"}");
             Assert.Equal("{\"value\":\"\"}", browser.Ajax(Page, "SaveCommit", "{\"args\":[\"a3\",\"\",\"\"]}").Body);
-            Assert.Equal("900-47-01", m_site.Scalar("SELECT h.phone FROM person_hist h JOIN s_person p ON p.link = h.s_person WHERE p.lastname = 'Телефонов'"));
+            Assert.Equal("900-47-01 900-47-01", m_site.Scalar("SELECT h.phone || ' ' || p.phone FROM person_hist h JOIN s_person p ON p.link = h.s_person WHERE p.lastname = 'Телефонов'"));
 
             browser.ListUtils("a3", "Edit", "link=" + m_site.Scalar("SELECT link FROM s_person WHERE lastname = 'Телефонов'") + "&linkSelf=0");
             Assert.Matches("name=\"uwtSPerson\\$PHONE\" value=\"900-47-01\"", browser.Get("/app/EditSPerson.aspx?PageId=a3").Body);

@@ -244,6 +244,7 @@ DialogSPerson.prototype.Fields = function () {
 // The period's organisation, department, post, rank, kinds of work, address and phone (GetHistInfo, which binds
 // the fields to the period) go into the fields; showing them writes nothing back (showing).
 DialogSPerson.prototype.ShowHist = function (row) {
+    this.Fields();  // the phone typed goes first to the period shown until now
     var r = this.ajax.GetHistInfo(parseInt(row.getAttribute('data-link'), 10), this.pageId);
     if (r.error || !r.value) { if (r.error) this.Message(r.error.Message); return; }
     var selected = document.querySelector('[id$="uwgHist_main"] tr[aria-selected]'), info = JSON.parse(r.value);
