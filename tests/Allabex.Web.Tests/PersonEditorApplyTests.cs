@@ -61,7 +61,8 @@ namespace Allabex.Web.Tests
             var browser = m_site.LoggedIn();
             var script = browser.Get("/app/scripts/Dictionary.js").Body;
             Assert.Contains("DialogSPerson.prototype.HistColumns = { PHONE: 1 };", script);
-            Assert.Contains("this.ajax.UpdateHist(hist, ", Regex.Match(script, "DialogSPerson\\.prototype\\.Fields = function[\\s\\S]*?\\n\\};").Value);
+            Assert.Contains("DialogSPerson.prototype.Fields = DictionaryDialog.prototype.HistFields;", script);
+            Assert.Contains("this.ajax.UpdateHist(hist, ", Regex.Match(script, "DialogSPerson\\.prototype\\.WriteHist = function.*").Value);
             Assert.Matches("this\\.Fields\\(\\);[\\s\\S]*\\.value = info\\.phone;", Regex.Match(script, "DialogSPerson\\.prototype\\.ShowHist = function[\\s\\S]*?\\n\\};").Value);
 
             browser.Get("/app/Dictionary_Data.aspx?CODE=DICTIONARY_SPERSON&PageId=a3");

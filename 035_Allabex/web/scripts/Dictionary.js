@@ -26,6 +26,19 @@ DictionaryDialog.prototype.Fields = function () {
     return fields;
 };
 
+// Fields of a dialog whose HistColumns belong to the chosen period (HistLink): each of those goes to the period
+// (the dialog's WriteHist), the others are the row's own.
+DictionaryDialog.prototype.HistFields = function () {
+    var all = DictionaryDialog.prototype.Fields.call(this), own = [], hist = this.HistLink();
+    for (var i = 0; i < all.length; i++) {
+        if (!this.HistColumns[all[i][0]]) { own.push(all[i]); continue; }
+        if (!hist) continue;
+        var r = this.WriteHist(hist, all[i][0], all[i][1]);
+        if (r.error) this.Message(r.error.Message);
+    }
+    return own;
+};
+
 DictionaryDialog.prototype.WriteFields = function () {
     var fields = this.Fields();
     for (var i = 0; i < fields.length; i++) {
@@ -231,16 +244,8 @@ function DialogSPerson(userId, sex, orgEnabled, pageId, ajax) {
 DialogSPerson.prototype = Object.create(DictionaryDialog.prototype);
 // «Телефон» is the phone of the period the fields edit: it goes to that period (UpdateHist, which writes null as NULL), not to the person.
 DialogSPerson.prototype.HistColumns = { PHONE: 1 };
-DialogSPerson.prototype.Fields = function () {
-    var all = DictionaryDialog.prototype.Fields.call(this), own = [], hist = this.HistLink();
-    for (var i = 0; i < all.length; i++) {
-        if (!this.HistColumns[all[i][0]]) { own.push(all[i]); continue; }
-        if (!hist) continue;
-        var r = this.ajax.UpdateHist(hist, all[i][0], all[i][1] === '' ? null : all[i][1]);
-        if (r.error) this.Message(r.error.Message);
-    }
-    return own;
-};
+DialogSPerson.prototype.Fields = DictionaryDialog.prototype.HistFields;
+DialogSPerson.prototype.WriteHist = function (hist, column, value) { return this.ajax.UpdateHist(hist, column, value === '' ? null : value); };
 // The period's organisation, department, post, rank, kinds of work, address and phone (GetHistInfo, which binds
 // the fields to the period) go into the fields; showing them writes nothing back (showing).
 DialogSPerson.prototype.ShowHist = function (row) {
@@ -477,18 +482,11 @@ DialogSOrg.prototype.HistLink = function () {
     var row = document.querySelector('#uwtSOrg_uwgHist_main tr[data-link], [id$="uwgHist_main"] tr[data-link]');
     return row ? parseInt(row.getAttribute('data-link'), 10) : 0;
 };
-DialogSOrg.prototype.Fields = function () {
-    var all = DictionaryDialog.prototype.Fields.call(this), own = [], hist = this.HistLink();
-    for (var i = 0; i < all.length; i++) {
-        if (!this.HistColumns[all[i][0]]) { own.push(all[i]); continue; }
-        if (!hist) continue;
-        var r = this.ajax.GetHistInfo(hist, this.pageId);
-        if (r.error) { this.Message(r.error.Message); continue; }
-        // an empty field is sent as "l:", which UpdateHist writes as NULL (null would fail in its value.ToString())
-        r = this.ajax.UpdateHist(hist, all[i][0], all[i][1] === '' ? 'l:' : all[i][1]);
-        if (r.error) this.Message(r.error.Message);
-    }
-    return own;
+DialogSOrg.prototype.Fields = DictionaryDialog.prototype.HistFields;
+DialogSOrg.prototype.WriteHist = function (hist, column, value) {
+    var r = this.ajax.GetHistInfo(hist, this.pageId);
+    // an empty field is sent as "l:", which UpdateHist writes as NULL (null would fail in its value.ToString())
+    return r.error ? r : this.ajax.UpdateHist(hist, column, value === '' ? 'l:' : value);
 };
 DialogSOrg.prototype.CommitArgs = function () { return [this.pageId, '', '', '', 'false']; };
 // The department of the organisation chosen in «Отдел» (its T_SOTDEL_SORG row); 0 - none.
