@@ -339,6 +339,7 @@ namespace QUAVANIA.Views.Windows.Forms
 		{
 			if (moveIndexes.Count != 0)
 			{
+				TableColumn movedColumn = this.Columns[this._movedColumn];
 				if (moveIndexes.Count == 1)
 				{
 					this.Columns.Move(moveIndexes[0], this._destinationColumnIndex);
@@ -347,7 +348,7 @@ namespace QUAVANIA.Views.Windows.Forms
 				{
 					this.Columns.Move(moveIndexes, this._destinationColumnIndex);
 				}
-				this.CurrentColumn = this.Columns.IndexOf(this.Columns[this._movedColumn]);
+				this.CurrentColumn = this.Columns.IndexOf(movedColumn);
 				this.EnsureColumnVisible(this.CurrentColumn);
 				this.InternalInvalidate();
 			}
@@ -925,10 +926,13 @@ namespace QUAVANIA.Views.Windows.Forms
 			int num = 0;
 			for (int i = 0; i < columnIndex; i++)
 			{
-				num += this._columns[i].Width;
+				if (this._columns[i].Visible)
+				{
+					num += this._columns[i].Width;
+				}
 			}
-			// x is the column's left edge on screen. Column widths are summed whether or not the
-			// column is visible, and in right-to-left layout the position is mirrored from the
+			// x is the column's left edge on screen. Only the widths of visible columns are
+			// summed, and in right-to-left layout the position is mirrored from the
 			// right edge.
 			int x = this.IsRightToLeft() ? (this.ClientRectangle.Right - (this.VisibleRowHeaderWidth - this.HorizontalOffset) - num - this._columns[columnIndex].Width) : (num + this.VisibleRowHeaderWidth - this.HorizontalOffset);
 			int rowPosition = this.GetRowPosition(rowIndex);
