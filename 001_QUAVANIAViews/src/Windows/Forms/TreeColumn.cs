@@ -594,10 +594,10 @@ namespace QUAVANIA.Views.Windows.Forms
 	    get {
 		if (ImageList == null)
 		    return -1;
-		// An index past the end of the list is clamped to the last image. An empty list yields 0,
-		// which the image getter would then use to index an empty list.
+		// An index past the end of the list is clamped to the last image. An empty list yields -1,
+		// so the image getter does not index it.
 		if (_collapsedImageIndex >= ImageList.Images.Count)
-		    return Math.Max(0, ImageList.Images.Count - 1);
+		    return ImageList.Images.Count - 1;
 		return _collapsedImageIndex;
 	    }
 	    set {
@@ -648,7 +648,7 @@ namespace QUAVANIA.Views.Windows.Forms
 		if (ImageList == null)
 		    return -1;
 		if (_expandedImageIndex >= ImageList.Images.Count)
-		    return Math.Max(0, ImageList.Images.Count - 1);
+		    return ImageList.Images.Count - 1;
 		return _expandedImageIndex;
 	    }
 	    set {
@@ -723,7 +723,7 @@ namespace QUAVANIA.Views.Windows.Forms
 		if (ImageList == null)
 		    return -1;
 		if (_leafImageIndex >= ImageList.Images.Count)
-		    return Math.Max(0, ImageList.Images.Count - 1);
+		    return ImageList.Images.Count - 1;
 		return _leafImageIndex;
 	    }
 	    set {
