@@ -132,9 +132,9 @@ namespace QUAVANIA.Views.Windows.Forms
 	{
 	    object parent = model.GetParent(node);
 	    int idx = model.GetIndexOfChild(parent, node);
-	    // Index 0 means a first child with nothing above it. Any other negative result from
-	    // GetIndexOfChild is passed on to GetChild.
-	    if (idx == 0)
+	    // Index 0 means a first child with nothing above it. A negative result from
+	    // GetIndexOfChild also has no sibling above it.
+	    if (idx <= 0)
 		return null;
 	    return model.GetChild(parent, idx - 1);
 	}
