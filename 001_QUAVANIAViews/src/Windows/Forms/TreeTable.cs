@@ -86,6 +86,8 @@ namespace QUAVANIA.Views.Windows.Forms
             }
         }
 
+        private bool _oldAdjustingSaved;
+
         /// <summary>
         /// Scroll events for small steps and the end of a drag get their new value from
         /// GetNewScrollBarValue. Every other kind of scroll turns on FirstVisibleRowAdjusting until
@@ -105,20 +107,25 @@ namespace QUAVANIA.Views.Windows.Forms
                     {
                         e.NewValue = val;
                     }
-                    if ((e.Type == ScrollEventType.EndScroll) && this.FirstVisibleRowAdjusting)
+                    if ((e.Type == ScrollEventType.EndScroll) && this._oldAdjustingSaved)
                     {
                         // Puts back the setting saved when the drag started, so adjusting does not
                         // stay switched on after the scroll.
+                        this._oldAdjustingSaved = false;
                         this.FirstVisibleRowAdjusting = this._oldAdjusting;
                     }
                     return;
                 }
             }
-            if (!this.FirstVisibleRowAdjusting)
+            if (!this._oldAdjustingSaved)
             {
                 // Saved only on the first event of a drag. Later events would otherwise save true
                 // and lose the original setting.
                 this._oldAdjusting = this.FirstVisibleRowAdjusting;
+                this._oldAdjustingSaved = true;
+            }
+            if (!this.FirstVisibleRowAdjusting)
+            {
                 this.FirstVisibleRowAdjusting = true;
             }
         }
