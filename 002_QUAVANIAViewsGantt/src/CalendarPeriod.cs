@@ -167,7 +167,7 @@ namespace QUAVANIA.Views.Gantt
 			}
 
 			// the given time is outside working times
-			if( ( ( WorkingTime )_workingTimes[ _workingTimes.Count - 1 ] )._endTime == WorkCalendar.OneDay )
+			if( _workingTimes.Count > 0 && ( ( WorkingTime )_workingTimes[ _workingTimes.Count - 1 ] )._endTime == WorkCalendar.OneDay )
 			{
 				nonworking = false;
 				return d;
