@@ -509,8 +509,8 @@ namespace QUAVANIA.Views.Gantt.Data {
         /// <param name="parent">The new parent of the resource; or null to set the top-level active as parent. </param>
         /// <param name="index">The zero-based index in the parent at which the resource should be inserted. </param>
         public void MoveResource(IResource resource, IResource parent, int index) {
-            // The cast requires a BaseResource. As with activities, nothing checks for cycles when
-            // a resource changes parent.
+            // The cast requires a BaseResource. A resource cannot be moved under itself or under
+            // one of its own descendants.
             if (!((BaseResource)resource).IsInModel) {
                 throw new ArgumentException("The resource must be added to the model before being moved");
             }
@@ -523,6 +523,11 @@ namespace QUAVANIA.Views.Gantt.Data {
                 }
             }
             else {
+                for (IResource ancestor = parent; ancestor != null; ancestor = ancestor.Parent) {
+                    if (ancestor == resource) {
+                        throw new ArgumentException("The resource cannot be moved under itself or one of its descendants");
+                    }
+                }
                 ResourcesChangeEventArgs e = new ResourcesChangeEventArgs(resource, parent2, num, parent, index);
                 this.OnResourcesChanging(e);
                 if (!e.Cancel) {
@@ -1271,7 +1276,7 @@ namespace QUAVANIA.Views.Gantt.Data {
         [Browsable(false)]
         public IEnumerable AllActivities {
             get {
-                return new InternalEnumerable(new GanttModelUtil.ActivitiesEnumerator(this));
+                return new InternalEnumerable(this, false);
             }
         }
 
@@ -1284,7 +1289,7 @@ namespace QUAVANIA.Views.Gantt.Data {
         [ReadOnly(true)]
         public IEnumerable AllResources {
             get {
-                return new InternalEnumerable(new GanttModelUtil.ResourcesEnumerator(this));
+                return new InternalEnumerable(this, true);
             }
         }
 
@@ -1439,14 +1444,19 @@ namespace QUAVANIA.Views.Gantt.Data {
         }
 
         private class InternalEnumerable : IEnumerable {
-            private IEnumerator _enumerator;
+            private BaseGanttModel _model;
+            private bool _resources;
 
-            public InternalEnumerable(IEnumerator enumerator) {
-                _enumerator = enumerator;
+            public InternalEnumerable(BaseGanttModel model, bool resources) {
+                _model = model;
+                _resources = resources;
             }
 
             public IEnumerator GetEnumerator() {
-                return _enumerator;
+                if (_resources) {
+                    return new GanttModelUtil.ResourcesEnumerator(_model);
+                }
+                return new GanttModelUtil.ActivitiesEnumerator(_model);
             }
         }
     }
