@@ -251,6 +251,7 @@ namespace QUAVANIA.Views.Gantt.Data
         {
             CheckBase(value);
             InnerList.InsertRange(index, value);
+            OnCollectionChanged(EventArgs.Empty);
         }
 
         /// <summary>
@@ -261,6 +262,30 @@ namespace QUAVANIA.Views.Gantt.Data
         {
             if (CollectionChanged != null)
                 CollectionChanged(this, e);
+        }
+
+        protected override void OnInsertComplete(int index, object value)
+        {
+            base.OnInsertComplete(index, value);
+            OnCollectionChanged(EventArgs.Empty);
+        }
+
+        protected override void OnRemoveComplete(int index, object value)
+        {
+            base.OnRemoveComplete(index, value);
+            OnCollectionChanged(EventArgs.Empty);
+        }
+
+        protected override void OnSetComplete(int index, object oldValue, object newValue)
+        {
+            base.OnSetComplete(index, oldValue, newValue);
+            OnCollectionChanged(EventArgs.Empty);
+        }
+
+        protected override void OnClearComplete()
+        {
+            base.OnClearComplete();
+            OnCollectionChanged(EventArgs.Empty);
         }
 
         /// <summary>
@@ -288,6 +313,7 @@ namespace QUAVANIA.Views.Gantt.Data
             InnerList.CopyTo(index, cals, 0, count);
             CheckRemove(cals);
             InnerList.RemoveRange(index, count);
+            OnCollectionChanged(EventArgs.Empty);
         }
 
         /// <summary>
