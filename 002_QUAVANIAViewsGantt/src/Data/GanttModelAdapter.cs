@@ -181,6 +181,8 @@ namespace QUAVANIA.Views.Gantt.Data
             resourceRow.Name = resource.Name;
             resourceRow.Info = resource.Info;
             resourceRow.MaxUnits = Convert.ToSingle(resource.MaxUnits);
+            resourceRow.IndexInParent = index;
+            resourceRow.ParentID = (resource.Parent != null) ? resource.Parent.ID : "";
 
             // Invokes the user-supplied event handler, if any.
             GanttModelAdapterEventArgs e = new GanttModelAdapterEventArgs(row, resource);
