@@ -464,9 +464,13 @@ namespace QUAVANIA.Views.Gantt.Data
 					}
 					else
 					{
+						// A drag-opened level is dropped: its closing Adjusting=false would not be recorded.
+						int inMacro = (this._macroCommand != null) ? (this._inMacro - 1) : this._inMacro;
 						this.Reset();
-						if (this._inMacro != 0)
+						if (inMacro != 0)
 						{
+							this._inMacro = inMacro;
+							this.PushUndoCommand(GanttModelUndoManager._BeginMacro);
 							this._stopRecording = true;
 						}
 					}
