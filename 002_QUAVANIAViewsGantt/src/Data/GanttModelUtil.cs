@@ -1058,9 +1058,9 @@ namespace QUAVANIA.Views.Gantt.Data
 				for(int i = 0; i < _pds.Length; i++)
 				{
 					IComparer customComparer = _customComparers != null ? _customComparers[i] : null;
-					object v1 = _pds[i] == null && customComparer == null ? ((BaseActivity)x).Reservations.ToString() : 
+					object v1 = _pds[i] == null && customComparer == null ? (x is BaseActivity ? ((BaseActivity)x).Reservations.ToString() : null) : 
 						_pds[i] == null ? x : _pds[i].GetValue(x);
-					object v2 = _pds[i] == null && customComparer == null ? ((BaseActivity)y).Reservations.ToString()  : 
+					object v2 = _pds[i] == null && customComparer == null ? (y is BaseActivity ? ((BaseActivity)y).Reservations.ToString() : null)  : 
 						_pds[i] == null ? y : _pds[i].GetValue(y);
 					int t;
 					if(customComparer != null)
