@@ -299,7 +299,8 @@ namespace QUAVANIA.Views.Gantt.Data {
 					case "unsignedShort":
 						return typeof(ushort);
 					default :
-						return Type.GetType(type, false);
+						Type t = Type.GetType(type, false);
+						return ((t != null) && t.IsValueType) ? t : null;
 				}
 			}
 
@@ -545,6 +546,12 @@ namespace QUAVANIA.Views.Gantt.Data {
 							throw new XmlException("Missing type attribute in a property description section.");
 						}
 						Type type = this.ConvertFromXmlType(typeAttr.InnerText);
+						// Only value types are resolved from the name in the file; a class type is taken from a
+						// property the model already has, so no class named by the file alone is created.
+						PropertyDescriptor known = properties[nameAttr.InnerText] as PropertyDescriptor;
+						if ((type == null) && (known != null) && (this.ConvertToXmlType(known.PropertyType) == typeAttr.InnerText)) {
+							type = known.PropertyType;
+						}
 						if (type == null) {
 							throw new XmlException("Unknown type in a property description section : " + typeAttr.InnerText);
 						}
@@ -2272,6 +2279,10 @@ namespace QUAVANIA.Views.Gantt.Data {
 				XmlDocument document = this.CreateXmlDocument();
 				this.InitializeDocument(document);
 				Context context = this.CreateContext(constraints[0].GanttModel);
+				foreach (IConstraint constraint in constraints) {
+					context.AddActivity(constraint.FromActivity);
+					context.AddActivity(constraint.ToActivity);
+				}
 				this.BeforeSerializing(document, context);
 				this.SerializeConstraintsElement(document.DocumentElement, constraints, context);
 				this.AfterSerializing(document, context);
