@@ -1115,6 +1115,7 @@ namespace QUAVANIA.Views.Gantt.Data
       // earlier hashtable entry, and children then attach to the last one.
       foreach (DataRow row in rows)
       {
+        if (row.RowState == DataRowState.Deleted) continue;
         IActivity a = _model.NewActivity();
         UpdateActivity(a, row);
 
@@ -1211,6 +1212,7 @@ namespace QUAVANIA.Views.Gantt.Data
 
       foreach (DataRow row in table.Rows)
       {
+        if (row.RowState == DataRowState.Deleted) continue;
         IResource r = _model.NewResource();
         UpdateResource(r, row);
 
