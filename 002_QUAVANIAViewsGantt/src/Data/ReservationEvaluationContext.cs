@@ -107,10 +107,10 @@ namespace QUAVANIA.Views.Gantt.Data
 		{
 			value = null;
 
-			// Throws when Object is not an IReservation; assumes the setter was given a
-			// reservation.
-			var reservation = (IReservation)Object;
-			var activity = reservation.Activity;
+			// Yields a null reservation when Object is not an IReservation; the setter then
+			// leaves both child contexts empty.
+			var reservation = Object as IReservation;
+			var activity = reservation != null ? reservation.Activity : null;
 
 			GanttEvaluationContext context;
 
