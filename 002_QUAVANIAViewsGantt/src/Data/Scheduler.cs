@@ -485,8 +485,8 @@ namespace QUAVANIA.Views.Gantt.Data
                                 break;
                             case ConstraintType.EndToEnd:
                                 end = constraint.RemoveLag(succ.PreLevelLateFinish);
-                                newStart = TimeUtil.Min(newStart, end);
-                                newFinish = TimeUtil.Min(newFinish, a.RemoveWorkDuration(end, a.Duration));
+                                newFinish = TimeUtil.Min(newFinish, end);
+                                newStart = TimeUtil.Min(newStart, a.RemoveWorkDuration(end, a.Duration));
                                 break;
                         }
                     }
@@ -626,7 +626,7 @@ namespace QUAVANIA.Views.Gantt.Data
                 switch(constraint.Type)
                 {
                     case ConstraintType.StartToStart:
-                        freeSlack = TimeUtil.Min(freeSlack, Calendar.WorkBetween(constraint.AddLag(a.EarlyStart), succ.LeveledEarlyStart));
+                        freeSlack = TimeUtil.Min(freeSlack, Calendar.WorkBetween(constraint.AddLag(a.LeveledEarlyStart), succ.LeveledEarlyStart));
                         break;
                     case ConstraintType.StartToEnd:
                         freeSlack = TimeUtil.Min(freeSlack, Calendar.WorkBetween(constraint.AddLag(a.LeveledEarlyStart), succ.EarlyFinish));
