@@ -135,12 +135,12 @@ namespace QUAVANIA.Views.Gantt.Data
 				{
 					case LagFormat.Duration:
 					case LagFormat.Percentage:
-						// RemoveLag always uses the model calendar, even when AddLag would have
-						// used the successor's calendar.
+						// RemoveLag uses the same calendar as AddLag, so removing a lag undoes
+						// adding it.
 						if (lag.Ticks >= 0)
-							return GanttModel.Calendar.Remove(date, lag);
+							return GetCalendarForConstraintLag().Remove(date, lag);
 						else
-							return GanttModel.Calendar.Add(date, lag.Negate());
+							return GetCalendarForConstraintLag().Add(date, lag.Negate());
 					case LagFormat.EllapsedDuration:
 					case LagFormat.EllapsedPercentage:
 						return date - lag;
