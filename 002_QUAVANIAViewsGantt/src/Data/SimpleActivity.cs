@@ -35,7 +35,8 @@ namespace QUAVANIA.Views.Gantt.Data
 
 		public string GetPropertyStringValue(string name)
 		{
-			return GetCustomProperty(name).ToString();
+			object value = GetCustomProperty(name);
+			return value != null ? value.ToString() : null;
 		}
 
 		protected override object GetCustomProperty(string name)
