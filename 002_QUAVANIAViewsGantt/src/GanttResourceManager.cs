@@ -227,7 +227,8 @@ namespace QUAVANIA.Views.Gantt
 			{
 				// create a memory stream from the image resource
 				string assemblyName = typeof( GanttResourceManager ).Assembly.GetName().Name + "2";
-				using( Stream s = typeof( GanttResourceManager ).Assembly.GetManifestResourceStream( assemblyName + "." + resourceName ) )
+				// The stream stays open because the bitmap reads from it for its whole lifetime.
+				Stream s = typeof( GanttResourceManager ).Assembly.GetManifestResourceStream( assemblyName + "." + resourceName );
 				{
 					// A missing resource gives a null stream and the Bitmap constructor throws;
 					// the catch rethrows it and resets the stack trace.
