@@ -142,11 +142,18 @@ namespace QUAVANIA.Views.Gantt.Web.UI.Design {
 			designer.UpdateDesignTimeHtml();
 		}
 		/// <summary>
-		/// Unlike ResetDefaultBarStyle, this calls the chart directly and raises no change
-		/// notification.
+		/// Like ResetDefaultBarStyle, this raises change notifications around the reset so the
+		/// designer records and persists it.
 		/// </summary>
 		public void ResetDefaultColumns() {
+			PropertyDescriptor descriptor = TypeDescriptor.GetProperties(chart)["TableColumns"];
+			IComponentChangeService changeSvc = (IComponentChangeService)this.GetService(typeof(IComponentChangeService));
+			object oldValue = (descriptor!=null) ? descriptor.GetValue(chart) : null;
+			if(changeSvc!=null)
+				changeSvc.OnComponentChanging(chart,descriptor);
 			chart.ResetTableColumns();
+			if(changeSvc!=null)
+				changeSvc.OnComponentChanged(chart,descriptor,oldValue,(descriptor!=null) ? descriptor.GetValue(chart) : null);
 			designer.UpdateDesignTimeHtml();
 		}
 		public bool RowHeadersVisible {
