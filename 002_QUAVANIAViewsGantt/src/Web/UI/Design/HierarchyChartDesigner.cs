@@ -103,10 +103,13 @@ namespace QUAVANIA.Views.Gantt.Web.UI.Design
             {
                 HierarchyChart chart = Component as HierarchyChart;
                 chart.TimeLineChanged -= new TimeLineChangeEventHandler(this.TimeLine_TimeLineChanged);
-                chart.GanttModel.ActivitiesChanged -= new ActivitiesChangeEventHandler(this.GanttModel_ActivitiesChanged);
-                chart.GanttModel.ReservationsChanged -= new ReservationsChangeEventHandler(this.GanttModel_ReservationsChanged);
-                chart.GanttModel.ConstraintsChanged -= new ConstraintsChangeEventHandler(this.GanttModel_ConstraintsChanged);
-                chart.GanttModel.ResourcesChanged -= new ResourcesChangeEventHandler(this.GanttModel_ResourcesChanged);
+                if (chart.GanttModel != null)
+                {
+                    chart.GanttModel.ActivitiesChanged -= new ActivitiesChangeEventHandler(this.GanttModel_ActivitiesChanged);
+                    chart.GanttModel.ReservationsChanged -= new ReservationsChangeEventHandler(this.GanttModel_ReservationsChanged);
+                    chart.GanttModel.ConstraintsChanged -= new ConstraintsChangeEventHandler(this.GanttModel_ConstraintsChanged);
+                    chart.GanttModel.ResourcesChanged -= new ResourcesChangeEventHandler(this.GanttModel_ResourcesChanged);
+                }
             }
             base.Dispose(disposing);
         }
