@@ -21,6 +21,7 @@ namespace QUAVANIA.Views.Gantt.Web.UI.Design
 	/// </summary>
 	internal class TimeControlDesigner : System.Web.UI.Design.ControlDesigner
 	{		
+		private bool _restoringTimeLine;
 
 		public TimeControlDesigner() : base()
 		{
@@ -231,8 +232,22 @@ namespace QUAVANIA.Views.Gantt.Web.UI.Design
 				}
 				catch (Exception)
 				{
-					// Rolls back through the setter itself, then rethrows the original failure.
-					TimeLine = oldValue;
+					// Rolls back through the setter itself once, then rethrows the original failure.
+					if (!_restoringTimeLine)
+					{
+						_restoringTimeLine = true;
+						try
+						{
+							TimeLine = oldValue;
+						}
+						catch (Exception)
+						{
+						}
+						finally
+						{
+							_restoringTimeLine = false;
+						}
+					}
 
 					throw;
 				}
