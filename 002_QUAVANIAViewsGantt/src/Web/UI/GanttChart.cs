@@ -277,7 +277,7 @@ namespace QUAVANIA.Views.Gantt.Web.UI
 				IActivity activity = InnerControl.GanttSheet.GetActivityAt(rowIndex);
 				if (activity != null)
 				{
-					string id = activity.ID;
+					string id = HttpUtility.JavaScriptStringEncode(activity.ID);
 					// The returned false cancels the area's default navigation so only the page
 					// script runs. With no script name set, the handler is left empty.
 					string ondblclick = (!string.IsNullOrEmpty(this.ClientActivityDblClick) ? string.Format("{0}('{1}'); return false;", this.ClientActivityDblClick, id) : string.Empty);
@@ -340,7 +340,7 @@ namespace QUAVANIA.Views.Gantt.Web.UI
 								}
 								// The handler receives the source activity ID first and the target
 								// activity ID second.
-								string constraintOndblclick = (!string.IsNullOrEmpty(this.ClientConstraintDblClick) ? string.Format("{0}('{1}', '{2}'); return false;", this.ClientConstraintDblClick, constraint.FromActivity.ID, constraint.ToActivity.ID) : string.Empty);
+								string constraintOndblclick = (!string.IsNullOrEmpty(this.ClientConstraintDblClick) ? string.Format("{0}('{1}', '{2}'); return false;", this.ClientConstraintDblClick, HttpUtility.JavaScriptStringEncode(constraint.FromActivity.ID), HttpUtility.JavaScriptStringEncode(constraint.ToActivity.ID)) : string.Empty);
 								string constraintTooltip = InnerControl.GanttSheet.GetConstraintToolTip(constraint);
 								this.AddConstraintMapArea(writer, outline, arrowOutline, constraintTooltip, constraintOndblclick);
 							}
