@@ -482,9 +482,14 @@ namespace QUAVANIA.Views.Gantt.Windows.Forms
 		/// </param>
 		public void Set(ActivityBarStyle[] collection)
 		{
-			// InnerList.Clear skips OnClear and OnClearComplete, so this step raises no event and
-			// unsubscribes nothing. The following AddRange raises the one CollectionChanged for
-			// the whole replacement.
+			if (_listenToStyleModif)
+			{
+				foreach (ActivityBarStyle bs in InnerList)
+					bs.StyleChanged -= new EventHandler(StyleHasChanged);
+			}
+			// InnerList.Clear skips OnClear and OnClearComplete, so this step raises no event.
+			// The styles are unsubscribed above. The following AddRange raises the one
+			// CollectionChanged for the whole replacement.
 			InnerList.Clear();
 			AddRange(collection);
 		}
@@ -499,6 +504,11 @@ namespace QUAVANIA.Views.Gantt.Windows.Forms
 		{
 			// Same as the array overload: the clear is silent, and AddRange raises the change
 			// event.
+			if (_listenToStyleModif)
+			{
+				foreach (ActivityBarStyle bs in InnerList)
+					bs.StyleChanged -= new EventHandler(StyleHasChanged);
+			}
 			InnerList.Clear();
 			AddRange(collection);
 		}
