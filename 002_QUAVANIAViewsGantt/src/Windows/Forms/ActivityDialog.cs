@@ -432,7 +432,8 @@ namespace QUAVANIA.Views.Gantt.Windows.Forms
 					catch(Exception)
 					{
 						Data.GanttModelUndoManager.RollbackMacro(_activity.GanttModel);
-						throw;
+						this.DialogResult = DialogResult.None;
+						return;
 					}
 					
 					Data.GanttModelUndoManager.EndMacro(_activity.GanttModel);			
@@ -924,15 +925,15 @@ namespace QUAVANIA.Views.Gantt.Windows.Forms
 							MessageBoxButtons.OK,
 							MessageBoxIcon.Exclamation
 							);
+						throw;
 					}
 				}	// end if changed
 			}
 
 			/// <summary>
 			/// Runs the three write-back steps inside one scheduling session when the model
-			/// supports it. Any exception from them is swallowed here after the step has shown its
-			/// own message, so okButton_Click never sees it and ends the undo macro with whatever
-			/// was already written.
+			/// supports it. Any exception from them is passed on after the step has shown its own
+			/// message, so okButton_Click rolls back the undo macro and keeps the dialog open.
 			/// </summary>
 			protected virtual void ValidateDialog()
 			{
@@ -949,7 +950,7 @@ namespace QUAVANIA.Views.Gantt.Windows.Forms
 				}
 				catch( Exception )
 				{
-					return;	
+					throw;
 				}
 				finally
 				{
