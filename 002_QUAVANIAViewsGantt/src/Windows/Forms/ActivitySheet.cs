@@ -2004,6 +2004,8 @@ namespace QUAVANIA.Views.Gantt.Windows.Forms
                     // stays in adjusting mode.
                     base.TimeLine.Adjusting = this._oldTimeLineAdjusting;
                     this.InvalidateActivityGhost();
+                    this._interactionActivity = null;
+                    this._interactionActivityBarStyleInfo.Reset();
                 }
                 else
                 {
