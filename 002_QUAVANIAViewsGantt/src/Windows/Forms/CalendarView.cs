@@ -163,6 +163,7 @@ namespace QUAVANIA.Views.Gantt.Windows.Forms
     private DateTime _firstScrollTime;
     private DateTime _firstVisibleTime;
     private uint _flags;
+    private readonly object _flagsLock = new object();
     private FlatStyle _flatStyle;
     private IGanttModel _ganttModel;
     private Color _headerBackColor;
@@ -1742,7 +1743,7 @@ namespace QUAVANIA.Views.Gantt.Windows.Forms
       style.FillStyle = CalendarBarFillStyle.Solid;
       style.BorderColor = SystemColors.WindowText;
       style.Color = Color.PaleGreen;
-      style.StyleFor = string.Format("Normal && ((EndTime>#{0}#) && (WorkComplete<1))", DateTime.Now.ToString("M/d/yyyy"));
+      style.StyleFor = string.Format("Normal && ((EndTime>#{0}#) && (WorkComplete<1))", DateTime.Now.ToString("M/d/yyyy", CultureInfo.InvariantCulture));
       style.ForeColor = SystemColors.WindowText;
       style.DisplayedText = "(Name==\"\"?ID:Name)+\",\"+Duration";
       _barStyles.Add(style);
@@ -1760,7 +1761,7 @@ namespace QUAVANIA.Views.Gantt.Windows.Forms
       style.FillStyle = CalendarBarFillStyle.Solid;
       style.BorderColor = SystemColors.WindowText;
       style.Color = Color.OrangeRed;
-      style.StyleFor = string.Format("Normal && (EndTime<=#{0}#) && (WorkComplete<1)", DateTime.Now.ToString("M/d/yyyy"));
+      style.StyleFor = string.Format("Normal && (EndTime<=#{0}#) && (WorkComplete<1)", DateTime.Now.ToString("M/d/yyyy", CultureInfo.InvariantCulture));
       style.ForeColor = SystemColors.WindowText;
       style.DisplayedText = "(Name==\"\"?ID:Name)+\",\"+Duration";
       _barStyles.Add(style);
@@ -2181,7 +2182,7 @@ namespace QUAVANIA.Views.Gantt.Windows.Forms
           object propy = sortProp.GetValue(ay.activity);
           // Values must be IComparable and of the same type. InvalidCastException is thrown
           // otherwise, and that includes a null value.
-          if (!(propx is IComparable) || propy.GetType() != propx.GetType()) {
+          if (!(propx is IComparable) || propy == null || propy.GetType() != propx.GetType()) {
             throw new InvalidCastException("Cannot compare objects of different types !");
           }
           int propres = ((IComparable)propx).CompareTo(propy);
@@ -3603,6 +3604,7 @@ namespace QUAVANIA.Views.Gantt.Windows.Forms
       switch (action) {
         case ReservationsAction.Added:
         case ReservationsAction.Changed:
+        case ReservationsAction.Removed:
           IResource res = Resource;
           if (res != null) {
             foreach (IReservation rs in e.Reservations) {
@@ -3612,9 +3614,6 @@ namespace QUAVANIA.Views.Gantt.Windows.Forms
               }
             }
           }
-          break;
-
-        case ReservationsAction.Removed:
           break;
 
         case ReservationsAction.Clear:
@@ -3795,11 +3794,13 @@ namespace QUAVANIA.Views.Gantt.Windows.Forms
     }
 
     private void SetFlag(uint flag, bool value) {
-      if (value) {
-        _flags |= flag;
-      }
-      else {
-        _flags &= ~flag;
+      lock (_flagsLock) {
+        if (value) {
+          _flags |= flag;
+        }
+        else {
+          _flags &= ~flag;
+        }
       }
     }
 
@@ -5067,7 +5068,7 @@ namespace QUAVANIA.Views.Gantt.Windows.Forms
     /// <remarks>The SnapUnit used for snapping the dates. SnapUnit should be greater than 1 Day, otherwise, it's ignored.</remarks>
     [Category("Behavior")]
     [Description("The time unit used for snapping date and time values.")]
-    [DefaultValue(TimeUnit.Day)]
+    [DefaultValue(TimeUnit.Hour)]
     public TimeUnit SnapUnit {
       get {
         return _snapUnit;
