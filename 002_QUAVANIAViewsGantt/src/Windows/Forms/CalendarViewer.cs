@@ -331,6 +331,10 @@ namespace QUAVANIA.Views.Gantt.Windows.Forms
 
 		private void HandleVerticalScrollBarScroll(object sender, ScrollEventArgs e)
 		{
+			if (e.Type == ScrollEventType.ThumbTrack)
+			{
+				_vScrollBar.Value = e.NewValue;
+			}
 			DoVerticalScroll(e.Type);
 		}
 
