@@ -83,10 +83,7 @@ namespace QUAVANIA.Views.Gantt.Windows.Forms
 				}
 			}
 
-			if (ReadOnly)
-			{
-				editor.Enabled = false;
-			}
+			editor.Enabled = !(ReadOnly || readOnly);
 
 			// ColumnStartedEditing is raised once per edit session; repeated Edit calls only
 			// reposition the editor.
