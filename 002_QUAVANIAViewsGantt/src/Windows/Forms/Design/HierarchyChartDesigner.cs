@@ -206,9 +206,18 @@ namespace QUAVANIA.Views.Gantt.Windows.Forms.Design
 
 		public void ResetDefaultColumns()
 		{
-			// Runs without change notifications, so the designer is not told that the columns were
-			// reset.
+			// Change notifications tell the designer that the columns were reset.
+			PropertyDescriptor prop = TypeDescriptor.GetProperties(chart)["TableColumns"];
+			IComponentChangeService svc = (IComponentChangeService)GetService(typeof(IComponentChangeService));
+			object columns = chart.TableColumns;
+
+			if (svc != null)
+				svc.OnComponentChanging(chart, prop);
+
 			chart.GanttTable.ResetColumns();
+
+			if (svc != null)
+				svc.OnComponentChanged(chart, prop, columns, columns);
 		}
 
 		#region Properties
