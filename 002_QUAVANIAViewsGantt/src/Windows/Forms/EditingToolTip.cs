@@ -84,13 +84,13 @@ namespace QUAVANIA.Views.Gantt.Windows.Forms
                 }
                 else if (value is long)
                 {
-                    // Integer division runs before the conversion to double, so fractions are
-                    // dropped: 150 gives 1, shown as 100 %.
-                    num = ((long)value) / 100L;
+                    // Division is done in double, so fractions are kept: 150 gives 1.5, shown as
+                    // 150 %.
+                    num = ((long)value) / 100.0;
                 }
                 else if (value is int)
                 {
-                    num = ((int)value) / 100;
+                    num = ((int)value) / 100.0;
                 }
                 else
                 {
@@ -98,7 +98,7 @@ namespace QUAVANIA.Views.Gantt.Windows.Forms
                     {
                         return value.ToString();
                     }
-                    num = ((short)value) / 100;
+                    num = ((short)value) / 100.0;
                 }
                 return string.Format(CultureInfo.CurrentCulture, "{0:p0}", new object[] { num });
             }
@@ -278,6 +278,7 @@ namespace QUAVANIA.Views.Gantt.Windows.Forms
         {
             if (_Instance != null)
             {
+                _Instance.StopTimer();
                 _Instance.Dispose();
                 _Instance = null;
             }
