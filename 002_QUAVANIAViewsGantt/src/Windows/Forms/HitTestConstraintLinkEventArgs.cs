@@ -17,6 +17,7 @@ namespace QUAVANIA.Views.Gantt.Windows.Forms
         {
             Initialize(sheet, constraint, points, arrow);
             _point = point;
+            _hitTest = false;
         }
 
         public void DefaultHitTesting()
