@@ -92,10 +92,10 @@ namespace QUAVANIA.Views.Gantt.Windows.Forms
 				// Only SchedulingActivity has a constraint type. The two "as soon/late as
 				// possible" values count as having no date constraint, so every other value shows
 				// the icon.
-				if (schedulingActivity.Constraint != ActivityConstraintType.AsLateAsPossible && 
+				if (ShowActivityConstraintIcon && schedulingActivity.Constraint != ActivityConstraintType.AsLateAsPossible && 
 					schedulingActivity.Constraint != ActivityConstraintType.AsSoonAsPossible)
 					images.Add(ActivityConstraintIcon);
-				if (schedulingActivity.Calendar != null) images.Add(ActivityCalendarIcon);
+				if (ShowActivityCalendarIcon && schedulingActivity.Calendar != null) images.Add(ActivityCalendarIcon);
 			}
 
 			// Activities whose WorkComplete is 1 or more count as finished.
@@ -512,7 +512,7 @@ namespace QUAVANIA.Views.Gantt.Windows.Forms
 				// an ImageList is set and an index other than -1 was stored. Otherwise the Image
 				// property value is used.
 				if (ImageList != null && _calendarIconIndex != -1 && ActivityCalendarIconIndex >= 0)				
-					return ImageList.Images[_calendarIconIndex];
+					return ImageList.Images.Count > 0 ? ImageList.Images[ActivityCalendarIconIndex] : _calendarIcon;
 				
 				return _calendarIcon; 
 			}
@@ -584,7 +584,7 @@ namespace QUAVANIA.Views.Gantt.Windows.Forms
 			get 
 			{				
 				if (ImageList != null && _constraintIconIndex != -1 && ActivityConstraintIconIndex >= 0)				
-					return ImageList.Images[_constraintIconIndex];
+					return ImageList.Images.Count > 0 ? ImageList.Images[ActivityConstraintIconIndex] : _constraintIcon;
 				
 				return _constraintIcon; 
 			}
@@ -663,7 +663,7 @@ namespace QUAVANIA.Views.Gantt.Windows.Forms
 			get 
 			{				
 				if (ImageList != null && _completedIconIndex != -1 && CompletedIconIndex >= 0)				
-					return ImageList.Images[_completedIconIndex];
+					return ImageList.Images.Count > 0 ? ImageList.Images[CompletedIconIndex] : _completedIcon;
 				
 				return _completedIcon; 
 			}
@@ -741,7 +741,7 @@ namespace QUAVANIA.Views.Gantt.Windows.Forms
 			get 
 			{				
 				if (ImageList != null && _infoIconIndex != -1 && InfoIconIndex >= 0)				
-					return ImageList.Images[_infoIconIndex];
+					return ImageList.Images.Count > 0 ? ImageList.Images[InfoIconIndex] : _infoIcon;
 				
 				return _infoIcon; 
 			}
@@ -784,7 +784,7 @@ namespace QUAVANIA.Views.Gantt.Windows.Forms
 			get 
 			{
 				if (ImageList != null && _notAffectedIconIndex != -1 && NotAffectedIconIndex >= 0)				
-					return ImageList.Images[_notAffectedIconIndex];
+					return ImageList.Images.Count > 0 ? ImageList.Images[NotAffectedIconIndex] : _notAffectedIcon;
 				
 				return _notAffectedIcon; 
 			}
@@ -967,7 +967,7 @@ namespace QUAVANIA.Views.Gantt.Windows.Forms
 			get 
 			{		
 				if (ImageList != null && _violatedConstraintIconIndex != -1 && ViolatedConstraintIconIndex >= 0)				
-					return ImageList.Images[_violatedConstraintIconIndex];
+					return ImageList.Images.Count > 0 ? ImageList.Images[ViolatedConstraintIconIndex] : _violatedConstraintIcon;
 				
 				return _violatedConstraintIcon; 
 			}
