@@ -407,7 +407,7 @@ namespace QUAVANIA.Views.Gantt.Windows.Forms
 			{
 				times[ index++ ] = new DateTimeInterval(
 					DateTime.Today.Add( interval.Start.TimeOfDay ),
-					DateTime.Today.Add( interval.End.TimeOfDay )
+					interval.Duration
 					);
 				
 			}
@@ -509,9 +509,10 @@ namespace QUAVANIA.Views.Gantt.Windows.Forms
 			foreach ( DateTimeInterval i in intervals )
 			{
 				ints.Add( new DateTimeInterval( start, DateTime.Today.Add( i.Start.TimeOfDay ) ) );
-				start = DateTime.Today.Add( i.End.TimeOfDay );
+				start = DateTime.Today.Add( i.Start.TimeOfDay ).Add( i.Duration );
 			}
-			ints.Add( new DateTimeInterval( start, DateTime.Today.AddDays( 1 ) ) );
+			DateTime dayEnd = DateTime.Today.AddDays( 1 );
+			ints.Add( new DateTimeInterval( start < dayEnd ? start : dayEnd, dayEnd ) );
 			return (DateTimeInterval[]) ints.ToArray( typeof( DateTimeInterval ) );
 		}
 
