@@ -168,7 +168,7 @@ namespace QUAVANIA.Views.Gantt.Windows.Forms.Printing{
 			float total=this._chart.GanttTable.GetRowPosition(vp)
 				-_chart.GanttTable.GetRowPosition(0)
 				;
-			for(int i=vIndex-1;vIndex>0 && vp==(int)_firstRowsIndices[i];vIndex--)
+			for(int i=vIndex-1;i>=0 && vp==(int)_firstRowsIndices[i];i--)
 			{
 				total+=_ganttTableGridAreaBounds.Height;
 			}// 
