@@ -5,6 +5,7 @@ namespace QUAVANIA.Views.Gantt.Windows.Forms
     using QUAVANIA.Views.Internal.Drawing;
     using System;
     using System.ComponentModel;
+    using System.Globalization;
     using System.Drawing;
     using System.Drawing.Drawing2D;
     using System.Security.Permissions;
@@ -95,9 +96,9 @@ namespace QUAVANIA.Views.Gantt.Windows.Forms
             item.Name = GanttResourceManager.GetString("OverdueStyleName");
             item.Bar.Color = Color.Red;
             // The overdue filter includes today's date as it is when the styles are created. It is
-            // built with the "M/d/yyyy" pattern in the current culture, and it is not updated
+            // built with the "M/d/yyyy" pattern in the invariant culture, and it is not updated
             // afterwards.
-            item.StyleFor = string.Format("Normal && (EndTime<=#{0}#) && (WorkComplete<1)", DateTime.Now.ToString("M/d/yyyy"));
+            item.StyleFor = string.Format("Normal && (EndTime<=#{0}#) && (WorkComplete<1)", DateTime.Now.ToString("M/d/yyyy", CultureInfo.InvariantCulture));
             this.ActivityBarStyles.Add(item);
             item = new ActivityBarStyle();
             item.Name = GanttResourceManager.GetString("SummaryStyleName");
@@ -860,6 +861,8 @@ namespace QUAVANIA.Views.Gantt.Windows.Forms
                     this.SetFlag(2, false);
                     this.TimeLine.Adjusting = this._oldTimeLineAdjusting;
                     this.InvalidateActivityGhost();
+                    this._movedReservation = null;
+                    this._movedReservationBarStyleInfo.Reset();
                 }
                 else if (this.GetFlag(1))
                 {
