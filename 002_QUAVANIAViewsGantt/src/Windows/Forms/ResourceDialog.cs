@@ -171,12 +171,13 @@ namespace QUAVANIA.Views.Gantt.Windows.Forms
 				try
 				{
 					// Dividing by 100 turns the percent entry into a fraction: "150 %" becomes
-					// "150", then 1.5. Spaces and the current culture's percent symbol are
+					// "150", then 1.5. Material units are shown as a plain number and are not
+					// divided. Spaces and the current culture's percent symbol are
 					// stripped first, so "150%" and "1 50 %" parse the same. If the text does not
 					// parse, the exception is swallowed and MaxUnits keeps its old value.
 					float maxUnits = (float)(double.Parse(unitsTextBox.Text.Trim().Replace(" ", "")
 						.Replace(CultureInfo.CurrentCulture.NumberFormat.PercentSymbol, ""),
-						CultureInfo.CurrentCulture) / 100.0);
+						CultureInfo.CurrentCulture) / ((_resource is QUAVANIA.Views.Gantt.Data.SchedulingResource && typeCombo.SelectedIndex == 1) ? 1.0 : 100.0));
 					_resource.MaxUnits = maxUnits;
 				}
 				catch
