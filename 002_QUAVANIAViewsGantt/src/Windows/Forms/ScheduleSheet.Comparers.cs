@@ -586,13 +586,13 @@ namespace QUAVANIA.Views.Gantt.Windows.Forms
 							{
 								ActivityBarStyleCollection styles = nextInfo.GetActivityBarStyles();
 
-								if ( !aboveClippingFound && styles.HasTopOrBottomText( nextActivity, true ) )
+								if ( !aboveClippingFound && styles != null && styles.HasTopOrBottomText( nextActivity, true ) )
 								{ 
 									nextAboveTextBBox = nextInfo.GetTextBounds( g, true );
 									aboveClippingFound = true;
 								}
 
-								if ( !belowClippingFound && styles.HasTopOrBottomText( nextActivity, false ) )
+								if ( !belowClippingFound && styles != null && styles.HasTopOrBottomText( nextActivity, false ) )
 								{
 									nextBelowTextBBox = nextInfo.GetTextBounds( g, false );
 									belowClippingFound = true;
