@@ -338,7 +338,7 @@ namespace QUAVANIA.Views.Gantt.Windows.Forms
 			overdue.Bar.Color = Color.OrangeRed;
 			// The overdue cutoff is fixed when the styles are created. The expression does not
 			// move forward while the control stays open.
-			overdue.StyleFor = "Normal && (EndTime<=#" + DateTime.Now.ToString("M/d/yyyy") + "#) && (WorkComplete<1)";
+			overdue.StyleFor = "Normal && (EndTime<=#" + DateTime.Now.ToString("M/d/yyyy", System.Globalization.CultureInfo.InvariantCulture) + "#) && (WorkComplete<1)";
 			ActivityBarStyles.Add(overdue);
 
 			ActivityBarStyle progress = new ActivityBarStyle();
@@ -1871,6 +1871,8 @@ namespace QUAVANIA.Views.Gantt.Windows.Forms
 					this.TimeLine.Adjusting = this._oldTimeLineAdjusting;
 					// remove the ghost activity
 					InvalidateActivityGhost();
+					this._movedReservation = null;
+					this._movedReservationBarStyleInfo.Reset();
 				}
 				else if ( GetFlag( FlagMovingReservation ) )
 				{
