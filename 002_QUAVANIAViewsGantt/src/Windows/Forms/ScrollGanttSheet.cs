@@ -18,7 +18,6 @@ namespace QUAVANIA.Views.Gantt.Windows.Forms
 /// <summary>
 /// Provides a base class for all Gantt sheets with a time scale.
 /// </summary>
-[SecurityPermission(SecurityAction.Assert, Unrestricted=true)]
 [DesignerAttribute("QUAVANIA.Views.Gantt.Windows.Forms.Design.ScrollGanttSheetDesigner")]
 [DefaultEvent("GanttSheetClick")]
 [DefaultProperty("RowController")]
