@@ -421,6 +421,8 @@ namespace QUAVANIA.Views.Gantt.Windows.Forms
 			_useHatch = true;
 			_paintInside = true;
 			_timeRange = timeRange;
+			if( _timeRange != null )
+				_timeRange.TimeRangeChanged += new TimeRangeChangeEventHandler( TimeRangeChanged );
 		}
 
 		/// <summary>
@@ -620,7 +622,7 @@ namespace QUAVANIA.Views.Gantt.Windows.Forms
 			set 
 			{
 				// Null is rejected here. The constructors, however, store their argument without
-				// this check and without subscribing to it.
+				// this check.
 				if( value == null )
 					throw new ArgumentNullException( "value" );
 
