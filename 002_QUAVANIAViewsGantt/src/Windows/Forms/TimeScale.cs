@@ -1244,9 +1244,8 @@ namespace QUAVANIA.Views.Gantt.Windows.Forms
 		public TimeScaleRow PositionToRow(int y)
 		{
 			Rectangle rcImage = this.TimeRectangle;
-			// With no rows, count-1 below would index -1, so callers should only ask when rows
-			// exist.
-			if ((y >= rcImage.Y) && (y <= rcImage.Bottom))
+			// With no rows there is no row to hit, so null is returned.
+			if ((y >= rcImage.Y) && (y <= rcImage.Bottom) && (this.Rows.Count != 0))
 			{
 				// Height.
 
