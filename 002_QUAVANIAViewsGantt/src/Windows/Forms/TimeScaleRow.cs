@@ -1378,8 +1378,9 @@ namespace QUAVANIA.Views.Gantt.Windows.Forms
 
 		public void Set(TimeScaleRow[] collection)
 		{
-			// InnerList.Clear skips OnClear, so the rows being replaced stay attached to this
-			// timescale.
+			// InnerList.Clear skips OnClear, so the rows being replaced are detached from this
+			// timescale first.
+			OnClear();
 			InnerList.Clear();
 			AddRange(collection);
 		}
