@@ -462,7 +462,7 @@ namespace QUAVANIA.Views.Gantt.Windows.Forms
          // keeps the full height of the rectangle.
          if(_type == BarSymbolShape.None)
          {
-            return new RectangleF(rect.X + rect.Width / 2, rect.Y + rect.Height / 2, 0, rect.Height);
+            return new RectangleF(rect.X + rect.Width / 2, rect.Y, 0, rect.Height);
          }
 
          // The rectangle is made odd-sized the same way Paint does it, so the reported bounds
