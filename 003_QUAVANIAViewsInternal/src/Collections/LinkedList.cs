@@ -126,7 +126,7 @@ namespace QUAVANIA.Views.Internal.Collections
 			while (node != null)
 			{
 				// Compares with the stored element's Equals, and returns the first match.
-				if (node.Value.Equals(value))
+				if (object.Equals(node.Value, value))
 					return i;
 				node = node.Next;
 				++i;
@@ -220,7 +220,7 @@ namespace QUAVANIA.Views.Internal.Collections
 			// Removes only the first matching value. If nothing matches, nothing happens.
 			for (LinkedListNode cell = _head; cell != null; cell = cell.Next)
 			{
-				if (cell.Value.Equals(value))
+				if (object.Equals(cell.Value, value))
 				{
 					RemoveCell(cell);
 					return;
