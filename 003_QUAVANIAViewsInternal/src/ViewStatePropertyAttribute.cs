@@ -34,15 +34,15 @@ namespace QUAVANIA.Views.Internal {
 
         public  ViewStatePropertyAttribute(string converterTypeName, 
                                            string typeName) {
-            // Names given as strings are upper-cased, so Type.GetType must resolve them without
-            // regard to case; names taken from a Type are kept exactly.
-            _converterTypeName = converterTypeName.ToUpper(CultureInfo.InvariantCulture);
-            _typeName = typeName.ToUpper(CultureInfo.InvariantCulture);
+            // Names given as strings are kept exactly as given, like names taken from a Type,
+            // so Type.GetType resolves them as written.
+            _converterTypeName = converterTypeName;
+            _typeName = typeName;
         }
 
         public  ViewStatePropertyAttribute(string converterTypeName, 
                                            Type type) {
-            _converterTypeName = converterTypeName.ToUpper(CultureInfo.InvariantCulture);
+            _converterTypeName = converterTypeName;
             _typeName = type.AssemblyQualifiedName;
         }
 
