@@ -208,7 +208,8 @@ namespace QUAVANIA.Views.Internal {
                 culture = CultureInfo.CurrentUICulture;
             }
 
-            // The outer table and the per-culture tables are read and written without a lock.
+            // The outer table and the per-culture tables are read and written under a lock.
+            lock (_cultureCache) {
             Hashtable resources = (Hashtable)_cultureCache[culture];
             if (resources == null) {
                 resources = new Hashtable();
@@ -227,6 +228,7 @@ namespace QUAVANIA.Views.Internal {
             }
             
             return o;
+            }
         }
         
         public static short GetShort(string name) {
@@ -285,6 +287,7 @@ namespace QUAVANIA.Views.Internal {
                 culture = CultureInfo.CurrentUICulture;
             }
 
+            lock (_cultureCache) {
             Hashtable resources = (Hashtable)_cultureCache[culture];
             if (resources == null) {
                 resources = new Hashtable();
@@ -301,6 +304,7 @@ namespace QUAVANIA.Views.Internal {
             
             // A missing name returns null rather than the key.
             return (string)o;
+            }
         }
     }
 }
