@@ -32,7 +32,10 @@ namespace Allabex.Core.WebControls
         {
             // The day coloring runs only on the first load; postbacks keep the color set then.
             if (Page.IsPostBack)
+            {
+                base.OnLoad(e);
                 return;
+            }
 
             m_controller = HttpContext.Current.Session["CalendarController"] as CalendarController;
 
