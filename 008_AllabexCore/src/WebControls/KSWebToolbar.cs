@@ -52,8 +52,8 @@ namespace Allabex.Core.WebControls
             this.ClientSideEvents.Click = "OnToolbarItemMouseClick";
 
             // ShowMenu is read here before any property assignment from markup, so it is always
-            // false at this point and the InitializeToolbar handler is never set by the
-            // constructor.
+            // false at this point; OnPreRender sets the InitializeToolbar handler once the flag
+            // is known.
             if (ShowMenu)
                 this.ClientSideEvents.InitializeToolbar = "SetContextMenuToToolbar();";
         }
@@ -77,6 +77,7 @@ namespace Allabex.Core.WebControls
             // page emit the menu styles and scripts only once.
             if (ShowMenu)
             {
+                this.ClientSideEvents.InitializeToolbar = "SetContextMenuToToolbar();";
                 if (!Page.ClientScript.IsClientScriptBlockRegistered("menu"))
                     Page.ClientScript.RegisterClientScriptBlock(this.GetType(),
                             "menu", string.Format(@"<link rel=""stylesheet"" href=""{0}"" type=""text/css""></link>",
@@ -143,6 +144,9 @@ namespace Allabex.Core.WebControls
         public void BuildToolbar(ITreeStruct<ILeaf> toolbarModel)
         {
             Random rand = new Random();
+            string previousName = HttpContext.Current.Session["SN"] as string;
+            if (previousName != null)
+                HttpContext.Current.Session.Remove(previousName);
             // Example: ID "Toolbar" and a random value of 12345 give the key "Toolbar12345".
             sessionName = this.ID + rand.Next().ToString();            
             // "SN" holds one key per session, so the last toolbar built is the one
