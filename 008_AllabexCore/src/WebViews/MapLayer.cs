@@ -119,10 +119,14 @@ namespace Allabex.Core.WebViews
                     {
                         // The centre comes from the point average (calcWithPointsMass true), not
                         // the edge-weighted form.
-                        if (!m_polygonCenter.ContainsKey(polygon.Id))
-                            m_polygonCenter.Add(polygon.Id, CalcPlygonCenter(polygon.Points.ToArray(), true));
+                        Point poiont;
+                        lock (m_polygonCenter)
+                        {
+                            if (!m_polygonCenter.ContainsKey(polygon.Id))
+                                m_polygonCenter.Add(polygon.Id, CalcPlygonCenter(polygon.Points.ToArray(), true));
 
-                        Point poiont = m_polygonCenter[polygon.Id];
+                            poiont = m_polygonCenter[polygon.Id];
+                        }
                         // A centre of (0,0) is treated as having no points, so such a region gets
                         // no label.
                         if (poiont.X != 0 || poiont.Y != 0)
