@@ -84,7 +84,7 @@ namespace Allabex.Core.WebViews.UIBuilders
             // Toolbar buttons always get a checkbox; other nodes only when check is true. For
             // ILeaf items "checked" means a non-zero Access.
             if (leaf.NodeType == NodeType.ToolbarButton || check) {
-                node.CheckBox = CheckBoxes.NotSet;
+                node.CheckBox = CheckBoxes.True;
                 node.Checked = leaf is ILeaf ? ((ILeaf)leaf).Access != 0 : leaf.Checked;
                 node.TargetUrl = "javascript:AccessToolbarObj();";
             }
