@@ -97,10 +97,10 @@ namespace Allabex.Core.WebViews.Utils
         {
             switch (AttrType)
             {
-                // The value is ignored in this case: both arguments are always
+                // The value names the editor type; the base type argument is always
                 // typeof(UITypeEditor).
                 case AttributeType.ReferEditor:
-                    Property.CustomAttributes.Add(new CodeAttributeDeclaration(AttributeName, new CodeAttributeArgument(new CodeTypeOfExpression(typeof(UITypeEditor))),
+                    Property.CustomAttributes.Add(new CodeAttributeDeclaration(AttributeName, new CodeAttributeArgument(AttributeValue is System.Type ? new CodeTypeOfExpression((System.Type)AttributeValue) : new CodeTypeOfExpression(AttributeValue.ToString())),
                        new CodeAttributeArgument(new CodeTypeOfExpression(typeof(UITypeEditor)))));
                     break;
                 case AttributeType.Type:
