@@ -18,11 +18,13 @@ namespace Allabex.Core.WebViews
     {
         #region === Поля ===
         /// <summary>
-        /// These static fields are shared by all instances and requests; CreateNavigatorNode sets
+        /// These static fields are kept per thread; CreateNavigatorNode sets
         /// them and ReturnArgumentValue reads them, so the two must run back to back for the same
         /// leaf.
         /// </summary>
+        [System.ThreadStatic]
         private static ILeaf m_leaf;
+        [System.ThreadStatic]
         private static Node m_node;
         private UltraWebTree m_ultraTree;
 
@@ -253,6 +255,7 @@ namespace Allabex.Core.WebViews
 
             System.Text.StringBuilder link = new System.Text.StringBuilder();
             m_leaf = leaf;
+            m_node = new Node(leaf.Name, leaf.Code, Allabex.Core.WebResources.WebResourceHelper.GetWebResourceUrl("Allabex.Core.Resources.dll", leaf.Image, "png"), string.Empty, leaf.NodeType.ToString()) { DataPath = leaf.Link };
 
             if (!string.IsNullOrEmpty(leaf.PluginNameWeb))
             {
@@ -292,10 +295,9 @@ namespace Allabex.Core.WebViews
                 }
                 link.Append("')\"");
             }
-            // m_node is assigned only here, after the argument values were read, so "LEAF",
-            // "PARENT", "ULTRAPARENT" and "ULTRATREENODE" refer to the node built for the previous
-            // leaf, or throw on the very first call.
-            m_node = new Node(leaf.Name, leaf.Code, Allabex.Core.WebResources.WebResourceHelper.GetWebResourceUrl("Allabex.Core.Resources.dll", leaf.Image, "png"), link.ToString(), leaf.NodeType.ToString()) { DataPath = leaf.Link };
+            // m_node is assigned before the argument values are read, so "LEAF", "PARENT",
+            // "ULTRAPARENT" and "ULTRATREENODE" refer to the node of the current leaf.
+            m_node.TargetUrl = link.ToString();
 
             m_node.SelectedImageUrl = m_node.ImageUrl = Allabex.Core.WebResources.WebResourceHelper.GetWebResourceUrl("Allabex.Core.Resources.dll", leaf.Image, "png");
 
