@@ -694,6 +694,22 @@ namespace Infragistics.WebUI.WebNavBar
 			Initialize = passin.Initialize;
 			MouseOver= passin.MouseOver;
 			MouseOut= passin.MouseOut;
+			BeforeMoveToStart = passin.BeforeMoveToStart;
+			AfterMoveToStart = passin.AfterMoveToStart;
+			BeforeMoveBackward = passin.BeforeMoveBackward;
+			AfterMoveBackward = passin.AfterMoveBackward;
+			BeforeMovePrev = passin.BeforeMovePrev;
+			AfterMovePrev = passin.AfterMovePrev;
+			BeforeMoveNext = passin.BeforeMoveNext;
+			AfterMoveNext = passin.AfterMoveNext;
+			BeforeMoveForward = passin.BeforeMoveForward;
+			AfterMoveForward = passin.AfterMoveForward;
+			BeforeMoveToEnd = passin.BeforeMoveToEnd;
+			AfterMoveToEnd = passin.AfterMoveToEnd;
+			BeforeInsertRow = passin.BeforeInsertRow;
+			AfterInsertRow = passin.AfterInsertRow;
+			BeforeDeleteRow = passin.BeforeDeleteRow;
+			AfterDeleteRow = passin.AfterDeleteRow;
 			
 			// Returns this instance so calls can be chained.
 			return this;
