@@ -65,7 +65,7 @@ namespace Allabex.Revizor.Reports.Web
         /// </summary>
         public bool IsReusable
         {
-            get { return true; }
+            get { return false; }
         }
         #endregion
 
