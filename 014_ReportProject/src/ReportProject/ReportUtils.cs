@@ -80,7 +80,7 @@ namespace ReportProject
 						param+= rcc.Value.ToLower()=="вкл."?"1,":"0,";
 						break;
 					default:
-						param=param+rcc.Value+",";
+						param=param+escapeNestedLiteral(rcc.Value)+",";
 						break;
 				}
 			}
