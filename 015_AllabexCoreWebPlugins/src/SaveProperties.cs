@@ -80,8 +80,8 @@ namespace Allabex.Core.WebPlugins
 
     PluginCallBack IPlugin.PluginCallBack
     {
-        get;
-        set;
+        get { return pluginCallBack; }
+        set { pluginCallBack = value; }
     }
   }
 }
