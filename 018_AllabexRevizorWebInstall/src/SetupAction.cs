@@ -106,9 +106,9 @@ namespace Allabex.Revizor.Web.Install
 			}
 			catch (Exception ee) 
 			{
-				// Exceptions are only shown, not rethrown, so the installer continues and does not
-				// roll back.
+				// Exceptions are shown and then rethrown, so the installer stops and rolls back.
 				MessageBox.Show(ee.ToString());
+				throw;
 			}
 		}
 
