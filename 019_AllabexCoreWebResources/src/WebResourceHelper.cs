@@ -166,6 +166,7 @@ namespace Allabex.Core.WebResources
                                 contentType = ContentType.ImageJpeg;
                                 var i = ResourceHelper.LoadImage(loadedAssembly, fullName, true);
                                 i.Save(stream, ImageFormat.Png);
+                                stream.Position = 0;
                                 break;
                             case "js":
                                 contentType = ContentType.TextJavascript;
@@ -299,15 +300,26 @@ namespace Allabex.Core.WebResources
                 if(!Directory.Exists(string.Format(@"{0}\temp\static\{1}\{2}".Replace('\\', Path.DirectorySeparatorChar), AppDomain.CurrentDomain.BaseDirectory, version, assemblyPath)))
                     Directory.CreateDirectory(string.Format(@"{0}\temp\static\{1}\{2}".Replace('\\', Path.DirectorySeparatorChar), AppDomain.CurrentDomain.BaseDirectory, version, assemblyPath));
 
-                using (var fileStream = File.Create(cachingPath))
+                // A failed write removes the partial file, so the next call makes it again; a file
+                // that another request is still writing makes File.Create throw and is left alone.
+                var fileStream = File.Create(cachingPath);
+                try
                 {
-                    string contentType;
-                    bool subsitution;
-
-                    using (var stream = Load(assemblyObject.GetName().ToString(), resourceName, extension, out contentType, out subsitution))
+                    using (fileStream)
                     {
-                        Write(stream, fileStream);
+                        string contentType;
+                        bool subsitution;
+
+                        using (var stream = Load(assemblyObject.GetName().ToString(), resourceName, extension, out contentType, out subsitution))
+                        {
+                            Write(stream, fileStream);
+                        }
                     }
+                }
+                catch (Exception)
+                {
+                    File.Delete(cachingPath);
+                    throw;
                 }
 
                 string result1 = new System.Web.UI.Page().ResolveClientUrl(VirtualPathUtility.ToAbsolute(string.Format("~/temp/static/{0}/{1}/{2}.{3}", version, assemblyPath, resourceName, extension == "ext" ? "png" : extension)));
