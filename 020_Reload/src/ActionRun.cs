@@ -318,9 +318,8 @@ namespace Reload
                                       Path.Combine(Path.Combine(m_ApplicationData, StaticVariables.Namebase), action.FileName),
                                       action.Overwrite);
 
-                            // A file restore stops at the first successful copy. A directory copy
-                            // does not return, so older folders are also copied into the same
-                            // target.
+                            // A restore, of a file or of a directory, stops at the first
+                            // successful copy.
                             return;
                         }
                         catch
@@ -334,6 +333,7 @@ namespace Reload
                             Microsoft.VisualBasic.FileIO.FileSystem.CopyDirectory(newpath,
                                 Path.Combine(Path.Combine(m_ApplicationData, StaticVariables.Namebase), action.FileName),
                                 action.Overwrite);
+                            return;
                         }
                         catch (Exception ex)
                         {
