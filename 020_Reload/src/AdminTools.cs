@@ -70,8 +70,9 @@ namespace Reload
                 string file = Path.Combine(Path.GetDirectoryName(Application.ExecutablePath), StaticVariablesAdminTools.FileOperations);
                 XmlSerializer serializer = new
                 XmlSerializer(typeof(OperationsList));
-                File.SetAttributes(file,
-                FileAttributes.Normal);
+                if (File.Exists(file))
+                    File.SetAttributes(file,
+                    FileAttributes.Normal);
                 using (FileStream fs = new
                 FileStream(file, FileMode.Create))
                 {
@@ -112,8 +113,9 @@ namespace Reload
                     = item.Order;
                     tmplist.List.Add(tmp);
                 }
-                File.SetAttributes(file,
-                FileAttributes.Normal);
+                if (File.Exists(file))
+                    File.SetAttributes(file,
+                    FileAttributes.Normal);
                 {
                     XmlSerializer
                     serializer = new
