@@ -125,7 +125,10 @@ namespace Reload
                 // 2 = archive made), so calling Start again skips the steps that already finished.
                 if (m_stage == 0)
                 {
-                    m_startApp = AdminToolsEnum.StartApp.Install;
+                    if (m_startApp != AdminToolsEnum.StartApp.Archive)
+                    {
+                        m_startApp = AdminToolsEnum.StartApp.Install;
+                    }
 
                     // The running application has to be closed before any of its files are
                     // archived or overwritten. If it cannot be closed, the update stops here with
@@ -740,10 +743,11 @@ namespace Reload
                 {
                     try
                     {
-                        string versionstring1 = VerTest[i];
+                        int idx = VerTest.IndexOf(previous.ToString());
+                        string versionstring1 = VerTest[idx + 1];
                         if (versionstring1 == StaticVariables.Version)
                         {
-                            versionstring1 = VerTest[i + 2];
+                            versionstring1 = VerTest[VerTest.IndexOf(next.ToString(), idx + 2) + 1];
                         }
 
                         DeleteDirVersion(Path.Combine(version, versionstring1));
@@ -935,7 +939,12 @@ namespace Reload
 
             m_LAF_Archive = new ListAppFiles(path);
             m_LAF_Local = new ListAppFiles(StaticVariables.AppPath);
-            m_LAF_Archive.Compare(m_LAF_Archive.List, m_LAF_Local.List);
+            var listRestore = m_LAF_Archive.Compare(m_LAF_Archive.List, m_LAF_Local.List);
+            if (!string.IsNullOrEmpty(Functions.CopyDel(path, StaticVariables.AppPath, listRestore, m_LAF_Archive.Deletedest, false)))
+            {
+                if (EventErrorCopy != null) EventErrorCopy();
+                return;
+            }
 
             if (EventClaerList != null) EventClaerList();
             if (NormForm != null) NormForm(false);
