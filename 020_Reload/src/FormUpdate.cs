@@ -217,6 +217,11 @@ namespace Reload
         /// </summary>
         void m_copy_AbortForm()
         {
+            if (InvokeRequired)
+            {
+                BeginInvoke(new MethodInvoker(m_copy_AbortForm));
+                return;
+            }
             StopAnimation();
             m_backgroundWorker.CancelAsync();
             flagClose = false;
@@ -646,6 +651,7 @@ namespace Reload
             {
                 m_copy_AbortForm();
                 this.Close();
+                return;
             }
             switch(m_copy.Copydir)
             {
