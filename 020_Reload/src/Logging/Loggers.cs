@@ -24,6 +24,8 @@ namespace Reload.Logging
 
         private static string m_commonPath;
 
+        private static bool m_appenderConfigured;
+
         #endregion Fields
 
         #region Methods
@@ -77,7 +79,11 @@ namespace Reload.Logging
         }
         private static void GetLogger()
         {
-            CustomConfigure();
+            if (!m_appenderConfigured)
+            {
+                CustomConfigure();
+                m_appenderConfigured = true;
+            }
             m_mainLogger = LogManager.GetLogger(m_loggerConfiguration.LoggerName);
         }
         /// <summary>
