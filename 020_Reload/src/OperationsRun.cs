@@ -353,8 +353,7 @@ namespace Reload
                         }
                     }
 
-                    // A directory copy doesn't return, so the directory is copied from every
-                    // version in range, newest first.
+                    // A copied directory ends the search too.
                     if (Directory.Exists(tempPach))
                     {
                         try
@@ -363,6 +362,7 @@ namespace Reload
                                 tempPach,
                                 Path.Combine(Path.Combine(m_ApplicationData, StaticVariables.Namebase), operations.FileName),
                                 operations.Overwrite);
+                            return;
                         }
                         catch (Exception exp)
                         {
