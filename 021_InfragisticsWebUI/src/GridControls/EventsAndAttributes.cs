@@ -302,7 +302,7 @@ namespace Infragistics.Web.UI.GridControls
         protected RenderingXslEventArgs()
         {
             // The protected constructor leaves Writer null. Derived classes that need a writer
-            // must keep their own, as RenderingRowSelectorXslEventArgs does.
+            // pass it to the public constructor, as RenderingRowSelectorXslEventArgs does.
             this._writer = null;
         }
 
@@ -368,8 +368,8 @@ namespace Infragistics.Web.UI.GridControls
     public class RenderingRowSelectorXslEventArgs : RenderingXslEventArgs
     {
         /// <summary>
-        /// This writer shadows the base writer, which stays null because the constructor calls
-        /// base(). Reading Writer through a RenderingXslEventArgs reference therefore returns null.
+        /// This writer shadows the base writer. The constructor passes the same writer to the
+        /// base, so reading Writer through a RenderingXslEventArgs reference returns it too.
         /// </summary>
         private XmlTextWriter _writer;
         /// <summary>
@@ -390,7 +390,7 @@ namespace Infragistics.Web.UI.GridControls
         /// <param name="expansionColumnCss">The 'ExpansionColumnCss' XML X3D attribute for the row which row selector beeing rendered.</param>
         public RenderingRowSelectorXslEventArgs(XmlTextWriter writer, string cssClass,
             string expansionColumnCss)
-            : base()
+            : base(writer)
         {
             this._writer = writer;
             this._cssClass = cssClass;
