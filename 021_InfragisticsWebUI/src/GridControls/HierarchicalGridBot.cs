@@ -279,7 +279,7 @@ namespace Infragistics.Web.UI.GridControls
 				return;
 
 			// load client objects for bands
-			for ( int i = 0; i < Grid.Bands.Count; i++ )
+			for ( int i = 0; i < Grid.Bands.Count && i < _bandsObjectData.Length; i++ )
 			{
 				( Grid.Bands[i] as IClientState ).LoadClientState( _bandsObjectData[i] as object[] );
 			}
