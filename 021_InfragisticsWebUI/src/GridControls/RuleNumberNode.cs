@@ -91,9 +91,9 @@ namespace Infragistics.Web.UI.GridControls
                     break;
             }
             columnKey = SQLEncodeColumnName(columnKey);
-            // The number is formatted with the current culture, so in some cultures it may contain
-            // a comma as the decimal separator.
-            return columnKey + op + this.Value.ToString();
+            // The number is formatted with the invariant culture, so the decimal separator is
+            // always a period.
+            return columnKey + op + this.Value.ToString(System.Globalization.CultureInfo.InvariantCulture);
         }
 
         /// <summary>
