@@ -430,7 +430,7 @@ namespace Infragistics.Web.UI.GridControls
 			}
 
 			//Page size
-			this.PageStyling(grid.Columns, rowSelectors);
+			this.section.PageSize = this.PageStyling(grid.Columns, rowSelectors);
 
 			Infragistics.Documents.StyleSheet styleSheet = null;
 			if ( this.EnableStylesExport )
@@ -532,7 +532,7 @@ namespace Infragistics.Web.UI.GridControls
 			}
 
 			//Page size
-			this.CalculatePageSize(grid, null, null, rowSelectors);
+			this.section.PageSize = this.CalculatePageSize(grid, null, null, rowSelectors);
 
 			Infragistics.Documents.StyleSheet styleSheet = null;
 			if (this.EnableStylesExport)

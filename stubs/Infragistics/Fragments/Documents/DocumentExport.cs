@@ -127,6 +127,7 @@ namespace Infragistics.Documents.Report.Section
 	public interface ISection
 	{
 		PageOrientation PageOrientation { get; set; }
+		PageSize PageSize { get; set; }
 		PageMargins PageMargins { get; }
 		Report Parent { get; }
 		ITable AddTable();
@@ -144,6 +145,8 @@ namespace Infragistics.Documents.Report.Section
 		}
 
 		public PageOrientation PageOrientation { get; set; }
+
+		public PageSize PageSize { get; set; }
 
 		public PageMargins PageMargins { get { return margins; } }
 
