@@ -35,8 +35,13 @@ namespace Infragistics.Web.UI.NavigationControls
             }
             set
             {
-                // Sets the wrapper list only; the owner's node list is left as it was.
+                // Replaces the wrapper and puts its node at the same place in the owner's node list.
+                int count = Count;
+                for (int i = index; i < count; i++)
+                    Owner.TreeNode.Nodes.Remove(base[i].TreeNode);
                 base[index] = value;
+                for (int i = index; i < count; i++)
+                    Owner.TreeNode.Nodes.Add(base[i].TreeNode);
             }
         }
 
