@@ -258,7 +258,7 @@ namespace Infragistics.WebUI.WebCombo {
 			int li = image.LastIndexOf("/");
 			
 			// need to test to see if this path is rooted
-			if (li == 0 || image.StartsWith("./") || image.StartsWith("../")) 
+			if (image.StartsWith("/") || image.StartsWith("./") || image.StartsWith("../")) 
 			{
 				// Root-relative paths and paths starting with "./" or "../" are returned unchanged
 				// and ignore ImageDirectory.
