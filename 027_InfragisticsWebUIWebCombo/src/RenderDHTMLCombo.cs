@@ -36,7 +36,7 @@ namespace Infragistics.WebUI.WebCombo {
             StringBuilder sb = new StringBuilder();
             sb.Append(" ");
             sb.Append(newLine);
-            sb.Append("<script language=\"text/javascript\" src=\"");
+            sb.Append("<script type=\"text/javascript\" src=\"");
             sb.Append(rp.JavaScriptFileName + "\"></script>" + newLine);
             return sb.ToString();
         }
