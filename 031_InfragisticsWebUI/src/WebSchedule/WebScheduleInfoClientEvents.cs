@@ -13,7 +13,7 @@ namespace Infragistics.WebUI.WebSchedule
     {
         /// <summary>
         /// The position of each name is its key: every property below reads and writes through a
-        /// fixed index, and IsAutoPostBack tests index 2. Add new events only at the end, and keep
+        /// fixed index, and IsAutoPostBack tests index 0. Add new events only at the end, and keep
         /// each property's index matched to its own name.
         /// </summary>
         private static readonly string[] clientNames = new string[] {"ActiveDayChanging", "ActiveDayChanged",
@@ -94,8 +94,7 @@ namespace Infragistics.WebUI.WebSchedule
 		{
 			get
 			{
-				// ActivityAdding sits at index 2, the only index that IsAutoPostBack can report as
-				// a postback.
+				// ActivityAdding sits at index 2.
 				return base.GetValue(clientNames[2], string.Empty);
 			}
 			set
@@ -251,16 +250,16 @@ namespace Infragistics.WebUI.WebSchedule
 
         /// <summary>
         /// Called with an index into the list returned by GetClientEventNameList. It returns true
-        /// only for the activity-adding event, and only while the owner has day-change handlers
+        /// only for the active-day-changing event, and only while the owner has day-change handlers
         /// registered.
         /// </summary>
         protected override bool IsAutoPostBack(int indexOfClientEventName)
         {
-            // Index 2 is "ActivityAdding" in clientNames, so only that event can post back, and
+            // Index 0 is "ActiveDayChanging" in clientNames, so only that event can post back, and
             // only when the owning WebScheduleInfo reports that day-change handlers are
             // registered. Reordering clientNames changes which event this applies to. The cast
             // throws InvalidCastException if the owner is not a WebScheduleInfo.
-            return indexOfClientEventName == 2 && ((WebScheduleInfo)this.Owner).ActiveDayEventsRegistered();
+            return indexOfClientEventName == 0 && ((WebScheduleInfo)this.Owner).ActiveDayEventsRegistered();
         }
 
         /// <summary>
