@@ -558,6 +558,10 @@ namespace Infragistics.WebUI.Data
 				|| ShouldSerializeShowTimeAsMember( ) 
 				|| ShouldSerializeRecurrenceKeyMember( )
 				|| ShouldSerializeOriginalStartDateTimeUtcMember( )
+				|| ShouldSerializeStatusMember( )
+				|| ShouldSerializeVarianceKeyMember( )
+				|| ShouldSerializeResourceKeyMember( )
+				|| ShouldSerializeRecurrencePatternMember( )
 				|| ShouldSerializeStartDateTimeUtcMember( );
 		}
 		#endregion
