@@ -281,7 +281,9 @@ namespace Allabex.Revizor.Web.UI.Controls {
 
                 dr["DIRECTORC"] = dr.IsNull("DIRECTORC") ? 0 : dr["DIRECTORC"];
                 bool chk;
-                Boolean.TryParse(dr["DIRECTORC"].ToString(), out chk);
+                if (!Boolean.TryParse(dr["DIRECTORC"].ToString(), out chk)) {
+                    chk = System.Convert.ToDecimal(dr["DIRECTORC"]) != 0;
+                }
                 this.chkDirectorC.Checked = chk;
 
 
@@ -414,7 +416,7 @@ namespace Allabex.Revizor.Web.UI.Controls {
             switch (column) {
                 case "S_ORGC":
 
-                    key = ClientID.Substring(0, ClientID.LastIndexOf('_')) + '_' + dictOtdelC.ID;
+                    key = (ClientID.LastIndexOf('_') < 0 ? string.Empty : ClientID.Substring(0, ClientID.LastIndexOf('_')) + '_') + dictOtdelC.ID;
                     ctrl = HttpContext.Current.Session[key + this.PageId] as DomainControllers.SOTDELListController;
                     if (ctrl == null) {
                         throw new Exception("Нет данных!");
@@ -426,7 +428,7 @@ namespace Allabex.Revizor.Web.UI.Controls {
                     Cache.SafeCache<DomainControllers.DictionaryListController>.SaveObject(key + this.PageId, ctrl);
                     break;
                 case "S_OTDELC":
-                    key = ClientID.Substring(0, ClientID.LastIndexOf('_')) + '_' + dictPersonC.ID;
+                    key = (ClientID.LastIndexOf('_') < 0 ? string.Empty : ClientID.Substring(0, ClientID.LastIndexOf('_')) + '_') + dictPersonC.ID;
                     ctrl2 = HttpContext.Current.Session[key + this.PageId] as DomainControllers.SPERSONListController;
                     if (ctrl2 == null) {
                         throw new Exception("Нет данных!");
