@@ -28,18 +28,18 @@ namespace Allabex.Revizor.Web.UI.Controls
             string configParams = String.Format("{{handlerUrl:'{0}',sessionID:'{1}'}}", ResolveClientUrl("~/ClientLogger.axd"), sessionID);
 
             System.Text.StringBuilder strBuild = new System.Text.StringBuilder();
-            // This bootstrap script is built but never registered; only the resource script below
-            // is output.
+            // This bootstrap script is registered as a startup script so it runs after the resource
+            // script below.
             strBuild.AppendFormat("var logger = new ClientLogger({0});", configParams);
             strBuild.AppendLine();
             strBuild.AppendLine("var errorEventHandler =  function(message, url, line) {logger.Log(message, url, line); };");
             strBuild.AppendLine();
             strBuild.AppendLine("if(window.attachEvent){");
-            strBuild.AppendLine("  window.attachEvent(''onerror'', errorEventHandler);");
+            strBuild.AppendLine("  window.attachEvent('onerror', errorEventHandler);");
             strBuild.AppendLine("}");
             strBuild.AppendLine("else if(window.onerror != null){");
             strBuild.AppendLine("  var originalOnError = window.onerror;");
-            strBuild.AppendLine("  window.onerror = function(message, url, line) {errorEventHandler(message,url,line); originalError(message,url, line);};");
+            strBuild.AppendLine("  window.onerror = function(message, url, line) {errorEventHandler(message,url,line); originalOnError(message,url, line);};");
             strBuild.AppendLine("}");
             strBuild.AppendLine("else{");
             strBuild.AppendLine("  window.onerror = errorEventHandler;");
@@ -53,7 +53,11 @@ namespace Allabex.Revizor.Web.UI.Controls
             // loggers are present.
             if (!scriptMgr.IsClientScriptBlockRegistered(nsType, "Allabex.Core.Web.UI.Controls.ClientLogger.js"))
             {
-                scriptMgr.RegisterClientScriptBlock(nsType, "Allabex.Core.Web.UI.Controls.ClientLogger.js", scriptText);
+                scriptMgr.RegisterClientScriptBlock(nsType, "Allabex.Core.Web.UI.Controls.ClientLogger.js", scriptText, true);
+            }
+            if (!scriptMgr.IsStartupScriptRegistered(nsType, "Allabex.Core.Web.UI.Controls.ClientLogger.Init"))
+            {
+                scriptMgr.RegisterStartupScript(nsType, "Allabex.Core.Web.UI.Controls.ClientLogger.Init", strBuild.ToString(), true);
             }
         }
 
