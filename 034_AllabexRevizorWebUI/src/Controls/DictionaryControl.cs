@@ -564,7 +564,7 @@ namespace Allabex.Revizor.Web.UI.Controls {
 
 					// Links that no longer match a row in the controller's data are dropped before
 					// the code and name text is built.
-					var rows1 = m_controller.FindRows(m_links);
+					var rows1 = m_controller.FindRows(Links);
 					m_links = Misc.DataUtils.GetLinks(rows1);
 					
 					// The third argument is true here, whereas callbacks pass isMultiVisibleFields
@@ -946,7 +946,7 @@ namespace Allabex.Revizor.Web.UI.Controls {
 				// controller in session state, stored under this control's ClientID plus
 				// "_Dictionary_" plus the controller's Code, rather than parsing the key.
 				if (key == "-1") {
-					var mController = (DictionaryListController)HttpContext.Current.Session[string.Format("{0}_Dictionary_{1}", ClientID, m_controller.Code)];
+					var mController = (DictionaryListController)HttpContext.Current.Session[string.Format("{0}_Dictionary_{1}", ClientID, Controller.Code)];
 					if (Controller.Action == Revizor.Misc.SelectListAction.Select) {
 						data = new List<System.Data.DataRow>();
 
@@ -954,12 +954,12 @@ namespace Allabex.Revizor.Web.UI.Controls {
 
 						// With nothing linked, the reply is an empty four-slot array and no
 						// ValueChanged is raised.
-						if (m_controller.Links.Count == 0)
+						if (Controller.Links.Count == 0)
 							return new string[4];
 
 						// In Select mode only the first link is looked up in the first table of
 						// the session controller.
-						DataRow[] rows = table.Select(string.Format("Link = {0}", m_controller.Links[0].ToString()));
+						DataRow[] rows = table.Select(string.Format("Link = {0}", Controller.Links[0].ToString()));
 
 						if (rows.Length > 0) {
 							DataRow row = null;
@@ -975,7 +975,7 @@ namespace Allabex.Revizor.Web.UI.Controls {
 					}
 
 					Change(data);
-					HttpContext.Current.Session[this.ClientID + PageId] = m_controller;
+					HttpContext.Current.Session[this.ClientID + PageId] = Controller;
 
 					// key is never null here, so this branch always runs. For "-1" it passes the
 					// single value "-1" to ValueChanged, because nothing is stripped.
@@ -987,7 +987,7 @@ namespace Allabex.Revizor.Web.UI.Controls {
 						OnValueChanged(temp);
 					}
 
-					return ParseRow(data, m_controller, false, isMultiVisibleFields);
+					return ParseRow(data, Controller, false, isMultiVisibleFields);
 				}
 				string keyForListPreparing = key;
 
@@ -1007,10 +1007,10 @@ namespace Allabex.Revizor.Web.UI.Controls {
 
                 var findcontroller = Controller;
 				
-				// This test is case-sensitive, unlike the one above, so a key starting with "L:"
-				// is treated as a typed code. It is then searched through FindCodeRows and
-				// FindRowsByContext, not parsed as links.
-				if (!key.StartsWith("l:")) {
+				// A key starting with "l:" in either case is parsed as links. Any other key is
+				// treated as a typed code and searched through FindCodeRows and
+				// FindRowsByContext.
+				if (!key.StartsWith("l:", StringComparison.OrdinalIgnoreCase)) {
 					showDialog = true;
 					
 					var IsCodeFullyMatched = false;
@@ -1023,7 +1023,7 @@ namespace Allabex.Revizor.Web.UI.Controls {
 					var isContextMatched = false;
 
 					if (!isCodeMatched) {
-						codeRows = m_controller.FindRowsByContext(key,m_whereArgs);
+						codeRows = Controller.FindRowsByContext(key,m_whereArgs);
                         isContextMatched = codeRows != null && codeRows.Count > 0;
 					}
 
@@ -1068,14 +1068,14 @@ namespace Allabex.Revizor.Web.UI.Controls {
 					{
 						{
 							if (!showDialog) {
-								if (!key.StartsWith("l:")) {
+								if (!key.StartsWith("l:", StringComparison.OrdinalIgnoreCase)) {
 									// A single typed code reports the LINK of its first found row,
 									// or null when nothing was found.
 									var temp = new string[] { data != null && data.Count > 0 ? data[0]["LINK"].ToString() : null };
 									OnValueChanged(temp);
 								} else {
 									if (!string.IsNullOrEmpty(key)) {
-										var temp = key.Replace("l:", "").Replace(";", ",");
+										var temp = key.Substring(2).Replace(";", ",");
 										OnValueChanged(temp.Split(','));
 									} else { 
 										// key is never empty at this point, because blank keys are
