@@ -361,7 +361,7 @@ namespace Allabex.Revizor.Web.UI.Controls
                                     var checkBox = new CheckBox();
                                     checkBox.ID = col.ColumnName;
                                     checkBox.Attributes["onclick"] = "dictionaryDialog.Check_ValueChanged(this)";
-                                    checkBox.Checked = !Convert.IsDBNull(row[col.ColumnName]) && (bool.TryParse(row[col.ColumnName].ToString(), out var checkBoxBool) ? checkBoxBool : false);
+                                    checkBox.Checked = !Convert.IsDBNull(row[col.ColumnName]) && Convert.ToBoolean(row[col.ColumnName]);
                                     checkBox.Width = Unit.Percentage(99);
                                     checkBox.SkinID = "Chb";
                                     cell2.Style.Add(HtmlTextWriterStyle.PaddingLeft, "-10px");
@@ -444,7 +444,7 @@ namespace Allabex.Revizor.Web.UI.Controls
                                 case "System.DateTime":
                                     var asyncPanelDh1 = new WebAsyncRefreshPanel()
                                     {
-                                        ID = "AsyncPanelDH1",
+                                        ID = string.Format("AsyncPanel{0}_{1}", tab.TableName, col.ColumnName),
                                         Height = Unit.Pixel(25),
                                     };
                                     var dateControl = new KSWebDateChooser()
