@@ -36,6 +36,7 @@ namespace Allabex.Revizor.Web.UI.Controls
             rbInternal.Text = "Внутренний";
             // IDs derive from this control's ID so several instances on one page do not collide.
             rbInternal.ID = this.ID + "_chbInternal";
+            rbInternal.GroupName = this.ID + "_grpDirection";
             rbInternal.ApplyStyle(StyleProject.GetStyle);
             tCell1.Controls.Add(rbInternal);
             tRow.Cells.Add(tCell1);
@@ -43,6 +44,7 @@ namespace Allabex.Revizor.Web.UI.Controls
             var tCell2 = new TableCell();
             rbIn.Text = "Входящий";
             rbIn.ID = this.ID + "_chbIn";
+            rbIn.GroupName = this.ID + "_grpDirection";
             rbIn.ApplyStyle(StyleProject.GetStyle);
             tCell2.Controls.Add(rbIn);
             tRow.Cells.Add(tCell2);
@@ -51,6 +53,7 @@ namespace Allabex.Revizor.Web.UI.Controls
             var tCell3 = new TableCell();
             rbOut.Text = "Исходящий";
             rbOut.ID = this.ID + "_chbOut";
+            rbOut.GroupName = this.ID + "_grpDirection";
             rbOut.ApplyStyle(StyleProject.GetStyle);
             tCell3.Controls.Add(rbOut);
             tRow.Cells.Add(tCell3);
@@ -86,12 +89,12 @@ namespace Allabex.Revizor.Web.UI.Controls
 
                     }
                 }
-                // This overwrites the Checked values set above; a button that is disabled never
-                // ends up checked.
+                // This overwrites the Checked values set above; a button that is disabled ends up
+                // checked only when it is the single permitted direction.
                 var dbTypes = (DocType)DBTypes;
-                rbInternal.Checked = ((dbTypes & DocType.Internal) != 0) && rbInternal.Enabled;
-                rbIn.Checked = ((dbTypes & DocType.In) != 0) && rbIn.Enabled;
-                rbOut.Checked = ((dbTypes & DocType.Out) != 0) && rbOut.Enabled;
+                rbInternal.Checked = ((dbTypes & DocType.Internal) != 0) && (rbInternal.Enabled || FilterTypes == DocType.Internal);
+                rbIn.Checked = ((dbTypes & DocType.In) != 0) && (rbIn.Enabled || FilterTypes == DocType.In);
+                rbOut.Checked = ((dbTypes & DocType.Out) != 0) && (rbOut.Enabled || FilterTypes == DocType.Out);
 
             }
             catch (Exception e)
