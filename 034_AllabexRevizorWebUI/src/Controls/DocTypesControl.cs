@@ -118,9 +118,8 @@ namespace Allabex.Revizor.Web.UI.Controls
 			// The client script reads these attributes from the rendered element, so the names
 			// must match doctype.js.
 			writer.AddAttribute("dbtypes", DBTypes.ToString());
-			// Calls the per-instance script object that OnPreRender declares under the server ID,
-			// not the ClientID.
-			writer.AddAttribute("onClick", string.Format("{0}_DocTypeControl.OnChange()", ID));
+			// Calls the per-instance script object that OnPreRender declares under the ClientID.
+			writer.AddAttribute("onClick", string.Format("{0}_DocTypeControl.OnChange()", ClientID));
 			writer.AddAttribute("ClientOnAfterClick", ClientOnAfterClick);
 		}
 
@@ -349,7 +348,7 @@ namespace Allabex.Revizor.Web.UI.Controls
 				}
 				if (!cs.IsClientScriptBlockRegistered(type, String.Format("{0}_Init", ClientID)))
 				{
-					this.Page.ClientScript.RegisterClientScriptBlock(type, String.Format("{0}_init", ClientID), String.Format(@"<script type=""text/javascript"">var {0}_DocTypeControl = new DocTypeControl('{1}');</script>", ID, ClientID));
+					this.Page.ClientScript.RegisterClientScriptBlock(type, String.Format("{0}_init", ClientID), String.Format(@"<script type=""text/javascript"">var {0}_DocTypeControl = new DocTypeControl('{1}');</script>", ClientID, ClientID));
 				}
 			}
 			base.OnPreRender(e);
