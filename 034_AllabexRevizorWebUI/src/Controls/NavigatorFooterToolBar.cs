@@ -52,15 +52,15 @@ namespace Allabex.Revizor.Web.UI.Controls
                 // existing items.
                 this.Items.Clear();
 
-                this.Items.Add(new NavigatorFooterToolBarItem("BtnFirst", "На первую", this.GetImageBegin, "", string.Format("PageFirst({0});", this.UltraGrid), ""));
+                this.Items.Add(new NavigatorFooterToolBarItem("BtnFirst", "На первую", "", "", string.Format("PageFirst({0});", this.UltraGrid), ""));
                 // Only PagePrev also receives the control ID, quoted as a string. The other calls
                 // pass UltraGrid unquoted, so it is read as a client-side identifier.
-                this.Items.Add(new NavigatorFooterToolBarItem("BtnPrev", "Предыдущая", this.GetImagePrev, string.Empty, string.Format("PagePrev('{0}',{1});", this.ID, this.UltraGrid), ""));
+                this.Items.Add(new NavigatorFooterToolBarItem("BtnPrev", "Предыдущая", "", string.Empty, string.Format("PagePrev('{0}',{1});", this.ID, this.UltraGrid), ""));
                 // The page-number box gets its handler through OnClick. CreateControlHierarchy
                 // wires this to onKeyPress with a trailing "return false;" appended.
                 this.Items.Add(new NavigatorFooterToolBarItem("PageNumber", "Номер страницы", "", Element.Box, "", string.Format("return PageNumber_onKeypress({0});", this.UltraGrid), ""));
-                this.Items.Add(new NavigatorFooterToolBarItem("BtnNext", "Следующая", this.GetImageNext, "", string.Format("PageNext({0});", this.UltraGrid), ""));
-                this.Items.Add(new NavigatorFooterToolBarItem("BtnLast", "На Последнюю", this.GetImageEnd, "", string.Format("PageLast({0});", this.UltraGrid), ""));
+                this.Items.Add(new NavigatorFooterToolBarItem("BtnNext", "Следующая", "", "", string.Format("PageNext({0});", this.UltraGrid), ""));
+                this.Items.Add(new NavigatorFooterToolBarItem("BtnLast", "На Последнюю", "", "", string.Format("PageLast({0});", this.UltraGrid), ""));
                 this.Items.Add(new NavigatorFooterToolBarItem("LbPage", "LbPage", "Страница", Element.Label, "", "", ""));
                 this.Items.Add(new NavigatorFooterToolBarItem("LbBracketLeft", "LbBracketLeft", "[", Element.Label, "", "", ""));
                 // lbCurrentPage and lbTotalPages start with their own IDs as text. Their real
@@ -199,9 +199,8 @@ namespace Allabex.Revizor.Web.UI.Controls
 
             if (!(string.IsNullOrEmpty(this.CssClass))) return;
             
-            // This is a direct cast, so it throws if the sole child is not a Table. The null check
-            // that follows never catches that case.
-            Table toolBar = (Table)Controls[0];
+            // The sole child may not be a Table; in that case toolBar is null and nothing is copied.
+            Table toolBar = Controls[0] as Table;
 
             if (toolBar == null) return;
 
