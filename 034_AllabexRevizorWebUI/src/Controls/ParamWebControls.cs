@@ -260,7 +260,7 @@ namespace Allabex.Revizor.Web.UI.Controls
                         if (value.Key == "Value" || value.Key == "SelectedIndex" ||
                             value.Key == "Checked")
                         {
-                            Parameter parameter = m_parameters.GetParameterByName(param.Name);
+                            Parameter parameter = m_parameters.GetParameterByName(m_paramIDs[param.Name]);
                             if (parameter != null)
                             {
                                 parameter.Value = value.Value;
