@@ -436,6 +436,11 @@ namespace Allabex.Revizor.Web.UI.Controls
             tsbNew.Enabled =
                 tsbDelete.Enabled = true;
 
+            if (m_DLC.Data == null || m_DLC.Data.DataSet == null)
+            {
+                return;
+            }
+
             if (m_data == null)
             {
                 m_data =
@@ -791,7 +796,7 @@ namespace Allabex.Revizor.Web.UI.Controls
 
             if (taskdocs == null)
             {
-                return null;
+                return new Json();
             }
             TASKDOCS = taskdocs;
             if (taskdocs.Count == 1)
