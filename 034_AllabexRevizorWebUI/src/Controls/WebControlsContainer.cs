@@ -299,6 +299,7 @@ namespace Allabex.Revizor.Web.UI.Controls
                     break;
 
                 case "ComboBox":
+                case "ListBox":
                     ((DropDownList)control).Attributes["onchange"] = onChange;
                     break;
                 
@@ -534,6 +535,8 @@ namespace Allabex.Revizor.Web.UI.Controls
 					}
 				}
 			} while (parent.Controls.Count != 0);
+			if (row.Cells.Count > 0)
+				tbl.Rows.Add(row);
 			// The layout table is added to the parent only after the parent has been emptied, so
 			// it is its only child.
 			parent.Controls.Add(tbl);
