@@ -66,14 +66,14 @@ namespace Allabex.Revizor.Web.UI.Handlers
         }
 
         /// <summary>
-        /// Reported reusable although each request overwrites m_context, so one instance may see
-        /// another request's context.
+        /// Reported not reusable because each request overwrites m_context, so one instance must not
+        /// see another request's context.
         /// </summary>
         public bool IsReusable
         {
             get
             {
-                return true;
+                return false;
             }
         }
         #endregion
