@@ -275,7 +275,7 @@ namespace Allabex.Revizor.Web.UI.Handlers
 			{
 				var flag = updController.Delete(id);
 				if (flag)
-					result = Misc.DataUtils.GetRowCount(_controller.Data.DataSet, true).ToString();
+					result = result.StartsWith("#") ? result : Misc.DataUtils.GetRowCount(_controller.Data.DataSet, true).ToString();
 				else
 				{
 					StringBuilder mess = new StringBuilder();
