@@ -212,7 +212,8 @@ namespace Allabex.Revizor.Web.UI.Handlers {
             while (!result.IsCompleted)
                 result.AsyncWaitHandle.WaitOne(10 * 1000, false);
 
-            req.EndInvoke(result);
+            var del = (StartDel)((System.Runtime.Remoting.Messaging.AsyncResult)result).AsyncDelegate;
+            del.EndInvoke(result);
         }
     }
 }
