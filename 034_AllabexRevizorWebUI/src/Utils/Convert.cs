@@ -26,7 +26,7 @@ namespace Allabex.Revizor.Web.UI.Utils
 				// PathImage is a file name without extension; an empty Direct falls back to
 				// Images/res. Example: "logo" with an app path of "/app" gives
 				// "/app/Images/res/logo.png".
-				return string.Format("{0}/{1}/{2}.png", HostingEnvironment.ApplicationVirtualPath, string.IsNullOrEmpty(Direct) ? "Images/res" : Direct, PathImage);
+				return string.Format("{0}/{1}/{2}.png", HostingEnvironment.ApplicationVirtualPath.TrimEnd('/'), string.IsNullOrEmpty(Direct) ? "Images/res" : Direct, PathImage);
 				
 
 			}
@@ -139,7 +139,7 @@ namespace Allabex.Revizor.Web.UI.Utils
 			// the parser.
 			numberFormatInfo.CurrencyGroupSeparator = " ";
 			numberFormatInfo.CurrencySymbol = SumManager.CurrencySymbol;
-			decimal d = decimal.Parse(value.Replace(" ", ""), numberFormatInfo);
+			decimal d = decimal.Parse(value.Replace(" ", ""), NumberStyles.Currency, numberFormatInfo);
 
 			return d;
 		}
