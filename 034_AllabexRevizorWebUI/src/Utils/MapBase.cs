@@ -281,8 +281,8 @@ namespace Allabex.Revizor.Web.UI.Utils
         protected string GetInfoFromDS(string okato)
         {
             // Captured before the build, because GetInfoFromDS adds the result to this cache; a
-            // null cache throws at the Add.
-            var dictionary = Dictionary;
+            // null cache is first replaced by a new one stored in the session.
+            var dictionary = Dictionary ?? (Dictionary = new HybridDictionary(true));
 
             // Works on a copy so that removing hidden indicators and trimming do not alter the
             // controller's data.
@@ -352,9 +352,9 @@ namespace Allabex.Revizor.Web.UI.Utils
                 var okato = kv.Key;
                 var regName = revizOrgName ? Controller.GetRevizOrgFullName(okato) : Controller.GetRegionFullName(okato);
 
-                // Unlike the single-region version, this edits the controller's own list in place,
-                // so hidden indicators and the trim persist in it.
-                var data = kv.Value;
+                // Like the single-region version, this works on a copy, so removing hidden
+                // indicators and trimming do not alter the controller's data.
+                var data = CollectionUtils.Copy(kv.Value);
                 if (data.Count == 0)
                 {
                     continue;
