@@ -48,6 +48,7 @@ namespace Allabex.Revizor.Web.UI.Utils.WebDictionaryManager
                 ShowColumns = showColumns;
                 IsDict = isDict;
                 MultiColumn = multiColumn;
+                MultiTable = multiColumn != null ? multiColumn.Table : null;
             }
 
             /// <summary>
@@ -366,10 +367,8 @@ namespace Allabex.Revizor.Web.UI.Utils.WebDictionaryManager
                             {
                                 caption = controller.Data.DataSet.Tables[0].Columns.Contains(field) ? controller.Data.DataSet.Tables[0].Columns[field].Caption : string.Empty;
                             }
-                            // Every call below passes a null multiColumn, so MultiTable is never
-                            // assigned and Multi is the only guard before MultiTable is read. With
-                            // a multi column and a spaced field, MultiTable must be set
-                            // beforehand, or this throws.
+                            // MultiTable is taken from the multi column's table, so Multi is the
+                            // only guard needed before MultiTable is read.
                             if (info.Multi && showFields[i].Contains(" ") && info.MultiTable.ExtendedProperties.Contains(MetadataDescriptionModule.METADATA_DESCRIPTION_KEY))
                             {
                                 caption = info.MultiTable.ExtendedProperties[MetadataDescriptionModule.METADATA_DESCRIPTION_KEY].ToString();
