@@ -76,9 +76,9 @@ namespace Allabex.Revizor.Web.UI.Utils
         {
 
             var strBuilder = new StringBuilder();
-            // This is a substring test, while the loop below compares whole keys, so "ab" found
-            // inside "xab=1" takes this branch without replacing anything.
-            int pos = arg.IndexOf(format);
+            // This compares whole keys the same way as the loop below, so "ab" inside "xab=1"
+            // does not count as present.
+            int pos = Array.FindIndex(arg.Replace("JSON:{", "").Replace("}", "").Split(';'), p => p.Split('=')[0].Equals(format, StringComparison.InvariantCultureIgnoreCase));
             if (pos >= 0)
             {
                 strBuilder.Append("JSON:{");
