@@ -155,6 +155,9 @@ namespace Allabex.Core.WebForms
         [AjaxPro.AjaxMethod(AjaxPro.HttpSessionStateRequirement.ReadWrite)]
         public void ChangeDayType(int day, int month, int year)
         {
+            var ss = HttpContext.Current.Session[@"UserSession"] as ConnectionSettings;
+            if (ss == null || ss.UserType != UserTypes.Administrator)
+            { return; }
             m_controller = HttpContext.Current.Session[CS_CALENDARCONTROLLER] as CalendarController;
             if (m_controller == null)
             { return; }             
@@ -172,6 +175,9 @@ namespace Allabex.Core.WebForms
         [AjaxPro.AjaxMethod(AjaxPro.HttpSessionStateRequirement.ReadWrite)]
         public void SetDefaultDays(  int year)
         {
+            var ss = HttpContext.Current.Session[@"UserSession"] as ConnectionSettings;
+            if (ss == null || ss.UserType != UserTypes.Administrator)
+            { return; }
             m_controller = HttpContext.Current.Session[CS_CALENDARCONTROLLER] as CalendarController;
             if (m_controller == null)
             { return; }
