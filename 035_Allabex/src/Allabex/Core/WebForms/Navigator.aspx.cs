@@ -52,6 +52,7 @@ namespace Allabex.Core.WebForms
         private const string CS_TREEVIEW = "TreeView";
         private const string CS_WEBMENUTOOLBAR = "WebMenuToolbar";
         private const string CS_WEBNAVIGATORTOOLBAR = "WebNavigatorToolbar";
+        private const string CS_SAVEDSETTINGS = "SavedUserSession";
 
         #endregion
 
@@ -545,6 +546,7 @@ namespace Allabex.Core.WebForms
         public ConnectionSettings CleanProfile()
         {
             ConnectionSettings settings = HttpContext.Current.Session["UserSession"] as ConnectionSettings;
+            HttpContext.Current.Session[CS_SAVEDSETTINGS] = settings;
             string login = settings.UserName;
             
             Profile<object> profile = new Profile<object>(login);
@@ -556,7 +558,9 @@ namespace Allabex.Core.WebForms
         [AjaxPro.AjaxMethod(AjaxPro.HttpSessionStateRequirement.ReadWrite)]
         public void RestoreSettings(ConnectionSettings settings)
         {
-            HttpContext.Current.Session["UserSession"] = settings;
+            ConnectionSettings saved = HttpContext.Current.Session[CS_SAVEDSETTINGS] as ConnectionSettings;
+            if (saved != null)
+                HttpContext.Current.Session["UserSession"] = saved;
         }
     }
 }
