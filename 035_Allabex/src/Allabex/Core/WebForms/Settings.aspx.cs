@@ -215,6 +215,13 @@ namespace Allabex.Core.WebForms
             objSettingsView = Session[CS_OBJSETTINGSVIEW] as WebObjSettingsViewUI;
             objSettingsController = Session[CS_OBJSETTINGCONTROLLER] as ObjSettingsController;
 
+            if (objSettingsController == null)
+            {
+                Logging.Loggers.Main.Error("Не определен objSettingsController");
+                object[] returnValue2 = { "objSettingsController is not defined" };
+                return returnValue2;
+            }
+
             Allabex.Core.DomainObjects.Nodes.ILeaf leaf = ((Allabex.Core.DomainControllers.Models.TreeModel)objSettingsController.Model).GetLeafByLink(ObjCode);
             ObjCode = leaf.Code;
 
