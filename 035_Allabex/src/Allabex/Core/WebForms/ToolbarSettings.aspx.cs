@@ -230,7 +230,7 @@ namespace Allabex.Core.WebForms
 			return null;
 		}
 
-		[AjaxPro.AjaxMethod(AjaxPro.HttpSessionStateRequirement.None)]
+		[AjaxPro.AjaxMethod(AjaxPro.HttpSessionStateRequirement.ReadWrite)]
 		public void ChangeItemVisibility(string Key,bool value,int toolbarId)
 		{
 			List<string> backup = null;
@@ -261,7 +261,7 @@ namespace Allabex.Core.WebForms
 			}
 		}
 
-		[AjaxPro.AjaxMethod(AjaxPro.HttpSessionStateRequirement.None)]
+		[AjaxPro.AjaxMethod(AjaxPro.HttpSessionStateRequirement.ReadWrite)]
 		public string SaveToolbarSettings(bool UseLargeIcons,int toolbarId)
 		{
 			StringBuilder s = new StringBuilder();
@@ -272,6 +272,7 @@ namespace Allabex.Core.WebForms
 			if (menuToolbarView == null)
 			{
 				Loggers.Main.Error("SaveToolbarSettings: не удалось загрузить WebToolbarViewUI для настройки тулбара");
+				return s.ToString();
 			}
 			else
 			{
@@ -281,10 +282,11 @@ namespace Allabex.Core.WebForms
 				{
 					// Each stored key toggles the button once, so a key clicked twice restores its
 					// original visibility. This relies on the client reporting every checkbox
-					// change and on the key existing in Items; an unknown key makes the cast
-					// result null.
-					var item = (Infragistics.WebUI.UltraWebToolbar.TBarButton)menuToolbarView.UltraToolBar.Items.FromKey(Key);
-					item.Visible = !item.Visible;
+					// change; buttons inside groups are found too, and an unknown key is
+					// skipped.
+					var item = FindButton(menuToolbarView.UltraToolBar, Key);
+					if (item != null)
+						item.Visible = !item.Visible;
 				}
 			}
 			Allabex.Core.WebViews.WebToolbarViewUI naviToolbarView = Session[Session["Toolbar2"] as string] as Allabex.Core.WebViews.WebToolbarViewUI;
@@ -298,13 +300,13 @@ namespace Allabex.Core.WebForms
 				if (backup != null)
 				foreach (string Key in backup)
 				{
-					var item = (Infragistics.WebUI.UltraWebToolbar.TBarButton)naviToolbarView.UltraToolBar.Items.FromKey(Key);
-					item.Visible = !item.Visible;
+					var item = FindButton(naviToolbarView.UltraToolBar, Key);
+					if (item != null)
+						item.Visible = !item.Visible;
 				}
 			}
 			// Both toolbars are hidden first and then shown again from the bits of toolbarId, so 1
-			// shows the menu toolbar, 2 the navigator, 3 both and 0 neither. This line assumes the
-			// menu view was found in the session.
+			// shows the menu toolbar, 2 the navigator, 3 both and 0 neither.
 			menuToolbarView.UltraToolBar.Visible = false;
 			if (naviToolbarView != null)
 				naviToolbarView.UltraToolBar.Visible = false;
@@ -324,12 +326,25 @@ namespace Allabex.Core.WebForms
 			return(s.ToString());
 		}
 
-		[AjaxPro.AjaxMethod(AjaxPro.HttpSessionStateRequirement.None)]
+		[AjaxPro.AjaxMethod(AjaxPro.HttpSessionStateRequirement.ReadWrite)]
 		public void CancelChanges()
 		{
 			// Clearing both lists drops the pending toggles, so a later save applies none of them.
 			Session.Add("backup1", new List<string>());
 			Session.Add("backup2", new List<string>());
+		}
+
+		private static Infragistics.WebUI.UltraWebToolbar.TBarButton FindButton(Infragistics.WebUI.UltraWebToolbar.UltraWebToolbar toolbar, string key)
+		{
+			var button = toolbar.Items.FromKey(key) as Infragistics.WebUI.UltraWebToolbar.TBarButton;
+			if (button != null)
+				return button;
+			foreach (object item in toolbar.Items)
+				if (item is Infragistics.WebUI.UltraWebToolbar.TBButtonGroup)
+					foreach (Infragistics.WebUI.UltraWebToolbar.TBarButton tb in ((Infragistics.WebUI.UltraWebToolbar.TBButtonGroup)item).Buttons)
+						if (tb.Key == key)
+							return tb;
+			return null;
 		}
 
 		private static string RenderToolbar(Allabex.Core.WebViews.WebToolbarViewUI toolbarView,bool UseLargeIcons)
