@@ -145,9 +145,9 @@ namespace Allabex.Revizor.Web.UI.Dictionaries
         /// <returns>Объект для сохранения состояния страницы</returns>
         protected override object LoadPageStateFromPersistenceMedium()
         {
-            // The page state is kept in Session under one fixed key shared by all instances of
-            // this page in a session. It does not go to the hidden field.
-            return Session["Module_Dictionary_EditSDOCVID"];
+            // The page state is kept in Session under a key built from this page name and the
+            // PageId of the request. It does not go to the hidden field.
+            return Session["Module_Dictionary_EditSInfo" + this.Request.QueryString["PageId"]];
         }
 
         /// <summary>
@@ -156,9 +156,8 @@ namespace Allabex.Revizor.Web.UI.Dictionaries
         /// <param name="viewState">ключ объекта</param>
         protected override void SavePageStateToPersistenceMedium(object viewState)
         {
-            // Each save replaces the previous state, so the last page rendered in the session
-            // wins.
-            Session.Add("Module_Dictionary_EditSDOCVID", viewState);
+            // Each save replaces the previous state stored for the same PageId.
+            Session.Add("Module_Dictionary_EditSInfo" + this.Request.QueryString["PageId"], viewState);
         }
 
         #endregion
