@@ -124,6 +124,7 @@ public partial class Plugins_Revisions_Certificate : Page, System.Web.SessionSta
               EditLink = r["LINK"].ToString();
             }
             m_dataset.AcceptChanges();
+            Session[EditLink] = m_dataset;
         }
     }
 
