@@ -299,7 +299,7 @@ public partial class Module_Reviz_Common : IBasePageRevizEdit
         System.Text.Encoding srcEncoding = Request.ContentEncoding; 
         // The result is written to both the row and the text box, so the field shows exactly what
         // was stored.
-        string val = System.Text.Encoding.UTF8.GetString(System.Text.Encoding.Convert(System.Text.Encoding.UTF8, srcEncoding, System.Text.Encoding.UTF8.GetBytes(e.Value.ToString())));
+        string val = srcEncoding.GetString(System.Text.Encoding.Convert(System.Text.Encoding.UTF8, srcEncoding, System.Text.Encoding.UTF8.GetBytes(e.Value.ToString())));
         ((RevizorDataController)Controller).Row["NUMBER"] = val;
         Name.Value = val;
     }
