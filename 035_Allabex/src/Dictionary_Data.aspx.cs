@@ -134,7 +134,7 @@ public partial class Dictionary_Data : System.Web.UI.Page, System.Web.SessionSta
         {
             try
             {
-                return Request.QueryString["CODE"] ?? "";
+                return Request.QueryString["CODE"] ?? Session["TableName"] as string ?? "";
             }
             catch (HttpException)
             {
@@ -737,8 +737,7 @@ public partial class Dictionary_Data : System.Web.UI.Page, System.Web.SessionSta
         }
         else
         {
-            controller.Links.Clear();
-            controller.Links.AddRange(controller.Links);
+            hidCtrl.Links = new List<int>(controller.Links);
         }
         HttpContext.Current.Session[resId] = hidCtrl;
     }
