@@ -15,7 +15,7 @@ public partial class EditSNar : PageDictionaryEdit
     [JavaScriptLoad(new ScriptsAllKey[] { (ScriptsAllKey)2, (ScriptsAllKey)7, (ScriptsAllKey)39, (ScriptsAllKey)13, (ScriptsAllKey)9, (ScriptsAllKey)4 })]
     protected void Page_Load(object sender, EventArgs e)
     {
-        AjaxPro.Utility.RegisterTypeForAjax(typeof(PageDictionaryEdit));
+        AjaxPro.Utility.RegisterTypeForAjax(typeof(EditSNar));
         Scripts.RegisterAllScripts(this);
         // PageId is taken from the query string only on the first request. Postbacks and the AJAX
         // methods set it in other ways.
