@@ -166,7 +166,7 @@ public partial class Module_Dictionary_EditSPerson : Allabex.Revizor.Web.UI.Util
                         }
                     }
 
-                    if (!Convert.IsDBNull(local["USERID"]))
+                    if (!Convert.IsDBNull(local["USERID"]) && userid.Items.FindByValue(local["USERID"].ToString()) != null)
                     {
                         userid.SelectedValue = local["USERID"].ToString();
                         m_userid = userid.SelectedIndex;
