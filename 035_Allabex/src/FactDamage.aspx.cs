@@ -292,7 +292,7 @@ public partial class FactDamage : System.Web.UI.Page, System.Web.SessionState.IR
             // flag is then cleared so later applies do not add it again.
             if (IsNeedAddRow)
             {
-                m_dataset.Tables["FACTNAR"].Rows.Add(Row);
+                controller.UpdController.DSEdit.Tables["FACTNAR"].Rows.Add(Row);
                 IsNeedAddRow = false;
             }
             // The violation is saved before the parent revision controller.
