@@ -281,6 +281,8 @@ public class Module_FormDataColumnsSettings : System.Web.UI.Page, System.Web.Ses
     private void uwg_InitializeDataSource(object sender, UltraGridEventArgs e)
     {
         UltraWebGrid ultraWebGrid = (UltraWebGrid) sender;
+        if(DS == null)
+            return;
         ultraWebGrid.DataSource = DS;
         // With one band the column table is bound directly as a flat list; otherwise bands become
         // parent rows with their columns as children.
