@@ -65,8 +65,8 @@ public partial class FormRowCertif : IBasePageRevizEdit
 
     private DataRow RowCertif
     {
-        get { return Session["RowCertif"] as DataRow; }
-        set { Session["RowCertif"] = value; }
+        get { return Session["RowCertif_" + PageId + "_" + DocumentLink] as DataRow; }
+        set { Session["RowCertif_" + PageId + "_" + DocumentLink] = value; }
     }
 
     private bool ForEdit
