@@ -79,6 +79,7 @@ public partial class FormRowFactNarRem : IBasePageRevizEdit, System.Web.SessionS
 
         // No remedy record exists yet. The new row is created detached and is added to FACTNARREM
         // only on save, so a cancelled dialog leaves the table unchanged.
+        IsNeedAddRow = false;
         if (FactRow == null)
         {
             IsNeedAddRow = true;
@@ -168,9 +169,10 @@ public partial class FormRowFactNarRem : IBasePageRevizEdit, System.Web.SessionS
             }
             else
             {
-                // Cancelling deletes FactRow. An existing remedy record is therefore marked
-                // deleted, not only the unsaved new row.
-                FactRow.Delete();
+                // Cancelling deletes FactRow only when it is the unsaved new row; an existing
+                // remedy record is kept.
+                if (IsNeedAddRow)
+                    FactRow.Delete();
                 FactRow = null;
             }
             
