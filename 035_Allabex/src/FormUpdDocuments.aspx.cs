@@ -130,8 +130,11 @@ public partial class FormUpdDocuments : IBasePageRevizEdit
                 if (row["NUMBER"].ToString().Trim() == string.Empty)
                     DUC.SetAutoNumeric();
                 NUMBER.Value = row["NUMBER"];
-                DT1.Value = ((DateTime)DUC.RUC.Row["dt1"]).ToString("dd.MM.yyyy");
-                DT2.Value = ((DateTime)DUC.RUC.Row["dt2"]).ToString("dd.MM.yyyy");
+                if (DUC.RUC != null && DUC.RUC.Row != null)
+                {
+                    DT1.Value = ((DateTime)DUC.RUC.Row["dt1"]).ToString("dd.MM.yyyy");
+                    DT2.Value = ((DateTime)DUC.RUC.Row["dt2"]).ToString("dd.MM.yyyy");
+                }
                 DT.Value = row["DT"];
                 DT.ClientSideEvents.ValueChanged = "DT_ValueChanged";
                 StyleProject.ApplyStyle(DT);
@@ -753,7 +756,8 @@ public partial class FormUpdDocuments : IBasePageRevizEdit
                             break;
                         }
             }
-        DUC.RUC.FillRevizDoc(linkDocument, orgLinks, orgPersonLinks[0], personLinks, true, true);
+        if (DUC.RUC != null)
+            DUC.RUC.FillRevizDoc(linkDocument, orgLinks, orgPersonLinks[0], personLinks, true, true);
     }
     #endregion
 }
