@@ -308,8 +308,8 @@ public partial class FormUpdFinanc : System.Web.UI.Page, IRequiresSessionState
 
       /// <summary>
       /// Binds Controller and m_dataset to the edit controller of the list controller cached under
-      /// PageId. Any failure, including a missing PageId, is only logged. Controller then keeps
-      /// whatever value session already held.
+      /// PageId. Any failure, including a missing PageId, is logged and then passed on to the
+      /// caller.
       /// </summary>
       public void GetData()
       {
@@ -337,6 +337,7 @@ public partial class FormUpdFinanc : System.Web.UI.Page, IRequiresSessionState
           catch (Exception ex)
           {
               Core.Logging.Loggers.Main.Error("Не возможно получить данные", ex);
+              throw;
           }
       }
     private void cbSumma_ValueChange(object sender, ValueChangeEventArgs e)
@@ -453,10 +454,10 @@ public partial class FormUpdFinanc : System.Web.UI.Page, IRequiresSessionState
           catch (Exception ex)
           {
 
-              // On any failure, the edit is cancelled and the error is logged. Nothing is reported
-              // back to the caller.
-              ListController.UpdController.Cancel();
+              // On any failure, the error is logged and reported back to the caller. The edit stays
+              // open, so the user can correct the values and save again, or cancel.
               Core.Logging.Loggers.Main.Error("Ошибка при обработке транзакции ", ex);
+              throw;
           }
       }
 
@@ -502,8 +503,8 @@ public partial class FormUpdFinanc : System.Web.UI.Page, IRequiresSessionState
           catch (Exception ex)
           {
 
-              ListController.UpdController.Cancel();
               Core.Logging.Loggers.Main.Error("Ошибка при обработке транзакции ", ex);
+              throw;
           }
       }
 
