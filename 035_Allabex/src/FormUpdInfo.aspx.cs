@@ -123,14 +123,14 @@ public partial class FormUpdInfo : System.Web.UI.Page, IRequiresSessionState
     /// </summary>
     protected override object LoadPageStateFromPersistenceMedium()
     {
-        // ViewState is kept in the session under the form's ID rather than in the page, so any
-        // page in the same session whose form has the same ID reads and overwrites this slot.
-        return Page.Session[Form.ID];
+        // ViewState is kept in the session under the form's ID and the page id rather than in
+        // the page, so each page instance in the same session uses its own slot.
+        return Page.Session[Form.ID + "_" + PageId];
     }
 
     protected override void SavePageStateToPersistenceMedium(object viewState)
     {
-        Page.Session.Add(Form.ID, viewState);
+        Page.Session.Add(Form.ID + "_" + PageId, viewState);
     }
     #endregion
 
@@ -467,8 +467,9 @@ public partial class FormUpdInfo : System.Web.UI.Page, IRequiresSessionState
         }
         catch (Exception exp)
         {
-            // Every failure is only logged, so the client call never sees an error.
+            // Every failure is logged and passed on to the client call.
             Loggers.Main.Error("Ошибка при обработке транзакции ", exp);
+            throw;
         }
     }
 
@@ -504,6 +505,7 @@ public partial class FormUpdInfo : System.Web.UI.Page, IRequiresSessionState
         catch (Exception exp)
         {
             Loggers.Main.Error("Ошибка при обработке транзакции ", exp);
+            throw;
         }
     }
 
