@@ -87,22 +87,22 @@ public partial class KursList : System.Web.UI.Page, System.Web.SessionState.IReq
     {
         get
         {
-            string val = (string)this.Page.Session["KursList_DT1"];
+            string val = (string)this.Page.Session[string.Format("KursList_DT1_{0}", PageId)];
             return val ?? m_dt1;
         }
-        set { this.Page.Session["KursList_DT1"] = value; }
+        set { this.Page.Session[string.Format("KursList_DT1_{0}", PageId)] = value; }
     }
 
     public string Sval
     {
-        get { return (string)this.Page.Session["KursList_S_VAL"]; }
-        set { this.Page.Session["KursList_S_VAL"] = value; }
+        get { return (string)this.Page.Session[string.Format("KursList_S_VAL_{0}", PageId)]; }
+        set { this.Page.Session[string.Format("KursList_S_VAL_{0}", PageId)] = value; }
     }
 
     public bool RefreshDs
     {
-        get { return Session["KursList_RefreshDs"] == null || (bool)this.Page.Session["KursList_RefreshDs"]; }
-        set { this.Page.Session["KursList_RefreshDs"] = value; }
+        get { return Session[string.Format("KursList_RefreshDs_{0}", PageId)] == null || (bool)this.Page.Session[string.Format("KursList_RefreshDs_{0}", PageId)]; }
+        set { this.Page.Session[string.Format("KursList_RefreshDs_{0}", PageId)] = value; }
     }
 
     protected override object LoadPageStateFromPersistenceMedium()
@@ -315,6 +315,7 @@ public partial class KursList : System.Web.UI.Page, System.Web.SessionState.IReq
         {
             Allabex.Core.Logging.Loggers.Main.Error(
                 string.Format("Ошибка при установки параметров:>[{0}][{1}]", Dt1, val), ex);
+            throw;
         }
     }
 }
