@@ -114,8 +114,21 @@ public partial class Module_Dictionary_EditSCalc : PageDictionaryEdit
                 DH.Enabled = false;
             }
 
+            ViewState["SCalc_Type"] = m_Type;
+            ViewState["SCalc_AutoPerson"] = m_AutoPerson;
+            ViewState["SCalc_HasSlaveRows"] = m_HasSlaveRows;
+
             // Base load runs only on the first request; postbacks skip it here.
             base.OnLoad(sender, e);
+        }
+        else
+        {
+            if (ViewState["SCalc_Type"] != null)
+                m_Type = (int)ViewState["SCalc_Type"];
+            if (ViewState["SCalc_AutoPerson"] != null)
+                m_AutoPerson = (int)ViewState["SCalc_AutoPerson"];
+            if (ViewState["SCalc_HasSlaveRows"] != null)
+                m_HasSlaveRows = (bool)ViewState["SCalc_HasSlaveRows"];
         }
     }
 
@@ -129,8 +142,8 @@ public partial class Module_Dictionary_EditSCalc : PageDictionaryEdit
         ClientScriptManager csm = Page.ClientScript;
         if (!csm.IsClientScriptBlockRegistered(cstype, String.Format("{0}_Init", ClientID)))
         {
-            // m_Type, m_AutoPerson and m_HasSlaveRows are set only on first load; on a postback
-            // they keep their defaults of 0 and false.
+            // m_Type, m_AutoPerson and m_HasSlaveRows are set on first load; on a postback
+            // they are restored from view state.
             string strArgs = GetBaseArgs();
             Page.ClientScript.RegisterClientScriptBlock(cstype, String.Format("{0}_init", ClientID),
                 String.Format("<script type=\"text/javascript\">var dialogSCalc = " +
