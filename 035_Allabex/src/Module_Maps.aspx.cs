@@ -413,7 +413,7 @@ public class Module_Maps : MapBase, System.Web.SessionState.IRequiresSessionStat
 
         if (items.Contains(Controller.HighlightPriznakName))
         {
-            cmbPriznak.SelectedValue = Controller.HighlightPriznakName;
+            cmbPriznak.SelectedValue = items.IndexOf(Controller.HighlightPriznakName).ToString();
             Priznak = Controller.HighlightPriznakName;
         }
     }
