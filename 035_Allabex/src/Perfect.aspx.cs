@@ -72,8 +72,8 @@ public partial class Module_Reviz_Perfect : IBasePageRevizEdit
         }
         if (!Page.IsPostBack) {
             gridCalc.DataBind();
-            // This assumes DSCalc yields at least one row, otherwise Rows[0] fails.
-            gridCalc.DisplayLayout.ActiveRow = gridCalc.Rows[0];
+            // The first row is made active only when DSCalc yields at least one row.
+            if (gridCalc.Rows.Count > 0) gridCalc.DisplayLayout.ActiveRow = gridCalc.Rows[0];
             gridCalc.Bands[0].AllowColSizing = AllowSizing.Free;
             
         }
@@ -292,9 +292,9 @@ public partial class Module_Reviz_Perfect : IBasePageRevizEdit
             bool cancel = force;
             if (CheckDSCalc(ref cancel))
             {
-                // Errors found with rules present are returned to the client as the controller's
-                // error message through the catch below.
-                if (!cancel)
+                // Unless forced, errors found with rules present are returned to the client as the
+                // controller's error message through the catch below.
+                if (!cancel && !force)
                     throw new ArithmeticException(((RevizorDataController)UpdController).ErrorMessage);
                 else
                     return string.Empty;
