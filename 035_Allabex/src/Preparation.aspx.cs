@@ -172,7 +172,7 @@ public partial class Module_Reviz_preparation : IBasePageRevizEdit, System.Web.S
             if (m_dataSet.Tables[UpdControllerBase.T_REVIZ_SRPROG].Rows.Count > 0)
             {
                 item.Selected = UpdController.DSEdit.Tables["PROGPERSON"].Select(string.Format("T_REVIZ_SRPROG = {0} and S_PERSON = {1}",
-                                                                                            UpdController.Row.GetChildRows("T_REVIZ_SPERSON")[0]["LINK"].ToString(), item.Value)).Length == 0 ? false : true;
+                                                                                            m_dataSet.Tables[UpdControllerBase.T_REVIZ_SRPROG].Rows[0]["LINK"].ToString(), item.Value)).Length == 0 ? false : true;
             }
         }       
     }
