@@ -410,7 +410,8 @@ public partial class Module_Reviz : Page, IRequiresSessionState
         }
 
         GridUtilits.SetColumnEnumList(uwgDictionary, "STATUS", typeof(RevizStatus));
-        GridUtilits.SetColumnProperties(m_dataset.Tables[0], uwgDictionary);
+        if (m_dataset != null)
+            GridUtilits.SetColumnProperties(m_dataset.Tables[0], uwgDictionary);
         // The saved layout and headers are applied only on first load or an async panel refresh. A
         // full postback keeps the layout restored from view state.
         if (!IsPostBack || WebAsyncRefreshPanel1.IsAsyncPostBack)
@@ -695,16 +696,17 @@ public partial class Module_Reviz : Page, IRequiresSessionState
         // applied to. The second bind comes after they are set.
         uwg.DataBind();
         // применяем сохраненные параметры
+        string key = (Session[String.Format("ProfileKey_{0}", pageId)] ?? String.Empty).ToString();
         if (!string.IsNullOrEmpty(gridSettings))
         {
             // Client settings are written to the profile first, so the LoadProfile below exports
             // with them, and they stay saved for the grid.
-            GridUtils.SaveProfile(gridSettings, string.Format("GRID_{0}", ProfileKey), GridSettingsMask.None);
+            GridUtils.SaveProfile(gridSettings, string.Format("GRID_{0}", key), GridSettingsMask.None);
         }
         GridUtilits.SetColumnEnumList(uwg, "STATUS", typeof(RevizStatus));
         GridUtilits.SetColumnProperties(controller.Data.DataSet.Tables[0], uwg);
-        // ProfileKey is keyed by the PageId property, not by the pageId argument.
-        GridUtils.LoadProfile(uwg, string.Format("GRID_{0}", ProfileKey));
+        // The profile key is taken for the pageId argument.
+        GridUtils.LoadProfile(uwg, string.Format("GRID_{0}", key));
         // заголовки столбцов
         GridUtilits.FormatHeaders(uwg, pageId);
         uwg.DataBind();
