@@ -118,9 +118,13 @@ public partial class Module_Reviz_damages : IBasePageRevizEdit, System.Web.Sessi
         //расскуриваем вкладки
         foreach (Infragistics.WebUI.UltraWebTab.Tab tab in uwtRevizEditDamages.Tabs)
         {
-            // Appends the query string to each tab URL; this assumes the TargetUrl has no query
-            // string of its own yet.
-            tab.ContentPane.TargetUrl += string.Format("?PageId={0}&Link={1}", PageId, Link);
+            // Appends the query string to each tab URL unless it is already there; this assumes the
+            // TargetUrl has no query string of its own yet.
+            string query = string.Format("?PageId={0}&Link={1}", PageId, Link);
+            if (tab.ContentPane.TargetUrl == null || !tab.ContentPane.TargetUrl.EndsWith(query))
+            {
+                tab.ContentPane.TargetUrl += query;
+            }
         }
 
         //Навешиваем события
