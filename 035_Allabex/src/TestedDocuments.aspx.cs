@@ -107,21 +107,26 @@ public partial class Plugins_Revisions_Damages_TestedDocuments : IBasePageRevizE
         uwgDamagesRevizDoc.DataSource = UpdController.DSEdit.Tables["REVIZDOC"];
     }
 
+    private const string ViewStateKeyField = "__SESSIONVIEWSTATEKEY";
+
     /// <summary>
-    /// View state is kept in Session under the form ID instead of in the page, so every page whose
-    /// form has the same ID in one session reads and overwrites the same entry.
+    /// View state is kept in Session instead of in the page, under a key posted back by the page
+    /// itself, so each browser window reads its own entry.
     /// </summary>
     protected override object LoadPageStateFromPersistenceMedium()
     {
-        return Session[Form.ID];
+        var key = Request.Form[ViewStateKeyField];
+        return key == null ? null : Session[key];
     }
 
     /// <summary>
     /// Session.Add replaces an existing entry under the same key, so only the latest view state per
-    /// form ID is kept.
+    /// window key is kept.
     /// </summary>
     protected override void SavePageStateToPersistenceMedium(object viewState)
     {
-        Session.Add(Form.ID, viewState);
+        var key = Request.Form[ViewStateKeyField] ?? Form.ID + "_" + Guid.NewGuid().ToString("N");
+        ClientScript.RegisterHiddenField(ViewStateKeyField, key);
+        Session.Add(key, viewState);
     }
 }
