@@ -88,7 +88,7 @@ public partial class testFilterAsc : System.Web.UI.Page
             // Ordinal case-insensitive sorting even though the column is typed Int32.
             col.SortingAlgorithm = SortingAlgorithm.OrdinalIgnoreCase;
 
-            col.Header.RowLayoutColumnInfo.OriginX = 0;
+            col.Header.RowLayoutColumnInfo.OriginX = 2;
             // Column headers go in the second header row, beneath the group header in the first.
             col.Header.RowLayoutColumnInfo.OriginY = 1; // вторая строка
             col.Header.RowLayoutColumnInfo.SpanX = 1;
@@ -116,7 +116,7 @@ public partial class testFilterAsc : System.Web.UI.Page
             col.DataType = @"System.String";
             col.SortingAlgorithm = SortingAlgorithm.OrdinalIgnoreCase;
 
-            col.Header.RowLayoutColumnInfo.OriginX = 0;
+            col.Header.RowLayoutColumnInfo.OriginX = 3;
             col.Header.RowLayoutColumnInfo.OriginY = 1; // вторая строка
             col.Header.RowLayoutColumnInfo.SpanX = 1;
             col.Header.RowLayoutColumnInfo.SpanY = 1; // высота одна строка
