@@ -1,5 +1,6 @@
 using System;
 using System.Data;
+using System.Globalization;
 using System.Web;
 using System.Web.Security;
 using System.Web.UI;
@@ -63,9 +64,8 @@ public partial class Plugins_Tests_testFilterCondition : System.Web.UI.Page
 
         UltraWebGrid1.Rows.ColumnFilters.Add(col);
         ColumnFilter filter = UltraWebGrid1.Rows.ColumnFilters.GetFilterByColumn(col);
-        // decimal.Parse follows the current culture: with comma as decimal separator "4,000" is 4,
-        // where comma is a group separator it reads as 4000 and hides every row.
-        filter.FilterConditions.Add(FilterComparisionOperator.GreaterThanOrEqualTo, decimal.Parse("4,000"));
+        // decimal.Parse uses the invariant culture, so "4.000" is 4 whatever the server culture.
+        filter.FilterConditions.Add(FilterComparisionOperator.GreaterThanOrEqualTo, decimal.Parse("4.000", CultureInfo.InvariantCulture));
 
         UltraWebGrid1.Rows.ColumnFilters.Add(col);
 
