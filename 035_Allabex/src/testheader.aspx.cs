@@ -10,20 +10,26 @@ using Infragistics.WebUI.UltraWebGrid;
 
 public partial class Plugins_testheader : System.Web.UI.Page
 {
+    private const string ViewStateKeyField = "__VIEWSTATEKEY";
+
     /// <summary>
-    /// View state is read from the session under the form ID rather than from the page, so it only
+    /// View state is read from the session under the form ID and a per-tab key rather than from the page, so it only
     /// comes back within the same session.
     /// </summary>
     protected override object LoadPageStateFromPersistenceMedium()
     {
-        return Page.Session[Form.ID];
+        return Page.Session[Form.ID + Request.Form[ViewStateKeyField]];
     }
 
     protected override void SavePageStateToPersistenceMedium(object viewState)
     {
         // Add replaces any earlier value under this key, so the session holds only the latest
-        // state per form ID, shared by all pages whose form has that ID.
-        Page.Session.Add(Form.ID, viewState);
+        // state per form ID and tab key; the tab key travels in a hidden field.
+        string key = Request.Form[ViewStateKeyField];
+        if (String.IsNullOrEmpty(key))
+            key = Guid.NewGuid().ToString("N");
+        ClientScript.RegisterHiddenField(ViewStateKeyField, key);
+        Page.Session.Add(Form.ID + key, viewState);
     }
 
     protected override void OnInit(EventArgs e)
