@@ -64,17 +64,19 @@ public partial class TestheaderFilter : System.Web.UI.Page
     }
 
     /// <summary>
-    /// View state is kept in the session under the form's ID instead of a hidden field, so every
-    /// open page sharing that form ID overwrites the same entry.
+    /// View state is kept in the session under the form's ID and a per-window key instead of a
+    /// hidden field, so each open page keeps its own entry.
     /// </summary>
     protected override object LoadPageStateFromPersistenceMedium()
     {
-        return this.Page.Session[Form.ID];
+        return this.Page.Session[Form.ID + Request.Form["ViewStateSessionKey"]];
     }
 
     protected override void SavePageStateToPersistenceMedium(object viewState)
     {
-        this.Page.Session.Add(Form.ID, viewState);
+        string key = Request.Form["ViewStateSessionKey"] ?? Guid.NewGuid().ToString("N");
+        ClientScript.RegisterHiddenField("ViewStateSessionKey", key);
+        this.Page.Session[Form.ID + key] = viewState;
     }
 
     private void uwgDictionary_InitializeLayout(object sender, Infragistics.WebUI.UltraWebGrid.LayoutEventArgs e)
