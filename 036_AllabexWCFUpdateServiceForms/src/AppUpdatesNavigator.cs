@@ -142,7 +142,7 @@ namespace Allabex.WCF.UpdateService.Forms
 
                 // Only application nodes carry a directory path in Tag. The root at the top has
                 // none.
-                if (e.Node != treeAppList.TopNode)
+                if (e.Node.Parent != null)
                 {
                     TreeNode appNode = e.Node;
                     string appDir = (string)appNode.Tag;
@@ -183,7 +183,7 @@ namespace Allabex.WCF.UpdateService.Forms
         /// </summary>
         private void treeAppList_NodeMouseDoubleClick(object sender, TreeNodeMouseClickEventArgs e)
         {
-            if (e.Node != treeAppList.TopNode)
+            if (e.Node.Parent != null)
             {
                 string dir = (string)e.Node.Tag;
 
@@ -228,7 +228,7 @@ namespace Allabex.WCF.UpdateService.Forms
             {
                 // Paths are compared ignoring case, so a change in letter case alone does not
                 // raise UpdatesDirChanged. Activate still runs to re-read the folder.
-                if (!UpdatesDir.Equals(folderBrowserDialog.SelectedPath, StringComparison.CurrentCultureIgnoreCase))
+                if (!string.Equals(UpdatesDir, folderBrowserDialog.SelectedPath, StringComparison.CurrentCultureIgnoreCase))
                 {
                     UpdatesDir = folderBrowserDialog.SelectedPath;
                     OnUpdatesDirChanged();
@@ -244,7 +244,7 @@ namespace Allabex.WCF.UpdateService.Forms
         private void txtUpdatesDir_Leave(object sender, EventArgs e)
         {
             // Only a real change of the trimmed text raises UpdatesDirChanged.
-            if (!UpdatesDir.Equals(txtUpdatesDir.Text.Trim(), StringComparison.CurrentCultureIgnoreCase))
+            if (!string.Equals(UpdatesDir, txtUpdatesDir.Text.Trim(), StringComparison.CurrentCultureIgnoreCase))
             {
                 UpdatesDir = txtUpdatesDir.Text.Trim();
                 OnUpdatesDirChanged();
