@@ -421,7 +421,18 @@ namespace Allabex.WCF.ServiceManager.Forms
                 foreach (ServiceDomain item in serviceDomains)
                 {
                     if (item.IsAutoStart)
-                        item.Start();
+                    {
+                        try
+                        {
+                            item.Start();
+                        }
+                        catch (Exception ex)
+                        {
+                            string msg = "Не удалось запустить сервис." + Environment.NewLine + ex.GetExceptionMessage();
+                            MessageBox.Show(msg, "Внимание!",
+                                    MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                        }
+                    }
                 }
             }
 
