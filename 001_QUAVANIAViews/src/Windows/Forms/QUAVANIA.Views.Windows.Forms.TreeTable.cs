@@ -1017,7 +1017,10 @@ namespace QUAVANIA.Views.Windows.Forms
 			int num = 0;
 			for (int i = 0; i < column; i++)
 			{
-				num += this._columns[i].Width;
+				if (this._columns[i].Visible)
+				{
+					num += this._columns[i].Width;
+				}
 			}
 			return new Rectangle(this.IsRightToLeft() ? (this.ClientSize.Width - num + 1 - this._columns[column].Width - (this.VisibleRowHeaderWidth - this.HorizontalOffset)) : (num + this.VisibleRowHeaderWidth - this.HorizontalOffset), 0, this._columns[column].Width, this.ClientSize.Height);
 		}
