@@ -127,5 +127,75 @@ namespace QUAVANIA.Views.Tests
             Assert.Null(model.FindReservation("A1", "R1"));
             Assert.Equal(0, model.FindActivity("A1").Reservations.Count);
         }
+
+        [Fact]
+        public void GenericAdapterUpdateSkipsDeletedRows()
+        {
+            DataSet ds = new DataSet();
+            DataTable tasks = ds.Tables.Add("Tasks");
+            tasks.Columns.Add("Code", typeof(string));
+            tasks.Columns.Add("Title", typeof(string));
+            tasks.Rows.Add("T1", "Design");
+            tasks.Rows.Add("T2", "Build");
+            DataTable people = ds.Tables.Add("People");
+            people.Columns.Add("Code", typeof(string));
+            people.Columns.Add("Title", typeof(string));
+            people.Rows.Add("P1", "Ivan");
+            people.Rows.Add("P2", "Petr");
+            ds.AcceptChanges();
+            tasks.Rows[0].Delete();
+            people.Rows[1].Delete();
+
+            SimpleGanttModel model = new SimpleGanttModel();
+            GenericGanttModelAdapter adapter = new GenericGanttModelAdapter();
+            adapter.GanttModel = model;
+            adapter.ActivitiesTableName = "Tasks";
+            adapter.ActivityIDColumnName = "Code";
+            adapter.ActivityProperties.Add(new GenericGanttModelAdapter.ColumnMapping("Title", "Name"));
+            adapter.ResourcesTableName = "People";
+            adapter.ResourceIDColumnName = "Code";
+            adapter.ResourceProperties.Add(new GenericGanttModelAdapter.ColumnMapping("Title", "Name"));
+
+            adapter.Update(ds);
+
+            Assert.Equal(1, model.Activities.Count);
+            Assert.Equal("Build", model.FindActivity("T2").Name);
+            Assert.Equal(1, model.Resources.Count);
+            Assert.Equal("Ivan", model.FindResource("P1").Name);
+        }
+
+        [Fact]
+        public void GanttModelAdapterKeepsTheResourceHierarchyThroughFillAndUpdate()
+        {
+            SimpleGanttModel model = new SimpleGanttModel();
+            IResource team = model.NewResource();
+            team.ID = "R1";
+            team.Name = "Отдел";
+            model.Resources.Add(team);
+            IResource ivan = model.NewResource();
+            ivan.ID = "R2";
+            ivan.Name = "Ivan";
+            team.ChildResources.Add(ivan);
+            IResource petr = model.NewResource();
+            petr.ID = "R3";
+            petr.Name = "Petr";
+            team.ChildResources.Add(petr);
+
+            GanttDataSet ds = new GanttDataSet();
+            GanttModelAdapter adapter = new GanttModelAdapter();
+            adapter.GanttModel = model;
+            adapter.Fill(ds);
+
+            SimpleGanttModel loaded = new SimpleGanttModel();
+            GanttModelAdapter adapter2 = new GanttModelAdapter();
+            adapter2.GanttModel = loaded;
+            adapter2.Update(ds);
+
+            Assert.Equal(1, loaded.Resources.Count);
+            IResource team2 = loaded.FindResource("R1");
+            Assert.Equal(2, team2.ChildResources.Count);
+            Assert.Equal("R2", team2.ChildResources[0].ID);
+            Assert.Equal("R3", team2.ChildResources[1].ID);
+        }
     }
 }
