@@ -79,5 +79,39 @@ namespace QUAVANIA.Views.Tests
             Assert.False(undo.IsInMacro);
             Assert.False(undo.CanRedo);
         }
+
+        [Fact]
+        public void AModelResetInsideAMacroKeepsTheMacroOpenUntilEndMacro()
+        {
+            SimpleGanttModel model = new SimpleGanttModel();
+            GanttModelUndoManager undo = new GanttModelUndoManager(model);
+            IActivity a = model.NewActivity();
+            a.TimeInterval = new DateTimeInterval(Monday, TimeSpan.FromDays(1));
+            model.Activities.Add(a);
+
+            // EndUpdate reports a reset, which clears the history; the caller's macro stays open.
+            undo.BeginMacro();
+            model.BeginUpdate();
+            a.Name = "loaded";
+            model.EndUpdate();
+            a.Info = "inside";
+            undo.EndMacro();
+            Assert.False(undo.IsInMacro);
+            Assert.False(undo.CanUndo);
+            a.Name = "after";
+            undo.Undo();
+            Assert.Equal("loaded", a.Name);
+
+            // A reset during a drag ends the drag's group, so recording goes on afterwards.
+            a.Adjusting = true;
+            a.StartTime = Monday.AddDays(1);
+            model.BeginUpdate();
+            model.EndUpdate();
+            a.Adjusting = false;
+            Assert.False(undo.IsInMacro);
+            a.Name = "dragged";
+            undo.Undo();
+            Assert.Equal("loaded", a.Name);
+        }
     }
 }
