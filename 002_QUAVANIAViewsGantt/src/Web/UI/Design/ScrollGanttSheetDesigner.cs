@@ -28,6 +28,7 @@ namespace QUAVANIA.Views.Gantt.Web.UI.Design
 
 		// Private member variables
 		private DesignerActionListCollection actionLists;
+		private bool _restoringTimeLine;
 		
 
 		#region ScrollGanttSheetDesigner construction
@@ -539,9 +540,22 @@ namespace QUAVANIA.Views.Gantt.Web.UI.Design
 				}
 				catch (Exception)
 				{
-					// Reverts through this same setter, so an old value that also fails throws
-					// from within the catch.
-					TimeLine = oldValue;
+					// Reverts through this same setter once, then rethrows the original failure.
+					if (!_restoringTimeLine)
+					{
+						_restoringTimeLine = true;
+						try
+						{
+							TimeLine = oldValue;
+						}
+						catch (Exception)
+						{
+						}
+						finally
+						{
+							_restoringTimeLine = false;
+						}
+					}
 
 					throw;
 				}
