@@ -353,8 +353,13 @@ namespace QUAVANIA.Views.Gantt.Windows.Forms
 		/// <param name="collection">Another <see cref="CalendarViewBarStyleCollection"/> collection</param>
 		public void Set(CalendarViewBarStyleCollection collection)
 		{
-			// Clearing InnerList skips OnClear, so the old styles are not unsubscribed and no
-			// event is raised for the clear. Only AddRange's one CollectionChanged is raised.
+			if(ListenToStylesModifications)
+			{
+				foreach(CalendarViewBarStyle style in InnerList)
+					UnRegisterEvent(style);
+			}
+			// Clearing InnerList skips OnClear, so no event is raised for the clear; the old
+			// styles are unsubscribed above. Only AddRange's one CollectionChanged is raised.
 			InnerList.Clear();
 			AddRange(collection);
 		}
@@ -368,6 +373,11 @@ namespace QUAVANIA.Views.Gantt.Windows.Forms
 		/// <param name="collection">An array of <see cref="CalendarViewBarStyle"/> objects</param>
 		public void Set(CalendarViewBarStyle[] collection)
 		{
+			if(ListenToStylesModifications)
+			{
+				foreach(CalendarViewBarStyle style in InnerList)
+					UnRegisterEvent(style);
+			}
 			InnerList.Clear();
 			AddRange(collection);
 		}
