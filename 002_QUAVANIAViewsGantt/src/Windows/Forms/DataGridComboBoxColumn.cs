@@ -82,9 +82,7 @@ namespace QUAVANIA.Views.Gantt.Windows.Forms {
           combo.Focus();
         }
       }
-      if (this.ReadOnly) {
-        this.combo.Enabled = false;
-      }
+      this.combo.Enabled = !(this.ReadOnly || readOnly);
       // The grid is told editing started only once per edit, even though Edit can be called
       // repeatedly.
       if (!this.editing) {
