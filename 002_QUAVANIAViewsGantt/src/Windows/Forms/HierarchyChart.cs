@@ -2906,7 +2906,7 @@ namespace QUAVANIA.Views.Gantt.Windows.Forms
     /// Gets or sets the time unit used for snapping date and time values.
     /// </summary>
     [Description("The time unit used for snapping date and time values.")]
-    [DefaultValue(TimeUnit.Minute)]
+    [DefaultValue(TimeUnit.Hour)]
     [Category("Behavior")]
     public TimeUnit SnapUnit
     {
