@@ -88,6 +88,48 @@ namespace QUAVANIA.Views.Tests
         }
 
         [Fact]
+        public void FinishToFinishLinkGivesThePredecessorLateDatesUpToTheSuccessorsFinish()
+        {
+            ProjectSchedulingModel model = NewModel();
+            model.BeginScheduleSession();
+            SchedulingActivity a = Task(model, "A", 8);
+            SchedulingActivity b = Task(model, "B", 8);
+            Task(model, "C", 32);
+            model.Constraints.Add(model.NewConstraint(a, b, ConstraintType.EndToEnd));
+            model.EndScheduleSession();
+
+            // C makes the project end on Thursday, so B, and A finishing with it, may run then.
+            Assert.Equal(Monday.AddDays(3).AddHours(8), a.LateStart);
+            Assert.Equal(Monday.AddDays(3).AddHours(17), a.LateFinish);
+            Assert.Equal(TimeSpan.FromHours(24), a.TotalSlack);
+            Assert.False(a.Critical);
+        }
+
+        [Fact]
+        public void LagOnTheSuccessorsCalendarIsTakenOffTheSameWayForLateDates()
+        {
+            ProjectSchedulingModel model = NewModel();
+            model.BeginScheduleSession();
+            SchedulingActivity a = Task(model, "A", 8);
+            SchedulingActivity b = Task(model, "B", 8);
+            WorkCalendar calendar = new WorkCalendar("B", null);
+            calendar.SetNonWorking(DayOfWeek.Wednesday);
+            model.BaseCalendars.Add(calendar);
+            b.Calendar = calendar;
+            SchedulingConstraint link = (SchedulingConstraint)model.NewConstraint(a, b, ConstraintType.EndToStart);
+            link.Lag = 4800;
+            model.Constraints.Add(link);
+            model.EndScheduleSession();
+
+            // The day of lag is Tuesday on B's calendar, which skips Wednesday: B runs Thursday,
+            // and A, a day later, would push it to Friday.
+            Assert.Equal(Monday.AddDays(3).AddHours(8), b.StartTime);
+            Assert.Equal(Monday.AddHours(17), a.LateFinish);
+            Assert.Equal(TimeSpan.Zero, a.TotalSlack);
+            Assert.True(a.Critical);
+        }
+
+        [Fact]
         public void LevelingDelaysOverallocatedActivitiesAndReportsProgress()
         {
             ProjectSchedulingModel model = NewModel();
