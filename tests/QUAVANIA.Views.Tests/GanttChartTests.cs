@@ -189,6 +189,32 @@ namespace QUAVANIA.Views.Tests
         }
 
         [Fact]
+        public void DraggingOnAnEmptyRowAreaAfterAClickOnABarMovesNoActivity()
+        {
+            IActivity a, b, c;
+            GanttChart chart = new GanttChart();
+            SimpleGanttModel model = NewModel(out a, out b, out c);
+            chart.GanttModel = model;
+            using (Form form = Show(chart))
+            {
+                chart.ZoomToFit(false);
+                Application.DoEvents();
+                ActivitySheet sheet = (ActivitySheet)chart.GanttSheet;
+                RectangleF bar = sheet.GetActivityBarBounds(c);
+                Point onBar = new Point((int)(bar.X + bar.Width / 2), (int)(bar.Y + bar.Height / 2));
+                DateTimeInterval interval = c.TimeInterval;
+                Drag(sheet, onBar, onBar, Keys.None);
+
+                // The row of A under C's bar holds no bar.
+                RectangleF rowA = sheet.GetActivityBarBounds(a);
+                Point empty = new Point(onBar.X, (int)(rowA.Y + rowA.Height / 2));
+                Drag(sheet, empty, new Point(empty.X - 60, empty.Y), Keys.None);
+
+                Assert.Equal(interval, c.TimeInterval);
+            }
+        }
+
+        [Fact]
         public void DraggingFromOneBarDownToAnotherLinksThem()
         {
             IActivity a, b, c;
