@@ -13,7 +13,6 @@ namespace QUAVANIA.Views.Gantt.Windows.Forms
 
 
     [DefaultProperty("TimeLine")]
-    [SecurityPermission(SecurityAction.Assert, Unrestricted=true)]
     [DefaultEvent("TimeLineChanged")]
     public abstract class TimeControl : Control, ISupportInitialize, ITimeScrollable, ITimeLine
     {
