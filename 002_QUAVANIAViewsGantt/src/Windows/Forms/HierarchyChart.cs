@@ -19,8 +19,6 @@ namespace QUAVANIA.Views.Gantt.Windows.Forms
   [Designer("QUAVANIA.Views.Gantt.Windows.Forms.Design.HierarchyChartDesigner")]
   [DefaultProperty("GanttModel")]
   [DefaultEvent("GanttSheetClick")]
-  [SecurityPermission(SecurityAction.Assert, Unrestricted = true)]
-  [UIPermission(SecurityAction.Assert, Unrestricted = true)]
   public abstract class HierarchyChart : Control, ISupportInitialize, ITimeScrollable, ITimeLine,
     IGanttRowController, IRProfileControl
   {
