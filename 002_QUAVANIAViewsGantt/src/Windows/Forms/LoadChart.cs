@@ -29,8 +29,6 @@ namespace QUAVANIA.Views.Gantt.Windows.Forms
     /// </remarks> 
     [Designer("QUAVANIA.Views.Gantt.Windows.Forms.Design.LoadChartDesigner")]
     [Description("Displays the load of a resource along the time.")]
-    [SecurityPermission(SecurityAction.Assert, Unrestricted = true)]
-    [UIPermission(SecurityAction.Assert, Unrestricted = true)]
     [DefaultProperty("GanttModel")]
     public class LoadChart : TimeControl
     {
