@@ -23,7 +23,6 @@ namespace QUAVANIA.Views.Gantt.Windows.Forms
 {
 [ Designer(typeof(Windows.Forms.Design.GanttSheetDesigner)) ]
 [ DefaultProperty("RowController") ]
-[ SecurityPermission(SecurityAction.Assert, Unrestricted=true), UIPermission(SecurityAction.Assert, Unrestricted=true) ]
 public abstract class GanttSheet : TimeControl
 {
 /// <summary>
