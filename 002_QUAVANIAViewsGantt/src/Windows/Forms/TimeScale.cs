@@ -22,8 +22,7 @@ namespace QUAVANIA.Views.Gantt.Windows.Forms
 	[
 	Description("Displays a time scale with several rows."),
 	Designer("QUAVANIA.Views.Gantt.Windows.Forms.TimeScaleDesigner"),
-	DefaultProperty("RowPolicy"),
-	SecurityPermission(SecurityAction.Assert, Unrestricted=true)
+	DefaultProperty("RowPolicy")
 	]
 	public class TimeScale : TimeControl
 	{
