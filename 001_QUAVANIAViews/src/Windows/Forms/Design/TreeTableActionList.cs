@@ -122,7 +122,17 @@ namespace QUAVANIA.Views.Windows.Forms.Design
 
         public void ResetDefaultColumns()
         {
+            PropertyDescriptor prop = GetPropertyByName("Columns");
+            IComponentChangeService svc = (IComponentChangeService)GetService(typeof(IComponentChangeService));
+            object columns = chart.Columns;
+
+            if (svc != null)
+                svc.OnComponentChanging(chart, prop);
+
             chart.ResetColumns();
+
+            if (svc != null)
+                svc.OnComponentChanged(chart, prop, columns, columns);
         }
 
         /// <summary>
