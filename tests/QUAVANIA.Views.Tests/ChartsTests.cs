@@ -82,6 +82,59 @@ namespace QUAVANIA.Views.Tests
             }
         }
 
+        [Fact]
+        public void ADragOverAnEmptyPartOfTheScheduleAfterAClickOnABarLeavesTheBar()
+        {
+            IActivity a, b, c;
+            SimpleGanttModel model = GanttChartTests.NewModel(out a, out b, out c);
+            ScheduleChart chart = new ScheduleChart();
+            chart.GanttModel = model;
+            using (Form form = GanttChartTests.Show(chart))
+            {
+                chart.ZoomToFit(false);
+                Application.DoEvents();
+                IReservation[] reservations = new IReservation[2];
+                model.Reservations.CopyTo(reservations, 0);
+                RectangleF first = chart.GanttSheet.GetActivityBarBounds(reservations[0]);
+                RectangleF second = chart.GanttSheet.GetActivityBarBounds(reservations[1]);
+                Point bar = new Point((int)(second.X + second.Width / 2), (int)(second.Y + second.Height / 2));
+                // Between the two bars of the row.
+                Point empty = new Point((int)((first.Right + second.Left) / 2), bar.Y);
+                DateTime start = c.StartTime;
+
+                GanttChartTests.Drag(chart.GanttSheet, bar, bar, Keys.None);
+                GanttChartTests.Drag(chart.GanttSheet, empty, new Point(empty.X + 60, empty.Y), Keys.None);
+
+                Assert.Equal(start, c.StartTime);
+            }
+        }
+
+        [Fact]
+        public void ADragOverAnEmptyPartOfTheReservationRowsAfterAClickOnABarLeavesTheBar()
+        {
+            IActivity a, b, c;
+            SimpleGanttModel model = GanttChartTests.NewModel(out a, out b, out c);
+            ReservationChart chart = new ReservationChart();
+            chart.GanttModel = model;
+            using (Form form = GanttChartTests.Show(chart))
+            {
+                chart.ZoomToFit(false);
+                Application.DoEvents();
+                RectangleF first = chart.GanttSheet.GetActivityBarBounds(chart.GetReservationAt(0));
+                RectangleF second = chart.GanttSheet.GetActivityBarBounds(chart.GetReservationAt(1));
+                Point bar = new Point((int)(second.X + second.Width / 2), (int)(second.Y + second.Height / 2));
+                // The first row holds no bar at the time of the second one.
+                Point empty = new Point(bar.X, (int)(first.Y + first.Height / 2));
+                IActivity clicked = chart.GetReservationAt(1).Activity;
+                DateTime start = clicked.StartTime;
+
+                GanttChartTests.Drag(chart.GanttSheet, bar, bar, Keys.None);
+                GanttChartTests.Drag(chart.GanttSheet, empty, new Point(empty.X + 60, empty.Y), Keys.None);
+
+                Assert.Equal(start, clicked.StartTime);
+            }
+        }
+
         private class ByActivityNameDescending : System.Collections.IComparer
         {
             public int Compare(object x, object y)

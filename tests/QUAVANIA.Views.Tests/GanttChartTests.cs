@@ -52,12 +52,12 @@ namespace QUAVANIA.Views.Tests
             return form;
         }
 
-        private static void Raise(Control control, string method, MouseEventArgs e)
+        internal static void Raise(Control control, string method, MouseEventArgs e)
         {
             typeof(Control).GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(control, new object[] { e });
         }
 
-        private static void Drag(Control control, Point from, Point to, Keys modifiers)
+        internal static void Drag(Control control, Point from, Point to, Keys modifiers)
         {
             Raise(control, "OnMouseDown", new MouseEventArgs(MouseButtons.Left, 1, from.X, from.Y, 0));
             for (int i = 1; i <= 5; i++)
