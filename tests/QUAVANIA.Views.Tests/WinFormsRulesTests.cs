@@ -122,5 +122,17 @@ namespace QUAVANIA.Views.Tests
             Assert.False(calendar.IsWorkingDay(monday.AddDays(1)));
             Assert.Equal(monday.AddDays(2).AddHours(8), calendar.NextWorkingTime(monday.AddDays(1).AddHours(9)));
         }
+
+        [Fact]
+        public void WorkingHoursThatEndAtMidnightKeepTheirStartAndLength()
+        {
+            NonWorkingTimeGrid grid = new NonWorkingTimeGrid();
+
+            grid.MondayWorkingHours = new DateTimeInterval[] { new DateTimeInterval(DateTime.Today.AddHours(16), TimeSpan.FromHours(8)) };
+
+            Assert.Single(grid.MondayWorkingHours);
+            Assert.Equal(TimeSpan.FromHours(16), grid.MondayWorkingHours[0].Start.TimeOfDay);
+            Assert.Equal(TimeSpan.FromHours(8), grid.MondayWorkingHours[0].Duration);
+        }
     }
 }
