@@ -742,8 +742,7 @@ namespace Infragistics.WebUI.WebNavBar
 		}
 
 		/// <summary>
-		/// Copies only Click, Initialize, MouseOver and MouseOut; the scroll, insert and delete
-		/// handlers are left as they were. Returns this so calls can be chained. A null argument
+		/// Copies every handler name. Returns this so calls can be chained. A null argument
 		/// throws on the first read.
 		/// </summary>
 		public ClientSideEvents CopyFrom(ClientSideEvents passin)
@@ -757,6 +756,22 @@ namespace Infragistics.WebUI.WebNavBar
 			this.Initialize = passin.Initialize;
 			this.MouseOver = passin.MouseOver;
 			this.MouseOut = passin.MouseOut;
+			this.BeforeMoveToStart = passin.BeforeMoveToStart;
+			this.AfterMoveToStart = passin.AfterMoveToStart;
+			this.BeforeMoveBackward = passin.BeforeMoveBackward;
+			this.AfterMoveBackward = passin.AfterMoveBackward;
+			this.BeforeMovePrev = passin.BeforeMovePrev;
+			this.AfterMovePrev = passin.AfterMovePrev;
+			this.BeforeMoveNext = passin.BeforeMoveNext;
+			this.AfterMoveNext = passin.AfterMoveNext;
+			this.BeforeMoveForward = passin.BeforeMoveForward;
+			this.AfterMoveForward = passin.AfterMoveForward;
+			this.BeforeMoveToEnd = passin.BeforeMoveToEnd;
+			this.AfterMoveToEnd = passin.AfterMoveToEnd;
+			this.BeforeInsertRow = passin.BeforeInsertRow;
+			this.AfterInsertRow = passin.AfterInsertRow;
+			this.BeforeDeleteRow = passin.BeforeDeleteRow;
+			this.AfterDeleteRow = passin.AfterDeleteRow;
 			return this;
 
 		}
