@@ -154,6 +154,9 @@ namespace Allabex.Core.WebForms
         public void BuildToolbar(ITreeStruct<ILeaf> toolbarModel)
         {
             Random random = new Random();
+            string previousName = Context.Session["SN"] as string;
+            if (previousName != null)
+                Context.Session.Remove(previousName);
             sessionName = "toolBar" + Convert.ToString(random.Next());
             Context.Session["SN"] = sessionName;
 
