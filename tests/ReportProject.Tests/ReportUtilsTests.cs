@@ -40,6 +40,17 @@ namespace ReportProject.Tests
         }
 
         [Fact]
+        public void CreateParamString_QuoteInAValueOfAnotherControlKindStaysInsideTheLiteral()
+        {
+            ReportControls rc = new ReportControls(201, new ReportOtbor[0], new[]
+            {
+                new ReportCommonControl(17, "numberbox", "", "1'000")
+            });
+
+            Assert.Equal("'1''''000','','','',''", ReportUtils.createParamString(rc));
+        }
+
+        [Fact]
         public void CreateParamString_WithoutControlsTakesOtborsAndTreeOnly()
         {
             ReportControls rc = new ReportControls(201, new ReportOtbor[0], new ReportCommonControl[0]);
