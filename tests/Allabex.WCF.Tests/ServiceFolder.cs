@@ -179,6 +179,26 @@ namespace Allabex.WCF.Tests
             }));
         }
 
+        /// <summary>
+        /// Points the navigator at the given updates folder, scrolls its tree to the end and
+        /// selects the node then at the top: that node's text, then the versions listed.
+        /// </summary>
+        public string[] TopNodeOfScrolledNavigator(Allabex.WCF.Services.BaseServiceServer service, string updatesDir)
+        {
+            Form form = service.VisualContainer;
+            return (string[])form.Invoke((Func<string[]>)(() =>
+            {
+                Control navigator = ServiceFolder.Field<Control>(form, "appUpdatesNavigator");
+                navigator.GetType().GetProperty("UpdatesDir").SetValue(navigator, updatesDir, null);
+                navigator.GetType().GetMethod("Activate").Invoke(navigator, null);
+                TreeView tree = ServiceFolder.Field<TreeView>(navigator, "treeAppList");
+                ListBox versions = ServiceFolder.Field<ListBox>(navigator, "listVersions");
+                tree.TopNode = tree.Nodes[0].LastNode;
+                tree.SelectedNode = tree.TopNode;
+                return new[] { tree.TopNode.Text }.Concat(versions.Items.Cast<object>().Select(v => "v" + v)).ToArray();
+            }));
+        }
+
         public override object InitializeLifetimeService()
         {
             return null;

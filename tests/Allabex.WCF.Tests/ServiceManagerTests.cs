@@ -183,6 +183,23 @@ namespace Allabex.WCF.Tests
         }
     
         [Fact]
+        public void NavigatorScrolledDownListsTheVersionsOfTheTopApplication()
+        {
+            string updates = Path.Combine(folder.Root, "ManyUpdates");
+            for (int i = 0; i < 200; i++)
+                Directory.CreateDirectory(Path.Combine(updates, "App" + i.ToString("000"), "1.0.0.0"));
+            ServiceDomain domain = new ServiceLoader().LoadFrom(folder.ServiceDir);
+            try
+            {
+                domain.Service.ShowForm();
+                string[] top = WindowProbe.In(domain.Domain).TopNodeOfScrolledNavigator(domain.Service, updates);
+                Assert.StartsWith("App", top[0]);
+                Assert.Equal(new[] { "v1.0.0.0" }, top.Skip(1));
+            }
+            finally { domain.Unload(); }
+        }
+
+        [Fact]
         public void Download_CopiesOnlyTheMissingVersionFoldersAndReportsThem()
         {
             string updates = Path.Combine(folder.ServiceDir, "Updates");
