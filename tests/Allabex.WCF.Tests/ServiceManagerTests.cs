@@ -160,6 +160,37 @@ namespace Allabex.WCF.Tests
         }
 
         [Fact]
+        public void AutoStartedServiceThatCannotStartIsReportedAndStillListed()
+        {
+            string autoStartFile = Path.Combine(Application.StartupPath, "autostartlist.xml");
+            MainForm form = Open(folder.Root);
+            try
+            {
+                ((ServiceDomain)form.Services[0]).Start();
+                ServiceFolder.Call(form, "SaveServicesAutoStartInfo");
+            }
+            finally { Close(form); }
+
+            // Another program holds the service's port, so its start at the next run fails.
+            var busy = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Any, folder.Port);
+            busy.Start();
+            form = null;
+            try
+            {
+                string caption = ServiceFolder.CloseDialog(() => form = Open(folder.Root));
+                Assert.False(((ServiceDomain)Assert.Single(form.Services.Cast<object>())).IsStarted);
+                Assert.Equal("Внимание!", caption);
+            }
+            finally
+            {
+                busy.Stop();
+                if (form != null)
+                    Close(form);
+                File.Delete(autoStartFile);
+            }
+        }
+
+        [Fact]
         public void NavigatorListsApplicationsAndVersionsAndFollowsTheDisk()
         {
             string updates = Path.Combine(folder.ServiceDir, "Updates");
