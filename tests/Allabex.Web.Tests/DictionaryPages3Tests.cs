@@ -164,6 +164,44 @@ namespace Allabex.Web.Tests
         }
 
         /// <summary>
+        /// Task templates: the kind of a task document set by the key "L:2", the links in the form
+        /// the dictionary box itself returns, is taken as the row of link 2, not as a typed code.
+        /// </summary>
+        [Fact]
+        public void TaskDocumentKindTakesItsOwnLinkKey()
+        {
+            var browser = m_site.LoggedIn();
+            browser.Get("/app/Dictionary_Data.aspx?CODE=DICTIONARY_STASK&PageId=40");
+            browser.ListUtils("40", "Edit", "link=5&linkSelf=0");
+            browser.Get("/app/EditSTask.aspx?PageId=40");
+            browser.Get("/app/FormRowTaskDoc.aspx?PageId=40&Link=0&LinkSame=0");
+
+            var reply = browser.Post("/app/FormRowTaskDoc.aspx?PageId=40&Link=0&LinkSame=0", new string[0],
+                "__CONTROLCALLBACK=dictDocVid&__CONTROLMETHOD=SetValue&__CONTROLARGS=" + System.Uri.EscapeDataString("[\"L:2\"]")).Body;
+            Assert.EndsWith(",\"L:2\",\"0\"]}", reply);
+            Assert.Contains("\\\"autocorr\\\":\\\"1\\\"", browser.Ajax("Module_Dictionary_FormRowTaskDoc", "GetDocInfo", "{}").Body);
+        }
+
+        /// <summary>
+        /// Task templates: the correspondent's organisation is chosen in FormRowTaskDoc, where
+        /// AutoCorrControl stands on the page itself (its client id holds no '_').
+        /// </summary>
+        [Fact]
+        public void TaskDocumentCorrespondentOrganisationIsChosen()
+        {
+            var browser = m_site.LoggedIn();
+            browser.Get("/app/Dictionary_Data.aspx?CODE=DICTIONARY_STASK&PageId=41");
+            browser.ListUtils("41", "Edit", "link=5&linkSelf=0");
+            browser.Get("/app/EditSTask.aspx?PageId=41");
+            browser.Get("/app/FormRowTaskDoc.aspx?PageId=41&Link=0&LinkSame=0");
+
+            var reply = browser.Post("/app/FormRowTaskDoc.aspx?PageId=41&Link=0&LinkSame=0", new string[0],
+                "__CONTROLCALLBACK=dictOrgC&__CONTROLMETHOD=SetValue&__CONTROLARGS=" + System.Uri.EscapeDataString("[\"l:2\"]")).Body;
+            Assert.StartsWith("{\"value\":[", reply);
+            Assert.EndsWith(",\"L:2\",\"0\"]}", reply);
+        }
+
+        /// <summary>
         /// Task templates: a new document and the template's document that is not initial open with
         /// «Начальный» and «Необязательный» unticked (the dialog ticks them for any stored value).
         /// </summary>
