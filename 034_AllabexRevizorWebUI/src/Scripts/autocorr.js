@@ -42,7 +42,7 @@ AutoCorrControl.prototype.Value = function (column) {
         default:
             var ids = { S_ORGC: 'dictOrgC', S_OTDELC: 'dictOtdelC', S_PERSONC: 'dictPersonC' };
             var field = this.Element(ids[column]);
-            var links = field ? (field.getAttribute('links') || '') : '';
+            var links = field ? (field.getAttribute('links') || '').replace(/^L:/i, '') : '';
             return links ? links.split(';')[0] : 'null';
     }
 };
