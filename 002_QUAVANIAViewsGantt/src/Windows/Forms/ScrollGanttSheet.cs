@@ -1733,7 +1733,7 @@ public abstract class ScrollGanttSheet
   /// Gets or sets the time unit used for snapping date and time values.
   /// </summary>
   [Category("Behavior"),
-  DefaultValue(TimeUnit.Day),
+  DefaultValue(TimeUnit.Hour),
   Description("The time unit used for snapping date and time values.")]
   public TimeUnit SnapUnit
   {
