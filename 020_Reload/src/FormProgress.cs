@@ -196,11 +196,16 @@ namespace Reload
         }
 
         /// <summary>
-        /// Called from RunWorkerCompleted and from the exit button. It resets the bar and allows
-        /// the form to close.
+        /// Called from RunWorkerCompleted, from the exit button and, through Copy.AbortForm, from
+        /// the worker thread. It resets the bar and allows the form to close.
         /// </summary>
         void m_copy_AbortForm()
         {
+            if (InvokeRequired)
+            {
+                BeginInvoke(new MethodInvoker(m_copy_AbortForm));
+                return;
+            }
             progressBar.Style = ProgressBarStyle.Blocks;
             progressBar.Value = 0;
             m_backgroundWorker.CancelAsync();
