@@ -59,6 +59,21 @@ namespace Reload.Tests
         }
 
         [Fact]
+        public void Restore_Directory_TakesNewestVersionFolder()
+        {
+            using (Tree tree = new Tree("1.0.0.0", "1.3.0.0", operations: Tree.Op("skins", "User", "Restore", "", "", true)))
+            {
+                tree.Write("user/1.0/skins/main.xml", "1.0");
+                tree.Write("user/1.2/skins/main.xml", "1.2");
+                tree.Load();
+
+                new OperationsRun().Run();
+
+                Assert.Equal("1.2", tree.Read("user/1.3/skins/main.xml"));
+            }
+        }
+
+        [Fact]
         public void Update_SameMajorMinor_DropsOlderArchive()
         {
             using (Tree tree = new Tree("1.0.0.5", "1.1.0.0"))
