@@ -51,6 +51,24 @@ namespace Infragistics.Tests
 		}
 
 		[Fact]
+		public void NumberRule_FractionalValue_FiltersRowsInRussianCulture()
+		{
+			System.Globalization.CultureInfo culture = System.Threading.Thread.CurrentThread.CurrentCulture;
+			System.Threading.Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("ru-RU");
+			try
+			{
+				RuleNumberNode greater = new RuleNumberNode();
+				greater.Rule = NumericFilterRules.GreaterThan;
+				greater.Value = 10.5;
+				Assert.Equal(2, Filtered(greater, "Сумма", 5.0, 11.0, 20.0).Count);
+			}
+			finally
+			{
+				System.Threading.Thread.CurrentThread.CurrentCulture = culture;
+			}
+		}
+
+		[Fact]
 		public void SummaryRowSetting_ClonesItsSummaries()
 		{
 			SummaryRowSetting setting = new SummaryRowSetting(null, "Сумма");
