@@ -3,6 +3,7 @@ using System.Collections.Specialized;
 using System.Data;
 using System.Linq;
 using System.Text;
+using System.Web.UI.WebControls;
 using Infragistics.Documents.Report;
 using Infragistics.Documents.Report.Section;
 using Infragistics.Documents.Report.Table;
@@ -126,6 +127,26 @@ namespace Infragistics.Tests
 			Assert.Equal(PageOrientation.Horizontal, section.PageOrientation);
 			Assert.False(pagingDuringExport);
 			Assert.True(paging.Enabled);
+		}
+
+		[Fact]
+		public void DocumentExporter_WideGrid_GetsAPageAsWideAsTheGrid()
+		{
+			DataTable table = new DataTable();
+			table.Columns.Add("Name", typeof(string));
+			table.Columns.Add("Sum", typeof(decimal));
+			table.Rows.Add("Склад", 10m);
+			WebDataGrid grid = new WebDataGrid { DataSource = table };
+			grid.Fields.Add(new BoundDataField { Key = "Name", DataFieldName = "Name", Width = Unit.Pixel(900) });
+			grid.Fields.Add(new BoundDataField { Key = "Sum", DataFieldName = "Sum", Width = Unit.Pixel(300) });
+			grid.DataBind();
+			Report report = new Report();
+
+			new WebDocumentExporter { ExportMode = ExportMode.ReturnFile }.Export(grid, report);
+
+			PageSize size = report.Sections[0].PageSize;
+			Assert.NotNull(size);
+			Assert.True(size.Width >= 900f, "page width " + size.Width);
 		}
 	}
 }
