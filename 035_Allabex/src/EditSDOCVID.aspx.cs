@@ -179,17 +179,17 @@ public class Module_Dictionary_EditSDOCVID : Allabex.Revizor.Web.UI.Utils.PageDi
     #region PersistViewState
 
     /// <summary>
-    /// View state is kept in session under one fixed key rather than in the page. All instances of
-    /// this page in one session share it, and the last save wins.
+    /// View state is kept in session under a key built from this page name and the PageId of the
+    /// request rather than in the page.
     /// </summary>
     protected override object LoadPageStateFromPersistenceMedium()
     {
-        return Session["Module_Dictionary_EditSDOCVID"];
+        return Session["Module_Dictionary_EditSDOCVID" + Request.QueryString["PageId"]];
     }
 
     protected override void SavePageStateToPersistenceMedium(object viewState)
     {
-        Session.Add("Module_Dictionary_EditSDOCVID", viewState);
+        Session.Add("Module_Dictionary_EditSDOCVID" + Request.QueryString["PageId"], viewState);
     }
 
     #endregion
