@@ -436,9 +436,9 @@ AjaxPro.Utility.RegisterTypeForAjax(typeof(ASP.RevizCommon));
         {
             var cp1251 = Request.ContentEncoding;
             // Round-trips the text through the request's encoding (code page 1251 where the site
-            // reads requests in it): UTF-8 text read as 1251 is decoded back; with a UTF-8 request
-            // the text passes unchanged.
-            var s = System.Text.Encoding.UTF8.GetString(System.Text.Encoding.Convert(System.Text.Encoding.UTF8, cp1251, System.Text.Encoding.UTF8.GetBytes(e.Value.ToString())));
+            // reads requests in it): characters that encoding cannot hold are replaced; with a
+            // UTF-8 request the text passes unchanged.
+            var s = cp1251.GetString(System.Text.Encoding.Convert(System.Text.Encoding.UTF8, cp1251, System.Text.Encoding.UTF8.GetBytes(e.Value.ToString())));
 
             UpdController.Row["NUMBER"] = s;
             Name.Value = s;
@@ -452,7 +452,7 @@ AjaxPro.Utility.RegisterTypeForAjax(typeof(ASP.RevizCommon));
         {
             var cp1251 = Request.ContentEncoding;
             // Same round-trip through the request's encoding as for the number field.
-            var s = System.Text.Encoding.UTF8.GetString(System.Text.Encoding.Convert(System.Text.Encoding.UTF8, cp1251, System.Text.Encoding.UTF8.GetBytes(e.Value.ToString())));
+            var s = cp1251.GetString(System.Text.Encoding.Convert(System.Text.Encoding.UTF8, cp1251, System.Text.Encoding.UTF8.GetBytes(e.Value.ToString())));
             UpdController.Row["EXTOSNOV"] = s;
             ebExtOsnov.Value = s;
             
