@@ -59,6 +59,27 @@ namespace Allabex.Web.Tests
         }
 
         /// <summary>
+        /// The removal of a violation that has one (FormRowFactNarRem) is opened and cancelled; the
+        /// audit saved then keeps the removal.
+        /// </summary>
+        [Fact]
+        public void CancelledRemovalOfAViolationIsKept()
+        {
+            var browser = m_site.LoggedIn();
+            var reviz = OpenAudit(browser, "dmg3", "23-Н");
+            var nar = m_site.Scalar(string.Format("INSERT INTO factnar (reviz, s_orgc, s_nar, s_vbudj, summa, content) VALUES ({0}, 3, 1, 1, 5000, 'Оплата без договора') RETURNING link", reviz));
+            m_site.Scalar(string.Format("INSERT INTO factnarrem (factnar, summa, content) VALUES ({0}, 1200, 'Возмещено')", nar));
+            browser.Get("/app/Edit.aspx?PageID=dmg3&Link=" + reviz);
+            var tab = "PageId=dmg3&Link=" + reviz;
+
+            Assert.Equal(200, browser.Get("/app/FormRowFactNarRem.aspx?" + tab + "&checknar=" + nar).Status);
+            Assert.Equal("{\"value\":\"\"}", browser.Ajax("FormRowFactNarRem", "SaveData", "{\"save\":false,\"arr\":[\"L:1\",\"5000,00\",\"\"]}").Body);
+            browser.Ajax("Module_Reviz_Edit", "Apply", "{}");
+
+            Assert.Equal(1L, m_site.Scalar("SELECT count(*) FROM factnarrem WHERE factnar = " + nar));
+        }
+
+        /// <summary>
         /// DamagesFinancingList lists the financings of the status and period chosen (and
         /// those with a sum only) - the filter SetFilter stores survives the next load of the list
         /// and its postback.
