@@ -233,6 +233,27 @@ namespace Allabex.Web.Tests
         }
 
         /// <summary>
+        /// Two certificate rows of an audit's documents opened one after the other in the same audit
+        /// window (the first closed without its unload call): the second shows its own period.
+        /// </summary>
+        [Fact]
+        public void SecondCertificateRowShowsItsOwnPeriod()
+        {
+            var links = (object[])AuditCertificateDocument("С-3");
+            var other = m_site.Scalar(string.Format("INSERT INTO revizdoc (reviz, s_docvid, type, number, dt, s_task) VALUES ({0}, 2, 4, 'С-4', date '2026-02-22', 2) RETURNING link", links[0]));
+            m_site.Scalar(string.Format("INSERT INTO certif (reviz, documents, dt1, dt2) VALUES ({0}, {1}, date '2026-02-03', date '2026-02-07')", links[0], links[1]));
+            m_site.Scalar(string.Format("INSERT INTO certif (reviz, documents, dt1, dt2) VALUES ({0}, {1}, date '2026-02-11', date '2026-02-16')", links[0], other));
+            var browser = m_site.LoggedIn();
+            browser.Get("/app/Edit.aspx?Link=" + links[0] + "&PageID=cer3");
+            browser.Get("/app/RevizCommon.aspx?Link=" + links[0] + "&PageID=cer3");
+            Assert.Contains("07.02.2026", browser.Get("/app/FormRowCertif.aspx?Link=" + links[0] + "&PageID=cer3&DocumentLink=" + links[1]).Body);
+
+            var form = browser.Get("/app/FormRowCertif.aspx?Link=" + links[0] + "&PageID=cer3&DocumentLink=" + other).Body;
+            Assert.Contains("16.02.2026", form);
+            Assert.DoesNotContain("07.02.2026", form);
+        }
+
+        /// <summary>
         /// A document the document control made (no task grid gave it a task) opens in the document
         /// form and stays open there (its task was read from DBNull and the form dropped it).
         /// </summary>
