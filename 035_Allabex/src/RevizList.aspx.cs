@@ -772,6 +772,7 @@ public partial class RevizList : System.Web.UI.Page, IRequiresSessionState
     [AjaxMethod]
     public string PrintList(string pageId, string gridSettings)
     {
+        PageId = pageId;
         RevizListController controller = SafeCache<RevizListController>.GetObject(pageId);
         if (controller == null || controller.Data == null)
         {
