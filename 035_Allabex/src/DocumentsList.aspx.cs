@@ -547,7 +547,7 @@ public partial class DocumentsList : System.Web.UI.Page, System.Web.SessionState
     [AjaxMethod]
     public string PrintList(string pageId, string gridSettings)
     {
-
+        PageId = pageId;
         DocumentsListController controller = SafeCache<DocumentsListController>.GetObject(pageId);
         if (controller == null || controller.Data == null)
         {
