@@ -465,7 +465,9 @@ public partial class FinanceList : System.Web.UI.Page, System.Web.SessionState.I
     [AjaxPro.AjaxMethod(AjaxPro.HttpSessionStateRequirement.ReadWrite)]
     public string PrintList(string pageId, string gridSettings)
     {
-        // The controller is looked up by the page property, not by the pageId argument.
+        // The page property is set from the argument, so the controller and the profile key are
+        // those of the list printed.
+        PageId = pageId;
         FinancListController controller = SafeCache<FinancListController>.GetObject(PageId);
         if ((controller == null)||(controller.Data == null))
             {
