@@ -526,6 +526,7 @@ public partial class FactNarList : System.Web.UI.Page, System.Web.SessionState.I
   [AjaxMethod(HttpSessionStateRequirement.ReadWrite)]
   public string PrintList(string pageId, string gridSettings)
   {
+    PageId = pageId;
     // The export reads the FactNarListController this page fills, cached under the given page id.
     var factFinansController = SafeCache<FactNarListController>.GetObject(pageId);
     if (factFinansController == null || factFinansController.Data == null)
