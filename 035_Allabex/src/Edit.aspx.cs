@@ -256,9 +256,11 @@ public partial class Module_Reviz_Edit : System.Web.UI.Page, System.Web.SessionS
 
         foreach (Infragistics.WebUI.UltraWebTab.Tab tab in uwtRevizEdit.Tabs)
         {
-          // Appends to each tab's existing TargetUrl. It assumes the URL has no query string yet,
-          // otherwise a second '?' is produced.
-          tab.ContentPane.TargetUrl += string.Format("?PageId={0}&Link={1}{2}", PageId, Link, readonlyControl ? "&readonly=true" : string.Empty);
+          // Appends to each tab's TargetUrl unless it is already there. It assumes the URL has no
+          // query string of its own yet, otherwise a second '?' is produced.
+          string query = string.Format("?PageId={0}&Link={1}{2}", PageId, Link, readonlyControl ? "&readonly=true" : string.Empty);
+          if (tab.ContentPane.TargetUrl == null || !tab.ContentPane.TargetUrl.EndsWith(query))
+              tab.ContentPane.TargetUrl += query;
         }
 
         #endregion
@@ -427,7 +429,7 @@ public partial class Module_Reviz_Edit : System.Web.UI.Page, System.Web.SessionS
             cancel = force;
             if (CheckDSCalc(ref cancel))
             {
-                if (!cancel)
+                if (!cancel && !force)
                 {
                     if (string.IsNullOrEmpty(PageId))
                        throw new ArgumentException("Не присвоен идентификатор страницы");
