@@ -111,6 +111,33 @@ namespace Allabex.Web.Tests
             Assert.Equal("60", m_site.Scalar(string.Format("SELECT val FROM revizcalc WHERE reviz = {0} AND s_calc = {1}", reviz, c)));
         }
 
+        /// <summary>
+        /// The calculation check asked to pass by force passes although a check rule fails.
+        /// </summary>
+        [Fact]
+        public void ForcedCalculationCheckPasses()
+        {
+            var a = m_site.Scalar("INSERT INTO s_calc (code, name, type) VALUES ('FA', 'Проверено', 2) RETURNING link");
+            var b = m_site.Scalar("INSERT INTO s_calc (code, name, type) VALUES ('FB', 'Нарушено', 2) RETURNING link");
+            var rule = m_site.Scalar("INSERT INTO revizcheck (name, expr) VALUES ('Нарушено не больше проверенного', '[FB] <= [FA]') RETURNING link");
+            try
+            {
+                var browser = m_site.LoggedIn();
+                var reviz = OpenAudit(browser, "perfectforce");
+                browser.Get("/app/Perfect.aspx?PageId=perfectforce&Link=" + reviz);
+                browser.Ajax("Module_Reviz_Perfect", "SaveValue", "{\"values\":\"{" + a + "=100}{" + b + "=130}\"}");
+                browser.Ajax("Module_Reviz_Perfect", "RecalcDSCalc", "{}");
+                Assert.Contains("Нарушено не больше проверенного", browser.Ajax("Module_Reviz_Perfect", "CalcCheck", "{\"force\":false}").Body);
+
+                Assert.Equal("{\"value\":\"\"}", browser.Ajax("Module_Reviz_Perfect", "CalcCheck", "{\"force\":true}").Body);
+            }
+            finally
+            {
+                // the other checks of this class see only their own rule
+                m_site.Scalar("DELETE FROM revizcheck WHERE link = " + rule);
+            }
+        }
+
         [Fact]
         public void PerformedWorkPostsBackAndOpensTheValueEditor()
         {

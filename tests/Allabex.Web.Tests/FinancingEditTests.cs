@@ -53,6 +53,19 @@ namespace Allabex.Web.Tests
         }
 
         /// <summary>
+        /// A record saved with the amount left empty is not stored, and the form is told so.
+        /// </summary>
+        [Fact]
+        public void SaveThatFailsIsReportedToTheForm()
+        {
+            var browser = m_site.LoggedIn();
+            browser.Get("/app/DamagesFinancingList.aspx?PageID=fe4");
+            Assert.Equal(200, browser.Get("/app/FormUpdFinanc.aspx?PageID=fe4&orglink=0&financlink=0").Status);
+
+            Assert.Contains("\"error\"", browser.Ajax("FormUpdFinanc", "OnUnload", "{\"oEvent\":true,\"arr\":[\"2026\",\"0:5\",\"\",\"2\"]}").Body);
+        }
+
+        /// <summary>
         /// The audit's financing editor opened on a fourth-quarter record shows that quarter.
         /// </summary>
         [Fact]
