@@ -53,16 +53,19 @@ namespace Allabex.Web.Tests
         }
 
         /// <summary>
-        /// A record saved with the amount left empty is not stored, and the form is told so.
+        /// A record saved with the amount left empty is not stored, and the form is told so; saved
+        /// again with the amount filled in, it is stored.
         /// </summary>
         [Fact]
-        public void SaveThatFailsIsReportedToTheForm()
+        public void SaveThatFailsIsReportedToTheFormAndCanBeRepeated()
         {
             var browser = m_site.LoggedIn();
             browser.Get("/app/DamagesFinancingList.aspx?PageID=fe4");
             Assert.Equal(200, browser.Get("/app/FormUpdFinanc.aspx?PageID=fe4&orglink=0&financlink=0").Status);
 
             Assert.Contains("\"error\"", browser.Ajax("FormUpdFinanc", "OnUnload", "{\"oEvent\":true,\"arr\":[\"2026\",\"0:5\",\"\",\"2\"]}").Body);
+            Assert.Equal("{\"value\":null}", browser.Ajax("FormUpdFinanc", "OnUnload", "{\"oEvent\":true,\"arr\":[\"2026\",\"0:5\",\"500,00\",\"2\"]}").Body);
+            Assert.Equal("2026-05-01", m_site.Scalar("SELECT to_char(dt1, 'YYYY-MM-DD') FROM financ WHERE summa = 500"));
         }
 
         /// <summary>
