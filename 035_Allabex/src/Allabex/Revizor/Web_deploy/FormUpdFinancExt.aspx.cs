@@ -513,9 +513,10 @@ namespace Allabex.Revizor.Web_deploy
             }
             catch (Exception ex)
             {
-                // Failures are only logged; the AjaxPro caller gets no error and the cache keeps
-                // its previous state.
+                // Failures are logged and passed on to the AjaxPro caller; the cache keeps its
+                // previous state.
                 Loggers.Main.Error("Ошибка при обработке транзакции ", ex);
+                throw;
             }
         }
 
@@ -572,8 +573,9 @@ namespace Allabex.Revizor.Web_deploy
             }
             catch (Exception ex)
             {
-                // Failures are only logged and are not reported back to the client.
+                // Failures are logged and reported back to the client.
                 Loggers.Main.Error("Ошибка при обработке транзакции ", ex);
+                throw;
             }
         }
     }  
