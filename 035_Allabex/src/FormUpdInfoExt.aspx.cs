@@ -418,9 +418,9 @@ public partial class FormUpdInfoExt : IBasePageRevizEdit
         }
         catch (Exception ex)
         {
-            // Every error, including a missing identifier, is only logged, so the client gets no
-            // failure notice.
+            // Every error, including a missing identifier, is logged and passed on to the client.
             Loggers.Main.Error("Ошибка при обработке транзакции ", ex);
+            throw;
         }
     }
 
@@ -450,6 +450,7 @@ public partial class FormUpdInfoExt : IBasePageRevizEdit
         catch(Exception ex)
         {
             Loggers.Main.Error("Ошибка при обработке транзакции ", ex);
+            throw;
         }
     }
 
