@@ -160,6 +160,37 @@ namespace Allabex.WCF.Tests
         }
 
         [Fact]
+        public void AutoStartedServiceThatCannotStartIsReportedAndStillListed()
+        {
+            string autoStartFile = Path.Combine(Application.StartupPath, "autostartlist.xml");
+            MainForm form = Open(folder.Root);
+            try
+            {
+                ((ServiceDomain)form.Services[0]).Start();
+                ServiceFolder.Call(form, "SaveServicesAutoStartInfo");
+            }
+            finally { Close(form); }
+
+            // Another program holds the service's port, so its start at the next run fails.
+            var busy = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Any, folder.Port);
+            busy.Start();
+            form = null;
+            try
+            {
+                string caption = ServiceFolder.CloseDialog(() => form = Open(folder.Root));
+                Assert.False(((ServiceDomain)Assert.Single(form.Services.Cast<object>())).IsStarted);
+                Assert.Equal("Внимание!", caption);
+            }
+            finally
+            {
+                busy.Stop();
+                if (form != null)
+                    Close(form);
+                File.Delete(autoStartFile);
+            }
+        }
+
+        [Fact]
         public void NavigatorListsApplicationsAndVersionsAndFollowsTheDisk()
         {
             string updates = Path.Combine(folder.ServiceDir, "Updates");
@@ -182,6 +213,23 @@ namespace Allabex.WCF.Tests
             finally { domain.Unload(); }
         }
     
+        [Fact]
+        public void NavigatorScrolledDownListsTheVersionsOfTheTopApplication()
+        {
+            string updates = Path.Combine(folder.Root, "ManyUpdates");
+            for (int i = 0; i < 200; i++)
+                Directory.CreateDirectory(Path.Combine(updates, "App" + i.ToString("000"), "1.0.0.0"));
+            ServiceDomain domain = new ServiceLoader().LoadFrom(folder.ServiceDir);
+            try
+            {
+                domain.Service.ShowForm();
+                string[] top = WindowProbe.In(domain.Domain).TopNodeOfScrolledNavigator(domain.Service, updates);
+                Assert.StartsWith("App", top[0]);
+                Assert.Equal(new[] { "v1.0.0.0" }, top.Skip(1));
+            }
+            finally { domain.Unload(); }
+        }
+
         [Fact]
         public void Download_CopiesOnlyTheMissingVersionFoldersAndReportsThem()
         {

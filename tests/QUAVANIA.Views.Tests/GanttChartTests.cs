@@ -52,12 +52,12 @@ namespace QUAVANIA.Views.Tests
             return form;
         }
 
-        private static void Raise(Control control, string method, MouseEventArgs e)
+        internal static void Raise(Control control, string method, MouseEventArgs e)
         {
             typeof(Control).GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(control, new object[] { e });
         }
 
-        private static void Drag(Control control, Point from, Point to, Keys modifiers)
+        internal static void Drag(Control control, Point from, Point to, Keys modifiers)
         {
             Raise(control, "OnMouseDown", new MouseEventArgs(MouseButtons.Left, 1, from.X, from.Y, 0));
             for (int i = 1; i <= 5; i++)
@@ -185,6 +185,32 @@ namespace QUAVANIA.Views.Tests
 
                 Assert.True(c.StartTime < Monday.AddDays(8));
                 Assert.Equal(duration, c.Duration);
+            }
+        }
+
+        [Fact]
+        public void DraggingOnAnEmptyRowAreaAfterAClickOnABarMovesNoActivity()
+        {
+            IActivity a, b, c;
+            GanttChart chart = new GanttChart();
+            SimpleGanttModel model = NewModel(out a, out b, out c);
+            chart.GanttModel = model;
+            using (Form form = Show(chart))
+            {
+                chart.ZoomToFit(false);
+                Application.DoEvents();
+                ActivitySheet sheet = (ActivitySheet)chart.GanttSheet;
+                RectangleF bar = sheet.GetActivityBarBounds(c);
+                Point onBar = new Point((int)(bar.X + bar.Width / 2), (int)(bar.Y + bar.Height / 2));
+                DateTimeInterval interval = c.TimeInterval;
+                Drag(sheet, onBar, onBar, Keys.None);
+
+                // The row of A under C's bar holds no bar.
+                RectangleF rowA = sheet.GetActivityBarBounds(a);
+                Point empty = new Point(onBar.X, (int)(rowA.Y + rowA.Height / 2));
+                Drag(sheet, empty, new Point(empty.X - 60, empty.Y), Keys.None);
+
+                Assert.Equal(interval, c.TimeInterval);
             }
         }
 

@@ -19,8 +19,6 @@ namespace QUAVANIA.Views.Gantt.Windows.Forms
   [Designer("QUAVANIA.Views.Gantt.Windows.Forms.Design.HierarchyChartDesigner")]
   [DefaultProperty("GanttModel")]
   [DefaultEvent("GanttSheetClick")]
-  [SecurityPermission(SecurityAction.Assert, Unrestricted = true)]
-  [UIPermission(SecurityAction.Assert, Unrestricted = true)]
   public abstract class HierarchyChart : Control, ISupportInitialize, ITimeScrollable, ITimeLine,
     IGanttRowController, IRProfileControl
   {
@@ -2906,7 +2904,7 @@ namespace QUAVANIA.Views.Gantt.Windows.Forms
     /// Gets or sets the time unit used for snapping date and time values.
     /// </summary>
     [Description("The time unit used for snapping date and time values.")]
-    [DefaultValue(TimeUnit.Minute)]
+    [DefaultValue(TimeUnit.Hour)]
     [Category("Behavior")]
     public TimeUnit SnapUnit
     {

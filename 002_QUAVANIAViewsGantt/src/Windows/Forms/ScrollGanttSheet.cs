@@ -18,7 +18,6 @@ namespace QUAVANIA.Views.Gantt.Windows.Forms
 /// <summary>
 /// Provides a base class for all Gantt sheets with a time scale.
 /// </summary>
-[SecurityPermission(SecurityAction.Assert, Unrestricted=true)]
 [DesignerAttribute("QUAVANIA.Views.Gantt.Windows.Forms.Design.ScrollGanttSheetDesigner")]
 [DefaultEvent("GanttSheetClick")]
 [DefaultProperty("RowController")]
@@ -1734,7 +1733,7 @@ public abstract class ScrollGanttSheet
   /// Gets or sets the time unit used for snapping date and time values.
   /// </summary>
   [Category("Behavior"),
-  DefaultValue(TimeUnit.Day),
+  DefaultValue(TimeUnit.Hour),
   Description("The time unit used for snapping date and time values.")]
   public TimeUnit SnapUnit
   {
