@@ -482,14 +482,10 @@ namespace QUAVANIA.Views.Gantt.Windows.Forms
 		/// </param>
 		public void Set(ActivityBarStyle[] collection)
 		{
-			if (_listenToStyleModif)
-			{
-				foreach (ActivityBarStyle bs in InnerList)
-					bs.StyleChanged -= new EventHandler(StyleHasChanged);
-			}
-			// InnerList.Clear skips OnClear and OnClearComplete, so this step raises no event.
-			// The styles are unsubscribed above. The following AddRange raises the one
-			// CollectionChanged for the whole replacement.
+			// InnerList.Clear skips OnClear and OnClearComplete, so this step raises no event;
+			// OnClear is called first for its unsubscribing only. The following AddRange raises
+			// the one CollectionChanged for the whole replacement.
+			OnClear();
 			InnerList.Clear();
 			AddRange(collection);
 		}
@@ -504,11 +500,7 @@ namespace QUAVANIA.Views.Gantt.Windows.Forms
 		{
 			// Same as the array overload: the clear is silent, and AddRange raises the change
 			// event.
-			if (_listenToStyleModif)
-			{
-				foreach (ActivityBarStyle bs in InnerList)
-					bs.StyleChanged -= new EventHandler(StyleHasChanged);
-			}
+			OnClear();
 			InnerList.Clear();
 			AddRange(collection);
 		}

@@ -353,13 +353,9 @@ namespace QUAVANIA.Views.Gantt.Windows.Forms
 		/// <param name="collection">Another <see cref="CalendarViewBarStyleCollection"/> collection</param>
 		public void Set(CalendarViewBarStyleCollection collection)
 		{
-			if(ListenToStylesModifications)
-			{
-				foreach(CalendarViewBarStyle style in InnerList)
-					UnRegisterEvent(style);
-			}
-			// Clearing InnerList skips OnClear, so no event is raised for the clear; the old
-			// styles are unsubscribed above. Only AddRange's one CollectionChanged is raised.
+			// Clearing InnerList skips OnClear, so no event is raised for the clear; OnClear is
+			// called first for its unsubscribing only. Only AddRange's one CollectionChanged is raised.
+			OnClear();
 			InnerList.Clear();
 			AddRange(collection);
 		}
@@ -373,11 +369,7 @@ namespace QUAVANIA.Views.Gantt.Windows.Forms
 		/// <param name="collection">An array of <see cref="CalendarViewBarStyle"/> objects</param>
 		public void Set(CalendarViewBarStyle[] collection)
 		{
-			if(ListenToStylesModifications)
-			{
-				foreach(CalendarViewBarStyle style in InnerList)
-					UnRegisterEvent(style);
-			}
+			OnClear();
 			InnerList.Clear();
 			AddRange(collection);
 		}
