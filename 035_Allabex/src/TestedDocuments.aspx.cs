@@ -107,26 +107,17 @@ public partial class Plugins_Revisions_Damages_TestedDocuments : IBasePageRevizE
         uwgDamagesRevizDoc.DataSource = UpdController.DSEdit.Tables["REVIZDOC"];
     }
 
-    private const string ViewStateKeyField = "__SESSIONVIEWSTATEKEY";
-
     /// <summary>
     /// View state is kept in Session instead of in the page, under a key posted back by the page
     /// itself, so each browser window reads its own entry.
     /// </summary>
     protected override object LoadPageStateFromPersistenceMedium()
     {
-        var key = Request.Form[ViewStateKeyField];
-        return key == null ? null : Session[key];
+        return WebUtils.LoadSessionViewState(this);
     }
 
-    /// <summary>
-    /// Session.Add replaces an existing entry under the same key, so only the latest view state per
-    /// window key is kept.
-    /// </summary>
     protected override void SavePageStateToPersistenceMedium(object viewState)
     {
-        var key = Request.Form[ViewStateKeyField] ?? Form.ID + "_" + Guid.NewGuid().ToString("N");
-        ClientScript.RegisterHiddenField(ViewStateKeyField, key);
-        Session.Add(key, viewState);
+        WebUtils.SaveSessionViewState(this, viewState);
     }
 }

@@ -10,26 +10,18 @@ using Infragistics.WebUI.UltraWebGrid;
 
 public partial class Plugins_testheader : System.Web.UI.Page
 {
-    private const string ViewStateKeyField = "__VIEWSTATEKEY";
-
     /// <summary>
-    /// View state is read from the session under the form ID and a per-tab key rather than from the page, so it only
+    /// View state is read from the session under a per-tab key rather than from the page, so it only
     /// comes back within the same session.
     /// </summary>
     protected override object LoadPageStateFromPersistenceMedium()
     {
-        return Page.Session[Form.ID + Request.Form[ViewStateKeyField]];
+        return Allabex.Revizor.Web.UI.Utils.WebUtils.LoadSessionViewState(this);
     }
 
     protected override void SavePageStateToPersistenceMedium(object viewState)
     {
-        // Add replaces any earlier value under this key, so the session holds only the latest
-        // state per form ID and tab key; the tab key travels in a hidden field.
-        string key = Request.Form[ViewStateKeyField];
-        if (String.IsNullOrEmpty(key))
-            key = Guid.NewGuid().ToString("N");
-        ClientScript.RegisterHiddenField(ViewStateKeyField, key);
-        Page.Session.Add(Form.ID + key, viewState);
+        Allabex.Revizor.Web.UI.Utils.WebUtils.SaveSessionViewState(this, viewState);
     }
 
     protected override void OnInit(EventArgs e)

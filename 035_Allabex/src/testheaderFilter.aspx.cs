@@ -69,14 +69,12 @@ public partial class TestheaderFilter : System.Web.UI.Page
     /// </summary>
     protected override object LoadPageStateFromPersistenceMedium()
     {
-        return this.Page.Session[Form.ID + Request.Form["ViewStateSessionKey"]];
+        return Allabex.Revizor.Web.UI.Utils.WebUtils.LoadSessionViewState(this);
     }
 
     protected override void SavePageStateToPersistenceMedium(object viewState)
     {
-        string key = Request.Form["ViewStateSessionKey"] ?? Guid.NewGuid().ToString("N");
-        ClientScript.RegisterHiddenField("ViewStateSessionKey", key);
-        this.Page.Session[Form.ID + key] = viewState;
+        Allabex.Revizor.Web.UI.Utils.WebUtils.SaveSessionViewState(this, viewState);
     }
 
     private void uwgDictionary_InitializeLayout(object sender, Infragistics.WebUI.UltraWebGrid.LayoutEventArgs e)

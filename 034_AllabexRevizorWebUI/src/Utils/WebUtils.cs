@@ -169,5 +169,31 @@ namespace Allabex.Revizor.Web.UI.Utils
             }
         }
         #endregion
+
+        /// <summary>
+        /// The hidden field in which a page posts back the session key of its view state.
+        /// </summary>
+        private const string ViewStateKeyField = "__VIEWSTATEKEY";
+
+        /// <summary>
+        /// View state kept in the session instead of in the page, under a key that the page posts back
+        /// itself, so each browser window reads its own entry; null when no key is posted.
+        /// </summary>
+        public static object LoadSessionViewState(Page page)
+        {
+            var key = page.Request.Form[ViewStateKeyField];
+            return key == null ? null : page.Session[key];
+        }
+
+        /// <summary>
+        /// Stores the view state under the posted key, or under a new one (the form's ID and a GUID)
+        /// that the page renders in the hidden field. Only the latest state per key is kept.
+        /// </summary>
+        public static void SaveSessionViewState(Page page, object viewState)
+        {
+            var key = page.Request.Form[ViewStateKeyField] ?? page.Form.ID + "_" + Guid.NewGuid().ToString("N");
+            page.ClientScript.RegisterHiddenField(ViewStateKeyField, key);
+            page.Session[key] = viewState;
+        }
     }
 }
