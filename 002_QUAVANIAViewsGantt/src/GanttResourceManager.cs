@@ -229,11 +229,9 @@ namespace QUAVANIA.Views.Gantt
 				string assemblyName = typeof( GanttResourceManager ).Assembly.GetName().Name + "2";
 				// The stream stays open because the bitmap reads from it for its whole lifetime.
 				Stream s = typeof( GanttResourceManager ).Assembly.GetManifestResourceStream( assemblyName + "." + resourceName );
-				{
-					// A missing resource gives a null stream and the Bitmap constructor throws;
-					// the catch rethrows it and resets the stack trace.
-					return new Bitmap( s );
-				}
+				// A missing resource gives a null stream and the Bitmap constructor throws;
+				// the catch rethrows it and resets the stack trace.
+				return new Bitmap( s );
 			}
 			catch( Exception exc )
 			{
