@@ -1,10 +1,12 @@
 using System;
+using System.Linq;
 using System.Drawing;
 using System.Reflection;
 using System.Windows.Forms;
 using QUAVANIA.Views.Gantt;
 using QUAVANIA.Views.Gantt.Data;
 using QUAVANIA.Views.Gantt.Windows.Forms;
+using QUAVANIA.Views.Windows.Forms;
 using Xunit;
 
 namespace QUAVANIA.Views.Tests
@@ -258,6 +260,26 @@ namespace QUAVANIA.Views.Tests
 
                 Assert.Equal("План проверки", a.Name);
                 Assert.Equal(Monday.AddDays(4), a.EndTime);
+            }
+        }
+
+        [Fact]
+        public void AProfileWithAColumnNoLongerInTheTableKeepsItsOrderAndPutsOtherColumnsLast()
+        {
+            GanttChart chart = new GanttChart();
+            using (Form form = Show(chart))
+            {
+                form.Name = "ProfileOrderForm";
+                GanttTable table = chart.GanttTable;
+                table.LoadProfile();
+                table.SaveProfile();
+                // Duration is taken away (no access) and a column the profile does not know is added.
+                table.Columns.Remove(table.Columns.FindColumnsByMappingName("Duration")[0]);
+                table.Columns.Insert(1, new TableColumn("Код", "ID"));
+
+                table.LoadProfile();
+
+                Assert.Equal(new[] { "Name", "StartTime", "EndTime", "Reservations", "ID" }, table.Columns.Cast<TableColumn>().Skip(1).Select(col => col.MappingName).ToArray());
             }
         }
     }

@@ -632,8 +632,8 @@ namespace QUAVANIA.Views.Gantt.Windows.Forms
       bool firstIsSort = true;
 
       int k = 0;
-      // The saved index k is the target position of each column. Saved entries that are no longer
-      // found still advance k, which leaves a gap at that position.
+      // k is the target position of each column found. Saved entries that are no longer found do
+      // not advance k, so the columns found stay together at the front.
       foreach ( GanttColumnSettings s in settings.Columns )
       {
         // Поиск колонки
@@ -680,10 +680,9 @@ namespace QUAVANIA.Views.Gantt.Windows.Forms
 
             m_sortedColumns.Add( item );
           }
+
+          k += 1;
         }
-
-
-        k += 1;
       }
 
       IsLoadProfile = false;
