@@ -842,9 +842,9 @@ namespace QUAVANIA.Views.Gantt.Data.Design
 						// column name has to be pushed back here.
 						staticMapping.SetValueToAdapter (this._adapter);
 					}
+					// Reassigning the item makes the list box redraw it with its changed text.
+					this.mappingsListBox.Items[index] = columnMapping;
 				}
-				// Reassigning the item makes the list box redraw it with its changed text.
-				this.mappingsListBox.Items[index] = columnMapping;
 			}
 			finally
 			{
