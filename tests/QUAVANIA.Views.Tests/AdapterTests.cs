@@ -1,7 +1,12 @@
 using System;
+using System.ComponentModel;
 using System.Data;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
 using QUAVANIA.Views.Gantt;
 using QUAVANIA.Views.Gantt.Data;
+using QUAVANIA.Views.Gantt.Data.Design;
 using Xunit;
 
 namespace QUAVANIA.Views.Tests
@@ -196,6 +201,42 @@ namespace QUAVANIA.Views.Tests
             Assert.Equal(2, team2.ChildResources.Count);
             Assert.Equal("R2", team2.ChildResources[0].ID);
             Assert.Equal("R3", team2.ChildResources[1].ID);
+        }
+
+        private static object Part(ConfigureAdapterDialog dialog, string name)
+        {
+            return typeof(ConfigureAdapterDialog).GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(dialog);
+        }
+
+        [Fact]
+        public void ConfigureAdapterDialogTakesAColumnAndAPropertyPickedWhileNoMappingIsSelected()
+        {
+            DataSet template = new DataSet("Template");
+            DataTable tasks = template.Tables.Add("Tasks");
+            tasks.Columns.Add("Code", typeof(string));
+            tasks.Columns.Add("Title", typeof(string));
+            GenericGanttModelAdapter adapter = new GenericGanttModelAdapter();
+            adapter.ActivitiesTableName = "Tasks";
+            adapter.ActivityIDColumnName = "Code";
+            using (Container container = new Container())
+            {
+                container.Add(template);
+                container.Add(adapter);
+                using (ConfigureAdapterDialog dialog = new ConfigureAdapterDialog(adapter))
+                {
+                    ((ComboBox)Part(dialog, "dataSetTemplateCombo")).SelectedIndex = 0;
+                    ListBox mappings = (ListBox)Part(dialog, "mappingsListBox");
+                    // No mapping selected, as while the list is emptied on a page change.
+                    mappings.SelectedIndex = -1;
+                    ((ComboBox)Part(dialog, "columnNameCombo")).SelectedIndex = 1;
+                    ((ComboBox)Part(dialog, "propertyNameCombo")).SelectedIndex = 0;
+
+                    Assert.DoesNotContain(null, mappings.Items.Cast<object>());
+                    dialog.ApplyChanges();
+                    Assert.Equal("Code", adapter.ActivityIDColumnName);
+                    Assert.Empty(adapter.ActivityProperties);
+                }
+            }
         }
     }
 }

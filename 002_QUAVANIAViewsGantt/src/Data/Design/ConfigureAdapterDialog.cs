@@ -862,8 +862,8 @@ namespace QUAVANIA.Views.Gantt.Data.Design
 				if (columnMapping != null)
 				{
 					columnMapping.PropertyName = this.propertyNameCombo.Text;
+					this.mappingsListBox.Items[index] = columnMapping;
 				}
-				this.mappingsListBox.Items[index] = columnMapping;
 			}
 			finally
 			{
