@@ -1,9 +1,13 @@
 using System;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.ComponentModel.Design;
 using System.Drawing;
 using System.Windows.Forms;
 using QUAVANIA.Views.Gantt;
 using QUAVANIA.Views.Gantt.Data;
 using QUAVANIA.Views.Gantt.Windows.Forms;
+using QUAVANIA.Views.Gantt.Windows.Forms.Design;
 using QUAVANIA.Views.Windows.Forms;
 using Xunit;
 
@@ -133,6 +137,51 @@ namespace QUAVANIA.Views.Tests
             Assert.Single(grid.MondayWorkingHours);
             Assert.Equal(TimeSpan.FromHours(16), grid.MondayWorkingHours[0].Start.TimeOfDay);
             Assert.Equal(TimeSpan.FromHours(8), grid.MondayWorkingHours[0].Duration);
+        }
+
+        /// <summary>
+        /// A designer host that notes, at each ComponentChanging, whether Monday of the calendar
+        /// is a working day: the state an undo would go back to.
+        /// </summary>
+        private class ChangeHost : Container, IComponentChangeService
+        {
+            public List<bool> MondayWorkingAtChanging = new List<bool>();
+            public event ComponentEventHandler ComponentAdded, ComponentAdding, ComponentRemoved, ComponentRemoving;
+            public event ComponentChangedEventHandler ComponentChanged;
+            public event ComponentChangingEventHandler ComponentChanging;
+            public event ComponentRenameEventHandler ComponentRename;
+
+            protected override object GetService(Type service)
+            {
+                return service == typeof(IComponentChangeService) ? this : base.GetService(service);
+            }
+
+            public void OnComponentChanging(object component, MemberDescriptor member)
+            {
+                MondayWorkingAtChanging.Add(((WorkCalendar)component).IsWorkingDay(DayOfWeek.Monday));
+            }
+
+            public void OnComponentChanged(object component, MemberDescriptor member, object oldValue, object newValue)
+            {
+            }
+        }
+
+        [Fact]
+        public void TheResetWorkingTimesVerbReportsTheChangeBeforeItMakesIt()
+        {
+            WorkCalendar calendar = new WorkCalendar("Отдел", null);
+            calendar.SetNonWorking(DayOfWeek.Monday);
+            using (ChangeHost host = new ChangeHost())
+            {
+                host.Add(calendar);
+                IDesigner designer = (IDesigner)Activator.CreateInstance(typeof(WorkCalendarDesigner));
+                designer.Initialize(calendar);
+
+                designer.Verbs[1].Invoke();
+
+                Assert.True(calendar.IsWorkingDay(DayOfWeek.Monday));
+                Assert.Equal(new[] { false }, host.MondayWorkingAtChanging);
+            }
         }
     }
 }

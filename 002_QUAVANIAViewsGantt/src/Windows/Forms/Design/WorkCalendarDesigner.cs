@@ -46,14 +46,13 @@ namespace QUAVANIA.Views.Gantt.Windows.Forms.Design
 		void OnReset(object sender, EventArgs e)
 		{
 			WorkCalendar cal = (WorkCalendar)this.Component;
+			// The designer is notified before the copy, so undo keeps the working times it replaces.
+			RaiseComponentChanging(TypeDescriptor.GetProperties(cal)["WorkingTimes"]);
 			// Reset falls back to the standard calendar only when no base calendar is set.
 			if (cal.BaseCalendar != null)
 				cal.CopyFrom(cal.BaseCalendar);
 			else
 				cal.CopyFrom(WorkCalendar.Standard);
-			// The calendar is already modified here, so the designer is notified after the copy
-			// rather than before it.
-			RaiseComponentChanging(TypeDescriptor.GetProperties(cal)["WorkingTimes"]);
 			wt = !wt;
 			RaiseComponentChanged(TypeDescriptor.GetProperties(cal)["WorkingTimes"], !wt, wt);
 
