@@ -32,10 +32,10 @@ namespace QUAVANIA.Views.Gantt.Windows.Forms.Design
 			dialog.Calendar = cal;
 			if (dialog.ShowDialog() == DialogResult.OK)
 			{
-				dialog.ApplyCalendarModification(); 
 				// Changing must be raised before Changed, or undo and serialization may miss the
 				// modification.
 				RaiseComponentChanging(TypeDescriptor.GetProperties(cal)["WorkingTimes"]);
+				dialog.ApplyCalendarModification(); 
 				// The WorkingTimes value carries no data; flipping it makes old and new values
 				// differ so the change is always seen as real.
 				wt = !wt;
