@@ -47,5 +47,22 @@ namespace QUAVANIA.Views.Tests
             Assert.Equal(new DateTimeInterval(Monday, Monday.AddDays(5)), GanttModelUtil.MergeActivityIntervals(new[] { a, c }));
             Assert.Equal(DateTimeInterval.Empty, GanttModelUtil.MergeActivityIntervals(new IActivity[0]));
         }
+
+        [Fact]
+        public void ACopiedSetHashesAsTheSetItCopies()
+        {
+            Internal.Collections.HashSet set = new Internal.Collections.HashSet();
+            set.Add("A");
+            set.Add("B");
+            Internal.Collections.HashSet copy = (Internal.Collections.HashSet)set.Clone();
+            Assert.True(copy.Equals(set));
+            Assert.Equal(set.GetHashCode(), copy.GetHashCode());
+            copy.Remove("A");
+            Assert.Equal(new Internal.Collections.HashSet { "B" }.GetHashCode(), copy.GetHashCode());
+
+            Internal.Collections.SortedSet sorted = new Internal.Collections.SortedSet();
+            sorted.Add("A");
+            Assert.Equal(sorted.GetHashCode(), new Internal.Collections.SortedSet(sorted).GetHashCode());
+        }
     }
 }

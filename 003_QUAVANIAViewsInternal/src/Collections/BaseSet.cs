@@ -10,6 +10,9 @@ namespace QUAVANIA.Views.Internal.Collections
         protected BaseSet( IDictionary dictionary )
         {
             _dictionary = dictionary;
+            // A copy of another set's dictionary comes filled; its keys count as if added.
+            foreach ( object k in dictionary.Keys )
+                _hashCode += k.GetHashCode();
         }
 
         public bool Add( object v )
