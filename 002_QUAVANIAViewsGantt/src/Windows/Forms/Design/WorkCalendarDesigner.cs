@@ -32,10 +32,10 @@ namespace QUAVANIA.Views.Gantt.Windows.Forms.Design
 			dialog.Calendar = cal;
 			if (dialog.ShowDialog() == DialogResult.OK)
 			{
-				dialog.ApplyCalendarModification(); 
 				// Changing must be raised before Changed, or undo and serialization may miss the
 				// modification.
 				RaiseComponentChanging(TypeDescriptor.GetProperties(cal)["WorkingTimes"]);
+				dialog.ApplyCalendarModification(); 
 				// The WorkingTimes value carries no data; flipping it makes old and new values
 				// differ so the change is always seen as real.
 				wt = !wt;
@@ -46,14 +46,13 @@ namespace QUAVANIA.Views.Gantt.Windows.Forms.Design
 		void OnReset(object sender, EventArgs e)
 		{
 			WorkCalendar cal = (WorkCalendar)this.Component;
+			// The designer is notified before the copy, so undo keeps the working times it replaces.
+			RaiseComponentChanging(TypeDescriptor.GetProperties(cal)["WorkingTimes"]);
 			// Reset falls back to the standard calendar only when no base calendar is set.
 			if (cal.BaseCalendar != null)
 				cal.CopyFrom(cal.BaseCalendar);
 			else
 				cal.CopyFrom(WorkCalendar.Standard);
-			// The calendar is already modified here, so the designer is notified after the copy
-			// rather than before it.
-			RaiseComponentChanging(TypeDescriptor.GetProperties(cal)["WorkingTimes"]);
 			wt = !wt;
 			RaiseComponentChanged(TypeDescriptor.GetProperties(cal)["WorkingTimes"], !wt, wt);
 
