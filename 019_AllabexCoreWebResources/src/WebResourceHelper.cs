@@ -20,6 +20,9 @@ namespace Allabex.Core.WebResources
     {
         private readonly int bufferSize = 1024;
 
+        // The assemblies whose resources the site's pages hand out (GetWebResourceUrl, GetAssociatedImageUrl).
+        private static readonly string[] servedAssemblies = { "Allabex.Core.WebResources", "Allabex.Core.Resources" };
+
         #region IHttpHandler Members
 
         public void ProcessRequest(HttpContext context)
@@ -101,6 +104,9 @@ namespace Allabex.Core.WebResources
 
                 Assembly loadedAssembly;
 
+                if (Array.IndexOf(servedAssemblies, new AssemblyName(assembly).Name) < 0)
+                    throw new ArgumentException(string.Format("The assembly '{0}' serves no web resources", assembly), assembly);
+
                 try
                 {
                     loadedAssembly = Assembly.Load(assembly);
@@ -125,13 +131,13 @@ namespace Allabex.Core.WebResources
                     CodeAccessPermission.RevertAssert();
                 }
 
-                var names = HttpContext.Current.Application[assembly] as string[];
+                var names = HttpContext.Current.Application[loadedAssembly.FullName] as string[];
 
                 if (names == null)
                 {
                     names = loadedAssembly.GetManifestResourceNames();
                     Array.Sort(names, CaseInsensitiveComparer.Default);
-                    HttpContext.Current.Application[assembly] = names;
+                    HttpContext.Current.Application[loadedAssembly.FullName] = names;
                 }
 
                 if (names.Length > 0)

@@ -166,6 +166,18 @@ namespace Allabex.Web.Tests
         }
 
         [Fact]
+        public void WebResourceHelperServesNoResourceOfAnAssemblyThePagesDoNotName()
+        {
+            var query = Convert.ToBase64String(System.Text.Encoding.ASCII.GetBytes(
+                "&a=Allabex.Revizor&r=Allabex.Revizor.Schems.DICTIONARY_SCITY.xml&e=xml&t=2026-01-01 00:00:00&f=False"));
+
+            var response = new Browser(m_site).Get("/app/WebResourceHelper.axd?p=" + query);
+
+            Assert.NotEqual(200, response.Status);
+            Assert.DoesNotContain("<xs:schema", response.Body);
+        }
+
+        [Fact]
         public void GridUtilsHandlerSavesTheGridProfile()
         {
             var browser = m_site.LoggedIn("admin", "admin");
