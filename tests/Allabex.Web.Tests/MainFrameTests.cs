@@ -189,5 +189,24 @@ namespace Allabex.Web.Tests
             Assert.Contains("NAME", data);
             Assert.Contains("250", data);
         }
+
+        [Fact]
+        public void GridProfileKeepsTheFooterTotalAndTheGroupByColumn()
+        {
+            var grid = new Infragistics.WebUI.UltraWebGrid.UltraWebGrid();
+            var summa = grid.Bands[0].Columns.Add("SUMMA");
+            summa.FooterText = "Итого";
+            summa.Footer.Total = Infragistics.WebUI.UltraWebGrid.SummaryInfo.Sum;
+            var settings = new Allabex.Core.DomainObjects.Settings.GridSettings();
+            Allabex.Core.WebViews.Utils.GridUtils.UpdateGridSettings(grid, settings, 0);
+            Allabex.Core.WebViews.Utils.GridUtils.ParseStringToGridSettings(ref settings, "1;Band_1;SUMMA@0@100px@none@NotSet@true@true", 0);
+
+            var reloaded = new Infragistics.WebUI.UltraWebGrid.UltraWebGrid();
+            var column = reloaded.Bands[0].Columns.Add("SUMMA");
+            Allabex.Core.WebViews.Utils.GridUtils.SetGridSettings(reloaded, settings);
+
+            Assert.Equal(Infragistics.WebUI.UltraWebGrid.SummaryInfo.Sum, column.Footer.Total);
+            Assert.True(column.IsGroupByColumn);
+        }
     }
 }

@@ -100,7 +100,7 @@ namespace Allabex.Core.WebViews.Utils
                     // this value can then test it with IsNullOrEmpty alone.
                     if (gridColumn.HasFooter)
                     {
-                        gridSettings.Band[band.Index].Column[i].result = gridColumn.FooterText;
+                        gridSettings.Band[band.Index].Column[i].result = gridColumn.Footer.Total.ToString();
                     }
                     else
                     {
