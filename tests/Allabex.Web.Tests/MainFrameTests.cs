@@ -166,6 +166,18 @@ namespace Allabex.Web.Tests
         }
 
         [Fact]
+        public void WebResourceHelperServesNoResourceOfAnAssemblyThePagesDoNotName()
+        {
+            var query = Convert.ToBase64String(System.Text.Encoding.ASCII.GetBytes(
+                "&a=Allabex.Revizor&r=Allabex.Revizor.Schems.DICTIONARY_SCITY.xml&e=xml&t=2026-01-01 00:00:00&f=False"));
+
+            var response = new Browser(m_site).Get("/app/WebResourceHelper.axd?p=" + query);
+
+            Assert.NotEqual(200, response.Status);
+            Assert.DoesNotContain("<xs:schema", response.Body);
+        }
+
+        [Fact]
         public void GridUtilsHandlerSavesTheGridProfile()
         {
             var browser = m_site.LoggedIn("admin", "admin");
@@ -176,6 +188,25 @@ namespace Allabex.Web.Tests
             var data = (string)m_site.Scalar("SELECT data FROM profile WHERE login = 'admin' AND key = 'GRID_TEST'");
             Assert.Contains("NAME", data);
             Assert.Contains("250", data);
+        }
+
+        [Fact]
+        public void GridProfileKeepsTheFooterTotalAndTheGroupByColumn()
+        {
+            var grid = new Infragistics.WebUI.UltraWebGrid.UltraWebGrid();
+            var summa = grid.Bands[0].Columns.Add("SUMMA");
+            summa.FooterText = "Итого";
+            summa.Footer.Total = Infragistics.WebUI.UltraWebGrid.SummaryInfo.Sum;
+            var settings = new Allabex.Core.DomainObjects.Settings.GridSettings();
+            Allabex.Core.WebViews.Utils.GridUtils.UpdateGridSettings(grid, settings, 0);
+            Allabex.Core.WebViews.Utils.GridUtils.ParseStringToGridSettings(ref settings, "1;Band_1;SUMMA@0@100px@none@NotSet@true@true", 0);
+
+            var reloaded = new Infragistics.WebUI.UltraWebGrid.UltraWebGrid();
+            var column = reloaded.Bands[0].Columns.Add("SUMMA");
+            Allabex.Core.WebViews.Utils.GridUtils.SetGridSettings(reloaded, settings);
+
+            Assert.Equal(Infragistics.WebUI.UltraWebGrid.SummaryInfo.Sum, column.Footer.Total);
+            Assert.True(column.IsGroupByColumn);
         }
     }
 }
