@@ -1204,21 +1204,26 @@ namespace Reload
             string versionRead;
             Hashtable hashTableVers = new Hashtable();
             String nameverchive = String.Format("{0}*", namebase);
-            string[] dirs = Directory.GetFiles(patharchive, nameverchive);
+            string[] dirs = Directory.GetDirectories(patharchive, nameverchive);
             foreach (string dir in dirs)
             {
                 versionRead = dir.Replace(patharchive + Path.DirectorySeparatorChar, "");
-                // The name after the archive path must parse as a Version. Any other matching file
+                // The name after the archive path must parse as a Version. Any other matching folder
                 // throws out of the method, because there is no catch here.
                 Version v1 = new Version(versionRead);
+                // The list is kept newest first: the version goes before the first older one, or at
+                // the end.
+                int index = listVersion.Count;
                 for (int i = 0; i < listVersion.Count; i++)
                 {
                     if (v1 > listVersion[i])
                     {
-                        listVersion.Insert(i, v1);
-                        hashTableVers.Add(v1, versionRead);
+                        index = i;
+                        break;
                     }
                 }
+                listVersion.Insert(index, v1);
+                hashTableVers.Add(v1, versionRead);
             }
             for (int i = 0; i < listVersion.Count; i++)
             {

@@ -94,6 +94,23 @@ namespace Reload.Tests
         }
 
         [Fact]
+        public void RollBack_TakesNewestArchiveFolderThatHoldsFiles()
+        {
+            using (Tree tree = new Tree())
+            using (DialogCloser dialogs = new DialogCloser())
+            {
+                tree.Write("common/Update/Archive/1.1.0.0/readme.txt", "1.1.0.0");
+                tree.Write("common/Update/Archive/1.1.2.0/readme.txt", "1.1.2.0");
+                tree.Write("common/Update/Archive/1.1.1.0/readme.txt", "1.1.1.0");
+                tree.Write("common/Update/Archive/1.0.0.0/readme.txt", "1.0.0.0");
+                Directory.CreateDirectory(tree.P("common/Update/Archive/1.1.3.0"));
+
+                Assert.Equal("1.1.2.0", Functions.GetArchivePathRollBack("1.1", tree.P("common/Update/Archive")));
+                Assert.Empty(dialogs.Seen);
+            }
+        }
+
+        [Fact]
         public void OperationsFile_FillsUpdateSetXml()
         {
             using (Tree tree = new Tree())
