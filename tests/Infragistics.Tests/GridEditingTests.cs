@@ -112,5 +112,18 @@ namespace Infragistics.Tests
 			Assert.Equal(new ControlDataRecord[] { adding.Row }, grid.FooterXml.ToArray());
 			Assert.NotSame(top, adding.Row);
 		}
+
+		[Fact]
+		public void RowAddingSelectorCssClass_IsSetByThePageAndKeptInViewState()
+		{
+			RowAdding adding = new RowAdding();
+			((IStateManager)adding).TrackViewState();
+			adding.AddNewRowSelectorCssClass = "mySelector";
+
+			RowAdding back = new RowAdding();
+			((IStateManager)back).LoadViewState(((IStateManager)adding).SaveViewState());
+
+			Assert.Equal("mySelector", back.AddNewRowSelectorCssClass);
+		}
 	}
 }

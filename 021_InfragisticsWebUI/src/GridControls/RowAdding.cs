@@ -430,7 +430,7 @@ namespace Infragistics.Web.UI.GridControls
 		[NotifyParentProperty(true)]
 		[DefaultValue("")]
 		[LocalizedDescription("LD_Act_AddNewRowSelectorCssClass")]
-		private string AddNewRowSelectorCssClass
+		public string AddNewRowSelectorCssClass
 		{
 			get { return this.GetValue(ADDNEWROWSELECTORCSSCLASS, ""); }
 			set { this.SetValue(ADDNEWROWSELECTORCSSCLASS, value); }
