@@ -127,5 +127,23 @@ namespace Infragistics.Tests
 
 			Assert.Contains("window.dlg_obj={type:\"WebDialogActivator\",id:\"dlg\",props:[\"Edit.aspx?id=1\",\"Правка\",400,300,0]};", text.ToString());
 		}
+
+		[Fact]
+		public void DropButton_StylesSetBeforeTracking_KeepLaterChangesInViewState()
+		{
+			// As markup does: the styles are set before tracking, no plain property at all.
+			Infragistics.WebUI.WebDropDown.DropButton button = new Infragistics.WebUI.WebDropDown.DropButton();
+			button.Style.BackColor = Color.Gray;
+			button.HoverStyle.BackColor = Color.Gray;
+			((IStateManager)button).TrackViewState();
+			button.Style.BackColor = Color.Red;
+			button.HoverStyle.ForeColor = Color.Blue;
+
+			Infragistics.WebUI.WebDropDown.DropButton back = new Infragistics.WebUI.WebDropDown.DropButton();
+			((IStateManager)back).LoadViewState(((IStateManager)button).SaveViewState());
+
+			Assert.Equal(Color.Red, back.Style.BackColor);
+			Assert.Equal(Color.Blue, back.HoverStyle.ForeColor);
+		}
 	}
 }

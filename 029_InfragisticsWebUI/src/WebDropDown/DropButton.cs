@@ -420,13 +420,11 @@ namespace Infragistics.WebUI.WebDropDown
 			IsTrackingViewState = true;
 
 			if ( null != viewState )
-			{
 				( (IStateManager) viewState ).TrackViewState();
-				if ( null != style )
-					( (IStateManager) Style ).TrackViewState();
-				if ( null != hoverStyle )
-					( (IStateManager) HoverStyle ).TrackViewState();
-			}
+			if ( null != style )
+				( (IStateManager) Style ).TrackViewState();
+			if ( null != hoverStyle )
+				( (IStateManager) HoverStyle ).TrackViewState();
 		}
 
 		#endregion // IStateManager (done)
