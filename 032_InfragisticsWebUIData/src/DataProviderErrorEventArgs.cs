@@ -125,7 +125,7 @@ namespace Infragistics.WebUI.Data
 		/// <summary>
 		/// Gets or sets the RecoveryStatus action to occur when the error event handler completes.
 		/// </summary>
-		internal RecoveryStatus Recovery
+		public RecoveryStatus Recovery
 		{
 			get
 			{
