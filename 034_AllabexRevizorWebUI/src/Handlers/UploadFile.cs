@@ -3,6 +3,7 @@ namespace Allabex.Revizor.Web.UI.Handlers {
     using System.Configuration;
     using System.IO;
     using System.Web;
+    using System.Web.Configuration;
     using System.Xml;
     using Allabex.Core.Logging;
     using Allabex.Core.Utils;
@@ -91,7 +92,10 @@ namespace Allabex.Revizor.Web.UI.Handlers {
                         Loggers.Main.Error("нет параметров", e);
                     }
 
-                    if (buff == null || fileSize < 0 || offset < 0 || offset > fileSize - buff.Length) {
+                    // The file is held in one array of the size the client declares: that size is bounded
+                    // as a request is (httpRuntime maxRequestLength, in KB).
+                    if (buff == null || fileSize < 0 || offset < 0 || offset > fileSize - buff.Length
+                        || fileSize > ((HttpRuntimeSection)WebConfigurationManager.GetSection("system.web/httpRuntime")).MaxRequestLength * 1024L) {
                         throw new ArgumentException("Некорректный размер файла или точка отсчета");
                     }
 
