@@ -124,10 +124,12 @@ public partial class FormUpdTestedDocuments : IBasePageRevizEdit
         if (Row == null)
         {
             // A positive DocLink with no Samelink edits the existing row; Find returns null if it
-            // is absent, and the use of Row further down then throws.
+            // is absent, and the use of Row then throws. The edit is begun here, so that Cancel
+            // reverts what the form changes.
             if (string.IsNullOrEmpty(Same) && int.Parse(DocLink) > 0)
             {
                 Row = UpdController.DSEdit.Tables["REVIZDOC"].Rows.Find(int.Parse(DocLink));
+                Row.BeginEdit();
             }
             else if (!string.IsNullOrEmpty(Same) && int.Parse(Same) != 0)
             {
@@ -220,8 +222,7 @@ public partial class FormUpdTestedDocuments : IBasePageRevizEdit
             }
             else
             {
-                // Cancel discards edits begun on the row with BeginEdit; field assignments made
-                // outside such an edit are not reverted by it.
+                // Cancel discards the edit begun when the document was opened.
                 Row.CancelEdit();
             }
             SafeCache<RevizListController>.SaveObject(PageId, RLC);    
@@ -262,6 +263,7 @@ public partial class FormUpdTestedDocuments : IBasePageRevizEdit
                 {
                     UpdController.DSEdit.Tables["REVIZDOC"].Rows.Add(Row);
                 }
+                Row.EndEdit();
 
             SafeCache<RevizListController>.SaveObject(PageId, RLC);
             // The row is cleared even after applying; a second apply on the same form has no row

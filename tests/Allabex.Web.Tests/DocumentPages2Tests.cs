@@ -56,6 +56,32 @@ namespace Allabex.Web.Tests
         }
 
         /// <summary>
+        /// A document examined whose number is changed in its form and cancelled keeps its number; its
+        /// kind changed and confirmed with OK is saved with the audit.
+        /// </summary>
+        [Fact]
+        public void DocumentExaminedChangeCancelledIsDropped()
+        {
+            var reviz = NewAudit("ПД-7");
+            var kind = m_site.Scalar("INSERT INTO s_rdoc (code, name) VALUES ('7', 'Виды 7') RETURNING link");
+            var doc = m_site.Scalar(string.Format("INSERT INTO revizdoc (reviz, type, number, s_rdoc) VALUES ({0}, 1, '7-А', 1) RETURNING link", reviz));
+            var browser = m_site.LoggedIn();
+            browser.Get("/app/Edit.aspx?Link=" + reviz + "&PageID=td7");
+            var form = "/app/FormUpdTestedDocuments.aspx?PageID=td7&doclink=" + doc;
+            var page = browser.Get(form).Body;
+            var number = System.Text.RegularExpressions.Regex.Match(page, "name=\"([^\"]*ebNumber)\"").Groups[1].Value;
+            var state = System.Text.RegularExpressions.Regex.Match(page, "id=\"__VIEWSTATE\" value=\"([^\"]*)\"").Groups[1].Value;
+            browser.Post(form, new string[0], "__VIEWSTATE=" + Uri.EscapeDataString(state) + "&" + Uri.EscapeDataString(number) + "=" + Uri.EscapeDataString("7-Б"));
+            browser.Ajax("FormUpdTestedDocuments", "OnUnload", "{\"oEvent\":false}");
+            browser.Get(form);
+            browser.Post(form, new string[0], "__CONTROLCALLBACK=dictRDoc&__CONTROLMETHOD=SetValue&__CONTROLARGS=" + Uri.EscapeDataString("[\"l:" + kind + "\"]"));
+            browser.Ajax("FormUpdTestedDocuments", "OnUnload", "{\"oEvent\":true}");
+            browser.Ajax("Module_Reviz_Edit", "OnUnload", "{\"oEvent\":true}");
+
+            Assert.Equal("7-А/" + kind, m_site.Scalar("SELECT number || '/' || s_rdoc FROM revizdoc WHERE link = " + doc));
+        }
+
+        /// <summary>
         /// A document of an audit gets its number, a removed violation, a property, a file and
         /// its persons in the document form; saved with the audit.
         /// </summary>
