@@ -277,11 +277,11 @@ public partial class FormUpdInfoExt : IBasePageRevizEdit
         dictSPerson.IsWait = true;
         dictSPerson.DataBind();
 
-        // An empty date defaults to the end date of the list controller, which is assumed to be an
-        // InfoListController.
+        // An empty date defaults to the end date of the information list the record belongs to
+        // (the audit's or the information list's).
         if (m_dataSet.Tables[0].Rows[0].IsNull("DT"))
         {
-            m_dataSet.Tables[0].Rows[0]["DT"] = ((InfoListController)ListController).DEnd;
+            m_dataSet.Tables[0].Rows[0]["DT"] = ((InfoListController)InfoController.List).DEnd;
         }
 
         // These values are read from InfoController.Row after the defaults above have been written

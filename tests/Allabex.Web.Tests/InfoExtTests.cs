@@ -35,6 +35,24 @@ namespace Allabex.Web.Tests
         }
 
         /// <summary>
+        /// An information record of the audit without a date opens in the editor with the end date of
+        /// the audit's information list (the year's end).
+        /// </summary>
+        [Fact]
+        public void RecordWithoutDateOpensWithTheListsEndDate()
+        {
+            var reviz = m_site.Scalar("INSERT INTO reviz (number) VALUES ('32-И') RETURNING link");
+            var info = m_site.Scalar(string.Format("INSERT INTO info (reviz, s_orgc, summa, content) VALUES ({0}, 1, 5, 'без даты') RETURNING link", reviz));
+            var browser = m_site.LoggedIn();
+            browser.Get("/app/RevizList.aspx?PageID=ie3");
+            browser.Get("/app/Edit.aspx?PageID=ie3&Link=" + reviz);
+            var page = browser.Get("/app/FormUpdInfoExt.aspx?PageID=ie3&orglink=1&infolink=" + info);
+
+            Assert.Equal(200, page.Status);
+            Assert.Contains("31.12." + System.DateTime.Today.Year, page.Body);
+        }
+
+        /// <summary>
         /// After more pages than ASP.NET's default history (9) stored their state in the session,
         /// the main frame's tree still loads a branch on demand.
         /// </summary>
