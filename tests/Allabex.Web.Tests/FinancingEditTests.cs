@@ -69,6 +69,21 @@ namespace Allabex.Web.Tests
         }
 
         /// <summary>
+        /// The financing editor of the audits (FormUpdFinancExt) opened from the financing list on a
+        /// record deleted meanwhile cancels the edit and shows the form.
+        /// </summary>
+        [Fact]
+        public void EditorOverTheFinancingListOnADeletedRecordShows()
+        {
+            var financ = m_site.Scalar("INSERT INTO financ (sorgc, dt1, dt2, summa) VALUES (3, date '2026-01-01', date '2026-03-31', 20) RETURNING link");
+            var browser = m_site.LoggedIn();
+            browser.Get("/app/DamagesFinancingList.aspx?PageID=fe5");
+            m_site.Scalar("DELETE FROM financ WHERE link = " + financ);
+
+            Assert.Contains("id=\"cbSumma\"", browser.Get("/app/FormUpdFinancExt.aspx?PageID=fe5&orglink=3&financlink=" + financ).Body);
+        }
+
+        /// <summary>
         /// The audit's financing editor opened on a fourth-quarter record shows that quarter.
         /// </summary>
         [Fact]

@@ -375,7 +375,14 @@ namespace Allabex.Revizor.Web_deploy
                 // Setup errors are logged and the edit is cancelled, so the form may show without
                 // data instead of an error page.
                 Loggers.Main.Error("Ошибка установки параметров FormUpdFinanc", ex);
-                ((RevizUpdController)UpdController).FLC.UpdController.Cancel();
+                if (UpdController is RevizUpdController)
+                {
+                    ((RevizUpdController)UpdController).FLC.UpdController.Cancel();
+                }
+                else
+                {
+                    ((FinancUpdController)UpdController).Cancel();
+                }
             }
 
         }
