@@ -39,6 +39,21 @@ namespace Allabex.Web.Tests
         }
 
         /// <summary>
+        /// The financing list posted back (a filter changed) links its script as its first request does.
+        /// </summary>
+        [Fact]
+        public void ListPostedBackLinksItsScripts()
+        {
+            m_site.Scalar("UPDATE users SET org = 1, region = 1 WHERE login = 'admin'");
+            var browser = m_site.LoggedIn();
+            var list = browser.Get("/app/DamagesFinancingList.aspx?PageID=s4").Body;
+            var viewState = Regex.Match(list, "id=\"__VIEWSTATE\" value=\"([^\"]*)\"").Groups[1].Value;
+            var posted = browser.Post("/app/DamagesFinancingList.aspx?PageID=s4", new string[0], "__VIEWSTATE=" + Uri.EscapeDataString(viewState)).Body;
+
+            Assert.Equal(200, browser.Get(Src(posted, "scripts/financelist.js")).Status);
+        }
+
+        /// <summary>
         /// A page with a date box links the date box's script, which holds its key handler.
         /// </summary>
         [Fact]

@@ -14,9 +14,7 @@ namespace Allabex.Revizor.Web.UI.Utils
   {
     public static void RegisterAllScripts(this Page page)
     {
-      // Scripts are registered only on the first request, not on postbacks.
-      if (page.IsPostBack)
-        return;
+      // Script includes are not kept across requests: they are registered on postbacks too.
       Type type = page.GetType();
       JavaScriptLoad[] jsAtribute = null;
       //основной атрибут page
