@@ -445,13 +445,16 @@ public class Plugins_Revisions_FactDamage : IBasePageRevizEdit, System.Web.Sessi
     /// <summary>
     /// This is called from the client's Save(apply) through AjaxPro with write access to the
     /// session. It returns an empty string on success, or the exception message for the client to
-    /// show.
+    /// show. _rn is the "rn" of the calling window: the session copy of RandomNumber is that of the
+    /// window loaded last.
     /// </summary>
     [AjaxPro.AjaxMethod(AjaxPro.HttpSessionStateRequirement.ReadWrite)]
-    public string SaveData(string _dictProg, string _dictnar, string _cbSumma, string _ebContent, string _dbNar, string _dbDetect, string _dictPersonP, string _dictPersonC, bool _chbRepayment, string _nbOrd)
+    public string SaveData(string _dictProg, string _dictnar, string _cbSumma, string _ebContent, string _dbNar, string _dbDetect, string _dictPersonP, string _dictPersonC, bool _chbRepayment, string _nbOrd, string _rn)
     {
         try
         {
+            if (_rn != null)
+                RandomNumber = _rn;
             base.GetData();
             Loggers.Main.Info("Сохранение параметров FactDamages");
             // Dictionary values can arrive with an "L:" prefix. It is removed before parsing, and

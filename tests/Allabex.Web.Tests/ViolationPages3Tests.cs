@@ -59,6 +59,29 @@ namespace Allabex.Web.Tests
         }
 
         /// <summary>
+        /// Two violations of the audit open in two windows of the violation editor (rn 1 and 2):
+        /// saving the first window changes the first violation, not the one opened last.
+        /// </summary>
+        [Fact]
+        public void ViolationSavedFromTheFirstOfTwoWindows()
+        {
+            var browser = m_site.LoggedIn();
+            var reviz = OpenAudit(browser, "dmg4", "24-Н");
+            var first = m_site.Scalar(string.Format("INSERT INTO factnar (reviz, s_orgc, s_nar, s_vbudj, summa, content) VALUES ({0}, 3, 1, 1, 1000, 'Первое') RETURNING link", reviz));
+            var second = m_site.Scalar(string.Format("INSERT INTO factnar (reviz, s_orgc, s_nar, s_vbudj, summa, content) VALUES ({0}, 3, 3, 1, 2000, 'Второе') RETURNING link", reviz));
+            browser.Ajax("Module_Reviz_Edit", "OnUnload", "{\"oEvent\":false}");   // the audit closed, opened again with them
+            browser.Get("/app/Edit.aspx?PageID=dmg4&Link=" + reviz);
+            browser.Get("/app/Plugins/Revisions/FactDamage.aspx?PageId=dmg4&Link=" + reviz + "&rn=1&editdamages=" + first);
+            browser.Get("/app/Plugins/Revisions/FactDamage.aspx?PageId=dmg4&Link=" + reviz + "&rn=2&editdamages=" + second);
+
+            Assert.Equal("{\"value\":\"\"}", browser.Ajax("Plugins_Revisions_FactDamage", "SaveData", "{\"_dictProg\":\"\",\"_dictnar\":\"L:1\",\"_cbSumma\":\"1500,00\",\"_ebContent\":\"Первое изменено\",\"_dbNar\":\"\",\"_dbDetect\":\"\",\"_dictPersonP\":\"\",\"_dictPersonC\":\"\",\"_chbRepayment\":false,\"_nbOrd\":\"\",\"_rn\":\"1\"}").Body);
+            browser.Ajax("Module_Reviz_Edit", "Apply", "{}");
+
+            Assert.Equal("Первое изменено 1500.00", m_site.Scalar("SELECT content || ' ' || summa FROM factnar WHERE link = " + first));
+            Assert.Equal("Второе 2000.00", m_site.Scalar("SELECT content || ' ' || summa FROM factnar WHERE link = " + second));
+        }
+
+        /// <summary>
         /// The removal of a violation that has one (FormRowFactNarRem) is opened and cancelled; the
         /// audit saved then keeps the removal.
         /// </summary>

@@ -10,12 +10,15 @@
     <style type="text/css">body { font-family: Arial, sans-serif; font-size: 9pt; margin: 4px; }</style>
     <script type="text/javascript">
         // SaveData writes the violation into the audit being edited (the audit's own saving stores
-        // it); an empty answer is success. The violations tab is read again after it.
+        // it); an empty answer is success. The violations tab is read again after it. The window's
+        // "rn" names its own violation among those open in other windows.
         function links(id) { return (document.getElementById(id).getAttribute('links') || '').replace('L:', ''); }
         function Save(apply) {
+            var rn = /[?&]rn=([^&]*)/.exec(location.search);
             var r = Plugins_Revisions_FactDamage.SaveData(links('dictProg'), links('dictNar'), document.getElementById('cbSumma').value.replace(/\s/g, ''),
                 document.getElementById('ebContent').value, document.getElementById('dbNar_input').value, document.getElementById('dbDetect_input').value,
-                links('dictPersonP'), links('dictPersonC'), document.getElementById('chbRepayment').checked, document.getElementById('nbOrd').value);
+                links('dictPersonP'), links('dictPersonC'), document.getElementById('chbRepayment').checked, document.getElementById('nbOrd').value,
+                rn ? decodeURIComponent(rn[1]) : null);
             document.getElementById('message').innerHTML = r.error ? r.error.Message : (r.value || 'Сохранено');
             if (!r.error && !r.value && window.opener && !window.opener.closed) window.opener.location.reload();
             if (!apply && !r.error && !r.value) window.close();
