@@ -124,13 +124,21 @@ public partial class FactDamage : System.Web.UI.Page, System.Web.SessionState.IR
             }
         }
 
-        // ageRow and Row are set only when editing an existing record; with editdamages absent or
-        // 0, ageRow stays null and the binding below depends on it.
+        // An existing record's organisation row (ageRow) is that of its copy in the audit. A new one
+        // (editdamages absent or 0) is the row AddOrEdit added: it is made the audit's violation of
+        // its first audited organisation, as the audit's own violation editor does.
         if (!string.IsNullOrEmpty(Request.QueryString["editdamages"]) && int.Parse(Request.QueryString["editdamages"]) != 0)
         {
             DataRow revis = Ruc.DSEdit.Tables["FACTNAR"].Rows.Find(int.Parse(Request.QueryString["editdamages"]));
             ageRow = revis.GetParentRow("FACTNAR");
             Row = Controller.Row;
+        }
+        else
+        {
+            ageRow = Ruc.GetRevizOrgRows()[0];
+            Row = Controller.Row;
+            if (Row.RowState == DataRowState.Added)
+                Ruc.AfterNewFactNarRow(Row, ageRow, null, 0, new List<int>());
         }
 
             dictProg.Code = "DICTIONARY_SRPROG";

@@ -56,5 +56,22 @@ namespace Allabex.Web.Tests
             Assert.Equal("{\"value\":\"\"}", browser.Ajax("FactDamage", "SaveData", "{\"_dictProg\":\"\",\"_dictnar\":\"L:1\",\"_cbSumma\":\"6000,00\",\"_ebContent\":\"Оплата без договора\",\"_dbNar\":\"\",\"_dbDetect\":\"\",\"_dictPersonP\":\"\",\"_dictPersonC\":\"\",\"_chbRepayment\":false,\"_nbOrd\":\"\"}").Body);
             Assert.Equal("6000.00 1", m_site.Scalar("SELECT summa || ' ' || s_vbudj FROM factnar WHERE link = " + nar));
         }
+
+        /// <summary>
+        /// FactDamage opened for a new violation (editdamages 0) records it for the audit's
+        /// audited organisation.
+        /// </summary>
+        [Fact]
+        public void NewViolationRecordedForTheAuditedOrganisation()
+        {
+            var reviz = m_site.Scalar("INSERT INTO reviz (number, dt1, dt2, dtmoney1, dtmoney2) VALUES ('9-Н', date '2026-02-01', date '2026-02-20', date '2025-01-01', date '2025-12-31') RETURNING link");
+            m_site.Scalar(string.Format("INSERT INTO t_reviz_sorg (reviz, s_orgc) VALUES ({0}, 3)", reviz));
+            var browser = m_site.LoggedIn();
+            browser.Get("/app/FactNarList.aspx?PageID=nar3");
+
+            Assert.Contains("01.01.2025", browser.Get("/app/FactDamage.aspx?PageID=nar3&reviz=" + reviz + "&editdamages=0").Body);   // the audit's money period
+            Assert.Equal("{\"value\":\"\"}", browser.Ajax("FactDamage", "SaveData", "{\"_dictProg\":\"\",\"_dictnar\":\"L:1\",\"_cbSumma\":\"700,00\",\"_ebContent\":\"Недостача\",\"_dbNar\":\"\",\"_dbDetect\":\"\",\"_dictPersonP\":\"\",\"_dictPersonC\":\"\",\"_chbRepayment\":false,\"_nbOrd\":\"\"}").Body);
+            Assert.Equal("3 700.00 Недостача", m_site.Scalar("SELECT s_orgc || ' ' || summa || ' ' || content FROM factnar WHERE reviz = " + reviz));
+        }
     }
 }
