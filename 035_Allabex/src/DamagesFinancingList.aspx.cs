@@ -260,8 +260,8 @@ public partial class FinanceList : System.Web.UI.Page, System.Web.SessionState.I
     {
         get
         {
-            // When the session holds no date, the static field filled by the last Page_Load is
-            // used. That field is shared by all users of the application.
+            // When the session holds no date, the user's default that Page_Load or GetData read
+            // is used.
             string s = (string)Page.Session["FinanceList_DT1"];
             if (s == null)
                 return m_dt1;
@@ -324,7 +324,7 @@ public partial class FinanceList : System.Web.UI.Page, System.Web.SessionState.I
     {
         get
         {
-            // This falls back to the static default, the profile's value that Page_Load sets.
+            // This falls back to the default, the profile's value that Page_Load or GetData reads.
             if (Page.Session["FinanceList_Checked"] == null)
                 return m_checked;
                 
@@ -339,10 +339,10 @@ public partial class FinanceList : System.Web.UI.Page, System.Web.SessionState.I
 
     #region Переменные и константы
     
-    private static string m_dt1;
+    private string m_dt1;
 
-    private static string m_dt2;
-    private static bool m_checked = false;
+    private string m_dt2;
+    private bool m_checked = false;
 
     private DataSet m_dataset = null;
 
@@ -407,6 +407,11 @@ public partial class FinanceList : System.Web.UI.Page, System.Web.SessionState.I
             }
 
             m_controller = SafeCache<FinancListController>.GetObject(PageId);
+            // The defaults are this user's values that the list's controller holds: a request whose
+            // Page_Load has not run (the grid's data on a postback) has none yet.
+            m_dt1 = m_controller.DBegin.ToShortDateString();
+            m_dt2 = m_controller.DEnd.ToShortDateString();
+            m_checked = m_controller.FinOnly;
             // The filter is applied with an empty ID list, using the dates, flag and status from
             // the session.
             m_controller.PrepareArgs(new List<System.Int32>(), Allabex.Revizor.Web.UI.Utils.Convert.ConvertStringToDate(DT1), Allabex.Revizor.Web.UI.Utils.Convert.ConvertStringToDate(DT2),Checked,Status);

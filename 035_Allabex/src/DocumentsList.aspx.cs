@@ -37,19 +37,19 @@ public partial class DocumentsList : System.Web.UI.Page, System.Web.SessionState
     private DataSet m_dataset;
 
     // дата начала проверки
-    private static string m_dt1 = null;
+    private string m_dt1 = null;
 
     // дата окончания проверки
-    private static string m_dt2 = null;
+    private string m_dt2 = null;
 
     // дата начала исполнения 
-    private static string m_dtm1 = null;
+    private string m_dtm1 = null;
 
     // дата окончания исполнения
-    private static string m_dtm2 = null;
+    private string m_dtm2 = null;
 
     // вид документа
-    static List<int> m_DocVid = null;
+    List<int> m_DocVid = null;
     static List<int> m_sTask = null;
     DocumentsListController m_controller = null;
 
@@ -447,6 +447,13 @@ public partial class DocumentsList : System.Web.UI.Page, System.Web.SessionState
                 throw new ArgumentException("Не присвоен идентификатор страницы");
             }
             m_controller = SafeCache<DocumentsListController>.GetObject(PageId);
+            // The defaults are this user's values that the list's controller holds: a request whose
+            // Page_Load has not run (the grid's data on a postback, an Ajax call) has none yet.
+            m_dt1 = m_controller.DRBegin.ToShortDateString();
+            m_dt2 = m_controller.DREnd.ToShortDateString();
+            m_dtm1 = m_controller.DBeginMoney.ToShortDateString();
+            m_dtm2 = m_controller.DEndMoney.ToShortDateString();
+            m_DocVid = m_controller.DocVid;
             if (Page.IsPostBack)
                 Overdue = Request.Form[chkOverdue.UniqueID] != null;   // the check box as posted (the grid asks for its data before the box reads its value)
 

@@ -57,10 +57,10 @@ public partial class FactNarList : System.Web.UI.Page, System.Web.SessionState.I
 
   private DataSet m_dataset;
   // параметры используемые для фильтра 
-  private static string m_dt1;
-  private static string m_dt2;
-  private static string m_dtm1;
-  private static string m_dtm2;
+  private string m_dt1;
+  private string m_dt2;
+  private string m_dtm1;
+  private string m_dtm2;
 
   private FactNarListController m_controller;
   private string UserName
@@ -83,9 +83,8 @@ public partial class FactNarList : System.Web.UI.Page, System.Web.SessionState.I
     get
     {
       var dt1 = (string)Page.Session["Module_Reviz_DT1"];
-      // Session value wins; the static field is only a fallback. Static fields are shared by all
-      // users of the application, so the fallback is whatever dates the last Page_Load of any user
-      // computed.
+      // Session value wins; the field is only a fallback: the dates of the user's profile, as
+      // Page_Load and GetData read them.
       return dt1 ?? m_dt1;
     }
     set { Page.Session["Module_Reviz_DT1"] = value; }
@@ -219,7 +218,7 @@ public partial class FactNarList : System.Web.UI.Page, System.Web.SessionState.I
     // work on one controller and its filter state.
     m_controller = SafeCache<FactNarListController>.GetObject(PageId);
     m_controller.LoadProfile(UserName);
-    // These statics are refreshed on every load from the controller's saved profile and serve as
+    // These fields are filled on every load from the controller's saved profile and serve as
     // defaults until the user sets a filter through SetFilter.
     m_dt1 = m_controller.DBegin.ToShortDateString();
     m_dt2 = m_controller.DEnd.ToShortDateString();
@@ -358,6 +357,12 @@ public partial class FactNarList : System.Web.UI.Page, System.Web.SessionState.I
         throw new ArgumentException("Не присвоен идентификатор страницы");
       }
       m_controller = SafeCache<FactNarListController>.GetObject(PageId);
+      // The defaults are this user's dates that the list's controller holds: a request whose
+      // Page_Load has not run (the grid's data on a postback, an Ajax call) has none yet.
+      m_dt1 = m_controller.DBegin.ToShortDateString();
+      m_dt2 = m_controller.DEnd.ToShortDateString();
+      m_dtm1 = m_controller.DBeginMoney.ToShortDateString();
+      m_dtm2 = m_controller.DEndMoney.ToShortDateString();
       // Filter arguments are always pushed to the controller and saved to the user's profile
       // before data is fetched, so every fetch remembers the current filter.
       m_controller.PrepareArgs(Dt1.ConvertStringToDate(), Dt2.ConvertStringToDate(), Dtm1.ConvertStringToDate(), Dtm2.ConvertStringToDate(), SVBUDJ, SNAR);
@@ -397,7 +402,7 @@ public partial class FactNarList : System.Web.UI.Page, System.Web.SessionState.I
     try
     {
       // Dt1 and Dt2 are always overwritten, even with null, which makes the getters fall back to
-      // the static defaults. Money dates change only when they are sent.
+      // the user's defaults. Money dates change only when they are sent.
       Dt1 = dt1;
       Dt2 = dt2;
       if (dtm1 != null)

@@ -58,7 +58,7 @@ public partial class RevizList : System.Web.UI.Page, IRequiresSessionState
     /// <summary>
     /// The date bound is kept in session under a key that includes the PageId, so two open copies
     /// of the page with different PageId values keep separate filters. If the session holds
-    /// nothing, the static value last set in Page_Load is returned.
+    /// nothing, the user's default that Page_Load or GetData read is returned.
     /// </summary>
     public string Dt1
     {
@@ -198,14 +198,13 @@ public partial class RevizList : System.Web.UI.Page, IRequiresSessionState
     }
 
     /// <summary>
-    /// These fields are static, so they are shared by every request and every user in the
-    /// application domain. They act only as the fallback when the session holds no value for this
-    /// PageId, and each Page_Load overwrites them from the controller profile.
+    /// These fields act only as the fallback when the session holds no value for this PageId;
+    /// Page_Load fills them from the controller profile, GetData from the controller.
     /// </summary>
-    static string m_dt1;
-    static string m_dt2;
-    static string m_dtm1;
-    static string m_dtm2;
+    string m_dt1;
+    string m_dt2;
+    string m_dtm1;
+    string m_dtm2;
 
     RevizListController m_controller;
     private ObjAccessMask m_accessToPlan;
@@ -510,6 +509,12 @@ public partial class RevizList : System.Web.UI.Page, IRequiresSessionState
             }
 
             m_controller = SafeCache<RevizListController>.GetObject(PageId);
+            // The defaults are this user's dates that the list's controller holds: a request whose
+            // Page_Load has not run (the grid's data on a postback, an Ajax call) has none yet.
+            m_dt1 = m_controller.DBegin.ToShortDateString();
+            m_dt2 = m_controller.DEnd.ToShortDateString();
+            m_dtm1 = m_controller.DBeginMoney.ToShortDateString();
+            m_dtm2 = m_controller.DEndMoney.ToShortDateString();
 
             m_controller.PrepareArgs(Allabex.Revizor.Web.UI.Utils.Convert.ConvertStringToDate(Dt1),
                 Allabex.Revizor.Web.UI.Utils.Convert.ConvertStringToDate(Dt2), 

@@ -54,6 +54,29 @@ namespace Allabex.Web.Tests
             Assert.Equal(0L, m_site.Scalar("SELECT count(*) FROM reviz WHERE link = " + second));
         }
 
+        /// <summary>
+        /// Удалить in the audit list keeps the user's own period when another user has opened the
+        /// list with another period since.
+        /// </summary>
+        [Fact]
+        public void AuditDeletedKeepsTheUsersOwnPeriod()
+        {
+            var gone = m_site.Scalar("INSERT INTO reviz (number, dt1, dt2) VALUES ('РС-1', current_date, current_date + 10) RETURNING link");
+            var kept = m_site.Scalar("INSERT INTO reviz (number, dt1, dt2) VALUES ('РС-2', current_date, current_date + 10) RETURNING link");
+            m_site.Scalar(string.Format("INSERT INTO t_reviz_sorg (reviz, s_orgp, s_orgc) VALUES ({0}, 1, 3), ({1}, 1, 4)", gone, kept));
+            m_site.Scalar("INSERT INTO users (login, password_hash, user_type, complex_mask, org, region) VALUES ('semenov', encode(sha256(convert_to('semenov1', 'UTF8')), 'hex'), 0, 1, 1, 1)");
+            var browser = m_site.LoggedIn();
+            Assert.Contains("РС-2", browser.Get("/app/RevizList.aspx?PageID=revizlist2").Body);
+            var other = m_site.LoggedIn("semenov", "semenov1");
+            other.Get("/app/RevizList.aspx?PageID=revizlist2");
+            other.Ajax("RevizList", "SetFilter", "{\"dt1\":\"01.01.2020\",\"dt2\":\"31.12.2020\",\"dtm1\":\"01.01.2020\",\"dtm2\":\"31.12.2020\",\"plain\":\"\"}");
+            other.Get("/app/RevizList.aspx?PageID=revizlist2");
+            other.Get("/app/RevizList.aspx?PageID=revizlist2");
+
+            Assert.Equal("{\"value\":\"\"}", browser.Ajax("RevizList", "Delete", "{\"links\":\"" + gone + "\"}").Body);
+            Assert.Contains("РС-2", browser.Get("/app/RevizList.aspx?PageID=revizlist2").Body);
+        }
+
         [Fact]
         public void TasksShowAsGanttScheduleAndCalendar()
         {

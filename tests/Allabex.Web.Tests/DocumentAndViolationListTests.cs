@@ -50,6 +50,29 @@ namespace Allabex.Web.Tests
         }
 
         /// <summary>
+        /// Удалить in the documents list keeps the user's own period when another user has opened
+        /// the list with another period since.
+        /// </summary>
+        [Fact]
+        public void DocumentDeletedKeepsTheUsersOwnPeriod()
+        {
+            var reviz = m_site.Scalar("INSERT INTO reviz (number, dt1, dt2) VALUES ('ДС-3', current_date, current_date + 10) RETURNING link");
+            var doc = m_site.Scalar(string.Format("INSERT INTO revizdoc (reviz, number, dt, s_task) VALUES ({0}, 'ДС-удаляемый', current_date, 1) RETURNING link", reviz));
+            m_site.Scalar(string.Format("INSERT INTO revizdoc (reviz, number, dt, s_task) VALUES ({0}, 'ДС-оставшийся', current_date, 1)", reviz));
+            m_site.Scalar("INSERT INTO users (login, password_hash, user_type, complex_mask, org, region) VALUES ('petrova', encode(sha256(convert_to('petrova1', 'UTF8')), 'hex'), 0, 1, 1, 1)");
+            var browser = m_site.LoggedIn();
+            Assert.Contains("ДС-оставшийся", browser.Get("/app/DocumentsList.aspx?PageID=dvl4").Body);
+            var other = m_site.LoggedIn("petrova", "petrova1");
+            other.Get("/app/DocumentsList.aspx?PageID=dvl4");
+            other.Ajax("DocumentsList", "SetFilter", "{\"dt1\":\"01.01.2020\",\"dt2\":\"31.12.2020\",\"dtm1\":\"01.01.2020\",\"dtm2\":\"31.12.2020\",\"docvid\":\"\"}");
+            other.Get("/app/DocumentsList.aspx?PageID=dvl4");
+            other.Get("/app/DocumentsList.aspx?PageID=dvl4");
+
+            Assert.Equal("{\"value\":\"\"}", browser.Ajax("DocumentsList", "Delete", "{\"links\":\"" + doc + "\"}").Body);
+            Assert.Contains("ДС-оставшийся", browser.Get("/app/DocumentsList.aspx?PageID=dvl4").Body);
+        }
+
+        /// <summary>
         /// Печать prints the violations list (not an audit list's controller), Удалить deletes the
         /// chosen violation.
         /// </summary>
@@ -66,6 +89,29 @@ namespace Allabex.Web.Tests
             Assert.Contains("Недостача кассы", PrintedFile(browser.Ajax("FactNarList", "PrintList", "{\"pageId\":\"dvl2\",\"gridSettings\":\"\"}")));
             Assert.Equal("{\"value\":\"\"}", browser.Ajax("FactNarList", "Delete", "{\"links\":\"" + nar + "\"}").Body);
             Assert.Equal(0L, m_site.Scalar("SELECT count(*) FROM factnar WHERE link = " + nar));
+        }
+
+        /// <summary>
+        /// Удалить in the violations list keeps the user's own period when another user has opened
+        /// the list with another period since; the list shows the user's other violation after it.
+        /// </summary>
+        [Fact]
+        public void ViolationDeletedKeepsTheUsersOwnPeriod()
+        {
+            var reviz = m_site.Scalar("INSERT INTO reviz (number, dt1, dt2) VALUES ('НС-2', current_date, current_date + 10) RETURNING link");
+            var nar = m_site.Scalar(string.Format("INSERT INTO factnar (reviz, s_orgc, s_nar, s_vbudj, summa, content) VALUES ({0}, 3, 1, 1, 400, 'Излишек кассы') RETURNING link", reviz));
+            m_site.Scalar(string.Format("INSERT INTO factnar (reviz, s_orgc, s_nar, s_vbudj, summa, content) VALUES ({0}, 3, 1, 1, 500, 'Пересортица')", reviz));
+            m_site.Scalar("INSERT INTO users (login, password_hash, user_type, complex_mask, org, region) VALUES ('semenov', encode(sha256(convert_to('semenov1', 'UTF8')), 'hex'), 0, 1, 1, 1)");
+            var browser = m_site.LoggedIn();
+            Assert.Contains("Пересортица", browser.Get("/app/FactNarList.aspx?PageID=dvl3").Body);
+            var other = m_site.LoggedIn("semenov", "semenov1");
+            other.Get("/app/FactNarList.aspx?PageID=dvl3");
+            other.Ajax("FactNarList", "SetFilter", "{\"dt1\":\"01.01.2020\",\"dt2\":\"31.12.2020\",\"dtm1\":\"01.01.2019\",\"dtm2\":\"31.12.2019\",\"svbudj\":\"\",\"snar\":\"\"}");
+            other.Ajax("FactNarList", "GetInSubInfo", "{\"link\":\"0\"}");
+            other.Get("/app/FactNarList.aspx?PageID=dvl3");
+
+            Assert.Equal("{\"value\":\"\"}", browser.Ajax("FactNarList", "Delete", "{\"links\":\"" + nar + "\"}").Body);
+            Assert.Contains("Пересортица", browser.Get("/app/FactNarList.aspx?PageID=dvl3").Body);
         }
     }
 }
