@@ -416,9 +416,10 @@ namespace Allabex.Reports
         }
 
         /// <summary>
-        /// A file in pathDbf is deleted only when its full name, extension included, equals a table
-        /// name as it stands before the "c_" prefix is added. All subfolders are removed, and
-        /// pathOut is fully emptied.
+        /// A file in pathDbf (.dbf, .fpt, ...) is deleted when its name without the extension is a
+        /// table that this export creates: "c_" with a table name of the data set, c_nastr, or an
+        /// extra table of exportAddDbf. Case is ignored. All subfolders are removed, and pathOut
+        /// is fully emptied.
         /// </summary>
         private void createDir()
         {
@@ -432,13 +433,18 @@ namespace Allabex.Reports
             DirectoryInfo[] dir1 = dir.GetDirectories();
             foreach (FileInfo fi in file)
             {
+                string name = Path.GetFileNameWithoutExtension(fi.Name).ToLower();
                 foreach (DataTable table in this.ds.Tables)
                 {
-                    if (fi.Name == table.TableName)
+                    if (name == ("c_" + table.TableName).ToLower())
                     {
                         fi.Delete();
                     }
 
+                }
+                if (Array.IndexOf(new string[] { "c_nastr", "c_stru1", "c_stru2", "c_header", "c_footer" }, name) >= 0)
+                {
+                    fi.Delete();
                 }
 
 
