@@ -1082,7 +1082,9 @@ namespace Allabex.Reports
         }
         /// <summary>
         /// This is the standard write. It runs OleDb Update, checks the row count, falls back to
-        /// row-by-row OleDb inserts, and finally falls back to ODBC.
+        /// row-by-row OleDb inserts, and finally falls back to ODBC. An error in these steps is
+        /// logged, the table file is removed and the error is thrown, so that the caller writes
+        /// the table through ODBC.
         /// </summary>
         void SaveDS(DataSet ds, String tablename, String selCom, string crCom, string path, int t)
         {
@@ -1196,13 +1198,17 @@ namespace Allabex.Reports
                 catch (OleDbException eO)
                 {
                     Logger.Error("Ошибка при выгрузке дбф", eO);
-
+                    con.Close();
+                    File.Delete(pathDbf + tablename + ".dbf");
+                    throw;
                 }
                 catch (Exception e)
                 {
 
                     Logger.Error("Ошибка при выгрузке дбф", e);
-                    
+                    con.Close();
+                    File.Delete(pathDbf + tablename + ".dbf");
+                    throw;
                 }
                 
             }
