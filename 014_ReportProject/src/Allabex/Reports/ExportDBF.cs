@@ -906,6 +906,11 @@ namespace Allabex.Reports
                 ArrayList values = new ArrayList();
                 foreach (DataColumn c in DSF.Tables[t].Columns)
                 {
+                    // exportDataDbf leaves Guid columns out of the create statement.
+                    if (c.DataType == typeof(Guid))
+                    {
+                        continue;
+                    }
                     strInsertFirst += "[" + c.ColumnName + "],";
                     if (row[c.ColumnName] != DBNull.Value)
                     {
@@ -1141,6 +1146,10 @@ namespace Allabex.Reports
                             string strInsertSend = "";
                             foreach (DataColumn c in ds.Tables[tablename].Columns)
                             {
+                                if (c.DataType == typeof(Guid))
+                                {
+                                    continue;
+                                }
                                 strInsertFirst += string.Format("[{0}],", c.ColumnName);
                                 if (row[c.ColumnName] != DBNull.Value)
                                 {
@@ -1381,6 +1390,10 @@ namespace Allabex.Reports
                     string strInsertSend = "";
                     foreach (DataColumn c in ds.Tables[tablename].Columns)
                     {
+                        if (c.DataType == typeof(Guid))
+                        {
+                            continue;
+                        }
                         strInsertFirst += string.Format("[{0}],", c.ColumnName);
                         if (row[c.ColumnName] != DBNull.Value)
                         {
