@@ -675,11 +675,13 @@ namespace Allabex.Reports
                 foreach (DataColumn c in dt.Columns)
                 {
                     // Guid columns are left out of the table definition and the insert lists.
-                    // Clearing the value in row 0 needs at least one row; an empty table throws
-                    // IndexOutOfRangeException here.
+                    // The value in row 0 is cleared when the table has rows.
                     if (c.DataType == typeof(Guid))
                     {
-                        dt.Rows[0][c] = DBNull.Value;
+                        if (dt.Rows.Count > 0)
+                        {
+                            dt.Rows[0][c] = DBNull.Value;
+                        }
                         continue;
                     }
                     
