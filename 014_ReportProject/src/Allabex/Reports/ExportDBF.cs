@@ -416,9 +416,10 @@ namespace Allabex.Reports
         }
 
         /// <summary>
-        /// A file in pathDbf is deleted only when its full name, extension included, equals a table
-        /// name as it stands before the "c_" prefix is added. All subfolders are removed, and
-        /// pathOut is fully emptied.
+        /// A file in pathDbf (.dbf, .fpt, ...) is deleted when its name without the extension is a
+        /// table that this export creates: "c_" with a table name of the data set, c_nastr, or an
+        /// extra table of exportAddDbf. Case is ignored. All subfolders are removed, and pathOut
+        /// is fully emptied.
         /// </summary>
         private void createDir()
         {
@@ -432,13 +433,18 @@ namespace Allabex.Reports
             DirectoryInfo[] dir1 = dir.GetDirectories();
             foreach (FileInfo fi in file)
             {
+                string name = Path.GetFileNameWithoutExtension(fi.Name).ToLower();
                 foreach (DataTable table in this.ds.Tables)
                 {
-                    if (fi.Name == table.TableName)
+                    if (name == ("c_" + table.TableName).ToLower())
                     {
                         fi.Delete();
                     }
 
+                }
+                if (Array.IndexOf(new string[] { "c_nastr", "c_stru1", "c_stru2", "c_header", "c_footer" }, name) >= 0)
+                {
+                    fi.Delete();
                 }
 
 
@@ -669,11 +675,13 @@ namespace Allabex.Reports
                 foreach (DataColumn c in dt.Columns)
                 {
                     // Guid columns are left out of the table definition and the insert lists.
-                    // Clearing the value in row 0 needs at least one row; an empty table throws
-                    // IndexOutOfRangeException here.
+                    // The value in row 0 is cleared when the table has rows.
                     if (c.DataType == typeof(Guid))
                     {
-                        dt.Rows[0][c] = DBNull.Value;
+                        if (dt.Rows.Count > 0)
+                        {
+                            dt.Rows[0][c] = DBNull.Value;
+                        }
                         continue;
                     }
                     
@@ -900,6 +908,11 @@ namespace Allabex.Reports
                 ArrayList values = new ArrayList();
                 foreach (DataColumn c in DSF.Tables[t].Columns)
                 {
+                    // exportDataDbf leaves Guid columns out of the create statement.
+                    if (c.DataType == typeof(Guid))
+                    {
+                        continue;
+                    }
                     strInsertFirst += "[" + c.ColumnName + "],";
                     if (row[c.ColumnName] != DBNull.Value)
                     {
@@ -1076,7 +1089,9 @@ namespace Allabex.Reports
         }
         /// <summary>
         /// This is the standard write. It runs OleDb Update, checks the row count, falls back to
-        /// row-by-row OleDb inserts, and finally falls back to ODBC.
+        /// row-by-row OleDb inserts, and finally falls back to ODBC. An error in these steps is
+        /// logged, the table file is removed and the error is thrown, so that the caller writes
+        /// the table through ODBC.
         /// </summary>
         void SaveDS(DataSet ds, String tablename, String selCom, string crCom, string path, int t)
         {
@@ -1133,6 +1148,10 @@ namespace Allabex.Reports
                             string strInsertSend = "";
                             foreach (DataColumn c in ds.Tables[tablename].Columns)
                             {
+                                if (c.DataType == typeof(Guid))
+                                {
+                                    continue;
+                                }
                                 strInsertFirst += string.Format("[{0}],", c.ColumnName);
                                 if (row[c.ColumnName] != DBNull.Value)
                                 {
@@ -1190,13 +1209,17 @@ namespace Allabex.Reports
                 catch (OleDbException eO)
                 {
                     Logger.Error("Ошибка при выгрузке дбф", eO);
-
+                    con.Close();
+                    File.Delete(pathDbf + tablename + ".dbf");
+                    throw;
                 }
                 catch (Exception e)
                 {
 
                     Logger.Error("Ошибка при выгрузке дбф", e);
-                    
+                    con.Close();
+                    File.Delete(pathDbf + tablename + ".dbf");
+                    throw;
                 }
                 
             }
@@ -1369,6 +1392,10 @@ namespace Allabex.Reports
                     string strInsertSend = "";
                     foreach (DataColumn c in ds.Tables[tablename].Columns)
                     {
+                        if (c.DataType == typeof(Guid))
+                        {
+                            continue;
+                        }
                         strInsertFirst += string.Format("[{0}],", c.ColumnName);
                         if (row[c.ColumnName] != DBNull.Value)
                         {
