@@ -75,7 +75,7 @@ namespace Reload
                 if (StaticVariables.Version == "")
                 {
                     // Получение версии приложения
-                    FileVersionInfo MyVer = FileVersionInfo.GetVersionInfo(StaticVariables.AppPath);
+                    FileVersionInfo MyVer = FileVersionInfo.GetVersionInfo(Path.Combine(StaticVariables.AppPath, StaticVariables.AppNameWithExtension));
                     System.Version VMy = new System.Version(MyVer.FileVersion);
                     StaticVariables.Namebase = VMy.Major + "." + VMy.Minor;
                 }

@@ -61,10 +61,10 @@ namespace Reload
             try
             {
                 // Namebase names the per-version settings folder that every later path uses. An
-                // explicit Version wins over the file version of the file at AppPath.
+                // explicit Version wins over the file version of the program in AppPath.
                 if (StaticVariables.Version == String.Empty)
                 {
-                    FileVersionInfo MyFileVersionInfo = FileVersionInfo.GetVersionInfo(StaticVariables.AppPath);
+                    FileVersionInfo MyFileVersionInfo = FileVersionInfo.GetVersionInfo(Path.Combine(StaticVariables.AppPath, StaticVariables.AppNameWithExtension));
                     StaticVariables.Namebase = MyFileVersionInfo.FileVersion;
                 }
                 else

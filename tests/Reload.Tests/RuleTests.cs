@@ -130,6 +130,23 @@ namespace Reload.Tests
         }
 
         [Fact]
+        public void OperationsFile_NoVersion_TakesVersionOfTheProgram()
+        {
+            using (Tree tree = new Tree())
+            {
+                // A program with a file version (this build's Reload.exe) and no Version given.
+                File.Copy(typeof(Copy).Assembly.Location, tree.P("app/TestApp.exe"), true);
+                tree.Load();
+                StaticVariables.Version = "";
+                OperationsRun run = new OperationsRun();
+
+                run.Run();
+
+                Assert.Equal(new[] { "cache.dat" }, run.UpdateSetXml.DontBackup);
+            }
+        }
+
+        [Fact]
         public void Update_DeleteList_KeepsCaseOfNames()
         {
             // Names on Linux are case-sensitive, so the name must reach the disk as written.
