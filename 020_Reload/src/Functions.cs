@@ -319,7 +319,6 @@ namespace Reload
             }
             catch (Exception ex)
             {
-                proc.WaitForExit();
                 Loggers.Main.Info(string.Format("Ошибка при запуске приложения: {0}", ex.Message));
                 return false;
             }

@@ -180,6 +180,18 @@ namespace Reload.Tests
         }
 
         [Fact]
+        public void Relaunch_ExeThatCannotStart_ReturnsFalse()
+        {
+            using (Tree tree = new Tree())
+            {
+                tree.Load();
+                Tree.Run("chmod", "-x \"" + tree.P("app/TestApp.exe") + "\"");
+
+                Assert.False(Functions.RunnerApplication(tree.P("app/TestApp.exe")));
+            }
+        }
+
+        [Fact]
         public void Relaunch_WithoutExe_PutsArchivedVersionBack()
         {
             // The update deletes the program it must relaunch.
