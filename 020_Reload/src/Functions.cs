@@ -346,6 +346,7 @@ namespace Reload
                 {
                     System.Threading.Thread.Sleep(100);
                     proc = Process.GetProcessById(processId);
+                    h = proc.MainWindowHandle.ToInt32();
 
                     sb.AppendFormat("MH-{0} / H-{1} / Count-{2} / idProc-{3} ", h, proc.Handle, proc.HandleCount,
                                     processId);
