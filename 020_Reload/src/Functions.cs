@@ -319,6 +319,14 @@ namespace Reload
             }
             catch (Exception ex)
             {
+                // Start failed, so no process exists and WaitForExit has nothing to wait for.
+                try
+                {
+                    proc.WaitForExit();
+                }
+                catch (InvalidOperationException)
+                {
+                }
                 Loggers.Main.Info(string.Format("Ошибка при запуске приложения: {0}", ex.Message));
                 return false;
             }
