@@ -319,7 +319,14 @@ namespace Reload
             }
             catch (Exception ex)
             {
-                proc.WaitForExit();
+                // Start failed, so no process exists and WaitForExit has nothing to wait for.
+                try
+                {
+                    proc.WaitForExit();
+                }
+                catch (InvalidOperationException)
+                {
+                }
                 Loggers.Main.Info(string.Format("Ошибка при запуске приложения: {0}", ex.Message));
                 return false;
             }
@@ -347,6 +354,7 @@ namespace Reload
                 {
                     System.Threading.Thread.Sleep(100);
                     proc = Process.GetProcessById(processId);
+                    h = proc.MainWindowHandle.ToInt32();
 
                     sb.AppendFormat("MH-{0} / H-{1} / Count-{2} / idProc-{3} ", h, proc.Handle, proc.HandleCount,
                                     processId);
