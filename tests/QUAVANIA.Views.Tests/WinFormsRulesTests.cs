@@ -107,6 +107,21 @@ namespace QUAVANIA.Views.Tests
         }
 
         [Fact]
+        public void AddingOneBarStyleReportsTheChangedCollection()
+        {
+            int changes = 0;
+            CalendarViewBarStyleCollection calendarStyles = new CalendarViewBarStyleCollection();
+            ActivityBarStyleCollection activityStyles = new ActivityBarStyleCollection();
+            calendarStyles.CollectionChanged += delegate { changes++; };
+            activityStyles.CollectionChanged += delegate { changes++; };
+
+            calendarStyles.Add(new CalendarViewBarStyle());
+            activityStyles.Add(new ActivityBarStyle());
+
+            Assert.Equal(2, changes);
+        }
+
+        [Fact]
         public void CalendarQueriesOfTheWorkingTimeViewsFollowDaysAndPeriods()
         {
             WorkCalendar calendar = new WorkCalendar("Отдел", null);

@@ -338,13 +338,13 @@ namespace QUAVANIA.Views.Gantt.Windows.Forms
 		protected override void OnInsertComplete(int index, object value)
 		{
 			base.OnInsertComplete(index, value);
-			// A single insert raises CollectionChanged only while listening is on, whereas range
-			// inserts, removals, sets and clears always raise it.
+			// The style is subscribed only while listening is on; CollectionChanged is raised
+			// either way, as for range inserts, removals, sets and clears.
 			if (_listenToStyleModif)
 			{
 				((ActivityBarStyle) value).StyleChanged += new EventHandler(StyleHasChanged);
-				OnCollectionChanged(EventArgs.Empty);
 			}
+			OnCollectionChanged(EventArgs.Empty);
 		}
 
 		/// <summary>

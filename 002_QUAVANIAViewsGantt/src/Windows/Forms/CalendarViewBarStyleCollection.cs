@@ -153,16 +153,16 @@ namespace QUAVANIA.Views.Gantt.Windows.Forms
 		{
 			base.OnInsertComplete (index, value);
 			
-			// Unlike the other hooks, a single insert raises CollectionChanged only while
-			// listening is on.
+			// As in the other hooks, the style is subscribed only while listening is on, and
+			// CollectionChanged is raised either way.
 			if(ListenToStylesModifications)
 			{
 				CalendarViewBarStyle	s	= (CalendarViewBarStyle)value;
 				
 				RegisterEvent(s);
-				
-				OnCollectionChanged(EventArgs.Empty);
 			}
+
+			OnCollectionChanged(EventArgs.Empty);
 		}
 		#endregion
 		#region protected void OnInsertRange(int index, ICollection objects)
