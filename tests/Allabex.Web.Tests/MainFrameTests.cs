@@ -208,5 +208,14 @@ namespace Allabex.Web.Tests
             Assert.Equal(Infragistics.WebUI.UltraWebGrid.SummaryInfo.Sum, column.Footer.Total);
             Assert.True(column.IsGroupByColumn);
         }
+
+        [Fact]
+        public void GeneratedAttributeTakesNoArgumentsOrAPositionalOne()
+        {
+            Assert.Empty(Allabex.Core.WebViews.Utils.CodeGenerate.GenerateAttribute("Serializable", "").Arguments);
+            var browsable = Allabex.Core.WebViews.Utils.CodeGenerate.GenerateAttribute("Browsable", "false").Arguments[0];
+            Assert.Equal("", browsable.Name);
+            Assert.Equal(false, ((System.CodeDom.CodePrimitiveExpression)browsable.Value).Value);
+        }
     }
 }

@@ -168,16 +168,16 @@ namespace Allabex.Core.WebViews.Utils
         {
             CodeAttributeDeclaration attr = new CodeAttributeDeclaration(AttrName);
 
-            // Each comma-separated piece must have the form Name=Value; a piece without '=' makes
-            // the [1] index below throw IndexOutOfRangeException. A comma inside a value is never
-            // protected, so it splits that value. Example: "Browsable=false,Order=3" gives two
-            // named arguments.
-            string[] args = strAttrArgs.Split(',');
+            // Each comma-separated piece has the form Name=Value; a piece without '=' is a
+            // positional argument's value, and an empty string gives no arguments. A comma inside
+            // a value is never protected, so it splits that value. Example:
+            // "Browsable=false,Order=3" gives two named arguments.
+            string[] args = strAttrArgs.Split(new[] { ',' }, System.StringSplitOptions.RemoveEmptyEntries);
             foreach (string arg in args)
             {
                 CodeAttributeArgument attrArg = new CodeAttributeArgument();
-                attrArg.Name = arg.Split('=')[0];
-                string strVal = arg.Split('=')[1];
+                attrArg.Name = arg.Contains("=") ? arg.Split('=')[0] : string.Empty;
+                string strVal = arg.Split('=')[arg.Contains("=") ? 1 : 0];
                 // An empty value (as in "Name=") leaves the argument's Value unset, but the
                 // argument is still added below.
                 if (!string.IsNullOrEmpty(strVal))
