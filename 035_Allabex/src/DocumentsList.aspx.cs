@@ -386,7 +386,8 @@ public partial class DocumentsList : System.Web.UI.Page, System.Web.SessionState
         WebDictionaryManager.SetDictionaryColumn(Grid, Grid.Bands[0].Columns.FromKey("S_PERSON"), new String[] { "SNAME" });
         WebDictionaryManager.SetDictionaryColumn(Grid, Grid.Bands[0].Columns.FromKey("REVIZRUC"), new String[] { "SNAME" });
         Grid.Bands[0].Columns.FromKey("REVIZRUC_SNAME").Header.Caption = "Участники";
-        TaskGridControl.SetAdditionalColumns(Grid);
+        // The columns of a task grid with its defaults (no task list, no settings of another page).
+        new TaskGridControl().SetAdditionalColumns(Grid);
         foreach (UltraGridBand uwgb in Grid.DisplayLayout.Bands)
         {
             if (uwgb.Key.StartsWith("DOCUMENTS"))

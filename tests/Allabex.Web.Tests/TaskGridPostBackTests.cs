@@ -38,5 +38,19 @@ namespace Allabex.Web.Tests
             Assert.Contains("data-link=\"" + doc + "\"", posted);
             Assert.Contains("legalTasks=\"1\"", posted);
         }
+
+        /// <summary>
+        /// The documents list keeps its own columns after an audit's «Подготовка» configured its grid.
+        /// </summary>
+        [Fact]
+        public void DocumentsListShowsNoColumnOfAnotherPagesTaskGrid()
+        {
+            var reviz = m_site.Scalar("INSERT INTO reviz (number, dt1, dt2, s_work) VALUES ('ТП-2', '2026-03-01', '2026-03-20', 1) RETURNING link");
+            m_site.Scalar(string.Format("INSERT INTO t_reviz_sorg (reviz, s_orgp, s_orgc) VALUES ({0}, 1, 3)", reviz));
+            var browser = m_site.LoggedIn();
+            Assert.Equal(200, browser.Get("/app/Edit.aspx?PageID=tgcols&Link=" + reviz).Status);
+            Assert.Equal(200, browser.Get("/app/Preparation.aspx?PageId=tgcols&Link=" + reviz).Status);
+            Assert.DoesNotContain("Штраф/срок", browser.Get("/app/DocumentsList.aspx?PageID=tgcols2").Body);
+        }
     }
 }

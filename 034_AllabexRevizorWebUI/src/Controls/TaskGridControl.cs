@@ -37,15 +37,15 @@ namespace Allabex.Revizor.Web.UI.Controls
         private Dictionary<int, TaskCommands> m_anotherLogic;
         private TaskAdditionalEventHandler m_additionalColumn;
         private TaskLegalDocsEventHandler m_legalDocs;
-        public static List<int> m_legalTasks = new List<int>();
-        private static bool m_penaltyColumn = false;
-        private static bool m_enabledSumColumn = true;
+        public List<int> m_legalTasks = new List<int>();
+        private bool m_penaltyColumn = false;
+        private bool m_enabledSumColumn = true;
         public static readonly string PenaltyColumn = "PenaltyColumn";
         public static readonly string DurationColumn = "DurationColumn";
         /// <summary>
         /// Флаг видимости дополнительной колонки
         /// </summary>
-        private static bool m_needInfo;
+        private bool m_needInfo;
         private int m_work;
 
         #region UI
@@ -316,7 +316,7 @@ namespace Allabex.Revizor.Web.UI.Controls
             SetGridBandProperty(row, grid, m_data);
         }
 
-        public static void SetGridBandProperty(DataRow row, UltraWebGrid Grid, DataSet dataSet)
+        public void SetGridBandProperty(DataRow row, UltraWebGrid Grid, DataSet dataSet)
         {
             SetAdditionalColumns(Grid);
             foreach (DataTable table in dataSet.Tables)
@@ -463,7 +463,7 @@ namespace Allabex.Revizor.Web.UI.Controls
             SetAdditionalColumns(grid);
         }
 
-        public static void SetAdditionalColumns(UltraWebGrid grid)
+        public void SetAdditionalColumns(UltraWebGrid grid)
         {
             foreach (UltraGridBand band in grid.DisplayLayout.Bands)
             {
