@@ -1,4 +1,6 @@
 using System;
+using System.Net;
+using System.Text.RegularExpressions;
 using Xunit;
 
 namespace Allabex.Web.Tests
@@ -81,6 +83,23 @@ namespace Allabex.Web.Tests
             m_site.Scalar("DELETE FROM financ WHERE link = " + financ);
 
             Assert.Contains("id=\"cbSumma\"", browser.Get("/app/FormUpdFinancExt.aspx?PageID=fe5&orglink=3&financlink=" + financ).Body);
+        }
+
+        /// <summary>
+        /// A copy of a financing deleted meanwhile opens as a new record without a period; it is
+        /// stored with the period and amount entered.
+        /// </summary>
+        [Fact]
+        public void NewRecordWithoutPeriodIsStored()
+        {
+            var financ = m_site.Scalar("INSERT INTO financ (sorgc, dt1, dt2, summa) VALUES (3, date '2026-01-01', date '2026-03-31', 30) RETURNING link");
+            var browser = m_site.LoggedIn();
+            browser.Get("/app/DamagesFinancingList.aspx?PageID=fe6");
+            m_site.Scalar("DELETE FROM financ WHERE link = " + financ);
+            browser.Get("/app/FormUpdFinancExt.aspx?PageID=fe6&orglink=3&financlink=0&FormUpdFinancSame=" + financ);
+            browser.Ajax("Allabex.Revizor.Web_deploy.FormUpdFinancExt", "OnUnload", "{\"oEvent\":true,\"arr\":[\"2026\",\"0:5\",\"600,00\",\"2\"]}");
+
+            Assert.Equal("2026-05-01", m_site.Scalar("SELECT to_char(dt1, 'YYYY-MM-DD') FROM financ WHERE summa = 600"));
         }
 
         /// <summary>

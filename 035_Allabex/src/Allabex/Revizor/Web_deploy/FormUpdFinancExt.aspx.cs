@@ -300,8 +300,8 @@ namespace Allabex.Revizor.Web_deploy
 
                
 
-                // The year box is filled only when DT1 is set, but the period code below casts DT1
-                // and DT2 directly and expects both to be present.
+                // The year box and the period below are filled only when DT1 is set; a record
+                // without a period keeps the lists' defaults.
                 if (FinController.Row["DT1"] != DBNull.Value)
                 {
                     prdPeriodYear.Value = ((DateTime)FinController.Row["DT1"]).Year;
@@ -319,41 +319,44 @@ namespace Allabex.Revizor.Web_deploy
                     prdPeriodKvartalMonth.Items.Add(new ListItem(DateManager.GetMonthName(i), i.ToString() ));
                 }
 
-                DateTime day1 = (DateTime) FinController.Row["DT1"];
-                DateTime day2 = (DateTime) FinController.Row["DT1"];
-                int dkvartal = DateManager.GetKvartal(day2.Month);
-                DateTime day3 = (DateTime) FinController.Row["DT1"];
-                // Quarter mode is chosen only when DT1 is the first day of its quarter and DT2 is
-                // the last day of its quarter. For example, 1 Apr to 30 Jun shows quarter 2. Any
-                // other range shows the month of DT1, e.g. 1 Mar to 31 Mar shows item index 2.
-                if (day1 == DateManager.GetKvartalFirstDay(dkvartal, day3.Year)) // Ровно квартал
+                if (FinController.Row["DT1"] != DBNull.Value)
                 {
-                    DateTime day4 = (DateTime)FinController.Row["DT2"];
-                    DateTime day5 = (DateTime)FinController.Row["DT2"];
-                    int dkvartal2 = DateManager.GetKvartal(day5.Month);
-                    DateTime day6 = (DateTime) FinController.Row["DT2"];
-                    if (day4 == DateManager.GetKvartalLastDay(dkvartal2, day6.Year))
+                    DateTime day1 = (DateTime) FinController.Row["DT1"];
+                    DateTime day2 = (DateTime) FinController.Row["DT1"];
+                    int dkvartal = DateManager.GetKvartal(day2.Month);
+                    DateTime day3 = (DateTime) FinController.Row["DT1"];
+                    // Quarter mode is chosen only when DT1 is the first day of its quarter and DT2 is
+                    // the last day of its quarter. For example, 1 Apr to 30 Jun shows quarter 2. Any
+                    // other range shows the month of DT1, e.g. 1 Mar to 31 Mar shows item index 2.
+                    if (day1 == DateManager.GetKvartalFirstDay(dkvartal, day3.Year)) // Ровно квартал
                     {
-                        cmbPer.SelectedValue = "1";
-                        // The list from GetQuarter holds quarter n at index n - 1 (index 4 is
-                        // the whole year).
-                        prdPeriodKvartal.SelectedIndex = DateManager.GetKvartal(((DateTime) FinController.Row["DT1"]).Month) - 1;
-                        // Only the selector for the current mode stays visible; the other is
-                        // hidden with display:none.
-                        prdPeriodKvartalMonth.Style.Add(HtmlTextWriterStyle.Display, "none");
+                        DateTime day4 = (DateTime)FinController.Row["DT2"];
+                        DateTime day5 = (DateTime)FinController.Row["DT2"];
+                        int dkvartal2 = DateManager.GetKvartal(day5.Month);
+                        DateTime day6 = (DateTime) FinController.Row["DT2"];
+                        if (day4 == DateManager.GetKvartalLastDay(dkvartal2, day6.Year))
+                        {
+                            cmbPer.SelectedValue = "1";
+                            // The list from GetQuarter holds quarter n at index n - 1 (index 4 is
+                            // the whole year).
+                            prdPeriodKvartal.SelectedIndex = DateManager.GetKvartal(((DateTime) FinController.Row["DT1"]).Month) - 1;
+                            // Only the selector for the current mode stays visible; the other is
+                            // hidden with display:none.
+                            prdPeriodKvartalMonth.Style.Add(HtmlTextWriterStyle.Display, "none");
+                        }
+                        else
+                        {
+                            cmbPer.SelectedValue = "0";
+                            prdPeriodKvartalMonth.SelectedIndex = ((DateTime) FinController.Row["DT1"]).Month - 1;
+                            prdPeriodKvartal.Style.Add(HtmlTextWriterStyle.Display, "none");
+                        } // Месяц этого года
                     }
-                    else
+                    else // Месяц этого года
                     {
                         cmbPer.SelectedValue = "0";
-                        prdPeriodKvartalMonth.SelectedIndex = ((DateTime) FinController.Row["DT1"]).Month - 1;
+                        prdPeriodKvartalMonth.SelectedIndex = ((DateTime)FinController.Row["DT1"]).Month - 1;
                         prdPeriodKvartal.Style.Add(HtmlTextWriterStyle.Display, "none");
-                    } // Месяц этого года
-                }
-                else // Месяц этого года
-                {
-                    cmbPer.SelectedValue = "0";
-                    prdPeriodKvartalMonth.SelectedIndex = ((DateTime)FinController.Row["DT1"]).Month - 1;
-                    prdPeriodKvartal.Style.Add(HtmlTextWriterStyle.Display, "none");
+                    }
                 }
                 // The amount editor uses the application's decimal count, separators and symbol
                 // rather than the server culture. Negative amounts are refused by MinValue 0.
