@@ -103,6 +103,21 @@ namespace Allabex.Web.Tests
         }
 
         /// <summary>
+        /// The financing editor posted back still lists the twelve months once.
+        /// </summary>
+        [Fact]
+        public void PostBackListsTheMonthsOnce()
+        {
+            var browser = m_site.LoggedIn();
+            browser.Get("/app/DamagesFinancingList.aspx?PageID=fe7");
+            const string form = "/app/FormUpdFinancExt.aspx?PageID=fe7&orglink=3&financlink=0";
+            var state = Regex.Match(browser.Get(form).Body, "id=\"__VIEWSTATE\" value=\"([^\"]*)\"").Groups[1].Value;
+            var page = browser.Post(form, new string[0], "__VIEWSTATE=" + WebUtility.UrlEncode(WebUtility.HtmlDecode(state))).Body;
+
+            Assert.Single(Regex.Matches(page, ">январь<", RegexOptions.IgnoreCase));
+        }
+
+        /// <summary>
         /// The audit's financing editor opened on a fourth-quarter record shows that quarter.
         /// </summary>
         [Fact]

@@ -313,7 +313,9 @@ namespace Allabex.Revizor.Web_deploy
                 // below.
                 prdPeriodKvartal.SelectedIndex = 4;
                 prdPeriodKvartal.DataBind();
-                // Month items have values "1".."12", so SelectedIndex is month - 1.
+                // Month items have values "1".."12", so SelectedIndex is month - 1. A postback
+                // brings the items back from the view state, so they are built anew each load.
+                prdPeriodKvartalMonth.Items.Clear();
                 for (int i = 1; i <= 12; i++)
                 {
                     prdPeriodKvartalMonth.Items.Add(new ListItem(DateManager.GetMonthName(i), i.ToString() ));
