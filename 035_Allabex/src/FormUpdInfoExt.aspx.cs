@@ -11,6 +11,7 @@ using Allabex.Revizor.DomainControllers;
 using Allabex.Revizor.Misc;
 using Allabex.Revizor.Web.UI;
 using Allabex.Revizor.Web.UI.Cache;
+using Allabex.Revizor.Web.UI.Controls;
 using Allabex.Revizor.Web.UI.Scipts;
 using Allabex.Revizor.Web.UI.Utils;
 using Allabex.Revizor.Web.UI.Utils.WebDictionaryManager;
@@ -186,10 +187,10 @@ public partial class FormUpdInfoExt : IBasePageRevizEdit
 
         Same = Request.QueryString["FormUpdInfoSame"];
 
-        // The edit controller is created only once per session entry; later requests reuse the
-        // InfoController kept in Session until save or cancel clears it.
+        // A first request opens the requested record; a field's callback (ControlManager), which
+        // runs the page as a first request too, reuses the InfoController kept in Session.
         GetData();
-        if (InfoController == null)
+        if ((!IsPostBack && Request.Form[ControlManager.ControlField] == null) || InfoController == null)
         {
             if (string.IsNullOrEmpty(Same))
             {

@@ -53,6 +53,23 @@ namespace Allabex.Web.Tests
         }
 
         /// <summary>
+        /// A second record opened in the editor after the first was left unsaved shows the second.
+        /// </summary>
+        [Fact]
+        public void SecondRecordOpenedShowsItself()
+        {
+            var reviz = m_site.Scalar("INSERT INTO reviz (number) VALUES ('33-И') RETURNING link");
+            var first = m_site.Scalar(string.Format("INSERT INTO info (reviz, s_orgc, content) VALUES ({0}, 1, 'первая') RETURNING link", reviz));
+            var second = m_site.Scalar(string.Format("INSERT INTO info (reviz, s_orgc, content) VALUES ({0}, 1, 'вторая') RETURNING link", reviz));
+            var browser = m_site.LoggedIn();
+            browser.Get("/app/RevizList.aspx?PageID=ie4");
+            browser.Get("/app/Edit.aspx?PageID=ie4&Link=" + reviz);
+            browser.Get("/app/FormUpdInfoExt.aspx?PageID=ie4&orglink=1&infolink=" + first);
+
+            Assert.Contains("вторая</textarea>", browser.Get("/app/FormUpdInfoExt.aspx?PageID=ie4&orglink=1&infolink=" + second).Body);
+        }
+
+        /// <summary>
         /// After more pages than ASP.NET's default history (9) stored their state in the session,
         /// the main frame's tree still loads a branch on demand.
         /// </summary>

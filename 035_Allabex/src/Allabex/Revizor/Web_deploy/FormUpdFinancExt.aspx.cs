@@ -111,8 +111,8 @@ namespace Allabex.Revizor.Web_deploy
 
         /// <summary>
         /// The controller lives in the session, so postbacks and AjaxPro calls reuse the same edit
-        /// row. Page_Load builds it only while this is null, and OnUnload sets it back to null so
-        /// the next opening starts a fresh AddOrEdit.
+        /// row. Page_Load builds it on each opening and while this is null; OnUnload sets it back
+        /// to null.
         /// </summary>
         public FinancUpdController FinController
         {
@@ -176,9 +176,9 @@ namespace Allabex.Revizor.Web_deploy
             
             try
             {
-                // Runs only on the first load in this session. Afterwards the existing controller
-                // keeps the user's unsaved edits across postbacks.
-                if (FinController == null)
+                // A first request opens the requested record. A postback or a field's callback
+                // (ControlManager) keeps the existing controller with the user's unsaved edits.
+                if ((!IsPostBack && Request.Form[ControlManager.ControlField] == null) || FinController == null)
                 {
                     if (string.IsNullOrEmpty(Same))
                     {
