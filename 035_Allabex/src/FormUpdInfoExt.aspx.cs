@@ -111,7 +111,7 @@ public partial class FormUpdInfoExt : IBasePageRevizEdit
 
     /// <summary>
     /// Same fallback as orglink: the query string wins, Session is used only when reading the
-    /// request throws.
+    /// request throws; the AjaxPro calls first store the page id the page's script passes.
     /// </summary>
     public string PageId
     {
@@ -388,10 +388,11 @@ public partial class FormUpdInfoExt : IBasePageRevizEdit
     /// a new one.
     /// </summary>
     [AjaxMethod(HttpSessionStateRequirement.ReadWrite)]
-    public void OnUnload(bool oEvent, string[] arr)
+    public void OnUnload(bool oEvent, string[] arr, string pageId)
     {
         try
         {
+            PageId = pageId;
             if (string.IsNullOrEmpty(InfoLink))
                 throw new ArgumentException("Не присвоен идентификатор связи");
             if (string.IsNullOrEmpty(PageId))
@@ -430,10 +431,11 @@ public partial class FormUpdInfoExt : IBasePageRevizEdit
     /// stays in Session.
     /// </summary>
     [AjaxMethod(HttpSessionStateRequirement.ReadWrite)]
-    public void OnApply(string[] arr)
+    public void OnApply(string[] arr, string pageId)
     {
         try
         {
+            PageId = pageId;
             if (string.IsNullOrEmpty(InfoLink))
                 throw new ArgumentException("Не присвоен идентификатор связи");
             if (string.IsNullOrEmpty(PageId))

@@ -14,6 +14,7 @@
         // Period kind 0: a month of the year, 1: a quarter; OnUnload(true, ...) stores the period,
         // the sum and the status in the list the editor was opened from (an audit's financing or
         // the financing list), OnApply applies them, OnUnload(false) drops the changes.
+        var pageId = '<%= HttpUtility.JavaScriptStringEncode(Request.QueryString["PageID"]) %>';
         function PeriodChanged() {
             var month = document.getElementById('cmbPer').value == '0';
             document.getElementById('prdPeriodKvartalMonth').style.display = month ? '' : 'none';
@@ -27,15 +28,15 @@
                 document.getElementById('cbSumma').value.replace(/[\s\u00a0]/g, '').replace('.', ','), document.getElementById('cmbStatus').value];
         }
         function Save() {
-            var r = Allabex.Revizor.Web_deploy.FormUpdFinancExt.OnUnload(true, args());
+            var r = Allabex.Revizor.Web_deploy.FormUpdFinancExt.OnUnload(true, args(), pageId);
             document.getElementById('message').innerHTML = r.error ? r.error.Message : 'Сохранено';
             if (!r.error && window.opener && !window.opener.closed) window.opener.location.reload();
         }
         function Apply() {
-            var r = Allabex.Revizor.Web_deploy.FormUpdFinancExt.OnApply(args());
+            var r = Allabex.Revizor.Web_deploy.FormUpdFinancExt.OnApply(args(), pageId);
             document.getElementById('message').innerHTML = r.error ? r.error.Message : 'Применено';
         }
-        function Cancel() { Allabex.Revizor.Web_deploy.FormUpdFinancExt.OnUnload(false, []); window.close(); }
+        function Cancel() { Allabex.Revizor.Web_deploy.FormUpdFinancExt.OnUnload(false, [], pageId); window.close(); }
     </script>
 </head>
 <body>

@@ -11,6 +11,7 @@
     <style type="text/css">body { font-family: Arial, sans-serif; font-size: 9pt; margin: 4px; } td { vertical-align: middle; }</style>
     <script type="text/javascript">
         // OnUnload(true, [date, sum, content]) saves the record in the list it was opened from (an audit's information or the information list), OnApply applies it, OnUnload(false) drops the changes.
+        var pageId = '<%= HttpUtility.JavaScriptStringEncode(Request.QueryString["PageID"]) %>';
         function sum(el) { return el ? el.value.replace(/[\s\u00a0]/g, '').replace('.', ',') : ''; }
         function values() {
             window.dt = document.getElementById('dbDT_input').value;
@@ -22,12 +23,12 @@
         }
         function Save() {
             values();
-            var r = FormUpdInfoExt.OnUnload(true, [dt, summa, content]);
+            var r = FormUpdInfoExt.OnUnload(true, [dt, summa, content], pageId);
             document.getElementById('message').innerHTML = r.error ? r.error.Message : 'Сохранено';
             if (!r.error && window.opener && !window.opener.closed) window.opener.location.reload();
         }
-        function Apply() { values(); var r = FormUpdInfoExt.OnApply([dt, summa, content]); document.getElementById('message').innerHTML = r.error ? r.error.Message : 'Применено'; }
-        function Cancel() { FormUpdInfoExt.OnUnload(false, []); window.close(); }
+        function Apply() { values(); var r = FormUpdInfoExt.OnApply([dt, summa, content], pageId); document.getElementById('message').innerHTML = r.error ? r.error.Message : 'Применено'; }
+        function Cancel() { FormUpdInfoExt.OnUnload(false, [], pageId); window.close(); }
         // The persons offered are those of the organisation that gives the information, on its date.
         function dictSPerson_onBefore() { FormUpdInfoExt.UpdateSPerson('dictSPerson', '<%= Request.QueryString["PageID"] %>'); }
     </script>

@@ -69,9 +69,10 @@ namespace Allabex.Web.Tests
             // as args() sends the amount box: the spaces dropped, the first '.' made ','.
             var shown = WebUtility.HtmlDecode(Regex.Match(form, "name=\"cbSumma\" value=\"([^\"]*)\"").Groups[1].Value);
             var summa = new Regex("\\.").Replace(Regex.Replace(shown, "[\\s\u00a0]", ""), ",", 1);
-            browser.Ajax("Allabex.Revizor.Web_deploy.FormUpdFinancExt", "OnUnload", "{\"oEvent\":true,\"arr\":[\"2025\",\"1:3\",\"" + summa + "\",\"2\"]}");
+            browser.Ajax("Allabex.Revizor.Web_deploy.FormUpdFinancExt", "OnUnload", "{\"oEvent\":true,\"arr\":[\"2025\",\"1:3\",\"" + summa + "\",\"2\"],\"pageId\":\"afi2\"}");
 
             Assert.Equal("2025-07-01 2500.00 2", m_site.Scalar("SELECT to_char(dt1, 'YYYY-MM-DD') || ' ' || summa || ' ' || status FROM financ WHERE link = " + audit[1]));
         }
+
     }
 }

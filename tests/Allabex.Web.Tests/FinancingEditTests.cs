@@ -97,7 +97,7 @@ namespace Allabex.Web.Tests
             browser.Get("/app/DamagesFinancingList.aspx?PageID=fe6");
             m_site.Scalar("DELETE FROM financ WHERE link = " + financ);
             browser.Get("/app/FormUpdFinancExt.aspx?PageID=fe6&orglink=3&financlink=0&FormUpdFinancSame=" + financ);
-            browser.Ajax("Allabex.Revizor.Web_deploy.FormUpdFinancExt", "OnUnload", "{\"oEvent\":true,\"arr\":[\"2026\",\"0:5\",\"600,00\",\"2\"]}");
+            browser.Ajax("Allabex.Revizor.Web_deploy.FormUpdFinancExt", "OnUnload", "{\"oEvent\":true,\"arr\":[\"2026\",\"0:5\",\"600,00\",\"2\"],\"pageId\":\"fe6\"}");
 
             Assert.Equal("2026-05-01", m_site.Scalar("SELECT to_char(dt1, 'YYYY-MM-DD') FROM financ WHERE summa = 600"));
         }

@@ -70,6 +70,27 @@ namespace Allabex.Web.Tests
         }
 
         /// <summary>
+        /// Of the editors of two audit windows open in one session, the first one saved stores its
+        /// record with its own audit.
+        /// </summary>
+        [Fact]
+        public void FirstOfTwoEditorsSavesToItsOwnAudit()
+        {
+            var first = m_site.Scalar("INSERT INTO reviz (number) VALUES ('34-И') RETURNING link");
+            var second = m_site.Scalar("INSERT INTO reviz (number) VALUES ('35-И') RETURNING link");
+            var browser = m_site.LoggedIn();
+            foreach (var audit in new[] { new[] { "ie5", first }, new[] { "ie6", second } })
+            {
+                browser.Get("/app/RevizList.aspx?PageID=" + audit[0]);
+                browser.Get("/app/Edit.aspx?PageID=" + audit[0] + "&Link=" + audit[1]);
+                browser.Get("/app/FormUpdInfoExt.aspx?PageID=" + audit[0] + "&orglink=1&infolink=0");
+            }
+            browser.Ajax("FormUpdInfoExt", "OnUnload", "{\"oEvent\":true,\"arr\":[\"10.03.2026\",\"1,00\",\"первой ревизии\"],\"pageId\":\"ie5\"}");
+
+            Assert.Equal(first, m_site.Scalar("SELECT reviz FROM info WHERE content = 'первой ревизии'"));
+        }
+
+        /// <summary>
         /// After more pages than ASP.NET's default history (9) stored their state in the session,
         /// the main frame's tree still loads a branch on demand.
         /// </summary>

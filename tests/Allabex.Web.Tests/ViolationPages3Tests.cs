@@ -139,7 +139,7 @@ namespace Allabex.Web.Tests
 
             var form = browser.Get("/app/FormUpdFinancExt.aspx?PageID=fin5&orglink=3&financlink=0").Body;
             Assert.Matches("<option selected=\"selected\" value=\"1\">Квартал", form);
-            browser.Ajax("Allabex.Revizor.Web_deploy.FormUpdFinancExt", "OnUnload", "{\"oEvent\":true,\"arr\":[\"2026\",\"1:2\",\"2500,50\",\"2\"]}");
+            browser.Ajax("Allabex.Revizor.Web_deploy.FormUpdFinancExt", "OnUnload", "{\"oEvent\":true,\"arr\":[\"2026\",\"1:2\",\"2500,50\",\"2\"],\"pageId\":\"fin5\"}");
 
             Assert.Equal("2026-04-01 2026-06-30 2500.50 2 3", m_site.Scalar("SELECT to_char(dt1, 'YYYY-MM-DD') || ' ' || to_char(dt2, 'YYYY-MM-DD') || ' ' || summa || ' ' || status || ' ' || sorgc FROM financ WHERE reviz = " + reviz));
             browser.Get("/app/Finance.aspx?PageId=fin5&Link=" + reviz);
@@ -158,7 +158,7 @@ namespace Allabex.Web.Tests
             var reviz = OpenAudit(browser, "inf1", "23-Н");
 
             Assert.Contains("uwgDocProp_main", browser.Get("/app/FormUpdInfoExt.aspx?PageID=inf1&orglink=3&infolink=0").Body);
-            browser.Ajax("FormUpdInfoExt", "OnUnload", "{\"oEvent\":true,\"arr\":[\"10.03.2026\",\"150,25\",\"Представление направлено\"]}");
+            browser.Ajax("FormUpdInfoExt", "OnUnload", "{\"oEvent\":true,\"arr\":[\"10.03.2026\",\"150,25\",\"Представление направлено\"],\"pageId\":\"inf1\"}");
 
             Assert.Equal("3 150.25 Представление направлено", m_site.Scalar("SELECT s_orgc || ' ' || summa || ' ' || content FROM info WHERE reviz = " + reviz));
             browser.Get("/app/InfoNar.aspx?PageId=inf1&Link=" + reviz);

@@ -460,12 +460,13 @@ namespace Allabex.Revizor.Web_deploy
         /// one the list page works with.
         /// </summary>
         [AjaxMethod(HttpSessionStateRequirement.ReadWrite)]
-        public void OnUnload(bool oEvent, string[] arr)
+        public void OnUnload(bool oEvent, string[] arr, string pageId)
         {
             try
             {
-                // These checks read the session-backed values, which must still hold what
-                // Page_Load stored.
+                // The page id is the one the page's script passes; FinancLink is the
+                // session-backed value Page_Load stored.
+                PageId = pageId;
                 if (string.IsNullOrEmpty(FinancLink))
                     throw new ArgumentException("Не присвоен идентификатор связи");
                 if (string.IsNullOrEmpty(PageId))
@@ -537,10 +538,11 @@ namespace Allabex.Revizor.Web_deploy
         /// so the form stays open on the same edit.
         /// </summary>
         [AjaxMethod(HttpSessionStateRequirement.ReadWrite)]
-        public void OnApply(string[] arr)
+        public void OnApply(string[] arr, string pageId)
         {
             try
             {
+                PageId = pageId;
                 if (string.IsNullOrEmpty(FinancLink))
                     throw new ArgumentException("Не присвоен идентификатор связи");
                 if (string.IsNullOrEmpty(PageId))
