@@ -40,9 +40,9 @@ public partial class FormUpdInfo : System.Web.UI.Page, IRequiresSessionState
             try
             {
                 // Page.Request throws HttpException when the page is not running a normal request,
-                // such as inside the AjaxPro methods below. In that case the value set during
-                // Page_Load is read from the session. When a request exists but has no PageId, the
-                // result is an empty string, not the session value.
+                // such as inside the AjaxPro methods below. In that case the value those methods
+                // set from the page's script is read from the session. When a request exists but
+                // has no PageId, the result is an empty string, not the session value.
                 var pageid = Request.QueryString["PageId"];
                 return pageid ?? "";
             }
@@ -419,10 +419,11 @@ public partial class FormUpdInfo : System.Web.UI.Page, IRequiresSessionState
     /// Обработка события OnUnload
     /// </summary>
     [AjaxMethod(HttpSessionStateRequirement.ReadWrite)]
-    public void OnUnload(bool oEvent, string[] arr)
+    public void OnUnload(bool oEvent, string[] arr, string pageId)
     {
         try
         {
+            PageId = pageId;
             if (string.IsNullOrEmpty(this.InfoLink))
             {
                 throw new ArgumentException("Не присвоен идентификатор связи");
@@ -433,8 +434,8 @@ public partial class FormUpdInfo : System.Web.UI.Page, IRequiresSessionState
                 throw new ArgumentException("Не присвоен идентификатор страницы");
             }
 
-            // PageId here comes from the session, because Request is unavailable in an AjaxPro
-            // call. The controller is read from the cache, not from the session.
+            // PageId here is the one the page's script passed, as Request is unavailable in an
+            // AjaxPro call. The controller is read from the cache, not from the session.
             this.ListController = SafeCache<InfoListController>.GetObject(PageId);
 
             // True saves and false cancels. Saving needs at least five elements, in this order:
@@ -477,10 +478,11 @@ public partial class FormUpdInfo : System.Web.UI.Page, IRequiresSessionState
     /// Обработка события OnApply
     /// </summary>
     [AjaxMethod(HttpSessionStateRequirement.ReadWrite)]
-    public void OnApply(string[] arr)
+    public void OnApply(string[] arr, string pageId)
     {
         try
         {
+            PageId = pageId;
             if (string.IsNullOrEmpty(InfoLink))
             {
                 throw new ArgumentException("Не присвоен идентификатор связи");

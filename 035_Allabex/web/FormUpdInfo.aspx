@@ -11,6 +11,7 @@
     <style type="text/css">body { font-family: Arial, sans-serif; font-size: 9pt; margin: 4px; } td { vertical-align: middle; }</style>
     <script type="text/javascript">
         // OnUnload(true, [date, sum, content, sum in currency, currency]) saves the record, OnApply applies date, sum and content, OnUnload(false) drops the changes.
+        var pageId = '<%= HttpUtility.JavaScriptStringEncode(Request.QueryString["PageID"]) %>';
         function sum(el) { return el ? el.value.replace(/[\s\u00a0]/g, '').replace('.', ',') : ''; }
         function values() {
             window.dt = document.getElementById('dbDT_input').value;
@@ -22,12 +23,12 @@
         }
         function Save() {
             values();
-            var r = FormUpdInfo.OnUnload(true, [dt, summa, content, summaVal || '0', val || '0']);
+            var r = FormUpdInfo.OnUnload(true, [dt, summa, content, summaVal || '0', val || '0'], pageId);
             document.getElementById('message').innerHTML = r.error ? r.error.Message : 'Сохранено';
             if (!r.error && window.opener && !window.opener.closed) window.opener.location.reload();
         }
-        function Apply() { values(); var r = FormUpdInfo.OnApply([dt, summa, content]); document.getElementById('message').innerHTML = r.error ? r.error.Message : 'Применено'; }
-        function Cancel() { FormUpdInfo.OnUnload(false, []); window.close(); }
+        function Apply() { values(); var r = FormUpdInfo.OnApply([dt, summa, content], pageId); document.getElementById('message').innerHTML = r.error ? r.error.Message : 'Применено'; }
+        function Cancel() { FormUpdInfo.OnUnload(false, [], pageId); window.close(); }
     </script>
 </head>
 <body>

@@ -74,5 +74,21 @@ namespace Allabex.Web.Tests
             Assert.Equal("2025-07-01 2500.00 2", m_site.Scalar("SELECT to_char(dt1, 'YYYY-MM-DD') || ' ' || summa || ' ' || status FROM financ WHERE link = " + audit[1]));
         }
 
+        /// <summary>
+        /// Of two information records of the audit open in their forms, the first one saved stores
+        /// its own changes.
+        /// </summary>
+        [Fact]
+        public void FirstOfTwoInformationFormsSavesItsRecord()
+        {
+            var browser = m_site.LoggedIn();
+            var audit = OpenAudit(browser, "afi3");
+            var other = m_site.Scalar(string.Format("INSERT INTO info (reviz, s_orgc, summa, content, dt) VALUES ({0}, 3, 20, 'Второе', date '2026-03-02') RETURNING link", audit[0]));
+            foreach (var info in new[] { audit[2], other })
+                browser.Get("/app/FormUpdInfo.aspx?PageID=afi3_INFO" + info + "&orglink=3&infolink=" + info);
+            browser.Ajax("FormUpdInfo", "OnUnload", "{\"oEvent\":true,\"arr\":[\"01.03.2026\",\"10,00\",\"Представление изменено\",\"0\",\"0\"],\"pageId\":\"afi3_INFO" + audit[2] + "\"}");
+
+            Assert.Equal("Представление изменено", m_site.Scalar("SELECT content FROM info WHERE link = " + audit[2]));
+        }
     }
 }
