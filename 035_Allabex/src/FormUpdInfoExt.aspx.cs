@@ -11,6 +11,7 @@ using Allabex.Revizor.DomainControllers;
 using Allabex.Revizor.Misc;
 using Allabex.Revizor.Web.UI;
 using Allabex.Revizor.Web.UI.Cache;
+using Allabex.Revizor.Web.UI.Controls;
 using Allabex.Revizor.Web.UI.Scipts;
 using Allabex.Revizor.Web.UI.Utils;
 using Allabex.Revizor.Web.UI.Utils.WebDictionaryManager;
@@ -110,7 +111,7 @@ public partial class FormUpdInfoExt : IBasePageRevizEdit
 
     /// <summary>
     /// Same fallback as orglink: the query string wins, Session is used only when reading the
-    /// request throws.
+    /// request throws; the AjaxPro calls first store the page id the page's script passes.
     /// </summary>
     public string PageId
     {
@@ -186,10 +187,10 @@ public partial class FormUpdInfoExt : IBasePageRevizEdit
 
         Same = Request.QueryString["FormUpdInfoSame"];
 
-        // The edit controller is created only once per session entry; later requests reuse the
-        // InfoController kept in Session until save or cancel clears it.
+        // A first request opens the requested record; a field's callback (ControlManager), which
+        // runs the page as a first request too, reuses the InfoController kept in Session.
         GetData();
-        if (InfoController == null)
+        if ((!IsPostBack && Request.Form[ControlManager.ControlField] == null) || InfoController == null)
         {
             if (string.IsNullOrEmpty(Same))
             {
@@ -387,10 +388,11 @@ public partial class FormUpdInfoExt : IBasePageRevizEdit
     /// a new one.
     /// </summary>
     [AjaxMethod(HttpSessionStateRequirement.ReadWrite)]
-    public void OnUnload(bool oEvent, string[] arr)
+    public void OnUnload(bool oEvent, string[] arr, string pageId)
     {
         try
         {
+            PageId = pageId;
             if (string.IsNullOrEmpty(InfoLink))
                 throw new ArgumentException("Не присвоен идентификатор связи");
             if (string.IsNullOrEmpty(PageId))
@@ -429,10 +431,11 @@ public partial class FormUpdInfoExt : IBasePageRevizEdit
     /// stays in Session.
     /// </summary>
     [AjaxMethod(HttpSessionStateRequirement.ReadWrite)]
-    public void OnApply(string[] arr)
+    public void OnApply(string[] arr, string pageId)
     {
         try
         {
+            PageId = pageId;
             if (string.IsNullOrEmpty(InfoLink))
                 throw new ArgumentException("Не присвоен идентификатор связи");
             if (string.IsNullOrEmpty(PageId))

@@ -53,6 +53,44 @@ namespace Allabex.Web.Tests
         }
 
         /// <summary>
+        /// A second record opened in the editor after the first was left unsaved shows the second.
+        /// </summary>
+        [Fact]
+        public void SecondRecordOpenedShowsItself()
+        {
+            var reviz = m_site.Scalar("INSERT INTO reviz (number) VALUES ('33-И') RETURNING link");
+            var first = m_site.Scalar(string.Format("INSERT INTO info (reviz, s_orgc, content) VALUES ({0}, 1, 'первая') RETURNING link", reviz));
+            var second = m_site.Scalar(string.Format("INSERT INTO info (reviz, s_orgc, content) VALUES ({0}, 1, 'вторая') RETURNING link", reviz));
+            var browser = m_site.LoggedIn();
+            browser.Get("/app/RevizList.aspx?PageID=ie4");
+            browser.Get("/app/Edit.aspx?PageID=ie4&Link=" + reviz);
+            browser.Get("/app/FormUpdInfoExt.aspx?PageID=ie4&orglink=1&infolink=" + first);
+
+            Assert.Contains("вторая</textarea>", browser.Get("/app/FormUpdInfoExt.aspx?PageID=ie4&orglink=1&infolink=" + second).Body);
+        }
+
+        /// <summary>
+        /// Of the editors of two audit windows open in one session, the first one saved stores its
+        /// record with its own audit.
+        /// </summary>
+        [Fact]
+        public void FirstOfTwoEditorsSavesToItsOwnAudit()
+        {
+            var first = m_site.Scalar("INSERT INTO reviz (number) VALUES ('34-И') RETURNING link");
+            var second = m_site.Scalar("INSERT INTO reviz (number) VALUES ('35-И') RETURNING link");
+            var browser = m_site.LoggedIn();
+            foreach (var audit in new[] { new[] { "ie5", first }, new[] { "ie6", second } })
+            {
+                browser.Get("/app/RevizList.aspx?PageID=" + audit[0]);
+                browser.Get("/app/Edit.aspx?PageID=" + audit[0] + "&Link=" + audit[1]);
+                browser.Get("/app/FormUpdInfoExt.aspx?PageID=" + audit[0] + "&orglink=1&infolink=0");
+            }
+            browser.Ajax("FormUpdInfoExt", "OnUnload", "{\"oEvent\":true,\"arr\":[\"10.03.2026\",\"1,00\",\"первой ревизии\"],\"pageId\":\"ie5\"}");
+
+            Assert.Equal(first, m_site.Scalar("SELECT reviz FROM info WHERE content = 'первой ревизии'"));
+        }
+
+        /// <summary>
         /// After more pages than ASP.NET's default history (9) stored their state in the session,
         /// the main frame's tree still loads a branch on demand.
         /// </summary>

@@ -111,8 +111,8 @@ namespace Allabex.Revizor.Web_deploy
 
         /// <summary>
         /// The controller lives in the session, so postbacks and AjaxPro calls reuse the same edit
-        /// row. Page_Load builds it only while this is null, and OnUnload sets it back to null so
-        /// the next opening starts a fresh AddOrEdit.
+        /// row. Page_Load builds it on each opening and while this is null; OnUnload sets it back
+        /// to null.
         /// </summary>
         public FinancUpdController FinController
         {
@@ -176,9 +176,9 @@ namespace Allabex.Revizor.Web_deploy
             
             try
             {
-                // Runs only on the first load in this session. Afterwards the existing controller
-                // keeps the user's unsaved edits across postbacks.
-                if (FinController == null)
+                // A first request opens the requested record. A postback or a field's callback
+                // (ControlManager) keeps the existing controller with the user's unsaved edits.
+                if ((!IsPostBack && Request.Form[ControlManager.ControlField] == null) || FinController == null)
                 {
                     if (string.IsNullOrEmpty(Same))
                     {
@@ -300,8 +300,8 @@ namespace Allabex.Revizor.Web_deploy
 
                
 
-                // The year box is filled only when DT1 is set, but the period code below casts DT1
-                // and DT2 directly and expects both to be present.
+                // The year box and the period below are filled only when DT1 is set; a record
+                // without a period keeps the lists' defaults.
                 if (FinController.Row["DT1"] != DBNull.Value)
                 {
                     prdPeriodYear.Value = ((DateTime)FinController.Row["DT1"]).Year;
@@ -313,47 +313,52 @@ namespace Allabex.Revizor.Web_deploy
                 // below.
                 prdPeriodKvartal.SelectedIndex = 4;
                 prdPeriodKvartal.DataBind();
-                // Month items have values "1".."12", so SelectedIndex is month - 1.
+                // Month items have values "1".."12", so SelectedIndex is month - 1. A postback
+                // brings the items back from the view state, so they are built anew each load.
+                prdPeriodKvartalMonth.Items.Clear();
                 for (int i = 1; i <= 12; i++)
                 {
                     prdPeriodKvartalMonth.Items.Add(new ListItem(DateManager.GetMonthName(i), i.ToString() ));
                 }
 
-                DateTime day1 = (DateTime) FinController.Row["DT1"];
-                DateTime day2 = (DateTime) FinController.Row["DT1"];
-                int dkvartal = DateManager.GetKvartal(day2.Month);
-                DateTime day3 = (DateTime) FinController.Row["DT1"];
-                // Quarter mode is chosen only when DT1 is the first day of its quarter and DT2 is
-                // the last day of its quarter. For example, 1 Apr to 30 Jun shows quarter 2. Any
-                // other range shows the month of DT1, e.g. 1 Mar to 31 Mar shows item index 2.
-                if (day1 == DateManager.GetKvartalFirstDay(dkvartal, day3.Year)) // Ровно квартал
+                if (FinController.Row["DT1"] != DBNull.Value)
                 {
-                    DateTime day4 = (DateTime)FinController.Row["DT2"];
-                    DateTime day5 = (DateTime)FinController.Row["DT2"];
-                    int dkvartal2 = DateManager.GetKvartal(day5.Month);
-                    DateTime day6 = (DateTime) FinController.Row["DT2"];
-                    if (day4 == DateManager.GetKvartalLastDay(dkvartal2, day6.Year))
+                    DateTime day1 = (DateTime) FinController.Row["DT1"];
+                    DateTime day2 = (DateTime) FinController.Row["DT1"];
+                    int dkvartal = DateManager.GetKvartal(day2.Month);
+                    DateTime day3 = (DateTime) FinController.Row["DT1"];
+                    // Quarter mode is chosen only when DT1 is the first day of its quarter and DT2 is
+                    // the last day of its quarter. For example, 1 Apr to 30 Jun shows quarter 2. Any
+                    // other range shows the month of DT1, e.g. 1 Mar to 31 Mar shows item index 2.
+                    if (day1 == DateManager.GetKvartalFirstDay(dkvartal, day3.Year)) // Ровно квартал
                     {
-                        cmbPer.SelectedValue = "1";
-                        // The list from GetQuarter holds quarter n at index n - 1 (index 4 is
-                        // the whole year).
-                        prdPeriodKvartal.SelectedIndex = DateManager.GetKvartal(((DateTime) FinController.Row["DT1"]).Month) - 1;
-                        // Only the selector for the current mode stays visible; the other is
-                        // hidden with display:none.
-                        prdPeriodKvartalMonth.Style.Add(HtmlTextWriterStyle.Display, "none");
+                        DateTime day4 = (DateTime)FinController.Row["DT2"];
+                        DateTime day5 = (DateTime)FinController.Row["DT2"];
+                        int dkvartal2 = DateManager.GetKvartal(day5.Month);
+                        DateTime day6 = (DateTime) FinController.Row["DT2"];
+                        if (day4 == DateManager.GetKvartalLastDay(dkvartal2, day6.Year))
+                        {
+                            cmbPer.SelectedValue = "1";
+                            // The list from GetQuarter holds quarter n at index n - 1 (index 4 is
+                            // the whole year).
+                            prdPeriodKvartal.SelectedIndex = DateManager.GetKvartal(((DateTime) FinController.Row["DT1"]).Month) - 1;
+                            // Only the selector for the current mode stays visible; the other is
+                            // hidden with display:none.
+                            prdPeriodKvartalMonth.Style.Add(HtmlTextWriterStyle.Display, "none");
+                        }
+                        else
+                        {
+                            cmbPer.SelectedValue = "0";
+                            prdPeriodKvartalMonth.SelectedIndex = ((DateTime) FinController.Row["DT1"]).Month - 1;
+                            prdPeriodKvartal.Style.Add(HtmlTextWriterStyle.Display, "none");
+                        } // Месяц этого года
                     }
-                    else
+                    else // Месяц этого года
                     {
                         cmbPer.SelectedValue = "0";
-                        prdPeriodKvartalMonth.SelectedIndex = ((DateTime) FinController.Row["DT1"]).Month - 1;
+                        prdPeriodKvartalMonth.SelectedIndex = ((DateTime)FinController.Row["DT1"]).Month - 1;
                         prdPeriodKvartal.Style.Add(HtmlTextWriterStyle.Display, "none");
-                    } // Месяц этого года
-                }
-                else // Месяц этого года
-                {
-                    cmbPer.SelectedValue = "0";
-                    prdPeriodKvartalMonth.SelectedIndex = ((DateTime)FinController.Row["DT1"]).Month - 1;
-                    prdPeriodKvartal.Style.Add(HtmlTextWriterStyle.Display, "none");
+                    }
                 }
                 // The amount editor uses the application's decimal count, separators and symbol
                 // rather than the server culture. Negative amounts are refused by MinValue 0.
@@ -455,12 +460,13 @@ namespace Allabex.Revizor.Web_deploy
         /// one the list page works with.
         /// </summary>
         [AjaxMethod(HttpSessionStateRequirement.ReadWrite)]
-        public void OnUnload(bool oEvent, string[] arr)
+        public void OnUnload(bool oEvent, string[] arr, string pageId)
         {
             try
             {
-                // These checks read the session-backed values, which must still hold what
-                // Page_Load stored.
+                // The page id is the one the page's script passes; FinancLink is the
+                // session-backed value Page_Load stored.
+                PageId = pageId;
                 if (string.IsNullOrEmpty(FinancLink))
                     throw new ArgumentException("Не присвоен идентификатор связи");
                 if (string.IsNullOrEmpty(PageId))
@@ -532,10 +538,11 @@ namespace Allabex.Revizor.Web_deploy
         /// so the form stays open on the same edit.
         /// </summary>
         [AjaxMethod(HttpSessionStateRequirement.ReadWrite)]
-        public void OnApply(string[] arr)
+        public void OnApply(string[] arr, string pageId)
         {
             try
             {
+                PageId = pageId;
                 if (string.IsNullOrEmpty(FinancLink))
                     throw new ArgumentException("Не присвоен идентификатор связи");
                 if (string.IsNullOrEmpty(PageId))
