@@ -298,7 +298,7 @@ public partial class Module_Reviz_Edit : System.Web.UI.Page, System.Web.SessionS
         catch (Exception ex)
         {
             Loggers.Main.Error("Ошибка при обработке транзакции ", ex);
-
+            res = ex.Message;   // shown by the window's script, as a refusal is
         }
         return res;
     }
@@ -322,7 +322,7 @@ public partial class Module_Reviz_Edit : System.Web.UI.Page, System.Web.SessionS
         catch (Exception ex)
         {
             Loggers.Main.Error("Ошибка при обработке транзакции ", ex);
-
+            res = ex.Message;   // shown by the window's script, as a refusal is
         }
         return res;
     }

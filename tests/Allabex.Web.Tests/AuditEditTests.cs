@@ -132,5 +132,27 @@ namespace Allabex.Web.Tests
             // The keys of the row are not edited in the grid.
             Assert.DoesNotMatch("name=\"uwgRevizor.r0.(LINK|REVIZ)\"", again);
         }
+
+        /// <summary>
+        /// Сохранить of an audit that another user has deleted since it was opened fails, and the window
+        /// is told so (the answer was empty, as for an audit stored).
+        /// </summary>
+        [Fact]
+        public void AuditWindow_SaveFailureIsReported()
+        {
+            var reviz = m_site.Scalar("INSERT INTO reviz (number, dt1, dt2) VALUES ('У-1', '2025-02-01', '2025-02-28') RETURNING link");
+            m_site.Scalar(string.Format("INSERT INTO t_reviz_sorg (reviz, s_orgp, s_orgc) VALUES ({0}, 1, 4)", reviz));
+            var browser = m_site.LoggedIn();
+            browser.Get("/app/RevizList.aspx?PageID=gone");
+            browser.Get("/app/Edit.aspx?PageID=gone&Link=" + reviz);
+            browser.Get("/app/RevizCommon.aspx?PageId=gone&Link=" + reviz);
+            browser.Ajax("ASP.RevizCommon", "BtnRevizorOnBefore", "{\"ID\":\"rev\",\"gridId\":\"uwgRevizor\"}");
+            browser.Ajax("ASP.RevizCommon", "BtnRevizorOnAfter", "{\"newlinks\":\"1\",\"ID\":\"rev\",\"gridId\":\"uwgRevizor\"}");
+            var other = m_site.LoggedIn();
+            other.Get("/app/RevizList.aspx?PageID=gone");
+            other.Ajax("RevizList", "Delete", "{\"links\":\"" + reviz + "\"}");
+
+            Assert.Contains("23503", Value(browser.Ajax("Module_Reviz_Edit", "OnUnload", "{\"oEvent\":true}")));
+        }
     }
 }
