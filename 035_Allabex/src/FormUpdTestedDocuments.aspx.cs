@@ -233,6 +233,10 @@ public partial class FormUpdTestedDocuments : IBasePageRevizEdit
         {
             //ошибка добавления строки
             Loggers.Main.Error("Ошибка при обработке транзакции ", ex);
+            // The failed row is cleared as well, so the next opening of the form loads its own
+            // document; the client shows the error.
+            Row = null;
+            throw new ApplicationException(ex.Message);
         }
     }
 
@@ -274,6 +278,10 @@ public partial class FormUpdTestedDocuments : IBasePageRevizEdit
         {
             //ошибка добавления строки
             Loggers.Main.Error("Ошибка при обработке транзакции ", ex);
+            // The failed row is cleared as well, so the next opening of the form loads its own
+            // document; the client shows the error.
+            Row = null;
+            throw new ApplicationException(ex.Message);
         }
     }
 }

@@ -11,7 +11,8 @@
     <style type="text/css">body { font-family: Arial, sans-serif; font-size: 9pt; margin: 4px; }</style>
     <script type="text/javascript">
         // The number and the date go to the document with a postback of the form; then OK keeps the
-        // document in the audit (OnUnload(true)), Apply adds it (OnApply), Cancel drops the changes.
+        // document in the audit (OnUnload(true)), Apply adds it (OnApply), Cancel drops the changes;
+        // a failure of any of them is shown before the form closes.
         function PostFields() {
             var x = new XMLHttpRequest();
             x.open('POST', location.href, false);
@@ -21,9 +22,10 @@
             if (window.opener && !window.opener.closed) window.opener.document.forms[0].submit();
             window.close();
         }
-        function BtnSave_Click() { PostFields(); FormUpdTestedDocuments.OnUnload(true); CloseForm(); return false; }
-        function BtnApply_Click() { PostFields(); FormUpdTestedDocuments.OnApply(); CloseForm(); return false; }
-        function BtnCancel_Click() { FormUpdTestedDocuments.OnUnload(false); CloseForm(); return false; }
+        function Failed(r) { if (r.error) alert(r.error.Message); }
+        function BtnSave_Click() { PostFields(); Failed(FormUpdTestedDocuments.OnUnload(true)); CloseForm(); return false; }
+        function BtnApply_Click() { PostFields(); Failed(FormUpdTestedDocuments.OnApply()); CloseForm(); return false; }
+        function BtnCancel_Click() { Failed(FormUpdTestedDocuments.OnUnload(false)); CloseForm(); return false; }
     </script>
 </head>
 <body>

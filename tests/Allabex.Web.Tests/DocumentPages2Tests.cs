@@ -82,6 +82,25 @@ namespace Allabex.Web.Tests
         }
 
         /// <summary>
+        /// OK of a document examined whose audit window was saved first fails and says so (it answered
+        /// as if stored); the form opened next shows its own document, not the failed one.
+        /// </summary>
+        [Fact]
+        public void DocumentExaminedFailedOkIsReportedAndDropped()
+        {
+            var reviz = NewAudit("ПД-8");
+            var doc = m_site.Scalar(string.Format("INSERT INTO revizdoc (reviz, type, number, s_rdoc) VALUES ({0}, 1, '8-А', 1) RETURNING link", reviz));
+            var browser = m_site.LoggedIn();
+            browser.Get("/app/Edit.aspx?Link=" + reviz + "&PageID=td8");
+            browser.Get("/app/FormUpdTestedDocuments.aspx?PageID=td8&doclink=0");
+            browser.Ajax("Module_Reviz_Edit", "OnUnload", "{\"oEvent\":true}");
+            Assert.Contains("\"error\"", browser.Ajax("FormUpdTestedDocuments", "OnUnload", "{\"oEvent\":true}").Body);
+
+            browser.Get("/app/Edit.aspx?Link=" + reviz + "&PageID=td8");
+            Assert.Contains("value=\"8-А\"", browser.Get("/app/FormUpdTestedDocuments.aspx?PageID=td8&doclink=" + doc).Body);
+        }
+
+        /// <summary>
         /// A document of an audit gets its number, a removed violation, a property, a file and
         /// its persons in the document form; saved with the audit.
         /// </summary>
