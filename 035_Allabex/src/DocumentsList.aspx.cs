@@ -478,10 +478,12 @@ public partial class DocumentsList : System.Web.UI.Page, System.Web.SessionState
     }
 
     [AjaxMethod]
-    public void SetFilter(string dt1, string dt2, string dtm1, string dtm2, string docvid)
+    public void SetFilter(string pageId, string dt1, string dt2, string dtm1, string dtm2, string docvid)
     {
         try
         {
+            // The filter goes under the page id of the copy of the page that sets it.
+            PageId = pageId;
             Dt1 = dt1;
             Dt2 = dt2;
             if (dtm1 != null)

@@ -546,10 +546,12 @@ public partial class RevizList : System.Web.UI.Page, IRequiresSessionState
     }
 
     [AjaxMethod]
-    public void SetFilter(string dt1, string dt2, string dtm1, string dtm2, string plain)
+    public void SetFilter(string pageId, string dt1, string dt2, string dtm1, string dtm2, string plain)
     {
         try
         {
+            // The filter goes under the page id of the copy of the page that sets it.
+            this.PageId = pageId;
             this.Dt1 = dt1;
             this.Dt2 = dt2;
             // dtm1 and dtm2 may be null when the money period is hidden. In that case the previous

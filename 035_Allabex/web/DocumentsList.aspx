@@ -22,7 +22,7 @@
             var end = new Date(year, last + 1, 0);
             var dt2 = ('0' + end.getDate()).slice(-2) + '.' + ('0' + (last + 1)).slice(-2) + '.' + year;
             var docvid = document.getElementById('dictSDocVid').getAttribute('links') || '';
-            DocumentsList.SetFilter(dt1, dt2, document.getElementById('periodDTIn_input').value, document.getElementById('periodDTOut_input').value, docvid);
+            DocumentsList.SetFilter('<%= PageId %>', dt1, dt2, document.getElementById('periodDTIn_input').value, document.getElementById('periodDTOut_input').value, docvid);
             <%= ClientScript.GetPostBackEventReference(uwgDictionary, "") %>;
         }
         function evDocuments_ChangeDate() { Documents_ChangeDate(); }

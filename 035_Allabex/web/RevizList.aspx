@@ -22,7 +22,7 @@
             var end = new Date(year, last + 1, 0);
             var dt2 = ('0' + end.getDate()).slice(-2) + '.' + ('0' + (last + 1)).slice(-2) + '.' + year;
             var plan = document.getElementById('DictionaryControlPlan').getAttribute('links') || '';
-            RevizList.SetFilter(dt1, dt2, document.getElementById('periodDTIn_input').value, document.getElementById('periodDTOut_input').value, plan);
+            RevizList.SetFilter('<%= PageId %>', dt1, dt2, document.getElementById('periodDTIn_input').value, document.getElementById('periodDTOut_input').value, plan);
             <%= ClientScript.GetPostBackEventReference(uwgDictionary, "") %>;
         }
         function evReviz_ChangeDate() { Reviz_ChangeDate(); }

@@ -41,7 +41,7 @@ namespace Allabex.Web.Tests
             m_site.Scalar("INSERT INTO t_reviz_sorg (reviz, s_orgp, s_orgc) SELECT link, 1, 3 FROM reviz WHERE number LIKE 'ПФ-%'");
             var browser = m_site.LoggedIn();
             var year = DateTime.Today.Year;
-            var filter = "{\"dt1\":\"01.01." + year + "\",\"dt2\":\"31.12." + year + "\",\"dtm1\":null,\"dtm2\":null,\"plain\":\"{0}\"}";
+            var filter = "{\"pageId\":\"0\",\"dt1\":\"01.01." + year + "\",\"dt2\":\"31.12." + year + "\",\"dtm1\":null,\"dtm2\":null,\"plain\":\"{0}\"}";
             const string tree = "/app/RevizList.aspx?LINK=3&CODE=REVIZ_LIST";   // an address without a PageID
             browser.Get(tree);
             browser.Ajax("RevizList", "SetFilter", filter.Replace("{0}", "L" + plan));
@@ -71,7 +71,7 @@ namespace Allabex.Web.Tests
             Assert.Matches("onclick=\"[^\"]*Reviz_ChangeDate\\([^\"]*\" id=\"cbKvartal\"", page);
             Assert.DoesNotContain("__doPostBack('cbKvartal$grid'", page);
 
-            browser.Ajax("RevizList", "SetFilter", "{\"dt1\":\"01.01." + year + "\",\"dt2\":\"31.03." + year + "\",\"dtm1\":null,\"dtm2\":null,\"plain\":\"\"}");
+            browser.Ajax("RevizList", "SetFilter", "{\"pageId\":\"kv\",\"dt1\":\"01.01." + year + "\",\"dt2\":\"31.03." + year + "\",\"dtm1\":null,\"dtm2\":null,\"plain\":\"\"}");
             page = browser.Post(list, new string[0], "__EVENTTARGET=WebAsyncRefreshPanel1%24uwgDictionary&__EVENTARGUMENT=&__VIEWSTATE=&cbKvartal=0").Body;
             Assert.Contains("КВ-1", page);
             Assert.DoesNotContain("КВ-4", page);

@@ -37,11 +37,11 @@ namespace Allabex.Web.Tests
             var browser = m_site.LoggedIn();
             Assert.DoesNotContain("РЛ-1", browser.Get("/app/RevizList.aspx?PageID=revizlist").Body);   // this year's audits
 
-            browser.Ajax("RevizList", "SetFilter", "{\"dt1\":\"01.01.2023\",\"dt2\":\"31.12.2023\",\"dtm1\":\"01.01.2023\",\"dtm2\":\"31.12.2023\",\"plain\":\"L" + plan + "\"}");
+            browser.Ajax("RevizList", "SetFilter", "{\"pageId\":\"revizlist\",\"dt1\":\"01.01.2023\",\"dt2\":\"31.12.2023\",\"dtm1\":\"01.01.2023\",\"dtm2\":\"31.12.2023\",\"plain\":\"L" + plan + "\"}");
             var list = browser.Get("/app/RevizList.aspx?PageID=revizlist").Body;
             Assert.Contains("РЛ-1", list);
             Assert.DoesNotContain("РЛ-2", list);
-            browser.Ajax("RevizList", "SetFilter", "{\"dt1\":\"01.04.2023\",\"dt2\":\"30.06.2023\",\"dtm1\":null,\"dtm2\":null,\"plain\":\"L1,L" + plan + "\"}");
+            browser.Ajax("RevizList", "SetFilter", "{\"pageId\":\"revizlist\",\"dt1\":\"01.04.2023\",\"dt2\":\"30.06.2023\",\"dtm1\":null,\"dtm2\":null,\"plain\":\"L1,L" + plan + "\"}");
             list = browser.Get("/app/RevizList.aspx?PageID=revizlist").Body;
             Assert.DoesNotContain("РЛ-1", list);
             Assert.Contains("РЛ-2", list);
@@ -69,12 +69,30 @@ namespace Allabex.Web.Tests
             Assert.Contains("РС-2", browser.Get("/app/RevizList.aspx?PageID=revizlist2").Body);
             var other = m_site.LoggedIn("semenov", "semenov1");
             other.Get("/app/RevizList.aspx?PageID=revizlist2");
-            other.Ajax("RevizList", "SetFilter", "{\"dt1\":\"01.01.2020\",\"dt2\":\"31.12.2020\",\"dtm1\":\"01.01.2020\",\"dtm2\":\"31.12.2020\",\"plain\":\"\"}");
+            other.Ajax("RevizList", "SetFilter", "{\"pageId\":\"revizlist2\",\"dt1\":\"01.01.2020\",\"dt2\":\"31.12.2020\",\"dtm1\":\"01.01.2020\",\"dtm2\":\"31.12.2020\",\"plain\":\"\"}");
             other.Get("/app/RevizList.aspx?PageID=revizlist2");
             other.Get("/app/RevizList.aspx?PageID=revizlist2");
 
             Assert.Equal("{\"value\":\"\"}", browser.Ajax("RevizList", "Delete", "{\"links\":\"" + gone + "\"}").Body);
             Assert.Contains("РС-2", browser.Get("/app/RevizList.aspx?PageID=revizlist2").Body);
+        }
+
+        /// <summary>
+        /// A period set in the first of two copies of the audit list (each under its page id) is that
+        /// copy's: it went to the copy opened last.
+        /// </summary>
+        [Fact]
+        public void AuditListPeriodGoesToTheCopyThatSetsIt()
+        {
+            var reviz = m_site.Scalar("INSERT INTO reviz (number, dt1, dt2) VALUES ('РК-1', '2021-03-01', '2021-03-20') RETURNING link");
+            m_site.Scalar(string.Format("INSERT INTO t_reviz_sorg (reviz, s_orgp, s_orgc) VALUES ({0}, 1, 3)", reviz));
+            // A user of its own: the period is kept in the user's profile.
+            m_site.Scalar("INSERT INTO users (login, password_hash, user_type, complex_mask, org, region) VALUES ('kopiev', encode(sha256(convert_to('kopiev1', 'UTF8')), 'hex'), 0, 1, 1, 1)");
+            var browser = m_site.LoggedIn("kopiev", "kopiev1");
+            browser.Get("/app/RevizList.aspx?PageID=copy1");
+            browser.Get("/app/RevizList.aspx?PageID=copy2");
+            browser.Ajax("RevizList", "SetFilter", "{\"pageId\":\"copy1\",\"dt1\":\"01.01.2021\",\"dt2\":\"31.12.2021\",\"dtm1\":null,\"dtm2\":null,\"plain\":\"\"}");
+            Assert.Contains("РК-1", browser.Get("/app/RevizList.aspx?PageID=copy1").Body);
         }
 
         [Fact]

@@ -64,7 +64,7 @@ namespace Allabex.Web.Tests
             Assert.Contains("ДС-оставшийся", browser.Get("/app/DocumentsList.aspx?PageID=dvl4").Body);
             var other = m_site.LoggedIn("petrova", "petrova1");
             other.Get("/app/DocumentsList.aspx?PageID=dvl4");
-            other.Ajax("DocumentsList", "SetFilter", "{\"dt1\":\"01.01.2020\",\"dt2\":\"31.12.2020\",\"dtm1\":\"01.01.2020\",\"dtm2\":\"31.12.2020\",\"docvid\":\"\"}");
+            other.Ajax("DocumentsList", "SetFilter", "{\"pageId\":\"dvl4\",\"dt1\":\"01.01.2020\",\"dt2\":\"31.12.2020\",\"dtm1\":\"01.01.2020\",\"dtm2\":\"31.12.2020\",\"docvid\":\"\"}");
             other.Get("/app/DocumentsList.aspx?PageID=dvl4");
             other.Get("/app/DocumentsList.aspx?PageID=dvl4");
 

@@ -146,7 +146,7 @@ namespace Allabex.Web.Tests
             var browser = m_site.LoggedIn();
             browser.Get("/app/DocumentsList.aspx?PageID=dl1");
             var year = DateTime.Today.Year;
-            browser.Ajax("DocumentsList", "SetFilter", "{\"dt1\":\"01.01." + year + "\",\"dt2\":\"31.12." + year + "\",\"dtm1\":null,\"dtm2\":null,\"docvid\":\"\"}");
+            browser.Ajax("DocumentsList", "SetFilter", "{\"pageId\":\"dl1\",\"dt1\":\"01.01." + year + "\",\"dt2\":\"31.12." + year + "\",\"dtm1\":null,\"dtm2\":null,\"docvid\":\"\"}");
             var list = browser.Get("/app/DocumentsList.aspx?PageID=dl1").Body;
             Assert.Contains("ПР-просрочен", list);
             Assert.Contains("ПР-в-срок", list);
@@ -168,7 +168,7 @@ namespace Allabex.Web.Tests
             var browser = m_site.LoggedIn();
             browser.Get("/app/DocumentsList.aspx?PageID=dl2");
             var year = DateTime.Today.Year;
-            browser.Ajax("DocumentsList", "SetFilter", "{\"dt1\":\"01.01." + year + "\",\"dt2\":\"31.12." + year + "\",\"dtm1\":null,\"dtm2\":null,\"docvid\":\"L2\"}");
+            browser.Ajax("DocumentsList", "SetFilter", "{\"pageId\":\"dl1\",\"dt1\":\"01.01." + year + "\",\"dt2\":\"31.12." + year + "\",\"dtm1\":null,\"dtm2\":null,\"docvid\":\"L2\"}");
 
             Assert.Contains("ВД-справка", browser.Get("/app/DocumentsList.aspx?PageID=dl2").Body);
         }
