@@ -87,8 +87,8 @@ public partial class Module_Reviz : Page, IRequiresSessionState
     /// </summary>
     public string Dt1
     {
-        // The session value wins. The static fallback is refilled from the controller on every
-        // Page_Load and is shared by all sessions, because it is static.
+        // The session value wins. The fallback is the user's default, filled from the controller by
+        // Page_Load and GetData.
         get { return (string)Page.Session["Module_Reviz_DT1"] ?? m_dt1; }
         set { Page.Session["Module_Reviz_DT1"] = value; }
     }
@@ -150,10 +150,10 @@ public partial class Module_Reviz : Page, IRequiresSessionState
     /// <summary>
     /// Свойство табличной части
     /// </summary>
-    private static string m_dt1;
-    private static string m_dt2;
-    private static string m_dtm1;
-    private static string m_dtm2;
+    private string m_dt1;
+    private string m_dt2;
+    private string m_dtm1;
+    private string m_dtm2;
     public bool RefreshDs
     {
         get
@@ -192,7 +192,7 @@ public partial class Module_Reviz : Page, IRequiresSessionState
         set { Page.Session["Module_Reviz_PLan"] = value; }
     }
 
-    private static int m_plan = 0;
+    private int m_plan = 0;
 
     // Tab1: Local Revision of Form state.
     protected override object LoadPageStateFromPersistenceMedium()
@@ -259,7 +259,7 @@ public partial class Module_Reviz : Page, IRequiresSessionState
         m_controller = SafeCache<RevizListController>.GetObject(PageId);
         m_controller.LoadProfile(UserName);
 
-        // These fill the static fallbacks used when the session has no filter dates or plan yet.
+        // These fill the fallbacks used when the session has no filter dates or plan yet.
         m_dt1 = m_controller.DBegin.ToShortDateString();
         m_dt2 = m_controller.DEnd.ToShortDateString();
         m_dtm1 = m_controller.DBeginMoney.ToShortDateString();
@@ -436,6 +436,13 @@ public partial class Module_Reviz : Page, IRequiresSessionState
             // The controller is fetched again from the cache because AJAX calls run on a fresh
             // page object whose Page_Load has not run.
             m_controller = SafeCache<RevizListController>.GetObject(PageId);
+            // The defaults are this user's values that the list's controller holds: a request whose
+            // Page_Load has not run (an Ajax call) has none yet.
+            m_dt1 = m_controller.DBegin.ToShortDateString();
+            m_dt2 = m_controller.DEnd.ToShortDateString();
+            m_dtm1 = m_controller.DBeginMoney.ToShortDateString();
+            m_dtm2 = m_controller.DEndMoney.ToShortDateString();
+            m_plan = m_controller.RazdelPlan;
             // Filters come from the session strings and are saved to the user profile before any
             // data is read.
             m_controller.PrepareArgs(Convert.ConvertStringToDate(Dt1), Convert.ConvertStringToDate(Dt2), Convert.ConvertStringToDate(Dtm1), Convert.ConvertStringToDate(Dtm2),PLan);
