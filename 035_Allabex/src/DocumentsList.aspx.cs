@@ -199,12 +199,12 @@ public partial class DocumentsList : System.Web.UI.Page, System.Web.SessionState
 
     protected override object LoadPageStateFromPersistenceMedium()
     {
-        return this.Page.Session[Form.ID];
+        return this.Page.Session[Form.ID + "_" + PageId];
     }
 
     protected override void SavePageStateToPersistenceMedium(object viewState)
     {
-        this.Page.Session.Add(Form.ID, viewState);
+        this.Page.Session.Add(Form.ID + "_" + PageId, viewState);
     }
 
     protected override void OnInit(EventArgs e)

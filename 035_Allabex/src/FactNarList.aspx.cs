@@ -143,18 +143,18 @@ public partial class FactNarList : System.Web.UI.Page, System.Web.SessionState.I
   }
 
   /// <summary>
-  /// View state is kept in session under the form ID instead of in the page, so every page sharing
-  /// that form ID overwrites the same entry and it lives only as long as the session.
+  /// View state is kept in session under the form ID and the page id instead of in the page, so each
+  /// copy of the page has its own entry; it lives only as long as the session.
   /// </summary>
   protected override System.Object LoadPageStateFromPersistenceMedium()
   {
-    return Page.Session[Form.ID];
+    return Page.Session[Form.ID + "_" + PageId];
   }
   protected override void SavePageStateToPersistenceMedium(System.Object viewState)
   {
     // Session.Add replaces any existing value for this key, so only the latest view state of this
-    // form is kept.
-    Page.Session.Add(Form.ID, viewState);
+    // copy of the form is kept.
+    Page.Session.Add(Form.ID + "_" + PageId, viewState);
   }
   #endregion
 

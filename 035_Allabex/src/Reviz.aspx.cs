@@ -198,13 +198,13 @@ public partial class Module_Reviz : Page, IRequiresSessionState
     protected override object LoadPageStateFromPersistenceMedium()
     {
         // Get your state out, using whatever storage you're using
-        return Page.Session[Form.ID];
+        return Page.Session[Form.ID + "_" + PageId];
     }
 
     protected override void SavePageStateToPersistenceMedium(object viewState)
     {
         // Put your state away, using whatever storage you're using
-        Page.Session.Add(Form.ID, viewState);
+        Page.Session.Add(Form.ID + "_" + PageId, viewState);
     }
 
     #endregion Свойства
