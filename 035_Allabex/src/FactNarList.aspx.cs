@@ -130,10 +130,10 @@ public partial class FactNarList : System.Web.UI.Page, System.Web.SessionState.I
       {
         // Only reached if Request throws, which happens when there is no request context, for
         // example when an Ajax call runs outside the normal page cycle.
-        return Page.Session["PageId_RevizList"] as string;
+        return Page.Session["PageId_FactNarList"] as string;
       }
     }
-    set { Page.Session["PageId_RevizList"] = value; }
+    set { Page.Session["PageId_FactNarList"] = value; }
   }
 
   public int TimeIn

@@ -154,5 +154,25 @@ namespace Allabex.Web.Tests
 
             Assert.Contains("23503", Value(browser.Ajax("Module_Reviz_Edit", "OnUnload", "{\"oEvent\":true}")));
         }
+
+        /// <summary>
+        /// The audit window saves its audit after the violations list was opened beside it (the list
+        /// kept its page id in the audit list's session slot, which Сохранить reads: it found no audit).
+        /// </summary>
+        [Fact]
+        public void AuditWindow_SavesAfterTheViolationsListOpened()
+        {
+            var reviz = m_site.Scalar("INSERT INTO reviz (number, dt1, dt2) VALUES ('Н-1', '2025-02-01', '2025-02-28') RETURNING link");
+            m_site.Scalar(string.Format("INSERT INTO t_reviz_sorg (reviz, s_orgp, s_orgc) VALUES ({0}, 1, 4)", reviz));
+            var browser = m_site.LoggedIn();
+            browser.Get("/app/RevizList.aspx?PageID=REVIZ_LIST");
+            browser.Get("/app/Edit.aspx?PageID=REVIZ_LIST&Link=" + reviz);
+            browser.Get("/app/RevizCommon.aspx?PageId=REVIZ_LIST&Link=" + reviz);
+            browser.Post("/app/RevizCommon.aspx?PageId=REVIZ_LIST&Link=" + reviz, new string[0], "__VIEWSTATE=&Name=" + Uri.EscapeDataString("Н-2"));
+            browser.Get("/app/FactNarList.aspx?PageID=REVIZ_FACTNAR");
+
+            Assert.Equal("{\"value\":null}", browser.Ajax("Module_Reviz_Edit", "OnUnload", "{\"oEvent\":true}").Body);
+            Assert.Equal("Н-2", m_site.Scalar("SELECT number FROM reviz WHERE link = " + reviz));
+        }
     }
 }
