@@ -199,12 +199,12 @@ public partial class DocumentsList : System.Web.UI.Page, System.Web.SessionState
 
     protected override object LoadPageStateFromPersistenceMedium()
     {
-        return this.Page.Session[Form.ID];
+        return this.Page.Session[Form.ID + "_" + PageId];
     }
 
     protected override void SavePageStateToPersistenceMedium(object viewState)
     {
-        this.Page.Session.Add(Form.ID, viewState);
+        this.Page.Session.Add(Form.ID + "_" + PageId, viewState);
     }
 
     protected override void OnInit(EventArgs e)
@@ -479,10 +479,12 @@ public partial class DocumentsList : System.Web.UI.Page, System.Web.SessionState
     }
 
     [AjaxMethod]
-    public void SetFilter(string dt1, string dt2, string dtm1, string dtm2, string docvid)
+    public void SetFilter(string pageId, string dt1, string dt2, string dtm1, string dtm2, string docvid)
     {
         try
         {
+            // The filter goes under the page id of the copy of the page that sets it.
+            PageId = pageId;
             Dt1 = dt1;
             Dt2 = dt2;
             if (dtm1 != null)

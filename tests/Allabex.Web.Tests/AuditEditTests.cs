@@ -132,5 +132,47 @@ namespace Allabex.Web.Tests
             // The keys of the row are not edited in the grid.
             Assert.DoesNotMatch("name=\"uwgRevizor.r0.(LINK|REVIZ)\"", again);
         }
+
+        /// <summary>
+        /// Сохранить of an audit that another user has deleted since it was opened fails, and the window
+        /// is told so (the answer was empty, as for an audit stored).
+        /// </summary>
+        [Fact]
+        public void AuditWindow_SaveFailureIsReported()
+        {
+            var reviz = m_site.Scalar("INSERT INTO reviz (number, dt1, dt2) VALUES ('У-1', '2025-02-01', '2025-02-28') RETURNING link");
+            m_site.Scalar(string.Format("INSERT INTO t_reviz_sorg (reviz, s_orgp, s_orgc) VALUES ({0}, 1, 4)", reviz));
+            var browser = m_site.LoggedIn();
+            browser.Get("/app/RevizList.aspx?PageID=gone");
+            browser.Get("/app/Edit.aspx?PageID=gone&Link=" + reviz);
+            browser.Get("/app/RevizCommon.aspx?PageId=gone&Link=" + reviz);
+            browser.Ajax("ASP.RevizCommon", "BtnRevizorOnBefore", "{\"ID\":\"rev\",\"gridId\":\"uwgRevizor\"}");
+            browser.Ajax("ASP.RevizCommon", "BtnRevizorOnAfter", "{\"newlinks\":\"1\",\"ID\":\"rev\",\"gridId\":\"uwgRevizor\"}");
+            var other = m_site.LoggedIn();
+            other.Get("/app/RevizList.aspx?PageID=gone");
+            other.Ajax("RevizList", "Delete", "{\"links\":\"" + reviz + "\"}");
+
+            Assert.Contains("23503", Value(browser.Ajax("Module_Reviz_Edit", "OnUnload", "{\"oEvent\":true}")));
+        }
+
+        /// <summary>
+        /// The audit window saves its audit after the violations list was opened beside it (the list
+        /// kept its page id in the audit list's session slot, which Сохранить reads: it found no audit).
+        /// </summary>
+        [Fact]
+        public void AuditWindow_SavesAfterTheViolationsListOpened()
+        {
+            var reviz = m_site.Scalar("INSERT INTO reviz (number, dt1, dt2) VALUES ('Н-1', '2025-02-01', '2025-02-28') RETURNING link");
+            m_site.Scalar(string.Format("INSERT INTO t_reviz_sorg (reviz, s_orgp, s_orgc) VALUES ({0}, 1, 4)", reviz));
+            var browser = m_site.LoggedIn();
+            browser.Get("/app/RevizList.aspx?PageID=REVIZ_LIST");
+            browser.Get("/app/Edit.aspx?PageID=REVIZ_LIST&Link=" + reviz);
+            browser.Get("/app/RevizCommon.aspx?PageId=REVIZ_LIST&Link=" + reviz);
+            browser.Post("/app/RevizCommon.aspx?PageId=REVIZ_LIST&Link=" + reviz, new string[0], "__VIEWSTATE=&Name=" + Uri.EscapeDataString("Н-2"));
+            browser.Get("/app/FactNarList.aspx?PageID=REVIZ_FACTNAR");
+
+            Assert.Equal("{\"value\":null}", browser.Ajax("Module_Reviz_Edit", "OnUnload", "{\"oEvent\":true}").Body);
+            Assert.Equal("Н-2", m_site.Scalar("SELECT number FROM reviz WHERE link = " + reviz));
+        }
     }
 }
