@@ -260,10 +260,12 @@ public partial class KursList : System.Web.UI.Page, System.Web.SessionState.IReq
     }
 
     [AjaxMethod(HttpSessionStateRequirement.ReadWrite)]
-    public void SetFilter(string dt1)
+    public void SetFilter(string pageId, string dt1)
     {
         try
         {
+            // The date goes under the page id of the copy of the page that sets it.
+            PageId = pageId;
             Dt1 = dt1;
             RefreshDs = true;
         }

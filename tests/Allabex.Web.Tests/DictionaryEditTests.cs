@@ -41,7 +41,7 @@ namespace Allabex.Web.Tests
             m_site.Scalar("UPDATE users SET org = 1, region = 1 WHERE login = 'admin'");
             var browser = m_site.LoggedIn();
             browser.Get("/app/KursList.aspx?PageId=K");
-            browser.Ajax("KursList", "SetFilter", "{\"dt1\":\"01.07.2026\"}");
+            browser.Ajax("KursList", "SetFilter", "{\"pageId\":\"K\",\"dt1\":\"01.07.2026\"}");
             var list = browser.Get("/app/KursList.aspx?PageId=K").Body;
             Assert.Contains("value=\"01.07.2026\"", list);
             var rouble = Regex.Match(list, "data-link=\"(-\\d+)\"[^>]*>(?:(?!</tr>).)*Российский рубль", RegexOptions.Singleline).Groups[1].Value;
@@ -55,6 +55,22 @@ namespace Allabex.Web.Tests
             list = browser.Get("/app/KursList.aspx?PageId=K").Body;
             Assert.Contains("91,50", list);
             Assert.DoesNotContain("88,10", list);
+        }
+
+        /// <summary>
+        /// A date chosen in the first of two copies of the rates list (each under its page id) is that
+        /// copy's: it went to the copy opened last.
+        /// </summary>
+        [Fact]
+        public void RatesDateGoesToTheCopyThatSetsIt()
+        {
+            // A user of its own: the date is kept in the user's profile.
+            m_site.Scalar("INSERT INTO users (login, password_hash, user_type, complex_mask, org, region) VALUES ('kursov', encode(sha256(convert_to('kursov1', 'UTF8')), 'hex'), 0, 1, 1, 1)");
+            var browser = m_site.LoggedIn("kursov", "kursov1");
+            browser.Get("/app/KursList.aspx?PageId=kurs1");
+            browser.Get("/app/KursList.aspx?PageId=kurs2");
+            browser.Ajax("KursList", "SetFilter", "{\"pageId\":\"kurs1\",\"dt1\":\"01.03.2025\"}");
+            Assert.Contains("value=\"01.03.2025\"", browser.Get("/app/KursList.aspx?PageId=kurs1").Body);
         }
 
         /// <summary>

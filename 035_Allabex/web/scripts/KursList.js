@@ -37,7 +37,8 @@ var kursList = (function () {
     });
     return {
         SetDate: function () {
-            var r = KursList.SetFilter(date());
+            var m = /[?&]PageId=([^&]*)/i.exec(location.search);
+            var r = KursList.SetFilter(m ? decodeURIComponent(m[1]) : '', date());
             if (r.error) message(r.error.Message); else location.href = location.href;
         },
         Save: function () {
