@@ -259,7 +259,7 @@ public partial class Plugins_Revisions_Damages_Finance : IBasePageRevizEdit
     /// </summary>
     protected override object LoadPageStateFromPersistenceMedium()
     {
-        return Session[Form.ID];
+        return Session[Form.ID + "_" + PageId];
     }
 
     /// <summary>
@@ -268,7 +268,7 @@ public partial class Plugins_Revisions_Damages_Finance : IBasePageRevizEdit
     /// </summary>
     protected override void SavePageStateToPersistenceMedium(object viewState)
     {
-        Session.Add(Form.ID, viewState);
+        Session.Add(Form.ID + "_" + PageId, viewState);
     }
 
     /// <summary>

@@ -217,10 +217,9 @@ public partial class Plugins_Revisions_Damages_InfoNar : IBasePageRevizEdit
     /// </summary>
     protected override object LoadPageStateFromPersistenceMedium()
     {
-        // View state lives in the session under the form ID instead of the page, so AJAX calls
-        // that have no posted form still share it; a second page with the same form ID overwrites
-        // it.
-        return Session[Form.ID];
+        // View state lives in the session under the form ID and the page id instead of the page, so
+        // AJAX calls that have no posted form still share it; each copy of the page has its own.
+        return Session[Form.ID + "_" + PageId];
     }
 
     /// <summary>
@@ -229,7 +228,7 @@ public partial class Plugins_Revisions_Damages_InfoNar : IBasePageRevizEdit
     /// </summary>
     protected override void SavePageStateToPersistenceMedium(object viewState)
     {
-        Session.Add(Form.ID, viewState);
+        Session.Add(Form.ID + "_" + PageId, viewState);
     }
 
     /// <summary>

@@ -107,12 +107,12 @@ public partial class KursList : System.Web.UI.Page, System.Web.SessionState.IReq
 
     protected override object LoadPageStateFromPersistenceMedium()
     {
-        return Page.Session[this.Form.ID];
+        return Page.Session[this.Form.ID + "_" + PageId];
     }
 
     protected override void SavePageStateToPersistenceMedium(object viewState)
     {
-        Page.Session.Add(this.Form.ID, viewState);
+        Page.Session.Add(this.Form.ID + "_" + PageId, viewState);
     }
     #endregion
 

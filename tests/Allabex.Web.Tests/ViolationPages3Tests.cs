@@ -166,6 +166,33 @@ namespace Allabex.Web.Tests
             Assert.Contains("Представление направлено", tab);
         }
         /// <summary>
+        /// The violations tabs of two audits open in one session: the organisation opened (+) in the
+        /// financing and information tabs of the second audit, then of the first, shows the first
+        /// audit's financing and record there.
+        /// </summary>
+        [Fact]
+        public void AuditSubTabsOpenTheirOwnRowsBesideAnother()
+        {
+            var browser = m_site.LoggedIn();
+            var first = OpenAudit(browser, "two1", "25-Н");
+            var second = OpenAudit(browser, "two2", "26-Н");
+            m_site.Scalar(string.Format("INSERT INTO financ (reviz, sorgc, dt1, dt2, summa, status) VALUES ({0}, 3, '2026-01-01', '2026-03-31', 1111, 2), ({1}, 3, '2026-01-01', '2026-03-31', 2222, 2)", first, second));
+            m_site.Scalar(string.Format("INSERT INTO info (reviz, s_orgc, summa, content) VALUES ({0}, 3, 10, 'Сведения первой'), ({1}, 3, 20, 'Сведения второй')", first, second));
+            foreach (var tab in new[] { "two1&Link=" + first, "two2&Link=" + second })
+            {
+                browser.Get("/app/Reviz_Damages.aspx?PageId=" + tab);
+                browser.Get("/app/Finance.aspx?PageId=" + tab);
+                browser.Get("/app/InfoNar.aspx?PageId=" + tab);
+            }
+            const string finance = "__EVENTTARGET=WebAsyncRefreshPanel2%24uwgDamagesFinancing&__EVENTARGUMENT=expand%3A0";
+            const string info = "__EVENTTARGET=WebAsyncRefreshPanel5%24uwgDamagesNar&__EVENTARGUMENT=expand%3A0";
+            Assert.Contains("2 222,00", browser.Post("/app/Finance.aspx?PageId=two2&Link=" + second, new string[0], finance).Body);
+            Assert.Contains("Сведения второй", browser.Post("/app/InfoNar.aspx?PageId=two2&Link=" + second, new string[0], info).Body);
+            Assert.Contains("1 111,00", browser.Post("/app/Finance.aspx?PageId=two1&Link=" + first, new string[0], finance).Body);
+            Assert.Contains("Сведения первой", browser.Post("/app/InfoNar.aspx?PageId=two1&Link=" + first, new string[0], info).Body);
+        }
+
+        /// <summary>
         /// The information editor's sum-in-currency control gets its client script
         /// (SumValControl's embedded sumValControl.js) with the handlers the control ties its editors to.
         /// </summary>
