@@ -28,19 +28,19 @@ public partial class Module_Reviz_Common : IBasePageRevizEdit
     #region Override methods
 
     /// <summary>
-    /// View state is kept in the session under one fixed key instead of in the page. Two copies of
-    /// this page open in one session share that slot, and the last one saved wins.
+    /// View state is kept in the session under a key with the page id instead of in the page. Two
+    /// copies of this page open in one session (two audits) each keep their own slot.
     /// </summary>
     protected override object LoadPageStateFromPersistenceMedium()
     {
-        return Session["Module_Reviz_Common"];
+        return Session["Module_Reviz_Common_" + PageId];
     }
     /// <summary>
-    /// Uses the same fixed key that LoadPageStateFromPersistenceMedium reads.
+    /// Uses the same key that LoadPageStateFromPersistenceMedium reads.
     /// </summary>
     protected override void SavePageStateToPersistenceMedium(object viewState)
     {
-        Session.Add("Module_Reviz_Common", viewState);
+        Session.Add("Module_Reviz_Common_" + PageId, viewState);
     }
 
     #endregion

@@ -135,8 +135,8 @@ public class Module_FormDataColumnsSettings : System.Web.UI.Page, System.Web.Ses
     /// <returns>Выбранный объект.</returns>
     protected override object LoadPageStateFromPersistenceMedium()
     {
-        // Unlike DS, view state uses one fixed key, so all open copies of this dialog share it.
-        return Session["DataColumnSettingsViewState"];
+        // Like DS, view state is kept per PageId, so each open copy of this dialog has its own.
+        return Session["DataColumnSettingsViewState_" + PageId];
     }
 
     /// <summary>
@@ -145,7 +145,7 @@ public class Module_FormDataColumnsSettings : System.Web.UI.Page, System.Web.Ses
     /// <param name="viewState">Сохраняемый объект.</param>
     protected override void SavePageStateToPersistenceMedium(object viewState)
     {
-        Session["DataColumnSettingsViewState"] = viewState;
+        Session["DataColumnSettingsViewState_" + PageId] = viewState;
     }
 
     /// <summary>

@@ -25,13 +25,13 @@ public partial class Module_Reviz_damages : IBasePageRevizEdit, System.Web.Sessi
     #region Page state persistence
     protected override object LoadPageStateFromPersistenceMedium()
     {
-        // View state is kept in session under a fixed key, so two tabs or windows of this page in
-        // one session share and overwrite the same state.
-        return Session["Module_Reviz_damages"];
+        // View state is kept in session under a key with the page id, so each audit's tab or window
+        // of this page in one session keeps its own state.
+        return Session["Module_Reviz_damages_" + PageId];
     }
     protected override void SavePageStateToPersistenceMedium(object viewState)
     {
-        Session.Add("Module_Reviz_damages", viewState);
+        Session.Add("Module_Reviz_damages_" + PageId, viewState);
     }
     #endregion
 

@@ -58,10 +58,10 @@ namespace ASP {
         /// Page overrides.  Restores session data for RevizCommon page.
         /// </summary>
         protected override object LoadPageStateFromPersistenceMedium() {
-            // View state is kept in the session under one fixed key, so every open copy of this
-            // page in the same session reads and overwrites the same entry; a missing entry yields
+            // View state is kept in the session under a key with the page id, so each open copy of
+            // this page in the same session (each audit's) has its own entry; a missing entry yields
             // null.
-            return this.Session["RevizCommon"];
+            return this.Session["RevizCommon_" + PageId];
         }
 
         /// <summary>
@@ -69,8 +69,8 @@ namespace ASP {
         /// </summary>
         protected override void SavePageStateToPersistenceMedium(object viewState) {
             // Session.Add replaces any earlier value under the same key, so only the state of the
-            // most recent render survives.
-            this.Session.Add("RevizCommon", viewState);
+            // most recent render of this copy survives.
+            this.Session.Add("RevizCommon_" + PageId, viewState);
         }
         
         /// <summary>
