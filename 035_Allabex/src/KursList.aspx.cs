@@ -107,12 +107,12 @@ public partial class KursList : System.Web.UI.Page, System.Web.SessionState.IReq
 
     protected override object LoadPageStateFromPersistenceMedium()
     {
-        return Page.Session[this.Form.ID];
+        return Page.Session[this.Form.ID + "_" + PageId];
     }
 
     protected override void SavePageStateToPersistenceMedium(object viewState)
     {
-        Page.Session.Add(this.Form.ID, viewState);
+        Page.Session.Add(this.Form.ID + "_" + PageId, viewState);
     }
     #endregion
 
@@ -260,10 +260,12 @@ public partial class KursList : System.Web.UI.Page, System.Web.SessionState.IReq
     }
 
     [AjaxMethod(HttpSessionStateRequirement.ReadWrite)]
-    public void SetFilter(string dt1)
+    public void SetFilter(string pageId, string dt1)
     {
         try
         {
+            // The date goes under the page id of the copy of the page that sets it.
+            PageId = pageId;
             Dt1 = dt1;
             RefreshDs = true;
         }
