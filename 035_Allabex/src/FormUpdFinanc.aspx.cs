@@ -110,8 +110,8 @@ public partial class FormUpdFinanc : System.Web.UI.Page, IRequiresSessionState
 
         Utils.Scripts.RegisterAllScripts(Page);
         // The three identifiers come from the query string and are written to session. The Ajax
-        // methods have no page request behind them and read FinancLink and PageId back from
-        // session.
+        // methods have no page request behind them: they read FinancLink back from session and
+        // take PageId from the page's script.
         orglink = Request.QueryString["orglink"];
         if (String.IsNullOrEmpty(orglink))
             throw new ArgumentException("Не присвоен идентификатор организации");
@@ -396,10 +396,11 @@ public partial class FormUpdFinanc : System.Web.UI.Page, IRequiresSessionState
       /// goes back into the cache under PageId.
       /// </summary>
       [AjaxMethod(HttpSessionStateRequirement.ReadWrite)]
-      public void OnUnload(bool oEvent, string[] arr)
+      public void OnUnload(bool oEvent, string[] arr, string pageId)
       {
           try
           {
+              PageId = pageId;
               if (String.IsNullOrEmpty(FinancLink))
               {
                   throw new ArgumentException("Не присвоен идентификатор связи");
@@ -466,10 +467,11 @@ public partial class FormUpdFinanc : System.Web.UI.Page, IRequiresSessionState
       /// controllers are kept, so the form stays usable after applying.
       /// </summary>
       [AjaxMethod(HttpSessionStateRequirement.ReadWrite)]
-      public void OnApply(string[] arr)
+      public void OnApply(string[] arr, string pageId)
       {
           try
           {
+              PageId = pageId;
               if (String.IsNullOrEmpty(FinancLink))
               {
                   throw new ArgumentException("Не присвоен идентификатор связи");

@@ -13,6 +13,7 @@
     <script type="text/javascript">
         // Period kind 0: a month of the year, 1: a quarter; OnUnload(true, ...) stores the period,
         // the sum and the status, OnUnload(false) drops the changes.
+        var pageId = '<%= HttpUtility.JavaScriptStringEncode(Request.QueryString["PageID"]) %>';
         function PeriodChanged() {
             var month = document.getElementById('cmbPer').value == '0';
             document.getElementById('prdPeriodKvartalMonth').style.display = month ? '' : 'none';
@@ -23,11 +24,11 @@
             var per = month ? '0:' + document.getElementById('prdPeriodKvartalMonth').value
                             : '1:' + (parseInt(document.getElementById('prdPeriodKvartal').value, 10) + 1);
             var r = FormUpdFinanc.OnUnload(true, [document.getElementById('prdPeriodYear').value, per,
-                document.getElementById('cbSumma').value.replace(/\s/g, '').replace('.', ','), document.getElementById('cmbStatus').value]);
+                document.getElementById('cbSumma').value.replace(/\s/g, '').replace('.', ','), document.getElementById('cmbStatus').value], pageId);
             document.getElementById('message').innerHTML = r.error ? r.error.Message : 'Сохранено';
             if (!r.error && window.opener && !window.opener.closed) window.opener.location.reload();
         }
-        function Cancel() { FormUpdFinanc.OnUnload(false, []); window.close(); }
+        function Cancel() { FormUpdFinanc.OnUnload(false, [], pageId); window.close(); }
     </script>
 </head>
 <body>

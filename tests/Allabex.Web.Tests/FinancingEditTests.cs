@@ -31,9 +31,29 @@ namespace Allabex.Web.Tests
             foreach (var pick in new[] { "dictSOrg&__CONTROLMETHOD=SetValue&__CONTROLARGS=" + Uri.EscapeDataString("[\"l:4\"]"),
                                          "dictBudj&__CONTROLMETHOD=SetValue&__CONTROLARGS=" + Uri.EscapeDataString("[\"l:2\"]") })
                 Assert.Contains("L:", browser.Post(form, new string[0], "__CONTROLCALLBACK=" + pick).Body);
-            browser.Ajax("FormUpdFinanc", "OnUnload", "{\"oEvent\":true,\"arr\":[\"2026\",\"1:4\",\"300,00\",\"2\"]}");
+            browser.Ajax("FormUpdFinanc", "OnUnload", "{\"oEvent\":true,\"arr\":[\"2026\",\"1:4\",\"300,00\",\"2\"],\"pageId\":\"fe1\"}");
 
             Assert.Equal("4/2", m_site.Scalar("SELECT sorgc || '/' || s_vbudj FROM financ WHERE summa = 300"));
+        }
+
+        /// <summary>
+        /// Of two financing forms open over two financing lists, the first one saved stores its own
+        /// record.
+        /// </summary>
+        [Fact]
+        public void FirstOfTwoFormsSavesItsRecord()
+        {
+            var first = m_site.Scalar("INSERT INTO financ (sorgc, dt1, dt2, summa) VALUES (3, date '2026-01-01', date '2026-03-31', 70) RETURNING link");
+            var second = m_site.Scalar("INSERT INTO financ (sorgc, dt1, dt2, summa) VALUES (3, date '2026-01-01', date '2026-03-31', 80) RETURNING link");
+            var browser = m_site.LoggedIn();
+            foreach (var list in new[] { new[] { "fe8", first }, new[] { "fe9", second } })
+            {
+                browser.Get("/app/DamagesFinancingList.aspx?PageID=" + list[0]);
+                browser.Get("/app/FormUpdFinanc.aspx?PageID=" + list[0] + "&orglink=0&financlink=" + list[1]);
+            }
+            browser.Ajax("FormUpdFinanc", "OnUnload", "{\"oEvent\":true,\"arr\":[\"2026\",\"1:2\",\"75,00\",\"2\"],\"pageId\":\"fe8\"}");
+
+            Assert.Equal("75.00 80.00", m_site.Scalar(string.Format("SELECT string_agg(summa::text, ' ' ORDER BY link) FROM financ WHERE link IN ({0}, {1})", first, second)));
         }
 
         /// <summary>
@@ -49,7 +69,7 @@ namespace Allabex.Web.Tests
             Assert.Equal(200, browser.Get(form).Status);
             foreach (var dict in new[] { "dictFinOrg", "dictMinvo", "dictPodrazdel", "dictCST", "dictST", "dictRash", "dictNacProj", "dictAddBk" })
                 Assert.Contains("L:", browser.Post(form, new string[0], "__CONTROLCALLBACK=" + dict + "&__CONTROLMETHOD=SetValue&__CONTROLARGS=" + Uri.EscapeDataString("[\"l:1\"]")).Body);
-            browser.Ajax("FormUpdFinanc", "OnUnload", "{\"oEvent\":true,\"arr\":[\"2026\",\"1:4\",\"400,00\",\"2\"]}");
+            browser.Ajax("FormUpdFinanc", "OnUnload", "{\"oEvent\":true,\"arr\":[\"2026\",\"1:4\",\"400,00\",\"2\"],\"pageId\":\"fe3\"}");
 
             Assert.Equal("1/1/1/1/1/1/1/1", m_site.Scalar("SELECT concat_ws('/', sorgp, s_minvo, s_podrazdel, s_cst, s_st, s_rash, s_nacproj, s_addbk) FROM financ WHERE summa = 400"));
         }
@@ -65,8 +85,8 @@ namespace Allabex.Web.Tests
             browser.Get("/app/DamagesFinancingList.aspx?PageID=fe4");
             Assert.Equal(200, browser.Get("/app/FormUpdFinanc.aspx?PageID=fe4&orglink=0&financlink=0").Status);
 
-            Assert.Contains("\"error\"", browser.Ajax("FormUpdFinanc", "OnUnload", "{\"oEvent\":true,\"arr\":[\"2026\",\"0:5\",\"\",\"2\"]}").Body);
-            Assert.Equal("{\"value\":null}", browser.Ajax("FormUpdFinanc", "OnUnload", "{\"oEvent\":true,\"arr\":[\"2026\",\"0:5\",\"500,00\",\"2\"]}").Body);
+            Assert.Contains("\"error\"", browser.Ajax("FormUpdFinanc", "OnUnload", "{\"oEvent\":true,\"arr\":[\"2026\",\"0:5\",\"\",\"2\"],\"pageId\":\"fe4\"}").Body);
+            Assert.Equal("{\"value\":null}", browser.Ajax("FormUpdFinanc", "OnUnload", "{\"oEvent\":true,\"arr\":[\"2026\",\"0:5\",\"500,00\",\"2\"],\"pageId\":\"fe4\"}").Body);
             Assert.Equal("2026-05-01", m_site.Scalar("SELECT to_char(dt1, 'YYYY-MM-DD') FROM financ WHERE summa = 500"));
         }
 

@@ -29,7 +29,7 @@ namespace Allabex.Web.Tests
             foreach (var sum in new[] { "5000,00", "700,50" })
             {
                 Assert.Equal(200, browser.Get("/app/FormUpdFinanc.aspx?PageID=lf1&orglink=3&financlink=0").Status);
-                browser.Ajax("FormUpdFinanc", "OnUnload", "{\"oEvent\":true,\"arr\":[\"2026\",\"1:2\",\"" + sum + "\",\"2\"]}");
+                browser.Ajax("FormUpdFinanc", "OnUnload", "{\"oEvent\":true,\"arr\":[\"2026\",\"1:2\",\"" + sum + "\",\"2\"],\"pageId\":\"lf1\"}");
             }
 
             Assert.Equal("5000.00 700.50", m_site.Scalar("SELECT string_agg(summa::text, ' ' ORDER BY link) FROM financ WHERE sorgc = 3"));

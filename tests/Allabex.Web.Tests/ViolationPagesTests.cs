@@ -52,7 +52,7 @@ namespace Allabex.Web.Tests
             browser.Get("/app/DamagesFinancingList.aspx?PageID=fin1");
             Assert.Equal(200, browser.Get("/app/FormUpdFinanc.aspx?PageID=fin1&orglink=3&financlink=0").Status);
 
-            browser.Ajax("FormUpdFinanc", "OnUnload", "{\"oEvent\":true,\"arr\":[\"2026\",\"1:2\",\"2500\",\"2\"]}");
+            browser.Ajax("FormUpdFinanc", "OnUnload", "{\"oEvent\":true,\"arr\":[\"2026\",\"1:2\",\"2500\",\"2\"],\"pageId\":\"fin1\"}");
 
             Assert.Equal("2026-04-01 2026-06-30 2500.00 2 3", m_site.Scalar("SELECT to_char(dt1, 'YYYY-MM-DD') || ' ' || to_char(dt2, 'YYYY-MM-DD') || ' ' || summa || ' ' || status || ' ' || sorgc FROM financ"));
         }
