@@ -76,7 +76,8 @@ public partial class Module_Reviz_Edit : System.Web.UI.Page, System.Web.SessionS
     }
     /// <summary>
     /// The session key "PageId_RevizList" is shared by all instances, so the last page to set it
-    /// wins for every fallback read.
+    /// wins for every fallback read; the AjaxPro calls first store the page id the window's script
+    /// passes.
     /// </summary>
     public string PageId
     {
@@ -275,11 +276,12 @@ public partial class Module_Reviz_Edit : System.Web.UI.Page, System.Web.SessionS
     }
 
     [AjaxPro.AjaxMethod(HttpSessionStateRequirement.ReadWrite)]
-    public string OnUnload(bool oEvent)
+    public string OnUnload(bool oEvent, string pageId)
     {
         string res = null;
         try
         {
+            PageId = pageId;
             if (string.IsNullOrEmpty(Link))
                 throw new ArgumentException("Не присвоен идентификатор связи");
             if (string.IsNullOrEmpty(PageId))
@@ -303,11 +305,12 @@ public partial class Module_Reviz_Edit : System.Web.UI.Page, System.Web.SessionS
         return res;
     }
     [AjaxPro.AjaxMethod(HttpSessionStateRequirement.ReadWrite)]
-    public string Apply()
+    public string Apply(string pageId)
     {
         string res = null;
         try
         {
+            PageId = pageId;
             if (string.IsNullOrEmpty(Link))
                 throw new ArgumentException("Не присвоен идентификатор связи");
             if (string.IsNullOrEmpty(PageId))
@@ -330,8 +333,9 @@ public partial class Module_Reviz_Edit : System.Web.UI.Page, System.Web.SessionS
 
     #region Обработка отчетов
     [AjaxPro.AjaxMethod(HttpSessionStateRequirement.ReadWrite)]
-    public string PrintReport(bool notNull)
+    public string PrintReport(bool notNull, string pageId)
     {
+      PageId = pageId;
       Loggers.Main.InfoFormat("RevizEdit.aspx, Выполняем PrintReport, PageId: {0}", PageId);
 
       RevizListController revizListController = SafeCache<RevizListController>.GetObject(PageId);
@@ -399,10 +403,11 @@ public partial class Module_Reviz_Edit : System.Web.UI.Page, System.Web.SessionS
     /// Returns an empty string on success or the exception text, which the client shows as is.
     /// </summary>
     [AjaxPro.AjaxMethod(HttpSessionStateRequirement.ReadWrite)]
-    public string RecalcDSCalc()
+    public string RecalcDSCalc(string pageId)
     {
         try
         {
+            PageId = pageId;
             if (string.IsNullOrEmpty(Link))
                 throw new ArgumentException("Не присвоен идентификатор связи");
             if (string.IsNullOrEmpty(PageId))
@@ -421,11 +426,12 @@ public partial class Module_Reviz_Edit : System.Web.UI.Page, System.Web.SessionS
     #endregion
 
     [AjaxPro.AjaxMethod(HttpSessionStateRequirement.ReadWrite)]
-    public string CalcCheck(bool force)
+    public string CalcCheck(bool force, string pageId)
     {
         bool cancel;
         try
         {
+            PageId = pageId;
             cancel = force;
             if (CheckDSCalc(ref cancel))
             {

@@ -11,17 +11,18 @@
         // The audit window: the tab pages edit the audit held by the list's controller (PageID);
         // Save writes it and closes the window, Apply writes it and keeps it open, Cancel drops it;
         // a refusal of Save or Apply (no audited organisation) is shown.
+        var pageId = '<%= HttpUtility.JavaScriptStringEncode(Request.QueryString["PageID"]) %>';
         function RevizEdit_AccessClose() {
             var box = document.getElementById('<%= chkAccessClose.ClientID %>');
             document.getElementById('pnlAccessClose').style.display = box.checked ? '' : 'none';
         }
         function RevizEdit_Save() {
-            var res = Module_Reviz_Edit.OnUnload(true);
+            var res = Module_Reviz_Edit.OnUnload(true, pageId);
             if (res.value) alert(res.value);
             RevizEdit_Close();
         }
         function RevizEdit_Cancel() {
-            Module_Reviz_Edit.OnUnload(false);
+            Module_Reviz_Edit.OnUnload(false, pageId);
             RevizEdit_Close();
         }
         function RevizEdit_Close() {
@@ -29,20 +30,20 @@
             window.close();
         }
         function RevizEdit_Apply() {
-            var res = Module_Reviz_Edit.Apply();
+            var res = Module_Reviz_Edit.Apply(pageId);
             if (res.value) alert(res.value);
             document.forms[0].submit();
         }
         function RevizEdit_Recalc() {
-            var res = Module_Reviz_Edit.RecalcDSCalc();
+            var res = Module_Reviz_Edit.RecalcDSCalc(pageId);
             alert(res.value ? res.value : 'Пересчет выполнен.');
         }
         function RevizEdit_CalcCheck() {
-            var res = Module_Reviz_Edit.CalcCheck(false);
+            var res = Module_Reviz_Edit.CalcCheck(false, pageId);
             alert(res.value ? res.value : 'Ошибок расчета не найдено.');
         }
         function RevizEdit_Print() {
-            var res = Module_Reviz_Edit.PrintReport(document.getElementById('chkNotNull').checked);
+            var res = Module_Reviz_Edit.PrintReport(document.getElementById('chkNotNull').checked, pageId);
             if (res.error) { alert(res.error.Message); return; }
             // A leading "#" marks an error text instead of the report's address.
             if (res.value.charAt(0) == '#') { alert(res.value.substring(1)); return; }

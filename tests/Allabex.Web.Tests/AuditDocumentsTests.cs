@@ -166,7 +166,7 @@ namespace Allabex.Web.Tests
             Assert.Contains("data-reviz=\"" + reviz + "\" data-new=\"1\"", form);
             Assert.Equal(200, browser.Get("/app/FormRowCertif.aspx?Link=" + reviz + "&PageID=cert1&DocumentLink=" + doc + "&New=1").Status);
             browser.Ajax("FormRowCertif", "OnUnload", "{\"oEvent\":true}");
-            browser.Ajax("Module_Reviz_Edit", "Apply", "{}");
+            browser.Ajax("Module_Reviz_Edit", "Apply", "{\"pageId\":\"cert1\"}");
             Assert.Equal(1L, m_site.Scalar("SELECT count(*) FROM certif WHERE documents = " + doc));
 
             Assert.Contains("'FormUpdInfo.aspx?PageID=' + pageId + '_INFO' + i", browser.Get("/app/InfoNar.aspx?PageId=cert1&Link=" + reviz).Body);

@@ -35,10 +35,10 @@ namespace Allabex.Web.Tests
             // No audited organisation: the window's Apply and Save store nothing and say why; the
             // refused audit is not shown by the window opened next for a new audit.
             var before = m_site.Scalar("SELECT count(*) FROM reviz");
-            Assert.Equal("Не указана проверяемая организация.", Value(browser.Ajax("Module_Reviz_Edit", "Apply", "{}")));
+            Assert.Equal("Не указана проверяемая организация.", Value(browser.Ajax("Module_Reviz_Edit", "Apply", "{\"pageId\":\"ed\"}")));
             browser.Get("/app/RevizCommon.aspx?PageId=ed&Link=0");
             browser.Post("/app/RevizCommon.aspx?PageId=ed&Link=0", new string[0], "__VIEWSTATE=&Name=" + Uri.EscapeDataString("Р-13/0"));
-            Assert.Equal("Не указана проверяемая организация.", Value(browser.Ajax("Module_Reviz_Edit", "OnUnload", "{\"oEvent\":true}")));
+            Assert.Equal("Не указана проверяемая организация.", Value(browser.Ajax("Module_Reviz_Edit", "OnUnload", "{\"oEvent\":true,\"pageId\":\"ed\"}")));
             Assert.Equal(before, m_site.Scalar("SELECT count(*) FROM reviz"));
             browser.Get("/app/Edit.aspx?PageID=ed&Link=0");
             Assert.DoesNotContain("Р-13/0", browser.Get("/app/RevizCommon.aspx?PageId=ed&Link=0").Body);
@@ -60,7 +60,7 @@ namespace Allabex.Web.Tests
             browser.Ajax("ASP.RevizCommon", "DateTo_ValueChanged", "{\"val\":\"31.03.2026\",\"agree\":false}");
             Assert.Equal("{\"value\":\"\"}", browser.Ajax("ASP.RevizCommon", "AddPersonPart", part.Replace("05.03", "20.03").Replace("10.03", "31.03")).Body);
 
-            browser.Ajax("Module_Reviz_Edit", "OnUnload", "{\"oEvent\":true}");
+            browser.Ajax("Module_Reviz_Edit", "OnUnload", "{\"oEvent\":true,\"pageId\":\"ed\"}");
             var link = m_site.Scalar("SELECT link FROM reviz WHERE number = 'Р-13/1' AND dt1 = '2026-03-01' AND dt2 = '2026-03-31'");
             Assert.Equal("1/4", m_site.Scalar("SELECT string_agg(s_orgp || '/' || s_orgc, ',') FROM t_reviz_sorg WHERE reviz = " + link));
             Assert.Equal("1 2026-03-01..2026-03-15; 1 2026-03-20..2026-03-31; 2 2026-03-01..2026-03-15", m_site.Scalar(
@@ -84,13 +84,13 @@ namespace Allabex.Web.Tests
             browser.Get("/app/RevizList.aspx?PageID=calc");
             Assert.Contains("Ревизия - редактирование", browser.Get("/app/Edit.aspx?PageID=calc&Link=" + reviz).Body);
 
-            Assert.Equal("Не выполнены условия проверки расчета: Человеко-дни посчитаны", Value(browser.Ajax("Module_Reviz_Edit", "CalcCheck", "{\"force\":false}")));
-            Assert.Equal("{\"value\":\"\"}", browser.Ajax("Module_Reviz_Edit", "RecalcDSCalc", "{}").Body);
-            Assert.Equal("{\"value\":\"\"}", browser.Ajax("Module_Reviz_Edit", "CalcCheck", "{\"force\":false}").Body);
-            browser.Ajax("Module_Reviz_Edit", "Apply", "{}");
+            Assert.Equal("Не выполнены условия проверки расчета: Человеко-дни посчитаны", Value(browser.Ajax("Module_Reviz_Edit", "CalcCheck", "{\"force\":false,\"pageId\":\"calc\"}")));
+            Assert.Equal("{\"value\":\"\"}", browser.Ajax("Module_Reviz_Edit", "RecalcDSCalc", "{\"pageId\":\"calc\"}").Body);
+            Assert.Equal("{\"value\":\"\"}", browser.Ajax("Module_Reviz_Edit", "CalcCheck", "{\"force\":false,\"pageId\":\"calc\"}").Body);
+            browser.Ajax("Module_Reviz_Edit", "Apply", "{\"pageId\":\"calc\"}");
             Assert.Equal("84", m_site.Scalar("SELECT c.val FROM revizcalc c JOIN s_calc s ON s.link = c.s_calc WHERE s.code = 'MANDAYS' AND c.reviz = " + reviz));
 
-            var report = Value(browser.Ajax("Module_Reviz_Edit", "PrintReport", "{\"notNull\":false}"));
+            var report = Value(browser.Ajax("Module_Reviz_Edit", "PrintReport", "{\"notNull\":false,\"pageId\":\"calc\"}"));
             var file = Regex.Match(report, "/Temp/([^\"]+\\.csv)").Groups[1].Value;
             Assert.Contains("\"П-7\";\"\";\"01.02.2025\";\"28.02.2025\";\"0\"", System.IO.File.ReadAllText(System.IO.Path.Combine(m_site.Dir, "Temp", file)));
         }
@@ -152,7 +152,7 @@ namespace Allabex.Web.Tests
             other.Get("/app/RevizList.aspx?PageID=gone");
             other.Ajax("RevizList", "Delete", "{\"links\":\"" + reviz + "\"}");
 
-            Assert.Contains("23503", Value(browser.Ajax("Module_Reviz_Edit", "OnUnload", "{\"oEvent\":true}")));
+            Assert.Contains("23503", Value(browser.Ajax("Module_Reviz_Edit", "OnUnload", "{\"oEvent\":true,\"pageId\":\"gone\"}")));
         }
 
         /// <summary>
@@ -171,8 +171,30 @@ namespace Allabex.Web.Tests
             browser.Post("/app/RevizCommon.aspx?PageId=REVIZ_LIST&Link=" + reviz, new string[0], "__VIEWSTATE=&Name=" + Uri.EscapeDataString("Н-2"));
             browser.Get("/app/FactNarList.aspx?PageID=REVIZ_FACTNAR");
 
-            Assert.Equal("{\"value\":null}", browser.Ajax("Module_Reviz_Edit", "OnUnload", "{\"oEvent\":true}").Body);
+            Assert.Equal("{\"value\":null}", browser.Ajax("Module_Reviz_Edit", "OnUnload", "{\"oEvent\":true,\"pageId\":\"REVIZ_LIST\"}").Body);
             Assert.Equal("Н-2", m_site.Scalar("SELECT number FROM reviz WHERE link = " + reviz));
+        }
+
+        /// <summary>
+        /// Of two audit windows open over two audit lists, the first one saved stores its own audit.
+        /// </summary>
+        [Fact]
+        public void FirstOfTwoAuditWindowsSavesItsAudit()
+        {
+            var browser = m_site.LoggedIn();
+            var audits = new[] { "Д-1", "Д-2" };
+            foreach (var number in audits)
+            {
+                var reviz = m_site.Scalar("INSERT INTO reviz (number, dt1, dt2) VALUES ('" + number + "', '2025-02-01', '2025-02-28') RETURNING link");
+                m_site.Scalar(string.Format("INSERT INTO t_reviz_sorg (reviz, s_orgp, s_orgc) VALUES ({0}, 1, 4)", reviz));
+                browser.Get("/app/RevizList.aspx?PageID=" + number);
+                browser.Get("/app/Edit.aspx?PageID=" + number + "&Link=" + reviz);
+                browser.Get("/app/RevizCommon.aspx?PageId=" + number + "&Link=" + reviz);
+                browser.Post("/app/RevizCommon.aspx?PageId=" + number + "&Link=" + reviz, new string[0], "__VIEWSTATE=&Name=" + Uri.EscapeDataString(number + "/1"));
+            }
+            browser.Ajax("Module_Reviz_Edit", "OnUnload", "{\"oEvent\":true,\"pageId\":\"Д-1\"}");
+
+            Assert.Equal("Д-1/1 Д-2", m_site.Scalar("SELECT string_agg(number, ' ' ORDER BY link) FROM reviz WHERE number LIKE 'Д-%'"));
         }
     }
 }

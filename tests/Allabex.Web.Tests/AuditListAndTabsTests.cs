@@ -89,7 +89,7 @@ namespace Allabex.Web.Tests
             var state = Regex.Match(common, "id=\"__VIEWSTATE\" value=\"([^\"]*)\"").Groups[1].Value;
             browser.Post("/app/RevizCommon.aspx?PageId=cost&Link=" + reviz, new string[0],
                 "__VIEWSTATE=" + Uri.EscapeDataString(state) + "&" + Uri.EscapeDataString(cell) + "=15000,50");
-            browser.Ajax("Module_Reviz_Edit", "OnUnload", "{\"oEvent\":true}");
+            browser.Ajax("Module_Reviz_Edit", "OnUnload", "{\"oEvent\":true,\"pageId\":\"cost\"}");
             Assert.Matches("15\\s000,50", browser.Get("/app/RevizList.aspx?PageID=cost").Body);
         }
 
@@ -119,7 +119,7 @@ namespace Allabex.Web.Tests
             var doc = Regex.Match(browser.Ajax("FormUpdDocuments", "OnUnload", "{\"oEvent\":true}").Body, "\\d+").Value;
 
             Assert.Equal(1, m_site.Scalar("SELECT s_person FROM revizdocperson WHERE documents = " + doc));
-            browser.Ajax("Module_Reviz_Edit", "OnUnload", "{\"oEvent\":true}");
+            browser.Ajax("Module_Reviz_Edit", "OnUnload", "{\"oEvent\":true,\"pageId\":\"resp\"}");
             browser.Get("/app/Edit.aspx?PageID=resp&Link=" + reviz);
             Assert.Contains("data-link=\"" + doc + "\"", browser.Get("/app/Response.aspx?PageId=resp&Link=" + reviz).Body);
         }

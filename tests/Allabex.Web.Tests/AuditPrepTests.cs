@@ -59,7 +59,7 @@ namespace Allabex.Web.Tests
             browser.Ajax("Module_Reviz_preparation", "SaveCheckedInfo", "{\"link_key\":\"" + questions[1] + "\",\"param\":\"Петрова Анна Сергеевна:True;\"}");
             Assert.Contains("Петрова Анна Сергеевна:True", browser.Ajax("Module_Reviz_preparation", "LoadCheckedInfo", "{\"work_key\":\"" + questions[1] + "\"}").Body);
             Assert.Equal("{\"value\":\"\"}", browser.Ajax("Module_Reviz_preparation", "ChangeProgPeriod", "{}").Body);
-            browser.Ajax("Module_Reviz_Edit", "Apply", "{}");
+            browser.Ajax("Module_Reviz_Edit", "Apply", "{\"pageId\":\"prep\"}");
 
             Assert.Equal(2, m_site.Scalar(string.Format("SELECT p.s_person FROM progperson p JOIN t_reviz_srprog q ON q.link = p.t_reviz_srprog WHERE q.reviz = {0} AND q.s_rprog = {1}", reviz, q2)));
             Assert.Equal(0L, m_site.Scalar(string.Format("SELECT count(*) FROM progperson p JOIN t_reviz_srprog q ON q.link = p.t_reviz_srprog WHERE q.s_rprog = {0}", q1)));
@@ -82,7 +82,7 @@ namespace Allabex.Web.Tests
             Assert.Equal("{\"value\":false}", browser.Ajax("Module_Reviz_preparation", "GetAutoQuestion", "{}").Body);
             Assert.Equal("{\"value\":\"\"}", browser.Ajax("Module_Reviz_preparation", "SetAutoQuestion", "{}").Body);
             Assert.Equal("{\"value\":true}", browser.Ajax("Module_Reviz_preparation", "GetAutoQuestion", "{}").Body);
-            browser.Ajax("Module_Reviz_Edit", "Apply", "{}");
+            browser.Ajax("Module_Reviz_Edit", "Apply", "{\"pageId\":\"theme\"}");
             Assert.Equal(question, m_site.Scalar("SELECT s_rprog FROM t_reviz_srprog WHERE reviz = " + reviz));
         }
 
@@ -107,7 +107,7 @@ namespace Allabex.Web.Tests
             browser.Ajax("Module_Reviz_Perfect", "SaveValue", "{\"values\":\"{" + b + "=40}\"}");
             browser.Ajax("Module_Reviz_Perfect", "RecalcDSCalc", "{}");
             Assert.Equal("{\"value\":\"\"}", browser.Ajax("Module_Reviz_Perfect", "CalcCheck", "{\"force\":false}").Body);
-            browser.Ajax("Module_Reviz_Edit", "Apply", "{}");
+            browser.Ajax("Module_Reviz_Edit", "Apply", "{\"pageId\":\"perfect\"}");
             Assert.Equal("60", m_site.Scalar(string.Format("SELECT val FROM revizcalc WHERE reviz = {0} AND s_calc = {1}", reviz, c)));
         }
 
@@ -156,7 +156,7 @@ namespace Allabex.Web.Tests
             Assert.Equal(200, editor.Status);
             Assert.Contains("id=\"WCE1\"", editor.Body);
             Assert.Equal("{\"value\":\"\"}", browser.Ajax("Plugins_Revisions_PerfectEdit", "SaveValue", "{\"val\":\"0.25\"}").Body);
-            browser.Ajax("Module_Reviz_Edit", "Apply", "{}");
+            browser.Ajax("Module_Reviz_Edit", "Apply", "{\"pageId\":\"perfectedit\"}");
             Assert.Equal("0.25", m_site.Scalar(string.Format("SELECT val FROM revizcalc WHERE reviz = {0} AND s_calc = {1}", reviz, real)));
         }
 

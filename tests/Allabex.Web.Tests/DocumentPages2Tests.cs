@@ -51,7 +51,7 @@ namespace Allabex.Web.Tests
 
             var list = browser.Get("/app/TestedDocuments.aspx?PageID=td1&Link=" + reviz).Body;
             Assert.Contains("Виды 1", list);
-            browser.Ajax("Module_Reviz_Edit", "OnUnload", "{\"oEvent\":true}");
+            browser.Ajax("Module_Reviz_Edit", "OnUnload", "{\"oEvent\":true,\"pageId\":\"td1\"}");
             Assert.Equal(1, m_site.Scalar("SELECT s_rdoc FROM revizdoc WHERE reviz = " + reviz));
         }
 
@@ -76,7 +76,7 @@ namespace Allabex.Web.Tests
             browser.Get(form);
             browser.Post(form, new string[0], "__CONTROLCALLBACK=dictRDoc&__CONTROLMETHOD=SetValue&__CONTROLARGS=" + Uri.EscapeDataString("[\"l:" + kind + "\"]"));
             browser.Ajax("FormUpdTestedDocuments", "OnUnload", "{\"oEvent\":true}");
-            browser.Ajax("Module_Reviz_Edit", "OnUnload", "{\"oEvent\":true}");
+            browser.Ajax("Module_Reviz_Edit", "OnUnload", "{\"oEvent\":true,\"pageId\":\"td7\"}");
 
             Assert.Equal("7-А/" + kind, m_site.Scalar("SELECT number || '/' || s_rdoc FROM revizdoc WHERE link = " + doc));
         }
@@ -93,7 +93,7 @@ namespace Allabex.Web.Tests
             var browser = m_site.LoggedIn();
             browser.Get("/app/Edit.aspx?Link=" + reviz + "&PageID=td8");
             browser.Get("/app/FormUpdTestedDocuments.aspx?PageID=td8&doclink=0");
-            browser.Ajax("Module_Reviz_Edit", "OnUnload", "{\"oEvent\":true}");
+            browser.Ajax("Module_Reviz_Edit", "OnUnload", "{\"oEvent\":true,\"pageId\":\"td8\"}");
             Assert.Contains("\"error\"", browser.Ajax("FormUpdTestedDocuments", "OnUnload", "{\"oEvent\":true}").Body);
 
             browser.Get("/app/Edit.aspx?Link=" + reviz + "&PageID=td8");
@@ -126,7 +126,7 @@ namespace Allabex.Web.Tests
             Assert.Contains("akt17.txt", DocumentPagesTests.Call(browser, "/app/FormUpdDocuments.aspx?DocumentLink=" + doc + "&PageID=doc1", "btnFiles", "ItemClicked", "select:" + path));
             Ajax(browser, "CheckSave", "{\"sOrgLinks\":\"\",\"sOrgPersonLinks\":\"\",\"persons\":\"Иванов Иван Иванович:true;\"}");
             Assert.Equal("{\"value\":\"" + doc + "\"}", Ajax(browser, "OnUnload", "{\"oEvent\":true}"));
-            browser.Ajax("Module_Reviz_Edit", "OnUnload", "{\"oEvent\":true}");
+            browser.Ajax("Module_Reviz_Edit", "OnUnload", "{\"oEvent\":true,\"pageId\":\"doc1\"}");
 
             Assert.Equal("17-исх", m_site.Scalar("SELECT number FROM revizdoc WHERE link = " + doc));
             Assert.Equal(1500.5m, m_site.Scalar("SELECT summa FROM narremove WHERE documents = " + doc + " AND factnar = " + factnar));
@@ -248,7 +248,7 @@ namespace Allabex.Web.Tests
             browser.Ajax("FormRowCertif", "DTCertifColumnValueChanged", "{\"column\":\"DT2\",\"value\":\"19.02.2026\"}");
             Assert.DoesNotContain("error", browser.Ajax("FormRowCertif", "SavePersonsAndOrgs", "{\"personValues\":\"0#true;\",\"orgValues\":\"0#true;\"}").Body);
             Assert.Equal("{\"value\":\"" + links[1] + "\"}", browser.Ajax("FormRowCertif", "OnUnload", "{\"oEvent\":true}").Body);
-            browser.Ajax("Module_Reviz_Edit", "OnUnload", "{\"oEvent\":true}");
+            browser.Ajax("Module_Reviz_Edit", "OnUnload", "{\"oEvent\":true,\"pageId\":\"cer1\"}");
 
             var certif = m_site.Scalar("SELECT link FROM certif WHERE reviz = " + links[0] + " AND documents = " + links[1] + " AND dt1 = date '2026-02-02' AND dt2 = date '2026-02-19'");
             Assert.Equal(1, m_site.Scalar("SELECT s_person FROM t_certif_sperson WHERE certif = " + certif));
@@ -272,7 +272,7 @@ namespace Allabex.Web.Tests
 
             browser.Ajax("FormRowCertif", "SavePersonsAndOrgs", "{\"personValues\":\"\",\"orgValues\":\"0#false;\"}");
             browser.Ajax("FormRowCertif", "OnUnload", "{\"oEvent\":true}");
-            browser.Ajax("Module_Reviz_Edit", "OnUnload", "{\"oEvent\":true}");
+            browser.Ajax("Module_Reviz_Edit", "OnUnload", "{\"oEvent\":true,\"pageId\":\"cer2\"}");
 
             Assert.Equal(0L, m_site.Scalar("SELECT count(*) FROM t_certif_sorg WHERE certif = " + certif));
         }

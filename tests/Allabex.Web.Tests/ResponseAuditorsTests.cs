@@ -44,7 +44,7 @@ namespace Allabex.Web.Tests
             browser.Get("/app/Edit.aspx?PageID=ra&Link=" + reviz);
 
             var first = NewResponseDocument(browser, reviz, "Иванов Иван Иванович");
-            browser.Ajax("Module_Reviz_Edit", "Apply", "{}");
+            browser.Ajax("Module_Reviz_Edit", "Apply", "{\"pageId\":\"ra\"}");
             var second = NewResponseDocument(browser, reviz, "Петрова Анна Сергеевна");
 
             Assert.Equal(1, m_site.Scalar("SELECT s_person FROM revizdocperson WHERE documents = " + first));
@@ -67,7 +67,7 @@ namespace Allabex.Web.Tests
                 "__CONTROLCALLBACK=DictionaryControl_SORG&__CONTROLMETHOD=SetValue&__CONTROLARGS=" + Uri.EscapeDataString("[\"l:4\"]"));
             browser.Ajax("ASP.RevizCommon", "BtnRevizorOnBefore", "{\"ID\":\"rev\",\"gridId\":\"uwgRevizor\"}");
             browser.Ajax("ASP.RevizCommon", "BtnRevizorOnAfter", "{\"newlinks\":\"1\",\"ID\":\"rev\",\"gridId\":\"uwgRevizor\"}");
-            browser.Ajax("Module_Reviz_Edit", "Apply", "{}");
+            browser.Ajax("Module_Reviz_Edit", "Apply", "{\"pageId\":\"ra\"}");
 
             var doc = NewResponseDocument(browser, 0, "Иванов Иван Иванович");
             Assert.Contains("data-link=\"" + doc + "\"", browser.Get("/app/Response.aspx?PageId=ra&Link=0").Body);

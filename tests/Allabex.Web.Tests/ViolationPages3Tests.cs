@@ -49,7 +49,7 @@ namespace Allabex.Web.Tests
             Assert.Equal("{\"value\":\"\"}", browser.Ajax("Plugins_Revisions_FactDamage", "SaveData", "{\"_dictProg\":\"\",\"_dictnar\":\"L:1\",\"_cbSumma\":\"5000,00\",\"_ebContent\":\"Оплата без договора\",\"_dbNar\":\"\",\"_dbDetect\":\"\",\"_dictPersonP\":\"\",\"_dictPersonC\":\"\",\"_chbRepayment\":false,\"_nbOrd\":\"\"}").Body);
             browser.Get("/app/FormRowFactNarRem.aspx?" + tab + "&checknar=-1");
             Assert.Equal("{\"value\":\"\"}", browser.Ajax("FormRowFactNarRem", "SaveData", "{\"save\":true,\"arr\":[\"L:1\",\"3800,00\",\"Возмещено 1200\"]}").Body);
-            browser.Ajax("Module_Reviz_Edit", "Apply", "{}");
+            browser.Ajax("Module_Reviz_Edit", "Apply", "{\"pageId\":\"dmg1\"}");
 
             Assert.Equal("5000.00 3800.00 Возмещено 1200", m_site.Scalar("SELECT r.summa || ' ' || f.summa || ' ' || r.note FROM factnar f JOIN factnarrem r ON r.factnar = f.link WHERE f.reviz = " + reviz));
             browser.Get("/app/Edit.aspx?PageID=dmg1&Link=" + reviz);
@@ -69,13 +69,13 @@ namespace Allabex.Web.Tests
             var reviz = OpenAudit(browser, "dmg4", "24-Н");
             var first = m_site.Scalar(string.Format("INSERT INTO factnar (reviz, s_orgc, s_nar, s_vbudj, summa, content) VALUES ({0}, 3, 1, 1, 1000, 'Первое') RETURNING link", reviz));
             var second = m_site.Scalar(string.Format("INSERT INTO factnar (reviz, s_orgc, s_nar, s_vbudj, summa, content) VALUES ({0}, 3, 3, 1, 2000, 'Второе') RETURNING link", reviz));
-            browser.Ajax("Module_Reviz_Edit", "OnUnload", "{\"oEvent\":false}");   // the audit closed, opened again with them
+            browser.Ajax("Module_Reviz_Edit", "OnUnload", "{\"oEvent\":false,\"pageId\":\"dmg4\"}");   // the audit closed, opened again with them
             browser.Get("/app/Edit.aspx?PageID=dmg4&Link=" + reviz);
             browser.Get("/app/Plugins/Revisions/FactDamage.aspx?PageId=dmg4&Link=" + reviz + "&rn=1&editdamages=" + first);
             browser.Get("/app/Plugins/Revisions/FactDamage.aspx?PageId=dmg4&Link=" + reviz + "&rn=2&editdamages=" + second);
 
             Assert.Equal("{\"value\":\"\"}", browser.Ajax("Plugins_Revisions_FactDamage", "SaveData", "{\"_dictProg\":\"\",\"_dictnar\":\"L:1\",\"_cbSumma\":\"1500,00\",\"_ebContent\":\"Первое изменено\",\"_dbNar\":\"\",\"_dbDetect\":\"\",\"_dictPersonP\":\"\",\"_dictPersonC\":\"\",\"_chbRepayment\":false,\"_nbOrd\":\"\",\"_rn\":\"1\"}").Body);
-            browser.Ajax("Module_Reviz_Edit", "Apply", "{}");
+            browser.Ajax("Module_Reviz_Edit", "Apply", "{\"pageId\":\"dmg4\"}");
 
             Assert.Equal("Первое изменено 1500.00", m_site.Scalar("SELECT content || ' ' || summa FROM factnar WHERE link = " + first));
             Assert.Equal("Второе 2000.00", m_site.Scalar("SELECT content || ' ' || summa FROM factnar WHERE link = " + second));
@@ -97,7 +97,7 @@ namespace Allabex.Web.Tests
 
             Assert.Equal(200, browser.Get("/app/FormRowFactNarRem.aspx?" + tab + "&checknar=" + nar).Status);
             Assert.Equal("{\"value\":\"\"}", browser.Ajax("FormRowFactNarRem", "SaveData", "{\"save\":false,\"arr\":[\"L:1\",\"5000,00\",\"\"]}").Body);
-            browser.Ajax("Module_Reviz_Edit", "Apply", "{}");
+            browser.Ajax("Module_Reviz_Edit", "Apply", "{\"pageId\":\"dmg3\"}");
 
             Assert.Equal(1L, m_site.Scalar("SELECT count(*) FROM factnarrem WHERE factnar = " + nar));
         }
