@@ -191,9 +191,10 @@ public partial class Module_Reviz_Edit : System.Web.UI.Page, System.Web.SessionS
             {
                 Page.Title += " - редактирование";
             }
-            // Row is loaded only once per cached controller. Postbacks reuse the cached row
-            // instead of reloading it, which would drop unsaved edits.
-            if (revizListController.UpdController.Row == null)
+            // A first request opens the requested record, also over the row of a window closed
+            // without Save or Cancel. Postbacks and a field's callback (ControlManager) reuse the
+            // cached row instead of reloading it, which would drop unsaved edits.
+            if ((!IsPostBack && Request.Form[ControlManager.ControlField] == null) || revizListController.UpdController.Row == null)
             {
                 revizListController.UpdController.AddOrEdit(int.Parse(Link), 0);
             }
@@ -201,7 +202,7 @@ public partial class Module_Reviz_Edit : System.Web.UI.Page, System.Web.SessionS
         else
         {
             Page.Title += " - создание";
-            if (revizListController.UpdController.Row == null)
+            if ((!IsPostBack && Request.Form[ControlManager.ControlField] == null) || revizListController.UpdController.Row == null)
             {
                 // When Same is given, the new record is built from the record Same names.
                 revizListController.UpdController.AddOrEdit(int.Parse(Link), 0, int.Parse(Same));

@@ -196,5 +196,24 @@ namespace Allabex.Web.Tests
 
             Assert.Equal("Д-1/1 Д-2", m_site.Scalar("SELECT string_agg(number, ' ' ORDER BY link) FROM reviz WHERE number LIKE 'Д-%'"));
         }
+
+        /// <summary>
+        /// After an audit window closed without Сохранить or Отмена (the window's X), the audit opened
+        /// next from the list shows itself, not the one left open.
+        /// </summary>
+        [Fact]
+        public void AuditOpenedAfterAWindowLeftOpenShowsItself()
+        {
+            var browser = m_site.LoggedIn();
+            browser.Get("/app/RevizList.aspx?PageID=left");
+            string reviz = null;
+            foreach (var number in new[] { "О-1", "О-2" })
+            {
+                reviz = m_site.Scalar("INSERT INTO reviz (number, dt1, dt2) VALUES ('" + number + "', '2025-02-01', '2025-02-28') RETURNING link").ToString();
+                browser.Get("/app/Edit.aspx?PageID=left&Link=" + reviz);
+            }
+
+            Assert.Contains("value=\"О-2\"", browser.Get("/app/RevizCommon.aspx?PageId=left&Link=" + reviz).Body);
+        }
     }
 }
