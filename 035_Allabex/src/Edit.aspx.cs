@@ -181,6 +181,10 @@ public partial class Module_Reviz_Edit : System.Web.UI.Page, System.Web.SessionS
             revizListController.UpdController.LinkPlanReviz = int.Parse(Request.QueryString["LinkPlanReviz"]);
         }
 
+        // A first request opens the requested record, also over the row of a window closed
+        // without Save or Cancel. Postbacks and a field's callback (ControlManager) reuse the
+        // cached row instead of reloading it, which would drop unsaved edits.
+        bool open = (!IsPostBack && Request.Form[ControlManager.ControlField] == null) || revizListController.UpdController.Row == null;
         if (string.IsNullOrEmpty(Same))
         {
             if (int.Parse(Link) == 0)
@@ -191,10 +195,7 @@ public partial class Module_Reviz_Edit : System.Web.UI.Page, System.Web.SessionS
             {
                 Page.Title += " - редактирование";
             }
-            // A first request opens the requested record, also over the row of a window closed
-            // without Save or Cancel. Postbacks and a field's callback (ControlManager) reuse the
-            // cached row instead of reloading it, which would drop unsaved edits.
-            if ((!IsPostBack && Request.Form[ControlManager.ControlField] == null) || revizListController.UpdController.Row == null)
+            if (open)
             {
                 revizListController.UpdController.AddOrEdit(int.Parse(Link), 0);
             }
@@ -202,7 +203,7 @@ public partial class Module_Reviz_Edit : System.Web.UI.Page, System.Web.SessionS
         else
         {
             Page.Title += " - создание";
-            if ((!IsPostBack && Request.Form[ControlManager.ControlField] == null) || revizListController.UpdController.Row == null)
+            if (open)
             {
                 // When Same is given, the new record is built from the record Same names.
                 revizListController.UpdController.AddOrEdit(int.Parse(Link), 0, int.Parse(Same));

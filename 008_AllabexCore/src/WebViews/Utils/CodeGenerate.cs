@@ -176,8 +176,9 @@ namespace Allabex.Core.WebViews.Utils
             foreach (string arg in args)
             {
                 CodeAttributeArgument attrArg = new CodeAttributeArgument();
-                attrArg.Name = arg.Contains("=") ? arg.Split('=')[0] : string.Empty;
-                string strVal = arg.Split('=')[arg.Contains("=") ? 1 : 0];
+                string[] pair = arg.Split('=');
+                attrArg.Name = pair.Length > 1 ? pair[0] : string.Empty;
+                string strVal = pair[pair.Length > 1 ? 1 : 0];
                 // An empty value (as in "Name=") leaves the argument's Value unset, but the
                 // argument is still added below.
                 if (!string.IsNullOrEmpty(strVal))
