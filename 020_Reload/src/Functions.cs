@@ -676,11 +676,12 @@ namespace Reload
                     {
                         s = FILE_UPDATE;
                     }
-                    if (File.Exists(toPath))
+                    if (!overwrite && File.Exists(toPath))
                     {
-                        // The old file is deleted first so the copy does not depend on
-                        // overwriting. A failed delete is not reported here, and the copy is still
-                        // tried.
+                        // A copy that may not overwrite needs the old file deleted first. An
+                        // overwriting copy keeps it, so a failed copy leaves the old file; a
+                        // read-only target is released by the second attempt below. A failed
+                        // delete is not reported here, and the copy is still tried.
                         DeleteOneFile(toPath, false, "");
                     }
                     File.Copy(fromPath, toPath, overwrite);

@@ -139,6 +139,26 @@ namespace Reload.Tests
         }
 
         [Fact]
+        public void BusySource_KeepsOldFile()
+        {
+            using (Tree tree = new Tree(runAppAfterUpdate: false))
+            using (DialogCloser dialogs = new DialogCloser())
+            {
+                Copy copy = tree.Load();
+                List<string> log = new List<string>();
+                copy.EventCopyFile += log.Add;
+
+                // Another program holds the new readme.txt while the update copies it.
+                using (new FileStream(tree.P("common/Update/Temp/readme.txt"), FileMode.Open, FileAccess.Read, FileShare.None))
+                    copy.Start();
+
+                Assert.Contains("[Занят] - readme.txt", log);
+                Assert.Equal("readme 1.0", tree.Read("app/readme.txt"));
+                Assert.Empty(dialogs.Seen);
+            }
+        }
+
+        [Fact]
         public void BusyFile_RollbackPutsArchiveBack()
         {
             using (Tree tree = new Tree(runAppAfterUpdate: false))
