@@ -541,15 +541,23 @@ namespace Reload
                             }
                             continue;
                         }
-                        // Read-only or hidden targets block overwriting. Attributes are cleared
-                        // for the copy and the previous ones are put back afterwards.
+                        // Read-only or hidden targets block overwriting. The attributes of an
+                        // existing target are cleared for the copy and the previous ones are put
+                        // back afterwards. A missing target has none.
                         FileInfo fi = new FileInfo(t);
-                        FileAttributes atributesBackup = fi.Attributes;
-                        File.SetAttributes(t, FileAttributes.Normal);
+                        bool targetExists = fi.Exists;
+                        FileAttributes atributesBackup = targetExists ? fi.Attributes : FileAttributes.Normal;
+                        if (targetExists)
+                        {
+                            File.SetAttributes(t, FileAttributes.Normal);
+                        }
                         try
                         {
                             File.Copy(listfiles[i].ToString(), t, true);
-                            File.SetAttributes(t, atributesBackup);
+                            if (targetExists)
+                            {
+                                File.SetAttributes(t, atributesBackup);
+                            }
                             if (visible)
                             {
                                 if (EventFunCopyFile != null)

@@ -111,6 +111,26 @@ namespace Reload.Tests
         }
 
         [Fact]
+        public void CopyFile_BusySourceWithoutTarget_IsReportedAndTheRestCopied()
+        {
+            using (Tree tree = new Tree())
+            using (DialogCloser dialogs = new DialogCloser())
+            {
+                tree.Load();
+                tree.Write("from/a.txt", "a");
+                tree.Write("from/b.txt", "b");
+
+                string result;
+                using (new FileStream(tree.P("from/a.txt"), FileMode.Open, FileAccess.Read, FileShare.None))
+                    result = Functions.CopyFile(tree.P("from"), tree.P("to"), null, Functions.FILE_RECOVERY, true);
+
+                Assert.Equal(Path.DirectorySeparatorChar + "a.txt - занят", result);
+                Assert.Equal("b", tree.Read("to/b.txt"));
+                Assert.Empty(dialogs.Seen);
+            }
+        }
+
+        [Fact]
         public void OperationsFile_FillsUpdateSetXml()
         {
             using (Tree tree = new Tree())
