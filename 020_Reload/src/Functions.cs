@@ -541,15 +541,23 @@ namespace Reload
                             }
                             continue;
                         }
-                        // Read-only or hidden targets block overwriting. Attributes are cleared
-                        // for the copy and the previous ones are put back afterwards.
+                        // Read-only or hidden targets block overwriting. The attributes of an
+                        // existing target are cleared for the copy and the previous ones are put
+                        // back afterwards. A missing target has none.
                         FileInfo fi = new FileInfo(t);
-                        FileAttributes atributesBackup = fi.Attributes;
-                        File.SetAttributes(t, FileAttributes.Normal);
+                        bool targetExists = fi.Exists;
+                        FileAttributes atributesBackup = targetExists ? fi.Attributes : FileAttributes.Normal;
+                        if (targetExists)
+                        {
+                            File.SetAttributes(t, FileAttributes.Normal);
+                        }
                         try
                         {
                             File.Copy(listfiles[i].ToString(), t, true);
-                            File.SetAttributes(t, atributesBackup);
+                            if (targetExists)
+                            {
+                                File.SetAttributes(t, atributesBackup);
+                            }
                             if (visible)
                             {
                                 if (EventFunCopyFile != null)
@@ -676,11 +684,12 @@ namespace Reload
                     {
                         s = FILE_UPDATE;
                     }
-                    if (File.Exists(toPath))
+                    if (!overwrite && File.Exists(toPath))
                     {
-                        // The old file is deleted first so the copy does not depend on
-                        // overwriting. A failed delete is not reported here, and the copy is still
-                        // tried.
+                        // A copy that may not overwrite needs the old file deleted first. An
+                        // overwriting copy keeps it, so a failed copy leaves the old file; a
+                        // read-only target is released by the second attempt below. A failed
+                        // delete is not reported here, and the copy is still tried.
                         DeleteOneFile(toPath, false, "");
                     }
                     File.Copy(fromPath, toPath, overwrite);
