@@ -671,7 +671,8 @@ namespace Allabex.Revizor.Web.UI.Controls
                 {
                     foreach (var logic in m_anotherLogic)
                     {
-                        anotherlogic += logic.Key + "#" + logic.Value.PageName;
+                        // "docvid#page" pairs joined by '^' (as GridUtils joins "Operator#value" pairs).
+                        anotherlogic += (anotherlogic.Length > 0 ? "^" : string.Empty) + logic.Key + "#" + logic.Value.PageName;
                     }
                 }
                 var newdocvid = false;
