@@ -210,9 +210,9 @@ public partial class Module_Reviz_Edit : System.Web.UI.Page, System.Web.SessionS
             }
         }
        
-        // Default periods are filled only for a blank new record; a copy keeps the dates it took
-        // from its source.
-        if (revizListController.UpdController.Added && string.IsNullOrEmpty(Same))
+        // Default periods are filled only when a blank new record is opened; a copy keeps the dates
+        // it took from its source, and postbacks and callbacks keep the dates the user changed.
+        if (open && revizListController.UpdController.Added && string.IsNullOrEmpty(Same))
         {
             revizListController.UpdController.Row["DT1"] = revizListController.DBegin;
             revizListController.UpdController.Row["DT2"] = revizListController.DEnd;

@@ -72,6 +72,28 @@ namespace Allabex.Web.Tests
             Assert.DoesNotContain("Link=" + link + "\"", next);
         }
 
+        /// <summary>
+        /// The dates changed on the Общие tab of a new audit stay after the window posts back
+        /// (Применить, here refused for want of an audited organisation); they were set to the
+        /// list's period again.
+        /// </summary>
+        [Fact]
+        public void NewAuditKeepsItsChangedDatesAfterAPostback()
+        {
+            var browser = m_site.LoggedIn();
+            browser.Get("/app/RevizList.aspx?PageID=pb");
+            browser.Get("/app/Edit.aspx?PageID=pb&Link=0");
+            browser.Get("/app/RevizCommon.aspx?PageId=pb&Link=0");
+            browser.Ajax("ASP.RevizCommon", "DateIn_ValueChanged", "{\"val\":\"10.02.2026\",\"agree\":false}");
+            browser.Ajax("ASP.RevizCommon", "DatePeriodIn_ValueChanged", "{\"val\":\"01.07.2025\"}");
+            Assert.Equal("Не указана проверяемая организация.", Value(browser.Ajax("Module_Reviz_Edit", "Apply", "{\"pageId\":\"pb\"}")));
+            browser.Post("/app/Edit.aspx?PageID=pb&Link=0", new string[0], "__VIEWSTATE=");
+
+            var common = browser.Get("/app/RevizCommon.aspx?PageId=pb&Link=0").Body;
+            Assert.Contains("id=\"DateIn_input\" value=\"10.02.2026\"", common);
+            Assert.Contains("id=\"DatePeriodIn_input\" value=\"01.07.2025\"", common);
+        }
+
         [Fact]
         public void AuditWindow_RecalculatesChecksAndPrints()
         {
