@@ -405,12 +405,12 @@ public partial class RevizList : System.Web.UI.Page, IRequiresSessionState
                 isDone = (status == RevizStatus.Done) ? true : false;
             }
 
-            // The closed colour is applied after the status colour and replaces it whenever the
-            // S_PERSON_CLOSED column exists in the row. The presence of the column is tested, not
-            // its value.
+            // The closed colour is applied after the status colour and replaces it when the row's
+            // S_PERSON_CLOSED names the person who closed the audit.
             if ((RevizUpdController.RowColorType & RevizorDataController.RowColor.Closed) != 0)
             {
-                if (e.Row.Cells.FromKey("S_PERSON_CLOSED") != null)
+                UltraGridCell closed = e.Row.Cells.FromKey("S_PERSON_CLOSED");
+                if (closed != null && closed.Value != null && closed.Value != DBNull.Value)
                 {
                     cellColor = Color.Silver;
                     cellSetColor = Color.Black;

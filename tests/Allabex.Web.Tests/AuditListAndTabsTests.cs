@@ -78,6 +78,26 @@ namespace Allabex.Web.Tests
             Assert.Contains("value=\"1 квартал\"", page);
         }
 
+        /// <summary>
+        /// Of two audits in the list only the closed one (Закрыть доступ: a person in S_PERSON_CLOSED)
+        /// is shown as closed (silver); every row was, as the list has the column.
+        /// </summary>
+        [Fact]
+        public void OnlyTheClosedAuditIsShownClosed()
+        {
+            m_site.Scalar("INSERT INTO reviz (number, dt1, dt2, s_person_closed) VALUES ('ЗД-1', current_date, current_date, 1), ('ЗД-2', current_date, current_date, NULL)");
+            m_site.Scalar("INSERT INTO t_reviz_sorg (reviz, s_orgp, s_orgc) SELECT link, 1, 3 FROM reviz WHERE number LIKE 'ЗД-%'");
+            var browser = m_site.LoggedIn();
+            var year = DateTime.Today.Year;
+            browser.Get("/app/RevizList.aspx?PageID=closed");
+            browser.Ajax("RevizList", "SetFilter", "{\"pageId\":\"closed\",\"dt1\":\"01.01." + year + "\",\"dt2\":\"31.12." + year + "\",\"dtm1\":null,\"dtm2\":null,\"plain\":\"\"}");
+            var list = browser.Get("/app/RevizList.aspx?PageID=closed").Body;
+            Func<string, string> row = number => Regex.Match(list, "<tr[^>]*>(?:(?!</tr>).)*?>" + number + "<", RegexOptions.Singleline).Value;
+
+            Assert.Contains("background-color:Silver", row("ЗД-1"));
+            Assert.DoesNotContain("background-color:Silver", row("ЗД-2"));
+        }
+
         [Fact]
         public void ListShowsTheCostEnteredInTheCostsGrid()
         {
