@@ -21,6 +21,7 @@ using Allabex.Revizor.Misc;
 using Allabex.Revizor.DomainControllers;
 using Allabex.Revizor.Web.UI;
 using Allabex.Revizor.Web.UI.Cache;
+using Allabex.Revizor.Web.UI.Controls;
 
 using Allabex.Core.WebResources;
 using Allabex.Revizor.Web.UI.Utils;
@@ -85,8 +86,8 @@ public partial class FormUpdTestedDocuments : IBasePageRevizEdit
     /// </summary>
     public DataRow Row
     {
-        // The edited row is kept in the session between requests and is reused while it is not
-        // null, so edits survive postbacks until OnUnload or OnApply clears it.
+        // The edited row is kept in the session between requests; postbacks and field callbacks
+        // reuse it, so edits survive until OK, Apply or Cancel clears it.
         get { return Page.Session["Row"] as DataRow; }
         set { Page.Session["Row"] = value; }
     }
@@ -121,7 +122,10 @@ public partial class FormUpdTestedDocuments : IBasePageRevizEdit
 
         GetData();
         //загрузка данных
-        if (Row == null)
+        // A first request opens the requested document, also over the row of a form closed
+        // without OK or Cancel; a postback or a field's callback (ControlManager) keeps the row
+        // being edited.
+        if ((!IsPostBack && Request.Form[ControlManager.ControlField] == null) || Row == null)
         {
             // A positive DocLink with no Samelink edits the existing row; Find returns null if it
             // is absent, and the use of Row then throws. The edit is begun here, so that Cancel

@@ -101,6 +101,23 @@ namespace Allabex.Web.Tests
         }
 
         /// <summary>
+        /// After the form of a document examined is closed without OK or Cancel (its X), the form
+        /// opened next for another document shows that one.
+        /// </summary>
+        [Fact]
+        public void DocumentExaminedOpenedAfterAFormLeftOpenShowsItself()
+        {
+            var reviz = NewAudit("ПД-9");
+            var first = m_site.Scalar(string.Format("INSERT INTO revizdoc (reviz, type, number, s_rdoc) VALUES ({0}, 1, '9-А', 1) RETURNING link", reviz));
+            var second = m_site.Scalar(string.Format("INSERT INTO revizdoc (reviz, type, number, s_rdoc) VALUES ({0}, 1, '9-Б', 1) RETURNING link", reviz));
+            var browser = m_site.LoggedIn();
+            browser.Get("/app/Edit.aspx?Link=" + reviz + "&PageID=td9");
+            browser.Get("/app/FormUpdTestedDocuments.aspx?PageID=td9&doclink=" + first);
+
+            Assert.Contains("value=\"9-Б\"", browser.Get("/app/FormUpdTestedDocuments.aspx?PageID=td9&doclink=" + second).Body);
+        }
+
+        /// <summary>
         /// A document of an audit gets its number, a removed violation, a property, a file and
         /// its persons in the document form; saved with the audit.
         /// </summary>
