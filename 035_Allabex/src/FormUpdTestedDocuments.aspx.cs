@@ -86,10 +86,11 @@ public partial class FormUpdTestedDocuments : IBasePageRevizEdit
     /// </summary>
     public DataRow Row
     {
-        // The edited row is kept in the session between requests; postbacks and field callbacks
-        // reuse it, so edits survive until OK, Apply or Cancel clears it.
-        get { return Page.Session["Row"] as DataRow; }
-        set { Page.Session["Row"] = value; }
+        // The edited row is kept in the session between requests, one for each page id and
+        // document; postbacks and field callbacks reuse it, so edits survive until OK, Apply or
+        // Cancel clears it.
+        get { return Page.Session["Row_" + PageId + "_" + DocLink] as DataRow; }
+        set { Page.Session["Row_" + PageId + "_" + DocLink] = value; }
     }
 
 
@@ -194,11 +195,13 @@ public partial class FormUpdTestedDocuments : IBasePageRevizEdit
     /// Закрытие формы с сохранением или отменой изменений
     /// </summary>
     [AjaxMethod(HttpSessionStateRequirement.ReadWrite)]
-    public void OnUnload(bool oEvent)
+    public void OnUnload(bool oEvent, string pageId, string docLink)
     {
         try
         {
-            
+            // The page id and the document are the ones the form's script passes.
+            PageId = pageId;
+            DocLink = docLink;
             if (string.IsNullOrEmpty(DocLink))
             {
                 throw new ArgumentException("Не присвоен идентификатор связи");
@@ -248,11 +251,12 @@ public partial class FormUpdTestedDocuments : IBasePageRevizEdit
     /// Применение изменений
     /// </summary>
     [AjaxMethod(HttpSessionStateRequirement.ReadWrite)]
-    public void OnApply()
+    public void OnApply(string pageId, string docLink)
     {
         try
         {
-            
+            PageId = pageId;
+            DocLink = docLink;
             if (string.IsNullOrEmpty(DocLink))
             {
                 throw new ArgumentException("Не присвоен идентификатор связи");

@@ -12,7 +12,10 @@
     <script type="text/javascript">
         // The number and the date go to the document with a postback of the form; then OK keeps the
         // document in the audit (OnUnload(true)), Apply adds it (OnApply), Cancel drops the changes;
-        // a failure of any of them is shown before the form closes.
+        // a failure of any of them is shown before the form closes. They act on the document of
+        // this form's page id and doclink.
+        var pageId = '<%= HttpUtility.JavaScriptStringEncode(Request.QueryString["PageID"]) %>';
+        var docLink = '<%= HttpUtility.JavaScriptStringEncode(Request.QueryString["doclink"]) %>';
         function PostFields() {
             var x = new XMLHttpRequest();
             x.open('POST', location.href, false);
@@ -23,9 +26,9 @@
             window.close();
         }
         function Failed(r) { if (r.error) alert(r.error.Message); }
-        function BtnSave_Click() { PostFields(); Failed(FormUpdTestedDocuments.OnUnload(true)); CloseForm(); return false; }
-        function BtnApply_Click() { PostFields(); Failed(FormUpdTestedDocuments.OnApply()); CloseForm(); return false; }
-        function BtnCancel_Click() { Failed(FormUpdTestedDocuments.OnUnload(false)); CloseForm(); return false; }
+        function BtnSave_Click() { PostFields(); Failed(FormUpdTestedDocuments.OnUnload(true, pageId, docLink)); CloseForm(); return false; }
+        function BtnApply_Click() { PostFields(); Failed(FormUpdTestedDocuments.OnApply(pageId, docLink)); CloseForm(); return false; }
+        function BtnCancel_Click() { Failed(FormUpdTestedDocuments.OnUnload(false, pageId, docLink)); CloseForm(); return false; }
     </script>
 </head>
 <body>

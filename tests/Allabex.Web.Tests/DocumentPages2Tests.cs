@@ -47,7 +47,7 @@ namespace Allabex.Web.Tests
             Assert.Equal(200, browser.Get("/app/FormUpdTestedDocuments.aspx?PageID=td1&doclink=0").Status);
             browser.Post("/app/FormUpdTestedDocuments.aspx?PageID=td1&doclink=0", new string[0],
                 "__CONTROLCALLBACK=dictRDoc&__CONTROLMETHOD=SetValue&__CONTROLARGS=" + Uri.EscapeDataString("[\"l:1\"]"));
-            Assert.Equal("{\"value\":null}", browser.Ajax("FormUpdTestedDocuments", "OnUnload", "{\"oEvent\":true}").Body);
+            Assert.Equal("{\"value\":null}", browser.Ajax("FormUpdTestedDocuments", "OnUnload", "{\"oEvent\":true,\"pageId\":\"td1\",\"docLink\":\"0\"}").Body);
 
             var list = browser.Get("/app/TestedDocuments.aspx?PageID=td1&Link=" + reviz).Body;
             Assert.Contains("Виды 1", list);
@@ -72,10 +72,10 @@ namespace Allabex.Web.Tests
             var number = System.Text.RegularExpressions.Regex.Match(page, "name=\"([^\"]*ebNumber)\"").Groups[1].Value;
             var state = System.Text.RegularExpressions.Regex.Match(page, "id=\"__VIEWSTATE\" value=\"([^\"]*)\"").Groups[1].Value;
             browser.Post(form, new string[0], "__VIEWSTATE=" + Uri.EscapeDataString(state) + "&" + Uri.EscapeDataString(number) + "=" + Uri.EscapeDataString("7-Б"));
-            browser.Ajax("FormUpdTestedDocuments", "OnUnload", "{\"oEvent\":false}");
+            browser.Ajax("FormUpdTestedDocuments", "OnUnload", "{\"oEvent\":false,\"pageId\":\"td7\",\"docLink\":\"" + doc + "\"}");
             browser.Get(form);
             browser.Post(form, new string[0], "__CONTROLCALLBACK=dictRDoc&__CONTROLMETHOD=SetValue&__CONTROLARGS=" + Uri.EscapeDataString("[\"l:" + kind + "\"]"));
-            browser.Ajax("FormUpdTestedDocuments", "OnUnload", "{\"oEvent\":true}");
+            browser.Ajax("FormUpdTestedDocuments", "OnUnload", "{\"oEvent\":true,\"pageId\":\"td7\",\"docLink\":\"" + doc + "\"}");
             browser.Ajax("Module_Reviz_Edit", "OnUnload", "{\"oEvent\":true,\"pageId\":\"td7\"}");
 
             Assert.Equal("7-А/" + kind, m_site.Scalar("SELECT number || '/' || s_rdoc FROM revizdoc WHERE link = " + doc));
@@ -94,7 +94,7 @@ namespace Allabex.Web.Tests
             browser.Get("/app/Edit.aspx?Link=" + reviz + "&PageID=td8");
             browser.Get("/app/FormUpdTestedDocuments.aspx?PageID=td8&doclink=0");
             browser.Ajax("Module_Reviz_Edit", "OnUnload", "{\"oEvent\":true,\"pageId\":\"td8\"}");
-            Assert.Contains("\"error\"", browser.Ajax("FormUpdTestedDocuments", "OnUnload", "{\"oEvent\":true}").Body);
+            Assert.Contains("\"error\"", browser.Ajax("FormUpdTestedDocuments", "OnUnload", "{\"oEvent\":true,\"pageId\":\"td8\",\"docLink\":\"0\"}").Body);
 
             browser.Get("/app/Edit.aspx?Link=" + reviz + "&PageID=td8");
             Assert.Contains("value=\"8-А\"", browser.Get("/app/FormUpdTestedDocuments.aspx?PageID=td8&doclink=" + doc).Body);
@@ -115,6 +115,30 @@ namespace Allabex.Web.Tests
             browser.Get("/app/FormUpdTestedDocuments.aspx?PageID=td9&doclink=" + first);
 
             Assert.Contains("value=\"9-Б\"", browser.Get("/app/FormUpdTestedDocuments.aspx?PageID=td9&doclink=" + second).Body);
+        }
+
+        /// <summary>
+        /// Of two forms of documents examined open at once, the number changed in the first and its
+        /// OK go to its own document, not to the one opened after it.
+        /// </summary>
+        [Fact]
+        public void FirstOfTwoDocumentExaminedFormsChangesItsDocument()
+        {
+            var reviz = NewAudit("ПД-10");
+            var first = m_site.Scalar(string.Format("INSERT INTO revizdoc (reviz, type, number, s_rdoc) VALUES ({0}, 1, '10-А', 1) RETURNING link", reviz));
+            var second = m_site.Scalar(string.Format("INSERT INTO revizdoc (reviz, type, number, s_rdoc) VALUES ({0}, 1, '10-Б', 1) RETURNING link", reviz));
+            var browser = m_site.LoggedIn();
+            browser.Get("/app/Edit.aspx?Link=" + reviz + "&PageID=td10");
+            var form = "/app/FormUpdTestedDocuments.aspx?PageID=td10&doclink=" + first;
+            var page = browser.Get(form).Body;
+            browser.Get("/app/FormUpdTestedDocuments.aspx?PageID=td10&doclink=" + second);
+            var number = System.Text.RegularExpressions.Regex.Match(page, "name=\"([^\"]*ebNumber)\"").Groups[1].Value;
+            var state = System.Text.RegularExpressions.Regex.Match(page, "id=\"__VIEWSTATE\" value=\"([^\"]*)\"").Groups[1].Value;
+            browser.Post(form, new string[0], "__VIEWSTATE=" + Uri.EscapeDataString(state) + "&" + Uri.EscapeDataString(number) + "=" + Uri.EscapeDataString("10-А/1"));
+            browser.Ajax("FormUpdTestedDocuments", "OnUnload", "{\"oEvent\":true,\"pageId\":\"td10\",\"docLink\":\"" + first + "\"}");
+            browser.Ajax("Module_Reviz_Edit", "OnUnload", "{\"oEvent\":true,\"pageId\":\"td10\"}");
+
+            Assert.Equal("10-А/1 10-Б", m_site.Scalar("SELECT string_agg(number, ' ' ORDER BY link) FROM revizdoc WHERE reviz = " + reviz));
         }
 
         /// <summary>
