@@ -107,7 +107,10 @@ public partial class FormUpdDocuments : IBasePageRevizEdit
                 DUC = (UpdController as RevizUpdController).DLC.UpdController as DocumentsUpdController;
             else
                 DUC = UpdController as DocumentsUpdController;
-            if (DUC.Row == null)
+            // A first request opens the requested document, also over the row of another document
+            // whose form was closed without OK or Cancel; the row of this document (the grids are
+            // shown again by a first request) and a new one the task grid has made (New) are kept.
+            if (DUC.Row == null || (string.IsNullOrEmpty(Request.QueryString["New"]) && Convert.ToInt32(DUC.Row["LINK"]) != Convert.ToInt32(DocumentLink)))
             {
                 if (!string.IsNullOrEmpty(Request.QueryString["New"]))
                     DUC.Add(Convert.ToInt32(DocumentLink));

@@ -340,6 +340,25 @@ namespace Allabex.Web.Tests
         }
 
         /// <summary>
+        /// After the document form opened from the documents list is closed without OK or Cancel
+        /// (its X), the form opened next from the list for another document shows that one.
+        /// </summary>
+        [Fact]
+        public void DocumentOpenedFromTheListAfterAFormLeftOpenShowsItself()
+        {
+            var reviz = m_site.Scalar("INSERT INTO reviz (number, dt1, dt2) VALUES ('ДП-1', current_date, current_date + 10) RETURNING link");
+            var a = m_site.Scalar(string.Format("INSERT INTO revizdoc (reviz, number, dt, s_task) VALUES ({0}, 'ДП-А', current_date, 1) RETURNING link", reviz));
+            var b = m_site.Scalar(string.Format("INSERT INTO revizdoc (reviz, number, dt, s_task) VALUES ({0}, 'ДП-Б', current_date, 1) RETURNING link", reviz));
+            var browser = m_site.LoggedIn();
+            browser.Get("/app/DocumentsList.aspx?PageID=dp1");
+            browser.Ajax("DocumentsList", "Edit", "{\"pageid\":\"dp1_Document\",\"revizLink\":\"" + reviz + "\",\"documentlink\":\"" + a + "\"}");
+            browser.Get("/app/FormUpdDocuments.aspx?PageID=dp1_Document&DocumentLink=" + a);
+            browser.Ajax("DocumentsList", "Edit", "{\"pageid\":\"dp1_Document\",\"revizLink\":\"" + reviz + "\",\"documentlink\":\"" + b + "\"}");
+
+            Assert.Contains("value=\"ДП-Б\"", browser.Get("/app/FormUpdDocuments.aspx?PageID=dp1_Document&DocumentLink=" + b).Body);
+        }
+
+        /// <summary>
         /// A document the document control made (no task grid gave it a task) opens in the document
         /// form and stays open there (its task was read from DBNull and the form dropped it).
         /// </summary>
