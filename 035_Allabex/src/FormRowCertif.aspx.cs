@@ -140,8 +140,10 @@ public partial class FormRowCertif : IBasePageRevizEdit
             SORGListController lcORG = Session["DictionaryControl_SORG" + PageId] as SORGListController;
 
             // The certificate's document is edited by the audit's document controller (as in
-            // FormUpdDocuments), opened on DocumentLink unless it already holds a new document.
-            if (!IsPostBack && DUC == null)
+            // FormUpdDocuments), taken from the audit on each first request (not the one of a
+            // certificate closed without OK or Cancel; a field's callback keeps it) and opened on
+            // DocumentLink unless it already holds a new document.
+            if (!IsPostBack && (Request.Form[ControlManager.ControlField] == null || DUC == null))
                 DUC = UpdController.DLC.UpdController as DocumentsUpdController;
             if (!IsPostBack && DUC != null && DUC.Row == null)
                 DUC.Edit(int.Parse(DocumentLink));

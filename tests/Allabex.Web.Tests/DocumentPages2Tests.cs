@@ -340,6 +340,25 @@ namespace Allabex.Web.Tests
         }
 
         /// <summary>
+        /// After a certificate window is closed without OK or Cancel (its X), the certificate opened
+        /// from the next audit window shows that audit's document, not the one left open.
+        /// </summary>
+        [Fact]
+        public void CertificateOpenedAfterAWindowLeftOpenShowsItsDocument()
+        {
+            var browser = m_site.LoggedIn();
+            string form = null;
+            foreach (var number in new[] { "С-5", "С-6" })
+            {
+                var links = (object[])AuditCertificateDocument(number);
+                browser.Get("/app/Edit.aspx?Link=" + links[0] + "&PageID=cer5");
+                form = browser.Get("/app/FormRowCertif.aspx?Link=" + links[0] + "&PageID=cer5&New=1&DocumentLink=" + links[1]).Body;
+            }
+
+            Assert.Contains("value=\"С-6\"", form);
+        }
+
+        /// <summary>
         /// After the document form opened from the documents list is closed without OK or Cancel
         /// (its X), the form opened next from the list for another document shows that one.
         /// </summary>
