@@ -21,6 +21,7 @@ using Allabex.Revizor.Misc;
 using Allabex.Revizor.DomainControllers;
 using Allabex.Revizor.Web.UI;
 using Allabex.Revizor.Web.UI.Cache;
+using Allabex.Revizor.Web.UI.Controls;
 
 using Allabex.Core.WebResources;
 using Allabex.Revizor.Web.UI.Utils;
@@ -85,10 +86,11 @@ public partial class FormUpdTestedDocuments : IBasePageRevizEdit
     /// </summary>
     public DataRow Row
     {
-        // The edited row is kept in the session between requests and is reused while it is not
-        // null, so edits survive postbacks until OnUnload or OnApply clears it.
-        get { return Page.Session["Row"] as DataRow; }
-        set { Page.Session["Row"] = value; }
+        // The edited row is kept in the session between requests, one for each page id and
+        // document; postbacks and field callbacks reuse it, so edits survive until OK, Apply or
+        // Cancel clears it.
+        get { return Page.Session["Row_" + PageId + "_" + DocLink] as DataRow; }
+        set { Page.Session["Row_" + PageId + "_" + DocLink] = value; }
     }
 
 
@@ -121,7 +123,10 @@ public partial class FormUpdTestedDocuments : IBasePageRevizEdit
 
         GetData();
         //загрузка данных
-        if (Row == null)
+        // A first request opens the requested document, also over the row of a form closed
+        // without OK or Cancel; a postback or a field's callback (ControlManager) keeps the row
+        // being edited.
+        if ((!IsPostBack && Request.Form[ControlManager.ControlField] == null) || Row == null)
         {
             // A positive DocLink with no Samelink edits the existing row; Find returns null if it
             // is absent, and the use of Row then throws. The edit is begun here, so that Cancel
@@ -190,11 +195,13 @@ public partial class FormUpdTestedDocuments : IBasePageRevizEdit
     /// Закрытие формы с сохранением или отменой изменений
     /// </summary>
     [AjaxMethod(HttpSessionStateRequirement.ReadWrite)]
-    public void OnUnload(bool oEvent)
+    public void OnUnload(bool oEvent, string pageId, string docLink)
     {
         try
         {
-            
+            // The page id and the document are the ones the form's script passes.
+            PageId = pageId;
+            DocLink = docLink;
             if (string.IsNullOrEmpty(DocLink))
             {
                 throw new ArgumentException("Не присвоен идентификатор связи");
@@ -244,11 +251,12 @@ public partial class FormUpdTestedDocuments : IBasePageRevizEdit
     /// Применение изменений
     /// </summary>
     [AjaxMethod(HttpSessionStateRequirement.ReadWrite)]
-    public void OnApply()
+    public void OnApply(string pageId, string docLink)
     {
         try
         {
-            
+            PageId = pageId;
+            DocLink = docLink;
             if (string.IsNullOrEmpty(DocLink))
             {
                 throw new ArgumentException("Не присвоен идентификатор связи");
